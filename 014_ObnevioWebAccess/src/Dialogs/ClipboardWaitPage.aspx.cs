@@ -1,0 +1,40 @@
+using System;
+using Obnevio.RepositoryAccess;
+
+namespace Obnevio.WebAccess.Dialogs
+{
+    public partial class ClipboardWaitPage : AngularDialog
+    {
+        /// <summary>
+        /// Set by Initialize from the request.
+        /// </summary>
+        public string RepositoryName;
+        public int SourceType;
+        public int TargetType;
+        public string Formatter;
+        public int Count;
+        /// <summary>
+        /// Type and state codes the page uses to compare against the values set by Initialize.
+        /// </summary>
+        public int PagesType = 1;
+        public int FailedState = 3;
+        public int FinishedState = 4;
+        protected override void OnLoad(EventArgs e)
+        {
+            try
+            {
+                RepositoryName = Request.QueryString["r"];
+                // Must run after RepositoryName is read and before the base load.
+                Initialize();
+
+                base.OnLoad(e);
+            }
+            catch (Exception ex)
+            {
+                Common.Logger.LogImportantException(ex);
+                throw;
+            }
+        }
+        public AngularMasterDialog Master { get { return (AngularMasterDialog)base.Master; } }
+    }
+}

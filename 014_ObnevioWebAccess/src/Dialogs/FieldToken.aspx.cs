@@ -1,0 +1,30 @@
+using Obnevio.WebAccess.Common;
+using System;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+
+
+namespace Obnevio.WebAccess.Dialogs
+{
+    /// <summary>
+    /// Summary description for FieldToken.
+    /// </summary>
+    public class FieldToken : AngularDialog
+    {
+        protected override void OnLoad(EventArgs e)
+        {
+            try
+            {
+                // Only the title is set. base.OnLoad is never called in this method.
+                Master.TitleKey = "FIELD_TOKEN";
+            }
+            catch (Exception exception)
+            {
+                Logger.LogImportantException(exception);
+                throw;
+            }
+        }
+
+        public new AngularMasterDialog Master { get { return (AngularMasterDialog)base.Master; } }
+    }
+}

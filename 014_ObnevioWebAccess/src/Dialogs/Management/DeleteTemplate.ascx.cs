@@ -1,0 +1,35 @@
+using System;
+using Obnevio.WebAccess.Common;
+
+namespace Obnevio.WebAccess.Dialogs.Management
+{
+    /// <summary>
+    /// Delete-template dialog; the server side sets only the title.
+    /// </summary>
+    public class DeleteTemplate : AngularDialog
+    {
+        protected override void OnLoad(EventArgs e)
+        {
+            try
+            {
+                base.OnLoad(e);
+                Master.TitleKey = "MANAGEMENT_DELETE_TEMPLATE";
+            }            
+            catch (Exception ex)
+            {
+                // Logged and rethrown to keep the page error path.
+                Logger.LogImportantException(ex);
+                throw;
+            }
+
+        }
+
+        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        {
+            get
+            {
+                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+            }
+        }
+    }
+}

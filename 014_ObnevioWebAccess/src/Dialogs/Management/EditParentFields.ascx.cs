@@ -1,0 +1,32 @@
+using System;
+using Obnevio.WebAccess.Common;
+
+namespace Obnevio.WebAccess.Dialogs.Management
+{
+    public class EditParentFields : AngularDialog
+    {
+        protected override void OnLoad(EventArgs e)
+        {
+            try
+            {
+                base.OnLoad(e);
+                
+                Master.TitleKey = "EDIT_PARENT_FIELDS";                
+            }            
+            catch (Exception ex)
+            {
+                Logger.LogImportantException(ex);
+                throw;
+            }
+
+        }
+
+        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        {
+            get
+            {
+                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Web;
+using System.ServiceModel;
+
+namespace Obnevio.WebAccess.Common
+{
+	/// <summary>
+	/// Interface for controlling Web Access logging options.
+	/// </summary>
+	public interface ILoggingOptions
+	{
+		/// <summary>
+		/// Gets or sets Web Access Cab's activity log level.
+		/// </summary>
+		Logger.LogLevel LogLevel { get;set;}
+		/// <summary>
+		/// Gets or sets Web Access Cab's trace log level
+		/// </summary>
+		Logger.LogLevel TraceLogLevel { get;set;}
+		/// <summary>
+		/// Gets or sets Web Access Cab's event log level
+		/// </summary>
+		Logger.LogLevel EventLogLevel { get;set;}
+		/// <summary>
+		/// Gets or sets the path for LFSO logging
+		/// </summary>
+		string LFSOTracePath { get;set;}
+		/// <summary>
+		/// enables/disables LFSO tracing
+		/// </summary>
+		bool LFSOTracingEnabled { get;set;}
+	}
+}

@@ -1,0 +1,141 @@
+using System;
+using System.Xml;
+using System.Xml.XPath;
+
+namespace Obnevio.WebAccess.Common
+{
+    /// <summary>
+    /// Wraps the logging section, where levels and the trace path are child elements and the
+    /// tracing switch is an attribute.
+    /// </summary>
+    public class LoggingOptions
+        : ConfigNode, ILoggingOptions
+    {
+        public LoggingOptions(XPathNavigator node)
+            : base(node)
+        {
+        }
+
+        /// <summary>
+        /// Returns the named child element, creating an empty one when it is absent, so reading a
+        /// setting can add it to the document.
+        /// </summary>
+        private XPathNavigator ChildNode(string name)
+        {
+            XPathNavigator retNode = m_node.Clone();
+            if (retNode.MoveToChild(name, ""))
+            {
+                return retNode;
+            }
+            retNode.AppendChild(string.Format("<{0}></{0}>", name));
+            if (retNode.MoveToChild(name, ""))
+            {
+                return retNode;
+            }
+            return null;
+        }
+
+        public Logger.LogLevel LogLevel
+        {
+            get
+            {
+                // An empty element has no int value, so ValueAsInt may throw on a freshly created
+                // child.
+                int intValue = ChildNode("LogLevel").ValueAsInt;
+                return CalculateLogLevel(intValue);
+            }
+            set
+            {
+                ChildNode("LogLevel").SetTypedValue((int)value);
+            }
+        }
+
+        public Logger.LogLevel TraceLogLevel
+        {
+            get
+            {
+                int intValue = ChildNode("TraceLogLevel").ValueAsInt;
+                return CalculateLogLevel(intValue);
+            }
+            set
+            {
+                ChildNode("TraceLogLevel").SetTypedValue((int)value);
+            }
+        }
+
+        public Logger.LogLevel EventLogLevel
+        {
+            get
+            {
+                int intValue = ChildNode("EventLogLevel").ValueAsInt;
+                return CalculateLogLevel(intValue);
+            }
+            set
+            {
+                ChildNode("EventLogLevel").SetTypedValue((int)value);
+            }
+        }
+
+        /// <summary>
+        /// Maps a stored number to a level: below 1 None, 1 Critical, 2 to 5 Important, 6 to 10
+        /// Informational, above 10 Debug. For example, 7 reads back as Informational.
+        /// </summary>
+        private static Logger.LogLevel CalculateLogLevel(int intValue)
+        {
+            if (intValue < 1)
+            {
+                return Logger.LogLevel.None;
+            }
+            else if (intValue == 1)
+            {
+                return Logger.LogLevel.Critical;
+            }
+            else if (intValue <= 5)
+            {
+                return Logger.LogLevel.Important;
+            }
+            else if (intValue <= 10)
+            {
+                return Logger.LogLevel.Informational;
+            }
+            else
+            {
+                return Logger.LogLevel.Debug;
+            }
+        }
+
+        public string LFSOTracePath
+        {
+            get
+            {
+                string val = ChildNode("LFSOTracePath").Value;
+                if (!string.IsNullOrEmpty(val))
+                    return XmlConvert.DecodeName(val);
+                else
+                    return string.Empty;
+            }
+            set
+            {
+                // The path is stored XML-name-encoded and decoded on read, so characters not
+                // allowed in an XML name round-trip.
+                ChildNode("LFSOTracePath").SetValue(XmlConvert.EncodeName(value));
+            }
+        }
+
+        public bool LFSOTracingEnabled
+        {
+            get
+            {
+                // Tracing counts as enabled only when the attribute is exactly "Yes"
+                // (case-sensitive) and a trace path is set.
+                return
+                    string.Equals(GetAttribute("LFSOTracingEnabled"), "Yes") &&
+                    !string.IsNullOrEmpty(LFSOTracePath);
+            }
+            set
+            {
+                SetAttribute("LFSOTracingEnabled", value ? "Yes" : "No");
+            }
+        }
+    }
+}

@@ -1,0 +1,235 @@
+using Obnevio.RepositoryAccess;
+using Obnevio.RepositoryAccess.Admin;
+using Obnevio.WebAccess.Resources;
+using Obnevio.WebAccess.Resources.DataAccess;
+using Obnevio.WebAccess.Resources.DataAccess.Management;
+using LfPortable.Security.Principal;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Principal;
+using System.Text.RegularExpressions;
+
+namespace Obnevio.WebAccess.Common.Management
+{
+  /// <summary>
+  /// Lists, reads and saves the Windows user accounts known to the repository, including login
+  /// times and named-user licences.
+  /// </summary>
+  internal class WindowsUserHandler : TrusteeHandlerWindowsBase
+  {
+    internal WindowsUserHandler(WARepository repConn)
+      : base(repConn)
+    {
+    }
+
+    /// <summary>
+    /// Uses the same three-way merge as the group handler, with Allow taking precedence over Deny.
+    /// This handler keeps only users.
+    /// </summary>
+    public override WebTrustee[] GetList()
+    {
+      List<WebWindowsUser> webWindowsUserList = new List<WebWindowsUser>();
+      List<TrusteeInfo> list1;
+      using (WindowsAccountReader windowsAccounts = Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
+        list1 = windowsAccounts.ToList<TrusteeInfo>();
+      List<SecurityIdentifier> list2 = list1.Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>) (tr => tr.Sid)).ToList<SecurityIdentifier>();
+      List<SecurityIdentifier> securityIdentifierList1;
+      using (WindowsAccountReader windowsAccounts = Trustee.EnumGrantedWindowsAccounts(m_repo.Session, 0, -1))
+      {
+        securityIdentifierList1 = new List<SecurityIdentifier>();
+        foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
+        {
+          if (!list2.Contains(trusteeInfo.Sid))
+          {
+            list1.Add(trusteeInfo);
+            list2.Add(trusteeInfo.Sid);
+          }
+          securityIdentifierList1.Add(trusteeInfo.Sid);
+        }
+      }
+      List<SecurityIdentifier> securityIdentifierList2;
+      using (WindowsAccountReader windowsAccounts = Trustee.EnumDeniedWindowsAccounts(m_repo.Session, 0, -1))
+      {
+        securityIdentifierList2 = new List<SecurityIdentifier>();
+        foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
+        {
+          if (!list2.Contains(trusteeInfo.Sid))
+          {
+            list1.Add(trusteeInfo);
+            list2.Add(trusteeInfo.Sid);
+          }
+          securityIdentifierList2.Add(trusteeInfo.Sid);
+        }
+      }
+      string directoryEntryName = string.Empty;
+      // The Server from m_repo is disposed when this block ends, including on the early return
+      // inside it.
+      using (this.m_repo.Server)
+      {
+        foreach (TrusteeInfo trusteeInfo in list1)
+        {
+          if (!(trusteeInfo.Sid.Value == "S-1-1-0"))
+          {
+            WebAuthenticationType authType = !securityIdentifierList1.Contains(trusteeInfo.Sid) ? (!securityIdentifierList2.Contains(trusteeInfo.Sid) ? WebAuthenticationType.None : WebAuthenticationType.Deny) : WebAuthenticationType.Allow;
+            ActiveDirectoryListEntry directoryListEntry = ActiveDirectoryAccountCache.LookupAccount(trusteeInfo.Sid);
+            string trusteeID;
+            if (directoryListEntry != null)
+            {
+              trusteeID = directoryListEntry.TrusteeID;
+              // Cached entries that are not users are skipped here, the mirror of the group
+              // handler.
+              if (!directoryListEntry.isUser)
+                continue;
+            }
+            else
+            {
+              AccountReference accountRef = this.m_repo.GetAccountReference(trusteeInfo.Sid);
+              trusteeID = accountRef.AccountName;
+              if (accountRef.GetTrusteeType() != WebTrusteeType.WindowsUser)
+                continue;
+            }
+            WebWindowsUser webWindowsUser1 = new WebWindowsUser()
+            {
+              Name = trusteeID,
+              ID = trusteeInfo.Sid.Value,
+              Type = WebTrusteeType.WindowsUser,
+              AuthenticationType = authType
+            };
+            WebWindowsUser webWindowsUser2 = webWindowsUser1;
+            WebDateTime webDateTime1 = new WebDateTime();
+            DateTime dateTime = trusteeInfo.LastLogOn;
+            // DateTime.MinValue stands for never logged on and shows the localized "NEVER" text.
+            // Ticks is still set to the raw value, which is 0 in that case.
+            webDateTime1.LocaleFormatedTicks = dateTime.Equals(DateTime.MinValue) ? StringTable.GetString("NEVER") : m_repo.SessionAdapter.GetSessionLocale().Format((object) trusteeInfo.LastLogOn, LocaleFormat.LocalTime);
+            dateTime = trusteeInfo.LastLogOn;
+            webDateTime1.Ticks = dateTime.Ticks;
+            webWindowsUser2.LastLogin = webDateTime1;
+            webWindowsUser1.ReadOnlyAccess = trusteeInfo.ReadOnlyAccess;
+            WebWindowsUser webWindowsUser3 = webWindowsUser1;
+            WebDateTime webDateTime2 = new WebDateTime();
+            dateTime = trusteeInfo.LastLogOut;
+            // Logout time follows the same MinValue rule as login time.
+            webDateTime2.LocaleFormatedTicks = dateTime.Equals(DateTime.MinValue) ? StringTable.GetString("NEVER") : m_repo.SessionAdapter.GetSessionLocale().Format((object) trusteeInfo.LastLogOut, LocaleFormat.LocalTime);
+            dateTime = trusteeInfo.LastLogOut;
+            webDateTime2.Ticks = dateTime.Ticks;
+            webWindowsUser3.LastLogout = webDateTime2;
+            webWindowsUser1.DirectoryEntryName = directoryEntryName;
+            webWindowsUserList.Add(webWindowsUser1);
+          }
+        }
+        return webWindowsUserList.ToArray();
+      }
+    }
+
+    public override WebTypeTrustee[] GetTypeList()
+    {
+      List<WebTypeTrustee> webTypeTrusteeList = new List<WebTypeTrustee>();
+      foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
+      {
+        AccountReference accountReference = this.m_repo.GetAccountReference(trusteeInfo.Sid);
+        WebTrusteeType trusteeType = accountReference.GetTrusteeType();
+        if (trusteeType == WebTrusteeType.WindowsUser)
+          webTypeTrusteeList.Add(new WebTypeTrustee()
+          {
+            Name = accountReference.AccountName,
+            Sid = trusteeInfo.Sid.Value,
+            Type = trusteeType
+          });
+      }
+      return webTypeTrusteeList.ToArray();
+    }
+
+    public override WebTrustee GetGeneralInfo(string id)
+    {
+      LFSecurityIdentifier trusteeId = new LFSecurityIdentifier(id);
+      AccountReference account = m_repo.GetAccountReference(trusteeId);
+      TrusteeInfo trusteeInfo = Trustee.GetInfo(trusteeId, m_repo.Session);
+      AccountReferenceCollection linkedAccounts = Trustee.GetLinkedAccounts(account, m_repo.Session);
+      WebWindowsUser info1 = new WebWindowsUser()
+      {
+        Type = RAExtension.GetTrusteeType(trusteeId, m_repo),
+        AuthenticationType = MetadataManagementHelper.GetWindowsAuthentication(trusteeId, account.TrusteeType, m_repo),
+        ReadOnlyAccess = trusteeInfo.ReadOnlyAccess,
+        AssignedGroups = linkedAccounts.Select<IAccountReference, string>((Func<IAccountReference, string>) (group => group.AccountName)).ToArray<string>()
+      };
+      ITrustee lfGroup = MetadataManagementHelper.GetLFGroup(m_repo);
+      info1.Groups = lfGroup.GetList().Select<WebTrustee, string>((Func<WebTrustee, string>) (group => group.Name)).ToArray<string>();
+      info1.InheritedGroups = TrusteeGroupMemberHandler.GetInheritedGroupList(id, m_repo).Select<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>((Func<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>) (group => group.Name)).ToArray<string>();
+      info1.Tags = GetSecureTagsList();
+      AssignedTagCollection tags = trusteeInfo.Tags;
+      info1.AssignedTags = tags.Select<AssignedTag, string>((Func<AssignedTag, string>) (tag => tag.TagName)).ToArray<string>();
+      info1.Name = RAExtension.GetRealName(trusteeId, m_repo);
+      info1.ID = id;
+      info1.NamedUserStatus = trusteeInfo.NamedUserStatus;
+      // A directory-service user whose licence is ReadOnly or Restricted is reported as read-only,
+      // whatever its stored flag says.
+      if (info1.Type == WebTrusteeType.LfdsUser && (info1.NamedUserStatus == WebNamedUserStatus.ReadOnly || info1.NamedUserStatus == WebNamedUserStatus.Restricted))
+        info1.ReadOnlyAccess = true;
+      // For system managers, the licence status is replaced with the value read from the server.
+      // It is set after the ReadOnlyAccess check above, so that check uses the trustee-info
+      // status.
+      if (m_repo.IsSystemManager)
+      {
+        using (Server server = this.m_repo.Server)
+          info1.NamedUserStatus = GetNamedUserStatusFromServer(server, info1);
+      }
+      return info1;
+    }
+
+    public override WebTrustee SetGeneralInfo(string id, WebTrustee info)
+    {
+      // The "as" cast yields null for anything that is not a WebWindowsUser, and the next member
+      // access would then throw.
+      WebWindowsUser info1 = info as WebWindowsUser;
+      SecurityIdentifier trusteeID = new SecurityIdentifier(id);
+      AccountReference accountReference = this.m_repo.GetAccountReference(trusteeID);
+      // Unlike the group handler, this call is not gated on SystemManager.
+      SetWindowsAuthentication(id, info1.AuthenticationType, info1.ReadOnlyAccess);
+      if (this.m_repo.IsSystemManager)
+      {
+        using (Server server = this.m_repo.Server)
+        {
+          // Named-user licences are changed only under the GroupCredential licence regime, and
+          // only when the requested status differs from the server's.
+          if (server.LicenseRegime == LicenseRegime.GroupCredential)
+          {
+            NamedUserDatabase fromServerInstance = NamedUserDatabase.GetFromServerInstance(server);
+            if (info1.NamedUserStatus != this.GetNamedUserStatusFromServer(server, info))
+            {
+              NamedUser namedUser = fromServerInstance.GetNamedUser(trusteeID);
+              // The cases handled are None (unregister), ReadWrite on an existing named user
+              // (update), and ReadWrite on a new one (register). Any other combination makes no
+              // change.
+              if (namedUser != null && info1.NamedUserStatus == WebNamedUserStatus.None)
+                fromServerInstance.UnregisterNamedUser(trusteeID);
+              else if (namedUser != null && info1.NamedUserStatus == WebNamedUserStatus.ReadWrite)
+                fromServerInstance.UpdateNamedUser(accountReference.ToSecurityIdentifier(), Obnevio.RepositoryAccess.NamedUserStatus.ReadWrite);
+              else if (namedUser == null && info1.NamedUserStatus == WebNamedUserStatus.ReadWrite)
+                fromServerInstance.RegisterNamedUser(accountReference.AccountName, accountReference.ToSecurityIdentifier(), Obnevio.RepositoryAccess.NamedUserStatus.ReadWrite);
+            }
+          }
+        }
+      }
+      SetTrusteeGroups(id, info);
+      SetAssignedTag(id, info);
+      // Re-reads the account, so the caller sees the state as stored rather than as sent.
+      return GetGeneralInfo(id);
+    }
+
+    public override string AddAccount(WebTrustee info) => AddWindowsAccount(info);
+
+    public override void DeleteAccounts(string[] idList) => DeleteWindowsLdapAccount(idList);
+
+    /// <summary>
+    /// The dictionary maps each domain name to itself.
+    /// </summary>
+    public override Dictionary<string, string> GetDomains() => LdapHelper.AllDomains.ToDictionary<string, string, string>((Func<string, string>) (domain => domain), (Func<string, string>) (domain => domain));
+
+    public override string BuildXMLString(string[] ids) => _BuildWindowsAccXMLString(ids, TrusteeType.WindowsUser, m_repo);
+
+    public override void AddXMLItems(string strXml, ConflictResolution conflict) => AddWindowsAccXMLItems(strXml, TrusteeType.WindowsUser, conflict, true);
+
+    private static readonly Regex EmailAccountRegex = new Regex("(?<account>[a-zA-Z0-9\\-\\._]+)@(?<domain>\\w+)(\\..+)?", RegexOptions.Compiled);
+  }
+}

@@ -1,0 +1,12 @@
+namespace Obnevio.WebAccess.Common.Search
+{
+	/// <summary>
+	/// Set only for page text hits, and only for the first highlight.
+	/// </summary>
+	public class ContextHitLocation
+	{
+		public int offsetlineonpage;
+		public int offsetwordonline;
+		public int wordlength;
+	}
+}

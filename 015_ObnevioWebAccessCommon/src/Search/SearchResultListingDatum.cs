@@ -1,0 +1,14 @@
+namespace Obnevio.WebAccess.Common.Search
+{
+	/// <summary>
+	/// Shaped the same as ContextHitListingDatum, with rows of ContextHitDatum.
+	/// </summary>
+	public class SearchResultListingDatum
+	{
+		public int start;
+		public int count;
+		public int total;
+		public string searchhandle;
+		public ContextHitDatum[] result;
+	}
+}

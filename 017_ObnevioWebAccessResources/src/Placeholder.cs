@@ -1,0 +1,10 @@
+namespace Obnevio.WebAccess.Resources
+{
+    public class Placeholder
+    {
+        public Placeholder()
+        {
+            
+        }
+    }
+}

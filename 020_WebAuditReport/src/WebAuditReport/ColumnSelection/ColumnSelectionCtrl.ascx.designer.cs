@@ -1,0 +1,9 @@
+namespace WebAuditReport.ColumnSelection
+{
+    public partial class ColumnSelectionCtrl
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl HiddenColumns;
+
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl VisibleColumns;
+    }
+}

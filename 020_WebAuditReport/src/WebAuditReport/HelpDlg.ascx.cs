@@ -1,0 +1,27 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+
+namespace WebAuditReport
+{
+    public partial class HelpDlg : System.Web.UI.UserControl
+    {
+        /// <summary>
+        /// Controls declared in the markup.
+        /// </summary>
+        protected ComponentArt.Web.UI.Dialog CADialog;
+        protected Literal Literal1;
+        protected HtmlInputButton OKButton;
+        protected HtmlInputButton More;
+
+        /// <summary>
+        /// The control has no server-side logic.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+
+namespace WebAuditReport
+{
+	public partial class ReportListPage : System.Web.UI.Page
+	{
+	}
+}
