@@ -12,7 +12,7 @@ namespace DocumentProcessor102 {
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ClassInterface(ClassInterfaceType.None)]
     [ComSourceInterfaces("DocumentProcessor102._IDocumentExporterEvents\0\0")]
-    public class DocumentExporterClass : IDocumentExporter, DocumentExporter, _IDocumentExporterEvents_Event {
+    public partial class DocumentExporterClass : IDocumentExporter, DocumentExporter, _IDocumentExporterEvents_Event {
         
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1)]

@@ -13,7 +13,7 @@ namespace DocumentProcessor102
 	[TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	[ClassInterface(ClassInterfaceType.None)]
 	[ComImport]
-	public class OCREngineClass : IOCREngine, OCREngine, _IOCREngineEvents_Event
+	public partial class OCREngineClass : IOCREngine, OCREngine, _IOCREngineEvents_Event
 	{
 		/// <summary>
 		/// Dispatch ids must match the type library; renumbering sends the call to a different

@@ -13,7 +13,7 @@ namespace DocumentProcessor102
 	[Guid("FE852C88-6CB0-4361-AE80-84AFF2F18BE8")]
 	[ComSourceInterfaces("DocumentProcessor102._ITextExtractorEvents\0\0")]
 	[ComImport]
-	public class TextExtractorClass : ITextExtractor, TextExtractor, _ITextExtractorEvents_Event
+	public partial class TextExtractorClass : ITextExtractor, TextExtractor, _ITextExtractorEvents_Event
 	{
 		/// <summary>
 		/// The document is passed as IDispatch, so any object is accepted at compile time and only

@@ -12,7 +12,7 @@ namespace DocumentProcessor100
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [Guid(@"68D4901E-73C3-4BB0-86CA-7789E4A3E127")]
     [ComSourceInterfaces("DocumentProcessor100._IOCREngineEvents\0\0")]
-    public class OCREngineClass : IOCREngine, OCREngine, _IOCREngineEvents_Event
+    public partial class OCREngineClass : IOCREngine, OCREngine, _IOCREngineEvents_Event
     {
         /// <summary>
         /// The pages object is marshaled as IDispatch, so any COM object exposing that interface
@@ -155,7 +155,7 @@ namespace DocumentProcessor100
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [Guid(@"AC8CA896-B76F-4119-B1B6-A62F9FEEC5EA")]
     [ComSourceInterfaces("DocumentProcessor100._ITextExtractorEvents\0\0")]
-    public class TextExtractorClass : ITextExtractor, TextExtractor, _ITextExtractorEvents_Event
+    public partial class TextExtractorClass : ITextExtractor, TextExtractor, _ITextExtractorEvents_Event
     {
         /// <summary>
         /// PageIndex and PageAction decide where extracted text lands in Document; the engine, not

@@ -152,7 +152,7 @@ namespace DocumentProcessor100
     [ClassInterface(ClassInterfaceType.None)]
     [ComImport]
     [Guid("0DFBB522-B066-45D1-B8A2-F9EFA52A3868")]
-    public class DocumentExporterClass : IDocumentExporter, DocumentExporter, _IDocumentExporterEvents_Event
+    public partial class DocumentExporterClass : IDocumentExporter, DocumentExporter, _IDocumentExporterEvents_Event
     {
         /// <summary>
         /// Each DispId must match the id in the component's type library. The gaps in the numbering

@@ -50,7 +50,7 @@ namespace Web.Util.Cloud
 
         private Document LoadFromDynamoDb(IAmazonDynamoDB ddbclient, string tableName, string primaryKeyName, string primaryKey, IEnumerable<string> columns)
         {
-            Table users = Table.LoadTable(ddbclient, tableName, DynamoDBEntryConversion.V1);
+            Table users = (Table)Table.LoadTable(ddbclient, tableName, DynamoDBEntryConversion.V1);
 
             var config = new GetItemOperationConfig
             {
@@ -68,7 +68,7 @@ namespace Web.Util.Cloud
         /// </summary>
         public ImportServiceConfigure StoreInDynamo(IAmazonDynamoDB ddbclient, string repositoryName, ImportServiceConfigure config)
         {
-            Table users = Table.LoadTable(ddbclient, TableName, DynamoDBEntryConversion.V1);
+            Table users = (Table)Table.LoadTable(ddbclient, TableName, DynamoDBEntryConversion.V1);
 
             Document document = new Document();
             document[PrimaryKey] = repositoryName;
@@ -92,7 +92,7 @@ namespace Web.Util.Cloud
 
         private Document SaveToDynamoDb(IAmazonDynamoDB ddbclient, string tableName, string primaryKeyName, string primaryKey, Document data)
         {
-            Table users = Table.LoadTable(ddbclient, tableName, DynamoDBEntryConversion.V1);
+            Table users = (Table)Table.LoadTable(ddbclient, tableName, DynamoDBEntryConversion.V1);
 
             // An update, not a put, so attributes other than the key and config column survive on
             // an existing item.

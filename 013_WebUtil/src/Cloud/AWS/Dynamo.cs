@@ -2,6 +2,7 @@ using Amazon;
 using Amazon.DynamoDBv2;
 using Amazon.DynamoDBv2.Model;
 using Amazon.Runtime;
+using Amazon.Runtime.CredentialManagement;
 using Amazon.Util;
 
 namespace Web.Util.Cloud.AWS
@@ -73,7 +74,7 @@ namespace Web.Util.Cloud.AWS
         /// </summary>
         private static AWSCredentials GetStoredProfileCredentials(string profileName)
         {
-            return new StoredProfileAWSCredentials(profileName);
+            return GetStoredProfileCredentials(profileName, null);
         }
 
         /// <summary>
@@ -81,7 +82,9 @@ namespace Web.Util.Cloud.AWS
         /// </summary>
         private static AWSCredentials GetStoredProfileCredentials(string profileName, string profilesLocation)
         {
-            return new StoredProfileAWSCredentials(profileName, profilesLocation);
+            AWSCredentials credentials;
+            new CredentialProfileStoreChain(profilesLocation).TryGetAWSCredentials(profileName, out credentials);
+            return credentials;
         }
     }
 }

@@ -82,7 +82,7 @@ namespace Web.Util.Cloud.AWS
                 // stops setup of the remaining tables.
                 try
                 {
-                    existingTable = Table.LoadTable(ddbclient, tableDef.Name, DynamoDBEntryConversion.V1);
+                    existingTable = (Table)Table.LoadTable(ddbclient, tableDef.Name, DynamoDBEntryConversion.V1);
                 }
                 catch (ResourceNotFoundException)
                 {

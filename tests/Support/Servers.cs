@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+namespace Obnevio.Tests.Support
+{
+    /// <summary>
+    /// Starts a local server process for the tests of one class and stops it afterwards.
+    /// </summary>
+    public class ServerProcess : IDisposable
+    {
+        private readonly Process m_process;
+        public int Port { get; }
+        public string Url => "http://127.0.0.1:" + Port;
+
+        public ServerProcess(string fileName, Func<int, string> arguments)
+        {
+            Port = FreePort();
+            m_process = Process.Start(new ProcessStartInfo(fileName, arguments(Port))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            });
+            m_process.OutputDataReceived += (s, e) => { };
+            m_process.ErrorDataReceived += (s, e) => { };
+            m_process.BeginOutputReadLine();
+            m_process.BeginErrorReadLine();
+            WaitForPort(Port);
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        public static void WaitForPort(int port)
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                try
+                {
+                    using (new TcpClient("127.0.0.1", port)) return;
+                }
+                catch (SocketException)
+                {
+                    Thread.Sleep(100);
+                }
+            }
+            throw new TimeoutException("Nothing listens on port " + port);
+        }
+
+        public void Dispose()
+        {
+            if (!m_process.HasExited) m_process.Kill();
+            m_process.Dispose();
+        }
+    }
+}
