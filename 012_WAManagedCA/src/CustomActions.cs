@@ -937,7 +937,7 @@ namespace WAManagedCA
                     session.Log("session[ConfigEndpointBehaviors] was null or empty");
                 }
 
-                string webAccessConfigPath = Path.Combine(webConfigLocation, @"Config\WebAccessConfig.xml");
+                string webAccessConfigPath = Path.Combine(webConfigLocation, "Config", "WebAccessConfig.xml");
                 string xpathString = $"/WebAccessConfiguration/LicenseManagerSettings";
                 if (!string.IsNullOrEmpty(webAccessConfigPath))
                 {
