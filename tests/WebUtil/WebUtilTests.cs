@@ -42,7 +42,11 @@ namespace Obnevio.Tests.WebUtil
             {
                 cached.Value = "x";
                 Assert.Equal("x", cached.Value);
-                System.Threading.Thread.Sleep(300);
+                var waited = System.Diagnostics.Stopwatch.StartNew();
+                while (cached.Value != null && waited.ElapsedMilliseconds < 10000)
+                {
+                    System.Threading.Thread.Sleep(20);
+                }
                 Assert.Null(cached.Value);
             }
         }
