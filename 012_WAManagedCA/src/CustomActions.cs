@@ -173,15 +173,16 @@ namespace WAManagedCA
                 // the XmlDocument-based helpers reload.
                 Configuration webConfig = WebConfigurationManager.OpenWebConfiguration("/Obnevio");
 
-                UpdateSectionSystemWebServer(webConfig, session);
+                // The order matters because each helper saves before the next one runs. Those that
+                // load the file into an XmlDocument read what the earlier ones saved, while
+                // UpdateSectionAppSettings works through the Configuration object and writes it
+                // back in full, so it runs first. Every helper catches its own errors, so one
+                // failing section does not stop the rest.
                 UpdateSectionAppSettings(webConfig, session);
+                UpdateSectionSystemWebServer(webConfig, session);
                 UpdateSectionSystemIdentityModelServices(webConfig, session);
                 UpdateSectionSystemServiceModel(webConfig, session);
                 UpdateSectionRuntime(webConfig, session);
-                // The order matters because each helper saves before the next one runs. Those that
-                // load the file into an XmlDocument read what the earlier ones saved, while those
-                // that work through the Configuration object write it back in full. Every helper
-                // catches its own errors, so one failing section does not stop the rest.
                 UpdateSystemWebHttpRuntimeNode(webConfig, session);
                 UpdateSectionSystemIdentityModel(webConfig, session);
                 UpdateLocationNode(webConfig, session);
@@ -193,6 +194,36 @@ namespace WAManagedCA
                 session.Log(string.Format("OpenWebConfiguration failed") + (string.IsNullOrEmpty(ex.Message) ? "" : (": " + ex.Message)));
                 session.Log(ex.StackTrace);
             }
+        }
+
+        // A section's raw XML is read from and written to the file at webConfig.FilePath, as the
+        // XmlDocument-based helpers do. sectionPath is relative to configuration, and a section
+        // that is missing reads as null and is appended to its parent when it is set.
+        private static string GetSectionXml(Configuration webConfig, string sectionPath)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(webConfig.FilePath);
+            return doc.SelectSingleNode("/configuration/" + sectionPath)?.OuterXml;
+        }
+
+        private static void SetSectionXml(Configuration webConfig, string sectionPath, string xml)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            doc.Load(webConfig.FilePath);
+            string xpath = "/configuration/" + sectionPath;
+            XmlNode section = doc.SelectSingleNode(xpath);
+            XPathNavigator nav = (section ?? doc.SelectSingleNode(xpath.Substring(0, xpath.LastIndexOf('/')))).CreateNavigator();
+            if (section == null)
+            {
+                nav.AppendChild(xml);
+            }
+            else
+            {
+                nav.ReplaceSelf(xml);
+            }
+            doc.Save(webConfig.FilePath);
         }
 
         private static void UpdateSectionSystemWeb(Configuration webConfig, Session session)
@@ -252,8 +283,7 @@ namespace WAManagedCA
             {
                 session.Log("Enter UpdateSectionSystemWebServer");
                 //<modules>
-                ConfigurationSection webServerConfigSection = webConfig.GetSection("system.webServer");
-                string xml = webServerConfigSection.SectionInformation.GetRawXml();
+                string xml = GetSectionXml(webConfig, "system.webServer");
                 XmlDocument doc = new XmlDocument();
                 doc.InnerXml = xml;
                 XPathNavigator nav = doc.CreateNavigator();
@@ -324,8 +354,7 @@ namespace WAManagedCA
                 while (nav.MoveToNext());
                 // The whole section is written back as raw XML, so the ReplaceSelf and AppendChild
                 // edits made on the in-memory document only take effect through this call.
-                webServerConfigSection.SectionInformation.SetRawXml(doc.InnerXml);
-                webConfig.Save();
+                SetSectionXml(webConfig, "system.webServer", doc.InnerXml);
             }
             catch (Exception ex)
             {
@@ -405,11 +434,13 @@ namespace WAManagedCA
             {
                 session.Log("Enter UpdateAppSettingsNode");
                 AppSettingsSection appSettingsSection = webConfig.AppSettings;
+                bool changed = false;
                 if (appSettingsSection.Settings["UseAlternativeLicenseManagerService"] == null)
                 {
                     // An empty value is added only when the key is absent. An existing value is
                     // kept.
                     appSettingsSection.Settings.Add("UseAlternativeLicenseManagerService", "");
+                    changed = true;
                 }
 
                 if (appSettingsSection.Settings["HiddenFeatures"] != null)
@@ -424,10 +455,16 @@ namespace WAManagedCA
                         string newVal = String.Join(",", hiddenFeatures);
                         appSettingsSection.Settings.Remove("HiddenFeatures");
                         appSettingsSection.Settings.Add("HiddenFeatures", newVal);
+                        changed = true;
                     }
                 }
 
-                webConfig.Save();
+                // The file is saved only when a setting changed: Mono writes a section that was
+                // read but not changed as empty, which would drop appSettings from the file.
+                if (changed)
+                {
+                    webConfig.Save();
+                }
             }
             catch (Exception ex)
             {
@@ -442,9 +479,7 @@ namespace WAManagedCA
             try
             {
                 session.Log("Enter UpdateSectionSystemServiceModel");
-                ConfigurationSectionGroup clientBindingsSectionGroup = webConfig.GetSectionGroup("system.serviceModel");
-                ConfigurationSection bindingsConfigSection = clientBindingsSectionGroup.Sections.Get("bindings");
-                string xml = bindingsConfigSection.SectionInformation.GetRawXml();
+                string xml = GetSectionXml(webConfig, "system.serviceModel/bindings");
                 XmlDocument doc = new XmlDocument();
                 doc.InnerXml = xml;
                 XPathNavigator nav = doc.CreateNavigator();
@@ -461,12 +496,10 @@ namespace WAManagedCA
                     nav.AppendChild(lmo_bindings);
                     session.Log("Added LMO binding");
                 }
-                bindingsConfigSection.SectionInformation.SetRawXml(doc.InnerXml);
+                SetSectionXml(webConfig, "system.serviceModel/bindings", doc.InnerXml);
 
 
-                ConfigurationSection clientConfigSection = clientBindingsSectionGroup.Sections.Get("client");
-
-                xml = clientConfigSection.SectionInformation.GetRawXml();
+                xml = GetSectionXml(webConfig, "system.serviceModel/client");
                 doc = new XmlDocument();
                 doc.InnerXml = xml;
                 nav = doc.CreateNavigator();
@@ -481,20 +514,19 @@ namespace WAManagedCA
                     nav.AppendChild(lmo_client_endpoints);
                     session.Log("Added LMO endpoints");
                 }
-                clientConfigSection.SectionInformation.SetRawXml(doc.InnerXml);
+                SetSectionXml(webConfig, "system.serviceModel/client", doc.InnerXml);
 
-                ConfigurationSection behaviorsNodeListConfigSection = clientBindingsSectionGroup.Sections.Get("behaviors");
                 string endpointBehaviorText = @"    <behavior name=""AltServiceBehavior"">      <clientCredentials>        <clientCertificate storeLocation=""LocalMachine"" x509FindType=""FindByThumbprint"" />      </clientCredentials>    </behavior>";
                 string endpointBehaviorsText = "<endpointBehaviors>\n" + endpointBehaviorText + "\n</endpointBehaviors>";
                 string behaviorsText = "<behaviors>\n<!-- LMO/IM block -->\n" + endpointBehaviorsText + "</behaviors>";
 
-                xml = behaviorsNodeListConfigSection.SectionInformation.GetRawXml();
+                xml = GetSectionXml(webConfig, "system.serviceModel/behaviors");
                 // When the behaviors section has no raw XML, a complete behaviors element is
                 // written. Otherwise only the missing endpointBehaviors element or the missing
                 // AltServiceBehavior element is added.
                 if (string.IsNullOrEmpty(xml))
                 {
-                    behaviorsNodeListConfigSection.SectionInformation.SetRawXml(behaviorsText);
+                    SetSectionXml(webConfig, "system.serviceModel/behaviors", behaviorsText);
                 }
                 else
                 {
@@ -524,9 +556,8 @@ namespace WAManagedCA
                             session.Log("Added AltServiceBehavior");
                         }
                     }
-                    behaviorsNodeListConfigSection.SectionInformation.SetRawXml(doc.InnerXml);
+                    SetSectionXml(webConfig, "system.serviceModel/behaviors", doc.InnerXml);
                 }
-                webConfig.Save();
             }
             catch (Exception ex)
             {
@@ -541,8 +572,7 @@ namespace WAManagedCA
             try
             {
                 session.Log("Enter UpdateSectionSystemIdentityModel");
-                ConfigurationSection identityModelSection = webConfig.GetSection("system.identityModel");
-                string xml = identityModelSection.SectionInformation.GetRawXml();
+                string xml = GetSectionXml(webConfig, "system.identityModel");
                 XmlDocument doc = new XmlDocument();
                 doc.InnerXml = xml;
                 XPathNavigator nav = doc.CreateNavigator();
@@ -618,8 +648,7 @@ namespace WAManagedCA
             try
             {
                 session.Log("Enter UpdateSectionSystemIdentityModelServices");
-                ConfigurationSection identityModelSection = webConfig.GetSection("system.identityModel.services");
-                string xml = identityModelSection.SectionInformation.GetRawXml();
+                string xml = GetSectionXml(webConfig, "system.identityModel.services");
                 XmlDocument doc = new XmlDocument();
                 doc.InnerXml = xml;
                 XPathNavigator nav = doc.CreateNavigator();
@@ -655,10 +684,7 @@ namespace WAManagedCA
                         session.Log("Updated federationConfiguration/configuration");
                     }
                 }
-                identityModelSection.SectionInformation.SetRawXml(doc.InnerXml);
-                // Saving with Modified writes only the sections that changed. The other helpers
-                // that save through Configuration call Save() with no mode.
-                webConfig.Save(ConfigurationSaveMode.Modified);
+                SetSectionXml(webConfig, "system.identityModel.services", doc.InnerXml);
             }
             catch (Exception ex)
             {

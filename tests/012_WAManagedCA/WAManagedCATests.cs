@@ -23,6 +23,16 @@ namespace Obnevio.Tests.Installer
             Assert.Contains("<compilation configSource=\"compilation.config\" />", webConfig);
             Assert.Contains("targetFramework=\"4.7.2\"", webConfig);
             Assert.Contains("<httpCookies requireSSL=\"true\" />", webConfig);
+            Assert.Contains("<add name=\"SessionAuthenticationModule\"", webConfig);
+            Assert.Contains("<handlers configSource=\"handlers.config\" />", webConfig);
+            Assert.Contains("<binding name=\"WS2007HttpBinding_ILicenseManager\"", webConfig);
+            Assert.Contains("name=\"LicenseManagerSTS\"", webConfig);
+            Assert.Contains("<behavior name=\"AltServiceBehavior\">", webConfig);
+            Assert.Contains("name=\"Audit\"", webConfig);
+            Assert.Contains("<add key=\"UseSsl\" value=\"true\" />", webConfig);
+            Assert.Contains("<add key=\"HiddenFeatures\" value=\"HideRecycleBin\" />", webConfig);
+            Assert.Contains("LFDSSessionSecurityTokenCache", webConfig);
+            Assert.Contains("enableReferenceMode=\"true\"", webConfig);
             Assert.Contains("Action ended: UpdateWebConfig. Return value Success.", log);
         }
 
