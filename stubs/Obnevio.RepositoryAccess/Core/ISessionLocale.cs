@@ -1,0 +1,15 @@
+// Stand-in for the repository client SDK: formatting of values in a session's culture and time zone.
+using System;
+
+namespace Obnevio.RepositoryAccess
+{
+    public interface ISessionLocale
+    {
+        Session Session { get; }
+        string ShortDatePattern { get; }
+        string ShortTimePattern { get; }
+        string FormatCustom(object value, string pattern);
+        string Format(object value, LocaleFormat format);
+        DateTime ToLocalTime(DateTime utc);
+    }
+}

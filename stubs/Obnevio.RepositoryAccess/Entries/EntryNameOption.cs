@@ -1,0 +1,10 @@
+// Stand-in for the repository client SDK: what to do when a new entry's name is taken.
+namespace Obnevio.RepositoryAccess
+{
+    public enum EntryNameOption
+    {
+        None = 0,
+        AutoRename = 1,
+        UniqueRename = 2,
+    }
+}

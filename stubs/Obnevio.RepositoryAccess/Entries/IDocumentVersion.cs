@@ -1,0 +1,12 @@
+// Stand-in for the repository client SDK: one kept version of a document.
+using System;
+
+namespace Obnevio.RepositoryAccess
+{
+    public interface IDocumentVersion
+    {
+        int Version { get; }
+        DateTime CreationTime { get; }
+        string Comment { get; }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the repository client SDK: a record series, a folder that holds records.
+namespace Obnevio.RepositoryAccess
+{
+    public class RecordSeriesInfo : FolderInfo
+    {
+        public RecordSeriesInfo(ISession session) : base(session)
+        {
+        }
+    }
+}

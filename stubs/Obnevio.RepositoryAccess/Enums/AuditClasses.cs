@@ -1,0 +1,27 @@
+// Stand-in for the repository client SDK: audit event classes (flags).
+using System;
+
+namespace Obnevio.RepositoryAccess
+{
+    [Flags]
+    public enum AuditClasses
+    {
+        None = 0,
+        Account = 1,
+        Annotation = 2,
+        AuditConfiguration = 4,
+        CustomClient = 8,
+        Entry = 16,
+        EntryListing = 32,
+        ExportEntry = 64,
+        Metadata = 128,
+        Page = 256,
+        Privileged = 512,
+        RecordsManagement = 1024,
+        Rma = 2048,
+        Search = 4096,
+        Session = 8192,
+        ViewContentItem = 16384,
+        Volume = 32768,
+    }
+}

@@ -1,0 +1,39 @@
+// Stand-in for the repository client SDK: entry access rights (flags), with their short and long names.
+using System;
+
+namespace Obnevio.RepositoryAccess
+{
+    [Flags]
+    public enum EntryRights
+    {
+        None = 0,
+        Browse = 1,
+        Rea = 2,
+        READ = Rea,
+        MCn = 4,
+        ADa = 8,
+        Del = 16,
+        Delete = Del,
+        Ren = 32,
+        Rename = Ren,
+        DPg = 64,
+        SAn = 128,
+        Ann = 256,
+        Red = 512,
+        SeeThroughRedaction = Red,
+        WMe = 1024,
+        ModifyMetadata = WMe,
+        WriteFieldValues = WMe,
+        CrD = 2048,
+        CrF = 4096,
+        RAc = 8192,
+        WAc = 16384,
+        ModifySecurity = WAc,
+        COw = 32768,
+        SRD = 65536,
+        Frz = 131072,
+        EvT = 262144,
+        Cls = 524288,
+        AllAccessRights = 1048575,
+    }
+}

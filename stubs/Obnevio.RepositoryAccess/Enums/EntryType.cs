@@ -1,0 +1,20 @@
+// Stand-in for the repository client SDK: kinds of entry.
+namespace Obnevio.RepositoryAccess
+{
+    public enum EntryType
+    {
+        Folder = 0,
+        FOLDER = Folder,
+        ENTRY_TYPE_FOLDER = Folder,
+        Document = 1,
+        DOCUMENT = Document,
+        ENTRY_TYPE_DOCUMENT = Document,
+        Shortcut = 2,
+        SHORTCUT = Shortcut,
+        ENTRY_TYPE_SHORTCUT = Shortcut,
+        RecordSeries = 3,
+        Record = RecordSeries,
+        RECORD_SERIES = RecordSeries,
+        ENTRY_TYPE_SERIES = RecordSeries,
+    }
+}

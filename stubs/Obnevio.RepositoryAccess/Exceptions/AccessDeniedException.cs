@@ -1,0 +1,14 @@
+// Stand-in for the repository client SDK: thrown when the session lacks the rights for an operation.
+using System;
+using System.Runtime.Serialization;
+
+namespace Obnevio.RepositoryAccess
+{
+    [Serializable]
+    public class AccessDeniedException : ObnevioRepositoryException
+    {
+        public AccessDeniedException(string message) : base(message, 5) { }
+
+        protected AccessDeniedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
+    }
+}

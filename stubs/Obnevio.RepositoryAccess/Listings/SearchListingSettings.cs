@@ -1,0 +1,7 @@
+// Stand-in for the repository client SDK: settings of a search result listing.
+namespace Obnevio.RepositoryAccess
+{
+    public class SearchListingSettings : EntryListingBaseSettings
+    {
+    }
+}

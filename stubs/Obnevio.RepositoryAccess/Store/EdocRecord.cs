@@ -1,0 +1,13 @@
+// Stand-in for the repository server's electronic file table: the electronic file of a document.
+using System;
+
+namespace Obnevio.RepositoryAccess.Store
+{
+    internal class EdocRecord
+    {
+        public string MimeType = "";
+        public string Extension = "";
+        public long Size;
+        public DateTime Modified;
+    }
+}

@@ -1,0 +1,14 @@
+// Stand-in for the repository client SDK: the tag watermarks of a document.
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Obnevio.RepositoryAccess
+{
+    public class TagWatermarkCollection : ReadOnlyCollection<TagWatermark>
+    {
+        internal TagWatermarkCollection(IEnumerable<TagWatermark> watermarks) : base(watermarks.ToList())
+        {
+        }
+    }
+}
