@@ -12,6 +12,7 @@ namespace Obnevio.RepositoryAccess
     /// (content/&lt;id&gt;/p&lt;page id&gt;.img and .txt, content/&lt;id&gt;/edoc.bin); a kept version
     /// has copies of them in content/&lt;id&gt;/v&lt;version&gt;/.
     /// </summary>
+    [System.Serializable]
     public class DocumentInfo : EntryInfo, IDocumentContents
     {
         string m_heldLockToken;

@@ -10,6 +10,7 @@ namespace Obnevio.RepositoryAccess
     /// Holds the entry as it was read. Changes to the name, template or field values are kept until
     /// Save writes them to the store.
     /// </summary>
+    [System.Serializable]
     public class EntryInfo : IDisposable, ITokenSubstitutionContext
     {
         internal EntryRecord m_record;

@@ -1,6 +1,7 @@
 // Stand-in for the repository server's entry access control: one access control entry.
 namespace Obnevio.RepositoryAccess.Store
 {
+    [System.Serializable]
     internal class AceRecord
     {
         public string Sid;

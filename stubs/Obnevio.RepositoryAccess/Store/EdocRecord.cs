@@ -3,6 +3,7 @@ using System;
 
 namespace Obnevio.RepositoryAccess.Store
 {
+    [System.Serializable]
     internal class EdocRecord
     {
         public string MimeType = "";

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess.Store
 {
+    [System.Serializable]
     internal class EntryRecord
     {
         public int Id;

@@ -1,6 +1,7 @@
 // Stand-in for the repository server's page table: one page of a document, its image and text in content files.
 namespace Obnevio.RepositoryAccess.Store
 {
+    [System.Serializable]
     internal class PageRecord
     {
         public int PageId;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess.Store
 {
+    [System.Serializable]
     internal class VersionRecord
     {
         public int Version;
