@@ -3,7 +3,7 @@ using System.Security.Principal;
 
 namespace Obnevio.RepositoryAccess.Admin
 {
-    public class NamedUser
+    public partial class NamedUser
     {
         internal NamedUser(string name, SecurityIdentifier sid)
         {

@@ -6,7 +6,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess.Admin
 {
-    public class NamedUserDatabase
+    public partial class NamedUserDatabase
     {
         readonly Session m_session;
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace Obnevio.RepositoryAccess.ClientHelper
 {
     /// <summary>"Repository=NAME;Server=NAME;Session=TOKEN": the session token is the store's own.</summary>
-    public class SerializedConnectionString
+    public partial class SerializedConnectionString
     {
         public SerializedConnectionString(string repository, string server, string sessionToken)
         {

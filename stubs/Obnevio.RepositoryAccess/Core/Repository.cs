@@ -3,7 +3,7 @@ using System;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class Repository
+    public partial class Repository
     {
         readonly Session m_session;
 

@@ -4,7 +4,7 @@ using System;
 namespace Obnevio.RepositoryAccess
 {
     [Serializable]
-    public class RepositoryRegistration
+    public partial class RepositoryRegistration
     {
         public RepositoryRegistration(string serverName, string repositoryName)
         {

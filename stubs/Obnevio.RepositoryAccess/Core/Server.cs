@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class Server
+    public partial class Server
     {
         readonly Session m_session;
 

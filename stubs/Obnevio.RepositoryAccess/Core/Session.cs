@@ -16,7 +16,7 @@ namespace Obnevio.RepositoryAccess
     /// the store keeps until Close.
     /// </summary>
     [Serializable]
-    public class Session : ISession, IDisposable
+    public partial class Session : ISession, IDisposable
     {
         string m_repositoryName;
         string m_serverName;

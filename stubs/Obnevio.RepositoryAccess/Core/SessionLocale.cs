@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class SessionLocale : CultureInfo, ISessionLocale
+    public partial class SessionLocale : CultureInfo, ISessionLocale
     {
         readonly Session m_session;
 

@@ -10,7 +10,7 @@ namespace Obnevio.RepositoryAccess.Data
     /// Understands "SELECT col, ... FROM LF.trustee [WHERE col IS [NOT] NULL]". The trustee table has
     /// the columns trustee_name, sid, type ("U" or "G") and trustee_id, one row a repository account.
     /// </summary>
-    public class LfCommand : IDisposable
+    public partial class LfCommand : IDisposable
     {
         static readonly Regex s_select = new Regex(@"^\s*SELECT\s+(?<cols>.+?)\s+FROM\s+LF\.(?<table>\w+)(\s+WHERE\s+(?<wcol>\w+)\s+IS\s+(?<not>NOT\s+)?NULL)?\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         readonly string m_text;

@@ -3,7 +3,7 @@ using System;
 
 namespace Obnevio.RepositoryAccess.Data
 {
-    public class LfConnection : IDisposable
+    public partial class LfConnection : IDisposable
     {
         public LfConnection(ISession session)
         {

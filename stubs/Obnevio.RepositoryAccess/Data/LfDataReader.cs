@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess.Data
 {
-    public class LfDataReader : IDisposable
+    public partial class LfDataReader : IDisposable
     {
         readonly string[] m_columns;
         readonly List<object[]> m_rows;

@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: static document lookups.
 namespace Obnevio.RepositoryAccess
 {
-    public static class Document
+    public static partial class Document
     {
         public static DocumentInfo GetDocumentInfo(int documentId, ISession session)
         {

@@ -13,7 +13,7 @@ namespace Obnevio.RepositoryAccess
     /// has copies of them in content/&lt;id&gt;/v&lt;version&gt;/.
     /// </summary>
     [System.Serializable]
-    public class DocumentInfo : EntryInfo, IDocumentContents
+    public partial class DocumentInfo : EntryInfo, IDocumentContents
     {
         string m_heldLockToken;
 

@@ -5,7 +5,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class DocumentStatistics
+    public partial class DocumentStatistics
     {
         internal DocumentStatistics(List<PageRecord> pages, EdocRecord edoc)
         {

@@ -7,7 +7,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class DocumentVersion : IDocumentVersion, IDocumentContents
+    public partial class DocumentVersion : IDocumentVersion, IDocumentContents
     {
         readonly DocumentInfo m_document;
         readonly VersionRecord m_version;

@@ -6,7 +6,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class Entry
+    public static partial class Entry
     {
         public static EntryInfo GetEntryInfo(int entryId, ISession session)
         {

@@ -11,7 +11,7 @@ namespace Obnevio.RepositoryAccess
     /// Save writes them to the store.
     /// </summary>
     [System.Serializable]
-    public class EntryInfo : IDisposable, ITokenSubstitutionContext
+    public partial class EntryInfo : IDisposable, ITokenSubstitutionContext
     {
         internal EntryRecord m_record;
         internal string m_path;

@@ -3,7 +3,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class Folder
+    public static partial class Folder
     {
         public static FolderInfo GetFolderInfo(int folderId, ISession session)
         {

@@ -5,7 +5,7 @@ using Obnevio.RepositoryAccess.Store;
 namespace Obnevio.RepositoryAccess
 {
     [System.Serializable]
-    public class FolderInfo : EntryInfo
+    public partial class FolderInfo : EntryInfo
     {
         public FolderInfo(ISession session) : base(session)
         {

@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: counts of what a folder holds.
 namespace Obnevio.RepositoryAccess
 {
-    public class FolderStatistics
+    public partial class FolderStatistics
     {
         internal FolderStatistics(int folders, int documents, int shortcuts)
         {

@@ -7,7 +7,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class PageInfo
+    public partial class PageInfo
     {
         readonly DocumentInfo m_document;
         readonly PageRecord m_page;

@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: a run of page numbers, first to last.
 namespace Obnevio.RepositoryAccess
 {
-    public class PageRange
+    public partial class PageRange
     {
         public PageRange(int first, int last)
         {

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class PageSet : IEnumerable<int>
+    public partial class PageSet : IEnumerable<int>
     {
         readonly SortedSet<int> m_pages = new SortedSet<int>();
 

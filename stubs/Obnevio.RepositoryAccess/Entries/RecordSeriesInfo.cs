@@ -2,7 +2,7 @@
 namespace Obnevio.RepositoryAccess
 {
     [System.Serializable]
-    public class RecordSeriesInfo : FolderInfo
+    public partial class RecordSeriesInfo : FolderInfo
     {
         public RecordSeriesInfo(ISession session) : base(session)
         {

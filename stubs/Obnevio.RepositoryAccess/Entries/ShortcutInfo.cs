@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 namespace Obnevio.RepositoryAccess
 {
     [System.Serializable]
-    public class ShortcutInfo : EntryInfo
+    public partial class ShortcutInfo : EntryInfo
     {
         public ShortcutInfo(ISession session) : base(session)
         {

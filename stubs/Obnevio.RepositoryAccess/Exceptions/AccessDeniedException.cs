@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace Obnevio.RepositoryAccess
 {
     [Serializable]
-    public class AccessDeniedException : ObnevioRepositoryException
+    public partial class AccessDeniedException : ObnevioRepositoryException
     {
         public AccessDeniedException(string message) : base(message, 5) { }
 

@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace Obnevio.RepositoryAccess
 {
     [Serializable]
-    public class NotConnectedException : ObnevioRepositoryException
+    public partial class NotConnectedException : ObnevioRepositoryException
     {
         public NotConnectedException(string message) : base(message, 2) { }
 

@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace Obnevio.RepositoryAccess
 {
     [Serializable]
-    public class ObjectExistsException : ObnevioRepositoryException
+    public partial class ObjectExistsException : ObnevioRepositoryException
     {
         public ObjectExistsException(string message) : base(message, 10) { }
 

@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace Obnevio.RepositoryAccess
 {
     [Serializable]
-    public class ObjectNotFoundException : ObnevioRepositoryException
+    public partial class ObjectNotFoundException : ObnevioRepositoryException
     {
         public ObjectNotFoundException(string message) : base(message, 9) { }
 

@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace Obnevio.RepositoryAccess
 {
     [Serializable]
-    public class ObnevioRepositoryException : Exception
+    public partial class ObnevioRepositoryException : Exception
     {
         public ObnevioRepositoryException(string message, int errorCode) : base(message)
         {

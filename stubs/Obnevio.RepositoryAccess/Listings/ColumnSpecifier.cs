@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: a listing column, either a system column or a field.
 namespace Obnevio.RepositoryAccess
 {
-    public class ColumnSpecifier
+    public partial class ColumnSpecifier
     {
         public ColumnSpecifier(SystemColumn column)
         {

@@ -7,7 +7,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public abstract class EntryListingBase : IDisposable
+    public abstract partial class EntryListingBase : IDisposable
     {
         readonly Session m_session;
         readonly EntryListingBaseSettings m_settings;

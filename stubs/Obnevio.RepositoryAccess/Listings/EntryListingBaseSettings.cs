@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess
 {
-    public abstract class EntryListingBaseSettings
+    public abstract partial class EntryListingBaseSettings
     {
         readonly List<ColumnSpecifier> m_columns = new List<ColumnSpecifier>();
 

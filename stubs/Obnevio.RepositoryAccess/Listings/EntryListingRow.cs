@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: one row of an entry listing.
 namespace Obnevio.RepositoryAccess
 {
-    public class EntryListingRow
+    public partial class EntryListingRow
     {
         readonly EntryListingBase m_listing;
         readonly int m_row;

@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class FolderListing : EntryListingBase
+    public partial class FolderListing : EntryListingBase
     {
         internal FolderListing(Session session, EntryListingBaseSettings settings, StoreData data, IEnumerable<EntryRecord> rows)
             : base(session, settings, data, rows)

@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: settings of a search result listing.
 namespace Obnevio.RepositoryAccess
 {
-    public class SearchListingSettings : EntryListingBaseSettings
+    public partial class SearchListingSettings : EntryListingBaseSettings
     {
     }
 }

@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class SearchResultListing : EntryListingBase
+    public partial class SearchResultListing : EntryListingBase
     {
         internal SearchResultListing(Session session, EntryListingBaseSettings settings, StoreData data, IEnumerable<EntryRecord> rows, Dictionary<int, int> hitCounts)
             : base(session, settings, data, rows, hitCounts)

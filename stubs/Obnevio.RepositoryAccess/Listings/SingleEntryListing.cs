@@ -3,7 +3,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class SingleEntryListing : EntryListingBase
+    public partial class SingleEntryListing : EntryListingBase
     {
         public SingleEntryListing(int entryId, EntryListingBaseSettings settings, ISession session)
             : this(Entries.Of(session), entryId, settings)

@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class UserAreaListing : EntryListingBase
+    public partial class UserAreaListing : EntryListingBase
     {
         internal UserAreaListing(Session session, EntryListingBaseSettings settings, StoreData data, IEnumerable<EntryRecord> rows)
             : base(session, settings, data, rows)

@@ -6,7 +6,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class Field
+    public static partial class Field
     {
         public static FieldInfo GetInfo(string name, ISession session)
         {

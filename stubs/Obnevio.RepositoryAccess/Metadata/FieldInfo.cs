@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class FieldInfo
+    public partial class FieldInfo
     {
         public FieldInfo()
         {

@@ -8,7 +8,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class FieldValueCollection : IEnumerable<KeyValuePair<string, object>>
+    public partial class FieldValueCollection : IEnumerable<KeyValuePair<string, object>>
     {
         readonly Dictionary<string, object> m_values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 

@@ -6,7 +6,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class Template
+    public static partial class Template
     {
         public static TemplateInfo GetInfo(string name, ISession session)
         {

@@ -5,7 +5,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class TemplateInfo
+    public partial class TemplateInfo
     {
         readonly List<FieldInfo> m_fields = new List<FieldInfo>();
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class EntrySecurity
+    public static partial class EntrySecurity
     {
         static readonly EntryRights[] s_order = { EntryRights.Browse, EntryRights.Rea, EntryRights.MCn, EntryRights.ADa, EntryRights.Del, EntryRights.Ren, EntryRights.DPg, EntryRights.SAn, EntryRights.Ann, EntryRights.Red, EntryRights.WMe, EntryRights.CrD, EntryRights.CrF, EntryRights.RAc, EntryRights.WAc, EntryRights.COw, EntryRights.SRD, EntryRights.Frz, EntryRights.EvT, EntryRights.Cls };
 

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class MethodTracer
+    public static partial class MethodTracer
     {
         static string s_path;
 

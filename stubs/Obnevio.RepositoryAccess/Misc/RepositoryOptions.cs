@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class RepositoryOptions
+    public partial class RepositoryOptions
     {
         readonly RepositoryStore m_store;
 

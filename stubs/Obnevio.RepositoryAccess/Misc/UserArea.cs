@@ -3,7 +3,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class UserArea
+    public static partial class UserArea
     {
         public static UserAreaInfo GetInfo(string areaId, ISession session)
         {

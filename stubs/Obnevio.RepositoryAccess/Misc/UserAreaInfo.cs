@@ -5,7 +5,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class UserAreaInfo
+    public partial class UserAreaInfo
     {
         readonly Session m_session;
         readonly string m_areaId;

@@ -6,7 +6,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class RecycleBin
+    public static partial class RecycleBin
     {
         internal static void Recycle(StoreData data, Session session, int entryId)
         {

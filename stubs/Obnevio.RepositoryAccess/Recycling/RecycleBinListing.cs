@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class RecycleBinListing : IEnumerable<RecycleBinListingRow>, System.IDisposable
+    public partial class RecycleBinListing : IEnumerable<RecycleBinListingRow>, System.IDisposable
     {
         readonly List<RecycleBinListingRow> m_rows;
 

@@ -5,7 +5,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class RecycleBinListingRow
+    public partial class RecycleBinListingRow
     {
         readonly Session m_session;
         readonly RecycledRecord m_record;

@@ -6,7 +6,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class Search : IDisposable
+    public partial class Search : IDisposable
     {
         readonly Session m_session;
 

@@ -5,7 +5,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class Account
+    public static partial class Account
     {
         public static AccountInfo GetInfo(SecurityIdentifier sid, ISession session)
         {

@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class AccountInfo
+    public partial class AccountInfo
     {
         internal AccountInfo(AccountRecord r)
         {

@@ -5,7 +5,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class AccountReference
+    public partial class AccountReference
     {
         readonly SecurityIdentifier m_sid;
 

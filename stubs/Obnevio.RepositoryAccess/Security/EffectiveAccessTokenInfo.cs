@@ -4,7 +4,7 @@ using System.Security.Principal;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class EffectiveAccessTokenInfo
+    public partial class EffectiveAccessTokenInfo
     {
         internal EffectiveAccessTokenInfo()
         {

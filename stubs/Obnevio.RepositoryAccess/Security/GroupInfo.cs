@@ -6,7 +6,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class GroupInfo : AccountInfo
+    public partial class GroupInfo : AccountInfo
     {
         internal GroupInfo(AccountRecord r, Session session) : base(r)
         {

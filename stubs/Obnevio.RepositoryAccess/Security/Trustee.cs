@@ -6,7 +6,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class Trustee
+    public static partial class Trustee
     {
         /// <summary>The members of a group.</summary>
         public static IEnumerable<AccountReference> EnumGroups(SecurityIdentifier groupSid, ISession session)

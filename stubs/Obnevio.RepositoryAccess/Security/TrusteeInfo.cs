@@ -3,7 +3,7 @@ using System.Security.Principal;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class TrusteeInfo
+    public partial class TrusteeInfo
     {
         internal TrusteeInfo(string name, SecurityIdentifier sid, TrusteeType type, bool isUser)
         {

@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: a tag held by an account.
 namespace Obnevio.RepositoryAccess
 {
-    public class AssignedTag
+    public partial class AssignedTag
     {
         internal AssignedTag(int tagId, string tagName, bool isSecure)
         {

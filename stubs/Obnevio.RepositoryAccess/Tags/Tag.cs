@@ -5,7 +5,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class Tag
+    public static partial class Tag
     {
         public static TagInfo GetInfo(int tagId, ISession session)
         {

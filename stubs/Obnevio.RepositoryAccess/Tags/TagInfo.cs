@@ -3,7 +3,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class TagInfo
+    public partial class TagInfo
     {
         public TagInfo()
         {

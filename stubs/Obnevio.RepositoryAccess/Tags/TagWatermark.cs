@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: the watermark a tag puts on a document.
 namespace Obnevio.RepositoryAccess
 {
-    public class TagWatermark
+    public partial class TagWatermark
     {
         internal TagWatermark(int tagId, string text)
         {

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class TagWatermarkCollection : ReadOnlyCollection<TagWatermark>
+    public partial class TagWatermarkCollection : ReadOnlyCollection<TagWatermark>
     {
         internal TagWatermarkCollection(IEnumerable<TagWatermark> watermarks) : base(watermarks.ToList())
         {

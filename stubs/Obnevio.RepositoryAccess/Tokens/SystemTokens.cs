@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: the names of the tokens TokenSubstituter.RegisterSystemTokens knows.
 namespace Obnevio.RepositoryAccess.Tokens
 {
-    public static class SystemTokens
+    public static partial class SystemTokens
     {
         public const string EntryName = "Entry Name";
         public const string EntryId = "Entry ID";

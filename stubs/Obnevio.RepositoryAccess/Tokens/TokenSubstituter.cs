@@ -8,7 +8,7 @@ using Obnevio.RepositoryAccess.Tokens;
 namespace Obnevio.RepositoryAccess
 {
     /// <summary>Tokens are written %(Name); a field of the entry is %(Field Name) too. Unknown tokens stay as they are.</summary>
-    public class TokenSubstituter
+    public partial class TokenSubstituter
     {
         readonly Session m_session;
         readonly Dictionary<string, Func<EntryInfo, CultureInfo, string>> m_tokens = new Dictionary<string, Func<EntryInfo, CultureInfo, string>>(StringComparer.OrdinalIgnoreCase);
