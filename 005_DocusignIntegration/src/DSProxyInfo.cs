@@ -62,9 +62,9 @@ namespace DocusignIntegration
         /// <summary>
         /// Stores the entry only if the login succeeds and the returned accounts include
         /// apiAccountID; otherwise the dictionary is left as it was. A failed login raises no error
-        /// here.
+        /// here. Without a repository the entry is the fallback one.
         /// </summary>
-        public static void SetAPICredentials(string apiEmail, string apiPassword, string apiKey, string apiUrl, string apiAccountID, string repo)
+        public static void SetAPICredentials(string apiEmail, string apiPassword, string apiKey, string apiUrl, string apiAccountID, string repo = null)
         {
             DSProxyInfo proxyInfo = new DSProxyInfo();
             proxyInfo.DSAPIEmail = apiEmail;

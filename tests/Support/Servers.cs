@@ -15,9 +15,12 @@ namespace Obnevio.Tests.Support
         public int Port { get; }
         public string Url => "http://127.0.0.1:" + Port;
 
-        public ServerProcess(string fileName, Func<int, string> arguments)
+        /// <summary>
+        /// Starts the server on a free port, or on the given one where a setting names it.
+        /// </summary>
+        public ServerProcess(string fileName, Func<int, string> arguments, int port = 0)
         {
-            Port = FreePort();
+            Port = port != 0 ? port : FreePort();
             m_process = Process.Start(new ProcessStartInfo(fileName, arguments(Port))
             {
                 UseShellExecute = false,

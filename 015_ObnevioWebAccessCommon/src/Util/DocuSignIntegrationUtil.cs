@@ -244,7 +244,7 @@ namespace Obnevio.WebAccess.Common.Util
                 DocusignIntegration.DocuSignAPI.EnvelopeTemplateDefinition retrievedTemplateDef = retrievedTemplate.EnvelopeTemplateDefinition;
                 data["Name"] = retrievedTemplateDef.Name;
                 data["Description"] = retrievedTemplateDef.TemplateDescription;
-                data["EnvelopePageInfo"] = DocusignIntegration.DSProxy.GetEnvelopePageInfoString(retrievedTemplate);
+                data["EnvelopePageInfo"] = DocusignIntegration.DSProxyInfo.GetEnvelopePageInfoString(retrievedTemplate);
                 data["ID"] = retrievedTemplateDef.TemplateID;
                 data["DefaultSubject"] = retrievedTemplate.Envelope.Subject;
                 data["DefaultText"] = retrievedTemplate.Envelope.EmailBlurb;
