@@ -462,7 +462,7 @@ namespace WebAuditConfig
                         bool useSSL = Convert.ToBoolean(args.Parameters[7]);
 
                         AuditRemoting.IConfig config = AuditRemoting.Client.GetConfiguration();
-                        config.AddRespository(userName, repository, password, serverName, "", useWindowsAuth, useSSL);
+                        config.AddRespository(repository, serverName, userName, password, "", useSSL, useWindowsAuth);
                     }
                     break;
                 case "addFolder":
@@ -534,7 +534,7 @@ namespace WebAuditConfig
 
                         if (repositoryInfo != null)
                         {
-                            config.ChangeRepository(repository, userName, password, serverName, repositoryInfo.Guid, repositoryInfo.AuditDBName, useSSL, createAuditDB);
+                            config.ChangeRepository(repository, serverName, userName, password, repositoryInfo.Guid, repositoryInfo.AuditDBName, useSSL, createAuditDB);
                         }
                     }
                     break;

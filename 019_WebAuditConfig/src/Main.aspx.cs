@@ -179,7 +179,7 @@ namespace WebAuditConfig
             HtmlGenericControl dbUl, subLi;
             switch (connInfo.dbType)
             {
-                case DBMSType.Oracle:
+                case DBMSType.ORACLE:
                     dbUl = new HtmlGenericControl("ul");
                     subLi = new HtmlGenericControl("li");
                     subLi.InnerText = (string)GetGlobalResourceObject("Strings", "SERVER_NAME") + ": " + connInfo.server;
@@ -200,7 +200,7 @@ namespace WebAuditConfig
                     dbUl.Controls.Add(subLi);
                     DBsList.Add(dbUl);
                     break;
-                case DBMSType.MSSQL:
+                case DBMSType.SQLS:
                     dbUl = new HtmlGenericControl("ul");
                     subLi = new HtmlGenericControl("li");
                     subLi.InnerText = (string)GetGlobalResourceObject("Strings", "SERVER_NAME") + ": " + connInfo.server;
@@ -223,7 +223,7 @@ namespace WebAuditConfig
                     dbUl.Controls.Add(subLi);
                     DBsList.Add(dbUl);
                     break;
-                case DBMSType.MySQL:
+                case DBMSType.SQLE:
                     dbUl = new HtmlGenericControl("ul");
                     subLi = new HtmlGenericControl("li");
                     subLi.InnerText = (string)GetGlobalResourceObject("Strings", "AUDIT_DATABASE") + ": " + obnevioInfo.AuditDBName;

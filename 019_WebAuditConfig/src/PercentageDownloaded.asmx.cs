@@ -43,7 +43,7 @@ namespace WebAuditConfig
                 {
                     if (file.LogFileId == LogFileID)
                     {
-                        string percentLoaded = file.PercentLoaded;
+                        int percentLoaded = file.PercentLoaded;
                         // Convert.ToInt32 throws on text that is not a number, and returns 0 for a
                         // null string.
                         return Convert.ToInt32(percentLoaded);

@@ -190,8 +190,8 @@ namespace WebAuditConfig
 
             if (RepositoryInfoList != null && RepositoryInfoList.Count > 0)
             {
-                TrusteeInfo[] allowedTrustees = reportConfig.GetAllowedTrustees(repoName);
-                TrusteeInfo[] deniedTrustees = reportConfig.GetDeniedTrustees(repoName);
+                List<TrusteeInfo> allowedTrustees = reportConfig.GetAllowedTrustees(repoName);
+                List<TrusteeInfo> deniedTrustees = reportConfig.GetDeniedTrustees(repoName);
 
                 DataRow row;
                 foreach (TrusteeInfo allowed in allowedTrustees)

@@ -34,7 +34,7 @@ namespace WebAuditConfig
       ScriptPlaceHolder.Text       = String.Format("<script language='javascript' type='text/javascript'>var userLoggedInAs = {0};</script>", currentUsername);
       // In the LFOEMAddOn mode a fixed label is shown instead of asking the remote configuration
       // for the service account name.
-      string winAuthLoggedInName   = Settings.Configuration.Mode == Settings.Mode.LFOEMAddOn ? "Obnevio System User" : Client.GetConfiguration().ServiceLoggedInName();
+      string winAuthLoggedInName   = AuditCommon.Settings.Configuration.Mode == AuditCommon.Settings.Mode.LFOEMAddOn ? "Obnevio System User" : Client.GetConfiguration().ServiceLoggedInName();
       WinAuthUserName.Text         = String.Format("<i>{0}<br/>{1}: <b>{2}</b></i>",
                                                    (string)GetGlobalResourceObject("Strings", "WINDOWS_AUTHENTICATION_CHECKED"),
                                                    (string)GetGlobalResourceObject("Strings", "CURRENTLY_LOGGED_IN_AS"),
@@ -48,7 +48,7 @@ namespace WebAuditConfig
         DBMSType currDBMSType = remoteConfig.DbmsType;
         // Every DBMS type other than Orcale counts as SQL here, so MySQL also shows the MSSQL
         // audit database cells.
-        isSQL = (currDBMSType != DBMSType.Orcale);
+        isSQL = (currDBMSType != DBMSType.ORACLE);
 
         if (isSQL)
         {
@@ -77,12 +77,12 @@ namespace WebAuditConfig
         ddlAuthenticationType.SelectedValue = conInfo.authType;
         ddlDBType.SelectedValue             = conInfo.dbType.ToString();
         // This overrides the SelectedValue set just above by position, so the item order in
-        // ddlDBType must stay MSSQL, MySQL, Oracle (indexes 0, 1 and 2).
+        // ddlDBType must stay SQLS, SQLE, ORACLE (indexes 0, 1 and 2).
         switch (currDBMSType)
         {
-        case DBMSType.Orcale   : ddlDBType.SelectedIndex = 2; break;
-        case DBMSType.MSSQL    : ddlDBType.SelectedIndex = 0; break;
-        case DBMSType.MySQL    : ddlDBType.SelectedIndex = 1; break;
+        case DBMSType.ORACLE   : ddlDBType.SelectedIndex = 2; break;
+        case DBMSType.SQLS     : ddlDBType.SelectedIndex = 0; break;
+        case DBMSType.SQLE     : ddlDBType.SelectedIndex = 1; break;
         default                : break;
         }
       }

@@ -48,7 +48,7 @@ namespace WebAuditConfig
             HelpHyperLink.Attributes.Add("alt", "Help");
             HelpHyperLink.Attributes.Add("target", "_blank");
 
-            if (Configuration.Mode == Mode.Enterprise)
+            if (AuditCommon.Settings.Configuration.Mode == Mode.Enterprise)
             {
                 Nav1.Visible = false;
                 aboutLink.Visible = false;

@@ -1,0 +1,1 @@
+<%@ Application Inherits="WebAuditConfig.Global" Language="C#" %>

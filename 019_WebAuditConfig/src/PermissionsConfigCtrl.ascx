@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="WebAuditConfig.PermissionsConfigCtrl" %>
+<ComponentArt:Grid ID="topGrid" runat="server" />

@@ -1,0 +1,51 @@
+#!/usr/bin/env bash
+# Serves an ASP.NET Web Forms part on 127.0.0.1: fastcgi-mono-server4 behind nginx.
+# Usage: scripts/serve-site.sh <part folder> <http port> <fastcgi port> [<site folder>]
+# Build the part first (dotnet build <part>/<name>.csproj). The site folder (a new temp folder
+# unless given) gets the part's markup, web.config and resources from src/ and bin/ from the build.
+set -euo pipefail
+part=$(cd "$1" && pwd); http_port=$2; fcgi_port=$3
+site=${4:-$(mktemp -d /tmp/site.XXXXXX)}
+run=$(mktemp -d /tmp/site-run.XXXXXX)
+
+mkdir -p "$site/bin" "$site/App_Data"
+(cd "$part/src" && find . -type f ! -name '*.cs' -exec cp --parents {} "$site" \;)
+cp "$part"/bin/Debug/*.dll "$site/bin/"
+# The machine's ODBC driver list, which the database pages read from the registry (none installed here).
+export MONO_REGISTRY_PATH="$site/App_Data/registry"
+mkdir -p "$MONO_REGISTRY_PATH/LocalMachine/software/odbc/odbcinst.ini/odbc drivers"
+
+cat > "$run/nginx.conf" <<CONF
+user root;
+worker_processes 1;
+pid $run/nginx.pid;
+events { worker_connections 64; }
+http {
+  access_log off;
+  client_body_temp_path $run/body; fastcgi_temp_path $run/fastcgi; proxy_temp_path $run/proxy;
+  uwsgi_temp_path $run/uwsgi; scgi_temp_path $run/scgi;
+  include /etc/nginx/mime.types;
+  server {
+    listen 127.0.0.1:$http_port;
+    root $site;
+    index Default.aspx;
+    location ~ ^/(bin|obj|App_Data|App_GlobalResources)/ { return 404; }
+    location / {
+      fastcgi_pass 127.0.0.1:$fcgi_port;
+      include /etc/nginx/fastcgi_params;
+      fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+      fastcgi_param PATH_INFO "";
+      fastcgi_index Default.aspx;
+    }
+  }
+}
+CONF
+
+fastcgi-mono-server4 --applications=/:"$site" --socket=tcp:127.0.0.1:"$fcgi_port" &
+fcgi=$!
+nginx -e "$run/error.log" -p "$run" -c "$run/nginx.conf" -g 'daemon off;' &
+web=$!
+trap 'kill $fcgi $web 2>/dev/null; wait; rm -rf "$run"' EXIT
+trap 'exit 0' TERM INT
+echo "Serving $part on http://127.0.0.1:$http_port/ (site folder $site)"
+wait

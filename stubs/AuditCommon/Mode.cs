@@ -1,0 +1,12 @@
+// Stand-in for the audit service's AuditCommon.Settings.Mode: the ways the audit sites can be installed.
+namespace AuditCommon.Settings
+{
+    public enum Mode
+    {
+        AuditTrail,
+        Hosted,
+        Enterprise,
+        Shared,
+        LFOEMAddOn,
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the audit service's fixed date bound.
+using System;
+
+namespace AuditRemoting
+{
+    public class AbsoluteDate : DatePoint
+    {
+        public readonly DateTime Date;
+
+        public AbsoluteDate(DateTime date)
+        {
+            Date = date;
+        }
+
+        public override DateTime Resolve(DateTime now)
+        {
+            return Date;
+        }
+    }
+}

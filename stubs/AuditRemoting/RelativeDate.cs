@@ -1,0 +1,20 @@
+// Stand-in for the audit service's date bound relative to now (for "the last N days").
+using System;
+
+namespace AuditRemoting
+{
+    public class RelativeDate : DatePoint
+    {
+        public readonly TimeSpan Offset;
+
+        public RelativeDate(TimeSpan offset)
+        {
+            Offset = offset;
+        }
+
+        public override DateTime Resolve(DateTime now)
+        {
+            return now + Offset;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in for the ComponentArt web controls: one level (table) of a grid.
+using System.Collections.Generic;
+
+namespace ComponentArt.Web.UI
+{
+    public partial class GridLevel
+    {
+        public GridLevel()
+        {
+            Columns = new List<GridColumn>();
+        }
+
+        public List<GridColumn> Columns { get; private set; }
+    }
+}
