@@ -28,6 +28,15 @@ namespace Obnevio.OfficePlugin
 			}
 		}
 
+		/// <summary>
+		/// Keeps the Outlook application and makes the saver the menus and ribbon work through.
+		/// </summary>
+		protected override void Startup(object application)
+		{
+			this.application = application as Application;
+			docSaver = new Outlook2007DocumentSaver(this.application);
+		}
+
 		private void AddExplorerMenuBarControls(Explorer explorer)
 		{
 			CommandBars commandBars = explorer.CommandBars;
