@@ -79,10 +79,12 @@ namespace Obnevio.OfficePlugin.Connector
             return Text(parent, name) == "true";
         }
 
-        private void EnsureSignedIn()
+        /// <summary>Calls the operation, signing in first when not yet signed in.</summary>
+        private XElement Call(string operation, params XElement[] parameters)
         {
-            if (Auth == null)
-                throw new OPServiceException("Not signed in to " + repository + ".", -1, null);
+            if (authentication == null)
+                Connect(OPSettings.SharingKey, OPSettings.UserName);
+            return client.Invoke(operation, parameters);
         }
 
         public bool IsReadOnly()
@@ -112,7 +114,7 @@ namespace Obnevio.OfficePlugin.Connector
 
         public ICollection<CommonAuditReason> GetAuditReasons()
         {
-            var result = client.Invoke("GetAuditReasons", E("repositoryName", repository));
+            var result = Call("GetAuditReasons", E("repositoryName", repository));
             var list = result.Element(SoapClient.Ns + "Result");
             return list == null ? new List<CommonAuditReason>() : list.Elements().Select(r => new CommonAuditReason
             {
@@ -124,7 +126,7 @@ namespace Obnevio.OfficePlugin.Connector
 
         public OPConnectorOptions GetOptions()
         {
-            var r = client.Invoke("GetConnectionSettings", E("repositoryName", repository));
+            var r = Call("GetConnectionSettings", E("repositoryName", repository));
             var options = new OPConnectorOptions
             {
                 RecentImportFolder = Text(r, "RecentImportFolder") ?? "\\",
@@ -177,19 +179,17 @@ namespace Obnevio.OfficePlugin.Connector
 
         public CommonEntry GetEntry(int id)
         {
-            EnsureSignedIn();
-            return ToEntry(client.Invoke("GetEntry", E("repositoryName", repository), E("entryId", id)));
+            return ToEntry(Call("GetEntry", E("repositoryName", repository), E("entryId", id)));
         }
 
         public CommonEntry GetEntry(string path)
         {
-            EnsureSignedIn();
-            return ToEntry(client.Invoke("GetEntryByPath", E("repositoryName", repository), E("entryPath", path)));
+            return ToEntry(Call("GetEntryByPath", E("repositoryName", repository), E("entryPath", path)));
         }
 
         public CommonMetadataValue GetEntryMetadata(int id)
         {
-            var result = client.Invoke("GetEntryMetadata", E("repositoryName", repository), E("entryId", id));
+            var result = Call("GetEntryMetadata", E("repositoryName", repository), E("entryId", id));
             var m = result.Element(SoapClient.Ns + "ResultMetadata");
             var metadata = new CommonMetadataValue { TemplateName = Text(m, "TemplateName") };
             var fields = m == null ? null : m.Element(SoapClient.Ns + "FieldValues");
@@ -207,7 +207,6 @@ namespace Obnevio.OfficePlugin.Connector
 
         public CommonEntry CreateDocument(string parentPath, string name, string extension, string mimeType, int volumeId, int linkGroupId)
         {
-            EnsureSignedIn();
             var entry = new[]
             {
                 E("Name", name),
@@ -219,7 +218,7 @@ namespace Obnevio.OfficePlugin.Connector
                 E("Volume", new[] { E("Name", string.Empty), E("Id", volumeId) }),
                 E("Parent", new[] { E("Path", parentPath), E("EntryType", "Folder") }),
             };
-            return ToEntry(client.Invoke("CreateEntry", E("repositoryName", repository), E("entry", entry), E("options", "AutoRename")));
+            return ToEntry(Call("CreateEntry", E("repositoryName", repository), E("entry", entry), E("options", "AutoRename")));
         }
 
         public void ImportDocument(int entryId, string localPath, string extension)
@@ -233,7 +232,7 @@ namespace Obnevio.OfficePlugin.Connector
                 var chunk = new byte[length];
                 Array.Copy(data, offset, chunk, 0, length);
                 offset += length;
-                var result = client.Invoke("ImportElectDocument", E("repositoryName", repository), E("docId", entryId), E("efile", new[]
+                var result = Call("ImportElectDocument", E("repositoryName", repository), E("docId", entryId), E("efile", new[]
                 {
                     E("Extension", extension.TrimStart('.')),
                     E("AutoGenerateText", false),
@@ -254,27 +253,27 @@ namespace Obnevio.OfficePlugin.Connector
 
         public void CheckOut(int entryId)
         {
-            client.Invoke("CheckOut", E("repositoryName", repository), E("entryId", entryId));
+            Call("CheckOut", E("repositoryName", repository), E("entryId", entryId));
         }
 
         public void CheckIn(int entryId, string comment)
         {
-            client.Invoke("CheckIn", E("repositoryName", repository), E("entryId", entryId), E("options", new[] { E("Comment", comment) }));
+            Call("CheckIn", E("repositoryName", repository), E("entryId", entryId), E("options", new[] { E("Comment", comment) }));
         }
 
         public void UndoCheckOut(int entryId)
         {
-            client.Invoke("UndoCheckout", E("repositoryName", repository), E("entryId", entryId));
+            Call("UndoCheckout", E("repositoryName", repository), E("entryId", entryId));
         }
 
         public void PutUnderVersionControl(int entryId, string comment)
         {
-            client.Invoke("PutUnderVersionControl", E("repositoryName", repository), E("entryId", entryId), E("options", new[] { E("Comment", comment) }));
+            Call("PutUnderVersionControl", E("repositoryName", repository), E("entryId", entryId), E("options", new[] { E("Comment", comment) }));
         }
 
         public void SetVersionComment(int entryId, string comment)
         {
-            client.Invoke("SetVersionComment", E("repositoryName", repository), E("entryId", entryId), E("comment", comment));
+            Call("SetVersionComment", E("repositoryName", repository), E("entryId", entryId), E("comment", comment));
         }
 
         private static XElement Reason(CommonAuditReason reason)
@@ -314,12 +313,12 @@ namespace Obnevio.OfficePlugin.Connector
 
         public string ExportEdoc(int entryId, ExportDocFormat format, CommonAuditReason reason, string localPath)
         {
-            return Export(range => client.Invoke("ExportDocument", E("repositoryName", repository), E("docId", entryId), range, Reason(reason)), localPath);
+            return Export(range => Call("ExportDocument", E("repositoryName", repository), E("docId", entryId), range, Reason(reason)), localPath);
         }
 
         public void ExportDocumentVersion(int entryId, int version, CommonAuditReason reason, string localPath)
         {
-            Export(range => client.Invoke("ExportDocumentVersion", E("repositoryName", repository), E("docId", entryId), E("version", version), range, Reason(reason)), localPath);
+            Export(range => Call("ExportDocumentVersion", E("repositoryName", repository), E("docId", entryId), E("version", version), range, Reason(reason)), localPath);
         }
 
         public void Dispose()
