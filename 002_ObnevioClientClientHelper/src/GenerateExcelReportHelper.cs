@@ -101,7 +101,6 @@ namespace Obnevio.Client.ClientHelper
             finally
             {
                 if (workbook != null) workbook.Dispose();
-                if (worksheet != null) worksheet.Dispose();
             }
             // Clear options
             m_options.Clear();

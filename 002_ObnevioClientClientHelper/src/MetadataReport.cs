@@ -1,4 +1,5 @@
 using Obnevio.RepositoryAccess;
+using Records = Obnevio.RepositoryAccess.Records;
 using System;
 using System.Collections.Generic;
 using System.IO;

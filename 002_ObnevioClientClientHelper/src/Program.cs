@@ -232,6 +232,7 @@ namespace Obnevio.Client.ClientHelper
                         int idx = WaitForExit();
                         if (idx == WaitHandle.WaitTimeout)
                         {
+                            ClientHelperService.TrimOldOperations();
                             // Idle time counts only while no worker is running.
                             if (WorkerOperation.g_runningWorkerCount == 0)
                             {
@@ -368,13 +369,7 @@ namespace Obnevio.Client.ClientHelper
                         Dictionary<string, string> result = new Dictionary<string, string>();
                         if (command == "GetHelperStatus")
                         {
-                            result["Status"] = "ok";
-                            if (productVersion == null)
-                            {
-                                // Read once and cached for later status requests.
-                                productVersion = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
-                            }
-                            result["Version"] = productVersion;
+                            result = ClientHelperService.GetHelperStatus();
                         }
                         else if (command == "BeginOperation")
                         {

@@ -16,6 +16,7 @@ namespace Obnevio.Client.ClientHelper
     {
         public enum LFSOColumnType
         {
+            Unknown = 0,
             COLUMN_TYPE_ID = 1,
             COLUMN_TYPE_NAME = 2,
             COLUMN_TYPE_TEMPLATENAME = 4,

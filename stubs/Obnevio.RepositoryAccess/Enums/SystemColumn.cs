@@ -22,7 +22,6 @@ namespace Obnevio.RepositoryAccess
         EntryType = 4,
         ENTRYTYPE = EntryType,
         ENTRY_TYPE = EntryType,
-        Type = EntryType,
         RowEntryType = EntryType,
         CORE_COL_ENTRY_TYPE = EntryType,
         RESULTING_ENTRY_TYPE = EntryType,
@@ -122,7 +121,6 @@ namespace Obnevio.RepositoryAccess
         ElectronicSize = 38,
         ELECFILESIZE = ElectronicSize,
         ElectronicDocumentSize = ElectronicSize,
-        FileSize = ElectronicSize,
         TotalDocumentSize = 39,
         TOTALDOCSIZE = TotalDocumentSize,
         DOC_SIZE = TotalDocumentSize,
@@ -287,7 +285,6 @@ namespace Obnevio.RepositoryAccess
         ShortcutTargetType = TargetType,
         PageNumber = 106,
         IsDeleted = 107,
-        ToBeDeleted = IsDeleted,
         IsLinked = 108,
         IsLink = IsLinked,
         HasAnnotations = 109,
@@ -302,5 +299,8 @@ namespace Obnevio.RepositoryAccess
         COLOR = Color,
         LinkTo = 116,
         LINKTO = LinkTo,
+        Type = 117,
+        FileSize = 118,
+        ToBeDeleted = 119,
     }
 }
