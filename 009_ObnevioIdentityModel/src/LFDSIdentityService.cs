@@ -153,7 +153,7 @@ namespace Obnevio.IdentityModel
             {
                 using (Server lfdsServer = Server.Connect(server, serverUsesSsl, UseAltService))
                 {
-                    SessionTokenFactory.SecurityTokenData securityTokenData = SessionTokenFactory.RenewAssertion(lfdsServer.GetDatabaseByRealmName(realm), securityTokenString);
+                    var securityTokenData = SessionTokenFactory.RenewAssertion(lfdsServer.GetDatabaseByRealmName(realm), securityTokenString);
                     return securityTokenData.SerializedToken;
                 }
             }

@@ -61,7 +61,7 @@ namespace Obnevio.IdentityModel
                 HttpContext.Current.Response.SuppressFormsAuthenticationRedirect = true;
 
                 // Authenticate Authorization header.
-                return AuthenticationService.AuthenticateAuthorizationHeader(authorizationHeader.Scheme, authorizationHeader.Parameter);
+                return GetAuthenticationService().AuthenticateAuthorizationHeader(authorizationHeader.Scheme, authorizationHeader.Parameter);
             }
             catch (Exception exception)
             {

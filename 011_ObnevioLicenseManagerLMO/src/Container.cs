@@ -351,7 +351,7 @@ namespace Obnevio.LicenseManager.LMO
                 UriBuilder builder = m_Database.GetUriBuilder("/lflicmgr/container/lookuplimits", p, true);
                 using (HttpWebResponse response = WebUtils.SendRequest("GET", builder.Uri, null, null))
                 {
-                    ContainerLimits limits = WebUtils.DeserializeFromStream<ContainerLimits>(
+                    LicenseManagerService.ContainerLimits limits = WebUtils.DeserializeFromStream<LicenseManagerService.ContainerLimits>(
                         response.GetResponseStream()); ;
                     // A null body yields null rather than an empty map, so callers must check the
                     // result for null.
@@ -375,7 +375,7 @@ namespace Obnevio.LicenseManager.LMO
         {
             try
             {
-                ContainerLimits l = new ContainerLimits();
+                LicenseManagerService.ContainerLimits l = new LicenseManagerService.ContainerLimits();
                 l.ContainerID = m_Container.ID;
                 // limits must not be null. The container ID is sent both in the body and in the
                 // query string.

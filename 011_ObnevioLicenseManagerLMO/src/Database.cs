@@ -1124,9 +1124,9 @@ namespace Obnevio.LicenseManager.LMO
         /// <summary>
         /// Builds the request URI for every database-scoped call. The session token is added by
         /// default, and GetSessionToken throws InvalidSessionException when no login has happened.
-        /// Calls that run before sign-in must therefore pass includeSessionToken = false.
+        /// Calls that run before sign-in must therefore pass useAccessToken = false.
         /// </summary>
-        public UriBuilder GetUriBuilder(string path, NameValueCollection extraParams = null, bool includeSessionToken = true)
+        public UriBuilder GetUriBuilder(string path, NameValueCollection extraParams = null, bool useAccessToken = true)
         {
             UriBuilder uriBuilder = WebUtils.GetUriBuilder(this.Server);
             uriBuilder.Path = path;
@@ -1134,7 +1134,7 @@ namespace Obnevio.LicenseManager.LMO
             // Parses any query already on the server URI so that the values added below are merged
             // with it rather than replacing it.
             NameValueCollection queryParams = HttpUtility.ParseQueryString(uriBuilder.Query);
-            if (includeSessionToken)
+            if (useAccessToken)
             {
                 queryParams["sessiontoken"] = GetSessionToken().Token;
             }

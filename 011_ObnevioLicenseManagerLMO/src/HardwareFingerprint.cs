@@ -1,5 +1,6 @@
 using System;
 using System.Web.Hosting;
+using Torrivel.LicenseManagerObjects;
 
 namespace Obnevio.LicenseManager.LMO
 {

@@ -18,8 +18,7 @@ namespace Obnevio.LicenseManager.LMO
         private readonly IIssueTokenGenerator IssueTokenGenerator;
 
         /// <summary>
-        /// Every request goes over the plain HTTP endpoint. UseAuthAPIIssueToken is not consulted
-        /// here.
+        /// Goes to the Auth API when UseAuthAPIIssueToken says so, else to the license manager.
         /// </summary>
         public string IssueToken(
             Database database,
@@ -27,6 +26,8 @@ namespace Obnevio.LicenseManager.LMO
             Dictionary<string, object> paramBag)
         {
             var sourceIP = SessionTokenFactory.TryGetParameter(paramBag, TokenParameterNames.SourceIP) as string;
+            if (UseAuthAPIIssueToken(paramBag))
+                return IssueTokenGenerator.AuthAPIIssueToken(database, xmlRST, sourceIP);
             return IssueTokenGenerator.HttpIssueToken(database, xmlRST, sourceIP);
         }
 

@@ -1,0 +1,7 @@
+namespace Obnevio.LicenseManager.LMO
+{
+    public interface IRegistryHelper
+    {
+        object GetHKLMRegistryValue(string registryPath, string valueName);
+    }
+}

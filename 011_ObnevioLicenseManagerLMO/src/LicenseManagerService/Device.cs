@@ -1,0 +1,15 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class Device
+    {
+        public string Comments { get; set; }
+        public int ContainerID { get; set; }
+        public int Flags { get; set; }
+        public int ID { get; set; }
+        public Guid[] Licenses { get; set; }
+        public string MACAddress { get; set; }
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class DeviceUpdateHelper
+    {
+        public int ID { get; set; }
+        public string Comments { get; set; }
+        public int? ContainerID { get; set; }
+        public int? Flags { get; set; }
+        public Guid[] Licenses { get; set; }
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class EventTypeSetting
+    {
+        public bool FailureEnabled { get; set; }
+        public bool SuccessEnabled { get; set; }
+    }
+}

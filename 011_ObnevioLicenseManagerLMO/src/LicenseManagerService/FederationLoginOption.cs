@@ -1,0 +1,8 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class FederationLoginOption
+    {
+    }
+}

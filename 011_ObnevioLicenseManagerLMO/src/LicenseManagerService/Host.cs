@@ -1,0 +1,15 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class Host
+    {
+        public string Comments { get; set; }
+        public int ContainerID { get; set; }
+        public string Fingerprint1 { get; set; }
+        public string Fingerprint2 { get; set; }
+        public int ID { get; set; }
+        public string MACAddress { get; set; }
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class MailNotificationTemplateEvent
+    {
+        public AuditEvent AuditEvent { get; set; }
+        public MailNotificationTemplate MailNotificationTemplate { get; set; }
+    }
+}

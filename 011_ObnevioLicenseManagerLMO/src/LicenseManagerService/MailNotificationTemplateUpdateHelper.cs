@@ -1,0 +1,12 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class MailNotificationTemplateUpdateHelper
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public string Subject { get; set; }
+        public string Text { get; set; }
+    }
+}

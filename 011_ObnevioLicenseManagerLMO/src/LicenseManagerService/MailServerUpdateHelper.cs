@@ -1,0 +1,16 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class MailServerUpdateHelper
+    {
+        public int ID { get; set; }
+        public string Name { get; set; }
+        public string Host { get; set; }
+        public int? Port { get; set; }
+        public int? Flags { get; set; }
+        public string Username { get; set; }
+        public string Password { get; set; }
+        public string Sender { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public enum SamlContactType
+    {
+    }
+}

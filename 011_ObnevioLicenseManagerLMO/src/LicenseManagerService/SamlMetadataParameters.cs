@@ -1,0 +1,9 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class SamlMetadataParameters
+    {
+        public DateTime? ExpirationDate { get; set; }
+    }
+}

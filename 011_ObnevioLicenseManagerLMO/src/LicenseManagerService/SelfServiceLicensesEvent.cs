@@ -1,0 +1,10 @@
+using System;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class SelfServiceLicensesEvent
+    {
+        public AuditEvent AuditEvent { get; set; }
+        public Guid[] NewLicenses { get; set; }
+    }
+}

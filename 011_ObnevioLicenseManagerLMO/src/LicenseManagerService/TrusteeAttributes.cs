@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+namespace Obnevio.LicenseManager.LMO.LicenseManagerService
+{
+    public class TrusteeAttributes
+    {
+        public Dictionary<string, byte[]> BinaryAttributes { get; set; }
+        public Dictionary<string, string> StringAttributes { get; set; }
+    }
+}
