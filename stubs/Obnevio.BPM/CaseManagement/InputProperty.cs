@@ -1,0 +1,10 @@
+// Stand-in for the BPM server client SDK: an input of a case plan execution.
+namespace Obnevio.BPM.CaseManagement
+{
+    public class InputProperty
+    {
+        public string Name { get; set; }
+        public string Type { get; set; }
+        public object Value { get; set; }
+    }
+}

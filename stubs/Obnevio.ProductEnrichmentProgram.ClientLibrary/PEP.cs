@@ -1,0 +1,39 @@
+// Stand-in for the product usage reporting client: usage reporting is a service not here, so the program stays off and events are not recorded.
+namespace Obnevio.ProductEnrichmentProgram.ClientLibrary
+{
+    public class PEP
+    {
+        public enum ApplicationCode
+        {
+            WebAccess
+        }
+
+        private PEP(PEPParameters parameters)
+        {
+            Parameters = parameters;
+        }
+
+        public static PEP Current { get; private set; }
+
+        public PEPParameters Parameters { get; private set; }
+
+        /// <summary>Whether the customer takes part; no reporting service is here, so never.</summary>
+        public bool Enabled { get; private set; }
+
+        public static void Initialize(PEPParameters parameters)
+        {
+            Current = new PEP(parameters);
+        }
+
+        /// <summary>Takes part or not as the machine's settings say; with no reporting service, it stays off.</summary>
+        public void ControlFromRegistry()
+        {
+            Enabled = false;
+        }
+
+        /// <summary>Records an event while the program is on; it is never on here.</summary>
+        public void LogEvent(string name, int value, bool flag, string data)
+        {
+        }
+    }
+}

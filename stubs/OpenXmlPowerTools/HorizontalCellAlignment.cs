@@ -1,0 +1,10 @@
+// Stand-in for the OpenXmlPowerTools library: the horizontal alignments of a cell.
+namespace OpenXmlPowerTools
+{
+    public enum HorizontalCellAlignment
+    {
+        Left,
+        Center,
+        Right
+    }
+}
