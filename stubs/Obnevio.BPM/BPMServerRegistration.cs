@@ -6,24 +6,18 @@ namespace Obnevio.BPM
 {
     public class BPMServerRegistration
     {
+        private readonly string m_serverUri;
+
         public BPMServerRegistration(string serverUri, string accountId, string userName, string password, bool isSecure)
         {
-            ServerUri = serverUri;
-            AccountId = accountId;
-            UserName = userName;
-            IsSecure = isSecure;
+            m_serverUri = serverUri;
         }
-
-        public string ServerUri { get; private set; }
-        public string AccountId { get; private set; }
-        public string UserName { get; private set; }
-        public bool IsSecure { get; private set; }
 
         /// <summary>No BPM server is here: every request fails with this error.</summary>
         internal Task<T> Unavailable<T>()
         {
             var result = new TaskCompletionSource<T>();
-            result.SetException(new InvalidOperationException("No BPM server is available at " + ServerUri + "."));
+            result.SetException(new InvalidOperationException("No BPM server is available at " + m_serverUri + "."));
             return result.Task;
         }
     }

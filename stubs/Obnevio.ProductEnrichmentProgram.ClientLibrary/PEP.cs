@@ -8,27 +8,16 @@ namespace Obnevio.ProductEnrichmentProgram.ClientLibrary
             WebAccess
         }
 
-        private PEP(PEPParameters parameters)
-        {
-            Parameters = parameters;
-        }
-
         public static PEP Current { get; private set; }
-
-        public PEPParameters Parameters { get; private set; }
-
-        /// <summary>Whether the customer takes part; no reporting service is here, so never.</summary>
-        public bool Enabled { get; private set; }
 
         public static void Initialize(PEPParameters parameters)
         {
-            Current = new PEP(parameters);
+            Current = new PEP();
         }
 
         /// <summary>Takes part or not as the machine's settings say; with no reporting service, it stays off.</summary>
         public void ControlFromRegistry()
         {
-            Enabled = false;
         }
 
         /// <summary>Records an event while the program is on; it is never on here.</summary>

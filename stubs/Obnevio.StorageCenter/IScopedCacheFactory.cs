@@ -3,6 +3,5 @@ namespace Obnevio.StorageCenter
 {
     public interface IScopedCacheFactory
     {
-
     }
 }

@@ -3,13 +3,13 @@ namespace Obnevio.StorageCenter
 {
     public class StorageCenter
     {
+        private readonly StorageHub m_hub;
+        private readonly StorageContext m_context;
+
         public StorageCenter(StorageHub hub, StorageContext context)
         {
-            Hub = hub;
-            Context = context;
+            m_hub = hub;
+            m_context = context;
         }
-
-        public StorageHub Hub { get; private set; }
-        public StorageContext Context { get; private set; }
     }
 }

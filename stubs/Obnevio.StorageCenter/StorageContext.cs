@@ -3,13 +3,14 @@ namespace Obnevio.StorageCenter
 {
     public class StorageContext
     {
+        private readonly EventHandlerLogger m_logger;
+
         public StorageContext(EventHandlerLogger logger)
         {
-            Logger = logger;
+            m_logger = logger;
             MinLogLevel = LogLevel.Informational;
         }
 
-        public EventHandlerLogger Logger { get; private set; }
         public LogLevel MinLogLevel { get; set; }
     }
 }

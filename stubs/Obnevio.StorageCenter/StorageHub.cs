@@ -3,11 +3,11 @@ namespace Obnevio.StorageCenter
 {
     public class StorageHub
     {
+        private readonly StorageCenterParameter m_parameter;
+
         public StorageHub(StorageCenterParameter parameter)
         {
-            Parameter = parameter;
+            m_parameter = parameter;
         }
-
-        public StorageCenterParameter Parameter { get; private set; }
     }
 }

@@ -3,7 +3,6 @@ namespace Amazon.AutoScaling.Model
 {
     public class AutoScalingInstanceDetails
     {
-        public string InstanceId { get; set; }
         public string AutoScalingGroupName { get; set; }
     }
 }

@@ -3,6 +3,5 @@ namespace Amazon.AutoScaling.Model
 {
     public class SetInstanceProtectionResponse
     {
-
     }
 }

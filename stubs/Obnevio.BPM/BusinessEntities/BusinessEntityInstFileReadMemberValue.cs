@@ -3,7 +3,5 @@ namespace Obnevio.BPM.BusinessEntities
 {
     public class BusinessEntityInstFileReadMemberValue
     {
-        public string FileName { get; set; }
-        public string Identifier { get; set; }
     }
 }

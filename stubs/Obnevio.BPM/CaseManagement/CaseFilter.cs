@@ -3,11 +3,11 @@ namespace Obnevio.BPM.CaseManagement
 {
     public class CaseFilter
     {
+        private readonly string m_query;
+
         public CaseFilter(string query)
         {
-            Query = query;
+            m_query = query;
         }
-
-        public string Query { get; private set; }
     }
 }

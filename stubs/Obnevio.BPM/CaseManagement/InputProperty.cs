@@ -3,8 +3,5 @@ namespace Obnevio.BPM.CaseManagement
 {
     public class InputProperty
     {
-        public string Name { get; set; }
-        public string Type { get; set; }
-        public object Value { get; set; }
     }
 }

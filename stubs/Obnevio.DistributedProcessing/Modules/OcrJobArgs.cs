@@ -12,9 +12,6 @@ namespace Obnevio.DistributedProcessing.Modules.OcrLfEntryModuleInterface
         public OcrEngineOptions OcrEngineOptions { get; set; }
         public LfsConnectionArgs LfsConnectionArgs { get; set; }
 
-        /// <summary>The entries with their pages; a null range stands for every page.</summary>
-        public IEnumerable<KeyValuePair<int, PageNumberRange>> Entries { get { return m_entries; } }
-
         public void AddEntry(IEnumerable<int> entryIds)
         {
             foreach (int id in entryIds)

@@ -5,14 +5,15 @@ namespace Obnevio.StorageCenter.Dynamo
 {
     public class DynamoPersistentStorageFactory : IPersistentStorageFactory
     {
+        private readonly AmazonDynamoDBClient m_client;
+        private readonly string m_tableName;
+
         public DynamoPersistentStorageFactory(AmazonDynamoDBClient client, string tableName)
         {
-            Client = client;
-            TableName = tableName;
+            m_client = client;
+            m_tableName = tableName;
         }
 
-        public AmazonDynamoDBClient Client { get; private set; }
-        public string TableName { get; private set; }
         public StorageTech Tech { get { return StorageTech.Dynamo; } }
     }
 }

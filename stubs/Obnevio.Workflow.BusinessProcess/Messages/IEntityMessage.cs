@@ -6,7 +6,6 @@ namespace Obnevio.Workflow.BusinessProcess.Messages
     public interface IEntityMessage
     {
         EntityMessageType Type { get; }
-        long JournalId { get; }
         DateTime JournalTimeStamp { get; }
     }
 }

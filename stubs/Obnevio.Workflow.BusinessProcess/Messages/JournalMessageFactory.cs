@@ -19,7 +19,7 @@ namespace Obnevio.Workflow.BusinessProcess.Messages
                 DateTime? end = (DateTime?)step.Attribute("End");
                 return new StepMessage
                 {
-                    Type = EntityMessageType.Step, JournalId = id, JournalTimeStamp = stamp,
+                    Type = EntityMessageType.Step, JournalTimeStamp = stamp,
                     StepName = (string)step.Attribute("Name") ?? "",
                     StartTime = (DateTime?)step.Attribute("Start") ?? stamp,
                     HasEndTime = end.HasValue,
@@ -33,18 +33,17 @@ namespace Obnevio.Workflow.BusinessProcess.Messages
                 XElement status = XElement.Parse(text);
                 return new StatusMessage
                 {
-                    Type = EntityMessageType.Status, JournalId = id, JournalTimeStamp = stamp,
+                    Type = EntityMessageType.Status, JournalTimeStamp = stamp,
                     OldStatus = (string)status.Attribute("Old") ?? "",
                     NewStatus = (string)status.Attribute("New") ?? ""
                 };
             }
-            return new StatusMessage { Type = EntityMessageType.Other, JournalId = id, JournalTimeStamp = stamp };
+            return new StatusMessage { Type = EntityMessageType.Other, JournalTimeStamp = stamp };
         }
 
         private class StepMessage : IEntityStepMessage
         {
             public EntityMessageType Type { get; set; }
-            public long JournalId { get; set; }
             public DateTime JournalTimeStamp { get; set; }
             public string StepName { get; set; }
             public DateTime StartTime { get; set; }
@@ -57,7 +56,6 @@ namespace Obnevio.Workflow.BusinessProcess.Messages
         private class StatusMessage : IStatusUpdateMessage
         {
             public EntityMessageType Type { get; set; }
-            public long JournalId { get; set; }
             public DateTime JournalTimeStamp { get; set; }
             public string OldStatus { get; set; }
             public string NewStatus { get; set; }

@@ -1,6 +1,5 @@
 // Stand-in for the distributed processing client SDK: a set of page numbers written as "1-3,5".
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Obnevio.DistributedProcessing.Common.Collections
 {
@@ -11,8 +10,6 @@ namespace Obnevio.DistributedProcessing.Common.Collections
         private PageNumberRange()
         {
         }
-
-        public IEnumerable<KeyValuePair<int, int>> Ranges { get { return m_ranges; } }
 
         /// <summary>
         /// Reads comma separated page numbers and ranges ("2-4"); with allowOpenEnded, "5-" runs to the
@@ -40,11 +37,6 @@ namespace Obnevio.DistributedProcessing.Common.Collections
             }
             range = result;
             return true;
-        }
-
-        public override string ToString()
-        {
-            return string.Join(",", m_ranges.Select(r => r.Key == r.Value ? r.Key.ToString() : r.Key + "-" + (r.Value == int.MaxValue ? "" : r.Value.ToString())));
         }
     }
 }

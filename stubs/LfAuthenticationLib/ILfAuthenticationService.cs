@@ -1,0 +1,7 @@
+// Stand-in for the repository authentication COM library: its service interface, which the web app only names.
+namespace LfAuthenticationLib
+{
+    public interface ILfAuthenticationService
+    {
+    }
+}
