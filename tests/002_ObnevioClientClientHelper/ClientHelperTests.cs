@@ -48,7 +48,7 @@ namespace Obnevio.Tests.ClientHelper
 
         HelperConnection StartHelper()
         {
-            return new HelperConnection(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ClientHelper.exe"), new Dictionary<string, string>
+            return new HelperConnection(ServerProcess.Program("002_ObnevioClientClientHelper", "ClientHelper.exe"), new Dictionary<string, string>
             {
                 { "OBNEVIO_REPOSITORY_STORE", Path.Combine(m_temp, "store") },
                 { "OBNEVIO_DIRECTORY_SERVER", m_servers.Directory.Url },

@@ -34,6 +34,16 @@ namespace Obnevio.Tests.Support
             WaitForPort(Port);
         }
 
+        /// <summary>
+        /// A program of the build in its own output folder, so that it runs with the libraries it
+        /// was built with (the test folder holds those of every part at once).
+        /// </summary>
+        public static string Program(string projectFolder, string fileName, [System.Runtime.CompilerServices.CallerFilePath] string thisFile = "")
+        {
+            string root = System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(thisFile), "..", ".."));
+            return System.IO.Path.Combine(root, projectFolder, "bin", "Debug", fileName);
+        }
+
         public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
