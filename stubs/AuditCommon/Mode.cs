@@ -8,5 +8,12 @@ namespace AuditCommon.Settings
         Enterprise,
         Shared,
         LFOEMAddOn,
+        // the report site's names
+        OnPremise,
+        Trial,
+        HCI,
+        SINGLE,
+        MULTI,
+        IsAcs,
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace AuditRemoting
 {
-    public class AbsoluteDate : DatePoint
+    public class AbsoluteDate : DateEndPoint
     {
         public readonly DateTime Date;
 

@@ -15,11 +15,11 @@ namespace AuditRemoting
         {
         }
 
-        public DateRange(DatePoint start, DatePoint end) : this(System.Guid.NewGuid().ToString(), start, end)
+        public DateRange(DateEndPoint start, DateEndPoint end) : this(System.Guid.NewGuid().ToString(), start, end)
         {
         }
 
-        public DateRange(string id, DatePoint start, DatePoint end)
+        public DateRange(string id, DateEndPoint start, DateEndPoint end)
         {
             Id = id;
             Absolute = start is AbsoluteDate;
@@ -43,15 +43,15 @@ namespace AuditRemoting
 
         /// <summary>A relative bound counts from today, so both bounds share one day.</summary>
         [XmlIgnore]
-        public DateTime? Start
+        public DateEndPoint Start
         {
-            get { return Absolute ? StartDate : DateTime.Today.AddTicks(StartOffsetTicks); }
+            get { return Absolute ? (DateEndPoint)new AbsoluteDate(StartDate) : new RelativeDate(TimeSpan.FromTicks(StartOffsetTicks)); }
         }
 
         [XmlIgnore]
-        public DateTime? End
+        public DateEndPoint End
         {
-            get { return Absolute ? EndDate : DateTime.Today.AddTicks(EndOffsetTicks); }
+            get { return Absolute ? (DateEndPoint)new AbsoluteDate(EndDate) : new RelativeDate(TimeSpan.FromTicks(EndOffsetTicks)); }
         }
     }
 }

@@ -5,7 +5,7 @@ using AuditCommon;
 
 namespace AuditRemoting
 {
-    public class Directories : IActiveDirectory, IObnevioDirectory
+    public partial class Directories : IActiveDirectory, IObnevioDirectory
     {
         public List<string> GetDomainList()
         {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace AuditRemoting
 {
-    public interface IActiveDirectory
+    public partial interface IActiveDirectory
     {
         List<string> GetDomainList();
         List<Dictionary<string, object>> SearchByString(string domain, bool users, bool groups, string text);

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace AuditRemoting
 {
-    public interface IConfig
+    public partial interface IConfig
     {
         DBMSType DbmsType { get; }
         ConfigInfo[] GetRepositories();

@@ -3,7 +3,7 @@ using System;
 
 namespace AuditRemoting
 {
-    public class RelativeDate : DatePoint
+    public class RelativeDate : DateEndPoint
     {
         public readonly TimeSpan Offset;
 
@@ -15,6 +15,12 @@ namespace AuditRemoting
         public override DateTime Resolve(DateTime now)
         {
             return now + Offset;
+        }
+
+        /// <summary>An offset of zero is "now".</summary>
+        public override int CompareToNow()
+        {
+            return Offset.CompareTo(TimeSpan.Zero);
         }
     }
 }

@@ -35,9 +35,13 @@ namespace ComponentArt.Web.UI
             get { return ClientID; }
         }
 
+        private int? m_recordCount;
+
+        /// <summary>The rows bound, unless the page sets the count (of all pages).</summary>
         public int RecordCount
         {
-            get { return Items.Count; }
+            get { return m_recordCount ?? Items.Count; }
+            set { m_recordCount = value; }
         }
 
         /// <summary>Takes the rows of a DataTable, or of the first table of a DataSet.</summary>

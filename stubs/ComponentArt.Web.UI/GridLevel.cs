@@ -7,9 +7,9 @@ namespace ComponentArt.Web.UI
     {
         public GridLevel()
         {
-            Columns = new List<GridColumn>();
+            Columns = new GridColumnCollection();
         }
 
-        public List<GridColumn> Columns { get; private set; }
+        public GridColumnCollection Columns { get; private set; }
     }
 }

@@ -13,7 +13,6 @@ using System.Runtime.InteropServices;
 using AuditRemoting;
 using System.Reflection;
 using ADTrustee = AuditRemoting.ADTrustee;
-using RemoteRecord = AuditRemoting.RemoteRecord;
 
 namespace WebAuditReport {
     public class PathDisplayFilter : DisplayFilter {

@@ -63,31 +63,31 @@ namespace WebAuditReport
 					switch (value)
 					{
 						case 0:
-							return WebAuditReport.Resources.LocalizeStrings.AUDITEVT_CHANGE_GROUP_MEMBERSHIP_JOIN_GRP;
+							return Resources.LocalizeStrings.AUDITEVT_CHANGE_GROUP_MEMBERSHIP_JOIN_GRP;
 						case 1:
-							return WebAuditReport.Resources.LocalizeStrings.AUDITEVT_CHANGE_GROUP_MEMBERSHIP_LEAVE_GRP;
+							return Resources.LocalizeStrings.AUDITEVT_CHANGE_GROUP_MEMBERSHIP_LEAVE_GRP;
 					}
 					break;
 				case EventType.AUDITEVT_WIN_ACCT_TRUSTEE_ASSOC:
 					switch (value)
 					{
 						case 4:
-							return WebAuditReport.Resources.LocalizeStrings.AUDITEVT_WIN_ACCT_TRUSTEE_ASSOC_ASSC_WIN_ACCT;
+							return Resources.LocalizeStrings.AUDITEVT_WIN_ACCT_TRUSTEE_ASSOC_ASSC_WIN_ACCT;
 						case 5:
-							return WebAuditReport.Resources.LocalizeStrings.AUDITEVT_WIN_ACCT_TRUSTEE_ASSOC_DIS_WIN_ACCT;
+							return Resources.LocalizeStrings.AUDITEVT_WIN_ACCT_TRUSTEE_ASSOC_DIS_WIN_ACCT;
 					}
 					break;
 				case EventType.AUDITEVT_WINDOWS_AUTHENTICATION:
 					switch (value)
 					{
 						case 0:
-							return WebAuditReport.Resources.LocalizeStrings.AUDITEVT_WINDOWS_AUTHENTICATION_GRANT;
+							return Resources.LocalizeStrings.AUDITEVT_WINDOWS_AUTHENTICATION_GRANT;
 						case 1:
-							return WebAuditReport.Resources.LocalizeStrings.AUDITEVT_WINDOWS_AUTHENTICATION_DENY;
+							return Resources.LocalizeStrings.AUDITEVT_WINDOWS_AUTHENTICATION_DENY;
 						case 2:
-							return WebAuditReport.Resources.LocalizeStrings.AUDITEVT_WINDOWS_AUTHENTICATION_REVOKE_GRANT;
+							return Resources.LocalizeStrings.AUDITEVT_WINDOWS_AUTHENTICATION_REVOKE_GRANT;
 						case 3:
-							return WebAuditReport.Resources.LocalizeStrings.AUDITEVT_WINDOWS_AUTHENTICATION_REVOKE_DENY;
+							return Resources.LocalizeStrings.AUDITEVT_WINDOWS_AUTHENTICATION_REVOKE_DENY;
 					}
 					break;
 				default:

@@ -1,5 +1,5 @@
 using System;
-using WebAuditReport.Resources;
+using Resources;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using WebAuditReport.TimezoneConverter;

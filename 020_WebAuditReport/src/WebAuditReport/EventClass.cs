@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using AuditCommon.Generated.Ds;
 
 namespace WebAuditReport
 {
@@ -700,10 +699,10 @@ namespace WebAuditReport
         public static string CommonGroupID = "COMMON";
 
 
-        private static string XmlDataSetFile = "App_Data\\webaudit.xml";
-        private static string XmlCloudDataSetFile = "App_Data\\webaudit_cloud.xml";
+        private static string XmlDataSetFile = "App_Data/webaudit.xml";
+        private static string XmlCloudDataSetFile = "App_Data/webaudit_cloud.xml";
 
-        public static string audit_table_path = "App_Data\\audit_tables";
+        public static string audit_table_path = "App_Data/audit_tables";
 
         // for report column
         public static int DefaultReportColumnWidth = 150;

@@ -4,7 +4,7 @@ using System.Linq;
 using ComponentArt.Web.UI;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using WebAuditReport.Resources;
+using Resources;
 
 namespace WebAuditReport
 {

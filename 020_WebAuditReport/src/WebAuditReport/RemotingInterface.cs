@@ -21,7 +21,7 @@ namespace WebAuditReport
         }
 
         /// <summary>
-        /// Both plain and CBO SQL Server count as SQL Server; each read asks the configuration
+        /// SQL Server and SQL Server Express both count as SQL Server; each read asks the configuration
         /// again.
         /// </summary>
         public static bool DatabaseIsSQL
@@ -29,7 +29,7 @@ namespace WebAuditReport
             get
             {
                 DBMSType currType = Client.GetConfiguration().DbmsType;
-                return (currType == DBMSType.SQLSERVER || currType == DBMSType.CBO_SQLSERVER);
+                return (currType == DBMSType.SQLS || currType == DBMSType.SQLE);
             }
         }
 

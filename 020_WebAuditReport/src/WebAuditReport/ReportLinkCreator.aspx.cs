@@ -17,13 +17,10 @@ namespace WebAuditReport
         protected void Page_Load(object sender, EventArgs e)
         {            
             string repo = "repo=" + param.SelAuditRepository;
-            // Stays 0 when the browser offset is unknown, so the link then carries timeOffset=0.
+            // The browser's offset from UTC, in hours.
             double timeOffSet = 0.0;
             
-            if (param.TimezoneSettings.BrowserTimezoneOffset != null)
-            {
-                timeOffSet = ((DateTimeOffset)param.TimezoneSettings.BrowserTimezoneOffset).Offset.TotalHours;
-            }
+            timeOffSet = param.TimezoneSettings.BrowserTimezoneOffset;
             
             string timezoneOffSet = "&timeOffset=" + timeOffSet;
 

@@ -10,7 +10,6 @@ using System.Security.Cryptography;
 
 using AuditCommon;
 
-using AuditData;
 
 namespace WebAuditReport
 {

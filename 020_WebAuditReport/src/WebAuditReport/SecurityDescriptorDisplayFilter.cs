@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using WebAuditReport;
 using AuditRemoting;
-using LocalizeStrings = WebAuditReport.Resources.LocalizeStrings;
+using LocalizeStrings = Resources.LocalizeStrings;
 using System.Security.AccessControl;
 
 namespace WebAuditReport

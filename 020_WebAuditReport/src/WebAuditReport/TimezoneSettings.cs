@@ -5,6 +5,15 @@ namespace WebAuditReport
 {
     public class TimezoneSettings
     {
+        // Display modes: times shown in UTC, in the server's zone, at the browser's offset, at a
+        // chosen offset, or (from TIMEZONE_SYSTEM_BASE on) in the system time zone of that index.
+        public const int TIMEZONE_NOT_SET = -1;
+        public const int TIMEZONE_UTC_DISPLAY_MODE = 0;
+        public const int TIMEZONE_SERVER_DISPLAY_MODE = 1;
+        public const int TIMEZONE_BROWSER_DISPLAY_MODE = 2;
+        public const int TIMEZONE_CUSTOM_DISPLAY_MODE = 3;
+        public const int TIMEZONE_SYSTEM_BASE = 100;
+
         public TimezoneSettings()
         {
             m_browserTimezoneOffset= System.TimeZone.CurrentTimeZone.GetUtcOffset(System.DateTime.Now ).TotalHours;

@@ -5,16 +5,13 @@ using System.Linq;
 using System.Web;
 using System.Web.UI;
 using System.IO;
-using Microsoft.IdentityModel.Web;
-using Microsoft.IdentityModel.Configuration;
 using AuditCommon;
-using WebAuditReport.DateRangePickerCtrl;
+using AuditRemoting;
 using WebAuditReport.QueryableDataCtrl;
-using Fenverel.Support.TimeZoneMgnt;
+using Crankedup.Support.TimeZoneMgnt;
 using WebAuditReport.TimezoneConverter;
 using WebAuditReport.ChartControl;
 using System.Web.Services;
-using Fenverel.Support;
 
 namespace WebAuditReport
 {
@@ -304,14 +301,9 @@ namespace WebAuditReport
 							Operand op = new Operand(interval.uid, interval.Serialize());
 							// Matching on id replaces an operand that has the same uid instead of
 							// adding a second one.
-							int idx = crit.Operands.FindIndex(o => o.id == op.id);
-							if (idx < 0)
+							if (!crit.ModifyOperand(op.id, op.val))
 							{
 								crit.AddOperand(op);
-							}
-							else
-							{
-								crit.Operands[idx] = op;
 							}
 						}
 					}
@@ -685,9 +677,9 @@ namespace WebAuditReport
 				//check system time zone from windows system time zone settings
 				for (int i = TimeZoneHelper.SystemTimeZones.Length - 1; i >= 0; i--)
 				{
-					Fenverel.Support.TimeZoneMgnt.TimeZoneInfo vszi = TimeZoneHelper.SystemTimeZones[i];
-					if (vszi.TimeZoneStruct.Bias == -offset.winterOffset
-						&& vszi.TimeZoneStruct.DaylightBias == offset.winterOffset - offset.summerOffset) //-10h, -9h
+					Crankedup.Support.TimeZoneMgnt.TimeZoneInfo vszi = TimeZoneHelper.SystemTimeZones[i];
+					if (vszi.tziStruct.Bias == -offset.winterOffset
+						&& vszi.tziStruct.DaylightBias == offset.winterOffset - offset.summerOffset) //-10h, -9h
 					{
 						//Update time offset data
 						bChanged = (param.TimezoneSettings.TimezoneDisplayMode != i + 100);

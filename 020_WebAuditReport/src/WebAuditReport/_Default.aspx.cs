@@ -7,10 +7,9 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using ComponentArt.Web.UI;
-using Microsoft.IdentityModel.Claims;
 using AuditRemoting;
 using AuditCommon;
-using WebAuditReport.Resources;
+using Resources;
 using System.Diagnostics;
 using System.Web.Script.Serialization;
 
@@ -35,7 +34,7 @@ namespace WebAuditReport
             base.Page_Init(sender, e);
             Response.Cache.SetCacheability(HttpCacheability.Server);
 
-            dataSourcePanel.Visible = AuditPage.AuditMode == Settings.Mode.OnPremise;
+            dataSourcePanel.Visible = AuditMode == AuditCommon.Settings.Mode.OnPremise;
         }
 
         protected void NewReport_Click(object sender, EventArgs e)
@@ -160,7 +159,7 @@ namespace WebAuditReport
             var isShared = (bool)dict["shared"];
             var reportPath = (string)dict["reportPath"];
 
-            if(AuditMode == Settings.Mode.Trial)
+            if(AuditMode == AuditCommon.Settings.Mode.Trial)
             {
                 param.SelAuditRepository = PermissionHelper.GetRepositoriesForCurrentUser(Context).First();
             }

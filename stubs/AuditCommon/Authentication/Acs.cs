@@ -4,7 +4,7 @@ using System.Web;
 
 namespace AuditCommon.Authentication
 {
-    public class Acs : SSO
+    public partial class Acs : SSO
     {
         public Acs(HttpContext context) : base(context)
         {

@@ -7,7 +7,7 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
-using WebAuditReport.Resources;
+using Resources;
 using AuditRemoting;
 using System.Globalization;
 

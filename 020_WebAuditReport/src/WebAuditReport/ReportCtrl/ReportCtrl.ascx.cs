@@ -795,9 +795,9 @@ namespace WebAuditReport.ReportCtrl
             // empty string, so later entries keep their index.
             sb.AppendFormat("{0} = [", jsVariableName);
             bool bFirst = true;
-            foreach (AuditCommon.EventType type in ((AuditCommon.EventType[])Enum.GetValues(typeof(AuditCommon.EventType))))
+            foreach (EventType type in ((EventType[])Enum.GetValues(typeof(EventType))))
             {
-                AuditCommon.EventTypeInfo eti = page.param.DataDescriptor.em.FindEventType(type);
+                EventTypeInfo eti = page.param.DataDescriptor.em.FindEventType(type);
                 String typeName = String.Empty;
                 if (eti != null)
                 {
@@ -894,7 +894,7 @@ namespace WebAuditReport.ReportCtrl
                 // "All" is added after the items already declared on the control, so with a page
                 // size of 0 the last item is the one selected. Any other size must match an
                 // existing item's value.
-                ItemsPerPage.Items.Add(new ListItem(WebAuditReport.Resources.LocalizeStrings.ALL, "0"));
+                ItemsPerPage.Items.Add(new ListItem(Resources.LocalizeStrings.ALL, "0"));
                 if (page.param.PageSize == 0)
                     ItemsPerPage.SelectedIndex = ItemsPerPage.Items.Count - 1;
                 else

@@ -11,7 +11,6 @@ using ComponentArt.Web.UI;
 
 using AuditCommon.Settings;
 
-using AuditData;
 
 namespace WebAuditReport.TrusteePickerCtrl
 {
