@@ -17,7 +17,8 @@ namespace Crankedup.Support.TimeZoneMgnt
             {
                 Bias = -(int)offset.TotalMinutes,
                 StandardName = zone.StandardName,
-                DaylightName = zone.DaylightName,
+                // as in Windows, a zone without daylight time names its standard time here too
+                DaylightName = zone.SupportsDaylightSavingTime && !string.IsNullOrEmpty(zone.DaylightName) ? zone.DaylightName : zone.StandardName,
                 DaylightBias = zone.SupportsDaylightSavingTime ? -60 : 0,
             };
         }

@@ -24,15 +24,16 @@ namespace WebAuditReport
         {
             base.Page_Init(sender, e);
             Response.Cache.SetCacheability(HttpCacheability.NoCache);
+        }
+
+        /// <summary>Runs before the controls load: the report (named by the posted ReportGuidControl on a postback) is known here.</summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
             // A report opened by its link alone (no report in the session yet) takes the repository from the link.
             string repository = Request.QueryString["repo"];
             if (string.IsNullOrEmpty(param.SelAuditRepository) && !string.IsNullOrEmpty(repository))
                 param.SelAuditRepository = repository;
             ReportCtrl1.RepositoryName = param.SelAuditRepository;
-        }
-
-        protected void Page_Load(object sender, EventArgs e)
-        {
             RepositoryName.Text = HttpUtility.HtmlEncode(param.SelAuditRepository);
         }
 

@@ -12,7 +12,7 @@ namespace WebAuditReport
     public static class ReportManager
     {
         // Template storage, moved to AppData folders
-        static string default_path = Global.AppPath + @"App_Data\report_templates\";
+        static string default_path = Global.AppPath + "App_Data/report_templates/";
         const string SharedFolder = "public";
 
         // The multiusage version of Save_Report
@@ -21,7 +21,7 @@ namespace WebAuditReport
             // Sanitize username (replace "\" with ".")
             string username_local = username.Replace(@"\", ".");
             // If report is shared, place in shared report folder.  If not, place into user's folder.
-            string reportFolder = (shared) ? default_path + SharedFolder + @"\" : default_path + username_local + @"\";
+            string reportFolder = (shared) ? default_path + SharedFolder + "/" : default_path + username_local + "/";
             if (!Directory.Exists(reportFolder))
                 Directory.CreateDirectory(reportFolder);
 
@@ -294,8 +294,8 @@ namespace WebAuditReport
         {
             XmlReaderSettings settings = new XmlReaderSettings();
             string reportDefinitionPath = reportFile;
-            if (!reportFile.StartsWith(default_path + SharedFolder + @"\", StringComparison.CurrentCulture)
-                && !reportFile.StartsWith(default_path + username.Replace(@"\", ".") + @"\", StringComparison.CurrentCulture))
+            if (!reportFile.StartsWith(default_path + SharedFolder + "/", StringComparison.CurrentCulture)
+                && !reportFile.StartsWith(default_path + username.Replace(@"\", ".") + "/", StringComparison.CurrentCulture))
             {
                 return false;
             }
@@ -627,8 +627,8 @@ namespace WebAuditReport
         public static void ShareReport(string username, string reportName)
         {
             string username_local = username.Replace(@"\", ".");
-            string oldDir = default_path + username_local + @"\";
-            string newDir = default_path + SharedFolder + @"\";
+            string oldDir = default_path + username_local + "/";
+            string newDir = default_path + SharedFolder + "/";
             string oldFileName = Path.Combine(oldDir, reportName + ".xml");
             string newFileName = Path.Combine(newDir, reportName + ".xml");
             if (!IsInFolder(oldDir, oldFileName) || !IsInFolder(newDir, newFileName))
@@ -641,7 +641,7 @@ namespace WebAuditReport
         public static void RenameReport(string username, string oldName, string newName, bool shared)
         {
             string username_local = username.Replace(@"\", ".");
-            string parentDir = (shared) ? default_path + SharedFolder + @"\" : default_path + username_local + @"\";
+            string parentDir = (shared) ? default_path + SharedFolder + "/" : default_path + username_local + "/";
             string oldFileName = Path.Combine(parentDir, oldName + ".xml");
             string newFileName = Path.Combine(parentDir, newName + ".xml");
             if (!IsInFolder(parentDir, oldFileName))
@@ -656,7 +656,7 @@ namespace WebAuditReport
             // Sanitize username (replace "\" with ".")
             string username_local = username.Replace(@"\", ".");
             // Directory for reports
-            string directory = (shared) ? default_path + SharedFolder + @"\" : default_path + username_local + @"\";
+            string directory = (shared) ? default_path + SharedFolder + "/" : default_path + username_local + "/";
 
             string filepath = Path.Combine(directory, reportName + ".xml");
             if (!IsInFolder(directory, filepath))
@@ -721,7 +721,7 @@ namespace WebAuditReport
             List<Report> candidates = new List<Report>();
 
             // Collect all files first
-            string[] paths = { default_path + username_local + @"\", default_path + SharedFolder + @"\" };
+            string[] paths = { default_path + username_local + "/", default_path + SharedFolder + "/" };
             for (int path_idx = 0; path_idx < paths.Length; path_idx++)
             {
                 string path = paths[path_idx];
@@ -767,7 +767,7 @@ namespace WebAuditReport
         {
             string username_local = username.Replace(@"\", ".");
 
-            string[] paths = { default_path + username_local + @"\", default_path + SharedFolder + @"\" };
+            string[] paths = { default_path + username_local + "/", default_path + SharedFolder + "/" };
             for (int path_idx = 0; path_idx < paths.Length; path_idx++)
             {
                 string path = paths[path_idx];
@@ -827,12 +827,12 @@ namespace WebAuditReport
             string folder;
             if (shared)
             {
-                folder = default_path + SharedFolder + @"\";
+                folder = default_path + SharedFolder + "/";
                 filepath = folder + filename;
             }
             else
             {
-                folder = default_path + username_local + @"\";
+                folder = default_path + username_local + "/";
                 filepath = folder + filename;
 
             }

@@ -5,7 +5,8 @@ namespace WebAuditReport
 {
     /// <summary>
     /// The report site's metadata (App_Data/webaudit.xml): the event groups, the event types with
-    /// the audit tables that hold their columns, and the declared report columns.
+    /// the audit tables that hold their columns, and the declared report columns. A row is an
+    /// element named after its table, its values attributes.
     /// </summary>
     public class WebAuditDataSet : System.Data.DataSet
     {
@@ -15,6 +16,9 @@ namespace WebAuditReport
             Tables.Add(new event_groupDataTable());
             Tables.Add(new event_propertyDataTable());
             Tables.Add(new column_propertyDataTable());
+            foreach (DataTable table in Tables)
+                foreach (DataColumn column in table.Columns)
+                    column.ColumnMapping = MappingType.Attribute;
         }
 
         public event_groupDataTable event_group { get { return (event_groupDataTable)Tables["event_group"]; } }

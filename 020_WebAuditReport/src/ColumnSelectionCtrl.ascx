@@ -1,0 +1,3 @@
+<%@ Control Language="C#" Inherits="WebAuditReport.ColumnSelection.ColumnSelectionCtrl" %>
+<div id="HiddenColumns" runat="server"></div>
+<div id="VisibleColumns" runat="server"></div>

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="Dlg_Templates.Gray.DlgFooter" %>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="Dlg_Templates.Vista_blue.DlgHeader" %>
+<div class="DlgHeader">#TITLE#</div>

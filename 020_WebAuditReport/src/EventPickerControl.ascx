@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="WebAuditReport.EventPicker.EventPickerControl" %>
+<ComponentArt:TreeView ID="ReportSetupEvents" runat="server" />

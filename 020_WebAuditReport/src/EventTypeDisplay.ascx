@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="WebAuditReport.EventTypeDisplay" %>
+<asp:Label ID="innerLabel" runat="server" />

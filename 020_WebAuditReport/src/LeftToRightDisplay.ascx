@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="WebAuditReport.ReportCtrl.LeftToRightDisplay" %>
+<asp:Label ID="Holder" runat="server" />

@@ -1,0 +1,7 @@
+<%@ Control Language="C#" Inherits="WebAuditReport.SecDescDlg.SecDescDlg" %>
+<ComponentArt:Dialog ID="sdDlg" runat="server">
+  <asp:Literal ID="Literal1" runat="server" />
+  <asp:Panel ID="cntPanel" runat="server"></asp:Panel>
+  <asp:Button ID="clBttn" runat="server" />
+</ComponentArt:Dialog>
+

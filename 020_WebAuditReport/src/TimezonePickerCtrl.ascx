@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="WebAuditReport.TimezonePickerCtrl.TimezonePickerCtrl" %>
+<asp:DropDownList ID="TimezoneList" runat="server" />

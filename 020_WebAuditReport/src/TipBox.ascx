@@ -1,0 +1,2 @@
+<%@ Control Language="C#" Inherits="WebAuditReport.TipBox" %>
+<asp:PlaceHolder ID="ChildPlaceHolder" runat="server" />
