@@ -1,0 +1,8 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the Entry_Flag constants that 015 names; values are the stand-in's own
+namespace LFSO91Lib
+{
+    [System.Flags]
+    public enum Entry_Flag
+    {
+    }
+}

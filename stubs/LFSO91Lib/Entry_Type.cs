@@ -1,0 +1,40 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the Entry_Type constants that 015 names; values are the stand-in's own
+namespace LFSO91Lib
+{
+    public enum Entry_Type
+    {
+        Document = 1,
+        DocumentType = 1,
+        ENTRY_TYPE_DOCUMENT = 1,
+        Entry_Type_File = 1,
+        ENTRY_TYPE_FOLDER = 0,
+        Entry_Type_Folder = 0,
+        Entry_Type_Series = 3,
+        ENTRY_TYPE_SHORTCUT = 2,
+        Entry_TypeFolder = 0,
+        ET_DOCUMENT = 1,
+        ET_FOLDER = 0,
+        ET_RECORD_SERIES = 3,
+        ET_SHORTCUT = 2,
+        etDocument = 1,
+        etFolder = 0,
+        etShortcut = 2,
+        etSqlQuerySearch = 100,
+        ETT_ALB = 101,
+        ETT_DOCUMENT = 1,
+        ETT_FOLDER = 0,
+        ETT_SHORTCUT = 2,
+        Folder = 0,
+        FOLDER_ENTRY_TYPE = 0,
+        FolderType = 0,
+        LFDocument = 1,
+        LFENTRY_RECORD = 3,
+        LFFolder = 0,
+        LFSHORTCUT = 2,
+        LFTaskFolder = 0,
+        Series = 3,
+        Shortcut = 2,
+        ShortcutType = 2,
+        Volume = 102,
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the ILFDocumentSignature interface with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial interface ILFDocumentSignature
+    {
+        object DocumentID { get; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the ILFQuery interface with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial interface ILFQuery
+    {
+        LFQueryResult GetResult();
+        void Dispose();
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFCalendarDate object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFCalendarDate : ILFCalendarDate
+    {
+        public int Hour { get; set; }
+        public int Minute { get; set; }
+        public int Second { get; set; }
+        public object DayOfMonth { get; set; }
+        public object Month { get; set; }
+        public object Year { get; set; }
+        public System.DateTime GetOADate()
+        {
+            throw new System.NotSupportedException("LFCalendarDate.GetOADate is not kept by the repository store stand-in.");
+        }
+    }
+}

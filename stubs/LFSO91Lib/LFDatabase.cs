@@ -1,0 +1,184 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFDatabase object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFDatabase : ILFDatabase
+    {
+        readonly LFConnection m_connection;
+
+        internal LFDatabase(LFConnection connection)
+        {
+            m_connection = connection;
+        }
+
+        internal Obnevio.RepositoryAccess.Session Session
+        {
+            get { return m_connection.Session; }
+        }
+
+
+        public LFConnection CurrentConnection
+        {
+            get { return m_connection; }
+        }
+        public LFEntry GetEntryByID(object p0)
+        {
+            return LFEntry.Open(this, System.Convert.ToInt32(p0));
+        }
+        public LFTemplate GetTemplateByName(object p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTemplateByName is not kept by the repository store stand-in.");
+        }
+        public LFTag GetTagByName(string p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTagByName is not kept by the repository store stand-in.");
+        }
+        public ILFBriefcaseExporter GetBriefcaseExporter()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetBriefcaseExporter is not kept by the repository store stand-in.");
+        }
+        public LFServer Server
+        {
+            get { return new LFServer(this); }
+        }
+        public LFQuery CreateQuery()
+        {
+            throw new System.NotSupportedException("LFDatabase.CreateQuery is not kept by the repository store stand-in.");
+        }
+        public LFCollection GetAllTemplates()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetAllTemplates is not kept by the repository store stand-in.");
+        }
+        public LFSingleEntryListing GetSingleEntryListingByID(int p0, LFSingleListingParams p1)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetSingleEntryListingByID is not kept by the repository store stand-in.");
+        }
+        public LFRecycleBin GetRecycleBin(bool p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetRecycleBin is not kept by the repository store stand-in.");
+        }
+        public LFRecycleBin GetRecycleBinByParentID(object p0, bool p1)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetRecycleBinByParentID is not kept by the repository store stand-in.");
+        }
+        public LFTemplateField GetTemplateFieldByName(string p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTemplateFieldByName is not kept by the repository store stand-in.");
+        }
+        public LFDatabaseOptions DatabaseOptions { get; set; }
+        public void DeleteEntryByID(int p0)
+        {
+            Obnevio.RepositoryAccess.Entry.Delete(p0, Session);
+        }
+        public LFLinkType GetLinkTypeByID(object p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetLinkTypeByID is not kept by the repository store stand-in.");
+        }
+        public LFTemplateField GetTemplateFieldByID(object p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTemplateFieldByID is not kept by the repository store stand-in.");
+        }
+        public LFCollection GetAllTemplateFields()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetAllTemplateFields is not kept by the repository store stand-in.");
+        }
+        public LFFolder RootFolder
+        {
+            get { return (LFFolder)GetEntryByID(Obnevio.RepositoryAccess.Store.RepositoryStore.RootFolderId); }
+        }
+        public LFTemplate GetTemplateByID(int p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTemplateByID is not kept by the repository store stand-in.");
+        }
+        public LFTag GetTagByID(object p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTagByID is not kept by the repository store stand-in.");
+        }
+        /// <summary>The entry at a path such as "\Folder\Document"; an empty path or "\" is the root folder.</summary>
+        public ILFEntry GetEntryByPath(string p0)
+        {
+            return LFEntry.Open(this, Obnevio.RepositoryAccess.Entry.GetEntryInfo(string.IsNullOrEmpty(p0) ? "\\" : p0, Session).Id);
+        }
+        public ILFEntry GetEntryByNameAndParent(string p0, LFFolder p1)
+        {
+            string parentPath = p1.FullPath;
+            return GetEntryByPath((parentPath.EndsWith("\\") ? parentPath : parentPath + "\\") + p0);
+        }
+        public LFNotificationManager GetNotificationManager()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetNotificationManager is not kept by the repository store stand-in.");
+        }
+        public LFLDAPServerProfile GetLDAPServerProfileByName(string p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetLDAPServerProfileByName is not kept by the repository store stand-in.");
+        }
+        public LFCollection GetAllLDAPServerProfiles()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetAllLDAPServerProfiles is not kept by the repository store stand-in.");
+        }
+        public string Name
+        {
+            get { return Session.Repository.Name; }
+        }
+        public LFVolume GetVolumeByID(int p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetVolumeByID is not kept by the repository store stand-in.");
+        }
+        public ILFSecurableTrustee GetTrusteeBySID(string p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTrusteeBySID is not kept by the repository store stand-in.");
+        }
+        public LFCommonStamp GetPersonalStampByID(object p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetPersonalStampByID is not kept by the repository store stand-in.");
+        }
+        public LFCommonStamp GetPublicStampByID(object p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetPublicStampByID is not kept by the repository store stand-in.");
+        }
+        public object GetBusinessProcessDatabase()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetBusinessProcessDatabase is not kept by the repository store stand-in.");
+        }
+        public ILFCertificateStore CertificateStore { get; set; }
+        public LFCollection GetAllVolumesEx2(Volume_Listing_Type p0, Volume_Property p1)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetAllVolumesEx2 is not kept by the repository store stand-in.");
+        }
+        public LFCollection GetAllTags()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetAllTags is not kept by the repository store stand-in.");
+        }
+        public LFSearch CreateSearch()
+        {
+            throw new System.NotSupportedException("LFDatabase.CreateSearch is not kept by the repository store stand-in.");
+        }
+        public LFTrusteeAttributes GetTrusteeAttributesBySidEx(object p0, string p1, int p2)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTrusteeAttributesBySidEx is not kept by the repository store stand-in.");
+        }
+        public LFVolume GetVolumeByName(string p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetVolumeByName is not kept by the repository store stand-in.");
+        }
+        public LFCollection GetAllVolumesEx(Volume_Listing_Type p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetAllVolumesEx is not kept by the repository store stand-in.");
+        }
+        public object LookupDomainAccount(string p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.LookupDomainAccount is not kept by the repository store stand-in.");
+        }
+        public object GetTrusteeByName(string p0)
+        {
+            throw new System.NotSupportedException("LFDatabase.GetTrusteeByName is not kept by the repository store stand-in.");
+        }
+        public LFCollection GetAllClassificationLevels()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetAllClassificationLevels is not kept by the repository store stand-in.");
+        }
+        public LFCollection GetAllLinkTypes()
+        {
+            throw new System.NotSupportedException("LFDatabase.GetAllLinkTypes is not kept by the repository store stand-in.");
+        }
+    }
+}

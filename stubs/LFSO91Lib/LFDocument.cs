@@ -1,0 +1,91 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFDocument object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFDocument : LFEntry, ILFDocument
+    {
+        /// <summary>Removes the pages from page number p on.</summary>
+        internal void DeletePagesFrom(int first)
+        {
+            Obnevio.RepositoryAccess.DocumentInfo info = DocInfo;
+            if (info.PageCount >= first)
+                info.DeletePages(new Obnevio.RepositoryAccess.PageSet(new Obnevio.RepositoryAccess.PageRange(System.Math.Max(first, 1), info.PageCount)));
+        }
+
+
+        internal Obnevio.RepositoryAccess.DocumentInfo DocInfo
+        {
+            get { return Obnevio.RepositoryAccess.Document.GetDocumentInfo(m_id, m_database.Session); }
+        }
+
+        /// <summary>Adds a page at the end with the image (if any) and text (if any).</summary>
+        internal void AddPage(byte[] image, string text)
+        {
+            Obnevio.RepositoryAccess.PageInfo page = DocInfo.AppendPage();
+            if (image != null)
+                using (System.IO.Stream s = page.WritePagePart(Obnevio.RepositoryAccess.PagePart.Normal, image.Length))
+                    s.Write(image, 0, image.Length);
+            if (text != null)
+            {
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
+                using (System.IO.Stream s = page.WritePagePart(Obnevio.RepositoryAccess.PagePart.Text, bytes.Length))
+                    s.Write(bytes, 0, bytes.Length);
+            }
+        }
+
+        /// <summary>Stores the file as the document's electronic file.</summary>
+        internal void SetElectronicFile(byte[] data, string mimeType)
+        {
+            using (System.IO.Stream s = DocInfo.WriteEdoc(mimeType, data.Length))
+                s.Write(data, 0, data.Length);
+        }
+
+
+        public LFDocumentPageStats PageStats { get; set; }
+        public LFDocumentPages Pages
+        {
+            get { return new LFDocumentPages(this); }
+        }
+        public LFVersionControlInfo VersionControlInfo { get; set; }
+        public ILFElectFile ElectFile { get; set; }
+        public LFPLockData PLockData { get; set; }
+        public LFTagWatermarkListing GetTagWatermarks()
+        {
+            throw new System.NotSupportedException("LFDocument.GetTagWatermarks is not kept by the repository store stand-in.");
+        }
+        public LFDocumentSignatureCollection GetSignatures(Document_Signature_Property p0)
+        {
+            throw new System.NotSupportedException("LFDocument.GetSignatures is not kept by the repository store stand-in.");
+        }
+        public string OwnerSID { get; set; }
+        public LFVersionData VersionData { get; set; }
+        public object CreateDate { get; set; }
+        public string CreatorName { get; set; }
+        public LFProgress CreateCopyOfEx(object p0, object p1, LFFolder p2, int p3)
+        {
+            throw new System.NotSupportedException("LFDocument.CreateCopyOfEx is not kept by the repository store stand-in.");
+        }
+        public void UnlockObject()
+        {
+            throw new System.NotSupportedException("LFDocument.UnlockObject is not kept by the repository store stand-in.");
+        }
+        /// <summary>Creates the document in the folder p1; p3 renames it to a free name when the name is taken.</summary>
+        public void Create(string p0, object p1, object p2, bool p3 = default)
+        {
+            LFDatabase database = DatabaseOf(p1);
+            var info = new Obnevio.RepositoryAccess.DocumentInfo(database.Session);
+            info.Create(Obnevio.RepositoryAccess.Folder.GetFolderInfo(((LFEntry)p1).ID, database.Session), p0, "DEFAULT", p3 ? Obnevio.RepositoryAccess.EntryNameOption.AutoRename : Obnevio.RepositoryAccess.EntryNameOption.None);
+            Attach(database, info.Id);
+        }
+        public Lock_Type LockType { get; set; }
+        public LFVolume Volume { get; set; }
+        public string OwnerName { get; set; }
+        public LFAnnotationListing GetAllAnnotations(Annotation_Type p0)
+        {
+            throw new System.NotSupportedException("LFDocument.GetAllAnnotations is not kept by the repository store stand-in.");
+        }
+        public int ElectFileSize
+        {
+            get { return (int)DocInfo.ElecDocumentSize; }
+        }
+    }
+}

@@ -1,0 +1,97 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFDocumentPages object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFDocumentPages : ILFDocumentPages
+    {
+        readonly LFDocument m_document;
+
+        public LFDocumentPages()
+        {
+        }
+
+        internal LFDocumentPages(LFDocument document)
+        {
+            m_document = document;
+            foreach (Obnevio.RepositoryAccess.PageInfo page in document.DocInfo.GetPageInfos())
+                Items.Add(new LFPage(document, page.PageNumber, page.Id));
+        }
+
+
+        /// <summary>The item at a one-based position.</summary>
+        public LFPage this[int index]
+        {
+            get { return (LFPage)Items[index - 1]; }
+        }
+
+        internal readonly System.Collections.Generic.List<object> Items = new System.Collections.Generic.List<object>();
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return Items.GetEnumerator();
+        }
+
+        public void MarkAllPages()
+        {
+            throw new System.NotSupportedException("LFDocumentPages.MarkAllPages is not kept by the repository store stand-in.");
+        }
+        public void DeleteMarkedPages()
+        {
+            throw new System.NotSupportedException("LFDocumentPages.DeleteMarkedPages is not kept by the repository store stand-in.");
+        }
+        public int Count
+        {
+            get { return Items.Count; }
+        }
+        public void MarkPageByIndex(int p0)
+        {
+            throw new System.NotSupportedException("LFDocumentPages.MarkPageByIndex is not kept by the repository store stand-in.");
+        }
+        public void CopyMarkedPages(int p0, LFDocumentPages p1)
+        {
+            throw new System.NotSupportedException("LFDocumentPages.CopyMarkedPages is not kept by the repository store stand-in.");
+        }
+        public void Update()
+        {
+            throw new System.NotSupportedException("LFDocumentPages.Update is not kept by the repository store stand-in.");
+        }
+        public void LockObject(Lock_Type p0)
+        {
+            throw new System.NotSupportedException("LFDocumentPages.LockObject is not kept by the repository store stand-in.");
+        }
+        public void MoveMarkedPages(int p0, LFDocumentPages p1)
+        {
+            throw new System.NotSupportedException("LFDocumentPages.MoveMarkedPages is not kept by the repository store stand-in.");
+        }
+        public void UnmarkAllPages()
+        {
+            throw new System.NotSupportedException("LFDocumentPages.UnmarkAllPages is not kept by the repository store stand-in.");
+        }
+        public void UnlockObject()
+        {
+            throw new System.NotSupportedException("LFDocumentPages.UnlockObject is not kept by the repository store stand-in.");
+        }
+        public void MarkPage(LFPage p0)
+        {
+            throw new System.NotSupportedException("LFDocumentPages.MarkPage is not kept by the repository store stand-in.");
+        }
+        public LFDatabase Database
+        {
+            get { return m_document.Database; }
+        }
+        public LFDocument Document
+        {
+            get { return m_document; }
+        }
+        public LFPage CreateNewPage(int p0)
+        {
+            throw new System.NotSupportedException("LFDocumentPages.CreateNewPage is not kept by the repository store stand-in.");
+        }
+        public LFPage get_ItemByPageID(string p0)
+        {
+            foreach (LFPage page in Items)
+                if (page.PageID == p0)
+                    return page;
+            throw new Obnevio.RepositoryAccess.ObjectNotFoundException("Page " + p0 + " not found.");
+        }
+    }
+}

@@ -1,0 +1,156 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFEntry object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFEntry : ILFEntry, ILFHasTemplate
+    {
+        internal LFDatabase m_database;
+        internal int m_id;
+
+        /// <summary>The entry with this id as the object of its kind (folder, document or shortcut), if the session may browse it.</summary>
+        internal static LFEntry Open(LFDatabase database, int id)
+        {
+            Obnevio.RepositoryAccess.EntryInfo info = Obnevio.RepositoryAccess.Entry.GetEntryInfo(id, database.Session);
+            LFEntry entry;
+            switch (info.EntryType)
+            {
+                case Obnevio.RepositoryAccess.EntryType.Document: entry = new LFDocumentClass(); break;
+                case Obnevio.RepositoryAccess.EntryType.Shortcut: entry = new LFShortcut(); break;
+                default: entry = new LFFolderClass(); break;
+            }
+            entry.m_database = database;
+            entry.m_id = id;
+            return entry;
+        }
+
+        internal Obnevio.RepositoryAccess.EntryInfo Info
+        {
+            get
+            {
+                if (m_database == null)
+                    throw new System.InvalidOperationException("The entry has not been created or opened.");
+                return Obnevio.RepositoryAccess.Entry.GetEntryInfo(m_id, m_database.Session);
+            }
+        }
+
+        internal void Attach(LFDatabase database, int id)
+        {
+            m_database = database;
+            m_id = id;
+        }
+
+        internal static LFDatabase DatabaseOf(object folder)
+        {
+            var entry = folder as LFEntry;
+            if (entry == null)
+                throw new System.ArgumentException("A folder of the repository is expected.");
+            return entry.m_database;
+        }
+
+
+        public Entry_Type EntryType
+        {
+            get { return (Entry_Type)(int)Info.EntryType; }
+        }
+        public int ID
+        {
+            get { return m_id; }
+        }
+        public void Dispose()
+        {
+        }
+        /// <summary>Setting the name renames the entry at once (a taken name is an error).</summary>
+        public string Name
+        {
+            get { return Info.Name; }
+            set
+            {
+                Obnevio.RepositoryAccess.EntryInfo info = Info;
+                info.Name = value;
+                info.Save();
+            }
+        }
+        /// <summary>The folder holding the entry; the root folder has none.</summary>
+        public LFFolder ParentFolder
+        {
+            get
+            {
+                int parent = Info.ParentId;
+                return parent == 0 || parent == m_id ? null : (LFFolder)Open(m_database, parent);
+            }
+        }
+        public LFDatabase Database
+        {
+            get { return m_database; }
+        }
+        /// <summary>Changes are written when they are made, so there is nothing left to write.</summary>
+        public void Update()
+        {
+        }
+        public string DisplayName
+        {
+            get { return m_id == Obnevio.RepositoryAccess.Store.RepositoryStore.RootFolderId ? m_database.Name : Name; }
+        }
+        /// <summary>Moves the entry into the folder (p1: rename on a name clash).</summary>
+        public void Move(LFFolder p0, bool p1)
+        {
+            Obnevio.RepositoryAccess.EntryInfo info = Info;
+            info.MoveTo(Obnevio.RepositoryAccess.Folder.GetFolderInfo(p0.ID, m_database.Session));
+            info.Save();
+        }
+        public bool IsShortcut
+        {
+            get { return Info.EntryType == Obnevio.RepositoryAccess.EntryType.Shortcut; }
+        }
+        /// <summary>Moves the entry, with what it holds, to the recycle bin.</summary>
+        public void Delete()
+        {
+            Obnevio.RepositoryAccess.Entry.Delete(m_id, m_database.Session);
+        }
+        public LFCollection FindLinks()
+        {
+            throw new System.NotSupportedException("LFEntry.FindLinks is not kept by the repository store stand-in.");
+        }
+        public LFEffectiveRights EffectiveRights { get; set; }
+        public LFTagData TagData { get; set; }
+        public System.DateTime LastChanged
+        {
+            get { return Info.LastModifiedTime.ToLocalTime(); }
+        }
+        public LFProgress DeleteEx(int p0)
+        {
+            throw new System.NotSupportedException("LFEntry.DeleteEx is not kept by the repository store stand-in.");
+        }
+        public bool IsLocked { get; set; }
+        public string FullPath
+        {
+            get { return Info.Path; }
+        }
+        public void LockObject(Lock_Type p0)
+        {
+            throw new System.NotSupportedException("LFEntry.LockObject is not kept by the repository store stand-in.");
+        }
+        public LFRecordSeriesProperties RecordProperties { get; set; }
+        public int ClassificationLevel { get; set; }
+        public LFEffectiveFeatureRights EffectiveFeatureRights { get; set; }
+        public int Flags
+        {
+            get { return Info.Flags; }
+        }
+        public bool IsRecord { get; set; }
+        public LFFieldData FieldData { get; set; }
+        public LFFieldData get_FieldDataEx(bool p0)
+        {
+            throw new System.NotSupportedException("LFEntry.get_FieldDataEx is not kept by the repository store stand-in.");
+        }
+        public LFTemplate Template { get; set; }
+        public string Comment
+        {
+            get { return Info.Comment; }
+            set
+            {
+                int id = m_id;
+                m_database.Session.Store.Write(data => { Obnevio.RepositoryAccess.Store.Entries.Get(data, id).Comment = value ?? ""; });
+            }
+        }
+    }
+}

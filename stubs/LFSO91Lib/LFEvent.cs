@@ -1,0 +1,8 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFEvent object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFEvent : ILFEvent
+    {
+        public string Name { get; set; }
+    }
+}

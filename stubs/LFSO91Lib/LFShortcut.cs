@@ -1,0 +1,17 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFShortcut object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFShortcut : LFEntry, ILFShortcut
+    {
+        public LFEntry EntryReferenced { get; set; }
+        public LFProgress CreateCopyOfEx(object p0, object p1, LFFolder p2, int p3)
+        {
+            throw new System.NotSupportedException("LFShortcut.CreateCopyOfEx is not kept by the repository store stand-in.");
+        }
+        public void CreateEx(object p0, LFFolder p1, object p2, object p3, int p4 = default)
+        {
+            throw new System.NotSupportedException("LFShortcut.CreateEx is not kept by the repository store stand-in.");
+        }
+        public Entry_Type EntryReferencedType { get; set; }
+    }
+}

@@ -1,0 +1,49 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFTemplate object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFTemplate : ILFTemplate, System.Collections.IEnumerable
+    {
+        /// <summary>The item at a one-based position.</summary>
+        [System.Runtime.CompilerServices.IndexerName("ItemAt")]
+        public LFTemplateField this[int index]
+        {
+            get { return (LFTemplateField)Items[index - 1]; }
+        }
+
+        internal readonly System.Collections.Generic.List<object> Items = new System.Collections.Generic.List<object>();
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return Items.GetEnumerator();
+        }
+
+        public string Name { get; set; }
+        public int ID { get; set; }
+        public int Count
+        {
+            get { return Items.Count; }
+        }
+        public LFDatabase Database { get; set; }
+        public object EffectiveRights { get; set; }
+        public LFTemplateField get_ItemByName(string p0)
+        {
+            throw new System.NotSupportedException("LFTemplate.get_ItemByName is not kept by the repository store stand-in.");
+        }
+        public LFFormLogicRule GetFieldFormLogicRule(int p0)
+        {
+            throw new System.NotSupportedException("LFTemplate.GetFieldFormLogicRule is not kept by the repository store stand-in.");
+        }
+        public LFFormLogicRule GetFieldFormLogicRuleByFieldName(string p0)
+        {
+            throw new System.NotSupportedException("LFTemplate.GetFieldFormLogicRuleByFieldName is not kept by the repository store stand-in.");
+        }
+        public ILFFormLogicRuleCollection GetAllFieldFormLogicRules()
+        {
+            throw new System.NotSupportedException("LFTemplate.GetAllFieldFormLogicRules is not kept by the repository store stand-in.");
+        }
+        public LFTemplateField get_Item(int p0)
+        {
+            throw new System.NotSupportedException("LFTemplate.get_Item is not kept by the repository store stand-in.");
+        }
+    }
+}

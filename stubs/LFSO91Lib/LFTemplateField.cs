@@ -1,0 +1,31 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFTemplateField object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFTemplateField : ILFTemplateField
+    {
+        internal readonly System.Collections.Generic.List<string> Items = new System.Collections.Generic.List<string>();
+
+        /// <summary>The list item at a one-based position.</summary>
+        public string this[int index]
+        {
+            get { return Items[index - 1]; }
+        }
+
+        public string Name { get; set; }
+        public int ID { get; set; }
+        public Field_Format Format { get; set; }
+        public string FormatPattern { get; set; }
+        public LFEffectiveRights EffectiveRights { get; set; }
+        public Field_Type Type { get; set; }
+        public object Default { get; set; }
+        public bool MultiValued { get; set; }
+        public int Size { get; set; }
+        public string Regex { get; set; }
+        public string RegexError { get; set; }
+        public bool Required { get; set; }
+        public int Count
+        {
+            get { return Items.Count; }
+        }
+    }
+}

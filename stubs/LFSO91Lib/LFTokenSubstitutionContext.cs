@@ -1,0 +1,7 @@
+// Stand-in for the repository's older COM API (LFSO91Lib): the LFTokenSubstitutionContext object with the members that 015 calls
+namespace LFSO91Lib
+{
+    public partial class LFTokenSubstitutionContext
+    {
+    }
+}
