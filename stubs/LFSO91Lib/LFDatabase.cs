@@ -26,7 +26,7 @@ namespace LFSO91Lib
         }
         public LFTemplate GetTemplateByName(object p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTemplateByName is not kept by the repository store stand-in.");
+            return LFTemplate.From(Obnevio.RepositoryAccess.Template.GetInfo(System.Convert.ToString(p0), Session), this);
         }
         public LFTag GetTagByName(string p0)
         {
@@ -46,7 +46,10 @@ namespace LFSO91Lib
         }
         public LFCollection GetAllTemplates()
         {
-            throw new System.NotSupportedException("LFDatabase.GetAllTemplates is not kept by the repository store stand-in.");
+            var all = new LFCollection();
+            foreach (Obnevio.RepositoryAccess.TemplateInfo t in Obnevio.RepositoryAccess.Template.EnumAll(Session))
+                all.Items.Add(LFTemplate.From(t, this));
+            return all;
         }
         public LFSingleEntryListing GetSingleEntryListingByID(int p0, LFSingleListingParams p1)
         {
@@ -62,7 +65,7 @@ namespace LFSO91Lib
         }
         public LFTemplateField GetTemplateFieldByName(string p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTemplateFieldByName is not kept by the repository store stand-in.");
+            return LFTemplateField.From(Obnevio.RepositoryAccess.Field.GetInfo(p0, Session));
         }
         public LFDatabaseOptions DatabaseOptions { get; set; }
         public void DeleteEntryByID(int p0)
@@ -75,11 +78,14 @@ namespace LFSO91Lib
         }
         public LFTemplateField GetTemplateFieldByID(object p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTemplateFieldByID is not kept by the repository store stand-in.");
+            return LFTemplateField.From(Obnevio.RepositoryAccess.Field.GetInfo(System.Convert.ToInt32(p0), Session));
         }
         public LFCollection GetAllTemplateFields()
         {
-            throw new System.NotSupportedException("LFDatabase.GetAllTemplateFields is not kept by the repository store stand-in.");
+            var all = new LFCollection();
+            foreach (Obnevio.RepositoryAccess.FieldInfo f in Obnevio.RepositoryAccess.Field.EnumAll(Session))
+                all.Items.Add(LFTemplateField.From(f));
+            return all;
         }
         public LFFolder RootFolder
         {
@@ -87,7 +93,7 @@ namespace LFSO91Lib
         }
         public LFTemplate GetTemplateByID(int p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTemplateByID is not kept by the repository store stand-in.");
+            return LFTemplate.From(Obnevio.RepositoryAccess.Template.GetInfo(p0, Session), this);
         }
         public LFTag GetTagByID(object p0)
         {

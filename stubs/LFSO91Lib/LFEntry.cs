@@ -137,12 +137,29 @@ namespace LFSO91Lib
             get { return Info.Flags; }
         }
         public bool IsRecord { get; set; }
-        public LFFieldData FieldData { get; set; }
+        public LFFieldData FieldData
+        {
+            get { return new LFFieldData(this); }
+        }
         public LFFieldData get_FieldDataEx(bool p0)
         {
-            throw new System.NotSupportedException("LFEntry.get_FieldDataEx is not kept by the repository store stand-in.");
+            return new LFFieldData(this);
         }
-        public LFTemplate Template { get; set; }
+        /// <summary>The entry's template, or null; setting it assigns the template at once (null removes it).</summary>
+        public LFTemplate Template
+        {
+            get
+            {
+                int id = Info.TemplateId;
+                return id == 0 ? null : m_database.GetTemplateByID(id);
+            }
+            set
+            {
+                Obnevio.RepositoryAccess.EntryInfo info = Info;
+                info.SetTemplate(value == null ? null : value.Name);
+                info.Save();
+            }
+        }
         public string Comment
         {
             get { return Info.Comment; }

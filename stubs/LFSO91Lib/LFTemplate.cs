@@ -3,6 +3,15 @@ namespace LFSO91Lib
 {
     public partial class LFTemplate : ILFTemplate, System.Collections.IEnumerable
     {
+        internal static LFTemplate From(Obnevio.RepositoryAccess.TemplateInfo template, LFDatabase database)
+        {
+            var t = new LFTemplate { Name = template.Name, ID = template.Id, Database = database };
+            foreach (Obnevio.RepositoryAccess.FieldInfo field in template.Fields)
+                t.Items.Add(LFTemplateField.From(field));
+            return t;
+        }
+
+
         /// <summary>The item at a one-based position.</summary>
         [System.Runtime.CompilerServices.IndexerName("ItemAt")]
         public LFTemplateField this[int index]
@@ -27,7 +36,10 @@ namespace LFSO91Lib
         public object EffectiveRights { get; set; }
         public LFTemplateField get_ItemByName(string p0)
         {
-            throw new System.NotSupportedException("LFTemplate.get_ItemByName is not kept by the repository store stand-in.");
+            foreach (LFTemplateField field in Items)
+                if (string.Equals(field.Name, p0, System.StringComparison.OrdinalIgnoreCase))
+                    return field;
+            throw new Obnevio.RepositoryAccess.ObjectNotFoundException("Field " + p0 + " is not in template " + Name + ".");
         }
         public LFFormLogicRule GetFieldFormLogicRule(int p0)
         {
@@ -43,7 +55,7 @@ namespace LFSO91Lib
         }
         public LFTemplateField get_Item(int p0)
         {
-            throw new System.NotSupportedException("LFTemplate.get_Item is not kept by the repository store stand-in.");
+            return (LFTemplateField)Items[p0 - 1];
         }
     }
 }

@@ -3,6 +3,26 @@ namespace LFSO91Lib
 {
     public partial class LFTemplateField : ILFTemplateField
     {
+        /// <summary>The field's definition as the store keeps it.</summary>
+        internal static LFTemplateField From(Obnevio.RepositoryAccess.FieldInfo field)
+        {
+            var f = new LFTemplateField
+            {
+                Name = field.Name,
+                ID = field.Id,
+                Type = (Field_Type)(int)field.FieldType,
+                Format = (Field_Format)(int)field.Format,
+                FormatPattern = field.FormatPattern,
+                Default = field.DefaultValue,
+                MultiValued = field.IsMultiValue,
+                Size = field.Length,
+                Required = field.IsRequired,
+            };
+            f.Items.AddRange(field.ListItems);
+            return f;
+        }
+
+
         internal readonly System.Collections.Generic.List<string> Items = new System.Collections.Generic.List<string>();
 
         /// <summary>The list item at a one-based position.</summary>
