@@ -156,7 +156,7 @@ namespace LFSO91Lib
         }
         public LFSearch CreateSearch()
         {
-            throw new System.NotSupportedException("LFDatabase.CreateSearch is not kept by the repository store stand-in.");
+            return new LFSearch(this);
         }
         public LFTrusteeAttributes GetTrusteeAttributesBySidEx(object p0, string p1, int p2)
         {

@@ -1,32 +1,52 @@
-// Stand-in for the repository's older COM API (LFSO91Lib): the LFEntryListingParams object with the members that 015 calls
+// Stand-in for the repository's older COM API (LFSO91Lib): what a folder listing shows (its columns) and how it is sorted.
+using System.Collections.Generic;
+
 namespace LFSO91Lib
 {
     public partial class LFEntryListingParams : ILFListingParams
     {
+        /// <summary>The columns in order: a Column_Type, or a template field name.</summary>
+        internal readonly List<object> Columns = new List<object>();
+
+        /// <summary>The sort keys in order: a Column_Type or a template field name, with its direction.</summary>
+        internal readonly List<KeyValuePair<object, Sort_Direction>> SortBy = new List<KeyValuePair<object, Sort_Direction>>();
+
+        public Entry_Filter TocTypeFilter { get; set; }
+
+        public bool IncludeShortcuts { get; set; } = true;
+
+        public bool GroupByEType { get; set; }
+
+        public bool OmitOldVersions { get; set; }
+
+        public object ColumnTypes
+        {
+            get { return Columns.ToArray(); }
+        }
+
         public void AddStandardColumn(Column_Type p0)
         {
-            throw new System.NotSupportedException("LFEntryListingParams.AddStandardColumn is not kept by the repository store stand-in.");
+            Columns.Add(p0);
         }
-        public Entry_Filter TocTypeFilter { get; set; }
-        public bool IncludeShortcuts { get; set; }
-        public bool GroupByEType { get; set; }
-        public bool OmitOldVersions { get; set; }
-        public void ClearSortColumns()
-        {
-            throw new System.NotSupportedException("LFEntryListingParams.ClearSortColumns is not kept by the repository store stand-in.");
-        }
-        public void AddColumnTypeToSortBy(Column_Type p0, Sort_Direction p1)
-        {
-            throw new System.NotSupportedException("LFEntryListingParams.AddColumnTypeToSortBy is not kept by the repository store stand-in.");
-        }
+
         public void AddTemplateFieldColumn(string p0)
         {
-            throw new System.NotSupportedException("LFEntryListingParams.AddTemplateFieldColumn is not kept by the repository store stand-in.");
+            Columns.Add(p0);
         }
+
+        public void ClearSortColumns()
+        {
+            SortBy.Clear();
+        }
+
+        public void AddColumnTypeToSortBy(Column_Type p0, Sort_Direction p1)
+        {
+            SortBy.Add(new KeyValuePair<object, Sort_Direction>(p0, p1));
+        }
+
         public void AddTemplateFieldToSortBy(string p0, Sort_Direction p1)
         {
-            throw new System.NotSupportedException("LFEntryListingParams.AddTemplateFieldToSortBy is not kept by the repository store stand-in.");
+            SortBy.Add(new KeyValuePair<object, Sort_Direction>(p0, p1));
         }
-        public object ColumnTypes { get; set; }
     }
 }

@@ -9,9 +9,22 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFFolder.ImportBriefcase is not kept by the repository store stand-in.");
         }
+        /// <summary>The folder's children that the session may browse, with the columns and order that p0 (LFEntryListingParams) names.</summary>
         public LFEntryListing GetEntryListing(object p0, int p1)
         {
-            throw new System.NotSupportedException("LFFolder.GetEntryListing is not kept by the repository store stand-in.");
+            var settings = p0 as LFEntryListingParams;
+            var session = m_database.Session;
+            int id = m_id;
+            var listing = new LFEntryListing();
+            session.Store.Read(data =>
+            {
+                var rows = Obnevio.RepositoryAccess.Store.Entries.Children(data, id)
+                    .Where(e => Obnevio.RepositoryAccess.Store.Entries.Has(data, session, e, Obnevio.RepositoryAccess.EntryRights.Browse))
+                    .Where(e => settings == null || settings.IncludeShortcuts || e.Type != Obnevio.RepositoryAccess.EntryType.Shortcut);
+                listing.Fill(m_database, rows, settings, null, data);
+                return 0;
+            });
+            return listing;
         }
         /// <summary>Creates the folder in the folder p1; p3 renames it to a free name when the name is taken.</summary>
         public void Create(string p0, object p1, object p2, bool p3 = default)

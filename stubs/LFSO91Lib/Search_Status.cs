@@ -4,5 +4,6 @@ namespace LFSO91Lib
     public enum Search_Status
     {
         LFSO_SEARCH_STATUS_RUNNING = 0,
+        LFSO_SEARCH_STATUS_DONE = 1,
     }
 }
