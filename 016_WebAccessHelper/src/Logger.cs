@@ -9,7 +9,6 @@ using System.Threading;
 using Microsoft.Win32;
 using Obnevio.RepositoryAccess;
 using Obnevio.DocumentServices;
-using Web.Util.Pipes;
 using System.ServiceModel;
 using OfficePdfConverter;
 
@@ -307,7 +306,7 @@ namespace WebAccessHelper
             return new OfficePdfConverterClient.LogSettings
             {
                 LogFileDirectory = logDir,
-                LogLevel = logLevel,
+                LogLevel = (OfficePdfConverter.Logger.LogLevel)logLevel,
                 LogRolloverBytes = logRolloverBytes,
                 PersistentStorageMode = persistentStorageMode
             };

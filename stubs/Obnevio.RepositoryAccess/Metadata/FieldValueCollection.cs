@@ -8,6 +8,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
+    [Serializable]
     public partial class FieldValueCollection : IEnumerable<KeyValuePair<string, object>>
     {
         readonly Dictionary<string, object> m_values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
