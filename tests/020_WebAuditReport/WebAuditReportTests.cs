@@ -4,7 +4,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Web;
+using System.Net;
 using Xunit;
 
 namespace Obnevio.Tests.WebAuditReport
@@ -29,7 +29,7 @@ namespace Obnevio.Tests.WebAuditReport
         {
             string grid = Regex.Match(page, "<table id=\"ReportCtrl1_ReportGrid\".*?</table>", RegexOptions.Singleline).Value;
             return Regex.Matches(grid, "<tr>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>().Skip(1)
-                .Select(r => Regex.Matches(r.Groups[1].Value, "<td>(.*?)</td>").Cast<Match>().Select(c => HttpUtility.HtmlDecode(c.Groups[1].Value)).ToArray()).ToArray();
+                .Select(r => Regex.Matches(r.Groups[1].Value, "<td>(.*?)</td>").Cast<Match>().Select(c => WebUtility.HtmlDecode(c.Groups[1].Value)).ToArray()).ToArray();
         }
 
         private static string[] Headings(string page)
@@ -157,13 +157,13 @@ namespace Obnevio.Tests.WebAuditReport
         public void ReportLinkAndGeneratedQueryDescribeTheReport()
         {
             string report = DeletionsByAlice();
-            string link = HttpUtility.HtmlDecode(Regex.Match(m_site.Get("makeReportLink.aspx?searchId=" + report).Body, "<textarea[^>]*>\\s*(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value);
+            string link = WebUtility.HtmlDecode(Regex.Match(m_site.Get("makeReportLink.aspx?searchId=" + report).Body, "<textarea[^>]*>\\s*(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value);
             Assert.StartsWith(m_site.Url + "ReportLink.aspx?repo=Main&timeOffset=", link);
             Assert.Contains("&dispEvts=AUDITEVT_DELETE_ENTRY&", link);
             Assert.Contains("cr_trustee=LIKE_NAME%40ali", link);
             Assert.Matches("dispCols=[a-z_%0-9]*event_id", link);
 
-            string query = HttpUtility.HtmlDecode(Regex.Match(m_site.Get("ViewGeneratedQuery.aspx?searchId=" + report).Body, "<textarea[^>]*>(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value);
+            string query = WebUtility.HtmlDecode(Regex.Match(m_site.Get("ViewGeneratedQuery.aspx?searchId=" + report).Body, "<textarea[^>]*>(.*?)</textarea>", RegexOptions.Singleline).Groups[1].Value);
             Assert.StartsWith("SELECT ", query);
             Assert.Contains(" FROM all_events WHERE audit_event.event_type IN (" + AuditReportSite.DeleteEntry + ", " + (int)global::WebAuditReport.EventType.AUDITEVT_MODIFY_DACL + ")", query);
             Assert.Contains("(event_time >= ? AND event_time <= ? )", query);
