@@ -2,7 +2,6 @@ using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
 using LFSO91Lib;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.ApplicationResource;
 
 namespace Obnevio.WebAccess.Common
 {

@@ -7,7 +7,6 @@ using System.Web;
 using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.ApplicationResource;
 
 namespace Obnevio.WebAccess.Common
 {

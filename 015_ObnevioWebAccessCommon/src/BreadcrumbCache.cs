@@ -3,7 +3,6 @@ namespace Obnevio.WebAccess.Common
   using System.Threading;
   using Obnevio.RepositoryAccess;
   using Obnevio.WebAccess;
-  using Obnevio.WebAccess.Search;
   using Web.Util.Cache;
 
  

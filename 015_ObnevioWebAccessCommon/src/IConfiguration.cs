@@ -7,7 +7,6 @@ using System.Security.Permissions;
 using System.Web;
 using System.Web.Configuration;
 
-using Obnevio.WebAccess.Common.Scanning;
 using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess.Common

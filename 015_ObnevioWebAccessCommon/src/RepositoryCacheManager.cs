@@ -1,7 +1,6 @@
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.WebStorage;
-using Obnevio.WebAccess.WebStorage.S3;
 using Obnevio.WebAccess.Resources;
 using System;
 using System.Collections.Generic;
@@ -15,10 +14,9 @@ using Web.Util;
 using Obnevio.RepositoryAccess;
 using System.Security.Principal;
 using Obnevio.WebAccess.Common.Streaming;
-using Obnevio.Catalyst.PasswordStorage;
 using Obnevio.WebAccess.Common.Imaging;
 using Obnevio.DistributedProcessing.Common;
-using Obnevio.WebAccess.Common.DccIntegration;
+using Obnevio.WebAccess.Common.DpsIntegration;
 using LfPortable.Security.Principal;
 
 namespace Obnevio.WebAccess.Common

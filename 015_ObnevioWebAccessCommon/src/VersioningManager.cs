@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.ServiceModel.Configuration;
 using System.Threading;
-using Obnevio.WebAccess.Paperless;
 
 namespace Obnevio.WebAccess.Common
 {

@@ -17,32 +17,24 @@ using Obnevio.DistributedProcessing.Modules.OcrLfEntryModuleInterface;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Activity;
 using Obnevio.RepositoryAccess.Audit;
-using Obnevio.WebAccess.Common.DccIntegration;
+using Obnevio.WebAccess.Common.DpsIntegration;
 using Obnevio.WebAccess.Common.Imaging;
-using Obnevio.WebAccess.Common.PersistedObjects;
 using Obnevio.WebAccess.Common.Searching;
 using Obnevio.WebAccess.Common.Cloud;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.Util.Culture;
-using Obnevio.WebAccess.Common.Util.Extensions;
-using Obnevio.WebAccess.Common.Versioning;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.WebStorage;
-using LFLicenseReader;
 using LfPortable.Security.Principal;
-using Microsoft.ApplicationBlocks.Data;
 using System = global::System; // shadowing hack because we are declaring our own 'Obnevio.WebAccess.Util.System'
 using SysMgt = Obnevio.WebAccess.Common.SystemManagement;
-using Obnevio.RepositoryAccess.AdvancedForm.AdvancedFormMarkup;
 using Web.Util;
 using Web.Util.Cloud;
-using Web.Util.Security;
 using Obnevio.IdentityModel;
 using System.Configuration;
 using Obnevio.WebAccess.Common.Streaming;
 using System.Web;
-using Obnevio.Catalyst.PasswordStorage;
 
 namespace Obnevio.WebAccess.Common
 {

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Obnevio.Util;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;

@@ -7,15 +7,11 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.SessionState;
-using Obnevio.WebAccess.Common.Annotations;
 using Obnevio.WebAccess.Common.Util;
 using ComponentArt.Web.UI;
-using Obnevio.OcrLfEntry;
-using Obnevio.WebAccess.Common.Forms;
-using Obnevio.Web.Util.Cache;
-using Obnevio.Web.Util;
+using Web.Util.Cache;
+using Web.Util;
 using System.IO;
-using Obnevio.WebAccess.Common.BusinessObjects.Workflows;
 
 namespace Obnevio.WebAccess.Common.Imaging
 {

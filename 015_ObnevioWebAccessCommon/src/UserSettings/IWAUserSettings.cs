@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using WebUtilities;
 using Obnevio.WebAccess.Common.Export;
 
 

@@ -4,13 +4,11 @@ using System.Web.SessionState;
 using System.Security;
 
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.BaseClasses;
 using LFSO91Lib;
 using System;
 using System.Collections.Generic;
 using Obnevio.Workflow.BusinessProcess;
 using Obnevio.Workflow.BusinessProcess.Security;
-using Obnevio.Workflow.BusinessProcess.Parameters;
 using Web.Util.Cache;
 
 namespace Obnevio.WebAccess.Common.Util
