@@ -69,7 +69,7 @@ namespace Obnevio.WebAccess.Common
         }
     }
 
-    public static class Privileges
+    public static class PrivilegeStrings
     {
         public static string GetPrivilegeString(LFConnection conn)
         {

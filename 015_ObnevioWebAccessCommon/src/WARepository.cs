@@ -28,7 +28,6 @@ using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.WebStorage;
 using LfPortable.Security.Principal;
 using System = global::System; // shadowing hack because we are declaring our own 'Obnevio.WebAccess.Util.System'
-using SysMgt = Obnevio.WebAccess.Common.SystemManagement;
 using Web.Util;
 using Web.Util.Cloud;
 using Obnevio.IdentityModel;

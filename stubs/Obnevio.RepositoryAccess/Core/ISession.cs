@@ -3,7 +3,7 @@ using System;
 
 namespace Obnevio.RepositoryAccess
 {
-    public interface ISession
+    public partial interface ISession
     {
         Guid Guid { get; }
         bool IsConnected { get; }

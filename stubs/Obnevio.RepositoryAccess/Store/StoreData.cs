@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess.Store
 {
-    internal class StoreData
+    internal partial class StoreData
     {
         public int NextId = 2;
         public int NextFieldId = 1;

@@ -1,0 +1,18 @@
+// Stand-in for the repository client SDK: the audited actions that can ask for a reason.
+namespace Obnevio.RepositoryAccess.Audit
+{
+    public enum AuditEventType
+    {
+        DeleteEntry = 1,
+        DeletePage,
+        DeleteDocumentVersion,
+        DeleteElectronicFile,
+        DeleteVolume,
+        Export,
+        ExportDocument,
+        ExportBriefcase,
+        ExportCheckout,
+        Print,
+        PrintDocument,
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the repository client SDK: the session members the web app's library uses.
+using System;
+using System.Collections.Generic;
+using System.Security.Principal;
+using Obnevio.RepositoryAccess.Audit;
+
+namespace Obnevio.RepositoryAccess
+{
+    public partial interface ISession
+    {
+        /// <summary>The SID of the session's user.</summary>
+        SecurityIdentifier UserIdentity { get; }
+        FeatureRights FeatureRights { get; }
+        bool HasAllPrivileges(Privileges privileges);
+        bool HasAnyPrivileges(Privileges privileges);
+        bool HasAnyFeatureRights(FeatureRights rights);
+        /// <summary>The repository's audit reasons: id and the event they are for.</summary>
+        IEnumerable<Tuple<int, AuditEventType>> GetAuditReasons();
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the repository client SDK: what callers use of a folder.
+namespace Obnevio.RepositoryAccess
+{
+    public interface IFolderInfo
+    {
+        int Id { get; }
+        Session Session { get; }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the repository client SDK: the repository options seen through their interface.
+namespace Obnevio.RepositoryAccess
+{
+    public partial class RepositoryOptions : IRepositoryOptions
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the repository client SDK: what callers use of a reference to an account.
+namespace Obnevio.RepositoryAccess
+{
+    public interface IAccountReference
+    {
+        string AccountName { get; }
+    }
+}
