@@ -3,8 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Web;
 
-using Obnevio.WebAccess.RepositoryAccess;
-using RepositoryConfiguration = Obnevio.WebAccess.RepositoryAccess.RepositoryConfiguration;
+using RepositoryConfiguration = Obnevio.WebAccess.Common.RepositoryConfiguration;
 
 namespace Obnevio.WebAccess.Common
 {

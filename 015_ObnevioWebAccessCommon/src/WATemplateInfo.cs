@@ -59,7 +59,7 @@ namespace Obnevio.WebAccess.Common
             this.isIndexed = field.IsIndexed;
 
             FieldRights rights = repo.FieldCache.GetFieldRights(field);
-            canRead = EnumHelper.HasAll(rights, FieldRights.ReadFieldValue);
+            canRead = EnumHelper.HasAll(rights, FieldRights.Read);
         }
     }
 

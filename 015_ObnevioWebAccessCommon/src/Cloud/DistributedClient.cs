@@ -1,4 +1,3 @@
-using Obnevio.WebAccess.Common.Configuration;
 using Obnevio.WebAccess.Common.Util;
 using System.Collections.Generic;
 using System.Linq;

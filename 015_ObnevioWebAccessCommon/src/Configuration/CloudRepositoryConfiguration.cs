@@ -1,7 +1,7 @@
 using Obnevio.WebAccess.Common.Cloud;
 using System;
 
-namespace Obnevio.WebAccess.Common.Configuration
+namespace Obnevio.WebAccess.Common.Configurations
 {
     /// <summary>
     /// Repository settings for a cloud-hosted repository; every value is fixed in the constructor

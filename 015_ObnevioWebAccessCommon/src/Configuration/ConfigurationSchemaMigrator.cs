@@ -3,7 +3,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 
-namespace Obnevio.WebAccess.Common.Configuration
+namespace Obnevio.WebAccess.Common.Configurations
 {
     /// <summary>
     /// Upgrades settings files written with schema version 1 to the current version.

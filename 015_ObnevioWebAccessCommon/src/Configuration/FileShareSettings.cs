@@ -2,7 +2,7 @@ using Obnevio.WebAccess.Resources;
 using System;
 using System.Xml.XPath;
 
-namespace Obnevio.WebAccess.Common.Configuration
+namespace Obnevio.WebAccess.Common.Configurations
 {
     /// <summary>
     /// File-sharing settings read from and written to attributes of one configuration node.

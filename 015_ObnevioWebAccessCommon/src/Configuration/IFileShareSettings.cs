@@ -1,4 +1,4 @@
-namespace Obnevio.WebAccess.Common.Configuration
+namespace Obnevio.WebAccess.Common.Configurations
 {
     /// <summary>
     /// Settings for the file sharing service.

@@ -1,4 +1,3 @@
-using Obnevio.WebAccess.Common.Search;
 
 namespace Obnevio.WebAccess.Common.UserSettings
 {

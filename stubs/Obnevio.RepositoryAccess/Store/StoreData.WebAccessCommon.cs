@@ -8,5 +8,9 @@ namespace Obnevio.RepositoryAccess.Store
         public List<AuditReasonRecord> AuditReasons = new List<AuditReasonRecord>();
         public List<LinkTypeRecord> LinkTypes = new List<LinkTypeRecord>();
         public List<ClassificationLevelRecord> ClassificationLevels = new List<ClassificationLevelRecord>();
+        /// <summary>Attributes of trustees by SID (user settings and the like).</summary>
+        public List<CertificateRecord> Certificates = new List<CertificateRecord>();
+        public List<SignatureRecord> Signatures = new List<SignatureRecord>();
+        public Dictionary<string, Dictionary<string, string>> TrusteeAttributes = new Dictionary<string, Dictionary<string, string>>();
     }
 }

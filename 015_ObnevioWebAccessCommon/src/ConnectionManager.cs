@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.SessionState;
+using Obnevio.RepositoryAccess;
+using Obnevio.WebAccess.Common.UserSettings;
+using Obnevio.WebAccess.Common.Util;
+
+namespace Obnevio.WebAccess.Common
+{
+    /// <summary>
+    /// The repository connections of one web app session, by repository name. A repository is
+    /// one of those named in the web app's configuration; its object exists before sign-in
+    /// (connected, not logged in) and carries the repository session once LoginCredentials
+    /// succeeds.
+    /// </summary>
+    public class ConnectionManager
+    {
+        private readonly WebAccessSession m_waSession;
+        private readonly ConcurrentDictionary<string, WARepository> m_repositories =
+            new ConcurrentDictionary<string, WARepository>(StringComparer.OrdinalIgnoreCase);
+
+        public ConnectionManager(WebAccessSession waSession)
+        {
+            m_waSession = waSession;
+        }
+
+        /// <summary>Reads the web app's configuration at start, so a broken settings file shows up at once.</summary>
+        public static void Initialize()
+        {
+            WAConfigHelper.GetConfiguration();
+        }
+
+        public static ConnectionManager GetConnectionManager(HttpSessionState session)
+        {
+            return WebAccessSession.GetSessionObject(session).ConnectionManager;
+        }
+
+        /// <summary>The signed-in repository of that name; throws ConnectionException when it is not signed in.</summary>
+        public static WARepository GetRepositoryHelper(HttpSessionState session, string repositoryName)
+        {
+            return GetRepositoryHelper(WebAccessSession.GetSessionObject(session), repositoryName);
+        }
+
+        public static WARepository GetRepositoryHelper(WebAccessSession waSession, string repositoryName)
+        {
+            WARepository repo = waSession.ConnectionManager.GetRepositoryByName(repositoryName, false);
+            repo.CheckConnected();
+            return repo;
+        }
+
+        /// <summary>The settings of the session's user in a signed-in repository.</summary>
+        public static WAUserSettings GetSettingsHelper(WebAccessSession waSession, string repositoryName)
+        {
+            return GetUserSettings(GetRepositoryHelper(waSession, repositoryName));
+        }
+
+        public static WAUserSettings GetUserSettings(WARepository repo)
+        {
+            return repo.SettingsCache.GetUserSettings(repo, true);
+        }
+
+        public WAUserSettings GetUserSettings(WARepository repo, bool useCache)
+        {
+            return repo.SettingsCache.GetUserSettings(repo, useCache);
+        }
+
+        /// <summary>The configured repository of that name (case ignored); throws ArgumentException for another name.</summary>
+        private static IRepositoryConfiguration GetRepositoryConfiguration(string repositoryName)
+        {
+            IRepositoryConfiguration config;
+            if (string.IsNullOrEmpty(repositoryName) || !IConfiguration.TryRetrieveRepositoryConfiguration(repositoryName, out config))
+            {
+                throw new ArgumentException("Invalid repository name");
+            }
+            return config;
+        }
+
+        /// <summary>
+        /// The session's object for a configured repository, signed in or not; made on first use.
+        /// With verifyRepositoryNameMatch the name must be spelled as configured.
+        /// </summary>
+        public WARepository GetRepositoryByName(string repositoryName, bool verifyRepositoryNameMatch = true)
+        {
+            IRepositoryConfiguration config = GetRepositoryConfiguration(repositoryName);
+            if (verifyRepositoryNameMatch && !string.Equals(config.RepositoryName, repositoryName, StringComparison.Ordinal))
+            {
+                throw new ArgumentException("Invalid repository name");
+            }
+            return m_repositories.GetOrAdd(config.RepositoryName, unused => NewRepository(config));
+        }
+
+        /// <summary>A new, not signed-in object for a configured repository, to sign in with.</summary>
+        public WARepository GetNewRepositoryByName(string repositoryName)
+        {
+            return NewRepository(GetRepositoryConfiguration(repositoryName));
+        }
+
+        private WARepository NewRepository(IRepositoryConfiguration config)
+        {
+            return new WARepository(null, new RepositoryRegistration(config.ServerName, config.RepositoryName), m_waSession.SessionID, false);
+        }
+
+        /// <summary>
+        /// Signs in to the repository with a user name and password. False when the repository
+        /// refuses the credentials or the configuration does not let that user in; on success the
+        /// repository becomes this session's signed-in connection (replacing one signed in
+        /// before). The web app's licence must allow a connection to the repository's server, or
+        /// LicenseException is thrown and the new session is closed.
+        /// </summary>
+        public bool LoginCredentials(WARepository repo, string userName, string password, HttpRequest request, HttpResponse response)
+        {
+            if (!Configuration.UserAllowed(repo.Name, userName))
+            {
+                Logger.LogMessage(Logger.LogLevel.Important, "Sign-in to {0} refused by the repository's account list: {1}", repo.Name, userName);
+                return false;
+            }
+            Session session = new Session();
+            try
+            {
+                session.LogIn(userName, password, repo.RepoReg);
+            }
+            catch (AccessDeniedException ex)
+            {
+                Logger.LogMessage(Logger.LogLevel.Important, "Sign-in to {0} failed for {1}: {2}", repo.Name, userName, ex.Message);
+                return false;
+            }
+            try
+            {
+                License.GetLicense().CheckConnection(session.Repository);
+            }
+            catch
+            {
+                session.Close();
+                throw;
+            }
+            repo.Session = session;
+            WARepository previous = null;
+            m_repositories.AddOrUpdate(repo.Name, repo, (name, old) => { previous = old; return repo; });
+            if (previous != null && !ReferenceEquals(previous, repo))
+            {
+                previous.Destroy();
+            }
+            return true;
+        }
+
+        public bool IsLoggedIn(string repositoryName)
+        {
+            WARepository repo;
+            return m_repositories.TryGetValue(repositoryName, out repo) && IsLoggedIn(repo);
+        }
+
+        public bool IsLoggedIn(WARepository repo)
+        {
+            return repo != null && !repo.IsNullSession() && repo.SessionAdapter.IsConnected;
+        }
+
+        public List<WARepository> GetAllLoggedInRepos()
+        {
+            return m_repositories.Values.Where(IsLoggedIn).ToList();
+        }
+
+        public int ConnectedRepositoryCount()
+        {
+            return GetAllLoggedInRepos().Count;
+        }
+
+        /// <summary>Signs out of one repository: its session is closed and its object forgotten.</summary>
+        public void Disconnect(string repositoryName)
+        {
+            WARepository repo;
+            if (m_repositories.TryRemove(repositoryName, out repo))
+            {
+                repo.Destroy();
+            }
+        }
+
+        /// <summary>Signs out of every repository of the session.</summary>
+        public void Disconnect()
+        {
+            foreach (string name in m_repositories.Keys.ToList())
+            {
+                Disconnect(name);
+            }
+        }
+
+        /// <summary>Forgets the repository connections of a session that ended.</summary>
+        public static void ClearLoggedinRepositoryCache(string sessionId)
+        {
+            WebAccessSession.LogoutSession(sessionId, null);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections.Concurrent;
+
+namespace Obnevio.WebAccess.Common
+{
+    /// <summary>
+    /// Display formats of field values worked out so far (by field and culture), until cleared.
+    /// </summary>
+    public class CustomFormats
+    {
+        private readonly ConcurrentDictionary<string, string> m_formats = new ConcurrentDictionary<string, string>();
+
+        public void ClearCache()
+        {
+            m_formats.Clear();
+        }
+    }
+}

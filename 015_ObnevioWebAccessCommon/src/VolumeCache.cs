@@ -1,0 +1,9 @@
+namespace Obnevio.WebAccess.Common
+{
+    /// <summary>
+    /// The repository's volumes as read for the session's user.
+    /// </summary>
+    public class VolumeCache
+    {
+    }
+}

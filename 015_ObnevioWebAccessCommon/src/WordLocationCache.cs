@@ -1,0 +1,9 @@
+namespace Obnevio.WebAccess.Common
+{
+    /// <summary>
+    /// Locations of words on page images, for highlighting search hits.
+    /// </summary>
+    public class WordLocationCache
+    {
+    }
+}
