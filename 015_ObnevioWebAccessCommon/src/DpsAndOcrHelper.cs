@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using DPWebAccess.WebAccessCommon.Util;
 using Obnevio.WebAccess.Resources;
 using System.Data;
 using Obnevio.DistributedProcessing.Common;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.SessionState;
-using DPWebAccess.WebAccessCommon.Util;
 using Obnevio.WebAccess.Common.Util;
 
 namespace Obnevio.WebAccess.Common

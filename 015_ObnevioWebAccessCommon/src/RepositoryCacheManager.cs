@@ -16,7 +16,7 @@ using System.Security.Principal;
 using Obnevio.WebAccess.Common.Streaming;
 using Obnevio.WebAccess.Common.Imaging;
 using Obnevio.DistributedProcessing.Common;
-using Obnevio.WebAccess.Common.DpsIntegration;
+using Obnevio.WebAccess.Common.DccIntegration;
 using LfPortable.Security.Principal;
 
 namespace Obnevio.WebAccess.Common

@@ -1,10 +1,15 @@
 namespace Obnevio.WebAccess.Common
 {
     /// <summary>
-    /// The web app's configuration under the name its newer callers use; everything is
-    /// Configuration's.
+    /// The web app's configuration under the name its newer callers use: Configuration's members,
+    /// with the settings file's configuration typed as WAConfiguration for the settings that only
+    /// the file has.
     /// </summary>
     public class WAConfigHelper : Configuration
     {
+        public static new WAConfiguration GetConfiguration()
+        {
+            return (WAConfiguration)Configuration.GetConfiguration();
+        }
     }
 }

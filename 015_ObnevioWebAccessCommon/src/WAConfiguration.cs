@@ -141,6 +141,7 @@ namespace Obnevio.WebAccess.Common
         public override DocuSignSettings DocuSignSettings { get { return new DocuSignSettings(Section("DocuSignSettings")); } }
         public override DocuSignConversionSettings DocuSignConversionSettings { get { return new DocuSignConversionSettings(Section("DocuSignConversionSettings")); } }
         public override ScanningSettings ScanningSettings { get { return new ScanningSettings(Section("ScanningSettings")); } }
+        public IDistributedComputingClusterSettings DistributedComputingClusterSettings { get { return new DistributedComputingClusterSettings(Section("DistributedComputingClusterSettings")); } }
 
         public override string CachePath { get { return RootAttribute("CachePath"); } }
         public override string TempPath { get { return RootAttribute("TempPath"); } }

@@ -1,6 +1,6 @@
 using System;
 using Obnevio.WebAccess.Common.Imaging;
-using Obnevio.WebAccess.Common.Imaging.BitmapCache;
+using static Obnevio.WebAccess.Common.Imaging.BitmapCache;
 
 namespace Obnevio.WebAccess.Common
 {

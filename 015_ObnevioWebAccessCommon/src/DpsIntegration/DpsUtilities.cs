@@ -7,7 +7,7 @@ using Obnevio.DistributedProcessing.Modules.PdfExporterModuleInterface;
 using Obnevio.DistributedProcessing.Modules.PdfImporterModuleInterface;
 using Web.Util;
 
-namespace Obnevio.WebAccess.Common.DpsIntegration
+namespace Obnevio.WebAccess.Common.DccIntegration
 {
     /// <summary>
     /// Helpers that turn web settings and user input into processing-server job values.

@@ -8,9 +8,8 @@ using System.Diagnostics;
 using System.Reflection;
 using DpsUtil = Obnevio.DistributedProcessing.Common;
 using Obnevio.WebAccess.Common.UserSettings;
-using DPWebAccess.WebAccessCommon.Util;
 
-namespace Obnevio.WebAccess.Common.DpsIntegration
+namespace Obnevio.WebAccess.Common.DccIntegration
 {
     /// <summary>
     /// Builds OCR job arguments from the user's OCR settings and a repository connection, adding

@@ -3,7 +3,7 @@ using LFSO91Lib;
 using System;
 using DpsUtil = Obnevio.DistributedProcessing.Common;
 
-namespace Obnevio.WebAccess.Common.DpsIntegration
+namespace Obnevio.WebAccess.Common.DccIntegration
 {
     public partial class OcrManager
     {
@@ -60,8 +60,8 @@ namespace Obnevio.WebAccess.Common.DpsIntegration
 
         private static DpsUtil.BasicNodeAddress GetNodeAddress()
         {
-            IConfiguration config = Web.Util.Configuration.GetConfiguration();
-            Configuration.DistributedProcessingSettings dpsSettings = config.DistributedProcessingSettings;
+            IConfiguration config = Configuration.GetConfiguration();
+            DistributedProcessingSettings dpsSettings = config.DistributedProcessingSettings;
             DpsUtil.BasicNodeAddress dpsNode = new DpsUtil.BasicNodeAddress(dpsSettings.SchedulerName, dpsSettings.PortNumber);
             return dpsNode;
         }
@@ -71,7 +71,7 @@ namespace Obnevio.WebAccess.Common.DpsIntegration
             DpsUtil.JobId jobId = new DpsUtil.JobId();
             // Options are serialized only at debug level, and the job is submitted before logging
             // so the log can include its id.
-            if (DPWebAccess.WebAccessCommon.Util.Logger.EventLogLevel >= DPWebAccess.WebAccessCommon.Util.Logger.LogLevel.Debug)
+            if (Logger.EventLogLevel >= Logger.LogLevel.Debug)
             {
                 System.Web.Script.Serialization.JavaScriptSerializer jsSerializer = new System.Web.Script.Serialization.JavaScriptSerializer();
                 string ocrOptions = string.Empty;
@@ -80,8 +80,8 @@ namespace Obnevio.WebAccess.Common.DpsIntegration
                         ocrOptions = jsSerializer.Serialize(ocrJobArgs.OcrEngineOptions);
                 }
                 jobId = this.DpsClient.RunJobAsync(ocrJobArgs);
-                DPWebAccess.WebAccessCommon.Util.Logger.LogMessage(
-                     DPWebAccess.WebAccessCommon.Util.Logger.LogLevel.Debug,
+                Logger.LogMessage(
+                     Logger.LogLevel.Debug,
                      String.Format(
                         "OCR options for JobID {0}\n\n{1}",
                         jobId, 

@@ -303,10 +303,10 @@ namespace Obnevio.RepositoryAccess
             e.Versions.Add(version);
         }
 
-        public IEnumerable<IDocumentVersion> GetVersionHistory()
+        public VersionHistory GetVersionHistory()
         {
             Refresh();
-            return Record.Versions.Select(v => (IDocumentVersion)new DocumentVersion(this, v)).ToList();
+            return new VersionHistory(Record.Versions.Select(v => new DocumentVersion(this, v)).ToList());
         }
 
         public DocumentVersion GetVersion(int version)

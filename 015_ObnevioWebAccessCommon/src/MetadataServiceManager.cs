@@ -1,0 +1,10 @@
+namespace Obnevio.WebAccess.Common
+{
+    /// <summary>
+    /// The metadata loads of a repository connection that run in the background for the metadata
+    /// service.
+    /// </summary>
+    public class MetadataServiceManager
+    {
+    }
+}

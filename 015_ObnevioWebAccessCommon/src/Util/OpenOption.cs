@@ -1,0 +1,13 @@
+namespace Obnevio.WebAccess.Common.Util
+{
+    /// <summary>
+    /// How OpenEntries opens an entry: read it afresh (Default), reuse the copy opened before in
+    /// this session (UseCached), or read it afresh for reading only (ReadOnly).
+    /// </summary>
+    public enum OpenOption
+    {
+        Default,
+        UseCached,
+        ReadOnly,
+    }
+}

@@ -1,0 +1,13 @@
+namespace Obnevio.WebAccess.Common.Util
+{
+    /// <summary>
+    /// What OpenEntries gives for a shortcut: the entry it points to (FollowShortcut), the
+    /// shortcut itself (ReturnShortcut), or whichever was asked for (AllowShortcut).
+    /// </summary>
+    public enum ShortcutOption
+    {
+        FollowShortcut,
+        ReturnShortcut,
+        AllowShortcut,
+    }
+}
