@@ -6,7 +6,6 @@ using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
 using System.Collections;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.ApplicationResource;
 
 namespace Obnevio.WebAccess.Common
 {

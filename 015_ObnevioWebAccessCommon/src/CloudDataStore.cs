@@ -1,7 +1,7 @@
 using Amazon.S3;
 using Amazon.S3.Model;
 using App.Metrics.Timer;
-using Obnevio.WebAccess.Common.Metrics.AppMetrics;
+using static Obnevio.WebAccess.Common.Metrics.AppMetrics;
 using Obnevio.WebAccess.Common.Util;
 using System;
 using System.Collections.Concurrent;

@@ -9,7 +9,6 @@ using System.Web;
 using System.Web.UI;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.WebStorage;
-using Web.UI;
 
 namespace Obnevio.WebAccess.Common
 {

@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.DistributedProcessing.Modules.OcrLfEntryModuleInterface;
-using Obnevio.DistributedProcessing.Modules.PdfExporterModuleInterface;
-using Obnevio.DistributedProcessing.Modules.PdfImporterModuleInterface;
 using Web.Util;
 
 namespace Obnevio.WebAccess.Common.DccIntegration

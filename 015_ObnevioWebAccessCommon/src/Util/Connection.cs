@@ -6,7 +6,6 @@ using System.Resources;
 using System.Security.Principal;
 using System.Web.Configuration;
 using LfAuthenticationLib;
-using Obnevio.WebAccess.Common.Security;
 using LFSO91Lib;
 using System.Text.RegularExpressions;
 

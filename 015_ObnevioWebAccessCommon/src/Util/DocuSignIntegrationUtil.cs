@@ -287,7 +287,7 @@ namespace Obnevio.WebAccess.Common.Util
             return data;
         }
 
-        public static bool CheckUserAttribute(UserSettings.UserSettings settings, WebAccess.Common.WebAccessSession session)
+        public static bool CheckUserAttribute(UserSettings.UserSettings settings, WebAccess.Common.Util.WebAccessSession session)
         {
             string DSEmail = settings["[SETTINGS]DocuSignEmail"];
             string DSUsername = settings["[SETTINGS]DocuSignUsername"];

@@ -1,0 +1,15 @@
+// Stand-in for the repository client SDK: rights on a volume (flags).
+using System;
+
+namespace Obnevio.RepositoryAccess
+{
+    [Flags]
+    public enum VolumeRights
+    {
+        None = 0,
+        Read = 1,
+        Write = 2,
+        Add = 4,
+        CreateElectronicDocuments = 8,
+    }
+}
