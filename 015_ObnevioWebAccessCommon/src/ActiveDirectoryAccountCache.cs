@@ -1209,7 +1209,7 @@ namespace Obnevio.WebAccess.Common
         {
             // In on-premise mode no domains are listed. GetGroupMembers then skips its directory
             // lookup as well.
-            if (Util.OperationMode.Mode == Obnevio.WebAccess.Common.Util.OperationMode.DatabaseMode.OnPremise)
+            if (Util.OperationMode.Mode == Obnevio.WebAccess.Common.Util.Mode.OnPremise)
             {
                 return new List<string>();
             }
@@ -1350,7 +1350,7 @@ namespace Obnevio.WebAccess.Common
             List<ActiveDirectoryListEntry> entryList = new List<ActiveDirectoryListEntry> ();
             // The directory is queried only when not on-premise and at least one domain is known.
             // Otherwise the list comes back empty.
-            if (Util.OperationMode.Mode != Util.OperationMode.DatabaseMode.OnPremise && GetAllDomains(false).Count > 0)
+            if (Util.OperationMode.Mode != Util.Mode.OnPremise && GetAllDomains(false).Count > 0)
             {
                 // do it the fast way 
                 try

@@ -57,7 +57,7 @@ namespace Obnevio.WebAccess.Common
 					if (theListing.Session.IsAuthenticated)
 						theListing.Dispose();
 				}
-				catch (NoConnectionException) { }
+				catch (NotConnectedException) { }
 				catch (Exception e)
 				{
 					Logger.LogInformationalException(e);
@@ -66,7 +66,7 @@ namespace Obnevio.WebAccess.Common
 		}
 
 		/// <summary>
-		/// Null is ignored. NoConnectionException is swallowed and other exceptions are logged, so
+		/// Null is ignored. NotConnectedException is swallowed and other exceptions are logged, so
 		/// callers can dispose the old value before assigning a new one without a try block.
 		/// </summary>
 		public static void DisposeObject(IDisposable theObj)
@@ -77,7 +77,7 @@ namespace Obnevio.WebAccess.Common
 				{
 					theObj.Dispose();
 				}
-				catch (NoConnectionException) { }
+				catch (NotConnectedException) { }
 				catch (Exception e)
 				{
 					Logger.LogInformationalException(e);

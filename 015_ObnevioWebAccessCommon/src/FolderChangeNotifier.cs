@@ -133,7 +133,7 @@ namespace Obnevio.WebAccess.Common
                                 TimerCallback();
                             }
                         }
-                        catch (NoConnectionException ex)
+                        catch (NotConnectedException ex)
                         {
                             Logger.LogImportantException(ex);
                             timer.Dispose();
@@ -355,8 +355,8 @@ namespace Obnevio.WebAccess.Common
                                 Message = new FolderNotification() { FolderId = folderId }
                             };
                             messageQueue.SendMessage(mesg);
-                            // Classic mode also pushes the message through the long-poll channel.
-                            if (OperationMode.Mode == Mode.classic)
+                            // Cloud mode also pushes the message through the long-poll channel.
+                            if (OperationMode.Mode == Mode.Cloud)
                             {
                                 RwsLongPoll.SendMessage(sessionId, mesg);
                             }

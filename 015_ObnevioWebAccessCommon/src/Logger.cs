@@ -11,7 +11,7 @@ namespace Obnevio.WebAccess.Common
     /// This class provides a way to write Obnevio Web Access diagnostic messages to the trace log or event log
     /// in a thread-safe manner similar to Debug.WriteLine.
     /// </summary>
-    public class Logger
+    public partial class Logger
     {
         /// <summary>
         /// The Log importance levels correspond loosely with the importance values found in Microsoft TraceSouce classes.

@@ -522,8 +522,8 @@ namespace Obnevio.WebAccess.Common
                 {
                     Logger.LogDebugException(e);
                 }
-                // In mobile mode the loop sleeps 100 ms between repositories.
-                if (Obnevio.WebAccess.Common.Util.OperationMode.Mode == Obnevio.WebAccess.Common.Util.OperationModeEnum.Mobile)
+                // In cloud mode the loop sleeps 100 ms between repositories.
+                if (Obnevio.WebAccess.Common.Util.OperationMode.Mode == Obnevio.WebAccess.Common.Util.Mode.Cloud)
                 {
                     System.Threading.Thread.Sleep(100);
                 }

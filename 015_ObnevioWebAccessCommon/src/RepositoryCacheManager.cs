@@ -671,7 +671,7 @@ namespace Obnevio.WebAccess.Common
                     // session to this point, refresh with a new session.
                     // WA page requests don't need this refresh.
                     m_server = repo.RepoReg.GetServer();
-                    if (OperationMode.Mode != OperationMode.OpMode.WebPage)
+                    if (OperationMode.Mode != Mode.OnPremise)
                     {
                         m_server.Refresh();
                     }

@@ -130,7 +130,7 @@ namespace Obnevio.WebAccess.Common
       }
       // Outside standard mode this returns before setting s_initialized, so every call checks
       // again and never connects.
-      if (Util.OperationMode.Mode != Util.OperationMode.WebOperationMode.Standard)
+      if (Util.OperationMode.Mode != Util.Mode.OnPremise)
         return;
 
       if (folderChangeClient == null)

@@ -111,7 +111,7 @@ namespace Obnevio.WebAccess.Common
 		{
 			// Any nonzero count means protect; e.g. a count of 3 gives true, 0 gives false.
 			bool protectFromScaleIn = Convert.ToBoolean(numWorkerTasks);
-			if (Util.OperationMode.Mode == Util.OperationModes.AllInstances)
+			if (Util.OperationMode.Mode == Util.Mode.Cloud)
 			{
 				using (new Web.Util.LockWrapper(s_timerLock))
 				{

@@ -39,7 +39,7 @@ namespace Obnevio.WebAccess.Common.Metrics
         public AppMetrics(MetricsOptions options)
         {
             // Outside the default server mode no metrics are built and the instance stays empty.
-            if (OperationMode.Mode != OperationMode.Modes.ServerDefault)
+            if (OperationMode.Mode != Mode.OnPremise)
             {
                 return;
             }
@@ -98,7 +98,7 @@ namespace Obnevio.WebAccess.Common.Metrics
         /// <param name="value">Value that the gauge should be set to</param>
         public void UpdateGauge(GaugeOptions options, double value)
         {
-            if (OperationMode.Mode != OperationMode.Modes.ServerDefault)
+            if (OperationMode.Mode != Mode.OnPremise)
             {
                 return;
             }
@@ -114,7 +114,7 @@ namespace Obnevio.WebAccess.Common.Metrics
         /// <returns>GaugeOptions instance with name and label</returns>
         public GaugeOptions CreateGaugeOptions(string name, Unit unit)
         {
-            if (OperationMode.Mode != OperationMode.Modes.ServerDefault)
+            if (OperationMode.Mode != Mode.OnPremise)
             {
                 // Returns null outside the default server mode, matching UpdateGauge, which
                 // ignores it there.
@@ -131,7 +131,7 @@ namespace Obnevio.WebAccess.Common.Metrics
         /// <param name="timer"></param>
         public TimerContext? Time(TimerOptions timer)
         {
-            if (OperationMode.Mode != OperationMode.Modes.ServerDefault)
+            if (OperationMode.Mode != Mode.OnPremise)
             {
                 return null;
             }
@@ -145,7 +145,7 @@ namespace Obnevio.WebAccess.Common.Metrics
         /// <param name="tags">Tags for the timer metric</param>
         public TimerContext? Time(TimerOptions timer, MetricTags tags)
         {
-            if (OperationMode.Mode != OperationMode.Modes.ServerDefault)
+            if (OperationMode.Mode != Mode.OnPremise)
             {
                 return null;
             }
@@ -159,7 +159,7 @@ namespace Obnevio.WebAccess.Common.Metrics
         /// <param name="time">Milliseconds the </param>
         public void Time(TimerOptions timer, long time)
         {
-            if (OperationMode.Mode != OperationMode.Modes.ServerDefault)
+            if (OperationMode.Mode != Mode.OnPremise)
             {
                 return;
             }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading;
 using Amazon.DynamoDBv2.Model;
 using Obnevio.WebAccess.WebStorage;
-using WebAccessResources;
 
 namespace Obnevio.WebAccess.Common.Util
 {

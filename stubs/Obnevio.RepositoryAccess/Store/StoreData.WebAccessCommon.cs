@@ -11,6 +11,8 @@ namespace Obnevio.RepositoryAccess.Store
         /// <summary>Attributes of trustees by SID (user settings and the like).</summary>
         public List<CertificateRecord> Certificates = new List<CertificateRecord>();
         public List<SignatureRecord> Signatures = new List<SignatureRecord>();
+        /// <summary>Extended properties by object ("tag/NAME", "pset/NAME", "prop/NAME") and property name.</summary>
+        public Dictionary<string, Dictionary<string, string>> ExtendedProperties = new Dictionary<string, Dictionary<string, string>>();
         public Dictionary<string, Dictionary<string, string>> TrusteeAttributes = new Dictionary<string, Dictionary<string, string>>();
     }
 }

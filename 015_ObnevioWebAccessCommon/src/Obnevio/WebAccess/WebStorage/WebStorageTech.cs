@@ -12,6 +12,7 @@ namespace Obnevio.WebAccess.WebStorage
         State,
         FileSystem,
         Redis,
+        Dynamo,
         CollabDocServer
     }
 }
