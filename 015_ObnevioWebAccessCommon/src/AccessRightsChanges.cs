@@ -126,6 +126,12 @@ namespace Obnevio.WebAccess.Common
         /// <summary>
         /// public constructor should initialize Trustee lists
         /// </summary>
+        public AccessRightsChanges(WARepository repo)
+            : this()
+        {
+            RepositoryName = repo.Name;
+        }
+
         public AccessRightsChanges()
         {
             DeletedTrustees = new List<TrusteeACEChange>();

@@ -101,6 +101,24 @@ namespace Obnevio.WebAccess.Common
             return cookieValue.IndexOf('=') < 0 ? cookieValue : "";
         }
 
+        /// <summary>True when hash is the hex MD5 of the text (UTF-8), in any letter case.</summary>
+        public static bool VerifyMD5(string text, string hash)
+        {
+            if (string.IsNullOrEmpty(hash))
+            {
+                return false;
+            }
+            using (MD5 md5 = MD5.Create())
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (byte b in md5.ComputeHash(Encoding.UTF8.GetBytes(text ?? "")))
+                {
+                    sb.Append(b.ToString("x2"));
+                }
+                return string.Equals(sb.ToString(), hash, StringComparison.OrdinalIgnoreCase);
+            }
+        }
+
         /// <summary>A name with the characters a file name may not hold replaced by '_'.</summary>
         public static string RemoveIllegalFileNameChar(string name)
         {

@@ -809,7 +809,7 @@ namespace Obnevio.WebAccess.Common
             {
                 if (m_repoGuid == Guid.Empty)
                 {
-                    m_repoGuid = new Repository(Session).Uuid;
+                    m_repoGuid = Session.Repository.Uuid;
                 }
                 return m_repoGuid;
             }

@@ -10,6 +10,8 @@ namespace Obnevio.RepositoryAccess
     {
         /// <summary>The SID of the session's user.</summary>
         SecurityIdentifier UserIdentity { get; }
+        /// <summary>The repository server's version as a number (major * 100 + minor).</summary>
+        int ServerVersionNumber { get; }
         FeatureRights FeatureRights { get; }
         bool HasAllPrivileges(Privileges privileges);
         bool HasAnyPrivileges(Privileges privileges);

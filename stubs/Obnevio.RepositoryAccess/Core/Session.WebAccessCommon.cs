@@ -11,6 +11,9 @@ namespace Obnevio.RepositoryAccess
     {
         public SecurityIdentifier UserIdentity { get { return UserSid; } }
 
+        /// <summary>This repository server is version 11.0.</summary>
+        public int ServerVersionNumber { get { return 1100; } }
+
         public bool HasAllPrivileges(Privileges privileges)
         {
             return (Privileges & privileges) == privileges;

@@ -3,5 +3,15 @@ namespace Obnevio.RepositoryAccess
 {
     public interface IRepositoryOptions
     {
+        /// <summary>A named option as text, null when it is not set.</summary>
+        string this[string name] { get; }
+        int WatermarkXPosition { get; }
+        int WatermarkYPosition { get; }
+        string WatermarkHeader { get; }
+        string WatermarkFooter { get; }
+        int WatermarkHeaderPointSize { get; }
+        int WatermarkFooterPointSize { get; }
+        int WatermarkRotationAngle { get; }
+        int WatermarkPointSize { get; }
     }
 }

@@ -3,5 +3,9 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class RepositoryOptions : IRepositoryOptions
     {
+        public string this[string name]
+        {
+            get { return Text(name, null); }
+        }
     }
 }

@@ -5,5 +5,6 @@ namespace Obnevio.RepositoryAccess
     {
         string AccountName { get; }
         TrusteeType TrusteeType { get; }
+        System.Security.Principal.SecurityIdentifier Sid { get; }
     }
 }

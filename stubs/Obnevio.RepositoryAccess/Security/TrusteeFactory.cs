@@ -1,6 +1,7 @@
 // Stand-in for the repository client SDK: reads trustees from the store.
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Principal;
 using LfPortable.Security.Principal;
 using Obnevio.RepositoryAccess.Store;
 
@@ -31,17 +32,20 @@ namespace Obnevio.RepositoryAccess
         private static ITrusteeInfo Info(AccountRecord account, string sid)
         {
             if (account == null)
-                return new RepositoryTrusteeInfo(sid, TrusteeType.Unknown);
-            return new RepositoryTrusteeInfo(account.Name, account.IsUser ? TrusteeType.User : TrusteeType.Group);
+                return new RepositoryTrusteeInfo(sid, sid, TrusteeType.Unknown);
+            return new RepositoryTrusteeInfo(account.Name, account.Sid, account.IsUser ? TrusteeType.User : TrusteeType.Group);
         }
 
         private class RepositoryTrusteeInfo : ITrusteeInfo
         {
-            public RepositoryTrusteeInfo(string name, TrusteeType type)
+            public RepositoryTrusteeInfo(string name, string sid, TrusteeType type)
             {
                 AccountName = name;
+                Sid = new SecurityIdentifier(sid);
                 TrusteeType = type;
             }
+
+            public SecurityIdentifier Sid { get; private set; }
 
             public string AccountName { get; private set; }
             public TrusteeType TrusteeType { get; private set; }

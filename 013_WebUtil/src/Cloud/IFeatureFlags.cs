@@ -1,0 +1,10 @@
+namespace Web.Util.Cloud
+{
+    /// <summary>
+    /// The optional features turned on for a cloud account.
+    /// </summary>
+    public interface IFeatureFlags
+    {
+        bool EnableElasticSearch { get; }
+    }
+}
