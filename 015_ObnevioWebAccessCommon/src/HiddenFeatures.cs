@@ -32,5 +32,6 @@ namespace Obnevio.WebAccess.Common
         public bool HideClassificationLevels { get { return Hides("ClassificationLevels"); } }
         public bool HideVolumes { get { return Hides("Volumes"); } }
         public bool HideOCR { get { return Hides("OCR"); } }
+        public bool HideBusinessProcesses { get { return Hides("BusinessProcesses"); } }
     }
 }

@@ -140,6 +140,19 @@ namespace Obnevio.WebAccess.Common
         return retName;
     }
 
+    public static ArrayList LDAPDataSource(WARepository repo)
+    {
+      ArrayList arrList = new ArrayList();
+      using (Obnevio.RepositoryAccess.LdapServerProfileInfoReader reader = Obnevio.RepositoryAccess.LdapServerProfile.EnumLdapServerProfiles(repo.Session))
+      {
+        foreach (Obnevio.RepositoryAccess.LdapServerProfileInfo ldap in reader)
+        {
+          arrList.Add(ldap.Name);
+        }
+      }
+      return arrList;
+    }
+
     /// <summary>
     /// Fetches all profile names and places in ArrayList
     /// Returns: ArrayList containing profile names

@@ -61,6 +61,12 @@ namespace Obnevio.WebAccess.Common
         public LinkDefinition()
         {
         }
+        public LinkDefinition(Obnevio.RepositoryAccess.EntryLinkTypeInfo link)
+        {
+            id = link.Id;
+            sourceName = link.SourceLabel;
+            targetName = link.TargetLabel;
+        }
         public LinkDefinition(LFLinkType link)
         {
             id = link.ID;

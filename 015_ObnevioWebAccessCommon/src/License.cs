@@ -142,6 +142,16 @@ namespace Obnevio.WebAccess.Common
             }
         }
 
+        public void CheckConnection(Obnevio.RepositoryAccess.Repository repo)
+        {
+            string db_serial = repo.GetServer().Serial;
+
+            if (!this.HasConnection(db_serial))
+            {
+                throw new LicenseException(Obnevio.WebAccess.Resources.StringTable.GetString("LICENSE_FILE_DOES_NOT_ALLOW_CONNECTION_TO_SERVER") + " (" + Obnevio.WebAccess.Resources.StringTable.GetString("SERVER_SERIAL_PROMPT_LOWERCASE") + " " + db_serial + ")");
+            }
+        }
+
         public void CheckConnection(LFSO91Lib.LFDatabase repo)
         {
             string db_serial = repo.Server.Serial;

@@ -573,7 +573,7 @@ namespace Obnevio.WebAccess.Common
         /// </summary>
         public IUserInfo GetLFUserInfo(WARepository repo)
         {
-            if (m_lfUserInfo == null && GetTrusteeInfo(repo).TrusteeType == TrusteeType.User)
+            if (m_lfUserInfo == null && GetTrusteeInfo(repo).TrusteeType == Obnevio.RepositoryAccess.TrusteeType.User)
             {
                 m_lfUserInfo = (IUserInfo)repo.Services.GetAccountFactory().GetInfo(new LFSecurityIdentifier(repo.SessionAdapter.UserIdentity.ToString()), repo.Session);
             }
@@ -597,7 +597,7 @@ namespace Obnevio.WebAccess.Common
                 {
                     // if this is not a user, then it is a group.
                     m_groups = repo.Services.GetTrusteeFactory().GetLinkedAccounts(LFSecurityIdentifier.ToLFSid(sid), repo.Session)
-                                                    .Where(g => g.TrusteeType == TrusteeType.Group)
+                                                    .Where(g => g.TrusteeType == Obnevio.RepositoryAccess.TrusteeType.Group)
                                                     .Select(group => group.AccountName)
                                                     .ToArray();
                 }
@@ -835,7 +835,7 @@ namespace Obnevio.WebAccess.Common
             {
                 if (m_versioniningManager == null)
                 {
-                    m_versioniningManager = new VersioningManager();
+                    m_versioniningManager = VersioningManager.Instance;
                 }
                 return m_versioniningManager;
             }

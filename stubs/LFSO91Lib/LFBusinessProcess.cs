@@ -3,9 +3,9 @@ namespace LFSO91Lib
 {
     public partial class LFBusinessProcess
     {
-        public object Flags { get; set; }
-        public object SecurityPolicy { get; set; }
-        public object StartInstructions { get; set; }
+        public int Flags { get; set; }
+        public string SecurityPolicy { get; set; }
+        public string StartInstructions { get; set; }
         public int ID { get; set; }
         public string Name { get; set; }
     }

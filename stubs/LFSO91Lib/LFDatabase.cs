@@ -141,9 +141,9 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFDatabase.GetPublicStampByID is not kept by the repository store stand-in.");
         }
-        public object GetBusinessProcessDatabase()
+        public LFBusinessProcessDatabase GetBusinessProcessDatabase()
         {
-            throw new System.NotSupportedException("LFDatabase.GetBusinessProcessDatabase is not kept by the repository store stand-in.");
+            return new LFBusinessProcessDatabase(Session);
         }
         public ILFCertificateStore CertificateStore { get; set; }
         public LFCollection GetAllVolumesEx2(Volume_Listing_Type p0, Volume_Property p1)

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Obnevio.LfLicense
 {
-    public class Application
+    public partial class Application
     {
         public int ProductID { get; set; }
         public string Version { get; set; }

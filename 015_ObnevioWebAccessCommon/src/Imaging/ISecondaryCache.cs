@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using static Obnevio.WebAccess.Common.Imaging.BitmapCache;
 
 namespace Obnevio.WebAccess.Common.Imaging
 {

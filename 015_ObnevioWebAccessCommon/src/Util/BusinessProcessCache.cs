@@ -56,6 +56,24 @@ namespace Obnevio.WebAccess.Common.Util
             return bpCache;
         }
 
+        /// <summary>The cache of a repository connection: its business processes that are not retired.</summary>
+        public BusinessProcessCache(WARepository repo)
+        {
+            foreach (Obnevio.RepositoryAccess.BusinessProcessInfo process in Obnevio.RepositoryAccess.BusinessProcess.EnumAll(repo.Session))
+            {
+                if (!((BpFlags)process.Flags).IsRetired())
+                {
+                    var startInfo = new StartingInstructionsDocument();
+                    startInfo.LoadXml(process.StartInstructions);
+                    m_dict[process.Id] = new CacheEntry()
+                    {
+                        IconClass = startInfo.IconIndex == -1 ? "StartBPIcon" : "StartBPIcon StartBPIcon" + startInfo.IconIndex,
+                        Name = process.Name
+                    };
+                }
+            }
+        }
+
         private BusinessProcessCache(LFDatabase db)
         {
             var bpdb = db.GetBusinessProcessDatabase();

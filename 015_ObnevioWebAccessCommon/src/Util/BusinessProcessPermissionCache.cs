@@ -50,6 +50,12 @@ namespace Obnevio.WebAccess.Common.Util
             return permCache;
         }
 
+        /// <summary>An empty cache beside a connection's business process cache; rights are read as they are asked for.</summary>
+        public BusinessProcessPermissionCache(BusinessProcessCache processes)
+            : this()
+        {
+        }
+
         private BusinessProcessPermissionCache()
         {
         }

@@ -18,5 +18,7 @@ namespace Obnevio.RepositoryAccess
         bool HasAnyFeatureRights(FeatureRights rights);
         /// <summary>The repository's audit reasons: id and the event they are for.</summary>
         IEnumerable<Tuple<int, AuditEventType>> GetAuditReasons();
+        /// <summary>The tags the session's user may assign or see.</summary>
+        TagInfoReader EnumAuthorizedTags();
     }
 }

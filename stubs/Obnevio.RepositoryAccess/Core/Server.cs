@@ -1,15 +1,21 @@
 // Stand-in for the repository client SDK: the repository server a session talks to.
 using System.Collections.Generic;
+using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
     public partial class Server
     {
-        readonly Session m_session;
+        readonly RepositoryStore m_store;
 
         public Server(Session session)
         {
-            m_session = session;
+            m_store = session.Store;
+        }
+
+        internal Server(RepositoryStore store)
+        {
+            m_store = store;
         }
 
         /// <summary>The optional server features, from the store's setting "Features" (comma separated).</summary>
@@ -17,10 +23,9 @@ namespace Obnevio.RepositoryAccess
         {
             get
             {
-                var store = m_session.Store;
-                store.Read(data => 0);
+                m_store.Read(data => 0);
                 string features;
-                store.Settings.TryGetValue("Features", out features);
+                m_store.Settings.TryGetValue("Features", out features);
                 return new List<string>((features ?? "").Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries));
             }
         }

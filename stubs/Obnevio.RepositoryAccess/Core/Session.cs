@@ -192,14 +192,14 @@ namespace Obnevio.RepositoryAccess
         }
 
         /// <summary>The tags the session's user may assign or see.</summary>
-        public IEnumerable<TagInfo> EnumAuthorizedTags()
+        public TagInfoReader EnumAuthorizedTags()
         {
-            return Store.Read(data =>
+            return new TagInfoReader(Store.Read(data =>
             {
                 AccountRecord account = GetAccount(data);
                 bool all = (Security.PrivilegesOf(data, GetSids(data)) & (int)Privileges.TagAdmin) != 0;
                 return data.Tags.Where(t => !t.IsSecure || all || account.Tags.Contains(t.Id)).Select(t => new TagInfo(t, this)).ToList();
-            });
+            }));
         }
 
         /// <summary>Ends the session; copies of it in other processes end too.</summary>

@@ -9,6 +9,8 @@ namespace Obnevio.RepositoryAccess.Store
         public List<LinkTypeRecord> LinkTypes = new List<LinkTypeRecord>();
         public List<ClassificationLevelRecord> ClassificationLevels = new List<ClassificationLevelRecord>();
         /// <summary>Attributes of trustees by SID (user settings and the like).</summary>
+        public List<BusinessProcessRecord> BusinessProcesses = new List<BusinessProcessRecord>();
+        public List<LdapServerProfileRecord> LdapServerProfiles = new List<LdapServerProfileRecord>();
         public List<CertificateRecord> Certificates = new List<CertificateRecord>();
         public List<SignatureRecord> Signatures = new List<SignatureRecord>();
         /// <summary>Extended properties by object ("tag/NAME", "pset/NAME", "prop/NAME") and property name.</summary>
