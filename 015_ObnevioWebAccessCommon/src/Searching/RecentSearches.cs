@@ -94,7 +94,7 @@ namespace Obnevio.WebAccess.Common.Searching
             }
             catch (Exception ex)
             {
-                Common.Util.Logger.LogInformationalException(ex);
+                Logger.LogInformationalException(ex);
             }
         }
 
@@ -121,7 +121,7 @@ namespace Obnevio.WebAccess.Common.Searching
             }
             catch (Exception ex)
             {
-                Common.Util.Logger.LogInformationalException(ex);
+                Logger.LogInformationalException(ex);
                 return new List<RecentSearch>();
             }
         }
@@ -166,7 +166,7 @@ namespace Obnevio.WebAccess.Common.Searching
             }
             catch (Exception ex)
             {
-                Common.Util.Logger.LogInformationalException(ex);
+                Logger.LogInformationalException(ex);
             }
         }
 
@@ -338,7 +338,7 @@ namespace Obnevio.WebAccess.Common.Searching
             }
             catch (Exception ex)
             {
-                Common.Util.Logger.LogInformationalException(ex);
+                Logger.LogInformationalException(ex);
                 return new List<RecentSearch>();
             }
         }
@@ -374,7 +374,7 @@ namespace Obnevio.WebAccess.Common.Searching
             }
             catch (Exception ex)
             {
-                Common.Util.Logger.LogInformationalException(ex);
+                Logger.LogInformationalException(ex);
                 return recentSearches;
             }
             XmlNode rootNode = doc.SelectSingleNode(string.Format("/{0}", ROOT_NODE));

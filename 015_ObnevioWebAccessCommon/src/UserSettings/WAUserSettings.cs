@@ -377,8 +377,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
         {
             lock (this)
             {
-                m_user = Trustee.GetAttributes(new AccountReference(m_repo.SessionAdapter.UserIdentity, m_repo.Session), m_repo.Session);
-                m_everyone = Trustee.GetAttributes(new AccountReference(new SecurityIdentifier(EVERYONE_SID), m_repo.Session), m_repo.Session);
+                m_user = Obnevio.RepositoryAccess.Trustee.GetAttributes(new AccountReference(m_repo.SessionAdapter.UserIdentity, m_repo.Session), m_repo.Session);
+                m_everyone = Obnevio.RepositoryAccess.Trustee.GetAttributes(new AccountReference(new SecurityIdentifier(EVERYONE_SID), m_repo.Session), m_repo.Session);
                 m_changed = false;
             }
         }
@@ -452,6 +452,12 @@ namespace Obnevio.WebAccess.Common.UserSettings
                 }
                 m_changed = true;
             }
+        }
+
+        /// <summary>Stores a value for Everyone (null removes it).</summary>
+        public void SetEveryoneAttribute(string name, string value)
+        {
+            SetGroupAttribute(name, value, EVERYONE_SID);
         }
 
         public void RemoveAttribute(string name)
@@ -542,7 +548,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         private TrusteeAttributeCollection GroupAttributes(string sid)
         {
-            return Trustee.GetAttributes(new AccountReference(new SecurityIdentifier(sid), m_repo.Session), m_repo.Session);
+            return Obnevio.RepositoryAccess.Trustee.GetAttributes(new AccountReference(new SecurityIdentifier(sid), m_repo.Session), m_repo.Session);
         }
 
         public XmlDocument GetXmlAttribute(string name, bool excludeEveryone = false)
@@ -681,6 +687,30 @@ namespace Obnevio.WebAccess.Common.UserSettings
             };
         }
 
+        private HashSet<string> getBlackListRegex()
+        {
+            return new HashSet<string>
+            {
+                @"\[COLORS\]",
+                @"\[DEFAULTS\]",
+                @"\[DOCFRAME\]",
+                @"\[SEARCH\]",
+                @"\[OCR\]",
+                @"\[OPTIONS\]",
+                @"\[RECENTITEMS\]",
+                @"\[SETTINGS\]",
+                @"\[SIGNING\]",
+                @"\[TOOLBARS\]",
+                @"\[TRACING\]",
+                @"\[WEBACCESS",
+                @"\[SCANNING",
+                @"\[BASICSCANNING",
+                @"\[HIDDENDIALOGS\]",
+                @"\[OFFICEPLUGIN\]",
+                @"\[XmlColumnDisplay\]"
+            };
+        }
+
         public ITrusteeInfo GetEveryoneTrustee
         {
             get { return m_repo.Services.GetTrusteeFactory().GetInfo(new LfPortable.Security.Principal.LFSecurityIdentifier(EVERYONE_SID), m_repo.Session); }
@@ -691,9 +721,10 @@ namespace Obnevio.WebAccess.Common.UserSettings
             get { return m_repo.TrusteeInfo; }
         }
 
+        /// <summary>Windows accounts are Windows trustees; the repository's own accounts are the product's.</summary>
         public TrusteeType TrusteeType
         {
-            get { return m_repo.TrusteeInfo.TrusteeType; }
+            get { return m_repo.TrusteeInfo.TrusteeType == Obnevio.RepositoryAccess.TrusteeType.WindowsAccount ? TrusteeType.WindowsTrustee : TrusteeType.ObnevioTrustee; }
         }
 
         /// <summary>The settings the administrator locked to Everyone's values for this user.</summary>

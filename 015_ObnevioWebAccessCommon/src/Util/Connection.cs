@@ -125,8 +125,8 @@ namespace Obnevio.WebAccess.Common.Util
             }
             this.UseSSL = conn.Secure;
 
-            IConfiguration config = WebAccess.Common.Util.Configuration.GetConfiguration();
-            Obnevio.WebAccess.Common.Util.MailSettings mailSeting = config.MailSettings;
+            IConfiguration config = Configuration.GetConfiguration();
+            MailSettings mailSeting = config.MailSettings;
             // Mail counts as available when the stored setting says "yes" in any letter case, or
             // when the host and reply address pass validation.
             this.Email = (mailSeting.Verified.Equals("yes", StringComparison.InvariantCultureIgnoreCase) || EmailHelper.IsValidMailSetings(mailSeting.Host, mailSeting.ReplyEmail));

@@ -71,7 +71,7 @@ namespace Obnevio.WebAccess.Common.Util
             {
                 msg = StringTable.GetString("INVALID_LICENSE_MSG_1");
             }
-            else if (Enum.IsDefined(typeof(Obnevio.WebAccess.Common.Util.LfErrorEnum), lfError))
+            else if (Enum.IsDefined(typeof(Obnevio.WebAccess.Common.LfErrorEnum), lfError))
             {
                 String errorString = ((LfErrorEnum)Enum.ToObject(typeof(LfErrorEnum), lfError)).ToString();
                 msg = StringTable.GetErrorString(errorString);
@@ -101,7 +101,7 @@ namespace Obnevio.WebAccess.Common.Util
             {
                 msg = StringTable.GetString("UNKNOWN_ERROR");
             }
-            else if (Enum.IsDefined(typeof(Obnevio.WebAccess.Common.Util.LfErrorEnum), lfError))
+            else if (Enum.IsDefined(typeof(Obnevio.WebAccess.Common.LfErrorEnum), lfError))
             {
                 String errorString = ((LfErrorEnum)Enum.ToObject(typeof(LfErrorEnum), lfError)).ToString();
                 msg = StringTable.GetErrorString(errorString);

@@ -13,7 +13,7 @@ namespace Obnevio.WebAccess.Common.Util
         private readonly string m_name;
         private readonly string m_sessionId;
 
-        public ThreadWrapper(ParameterizedThreadStart callback, string name, string sessionId)
+        public ThreadWrapper(ParameterizedThreadStart callback, string name, string sessionId = "")
         {
             m_callback = callback;
             m_name = name;

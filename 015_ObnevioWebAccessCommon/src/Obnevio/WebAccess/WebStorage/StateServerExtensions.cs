@@ -19,6 +19,11 @@ namespace Obnevio.WebAccess.WebStorage
             return server.GetDictionary<DataType>(dictName, enforceConsistentRead);
         }
 
+        public static ISet<string> GetSet(this IStateServer server, string setName, WebStorageTech tech, WebStorageType type)
+        {
+            return server.GetSet(setName);
+        }
+
         public static IPersistedObject<DataType> GetPersistedObject<DataType>(this IStateServer server, string keyName, WebStorageTech tech, WebStorageType type)
         {
             return server.GetPersistedObject<DataType>(keyName);

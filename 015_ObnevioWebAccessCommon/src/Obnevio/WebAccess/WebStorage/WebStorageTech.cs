@@ -13,6 +13,8 @@ namespace Obnevio.WebAccess.WebStorage
         FileSystem,
         Redis,
         Dynamo,
+        Normal,
+        Database,
         CollabDocServer
     }
 }

@@ -10,6 +10,9 @@ namespace Obnevio.WebAccess.WebStorage
         Application,
         Shared,
         NonRepositorySpecific,
-        StorageCenter
+        StorageCenter,
+        PerUser,
+        Persistent,
+        VirtualDirectory,
     }
 }
