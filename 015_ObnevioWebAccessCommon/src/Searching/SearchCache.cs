@@ -303,7 +303,7 @@ namespace Obnevio.WebAccess.Common.Searching
                     {
                         this.ReleaseSearch(searchGuid);
                     }
-                    catch (NoConnectionException)
+                    catch (NotConnectedException)
                     {
                         // We dont care because we were going to release everyting anyway and in this case the connection is closed already
                     }
@@ -426,7 +426,7 @@ namespace Obnevio.WebAccess.Common.Searching
                     // case.
                     load.Dispose();
                 }
-                catch (NoConnectionException)
+                catch (NotConnectedException)
                 {
                     // We dont care because we were going to release everyting anyway and in this case the connection is closed already
                 }
@@ -565,7 +565,7 @@ namespace Obnevio.WebAccess.Common.Searching
             {
                 // This reads the session from the current HTTP context, so a rerun only works
                 // while a request is being handled.
-                Repository matcherObject = ConnectionManager.GetConnectionManager(HttpContext.Current.Session).GetRepositoryByName(this.RepositoryName, false);
+                WARepository matcherObject = ConnectionManager.GetConnectionManager(HttpContext.Current.Session).GetRepositoryByName(this.RepositoryName, false);
                 Search search = new Search(matcherObject.Session)
                 {
                     Command = this.Command,

@@ -9,6 +9,14 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class EntryInfo
     {
+        /// <summary>The folder holding this entry; throws ObjectNotFoundException for the root folder.</summary>
+        public EntryInfo GetParentFolder()
+        {
+            if (Record.Id == RepositoryStore.RootFolderId)
+                throw new ObjectNotFoundException("The root folder has no parent.");
+            return Entry.GetEntryInfo(ParentId, m_session);
+        }
+
         /// <summary>The entry's field values that do not fit their fields (too long, or not a list value); null when all fit.</summary>
         public ReadOnlyCollection<BadFieldValue> GetBadFieldValues()
         {

@@ -17,5 +17,8 @@ namespace Obnevio.RepositoryAccess
         Time = 7,
         List = 8,
         Blob = 9,
+        TimeOfDay = 10,
+        AutoId = 11,
+        Bitmap = 12,
     }
 }

@@ -28,5 +28,10 @@ namespace Obnevio.RepositoryAccess
         FILEID = 14,
         GUID = 15,
         INDEXID = 16,
+        EntryId = 17,
+        ParentId = 18,
+        VolumeId = 19,
+        Owner = 20,
+        SqlId = 21,
     }
 }

@@ -1,0 +1,9 @@
+// Stand-in for the repository client SDK: whether a search hands out results as it finds them.
+namespace Obnevio.RepositoryAccess
+{
+    public enum SearchExecutionMode
+    {
+        ConventionalMode,
+        StreamingMode,
+    }
+}

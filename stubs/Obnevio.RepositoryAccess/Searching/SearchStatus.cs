@@ -1,0 +1,11 @@
+// Stand-in for the repository client SDK: how far a search has run.
+namespace Obnevio.RepositoryAccess
+{
+    public enum SearchStatus
+    {
+        NotStarted,
+        Running,
+        Completed,
+        Cancelled,
+    }
+}
