@@ -137,7 +137,7 @@ namespace Obnevio.WebAccess.Common
                                 EntryInfo entry = Entry.TryGetEntryInfo(oldValue, repo.Session);
                                 if (entry != null)
                                 {
-                                    EntryHelper.RecordRecentEntry(repo, entry, isDocument ? RecentOpenType.Document : RecentOpenType.Folder);
+                                    RecentEntries.RecordRecentEntry(repo, entry, isDocument ? RecentOpenType.Unknown : RecentOpenType.Folder);
                                 }
                             }
                             catch (Exception e)
@@ -336,7 +336,7 @@ namespace Obnevio.WebAccess.Common
                         EntryInfo entry = Entry.TryGetEntryInfo(recentEntryInfoList[i].entryId, repo.Session);
                         if (entry != null)
                         {
-                            if (entry.EntryType == EntryType.Folder || entry.EntryType == EntryType.Library)
+                            if (entry.EntryType == EntryType.Folder || entry.EntryType == EntryType.RecordSeries)
                             {
                                 RecentEntries.RecordRecentEntry(repo, entry, recentEntryInfoList[i].openType);
                                 limit -= 1;

@@ -7,8 +7,8 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class UserAreaInfo
     {
-        readonly Session m_session;
-        readonly string m_areaId;
+        Session m_session;
+        string m_areaId;
 
         internal UserAreaInfo(Session session, string areaId)
         {
@@ -35,7 +35,7 @@ namespace Obnevio.RepositoryAccess
         }
 
         /// <summary>Lists the area's entries that still exist and that the session may browse.</summary>
-        public UserAreaListing GetEntryListing(EntryListingSettings settings)
+        public UserAreaEntryListing GetEntryListing(EntryListingSettings settings)
         {
             return m_session.Store.Read(data =>
             {
@@ -43,7 +43,7 @@ namespace Obnevio.RepositoryAccess
                 data.UserAreas.TryGetValue(Key(data), out ids);
                 var rows = (ids ?? new List<int>()).Where(data.Entries.ContainsKey).Select(id => data.Entries[id])
                     .Where(e => Entries.Has(data, m_session, e, EntryRights.Browse)).ToList();
-                return new UserAreaListing(m_session, settings, data, rows);
+                return new UserAreaEntryListing(m_session, settings, data, rows);
             });
         }
     }

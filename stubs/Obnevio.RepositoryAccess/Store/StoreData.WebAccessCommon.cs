@@ -9,6 +9,8 @@ namespace Obnevio.RepositoryAccess.Store
         public List<LinkTypeRecord> LinkTypes = new List<LinkTypeRecord>();
         public List<ClassificationLevelRecord> ClassificationLevels = new List<ClassificationLevelRecord>();
         /// <summary>Attributes of trustees by SID (user settings and the like).</summary>
+        /// <summary>The text kept with each entry of a user area, by area key and entry id.</summary>
+        public Dictionary<string, Dictionary<int, string>> UserAreaData = new Dictionary<string, Dictionary<int, string>>();
         public List<BusinessProcessRecord> BusinessProcesses = new List<BusinessProcessRecord>();
         public List<LdapServerProfileRecord> LdapServerProfiles = new List<LdapServerProfileRecord>();
         public List<CertificateRecord> Certificates = new List<CertificateRecord>();

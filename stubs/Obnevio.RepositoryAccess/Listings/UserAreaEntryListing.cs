@@ -4,9 +4,9 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public partial class UserAreaListing : EntryListingBase
+    public partial class UserAreaEntryListing : EntryListingBase
     {
-        internal UserAreaListing(Session session, EntryListingBaseSettings settings, StoreData data, IEnumerable<EntryRecord> rows)
+        internal UserAreaEntryListing(Session session, EntryListingBaseSettings settings, StoreData data, IEnumerable<EntryRecord> rows)
             : base(session, settings, data, rows)
         {
         }
