@@ -7,7 +7,6 @@ using System.Web;
 using System.DirectoryServices;
 using System.DirectoryServices.ActiveDirectory;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.ApplicationResource;
 
 namespace Obnevio.WebAccess.Common
 {
@@ -127,6 +126,12 @@ namespace Obnevio.WebAccess.Common
         /// <summary>
         /// public constructor should initialize Trustee lists
         /// </summary>
+        public AccessRightsChanges(WARepository repo)
+            : this()
+        {
+            RepositoryName = repo.Name;
+        }
+
         public AccessRightsChanges()
         {
             DeletedTrustees = new List<TrusteeACEChange>();

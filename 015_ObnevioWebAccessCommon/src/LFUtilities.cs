@@ -61,6 +61,12 @@ namespace Obnevio.WebAccess.Common
         public LinkDefinition()
         {
         }
+        public LinkDefinition(Obnevio.RepositoryAccess.EntryLinkTypeInfo link)
+        {
+            id = link.Id;
+            sourceName = link.SourceLabel;
+            targetName = link.TargetLabel;
+        }
         public LinkDefinition(LFLinkType link)
         {
             id = link.ID;
@@ -69,7 +75,7 @@ namespace Obnevio.WebAccess.Common
         }
     }
 
-    public static class Privileges
+    public static class PrivilegeStrings
     {
         public static string GetPrivilegeString(LFConnection conn)
         {

@@ -1,7 +1,6 @@
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.WebStorage;
-using Obnevio.WebAccess.WebStorage.S3;
 using Obnevio.WebAccess.Resources;
 using System;
 using System.Collections.Generic;
@@ -15,7 +14,6 @@ using Web.Util;
 using Obnevio.RepositoryAccess;
 using System.Security.Principal;
 using Obnevio.WebAccess.Common.Streaming;
-using Obnevio.Catalyst.PasswordStorage;
 using Obnevio.WebAccess.Common.Imaging;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.WebAccess.Common.DccIntegration;
@@ -575,7 +573,7 @@ namespace Obnevio.WebAccess.Common
         /// </summary>
         public IUserInfo GetLFUserInfo(WARepository repo)
         {
-            if (m_lfUserInfo == null && GetTrusteeInfo(repo).TrusteeType == TrusteeType.User)
+            if (m_lfUserInfo == null && GetTrusteeInfo(repo).TrusteeType == Obnevio.RepositoryAccess.TrusteeType.User)
             {
                 m_lfUserInfo = (IUserInfo)repo.Services.GetAccountFactory().GetInfo(new LFSecurityIdentifier(repo.SessionAdapter.UserIdentity.ToString()), repo.Session);
             }
@@ -599,7 +597,7 @@ namespace Obnevio.WebAccess.Common
                 {
                     // if this is not a user, then it is a group.
                     m_groups = repo.Services.GetTrusteeFactory().GetLinkedAccounts(LFSecurityIdentifier.ToLFSid(sid), repo.Session)
-                                                    .Where(g => g.TrusteeType == TrusteeType.Group)
+                                                    .Where(g => g.TrusteeType == Obnevio.RepositoryAccess.TrusteeType.Group)
                                                     .Select(group => group.AccountName)
                                                     .ToArray();
                 }
@@ -673,7 +671,7 @@ namespace Obnevio.WebAccess.Common
                     // session to this point, refresh with a new session.
                     // WA page requests don't need this refresh.
                     m_server = repo.RepoReg.GetServer();
-                    if (OperationMode.Mode != OperationMode.OpMode.WebPage)
+                    if (OperationMode.Mode != Mode.OnPremise)
                     {
                         m_server.Refresh();
                     }
@@ -837,7 +835,7 @@ namespace Obnevio.WebAccess.Common
             {
                 if (m_versioniningManager == null)
                 {
-                    m_versioniningManager = new VersioningManager();
+                    m_versioniningManager = VersioningManager.Instance;
                 }
                 return m_versioniningManager;
             }

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Obnevio.Util;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
@@ -60,7 +59,7 @@ namespace Obnevio.WebAccess.Common
             this.isIndexed = field.IsIndexed;
 
             FieldRights rights = repo.FieldCache.GetFieldRights(field);
-            canRead = EnumHelper.HasAll(rights, FieldRights.ReadFieldValue);
+            canRead = EnumHelper.HasAll(rights, FieldRights.Read);
         }
     }
 

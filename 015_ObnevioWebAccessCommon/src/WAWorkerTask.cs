@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Obnevio.WebAccess.Common.Metrics.AppMetrics;
+using static Obnevio.WebAccess.Common.Metrics.AppMetrics;
 
 namespace Obnevio.WebAccess.Common
 {
@@ -111,7 +111,7 @@ namespace Obnevio.WebAccess.Common
 		{
 			// Any nonzero count means protect; e.g. a count of 3 gives true, 0 gives false.
 			bool protectFromScaleIn = Convert.ToBoolean(numWorkerTasks);
-			if (Util.OperationMode.Mode == Util.OperationModes.AllInstances)
+			if (Util.OperationMode.Mode == Util.Mode.Cloud)
 			{
 				using (new Web.Util.LockWrapper(s_timerLock))
 				{

@@ -3,11 +3,9 @@ using System;
 using System.Collections.Generic;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.DistributedProcessing.Modules.OcrLfEntryModuleInterface;
-using Obnevio.DistributedProcessing.Modules.PdfExporterModuleInterface;
-using Obnevio.DistributedProcessing.Modules.PdfImporterModuleInterface;
 using Web.Util;
 
-namespace Obnevio.WebAccess.Common.DpsIntegration
+namespace Obnevio.WebAccess.Common.DccIntegration
 {
     /// <summary>
     /// Helpers that turn web settings and user input into processing-server job values.

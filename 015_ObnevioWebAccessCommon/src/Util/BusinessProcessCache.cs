@@ -4,13 +4,11 @@ using System.Web.SessionState;
 using System.Security;
 
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.BaseClasses;
 using LFSO91Lib;
 using System;
 using System.Collections.Generic;
 using Obnevio.Workflow.BusinessProcess;
 using Obnevio.Workflow.BusinessProcess.Security;
-using Obnevio.Workflow.BusinessProcess.Parameters;
 using Web.Util.Cache;
 
 namespace Obnevio.WebAccess.Common.Util
@@ -56,6 +54,24 @@ namespace Obnevio.WebAccess.Common.Util
             }
 
             return bpCache;
+        }
+
+        /// <summary>The cache of a repository connection: its business processes that are not retired.</summary>
+        public BusinessProcessCache(WARepository repo)
+        {
+            foreach (Obnevio.RepositoryAccess.BusinessProcessInfo process in Obnevio.RepositoryAccess.BusinessProcess.EnumAll(repo.Session))
+            {
+                if (!((BpFlags)process.Flags).IsRetired())
+                {
+                    var startInfo = new StartingInstructionsDocument();
+                    startInfo.LoadXml(process.StartInstructions);
+                    m_dict[process.Id] = new CacheEntry()
+                    {
+                        IconClass = startInfo.IconIndex == -1 ? "StartBPIcon" : "StartBPIcon StartBPIcon" + startInfo.IconIndex,
+                        Name = process.Name
+                    };
+                }
+            }
         }
 
         private BusinessProcessCache(LFDatabase db)

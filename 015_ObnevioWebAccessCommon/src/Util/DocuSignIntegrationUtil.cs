@@ -287,7 +287,7 @@ namespace Obnevio.WebAccess.Common.Util
             return data;
         }
 
-        public static bool CheckUserAttribute(UserSettings.UserSettings settings, WebAccess.Common.WebAccessSession session)
+        public static bool CheckUserAttribute(UserSettings.UserSettings settings, WebAccess.Common.Util.WebAccessSession session)
         {
             string DSEmail = settings["[SETTINGS]DocuSignEmail"];
             string DSUsername = settings["[SETTINGS]DocuSignUsername"];
@@ -298,6 +298,23 @@ namespace Obnevio.WebAccess.Common.Util
                 settings.RemoveAttribute("[SETTINGS]DocuSignEmail");
                 settings.RemoveAttribute("[SETTINGS]DocuSignUsername");
                 settings.RemoveAttribute("[SETTINGS]DocuSignEmailHash");
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The DocuSign account stored in the user's settings is kept only when its hash shows this
+        /// server stored it for that user; otherwise it is removed and false returned.
+        /// </summary>
+        public static bool CheckDSUserAttributes(UserSettings.WAUserSettings settings, string trusteeSID)
+        {
+            if (!HasValidEmailHash(settings.DocuSignEmail, settings.DocuSignUserName, trusteeSID, settings.DocuSignEmailHash))
+            {
+                settings.RemoveAttribute("[SETTINGS]DocuSignEmail");
+                settings.RemoveAttribute("[SETTINGS]DocuSignUserName");
+                settings.RemoveAttribute("[SETTINGS]DocuSignEmailHash");
+                settings.Update();
                 return false;
             }
             return true;
