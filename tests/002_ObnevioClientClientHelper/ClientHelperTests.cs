@@ -6,6 +6,8 @@ using System.Runtime.CompilerServices;
 using ClientHelperParent;
 using ClosedXML.Excel;
 using Ionic.Zip;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
 using Obnevio.Tests.Support;
 using Xunit;
 
@@ -39,6 +41,9 @@ namespace Obnevio.Tests.ClientHelper
             m_servers = servers;
             Directory.CreateDirectory(Path.Combine(m_temp, "store", "Repo"));
             File.Copy(Path.Combine(DataFolder(), "repository.json"), Path.Combine(m_temp, "store", "Repo", "repository.json"));
+            Directory.CreateDirectory(Path.Combine(m_temp, "store", "Repo", "content", "4"));
+            foreach (string page in Directory.GetFiles(Path.Combine(DataFolder(), "content", "4")))
+                File.Copy(page, Path.Combine(m_temp, "store", "Repo", "content", "4", Path.GetFileName(page)));
         }
 
         static string DataFolder([CallerFilePath] string thisFile = "")
@@ -241,6 +246,87 @@ namespace Obnevio.Tests.ClientHelper
                     "SelectedRights", "1", "Entries", "2")));
                 Assert.Equal("NO_USERS_FOUND", none["ErrorMessage"]);
             }
+        }
+
+        Dictionary<string, string> Export(string output, string pages, string password)
+        {
+            return new Dictionary<string, string>
+            {
+                { "OperationName", "ExportPDF" }, { "SerializedConnection", "Repository=Repo;Server=localhost;Session=test-session" },
+                { "DocumentID", "4" }, { "OutputPath", output }, { "Pages", pages }, { "Password", password }, { "Watermark", "" },
+                { "SuperCompression", "1" }, { "PdfAnnotations", "0" }, { "ApplyRedactions", "0" }, { "IncludeAnnotations", "0" },
+                { "IncludeText", "1" }, { "PdfA", "0" }, { "BlackoutCharacter", "X" }, { "DemoLicense", "0" },
+            };
+        }
+
+        static string PageContent(PdfReader reader, int page)
+        {
+            return System.Text.Encoding.ASCII.GetString(reader.GetPageContent(page));
+        }
+
+        [Fact]
+        public void ExportPdfWritesTheDocumentsPagesAndEncryptsWithThePassword()
+        {
+            string all = Path.Combine(m_temp, "all.pdf"), locked = Path.Combine(m_temp, "locked.pdf");
+            using (var helper = StartHelper())
+            {
+                Done(Run(helper, Export(all, "", "")));
+                Done(Run(helper, Export(locked, "2", "s3cret")));
+            }
+
+            var reader = new PdfReader(all);
+            try
+            {
+                Assert.Equal(2, reader.NumberOfPages);
+                Assert.Contains("Amount due: 120.00", PageContent(reader, 1));
+                Assert.Contains("Terms: 30 days", PageContent(reader, 2));
+            }
+            finally { reader.Close(); }
+            Assert.ThrowsAny<Exception>(() => new PdfReader(locked).Close());
+            reader = new PdfReader(locked, System.Text.Encoding.UTF8.GetBytes("s3cret"));
+            try
+            {
+                Assert.Equal(1, reader.NumberOfPages);
+                Assert.Contains("Terms: 30 days", PageContent(reader, 1));
+            }
+            finally { reader.Close(); }
+        }
+
+        [Fact]
+        public void GeneratePagesImportsEachPdfPageIntoTheDocument()
+        {
+            string pdf = Path.Combine(m_temp, "in.pdf");
+            var document = new iTextSharp.text.Document(new Rectangle(216, 144));
+            using (FileStream fs = File.Create(pdf))
+            {
+                PdfWriter.GetInstance(document, fs);
+                document.Open();
+                document.Add(new Paragraph("Line 1"));
+                document.NewPage();
+                document.Add(new Paragraph("Line 2"));
+                document.Close();
+            }
+            var options = new Dictionary<string, string>
+            {
+                { "OperationName", "GeneratePages" }, { "SerializedConnection", "Repository=Repo;Server=localhost;Session=test-session" },
+                { "DocumentID", "3" }, { "Mode", "ImportPDFFile" }, { "ImageResolution", "144" },
+            };
+            using (var helper = StartHelper())
+            {
+                var missing = Run(helper, options);
+                Assert.Equal("Missing Path & FileContents parameters", missing["ErrorMessage"]);
+
+                options["Path"] = pdf;
+                var status = Run(helper, options);
+                Done(status);
+                Assert.Equal("2", status["TotalPagesProcessed"]);
+            }
+
+            string content = Path.Combine(m_temp, "store", "Repo", "content", "3");
+            Assert.Equal(new[] { "Line 1", "Line 2" }, new[] { "p7.txt", "p8.txt" }.Select(f => File.ReadAllText(Path.Combine(content, f)).Trim()));
+            using (var image = System.Drawing.Image.FromFile(Path.Combine(content, "p8.img")))
+                Assert.Equal(new System.Drawing.Size(432, 288), image.Size);
+            Assert.Equal(File.ReadAllBytes(pdf), File.ReadAllBytes(Path.Combine(content, "edoc.bin")));
         }
 
         [Fact]
