@@ -5,9 +5,6 @@ using System.Web.UI;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Handlers;
-using Obnevio.WebAccess.Common.Listings;
-using Obnevio.WebAccess.Common.Listings.Filters;
 
 namespace Obnevio.WebAccess
 {

@@ -8,9 +8,6 @@ using Obnevio.Imaging;
 using Obnevio.Imaging.Core;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Handlers;
-using Obnevio.WebAccess.Common.Listings;
-using Obnevio.WebAccess.Common.Listings.Filters;
 
 namespace Obnevio.WebAccess
 {

@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using System.Configuration;
 
-using WebAccessCommon;
 using System.Data.SqlClient;
 using Obnevio.WebAccess.Common;
-using Obnevio.Repository.Server;
 
 namespace Obnevio.WebAccess
 {

@@ -1,7 +1,6 @@
 using App.Metrics.Timer;
 
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Metrics.AppMetrics;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UtilControls;
 
@@ -152,7 +151,7 @@ namespace Obnevio.WebAccess
             {
                 // The name is not URL-encoded here; it relies on cloud names matching the hex
                 // pattern.
-                return (OperationMode.Mode == Mode.cloud) ? string.Format("?repo={0}", RepositoryName) : "";
+                return (OperationMode.Mode == Mode.Cloud) ? string.Format("?repo={0}", RepositoryName) : "";
             }
         }
 
@@ -165,7 +164,7 @@ namespace Obnevio.WebAccess
             {
                 // The version is URL-encoded because it is a free string, while the repository and
                 // culture names are inserted as they are.
-                return OperationMode.Mode == Mode.cloud
+                return OperationMode.Mode == Mode.Cloud
                        ? string.Format("Helper/JavascriptStrings.aspx?repo={0}&lang={1}&v={2}", RepositoryName, UICultureName,
                            HttpUtility.UrlEncode(ScriptIncluder.JavaScriptVersion))
                        : string.Format("Helper/JavascriptStrings.aspx?lang={0}&v={1}", UICultureName,
@@ -248,7 +247,7 @@ namespace Obnevio.WebAccess
             // Session can be null on pages without session state; the cloud lookup needs it.
             if (HttpContext.Current.Session != null)
             {
-                if (OperationMode.Mode == Mode.cloud
+                if (OperationMode.Mode == Mode.Cloud
                     && FeatureFlagsManager.GetFeatureFlags(ClaimsReader.GetCurrentClaims().AccountId).EnableACSGlobalizationSettings)
                 {
                     SetLocaleBasedOnACSLocaleSettings();

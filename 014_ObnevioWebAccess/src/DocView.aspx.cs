@@ -17,7 +17,6 @@ using System.Configuration;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Wopi;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Common.Wx;
 using Obnevio.WebAccess.Common.Imaging;
 using Web.Util.Cloud;
 

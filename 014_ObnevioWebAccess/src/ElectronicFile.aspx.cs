@@ -6,16 +6,10 @@ using System.Web.UI.HtmlControls;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Audit;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.DialogHandler;
-using Obnevio.WebAccess.Common.DialogHandler.UploadHandler;
-using Obnevio.WebAccess.Common.Handlers;
-using Obnevio.WebAccess.Common.StringTableExtensions;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Dialogs;
 using Obnevio.WebAccess.Properties;
-using Obnevio.WebAccess.Common.Edoc;
-using Obnevio.WebAccess.Common.Listings;
 using System.Web.Script.Serialization;
 
 namespace Obnevio.WebAccess

@@ -6,10 +6,6 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UtilControls;
-using Obnevio.WebAccess.Common.Util.Verbose;
-using Obnevio.WebAccess.Common.Util.UsageReporting;
-using Contracts.Common;
-using Contracts.Common.Search;
 using System.Web.Services;
 using Obnevio.RepositoryAccess;
 

@@ -11,7 +11,6 @@ using System.Web.UI.HtmlControls;
 using Obnevio.WebAccess.Common.UtilControls;
 using ReadAccess = Obnevio.RepositoryAccess.AccessRequest;
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAccess.Common.Util.Plugin;
 
 namespace Obnevio.WebAccess
 {

@@ -246,7 +246,7 @@ namespace Obnevio.WebAccess
                     LoginContext context = new LoginContext
                     {
                         browserLocaleInfo = GetBrowserLocaleInfo(),
-                        onPremisesMode = OperationMode.Mode != Mode.cloud
+                        onPremisesMode = OperationMode.Mode != Mode.Cloud
                     };
                     ContextJson = jsSerializer.Serialize(context);
 

@@ -5,15 +5,10 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Audit;
-using Obnevio.WebAccess.Common.Handlers;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Dialogs;
-using Obnevio.WebAccess.DocumentViewer;
-using Obnevio.WebAccess.Common.Listings;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.StringTableExtensions;
 using Obnevio.WebAccess.Common.UtilControls;
-using Obnevio.WebAccess.NavPanel;
 using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess

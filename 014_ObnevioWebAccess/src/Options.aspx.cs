@@ -123,7 +123,7 @@ namespace Obnevio.WebAccess
                 CheckConnectionLocalization();
 
                 bool disableRWS = true;
-                if (OperationMode.Mode == Mode.cloud)
+                if (OperationMode.Mode == Mode.Cloud)
                 {
                     disableRWS = false;
                     // Keys are compared lowercased, so "disableRWS" in any case switches RWS off;
@@ -141,7 +141,7 @@ namespace Obnevio.WebAccess
                     debugLevel = (int)LogLevel.vbose;
                 }
 
-                if (OperationMode.Mode == Mode.cloud)
+                if (OperationMode.Mode == Mode.Cloud)
                 {
                     repo.CacheSession(HttpContext.Current);
                 }
@@ -201,7 +201,7 @@ namespace Obnevio.WebAccess
                 {
                     repository = RepositoryName,
                     repositoryDisplayName = repo.DisplayName,
-                    onPremisesMode = OperationMode.Mode != Mode.cloud,
+                    onPremisesMode = OperationMode.Mode != Mode.Cloud,
                     allowManagementPage = allowManagementPage,
                     RwsAvailableHandlers = rwsAvailableHandlers,
                     acsServer = configuration.ExternalLinks.ACSServer

@@ -2,9 +2,7 @@ using System;
 using Obnevio.WebAccess.Common.Util;
 using Contracts.WebAccess;
 using Obnevio.WebAccess.Common;
-using Contracts.Common.Search;
 using System.Web.Services;
-using Obnevio.WebAccess.Common.Util.Optimization;
 using Obnevio.RepositoryAccess;
 using Brettle.Web.NeatUpload;
 using Obnevio.Imaging;
@@ -12,7 +10,6 @@ using System.Web.SessionState;
 using System.Xml.XPath;
 using Obnevio.DocumentServices;
 using ReadAccess = Obnevio.RepositoryAccess.AccessRequest;
-using Obnevio.WebAccess.Common.Util.Json.LFFormattingObject;
 using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess

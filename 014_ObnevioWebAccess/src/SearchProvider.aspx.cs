@@ -1,10 +1,8 @@
 using System;
 using System.Web;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.GlobalStateControls;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Dialogs;
-using Obnevio.WebAccess.Impl;
 using Obnevio.WebAccess.Resources;
 #region Using Directives
 

@@ -1,5 +1,4 @@
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAccess.PageControls;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;

@@ -7,7 +7,6 @@ using System.Web.SessionState;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.WebStorage;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Parsers;
 using Obnevio.WebAccess.Common.Util;
 using System.Threading;
 using System.Web.Mail;

@@ -9,7 +9,6 @@ using System.Threading;
 using System.Web.Services;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Parsers;
 using Obnevio.WebAccess.Common.Util;
 using System.Configuration;
 

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using WebAccessCommon;
 using Obnevio.WebAccess.Common.UtilControls;
 
 namespace Obnevio.WebAccess

@@ -12,7 +12,6 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UtilControls;
 using System.Web.Script.Serialization;
 using Web.Util.Cloud;
-using WebAccessCommon;
 
 
 namespace Obnevio.WebAccess

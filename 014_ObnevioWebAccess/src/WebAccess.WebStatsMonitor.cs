@@ -7,11 +7,9 @@ using System.Web.Caching;
 using System.Web.Script.Serialization;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Metrics.AppMetrics;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.WebStorage;
 using App.Metrics;
-using WebAccessCommon;
 
 namespace Obnevio.WebAccess
 {

@@ -7,6 +7,7 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 
 using Obnevio.RepositoryAccess;
+using TemplateInfo = Obnevio.RepositoryAccess.TemplateInfo;
 using Obnevio.DocumentServices;
 using Obnevio.Workflow.BusinessProcess;
 using Obnevio.Workflow.BusinessProcess.Security;

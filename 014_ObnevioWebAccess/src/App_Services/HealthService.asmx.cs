@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Web.Script.Serialization;
 using System.Web.Services;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.WebStats;
+using static Obnevio.WebAccess.Common.WebStats;
 
 namespace Obnevio.WebAccess.App_Services
 {

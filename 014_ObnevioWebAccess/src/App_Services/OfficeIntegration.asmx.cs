@@ -1,11 +1,9 @@
 using Brettle.Web.NeatUpload;
 using Obnevio.DocumentServices;
 using Obnevio.RepositoryAccess;
+using TemplateInfo = Obnevio.RepositoryAccess.TemplateInfo;
 using Obnevio.RepositoryAccess.Audit;
-using Obnevio.RepositoryAccess.Common;
 using Obnevio.WebAccess;
-using Obnevio.WebAccess.App_Code;
-using Obnevio.WebAccess.App_Code.Settings;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.WebStorage;
 using System;
@@ -18,7 +16,6 @@ using System.Linq;
 using System.Web;
 using System.Web.SessionState;
 using System.Xml.Linq;
-using Util;
 
 namespace Obnevio.WebAccess.App_Services
 {

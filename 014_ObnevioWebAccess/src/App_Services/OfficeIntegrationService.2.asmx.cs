@@ -7,7 +7,6 @@ using System.Web.Services;
 using System.Xml.Serialization;
 
 using Obnevio.RepositoryAccess;
-using Obnevio.WebStorage;
 
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;

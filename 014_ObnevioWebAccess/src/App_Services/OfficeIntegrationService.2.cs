@@ -9,8 +9,8 @@ using System.Globalization;
 using System.ComponentModel;
 
 using Obnevio.RepositoryAccess;
+using TemplateInfo = Obnevio.RepositoryAccess.TemplateInfo;
 using Obnevio.RepositoryAccess.Data;
-using Obnevio.RepositoryAccess.Common;
 
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;

@@ -6,7 +6,6 @@ using System.Text;
 using System.Web.Services;
 using Obnevio.DocumentServices;
 using Obnevio.RepositoryAccess;
-using Obnevio.RepositoryAccess.Common;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;

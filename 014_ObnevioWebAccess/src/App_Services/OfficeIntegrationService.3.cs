@@ -7,12 +7,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Obnevio.RepositoryAccess;
-using Obnevio.RepositoryAccess.Common;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.WebServiceInterfaces.v9;
-using Obnevio.WebAccess.Common.WebServiceInterfaces.v9.OfficeIntegrationService;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.ViewInterfaces;
 
 namespace Obnevio.WebAccess.App_Services
 {

@@ -22,17 +22,9 @@ using Obnevio.RepositoryAccess.Audit;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Annotation;
-using Obnevio.WebAccess.Annotation.AnnotationModel;
-using Obnevio.WebAccess.Annotation.AnnotationSession;
-using Obnevio.WebAccess.Annotation.HistoricalAnnotation;
 
 using Obnevio.DocumentServices;
-using WebAccess;
 using LFStringTable = Obnevio.WebAccess.Resources.StringTable;
-using WebAccess.UI.UserControls.LegacyDialogs;
-using Obnevio.WebAccess.HistoricalAnnotation;
-using Obnevio.WebAccess.DocImaging;
 
 namespace Obnevio.WebAccess.App_Services
 {

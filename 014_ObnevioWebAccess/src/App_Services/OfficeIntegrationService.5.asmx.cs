@@ -16,8 +16,6 @@ using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Shared;
-using Obnevio.WebAcceleratorDelegation;
 using Brettle.Web.NeatUpload;
 
 namespace Obnevio.WebAccess.App_Services

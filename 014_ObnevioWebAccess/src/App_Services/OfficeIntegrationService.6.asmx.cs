@@ -15,12 +15,7 @@ using Obnevio.RepositoryAccess;
 using Obnevio.Workflow.BusinessProcess;
 using Obnevio.WebAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Connector;
-using Obnevio.WebAccess.Common.SublevelHandlers;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Office;
-using Obnevio.WebAccess.Services;
-using ObnevioWebAccess;
 
 namespace Obnevio.WebAccess.App_Services
 {
@@ -35,7 +30,7 @@ namespace Obnevio.WebAccess.App_Services
 		/// <summary>
 		/// Each instance represents a given Export Request.
 		/// </summary>
-		public class OPDocImagesExportResult : OPResult
+		public partial class OPDocImagesExportResult : OPResult
 		{
 			/// <summary>
 			/// Retrieve the token associated with this export.  When an export is triggered, the server stages the file
@@ -57,8 +52,6 @@ namespace Obnevio.WebAccess.App_Services
 				set { size = value; }
 			}
 
-			private long size = 0;
-			private string token;
 		}
 		#endregion
 
@@ -1859,7 +1852,7 @@ namespace Obnevio.WebAccess.App_Services
 		/// <li><b>listCount. </b>Readonly. int value containing the count of all possible values (for lookup and calculated field)</li>
 		/// </ul>
 		/// </summary>
-		public class OPField
+		public partial class OPField
 		{
 			#region Properties
 

@@ -14,13 +14,9 @@ using Obnevio.WebAccess.Common.Metadata;
 using System.Drawing.Imaging;
 
 //Obnevio.WebAccess.Office Integration
-using Obnevio.WebAccess.App_Code;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Controls;
-using Obnevio.Wss.DocumentServices;
-using Obnevio.RepositoryAccess.Common;
 using Obnevio.DocumentServices;
-using Obnevio.WebAccess.Common.Logging;
 
 
 namespace Obnevio.WebAccess.App_Services

@@ -10,12 +10,9 @@ using Obnevio.WebAccess.Common;
 using System.Xml;
 using Obnevio.DocumentServices;
 using Obnevio.Workflow.BusinessProcess;
-using Obnevio.Security.Client.Base.Util;
-using Obnevio.Security.Client.Base;
 using static Obnevio.WebAccess.App_Services.OfficeIntegrationService;
 using System.Threading;
 using System.Data;
-using static Obnevio.WebAccess.Common.PropertyCollectionIndexChange;
 
 namespace Obnevio.WebAccess.App_Services
 {

@@ -5,10 +5,8 @@ using System.Web.UI.HtmlControls;
 using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls.WebParts;
-using Obnevio.WebAccess.App_Support.DocumentViewerSupport;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccessResources;
 using System.Web.Script.Serialization;
 
 namespace Obnevio.WebAccess.App_Services

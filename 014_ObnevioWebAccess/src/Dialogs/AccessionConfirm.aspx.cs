@@ -4,11 +4,9 @@ using System.Web.Services;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Dialogs.Properties;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.WebAccess.Common.ServiceComponents;
 using ReadOnlyNameValueCollection = Obnevio.WebAccess.Common.ReadOnlyNameValueCollection;
 
 namespace Obnevio.WebAccess.Dialogs

@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Obnevio.RepositoryAccess;
-using Obnevio.RepositoryAccess.GroupsEx;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Resources;
 

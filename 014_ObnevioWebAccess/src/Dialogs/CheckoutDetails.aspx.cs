@@ -10,7 +10,6 @@ using System.Web.UI.WebControls.WebParts;
 using Obnevio.WebAccess.Common;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.RepositoryAccess.GroupsEx;
 using Obnevio.WebAccess.Controls91;
 
 namespace Obnevio.WebAccess.Dialogs

@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Highlights;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Controls91;
 using Obnevio.WebAccess.Resources;

@@ -10,7 +10,6 @@ using System.Web;
 using System.Web.Services;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using WebAccess;
 using WebAccessServices.HttpHandlers;
 using Contracts.WebAccess;
 

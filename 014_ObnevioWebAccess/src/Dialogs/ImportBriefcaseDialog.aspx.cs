@@ -1,7 +1,6 @@
 using System;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Exceptions;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Resources;

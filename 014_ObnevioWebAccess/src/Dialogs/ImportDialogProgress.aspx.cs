@@ -1,6 +1,5 @@
 using System;
 using System.Web;
-using System.Web.Optimization;
 using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
@@ -11,7 +10,6 @@ using Obnevio.RepositoryAccess;
 using LFEntry = Obnevio.RepositoryAccess.Entry;
 
 using Obnevio.WebAccess.Common.UserSettings;
-using EntryTypeEnum = Obnevio.WebAccess.Common.WADomainModel.EntryTypeEnum;
 
 namespace Obnevio.WebAccess.Dialogs
 {

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.RepositoryAccess;
-using Obnevio.Util;
 
 namespace Obnevio.WebAccess.Dialogs
 {

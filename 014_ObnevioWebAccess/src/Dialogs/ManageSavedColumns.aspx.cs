@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.WebAccessServices.HttpHandlers;
 using Obnevio.WebAccess.Common;
 
 namespace Obnevio.WebAccess.Dialogs

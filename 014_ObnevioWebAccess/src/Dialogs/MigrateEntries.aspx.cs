@@ -1,10 +1,8 @@
 using System;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Common.Resources;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.DistributedProcessing.Common;
-using LfLocalization;
 
 namespace Obnevio.WebAccess.Dialogs
 {

@@ -2,15 +2,10 @@ using System;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using Obnevio.WebAccess.Local;
 using Obnevio.WebAccess.Resources;
-using Obnevio.Util;
-using Obnevio.Common.OrchestrationApi.Model;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
-using Obnevio.DistributedProcessing.ApiClient;
 using Obnevio.RepositoryAccess;
-using Obnevio.Util.Migration;
 
 namespace Obnevio.WebAccess.Dialogs
 {

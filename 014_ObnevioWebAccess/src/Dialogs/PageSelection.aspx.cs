@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Web;
-using System.Web.Optimization;
 using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;

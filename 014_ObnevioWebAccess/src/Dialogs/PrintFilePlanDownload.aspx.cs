@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Obnevio.RepositoryAccess;
-using Obnevio.RepositoryAccess.Exceptions;
 using Obnevio.RepositoryAccess.Records;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;

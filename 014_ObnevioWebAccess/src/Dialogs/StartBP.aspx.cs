@@ -1,5 +1,4 @@
 using Contracts.WebAccess;
-using Contracts.WebAccess.V1.Response;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Common.Util;

@@ -6,13 +6,11 @@ using System.Web.SessionState;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Obnevio.RepositoryAccess;
-using Obnevio.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Export;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Controls91;
-using Obnevio.WebAccess.Common.Xml;
 using System.Text;
 using Obnevio.WebAccess.Resources;
 

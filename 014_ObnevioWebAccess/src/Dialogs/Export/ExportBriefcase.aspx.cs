@@ -11,7 +11,7 @@ using System.IO;
 
 namespace Obnevio.WebAccess.Dialogs.Export
 {
-    public class ExportBriefcaseDialog : Obnevio.WebAccess.Dialogs.AngularDialog
+    public class ExportBriefcaseDialog : Obnevio.WebAccess.AngularDialog
     {
         protected Localizer EncryptLabel;
         protected Localizer SignLabel;

@@ -6,13 +6,11 @@ using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using Obnevio.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Controls91;
 using Obnevio.WebAccess.Resources;
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAccess.Common.DataStore;
 
 namespace Obnevio.WebAccess.Dialogs.Export
 {

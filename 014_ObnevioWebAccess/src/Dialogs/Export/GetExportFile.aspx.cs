@@ -6,7 +6,6 @@ using System.Web.SessionState;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Obnevio.RepositoryAccess;
-using Obnevio.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Export;
 using Obnevio.WebAccess.Common.UserSettings;

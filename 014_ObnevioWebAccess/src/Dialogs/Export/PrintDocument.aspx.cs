@@ -10,7 +10,6 @@ using Brettle.Web.NeatUpload;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Audit;
 
-using Obnevio.Util;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
@@ -23,7 +22,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
     /// <summary>
     /// The code-behind class for the Print dialog.
     /// </summary>	
-    public class PrintDocument : Obnevio.WebAccess.Dialogs.AngularDialog
+    public class PrintDocument : Obnevio.WebAccess.AngularDialog
     {
         protected System.Web.UI.HtmlControls.HtmlGenericControl MainForm;
         protected Obnevio.WebAccess.Controls91.WatermarkSelection Watermarks;

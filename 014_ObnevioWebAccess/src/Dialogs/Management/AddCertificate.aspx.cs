@@ -12,7 +12,7 @@ namespace Obnevio.WebAccess.Dialogs.Management
     /// <summary>
     /// The code-behind class for the Import Certificate dialog.
     /// </summary>	
-    public class AddCertificate : Obnevio.WebAccess.Dialogs.AngularDialog
+    public class AddCertificate : Obnevio.WebAccess.AngularDialog
     {
         protected override void OnLoad(EventArgs e)
         {

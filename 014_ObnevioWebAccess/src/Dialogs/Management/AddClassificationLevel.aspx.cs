@@ -15,7 +15,7 @@ namespace Obnevio.WebAccess.Dialogs.Management
     /// <summary>
     /// The code-behind class for the Add Classification Level dialog.
     /// </summary>
-    public class AddClassificationLevel : Obnevio.WebAccess.Dialogs.AngularDialog
+    public class AddClassificationLevel : Obnevio.WebAccess.AngularDialog
     {
         private string RepositoryName { get; set; }
         private WARepository m_repo { get; set; }

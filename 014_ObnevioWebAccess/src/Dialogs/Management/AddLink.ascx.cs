@@ -1,12 +1,8 @@
 using System;
-using LfPortable.Exception;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Exceptions;
 using Obnevio.WebAccess.Common.Management;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Common.Constants;
-using Obnevio.WebAccess.DataAccess.Data;
 
 namespace Obnevio.WebAccess.Dialogs.Management
 {
@@ -59,11 +55,11 @@ namespace Obnevio.WebAccess.Dialogs.Management
             }
         }
         
-        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        public new Obnevio.WebAccess.Dialogs.AngularMasterDialog Master
         {
             get
             {
-                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+                return (Obnevio.WebAccess.Dialogs.AngularMasterDialog)(base.Master);
             }
         }
 

@@ -15,7 +15,7 @@ namespace Obnevio.WebAccess.Dialogs.Management
     /// <summary>
     /// The code-behind class for the Add Tag dialog.
     /// </summary>
-    public class AddTag : Obnevio.WebAccess.Dialogs.AngularDialog
+    public class AddTag : Obnevio.WebAccess.AngularDialog
     {
         private string RepositoryName { get; set; }
         private WARepository m_repo { get; set; }

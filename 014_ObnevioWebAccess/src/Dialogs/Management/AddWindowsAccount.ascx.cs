@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using Obnevio.DistributedProcessing.Common.Client;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Management;
 using Obnevio.WebAccess.Resources;
@@ -75,11 +74,11 @@ namespace Obnevio.WebAccess.Dialogs.Management
             }
 
         }
-        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        public new Obnevio.WebAccess.Dialogs.AngularMasterDialog Master
         {
             get
             {
-                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+                return (Obnevio.WebAccess.Dialogs.AngularMasterDialog)(base.Master);
             }
         }
         #endregion

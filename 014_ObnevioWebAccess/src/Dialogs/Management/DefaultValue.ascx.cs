@@ -30,11 +30,11 @@ namespace Obnevio.WebAccess.Dialogs.Management
         /// Hides Page.Master with a typed cast; throws InvalidCastException if the page uses
         /// another master.
         /// </summary>
-        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        public new Obnevio.WebAccess.Dialogs.AngularMasterDialog Master
         {
             get
             {
-                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+                return (Obnevio.WebAccess.Dialogs.AngularMasterDialog)(base.Master);
             }
         }
     }

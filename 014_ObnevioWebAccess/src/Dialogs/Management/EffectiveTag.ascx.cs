@@ -69,11 +69,11 @@ namespace Obnevio.WebAccess.Dialogs.Management
                 throw;
             }
         }
-        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        public new Obnevio.WebAccess.Dialogs.AngularMasterDialog Master
         {
             get
             {
-                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+                return (Obnevio.WebAccess.Dialogs.AngularMasterDialog)(base.Master);
             }
         }
         #endregion

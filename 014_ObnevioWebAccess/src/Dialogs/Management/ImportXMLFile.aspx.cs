@@ -12,7 +12,7 @@ namespace Obnevio.WebAccess.Dialogs.Management
     /// <summary>
     /// The code-behind class for the Import XML File dialog.
     /// </summary>	
-    public class ImportXMLFile : Obnevio.WebAccess.Dialogs.AngularDialog
+    public class ImportXMLFile : Obnevio.WebAccess.AngularDialog
     {
         protected override void OnLoad(EventArgs e)
         {

@@ -1,5 +1,4 @@
 using System;
-using Obnevio.DistributedProcessing.Common.Client;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Management;
 
@@ -30,11 +29,11 @@ namespace Obnevio.WebAccess.Dialogs.Management
             }
         }
 
-        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        public new Obnevio.WebAccess.Dialogs.AngularMasterDialog Master
         {
             get
             {
-                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+                return (Obnevio.WebAccess.Dialogs.AngularMasterDialog)(base.Master);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Web.UI.HtmlControls;
-using Obnevio.DistributedProcessing.Common.Client;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Management;
 
@@ -60,11 +59,11 @@ namespace Obnevio.WebAccess.Dialogs.Management
             }
         }
 
-        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        public new Obnevio.WebAccess.Dialogs.AngularMasterDialog Master
         {
             get
             {
-                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+                return (Obnevio.WebAccess.Dialogs.AngularMasterDialog)(base.Master);
             }
         }
         #endregion

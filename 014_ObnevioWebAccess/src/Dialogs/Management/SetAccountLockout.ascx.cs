@@ -41,11 +41,11 @@ namespace Obnevio.WebAccess.Dialogs.Management
             }
         }
 
-        public new Obnevio.WebAccess.Common.AngularMasterDialog Master
+        public new Obnevio.WebAccess.Dialogs.AngularMasterDialog Master
         {
             get
             {
-                return (Obnevio.WebAccess.Common.AngularMasterDialog)(base.Master);
+                return (Obnevio.WebAccess.Dialogs.AngularMasterDialog)(base.Master);
             }
         }
         #endregion
