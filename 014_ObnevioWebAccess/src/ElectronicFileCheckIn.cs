@@ -50,7 +50,7 @@ namespace Obnevio.WebAccess
             {
                 // After sign-in, the login page sends the user back to this same handler with the
                 // original query string.
-                string dest = string.Format("Login.aspx?destURL={0}", Server.UrlEncode("ElectronicFileCheckIn.ashx" + Request.Url.Query));
+                string dest = string.Format("Login.aspx?destURL={0}", Server.UrlEncode("ElectronicFileCheckIn.aspx" + Request.Url.Query));
                 // CheckConnected returns false when it has already redirected to the login page,
                 // so nothing more may be written.
                 if (!ConnectionManager.CheckConnected(Context, repoName, dest))

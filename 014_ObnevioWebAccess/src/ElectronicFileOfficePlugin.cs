@@ -33,7 +33,7 @@ namespace Obnevio.WebAccess
                 int entryId = int.Parse(Request.QueryString["id"]);
 
                 // After login, the user is sent back here with the same query string.
-                string dest = $"Login.aspx?destURL={Server.UrlEncode("ElectronicFileOfficePlugin.ashx"+Request.Url.Query)}";
+                string dest = $"Login.aspx?destURL={Server.UrlEncode("ElectronicFileOfficePlugin.aspx"+Request.Url.Query)}";
                 if (!ConnectionManager.CheckConnected(Context, RepositoryName, dest))
                     return;
                 

@@ -1,0 +1,1 @@
+<%@ Control Language="C#" Inherits="Obnevio.WebAccess.Controls91.BizProcControl" %>

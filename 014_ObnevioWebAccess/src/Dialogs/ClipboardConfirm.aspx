@@ -1,0 +1,3 @@
+<%@ Page Language="C#" MasterPageFile="~/Dialogs/AngularMasterDialog.Master" Inherits="Obnevio.WebAccess.Dialogs.ClipboardConfirm" %>
+<asp:Content ContentPlaceHolderID="BodyPlaceHolder" runat="server">
+</asp:Content>

@@ -1,0 +1,7 @@
+<%@ Page Language="C#" MasterPageFile="~/Dialogs/AngularMasterDialog.Master" Inherits="Obnevio.WebAccess.Dialogs.Export.ExportBriefcaseDialog" %>
+<%@ Register TagPrefix="wa" Namespace="Obnevio.WebAccess.Common.UtilControls" Assembly="Obnevio.WebAccess.Common" %>
+<asp:Content ContentPlaceHolderID="BodyPlaceHolder" runat="server">
+    <wa:Localizer ID="EncryptLabel" runat="server" />
+    <wa:Localizer ID="SignLabel" runat="server" />
+    <wa:Localizer ID="Localizer1" runat="server" />
+</asp:Content>

@@ -1,0 +1,6 @@
+<%@ Page Language="C#" MasterPageFile="~/Dialogs/AngularMasterDialog.Master" Inherits="Obnevio.WebAccess.Dialogs.Pickers.PrintableListingTypePicker" %>
+<%@ Register TagPrefix="wa" Namespace="Obnevio.WebAccess.Common.UtilControls" Assembly="Obnevio.WebAccess.Common" %>
+<asp:Content ContentPlaceHolderID="BodyPlaceHolder" runat="server">
+    <wa:Localizer ID="Localizer1" runat="server" />
+    <wa:Localizer ID="Localizer2" runat="server" />
+</asp:Content>

@@ -1,0 +1,4 @@
+<%@ Page Language="C#" MasterPageFile="~/Dialogs/AngularMasterDialog.Master" Inherits="Obnevio.WebAccess.ExportDisplay" %>
+<asp:Content ContentPlaceHolderID="BodyPlaceHolder" runat="server">
+    <asp:Label ID="lblMsg" runat="server" />
+</asp:Content>

@@ -1,0 +1,10 @@
+<%@ Page Language="C#" Inherits="Obnevio.WebAccess.ViewOrCreateFolder" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title></title></head>
+<body>
+<form id="form1" runat="server">
+    <div id="ErrorMessage" runat="server"></div>
+</form>
+</body>
+</html>
