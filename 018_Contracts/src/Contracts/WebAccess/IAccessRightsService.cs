@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using Obnevio.RepositoryAccess;
-using Obnevio.RepositoryAccess.EditorLib;
 using Obnevio.WebAccess.Common;
-using Obnevio.RepositoryAccess.AccessorLib;
-using Obnevio.RepositoryAccess.Enums;
-using static Obnevio.WebAccess.Common.Util;
-using Obnevio.Security.TrusteeManager;
+using Obnevio.WebAccess.Common.Util;
 
 namespace Contracts.WebAccess
 {

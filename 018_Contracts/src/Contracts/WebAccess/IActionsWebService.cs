@@ -1,6 +1,6 @@
 using Obnevio.WebAccess.Common;
 using System.Collections.Generic;
-using static Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.Util;
 
 namespace Contracts.WebAccess
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using Obnevio.WebAccess.Common;
-using static Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.Util;
 
 namespace Contracts.WebAccess
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Obnevio.WAI.Common.Logger;
 using Obnevio.WebAccess.Common;
 
 namespace Contracts.WebAccess

@@ -1,5 +1,5 @@
 using Obnevio.WebAccess.Common;
-using static Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.Util;
 
 namespace Contracts.WebAccess
 {

@@ -1,5 +1,4 @@
 using Obnevio.WebAccess.Common;
-using RepositoryConstants = Obnevio.RepositoryAccess.Constants;
 
 namespace Contracts.WebAccess
 {

@@ -1,4 +1,3 @@
-using Obnevio.WAI.Common.Logger;
 using Obnevio.WebAccess.Common;
 using System.Collections.Generic;
 

@@ -1,7 +1,7 @@
 using Obnevio.WebAccess.Common;
 using System.Collections.Generic;
-using static Obnevio.WebAccess.Common.UserSettings;
-using static Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.UserSettings;
+using Obnevio.WebAccess.Common.Util;
 
 namespace Contracts.WebAccess
 {

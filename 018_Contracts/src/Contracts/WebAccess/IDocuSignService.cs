@@ -1,6 +1,6 @@
 using DocusignIntegration;
 using Obnevio.WebAccess.Common;
-using static Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.Util;
 using System.Collections.Generic;
 
 namespace Contracts.WebAccess

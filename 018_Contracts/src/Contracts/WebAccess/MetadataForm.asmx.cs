@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.Services;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using static Common.Utils.Unicode.UnicodeCharPreprocessor;
 
 namespace Contracts.WebAccess
 {

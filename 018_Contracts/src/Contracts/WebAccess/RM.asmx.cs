@@ -3,7 +3,6 @@ using System.Web.Services;
 using Obnevio.RepositoryAccess;
 using System.Collections.Generic;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Exceptions;
 
 namespace Contracts.WebAccess
 {

@@ -8,16 +8,12 @@ using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Spatial;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Services.Utils;
 using Obnevio.WebAccess.Resources;
 using System.Text;
 using Obnevio.WebAccess.Common.Wopi;
 using System.Web;
 using System.Web.Hosting;
-using Obnevio.WebAccess.Common.ECMSoapClientWrapper;
 using System.Threading;
-using Obnevio.WebAccess.Services.Utils.RepoUtils;
-using Obnevio.WebAccess.Common.Exceptions;
 using LfPortable.Security.Principal;
 using Web.Util;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAccess.Common.BusinessProcess;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAccess.Common.BusinessProcess;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.BusinessProcess;
 using Obnevio.Workflow.BusinessProcess.Instructions;
 
 namespace Contracts.WebAccess

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Web;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Logger;
+using static Obnevio.WebAccess.Common.Logger;
 
 namespace Contracts.WebAccess
 {

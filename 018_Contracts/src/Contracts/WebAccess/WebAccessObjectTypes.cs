@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Upload;
 using Obnevio.WebAccess.Common.Util;
 
 namespace Contracts.WebAccess
@@ -318,13 +319,6 @@ namespace Contracts.WebAccess
     {
         public string ImportToken;
         public string SharingKey;
-    }
-
-    [Serializable]
-    public class UploadedFileInfo
-    {
-        public string name;
-        public string token;
     }
 
     /// <summary>

@@ -7,7 +7,6 @@ using System.Web.SessionState;
 using Contracts.WebAccess;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Metadata;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;

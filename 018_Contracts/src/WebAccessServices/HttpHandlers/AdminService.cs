@@ -4,7 +4,6 @@ using System.Web.SessionState;
 using Contracts;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Util.WebConfigConverter.MetaDataConfiguration;
 
 namespace WebAccessServices.HttpHandlers
 {

@@ -6,7 +6,6 @@ using System.Text;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Displaynames;
 using Obnevio.WebAccess.Resources;
 using System.Web.SessionState;
 using Web.Util;

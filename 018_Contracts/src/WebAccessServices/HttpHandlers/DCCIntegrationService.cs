@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.Security;
-using Obnevio.WebAccess.Client;
-using Obnevio.WebAccess.Client.Util;
 using Newtonsoft.Json;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common.DccIntegration;

@@ -7,7 +7,6 @@ using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Resources;
 using System.Net.Http.Headers;
 
-using MetadataManagementService = Obnevio.WebAccess.Common.MetadataManagementService;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Contracts.WebAccess;
@@ -15,7 +14,6 @@ using System.Configuration;
 using Obnevio.WebAccess.Common.Export;
 using Amazon;
 using Obnevio.WebAccess.Common.FileShare;
-using Obnevio.WebAccess.Common.AWS.Metering;
 
 namespace WebAccessServices.HttpHandlers
 {

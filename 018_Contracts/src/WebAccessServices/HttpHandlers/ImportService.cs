@@ -10,17 +10,11 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.WebStorage;
 using System.Linq;
-using Obnevio.WebAccess.Configuration;
-using Obnevio.WebAccess.ScannableAttachmentViewer;
 using Contracts.WebAccess;
 using Obnevio.WebAccess.Common.UserSettings;
 using System.Text;
-using Obnevio.WebAccess.Common.Jobs;
-using Contracts.WebAccess.ImportSignDoc.TriggerWorkflow;
 using Obnevio.Imaging;
 using System.Windows.Media.Imaging;
-using Contracts.WebAccess.IndexingContainer;
-using Contracts.WebAccess.WorkflowDocumentManagement;
 using Obnevio.WebAccess.Common.LfWopi;
 using Obnevio.WebAccess.Common.Wopi;
 

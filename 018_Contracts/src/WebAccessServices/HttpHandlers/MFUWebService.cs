@@ -3,14 +3,11 @@ using System.Diagnostics.CodeAnalysis;
 using System.Web.SessionState;
 
 using Obnevio.RepositoryAccess;
-using Obnevio.Util.Json;
-using Obnevio.WebAccess.Common.Listings;
 using Obnevio.WebAccess.Common.Metrics;
 using Obnevio.WebAccess.Common.Scanning;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
 using Contracts.WebAccess;
-using ConnectionSharing;
 
 namespace WebAccessServices.HttpHandlers
 {

@@ -11,12 +11,9 @@ using Contracts.WebAccess;
 using Obnevio.DocumentServices;
 using Newtonsoft.Json;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Ajax;
 using Obnevio.WebAccess.Common.FileShare;
 using Obnevio.WebAccess.Common.FileShare.DataObjects;
-using Obnevio.WebAccess.Common.Globalization;
 using Obnevio.WebAccess.Common.Management;
-using Obnevio.WebAccess.Common.Management.HttpHandlerHelpers;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
@@ -24,7 +21,6 @@ using Web.Util.Cloud;
 using Obnevio.RepositoryAccess;
 using SystemFieldType = Obnevio.RepositoryAccess.FieldType;
 using RepoPrivileges = Obnevio.RepositoryAccess.Privileges;
-using Obnevio.DocumentServices.Client;
 
 namespace WebAccessServices.HttpHandlers
 {

@@ -9,7 +9,6 @@ using Obnevio.WebAccess.Common.LfWopi;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.Wopi;
 
-using Contracts = Obnevio.WebAccess.WebServices.Contracts;
 
 
 namespace WebAccessServices.HttpHandlers

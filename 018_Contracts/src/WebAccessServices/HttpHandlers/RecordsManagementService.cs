@@ -3,10 +3,8 @@ using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Data;
 using Obnevio.RepositoryAccess.Records;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.HijriDateHelpers;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
-using RepositoryAccessExtension.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -15,8 +13,6 @@ using System.Net.Http;
 using System.Web;
 using System.Web.SessionState;
 using Web.Util.Collections;
-using WebAccessExtensionHelpers;
-using WebAccessExtensionHelpers.HtmlEncoding;
 using System.Web.Configuration;
 
 namespace WebAccessServices.HttpHandlers

@@ -7,8 +7,6 @@ using Contracts.WebAccess;
 using Obnevio.RepositoryAccess;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.Workflow.BusinessProcess;
-using Obnevio.DistributedProcessing.Common.Logging;
-using Obnevio.Workflow.BusinessProcess.HiddenProcessClient;
 
 namespace WebAccessServices.HttpHandlers
 {

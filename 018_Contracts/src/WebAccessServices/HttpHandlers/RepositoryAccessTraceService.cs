@@ -6,7 +6,6 @@ using Obnevio.WebAccess.Common;
 
 namespace WebAccessServices.HttpHandlers
 {
-    using Contracts = Obnevio.WebAccess.WebServices.Contracts;
 
     public class RepositoryAccessTraceService : BaseWAIHttpHandler, Contracts.WebAccess.IRepositoryAccessTraceService
     {

@@ -4,7 +4,6 @@ using System.Web.SessionState;
 using System.IdentityModel.Services;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccessCommon;
 using Obnevio.RepositoryAccess;
 using Contracts.WebAccess;
 using System.Collections.Generic;

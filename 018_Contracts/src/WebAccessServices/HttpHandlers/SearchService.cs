@@ -5,8 +5,6 @@ using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.Searching;
-using Obnevio.WebAccess.Common.FindingEntry;
-using Obnevio.WebAccessCommon;
 using Contracts.WebAccess;
 using System.Linq;
 using Obnevio.WebAccess.Common.UserSettings;

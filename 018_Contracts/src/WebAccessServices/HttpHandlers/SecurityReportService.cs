@@ -15,7 +15,6 @@ using LfPortable.Security.Principal;
 
 namespace WebAccessServices.HttpHandlers
 {
-    using Contracts = Obnevio.WebAccess.WebServices.Contracts;
 
     public class SecurityReportService : BaseWAIHttpHandler, IReadOnlySessionState, IRequiresSessionState, Contracts.WebAccess.ISecurityReportService
     {

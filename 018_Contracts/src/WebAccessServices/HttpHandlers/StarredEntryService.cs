@@ -9,7 +9,6 @@ using Obnevio.WebAccess.Common.Util;
 
 namespace WebAccessServices.HttpHandlers
 {
-    using Contracts = Obnevio.WebAccess.WebServices.Contracts;
 
     public class StarredEntryService : BaseWAIHttpHandler, IReadOnlySessionState, IRequiresSessionState, Contracts.WebAccess.IStarredEntryService
     {

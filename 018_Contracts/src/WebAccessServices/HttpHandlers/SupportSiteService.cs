@@ -4,11 +4,7 @@ using System.Reflection;
 using Contracts.WebAccess;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.Authentication.Claims;
-using Obnevio.WebAccess.Common.Authentication.OpenIdConnect;
-using Obnevio.WebAccess.Common.CacheClasses;
 using Obnevio.WebAccess.Common.DccIntegration;
-using Obnevio.WebAccess.Common.GetExecutables;
 using Obnevio.WebAccess.Common.Util;
 
 namespace WebAccessServices.HttpHandlers

@@ -4,10 +4,8 @@ using Contracts.WebAccess;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.CacheClasses;
 using Obnevio.WebAccess.Common.DccIntegration;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.UserConfiguration;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;
 

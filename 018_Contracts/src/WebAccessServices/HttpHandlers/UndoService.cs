@@ -2,7 +2,6 @@ using System;
 using Contracts.WebAccess;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.Common.CacheClasses.RC;
 using Obnevio.WebAccess.Common.Util;
 
 namespace WebAccessServices.HttpHandlers

@@ -6,6 +6,7 @@ using System.Web;
 using System.Web.SessionState;
 using Contracts.WebAccess;
 using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Upload;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.WebStorage;
 

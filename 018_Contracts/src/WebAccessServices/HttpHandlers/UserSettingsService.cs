@@ -4,7 +4,6 @@ using System.Configuration;
 using System.Data;
 using System.Web;
 using System.Web.SessionState;
-using WebAccessServices.Utils;
 using System.IO;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common.Util;

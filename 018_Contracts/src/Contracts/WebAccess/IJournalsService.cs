@@ -1,0 +1,6 @@
+namespace Contracts.WebAccess
+{
+    interface IJournalsService
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using Obnevio.WebAccess.Common;
+
+namespace Contracts.WebAccess
+{
+    /// <summary>
+    /// Purging and restoring recycle bin entries.
+    /// </summary>
+    interface IRecycleBinService
+    {
+        string PurgeEntries(string repoName, RecycleBinRow[] rows, bool purgeAll);
+        RecycleBinItems GetProgress(string repoName, string token);
+        RecycleBinItems Cancel(string repoName, string token);
+        string RestorePages(string repoName, RecycleBinRow[] rows, string howToHandle);
+        string RestoreEntriesByTargetId(string repoName, RecycleBinRow[] rows, int id);
+        string RestoreEntriesByFullPath(string repoName, RecycleBinRow[] rows, string targetPath);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Contracts.WebAccess
+{
+    /// <summary>
+    /// Transcript requests for media documents.
+    /// </summary>
+    interface ITranscriptionService
+    {
+        void RequestTranscript(string repoName, int entryId);
+    }
+}
