@@ -20,6 +20,7 @@ namespace Obnevio.WebAccess.Common
         public string LoginName;
         public string TrusteeID;
         public string Name;
+        public System.Security.Principal.SecurityIdentifier SID;
         public bool isUser;
         public string key;
         public bool isDisabled;

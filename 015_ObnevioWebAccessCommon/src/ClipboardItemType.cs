@@ -9,6 +9,8 @@ namespace Obnevio.WebAccess.Common
 		/// The item is an entry.
 		/// </summary>
 		ENTRIES,
+		/// <summary>Entries of the repository (the name the clipboard's paste code uses).</summary>
+		REPOSITORY = ENTRIES,
 		/// <summary>
 		/// The item is a page.
 		/// </summary>

@@ -54,15 +54,11 @@ namespace Obnevio.WebAccess.Common
         /// <summary>The settings of the session's user in a signed-in repository.</summary>
         public static WAUserSettings GetSettingsHelper(WebAccessSession waSession, string repositoryName)
         {
-            return GetUserSettings(GetRepositoryHelper(waSession, repositoryName));
-        }
-
-        public static WAUserSettings GetUserSettings(WARepository repo)
-        {
+            WARepository repo = GetRepositoryHelper(waSession, repositoryName);
             return repo.SettingsCache.GetUserSettings(repo, true);
         }
 
-        public WAUserSettings GetUserSettings(WARepository repo, bool useCache)
+        public WAUserSettings GetUserSettings(WARepository repo, bool useCache = true)
         {
             return repo.SettingsCache.GetUserSettings(repo, useCache);
         }
@@ -137,6 +133,8 @@ namespace Obnevio.WebAccess.Common
                 throw;
             }
             repo.Session = session;
+            m_waSession.CurrentTrusteeSID = session.UserIdentity.Value;
+            WebAccessSessionInfo.GetCachedSessionInfo(m_waSession.SessionID).LoggedInRepository = repo.Name;
             WARepository previous = null;
             m_repositories.AddOrUpdate(repo.Name, repo, (name, old) => { previous = old; return repo; });
             if (previous != null && !ReferenceEquals(previous, repo))
@@ -146,15 +144,55 @@ namespace Obnevio.WebAccess.Common
             return true;
         }
 
-        public bool IsLoggedIn(string repositoryName)
+        /// <summary>Whether the session of that session state is signed in to the repository of that name.</summary>
+        public static bool IsLoggedIn(string repositoryName, HttpSessionState session)
         {
             WARepository repo;
-            return m_repositories.TryGetValue(repositoryName, out repo) && IsLoggedIn(repo);
+            return GetConnectionManager(session).m_repositories.TryGetValue(repositoryName, out repo) && IsLoggedIn(repo);
         }
 
-        public bool IsLoggedIn(WARepository repo)
+        public static bool IsLoggedIn(WARepository repo)
         {
             return repo != null && !repo.IsNullSession() && repo.SessionAdapter.IsConnected;
+        }
+
+        public static bool IsLoggedIn(Repository repo)
+        {
+            return repo != null && IsLoggedIn(repo.DB);
+        }
+
+        public static bool IsLoggedIn(LFSO91Lib.LFDatabase db)
+        {
+            return db != null && !db.CurrentConnection.get_IsTerminatedEx(false);
+        }
+
+        /// <summary>The name of the repository the session signed in to last, else of the first one it is signed in to; empty when none.</summary>
+        public string GetLoggedInRepositoryName()
+        {
+            string name = WebAccessSessionInfo.GetCachedSessionInfo(m_waSession.SessionID).LoggedInRepository;
+            WARepository repo;
+            if (!string.IsNullOrEmpty(name) && m_repositories.TryGetValue(name, out repo) && IsLoggedIn(repo))
+            {
+                return repo.Name;
+            }
+            repo = GetFirstLoggedInRepo();
+            return repo == null ? "" : repo.Name;
+        }
+
+        /// <summary>The repository the session signed in to last; throws ConnectionException when it is signed in to none.</summary>
+        public WARepository GetLoggedInRepository()
+        {
+            string name = GetLoggedInRepositoryName();
+            if (string.IsNullOrEmpty(name))
+            {
+                throw new ConnectionException(name);
+            }
+            return GetRepositoryHelper(m_waSession, name);
+        }
+
+        public WARepository GetFirstLoggedInRepo()
+        {
+            return m_repositories.Values.FirstOrDefault(IsLoggedIn);
         }
 
         public List<WARepository> GetAllLoggedInRepos()
@@ -184,6 +222,45 @@ namespace Obnevio.WebAccess.Common
             {
                 Disconnect(name);
             }
+        }
+
+        /// <summary>A signed-in repository on the older repository API (LFSO91Lib), on the same session.</summary>
+        public Repository GetRepositoryByNameEx(string repositoryName, bool verifyRepositoryNameMatch = true)
+        {
+            WARepository repo = GetRepositoryByName(repositoryName, verifyRepositoryNameMatch);
+            return new Repository(repo.Database);
+        }
+
+        /// <summary>The repository the session signed in to last, on the older repository API.</summary>
+        public Repository GetLoggedInRepositoryEx()
+        {
+            return new Repository(GetLoggedInRepository().Database);
+        }
+
+        public Repository GetLoggedInRepositoryEx(HttpSessionState session)
+        {
+            return GetLoggedInRepositoryEx();
+        }
+
+        /// <summary>The settings of the session's user in a repository on the older API.</summary>
+        public UserSettings.UserSettings GetUserSettings(LFSO91Lib.LFDatabase db)
+        {
+            return UserSettings.UserSettings.GetUserSettings(db, m_waSession);
+        }
+
+        public UserSettings.UserSettings GetUserSettings(LFSO91Lib.LFDatabase db, WebAccessSession waSession)
+        {
+            return UserSettings.UserSettings.GetUserSettings(db, waSession);
+        }
+
+        public UserSettings.UserSettings GetUserSettings(Repository repo)
+        {
+            return GetUserSettings(repo.DB);
+        }
+
+        public UserSettings.UserSettings GetLoggedInUserSettings()
+        {
+            return GetUserSettings(GetLoggedInRepository().Database);
         }
 
         /// <summary>Forgets the repository connections of a session that ended.</summary>

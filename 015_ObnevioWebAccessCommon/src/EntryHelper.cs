@@ -41,7 +41,7 @@ namespace Obnevio.WebAccess.Common
 
         public static LFFolder getFolderHandle(string tgtLoc, LFDocHandleType ht, LFDatabase db)
         {
-            if (ht == LFDocHandleType.BY_PATH)
+            if (ht == LFDocHandleType.BY_NAME)
             {
                 //try to get entry by objectid path			
                 try

@@ -421,6 +421,7 @@ namespace Obnevio.WebAccess.Common
     [Serializable()]
     public class FolderNotification
     {
+        public int FolderId;
     }
 
 }

@@ -12,7 +12,7 @@ namespace Obnevio.WebAccess.Common
     public class FieldCache
     {
         private ConcurrentDictionary<int, FieldInfo> m_fields;
-        private ConcurrentDictionary<int, TemplateInfo> m_templates;
+        private ConcurrentDictionary<int, RepositoryAccess.TemplateInfo> m_templates;
         private Guid m_sessionGuid;
 
         public void ResetTemplates()

@@ -40,7 +40,7 @@ namespace Obnevio.WebAccess.Common
         {
         }
 
-        public FieldDefinition(WARepository repo, FieldInfo field, TemplateInfo template)
+        public FieldDefinition(WARepository repo, FieldInfo field, RepositoryAccess.TemplateInfo template)
         {
             id = field.Id;
             name = field.Name;

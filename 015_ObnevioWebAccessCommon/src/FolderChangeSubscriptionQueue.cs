@@ -249,7 +249,7 @@ namespace Obnevio.WebAccess.Common
                     if (jobsProcessed >= 10)
                     {
                         Logger.LogMessage(
-                              cloudMode ? Logger.LogLevel.Informational : Logger.LogLevel.Verbose,
+                              cloudMode ? Logger.LogLevel.Informational : Logger.LogLevel.Debug,
                               "FolderSubscriptionLoop thread processed {0} subscription jobs with total wait time of {1}ms. {2} errors.",
                               jobsProcessed, totalWait / TimeSpan.TicksPerMillisecond, errorCount);
                         totalWait = 0;

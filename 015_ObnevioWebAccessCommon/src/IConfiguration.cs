@@ -108,7 +108,7 @@ namespace Obnevio.WebAccess.Common
         /// </summary>
         public abstract DocuSignSettings DocuSignSettings { get; }
         public abstract DocuSignConversionSettings DocuSignConversionSettings { get; }
-        public abstract string[] InstalledLanguages { get; }
+        public abstract Dictionary<string, string> InstalledLanguages { get; }
 
         #endregion
 

@@ -289,7 +289,7 @@ namespace Obnevio.WebAccess.Common
 
         public static WAFieldInfo GetFieldInfo(WARepository repo, PropVal propVal, FieldDefinition fieldDef)
         {
-            return GetFieldInfo(fieldDef.canModify, fieldDef.canModifyOnNew, fieldDef.currencyFormat, (FieldType)fieldDef.type, fieldDef.format, fieldDef.pattern, propVal.ID, fieldDef.multiValue, propVal.Name, propVal.FieldType == FieldType.Blob ? propVal.Value[0] : (fieldDef.multiValue ? propVal.Value : propVal.Value[0]), 0, null);
+            return GetFieldInfo(fieldDef.canModify, fieldDef.canModifyOnNew, fieldDef.currencyFormat, (FieldType)fieldDef.type, fieldDef.format, fieldDef.pattern, propVal.ID, fieldDef.multiValue, propVal.Name, propVal.FieldType == LFSO91Lib.Field_Type.BLOB ? propVal.Value[0] : (fieldDef.multiValue ? propVal.Value : propVal.Value[0]), 0, null);
         }
 
         public static WAFieldInfo GetFieldInfo(WARepository repo, string name, int id, object value, FieldType type, int groupId, List<int> rowNumbers)

@@ -6,7 +6,7 @@ using LFSO91Lib;
 using System.Collections.Specialized;
 using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.WebAccess.Common.Search;
+using Obnevio.WebAccess.Common.Searches;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using System.Resources;
@@ -482,7 +482,7 @@ namespace Obnevio.WebAccess.Common
         {
             WebAccessSession WASession = WebAccessSession.GetSessionObject();
             WASession.ConnectionManager.GetRepositoryByName(repository);
-            ActiveSearchListingObject CurrentActiveSearchListingObject = WASession.CurrentActiveSearchListingObject;
+            Util.ActiveSearchListingObject CurrentActiveSearchListingObject = WASession.CurrentActiveSearchListingObject;
 
             // Same id rule as the folder listing: only a positive id equal to the active search
             // listing id goes on.
@@ -570,7 +570,7 @@ namespace Obnevio.WebAccess.Common
         {
             WebAccessSession WASession = WebAccessSession.GetSessionObject();
             LFSO91Lib.LFDatabase db = WASession.ConnectionManager.GetRepositoryByName(repository);
-            ActiveSearchListingObject CurrentActiveSearchListingObject = WASession.CurrentActiveSearchListingObject;
+            Util.ActiveSearchListingObject CurrentActiveSearchListingObject = WASession.CurrentActiveSearchListingObject;
 
             int curlistingId = (searchListingId > 0) ? searchListingId : -1;
             int alistingID = (CurrentActiveSearchListingObject.ActiveSearchListingID > 0) ? CurrentActiveSearchListingObject.ActiveSearchListingID : 0;
@@ -618,7 +618,7 @@ namespace Obnevio.WebAccess.Common
         {
             WebAccessSession WASession = WebAccessSession.GetSessionObject();
             LFSO91Lib.LFDatabase db = WASession.ConnectionManager.GetRepositoryByName(repository);
-            ActiveSearchListingObject CurrentActiveSearchListingObject = WASession.CurrentActiveSearchListingObject;
+            Util.ActiveSearchListingObject CurrentActiveSearchListingObject = WASession.CurrentActiveSearchListingObject;
 
             int curlistingId = (searchListingId > 0) ? searchListingId : -1;
             int alistingID = (CurrentActiveSearchListingObject.ActiveSearchListingID > 0) ? CurrentActiveSearchListingObject.ActiveSearchListingID : 0;

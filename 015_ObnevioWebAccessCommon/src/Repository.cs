@@ -26,6 +26,7 @@ namespace Obnevio.WebAccess.Common
         /// </summary>
         private Dictionary<Privilege, bool> m_privilege = null;
         private LFServer m_server = null;
+        private LFConnection m_conn = null;
 
         public Repository(LFDatabase db)
         {

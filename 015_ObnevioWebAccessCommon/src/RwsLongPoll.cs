@@ -221,7 +221,7 @@ namespace Obnevio.WebAccess.Common
 
       // The storage key is built from the lowercased repository and session-key hash, so both
       // fields must be non-null.
-      WebStorageInstance storageInstance = StorageCenterHelper.GetGlobalWebStorage().GetStorage<ISession>("rasession/" + subscriptionMsg.Repository.ToLower() + "/" + subscriptionMsg.SessionKeyHash.ToLower(), WebStorageTech.Normal, WebStorageType.VirtualDirectory);
+      IStorageCell<ISession> storageInstance = StorageCenterHelper.GetGlobalWebStorage().GetStorage<ISession>("rasession/" + subscriptionMsg.Repository.ToLower() + "/" + subscriptionMsg.SessionKeyHash.ToLower(), WebStorageTech.Normal, WebStorageType.VirtualDirectory);
       ISession session = storageInstance.Read();
       if (session == null)
       {

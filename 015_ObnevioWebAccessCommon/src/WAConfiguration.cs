@@ -163,13 +163,25 @@ namespace Obnevio.WebAccess.Common
             set { SetRootAttribute("ShowWindowsAuthenticationOption", value ? "true" : "false"); }
         }
 
-        /// <summary>The languages installed with the web app (comma separated); English when none are named.</summary>
-        public override string[] InstalledLanguages
+        /// <summary>
+        /// The languages installed with the web app: language tag to its display name (URL
+        /// encoded), from &lt;InstalledLanguages&gt;&lt;Language Id="en" Name="English"/&gt;…; English when none are named.
+        /// </summary>
+        public override Dictionary<string, string> InstalledLanguages
         {
             get
             {
-                string languages = RootAttribute("InstalledLanguages");
-                return string.IsNullOrEmpty(languages) ? new[] { "en" } : languages.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                Dictionary<string, string> languages = new Dictionary<string, string>();
+                XPathNodeIterator nodes = Section("InstalledLanguages").SelectChildren("Language", "");
+                while (nodes.MoveNext())
+                {
+                    languages[nodes.Current.GetAttribute("Id", "")] = nodes.Current.GetAttribute("Name", "");
+                }
+                if (languages.Count == 0)
+                {
+                    languages["en"] = "English";
+                }
+                return languages;
             }
         }
 

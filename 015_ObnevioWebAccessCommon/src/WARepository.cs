@@ -40,7 +40,7 @@ namespace Obnevio.WebAccess.Common
 {
     // this is main repository connection class, now.
     [Serializable]
-    public class WARepository : ISerializable
+    public partial class WARepository : ISerializable
     {
         private ValidSerializationBinder m_sessionBinder;
         private IWARepositoryServices m_services;

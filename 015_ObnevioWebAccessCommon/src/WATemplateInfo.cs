@@ -22,11 +22,11 @@ namespace Obnevio.WebAccess.Common
         /// <summary>
         /// a constructor
         /// </summary>
-        public WATemplateInfo(TemplateInfo template)
+        public WATemplateInfo(RepositoryAccess.TemplateInfo template)
         {
             id = template.Id;
             name = template.Name;
-            color = template.Color.HasValue ? template.Color.Value.ToRgb().ToString() : "";
+            color = template.Color ?? "";
         }
 
         /// <summary>

@@ -1050,7 +1050,7 @@ namespace Obnevio.WebAccess.Common
         {
             // A null repo allows every type. That happens while the static defaults load, so a
             // RecordToolbar default is always present.
-            bool hasRM = repo == null || (repo.Server.Features.Contains("Records Management") && repo.SessionAdapter.HasAnyPrivileges(Obnevio.RepositoryAccess.Privileges.AdministerAutotasks));
+            bool hasRM = repo == null || (repo.Server.Features.Contains("Records Management") && repo.SessionAdapter.HasAnyPrivileges(Obnevio.RepositoryAccess.Privileges.RecordsManagement));
             return ((ToolType[])Enum.GetValues(typeof(ToolType))).Where(toolType =>
                 toolType != ToolType.RecordToolbar || hasRM != false);
         }

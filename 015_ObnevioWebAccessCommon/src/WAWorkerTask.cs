@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Obnevio.WebAccess.WebStorage;
 using static Obnevio.WebAccess.Common.Metrics.AppMetrics;
 
 namespace Obnevio.WebAccess.Common

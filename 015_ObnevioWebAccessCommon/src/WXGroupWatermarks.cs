@@ -53,7 +53,7 @@ namespace Obnevio.WebAccess.Common
                 m_wxGroupWatermarks = new[] { string.Empty };
                 return m_wxGroupWatermarks;
             }
-            return new[] { SystemTokenReplacer.ReplaceTokensInGroupWatermark(repo, 1, m_waWatermarkText) };
+            return new[] { SystemTokenReplacer.ReplaceTokensInGroupWatermark(repo, m_waWatermarkText) };
         }
 
         public IGSAccessDelegation.GroupWatermarkSettings GetWXGroupWatermarkSettings(WARepository repo)
@@ -66,10 +66,10 @@ namespace Obnevio.WebAccess.Common
             var watermarkHeaderEnabled = !string.IsNullOrWhiteSpace(repoOptions.WatermarkHeader);
             m_wxGroupWatermarkSettings = new IGSAccessDelegation.GroupWatermarkSettings(watermarkFooterEnabled,
                 repoOptions.WatermarkFooterPointSize,
-                SystemTokenReplacer.ReplaceTokensInGroupWatermark(repo, 1, repoOptions.WatermarkFooter),
+                SystemTokenReplacer.ReplaceTokensInGroupWatermark(repo, repoOptions.WatermarkFooter),
                 watermarkHeaderEnabled,
                 repoOptions.WatermarkHeaderPointSize,
-                SystemTokenReplacer.ReplaceTokensInGroupWatermark(repo, 1, repoOptions.WatermarkHeader),
+                SystemTokenReplacer.ReplaceTokensInGroupWatermark(repo, repoOptions.WatermarkHeader),
                 fullPosition,
                 repoOptions.WatermarkRotationAngle,
                 repoOptions.WatermarkPointSize);

@@ -13,7 +13,7 @@ namespace Obnevio.WebAccess.Resources
     /// <summary>
     /// Localization String Table Definition
     /// </summary>
-    public static class StringTable
+    public static partial class StringTable
     {
 
         /// <summary>

@@ -14,7 +14,8 @@ namespace DirectoryServer
     /// Sid, Name, DisplayName, SamAccountName, UserPrincipalName, DistinguishedName, IsGroup and, for
     /// a group, Members (SIDs). GET /principal?type=T&amp;value=V finds the principal whose attribute T
     /// (Sid, Name, SamAccountName, UserPrincipalName, DistinguishedName) is V; GET /members?sid=S
-    /// lists a group's direct members. Unknown ones answer 404.
+    /// lists a group's direct members; GET /principals?group=true|false lists every group or every
+    /// user. Unknown ones answer 404.
     /// </summary>
     class Program
     {
@@ -37,6 +38,10 @@ namespace DirectoryServer
                 {
                     string type = query["type"] == "Sid" || query["type"] == "Name" || query["type"] == "SamAccountName" || query["type"] == "UserPrincipalName" || query["type"] == "DistinguishedName" ? query["type"] : null;
                     answer = principals.FirstOrDefault(p => type != null && string.Equals(Get(p, type) as string, query["value"], StringComparison.OrdinalIgnoreCase));
+                }
+                else if (context.Request.Url.AbsolutePath == "/principals")
+                {
+                    answer = principals.Where(p => true.Equals(Get(p, "IsGroup")) == (query["group"] == "true")).ToArray();
                 }
                 else if (context.Request.Url.AbsolutePath == "/members")
                 {

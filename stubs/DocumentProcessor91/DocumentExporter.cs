@@ -27,10 +27,10 @@ namespace DocumentProcessor91
         /// <summary>The scale in hundredths of a percent (10000 is the page's own size).</summary>
         public int Scale { get; set; }
 
+        /// <summary>Adds the marked pages (every page when none is marked).</summary>
         public void AddSourcePages(LFSO91Lib.LFDocumentPages p0)
         {
-            foreach (LFSO91Lib.LFPage page in p0)
-                m_pages.Add(page);
+            m_pages.AddRange(p0.MarkedOrAll);
         }
 
         /// <summary>The first source page's image, scaled and encoded (a page without an image is an error).</summary>

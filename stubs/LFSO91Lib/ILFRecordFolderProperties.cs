@@ -17,7 +17,7 @@ namespace LFSO91Lib
         bool IsEligibleForFinalDisposition { get; }
         bool AreRecordsEligibleForDisp();
         object get_EventDate(LFEvent p0);
-        object Location { get; }
+        LFLocation Location { get; }
         object CutoffEligDate { get; }
         object FinalDispEligDate { get; }
         LFTransfer LastTransfer { get; }

@@ -11,7 +11,7 @@ namespace LFSO91Lib
         LFRetentionSchedule RetentionSchedule { get; }
         Disposition_State DispositionState { get; }
         bool IsEligibleForFinalDisposition { get; }
-        object Location { get; }
+        LFLocation Location { get; }
         object CutoffEligDate { get; }
         object FinalDispEligDate { get; }
         System.Array CalcTransferDates(System.DateTime p0);

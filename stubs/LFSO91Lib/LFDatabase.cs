@@ -158,9 +158,10 @@ namespace LFSO91Lib
         {
             return new LFSearch(this);
         }
+        /// <summary>The attributes of the trustee with SID p0 whose names start with p1 ("[SECTION]"; "" for all); p2, a cache time, is not used.</summary>
         public LFTrusteeAttributes GetTrusteeAttributesBySidEx(object p0, string p1, int p2)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTrusteeAttributesBySidEx is not kept by the repository store stand-in.");
+            return new LFTrusteeAttributes(Session, (string)p0, p1);
         }
         public LFVolume GetVolumeByName(string p0)
         {

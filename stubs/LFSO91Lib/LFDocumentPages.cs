@@ -32,7 +32,8 @@ namespace LFSO91Lib
 
         public void MarkAllPages()
         {
-            throw new System.NotSupportedException("LFDocumentPages.MarkAllPages is not kept by the repository store stand-in.");
+            foreach (LFPage page in Items)
+                Marked.Add(page);
         }
         public void DeleteMarkedPages()
         {
@@ -42,9 +43,10 @@ namespace LFSO91Lib
         {
             get { return Items.Count; }
         }
+        /// <summary>Marks the page at a one-based position.</summary>
         public void MarkPageByIndex(int p0)
         {
-            throw new System.NotSupportedException("LFDocumentPages.MarkPageByIndex is not kept by the repository store stand-in.");
+            Marked.Add(this[p0]);
         }
         public void CopyMarkedPages(int p0, LFDocumentPages p1)
         {
@@ -64,7 +66,7 @@ namespace LFSO91Lib
         }
         public void UnmarkAllPages()
         {
-            throw new System.NotSupportedException("LFDocumentPages.UnmarkAllPages is not kept by the repository store stand-in.");
+            Marked.Clear();
         }
         public void UnlockObject()
         {
@@ -72,7 +74,9 @@ namespace LFSO91Lib
         }
         public void MarkPage(LFPage p0)
         {
-            throw new System.NotSupportedException("LFDocumentPages.MarkPage is not kept by the repository store stand-in.");
+            foreach (LFPage page in Items)
+                if (page.PageID == p0.PageID)
+                    Marked.Add(page);
         }
         public LFDatabase Database
         {

@@ -73,7 +73,7 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFFolder.get_Stats is not kept by the repository store stand-in.");
         }
-        public object get_EffectiveRightsByName(string p0)
+        public LFEffectiveRights get_EffectiveRightsByName(string p0)
         {
             throw new System.NotSupportedException("LFFolder.get_EffectiveRightsByName is not kept by the repository store stand-in.");
         }

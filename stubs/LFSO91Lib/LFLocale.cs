@@ -11,7 +11,7 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFLocale.FormatCustom is not kept by the repository store stand-in.");
         }
-        public object Name { get; set; }
+        public string Name { get; set; }
         public string CalendarType { get; set; }
         public LFCalendarDate GetCalendarFromDate(string p0, System.DateTime p1)
         {

@@ -34,7 +34,7 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFRecordFolderProperties.get_EventDate is not kept by the repository store stand-in.");
         }
-        public object Location { get; set; }
+        public LFLocation Location { get; set; }
         public object CutoffEligDate { get; set; }
         public object FinalDispEligDate { get; set; }
         public LFTransfer LastTransfer { get; set; }

@@ -12,7 +12,7 @@ namespace LFSO91Lib
         public LFTransfer LastTransfer { get; set; }
         public Disposition_State DispositionState { get; set; }
         public bool IsEligibleForFinalDisposition { get; set; }
-        public object Location { get; set; }
+        public LFLocation Location { get; set; }
         public object CutoffEligDate { get; set; }
         public object FinalDispEligDate { get; set; }
         public System.Array CalcTransferDates(System.DateTime p0)

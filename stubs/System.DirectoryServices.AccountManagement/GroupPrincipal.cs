@@ -5,6 +5,19 @@ namespace System.DirectoryServices.AccountManagement
 {
     public class GroupPrincipal : Principal
     {
+        internal GroupPrincipal()
+        {
+        }
+
+        /// <summary>An empty group of a domain, to search with (PrincipalSearcher).</summary>
+        public GroupPrincipal(PrincipalContext context)
+        {
+            Context = context;
+        }
+
+        /// <summary>The directory stand-in keeps security groups only.</summary>
+        public bool? IsSecurityGroup { get; set; }
+
         /// <summary>The group's direct members, users and groups.</summary>
         public IEnumerable<Principal> Members
         {

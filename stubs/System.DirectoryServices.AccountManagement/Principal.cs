@@ -4,7 +4,7 @@ using System.Security.Principal;
 
 namespace System.DirectoryServices.AccountManagement
 {
-    public abstract class Principal
+    public abstract class Principal : IDisposable
     {
         public string Name { get; private set; }
         public string DisplayName { get; private set; }
@@ -12,7 +12,11 @@ namespace System.DirectoryServices.AccountManagement
         public string UserPrincipalName { get; private set; }
         public string DistinguishedName { get; private set; }
         public SecurityIdentifier Sid { get; private set; }
-        internal PrincipalContext Context { get; private set; }
+        internal PrincipalContext Context { get; set; }
+
+        public void Dispose()
+        {
+        }
 
         /// <summary>Finds the user or group whose attribute named by identityType is identityValue; null when none is.</summary>
         public static Principal FindByIdentity(PrincipalContext context, IdentityType identityType, string identityValue)
@@ -32,6 +36,9 @@ namespace System.DirectoryServices.AccountManagement
             principal.UserPrincipalName = get("UserPrincipalName") as string;
             principal.DistinguishedName = get("DistinguishedName") as string;
             principal.Sid = new SecurityIdentifier((string)get("Sid"));
+            var user = principal as UserPrincipal;
+            if (user != null)
+                user.Enabled = !false.Equals(get("Enabled"));
             return principal;
         }
     }

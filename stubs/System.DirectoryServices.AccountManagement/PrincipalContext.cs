@@ -15,6 +15,12 @@ namespace System.DirectoryServices.AccountManagement
     {
         readonly string m_server;
 
+        /// <summary>The domain of that name; the directory stand-in server serves one domain, whatever its name.</summary>
+        public PrincipalContext(ContextType contextType, string name)
+            : this(contextType)
+        {
+        }
+
         public PrincipalContext(ContextType contextType)
         {
             if (contextType != ContextType.Domain)

@@ -164,7 +164,7 @@ namespace Obnevio.WebAccess.Common.Metrics
                 return;
             }
             // This overload records without the WebClient tags.
-            metricsRoot.Measure.Timer.Time(timer, time);
+            metricsRoot.Provider.Timer.Instance(timer).Record(time, TimeUnit.Milliseconds);
         }
 
         /// <summary>

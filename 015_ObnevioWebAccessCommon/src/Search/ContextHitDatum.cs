@@ -1,4 +1,4 @@
-namespace Obnevio.WebAccess.Common.Search
+namespace Obnevio.WebAccess.Common.Searches
 {
 	/// <summary>
 	/// context holds HTML markup, already encoded, ready to render.

@@ -1,4 +1,4 @@
-namespace Obnevio.WebAccess.Common.Search
+namespace Obnevio.WebAccess.Common.Searches
 {
 	/// <summary>
 	/// Page of context hits; count is the number of rows actually returned.

@@ -1,4 +1,4 @@
-namespace Obnevio.WebAccess.Common.Search
+namespace Obnevio.WebAccess.Common.Searches
 {
 	/// <summary>
 	/// Set only for page text hits, and only for the first highlight.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Obnevio.WebAccess.Common.Search
+namespace Obnevio.WebAccess.Common.Searches
 {
     /// <summary>
     /// A user-defined quick search; Guid is always a parseable GUID string after construction

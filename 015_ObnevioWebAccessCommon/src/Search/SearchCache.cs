@@ -6,7 +6,7 @@ using LFSO91Lib;
 
 
 
-namespace Obnevio.WebAccess.Common.Search
+namespace Obnevio.WebAccess.Common.Searches
 {
     /// <summary>
     /// Provides a cache for <see cref="LFSearch" /> objects.
@@ -471,7 +471,7 @@ namespace Obnevio.WebAccess.Common.Search
             {
                 // Needs a current HttpContext session, so a hibernated search can only be rebuilt
                 // during a request.
-                LFSearch s = Util.ConnectionManager.GetConnectionManager(System.Web.HttpContext.Current.Session).GetRepositoryByName(this.RepositoryName).CreateSearch();
+                LFSearch s = ConnectionManager.GetConnectionManager(System.Web.HttpContext.Current.Session).GetRepositoryByName(this.RepositoryName).Database.CreateSearch();
                 s.Command = this.Command;
                 s.DateFormat = this.DateFormat;
                 s.Fuzzy = this.Fuzzy;

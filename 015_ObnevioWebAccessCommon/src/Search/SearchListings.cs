@@ -4,11 +4,10 @@ using System.Text;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Common.Entry;
 
 using LFSO91Lib;
 
-namespace Obnevio.WebAccess.Common.Search
+namespace Obnevio.WebAccess.Common.Searches
 {
     public class SearchListings
     {
@@ -195,7 +194,7 @@ namespace Obnevio.WebAccess.Common.Search
             string _dbname, int _id, string _search,
             int _count, int _start, string _searchhandle)
         {
-            LFSO91Lib.LFDatabase db = Util.ConnectionManager.GetConnectionManager(session).GetRepositoryByName(_dbname);
+            LFSO91Lib.LFDatabase db = ConnectionManager.GetConnectionManager(session).GetRepositoryByName(_dbname);
             int count = _count;
             if (count <= 0)
                 count = 100;

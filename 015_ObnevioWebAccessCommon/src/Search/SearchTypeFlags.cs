@@ -1,6 +1,6 @@
 using System;
 
-namespace Obnevio.WebAccess.Common.Search
+namespace Obnevio.WebAccess.Common.Searches
 {
     /// <summary>
     /// The flags for what we want to search on

@@ -5,13 +5,13 @@ using System.Xml;
 
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.DocumentServices.Common.SearchLib;
 using LFSO91Lib;
 using System.Xml.XPath;
 using Obnevio.WebAccess.Resources;
 using System.Xml.Xsl;
+using SearchTypeFlags = Obnevio.WebAccess.Common.Searching.SearchTypeFlags;
 
-namespace Obnevio.WebAccess.Common.Search {
+namespace Obnevio.WebAccess.Common.Searches {
     #region Custom Quick Search
     public class CustomQuickSearch {
 
@@ -33,13 +33,13 @@ namespace Obnevio.WebAccess.Common.Search {
             // Each flag is selected only when its field is exactly "1". Any other value, including
             // null, leaves it out.
             if(searchinfo.SearchText == "1")
-                newQuickSearches += string.Format("{0},", (int)SearchTypeFlags.Text);
+                newQuickSearches += string.Format("{0},", (int)SearchTypeFlags.SearchTypeText);
             if (searchinfo.SearchAnnotations == "1")
-                newQuickSearches += string.Format("{0},", (int)SearchTypeFlags.Annotations);
+                newQuickSearches += string.Format("{0},", (int)SearchTypeFlags.SearchTypeAnnotations);
             if (searchinfo.SearchFields == "1")
-                newQuickSearches += string.Format("{0},", (int)SearchTypeFlags.Fields);
+                newQuickSearches += string.Format("{0},", (int)SearchTypeFlags.SearchTypeFields);
             if (searchinfo.SearchNames == "1")
-                newQuickSearches += string.Format("{0},", (int)SearchTypeFlags.Name);
+                newQuickSearches += string.Format("{0},", (int)SearchTypeFlags.SearchTypeEntryName);
             // UserItems is appended unchanged after the built-in numbers, so it is expected to be
             // a comma-separated guid list. The trailing comma is trimmed below so that an empty
             // UserItems leaves no dangling comma.
@@ -66,7 +66,7 @@ namespace Obnevio.WebAccess.Common.Search {
 
                 // An empty or missing selection defaults to Text plus Fields, not to 0.
                 if(String.IsNullOrEmpty(selectedSearches))
-                    return (int)SearchTypeFlags.Text | (int)SearchTypeFlags.Fields;
+                    return (int)SearchTypeFlags.SearchTypeText | (int)SearchTypeFlags.SearchTypeFields;
 
                 string[] selectedSearchArr = selectedSearches.Split(',');
 
@@ -257,7 +257,7 @@ namespace Obnevio.WebAccess.Common.Search {
                         // NoSearch is excluded so that a zero value, or any value matching
                         // nothing, adds no entry. The try block makes an unparsable legacy value
                         // produce no built-in selections rather than fail the migration.
-                        if (value != (int)SearchTypeFlags.NoSearch && (value & legacyVal) > 0) {
+                        if (value != (int)SearchTypeFlags.None && (value & legacyVal) > 0) {
                             activeQuickSearches += string.Format("{0},", value);
                         }
                     }

@@ -168,7 +168,7 @@ namespace Obnevio.WebAccess.Common.Security
 			if (clip == null){
 				ok = false;
 			}
-			else if (clip.command != ClipboardCommand.COPY && clip.command != ClipboardCommand.VOID){
+			else if (clip.command != ClipboardCommand.COPY && clip.command != ClipboardCommand.NONE){
 				ok = false;
 			}
 			else if (pageEntries.Length == 0){

@@ -39,7 +39,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
             {
                 // Only user-defined columns whose SystemType is in the skip table are removed; all
                 // other columns are kept.
-                retVal = retVal.Where(col => (s_columnsToSkip == null || col.Type != Column_Type.Column_UserDefined || !s_columnsToSkip.ContainsKey(col.SystemType))).ToList();
+                retVal = retVal.Where(col => (s_columnsToSkip == null || col.Type != ColType.UserDefined || !s_columnsToSkip.ContainsKey(col.SystemType))).ToList();
             }
 
             return SanitizeColumnList(retVal);            

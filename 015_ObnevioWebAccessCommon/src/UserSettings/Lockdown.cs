@@ -19,7 +19,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
         /// </summary>
         public static IEnumerable<LockdownProp> GetLockedDownProps(WARepository repo, WAUserSettings settings)
         {
-            if (repo.SessionAdapter.HasAnyPrivileges(Privileges.SystemAdmin | Privileges.GlobalTaskManagement | Privileges.AuditTrailConfigureEvents))
+            if (repo.SessionAdapter.HasAnyPrivileges(Privileges.Administrator | Privileges.ConnectionAdmin | Privileges.AuditAdmin))
             {
                 // SA is exempt from lockdown all together.
                 // master task manager is exempt from lockdown all together

@@ -75,7 +75,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
                 if (col.GetColEncoding() == sortColumn.GetColEncoding())
                 {
                     singleCol.SortPriority = 1;
-                    singleCol.SortOrder = sortIsAsc ? ColumnDisplaySortOrderEnum.Ascending : ColumnDisplaySortOrderEnum.Descending;
+                    singleCol.SortOrder = sortIsAsc ? ColumnDisplaySortOrderEnum.A : ColumnDisplaySortOrderEnum.D;
                 }
             }
 

@@ -49,11 +49,10 @@ namespace Obnevio.WebAccess.Common.Util
                     }
 
                     XmlSingleColumnInfo xmlSingleCol = new XmlSingleColumnInfo(
-                      colType: colType,
+                      columnDisplayStateType: colType,
                       fieldName: fieldName,
-                      systemColCode: systemColCode,
+                      systemColumnCode: systemColCode,
                       width: width,
-                      align: 0,
                       sortOrder: ColumnDisplaySortOrderEnum.Unspecified);
                     retList.Add(xmlSingleCol);
                 }
@@ -78,7 +77,7 @@ namespace Obnevio.WebAccess.Common.Util
 
             foreach (UserSettings.SortColumn sortColumn in cols)
             {
-                ColumnDisplayStateTypeEnum sortColType = (sortColumn.Type == UserSettings.SortColumn.ColumnType.Field) ? ColumnDisplayStateTypeEnum.Field : ColumnDisplayStateTypeEnum.System;
+                ColumnDisplayStateTypeEnum sortColType = (sortColumn.Type == UserSettings.ColType.UserDefined) ? ColumnDisplayStateTypeEnum.Field : ColumnDisplayStateTypeEnum.System;
 
                 XmlSingleColumnInfo foundColumn = null;
 
@@ -99,7 +98,7 @@ namespace Obnevio.WebAccess.Common.Util
                         XmlSingleColumnInfo newCol = new XmlSingleColumnInfo();
                         newCol.ColumnDisplayStateType = ColumnDisplayStateTypeEnum.System;
                         newCol.FieldName = "";
-                        newCol.SortOrder = sortColumn.SortAscending ? ColumnDisplaySortOrderEnum.Ascending : ColumnDisplaySortOrderEnum.Descending;
+                        newCol.SortOrder = sortColumn.SortAscending ? ColumnDisplaySortOrderEnum.A : ColumnDisplaySortOrderEnum.D;
                         newCol.SortPriority = sortPriority++;
                         newCol.SystemColumnCode = "XR";
                         newCol.Width = -1;
@@ -110,7 +109,7 @@ namespace Obnevio.WebAccess.Common.Util
                         XmlSingleColumnInfo newCol = new XmlSingleColumnInfo();
                         newCol.ColumnDisplayStateType = ColumnDisplayStateTypeEnum.System;
                         newCol.FieldName = "";
-                        newCol.SortOrder = sortColumn.SortAscending ? ColumnDisplaySortOrderEnum.Ascending : ColumnDisplaySortOrderEnum.Descending;
+                        newCol.SortOrder = sortColumn.SortAscending ? ColumnDisplaySortOrderEnum.A : ColumnDisplaySortOrderEnum.D;
                         newCol.SortPriority = sortPriority++;
                         newCol.SystemColumnCode = "U";
                         newCol.Width = -1;
@@ -126,7 +125,7 @@ namespace Obnevio.WebAccess.Common.Util
                 else
                 {
                     foundColumn.SortPriority = sortPriority++;
-                    foundColumn.SortOrder = sortColumn.SortAscending ? ColumnDisplaySortOrderEnum.Ascending : ColumnDisplaySortOrderEnum.Descending;
+                    foundColumn.SortOrder = sortColumn.SortAscending ? ColumnDisplaySortOrderEnum.A : ColumnDisplaySortOrderEnum.D;
                 }
 
             }

@@ -8,6 +8,7 @@ using System.Web.Configuration;
 using LfAuthenticationLib;
 using LFSO91Lib;
 using System.Text.RegularExpressions;
+using Obnevio.WebAccess.Common.Security;
 
 namespace Obnevio.WebAccess.Common.Util
 {
@@ -73,6 +74,12 @@ namespace Obnevio.WebAccess.Common.Util
         public string ServerVersionMinorVersion = "1";
         public string ServerVersionUpdateVersion = "0";
         public string RequestVerificationToken = "";
+
+        /// <summary>The version of the web app's library, e.g. "9.1.0.0".</summary>
+        public static string GetWebAccessVersion()
+        {
+            return typeof(LoginInfo).Assembly.GetName().Version.ToString();
+        }
 
         /// <summary>
         /// Reads the user's rights, server licence features, database options and site settings for

@@ -14,11 +14,11 @@ namespace Obnevio.WebAccess.Common.Util
         {
             m_history = history;
             Etag = etag;
-            LoadTime = DateTime.UtcNow;
+            DateLoaded = DateTime.Now;
         }
 
         public string Etag { get; private set; }
-        public DateTime LoadTime { get; private set; }
+        public DateTime DateLoaded { get; private set; }
 
         /// <summary>The kept version with that number; throws ObjectNotFoundException when there is none.</summary>
         public DocumentVersion GetVersion(int versionNum)

@@ -7,5 +7,7 @@ namespace Obnevio.WebAccess.Common.Util
     {
         OnPremise,
         Cloud,
+        /// <summary>The hosted service's web tier (notifications travel through the web storage's long poll): the cloud mode.</summary>
+        Web = Cloud,
     }
 }

@@ -9,5 +9,7 @@ namespace Obnevio.WebAccess.Common.Util
         Default,
         UseCached,
         ReadOnly,
+        /// <summary>Read afresh, replacing the copy opened before.</summary>
+        DiscardCached = Default,
     }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the repository client SDK: the edit state of a document.
+// Stand-in for the repository client SDK: the edit state and the digital signatures of a document.
 using System.Globalization;
+using System.Linq;
 
 namespace Obnevio.RepositoryAccess
 {
@@ -9,6 +10,15 @@ namespace Obnevio.RepositoryAccess
         public string ETag
         {
             get { return Record.Modified.Ticks.ToString("x", CultureInfo.InvariantCulture) + "-" + Record.Versions.Count.ToString(CultureInfo.InvariantCulture); }
+        }
+
+        /// <summary>The digital signatures on the document, countersignatures included.</summary>
+        public DocumentSignatureInfoCollection GetSignatures()
+        {
+            Session session = Session;
+            int id = Id;
+            return new DocumentSignatureInfoCollection(session.Store.Read(data => data.Signatures.Where(s => s.EntryId == id).ToList())
+                .Select(r => new DocumentSignatureInfo(r, session)).ToList());
         }
     }
 }

@@ -30,7 +30,7 @@ namespace Obnevio.RepositoryAccess
             return Session.Store.Read(data =>
             {
                 Entries.Demand(data, Session, Entries.Get(data, id), EntryRights.Browse);
-                var rows = Entries.Children(data, id).Where(e => Entries.Has(data, Session, e, EntryRights.Browse)).ToList();
+                var rows = Entries.Children(data, id).Where(e => settings.Lists(e) && Entries.Has(data, Session, e, EntryRights.Browse)).ToList();
                 return new FolderListing(Session, settings, data, rows);
             });
         }

@@ -16,5 +16,7 @@ namespace Obnevio.RepositoryAccess
         Record = RecordSeries,
         RECORD_SERIES = RecordSeries,
         ENTRY_TYPE_SERIES = RecordSeries,
+        /// <summary>A folder the server makes up (the store keeps none).</summary>
+        VirtualFolder = 4,
     }
 }

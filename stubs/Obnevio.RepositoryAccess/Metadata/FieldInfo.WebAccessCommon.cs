@@ -5,5 +5,8 @@ namespace Obnevio.RepositoryAccess
     {
         /// <summary>Every field's values are searchable in this repository (its search covers all field values).</summary>
         public bool IsIndexed { get { return true; } }
+
+        /// <summary>The currency of a currency field's values; the store keeps none of its own, so it is empty (the session locale's).</summary>
+        public string Currency { get { return ""; } }
     }
 }

@@ -8,6 +8,8 @@ namespace Obnevio.WebAccess.WebStorage
     /// </summary>
     public interface IStateServer
     {
+        /// <summary>The id of the session whose values this state server keeps.</summary>
+        string SessionID { get; }
         IStorageCell<DataType> GetStorage<DataType>(string cellName);
         void SetStorage<DataType>(string cellName, DataType data);
         IDictionary<string, DataType> GetDictionary<DataType>(string dictName, bool enforceConsistentRead = true);

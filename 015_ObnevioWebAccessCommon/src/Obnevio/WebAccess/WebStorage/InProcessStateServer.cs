@@ -20,6 +20,11 @@ namespace Obnevio.WebAccess.WebStorage
             this.SessionID = SessionID;
         }
 
+        string IStateServer.SessionID
+        {
+            get { return SessionID; }
+        }
+
         /// <summary>
         /// Dictionaries use CurrentCultureIgnoreCase, so "Cart" and "cart" name the same entry
         /// here, while the DynamoDB store treats them as different keys.

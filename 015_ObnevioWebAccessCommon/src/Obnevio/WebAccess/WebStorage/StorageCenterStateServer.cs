@@ -24,6 +24,11 @@ namespace Obnevio.WebAccess.WebStorage
             m_store = s_sessions.GetOrAdd(options.SessionID, id => new InProcessStateServer(id));
         }
 
+        public string SessionID
+        {
+            get { return m_options.SessionID; }
+        }
+
         public IStorageCell<DataType> GetStorage<DataType>(string cellName)
         {
             return m_store.GetStorage<DataType>(cellName);

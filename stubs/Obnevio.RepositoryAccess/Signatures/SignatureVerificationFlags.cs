@@ -1,0 +1,12 @@
+// Stand-in for the repository client SDK: what DocumentSignatureInfo.Verify checks.
+namespace Obnevio.RepositoryAccess
+{
+    [System.Flags]
+    public enum SignatureVerificationFlags
+    {
+        NoFlags = 0,
+        VerifySignature = 1,
+        VerifyCertificateChain = 2,
+        DigestCertificateValidation = 4,
+    }
+}
