@@ -86,18 +86,8 @@ namespace Obnevio.WebAccess.Common
 
         public ListType TrusteeListType
         {
-            get { return TrusteeList == null ? ListType.Deny : TrusteeList.ListType; }
-            set
-            {
-                if (TrusteeList == null)
-                {
-                    AddTrusteeList(value);
-                }
-                else
-                {
-                    TrusteeList.ListType = value;
-                }
-            }
+            get { return TrusteeList.ListType; }
+            set { TrusteeList.ListType = value; }
         }
 
         private XPathNavigator Child(string name)
@@ -222,18 +212,15 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>The accounts allowed or denied sign-in, if a list is kept.</summary>
+        /// <summary>The repository's list of accounts let in or shut out; an empty deny list is added when the file has none.</summary>
         public TrusteeList TrusteeList
         {
-            get
-            {
-                XPathNavigator node = Child("TrusteeList");
-                return node == null ? null : new TrusteeList(node);
-            }
+            get { return new TrusteeList(Child("TrusteeList") ?? AddChild("TrusteeList")); }
         }
 
         public TrusteeList AddTrusteeList(ListType type)
         {
-            TrusteeList list = TrusteeList ?? new TrusteeList(AddChild("TrusteeList"));
+            TrusteeList list = TrusteeList;
             list.ListType = type;
             return list;
         }

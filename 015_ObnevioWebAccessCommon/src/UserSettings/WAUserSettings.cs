@@ -47,9 +47,9 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "ColumnsDifferentForEachFolder", "[SETTINGS]ColumnsDifferentForEachFolder" },
             { "CombineAttachmentsIntoZip", "[SETTINGS]CombineAttachmentsIntoZip" },
             { "ConcurrentUploadLimit", "[SETTINGS]ConcurrentUploadLimit" },
-            { "ContextHitsPaneHeight", "[SETTINGS]ContextHitsPaneHeight" },
+            { "ContextHitsPaneHeight", "[WEBACCESS]Layout-HitsHeight" },
             { "ConvertPdfAnnotationsOnImport", "[SETTINGS]ConvertPdfAnnotationsOnImport" },
-            { "CopyAccessRightsAlongWithEntry", "[SETTINGS]CopyAccessRightsAlongWithEntry" },
+            { "CopyAccessRightsAlongWithEntry", "[SETTINGS]CopyACL" },
             { "CustomQuickSearchXml", "[SETTINGS]CustomQuickSearchXml" },
             { "CustomTabs", "[SETTINGS]CustomTabs" },
             { "DefaultAnnotationState", "[SETTINGS]DefaultAnnotationState" },
@@ -130,7 +130,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "ExportImagePdfLossless", "[SETTINGS]ExportImagePdfLossless" },
             { "ExportIncludeRedacts", "[SETTINGS]ExportIncludeRedacts" },
             { "ExportTextSeparateWithPageBreaks", "[SETTINGS]ExportTextSeparateWithPageBreaks" },
-            { "ExtractEdocTextOnImport", "[SETTINGS]ExtractEdocTextOnImport" },
+            { "ExtractEdocTextOnImport", "[SETTINGS]EnableEDocTextExtract" },
             { "FolderBrowserCompactView", "[SETTINGS]FolderBrowserCompactView" },
             { "FolderBrowserCustomTabs", "[SETTINGS]FolderBrowserCustomTabs" },
             { "FolderBrowserMetadataSelected", "[SETTINGS]FolderBrowserMetadataSelected" },
@@ -149,7 +149,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "FolderNotifications", "[SETTINGS]FolderNotifications" },
             { "FolderTreePaneWidth", "[SETTINGS]FolderTreePaneWidth" },
             { "FolderTreeRootCollapsed", "[SETTINGS]FolderTreeRootCollapsed" },
-            { "ForceEdocOpenAsExport", "[SETTINGS]ForceEdocOpenAsExport" },
+            { "ForceEdocOpenAsExport", "[WEBACCESS]ForceEDocOpenAsExport" },
             { "ForceUncheckSearchSubfolders", "[SETTINGS]ForceUncheckSearchSubfolders" },
             { "FullscreenImportDialog", "[SETTINGS]FullscreenImportDialog" },
             { "FuzzySearchAltErrorValue", "[SETTINGS]FuzzySearchAltErrorValue" },
@@ -157,7 +157,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "FuzzySearchOn", "[SETTINGS]FuzzySearchOn" },
             { "GeneratePagesOnPdfImport", "[SETTINGS]GeneratePagesOnPdfImport" },
             { "GeneratePageType", "[SETTINGS]GeneratePageType" },
-            { "GroupListingsByEntryType", "[SETTINGS]GroupListingsByEntryType" },
+            { "GroupListingsByEntryType", "[SETTINGS]ColumnGroupedByFoldersAndDocuments" },
             { "ImageSearchHitColor", "[SETTINGS]ImageSearchHitColor" },
             { "ImportConflictDialog_NonVersioned1", "[SETTINGS]ImportConflictDialog_NonVersioned1" },
             { "ImportConflictDialog_NonVersioned2", "[SETTINGS]ImportConflictDialog_NonVersioned2" },
@@ -170,13 +170,13 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "ImportRecompressToJpeg", "[SETTINGS]ImportRecompressToJpeg" },
             { "IsObnevioAccount", "[SETTINGS]IsObnevioAccount" },
             { "JpegPdfCompressionQuality", "[SETTINGS]JpegPdfCompressionQuality" },
-            { "KeepPdfFileAfterImport", "[SETTINGS]KeepPdfFileAfterImport" },
+            { "KeepPdfFileAfterImport", "[WEBACCESS]KeepPDFAfterImport" },
             { "Language", "[SETTINGS]Language" },
             { "LastDSTemplateSelected", "[SETTINGS]LastDSTemplateSelected" },
             { "LastFuzzySearchType", "[SETTINGS]LastFuzzySearchType" },
             { "LastRecycleBinSearchBlocks", "[SETTINGS]LastRecycleBinSearchBlocks" },
             { "LastSearchBlocks", "[SETTINGS]LastSearchBlocks" },
-            { "LeftPanelWidth", "[SETTINGS]LeftPanelWidth" },
+            { "LeftPanelWidth", "[WEBACCESS]Layout-LPWidth" },
             { "LengthOfContextHitLine", "[SETTINGS]LengthOfContextHitLine" },
             { "LimitResultsForTextSearch", "[SETTINGS]LimitResultsForTextSearch" },
             { "LinkNewAnnotations", "[SETTINGS]LinkNewAnnotations" },
@@ -203,20 +203,20 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "MetadataShowTokenPicker", "[SETTINGS]MetadataShowTokenPicker" },
             { "MobileDocViewerPageDisplayColumnCount", "[SETTINGS]MobileDocViewerPageDisplayColumnCount" },
             { "NotificationTimeLimit", "[SETTINGS]NotificationTimeLimit" },
-            { "OcrDecolumnize", "[SETTINGS]OcrDecolumnize" },
-            { "OcrDeskew", "[SETTINGS]OcrDeskew" },
-            { "OcrDespeckle", "[SETTINGS]OcrDespeckle" },
-            { "OcrHorizLineRemoval", "[SETTINGS]OcrHorizLineRemoval" },
-            { "OcrLanguageName", "[SETTINGS]OcrLanguageName" },
-            { "OcrLanguageTag", "[SETTINGS]OcrLanguageTag" },
-            { "OcrLineRemovalCharProtection", "[SETTINGS]OcrLineRemovalCharProtection" },
-            { "OcrMixedFileChoice", "[SETTINGS]OcrMixedFileChoice" },
-            { "OcrOptimization", "[SETTINGS]OcrOptimization" },
-            { "OcrPerformImageEnhancement", "[SETTINGS]OcrPerformImageEnhancement" },
-            { "OcrRotateImage", "[SETTINGS]OcrRotateImage" },
-            { "OcrRotationType", "[SETTINGS]OcrRotationType" },
-            { "OcrSpeckleSize", "[SETTINGS]OcrSpeckleSize" },
-            { "OcrVertLineRemoval", "[SETTINGS]OcrVertLineRemoval" },
+            { "OcrDecolumnize", "[OCR]ForceSingleColumn" },
+            { "OcrDeskew", "[LFImageCleanup]Deskew" },
+            { "OcrDespeckle", "[LFImageCleanup]Despeckle" },
+            { "OcrHorizLineRemoval", "[LFImageCleanup]HorizLineRemoval" },
+            { "OcrLanguageName", "[OCR]Language" },
+            { "OcrLanguageTag", "[OCR]LanguageIETF" },
+            { "OcrLineRemovalCharProtection", "[LFImageCleanup]LineRemovalCharProtection" },
+            { "OcrMixedFileChoice", "[Settings]OCRConflict" },
+            { "OcrOptimization", "[OCR]Optimization" },
+            { "OcrPerformImageEnhancement", "[OCR]UseFormFix" },
+            { "OcrRotateImage", "[LFImageCleanup]Rotate" },
+            { "OcrRotationType", "[LFImageCleanup]RotateType" },
+            { "OcrSpeckleSize", "[LFImageCleanup]SpeckleSize" },
+            { "OcrVertLineRemoval", "[LFImageCleanup]VertLineRemoval" },
             { "OpenDocImmediatelyAfterStartingVersionTracking", "[SETTINGS]OpenDocImmediatelyAfterStartingVersionTracking" },
             { "OpenEdocReadOnly", "[SETTINGS]OpenEdocReadOnly" },
             { "OpenEdocsUsingWebDAV", "[SETTINGS]OpenEdocsUsingWebDAV" },
@@ -229,10 +229,10 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "OverrideBrowserControlF", "[SETTINGS]OverrideBrowserControlF" },
             { "PageScrolling", "[SETTINGS]PageScrolling" },
             { "PdfSuperCompression", "[SETTINGS]PdfSuperCompression" },
-            { "PdfTextExtractMethod", "[SETTINGS]PdfTextExtractMethod" },
+            { "PdfTextExtractMethod", "[WEBACCESS]PDFTextExtractMethod" },
             { "PdfViewerDefaultZoom", "[SETTINGS]PdfViewerDefaultZoom" },
             { "PersistAnnotationTools", "[SETTINGS]PersistAnnotationTools" },
-            { "PreviewHeight", "[SETTINGS]PreviewHeight" },
+            { "PreviewHeight", "[WEBACCESS]Layout-PreviewHeight" },
             { "PromptDownloadOfficePlugin", "[SETTINGS]PromptDownloadOfficePlugin" },
             { "PromptUserAboutWebtoolsAgent", "[SETTINGS]PromptUserAboutWebtoolsAgent" },
             { "QuickSearchEveryoneKeywordFlags", "[SETTINGS]QuickSearchEveryoneKeywordFlags" },
@@ -249,16 +249,16 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "RetainEdocFileExtensions", "[SETTINGS]RetainEdocFileExtensions" },
             { "SavedPaneSettings", "[SETTINGS]SavedPaneSettings" },
             { "SavedPaneSettingsDocViewer", "[SETTINGS]SavedPaneSettingsDocViewer" },
-            { "Search_AccentSensitive", "[SETTINGS]Search_AccentSensitive" },
+            { "Search_AccentSensitive", "[SETTINGS]SearchCollationRule" },
             { "SearchCheckVolumeRights", "[SETTINGS]SearchCheckVolumeRights" },
             { "SearchCollationRule", "[SETTINGS]SearchCollationRule" },
             { "SearchDefaultKeywordRequirement", "[SETTINGS]SearchDefaultKeywordRequirement" },
             { "SearchDisplayResolveShortcuts", "[SETTINGS]SearchDisplayResolveShortcuts" },
             { "SearchDisplayReturnLatestInLinkGroup", "[SETTINGS]SearchDisplayReturnLatestInLinkGroup" },
-            { "SearchIncludeRootWordVariants", "[SETTINGS]SearchIncludeRootWordVariants" },
+            { "SearchIncludeRootWordVariants", "[SETTINGS]EnableStemming" },
             { "SearchOnlyLogicalVolumes", "[SETTINGS]SearchOnlyLogicalVolumes" },
             { "SearchPartialMatches", "[SETTINGS]SearchPartialMatches" },
-            { "SearchUseDefaultCollation", "[SETTINGS]SearchUseDefaultCollation" },
+            { "SearchUseDefaultCollation", "[SETTINGS]UseDefaultCollation" },
             { "SelectedEveryoneQuickSearches", "[SETTINGS]SelectedEveryoneQuickSearches" },
             { "SelectedQuickSearches", "[SETTINGS]SelectedQuickSearches" },
             { "ShowContextHits", "[SETTINGS]ShowContextHits" },
@@ -287,8 +287,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
             { "TreeAutoExpand", "[SETTINGS]TreeAutoExpand" },
             { "TypeOfFuzzySearch", "[SETTINGS]TypeOfFuzzySearch" },
             { "UseDocIconsForEdocs", "[SETTINGS]UseDocIconsForEdocs" },
-            { "UseIFilterPdfTextExtract", "[SETTINGS]UseIFilterPdfTextExtract" },
-            { "UseNativePdfTextExtract", "[SETTINGS]UseNativePdfTextExtract" },
+            { "UseIFilterPdfTextExtract", "[WEBACCESS]PDFTextExtractMethod" },
+            { "UseNativePdfTextExtract", "[WEBACCESS]PDFTextExtractMethod" },
             { "UserEmailAddress", "[SETTINGS]UserEmailAddress" },
             { "WaitToUpdate", "[SETTINGS]WaitToUpdate" },
             { "WarnIfEmailAttachmentSizeIsAbove", "[SETTINGS]WarnIfEmailAttachmentSizeIsAbove" },
@@ -1152,7 +1152,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public int ContextHitsPaneHeight
         {
-            get { return StringUtil.GetIntValue(this["[SETTINGS]ContextHitsPaneHeight"], 0); }
+            get
+            {
+                int height = StringUtil.GetIntValue(this["[WEBACCESS]Layout-HitsHeight"], 0);
+                return height > 0 ? height : 140;
+            }
         }
 
         public bool ConvertPdfAnnotationsOnImport
@@ -1163,8 +1167,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool CopyAccessRightsAlongWithEntry
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]CopyAccessRightsAlongWithEntry"]); }
-            set { this["[SETTINGS]CopyAccessRightsAlongWithEntry"] = value ? "Yes" : "No"; }
+            get
+            {
+                return !string.Equals(this["[SETTINGS]CopyACL"], "No", StringComparison.InvariantCultureIgnoreCase);
+            }
+            set { this["[SETTINGS]CopyACL"] = value ? "Yes" : "No"; }
         }
 
         public XmlDocument CustomQuickSearchXml
@@ -1635,8 +1642,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool ExtractEdocTextOnImport
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]ExtractEdocTextOnImport"]); }
-            set { this["[SETTINGS]ExtractEdocTextOnImport"] = value ? "Yes" : "No"; }
+            get
+            {
+                return !StringUtil.IsNoFalseOrZero(this["[SETTINGS]EnableEDocTextExtract"]);
+            }
+            set { this["[SETTINGS]EnableEDocTextExtract"] = value ? "Yes" : "No"; }
         }
 
         public bool FolderBrowserCompactView
@@ -1746,7 +1756,10 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool ForceEdocOpenAsExport
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]ForceEdocOpenAsExport"]); }
+            get
+            {
+                return StringUtil.IsYesTrueOrOne(this["[WEBACCESS]ForceEDocOpenAsExport"]);
+            }
         }
 
         public bool ForceUncheckSearchSubfolders
@@ -1792,7 +1805,10 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool GroupListingsByEntryType
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]GroupListingsByEntryType"]); }
+            get
+            {
+                return !string.Equals(this["[SETTINGS]ColumnGroupedByFoldersAndDocuments"], "No", StringComparison.InvariantCultureIgnoreCase);
+            }
         }
 
         public string ImageSearchHitColor
@@ -1865,8 +1881,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool KeepPdfFileAfterImport
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]KeepPdfFileAfterImport"]); }
-            set { this["[SETTINGS]KeepPdfFileAfterImport"] = value ? "Yes" : "No"; }
+            get
+            {
+                return !StringUtil.IsNoFalseOrZero(this["[WEBACCESS]KeepPDFAfterImport"]);
+            }
+            set { this["[WEBACCESS]KeepPDFAfterImport"] = value ? "Yes" : "No"; }
         }
 
         public string Language
@@ -1901,7 +1920,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public int LeftPanelWidth
         {
-            get { return StringUtil.GetIntValue(this["[SETTINGS]LeftPanelWidth"], 0); }
+            get
+            {
+                int width = StringUtil.GetIntValue(this["[WEBACCESS]Layout-LPWidth"], 0);
+                return width > 0 ? width : 300;
+            }
         }
 
         public int LengthOfContextHitLine
@@ -2050,86 +2073,135 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool OcrDecolumnize
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]OcrDecolumnize"]); }
-            set { this["[SETTINGS]OcrDecolumnize"] = value ? "Yes" : "No"; }
+            get
+            {
+                return StringUtil.IsNoFalseOrZero(this["[OCR]ForceSingleColumn"]);
+            }
+            set { this["[OCR]ForceSingleColumn"] = value ? "No" : "Yes"; }
         }
 
         public bool OcrDeskew
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]OcrDeskew"]); }
-            set { this["[SETTINGS]OcrDeskew"] = value ? "Yes" : "No"; }
+            get
+            {
+                return !StringUtil.IsNoFalseOrZero(this["[LFImageCleanup]Deskew"]);
+            }
+            set { this["[LFImageCleanup]Deskew"] = value ? "Yes" : "No"; }
         }
 
         public bool OcrDespeckle
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]OcrDespeckle"]); }
-            set { this["[SETTINGS]OcrDespeckle"] = value ? "Yes" : "No"; }
+            get
+            {
+                return !StringUtil.IsNoFalseOrZero(this["[LFImageCleanup]Despeckle"]);
+            }
+            set { this["[LFImageCleanup]Despeckle"] = value ? "Yes" : "No"; }
         }
 
         public bool OcrHorizLineRemoval
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]OcrHorizLineRemoval"]); }
-            set { this["[SETTINGS]OcrHorizLineRemoval"] = value ? "Yes" : "No"; }
+            get
+            {
+                return !StringUtil.IsNoFalseOrZero(this["[LFImageCleanup]HorizLineRemoval"]);
+            }
+            set { this["[LFImageCleanup]HorizLineRemoval"] = value ? "Yes" : "No"; }
         }
 
         public string OcrLanguageName
         {
-            get { return this["[SETTINGS]OcrLanguageName"]; }
-            set { this["[SETTINGS]OcrLanguageName"] = value; }
+            get
+            {
+                return this["[OCR]Language"];
+            }
+            set { this["[OCR]Language"] = value; }
         }
 
         public string OcrLanguageTag
         {
-            get { return this["[SETTINGS]OcrLanguageTag"]; }
-            set { this["[SETTINGS]OcrLanguageTag"] = value; }
+            get
+            {
+                string tag = this["[OCR]LanguageIETF"];
+                if (!string.IsNullOrEmpty(tag))
+                {
+                    return tag;
+                }
+                string language = this["[OCR]Language"];
+                return string.IsNullOrEmpty(language) ? "en" : Obnevio.WebAccess.Resources.OCRLocalizationUtil.GetIETFTag(language);
+            }
+            set { this["[OCR]LanguageIETF"] = value; }
         }
 
         public int OcrLineRemovalCharProtection
         {
-            get { return StringUtil.GetIntValue(this["[SETTINGS]OcrLineRemovalCharProtection"], 0); }
-            set { this["[SETTINGS]OcrLineRemovalCharProtection"] = value.ToString(); }
+            get
+            {
+                return StringUtil.GetIntValue(this["[LFImageCleanup]LineRemovalCharProtection"], 1);
+            }
+            set { this["[LFImageCleanup]LineRemovalCharProtection"] = value.ToString(); }
         }
 
         public int OcrMixedFileChoice
         {
-            get { return StringUtil.GetIntValue(this["[SETTINGS]OcrMixedFileChoice"], 0); }
-            set { this["[SETTINGS]OcrMixedFileChoice"] = value.ToString(); }
+            get
+            {
+                return StringUtil.GetIntValue(this["[Settings]OCRConflict"], 0);
+            }
+            set { this["[Settings]OCRConflict"] = value.ToString(); }
         }
 
         public int OcrOptimization
         {
-            get { return StringUtil.GetIntValue(this["[SETTINGS]OcrOptimization"], 0); }
-            set { this["[SETTINGS]OcrOptimization"] = value.ToString(); }
+            get
+            {
+                return StringUtil.GetIntValue(this["[OCR]Optimization"], 1);
+            }
+            set { this["[OCR]Optimization"] = value.ToString(); }
         }
 
         public bool OcrPerformImageEnhancement
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]OcrPerformImageEnhancement"]); }
-            set { this["[SETTINGS]OcrPerformImageEnhancement"] = value ? "Yes" : "No"; }
+            get
+            {
+                return string.Equals(this["[OCR]UseFormFix"], "2");
+            }
+            set { this["[OCR]UseFormFix"] = value ? "2" : "0"; }
         }
 
         public bool OcrRotateImage
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]OcrRotateImage"]); }
-            set { this["[SETTINGS]OcrRotateImage"] = value ? "Yes" : "No"; }
+            get
+            {
+                return StringUtil.IsYesTrueOrOne(this["[LFImageCleanup]Rotate"]);
+            }
+            set { this["[LFImageCleanup]Rotate"] = value ? "Yes" : "No"; }
         }
 
         public int OcrRotationType
         {
-            get { return StringUtil.GetIntValue(this["[SETTINGS]OcrRotationType"], 0); }
-            set { this["[SETTINGS]OcrRotationType"] = value.ToString(); }
+            get
+            {
+                int rotation = StringUtil.GetIntValue(this["[LFImageCleanup]RotateType"], 0);
+                return rotation == 90 || rotation == 180 || rotation == 270 ? rotation : 0;
+            }
+            set { this["[LFImageCleanup]RotateType"] = value.ToString(); }
         }
 
         public int OcrSpeckleSize
         {
-            get { return StringUtil.GetIntValue(this["[SETTINGS]OcrSpeckleSize"], 0); }
-            set { this["[SETTINGS]OcrSpeckleSize"] = value.ToString(); }
+            get
+            {
+                return StringUtil.GetIntValue(this["[LFImageCleanup]SpeckleSize"], 2);
+            }
+            set { this["[LFImageCleanup]SpeckleSize"] = value.ToString(); }
         }
 
         public bool OcrVertLineRemoval
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]OcrVertLineRemoval"]); }
-            set { this["[SETTINGS]OcrVertLineRemoval"] = value ? "Yes" : "No"; }
+            get
+            {
+                return !StringUtil.IsNoFalseOrZero(this["[LFImageCleanup]VertLineRemoval"]);
+            }
+            set { this["[LFImageCleanup]VertLineRemoval"] = value ? "Yes" : "No"; }
         }
 
         public bool OpenDocImmediatelyAfterStartingVersionTracking
@@ -2198,7 +2270,10 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public string PdfTextExtractMethod
         {
-            get { return this["[SETTINGS]PdfTextExtractMethod"]; }
+            get
+            {
+                return this["[WEBACCESS]PDFTextExtractMethod"];
+            }
         }
 
         public string PdfViewerDefaultZoom
@@ -2213,7 +2288,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public int PreviewHeight
         {
-            get { return StringUtil.GetIntValue(this["[SETTINGS]PreviewHeight"], 0); }
+            get
+            {
+                int height = StringUtil.GetIntValue(this["[WEBACCESS]Layout-PreviewHeight"], 0);
+                return height > 0 ? height : 250;
+            }
         }
 
         public bool PromptDownloadOfficePlugin
@@ -2311,7 +2390,10 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool Search_AccentSensitive
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]Search_AccentSensitive"]); }
+            get
+            {
+                return !SearchCollationRule.Contains("AI");
+            }
         }
 
         public bool SearchCheckVolumeRights
@@ -2322,7 +2404,10 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public string SearchCollationRule
         {
-            get { return this["[SETTINGS]SearchCollationRule"]; }
+            get
+            {
+                return this["[SETTINGS]SearchCollationRule"] ?? string.Empty;
+            }
             set { this["[SETTINGS]SearchCollationRule"] = value; }
         }
 
@@ -2346,8 +2431,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool SearchIncludeRootWordVariants
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]SearchIncludeRootWordVariants"]); }
-            set { this["[SETTINGS]SearchIncludeRootWordVariants"] = value ? "Yes" : "No"; }
+            get
+            {
+                return StringUtil.IsYesTrueOrOne(this["[SETTINGS]EnableStemming"]) || string.IsNullOrEmpty(this["[SETTINGS]EnableStemming"]);
+            }
+            set { this["[SETTINGS]EnableStemming"] = value ? "Yes" : "No"; }
         }
 
         public bool SearchOnlyLogicalVolumes
@@ -2364,8 +2452,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool SearchUseDefaultCollation
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]SearchUseDefaultCollation"]); }
-            set { this["[SETTINGS]SearchUseDefaultCollation"] = value ? "Yes" : "No"; }
+            get
+            {
+                return StringUtil.IsYesTrueOrOne(this["[SETTINGS]UseDefaultCollation"]) || string.IsNullOrEmpty(this["[SETTINGS]SearchCollationRule"]);
+            }
+            set { this["[SETTINGS]UseDefaultCollation"] = value ? "Yes" : "No"; }
         }
 
         public string SelectedEveryoneQuickSearches
@@ -2532,12 +2623,18 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         public bool UseIFilterPdfTextExtract
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]UseIFilterPdfTextExtract"]); }
+            get
+            {
+                return !UseNativePdfTextExtract;
+            }
         }
 
         public bool UseNativePdfTextExtract
         {
-            get { return StringUtil.IsYesTrueOrOne(this["[SETTINGS]UseNativePdfTextExtract"]); }
+            get
+            {
+                return !string.Equals(this["[WEBACCESS]PDFTextExtractMethod"], "ifilter");
+            }
         }
 
         public string UserEmailAddress
