@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Web;
 using System.Web.SessionState;
+using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
 
 namespace Obnevio.Tests.WebAccessCommon
@@ -11,26 +12,14 @@ namespace Obnevio.Tests.WebAccessCommon
     /// library's configuration and System.Web's session state stay out of the test process.
     /// Results come back as text, so no exception has to cross the domains.
     /// </summary>
-    public sealed class SignInDomain : MarshalByRefObject
+    public sealed class SignInDomain : WebAccessDomain
     {
-        private HttpSessionState m_session;
-
-        /// <summary>Reads the web app's settings from installPath/Config/WebAccessConfig.xml and opens a browser session.</summary>
-        public void Start(string installPath)
-        {
-            Configuration.SetConfiguration(new WAConfiguration(installPath));
-            HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("sign-in-test", new SessionStateItemCollection(),
-                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            m_session = context.Session;
-        }
-
         /// <summary>Signs in as the login page does: "signed in", "refused", or the exception's type and message.</summary>
         public string LogIn(string repositoryName, string userName, string password)
         {
             try
             {
-                ConnectionManager cm = ConnectionManager.GetConnectionManager(m_session);
+                ConnectionManager cm = ConnectionManager.GetConnectionManager(Session);
                 WARepository repo = cm.GetNewRepositoryByName(repositoryName);
                 return cm.LoginCredentials(repo, userName, password, null, null) ? "signed in" : "refused";
             }
@@ -42,7 +31,7 @@ namespace Obnevio.Tests.WebAccessCommon
 
         public bool IsLoggedIn(string repositoryName)
         {
-            return ConnectionManager.IsLoggedIn(repositoryName, m_session);
+            return ConnectionManager.IsLoggedIn(repositoryName, Session);
         }
 
         /// <summary>What the licence error page shows: the reason License.GetLicense gives, or "licensed".</summary>

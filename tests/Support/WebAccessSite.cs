@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Web;
+using System.Web.SessionState;
+using Obnevio.RepositoryAccess;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Util;
+
+namespace Obnevio.Tests.Support
+{
+    /// <summary>
+    /// The web app's side of one browser session, run in an application domain of its own: the
+    /// library's configuration and System.Web's session state stay out of the test process.
+    /// A test's own domain class derives from this one and returns its results as text, so no
+    /// exception has to cross the domains.
+    /// </summary>
+    public class WebAccessDomain : MarshalByRefObject
+    {
+        protected HttpSessionState Session { get; private set; }
+
+        /// <summary>Reads the web app's settings from installPath/Config/WebAccessConfig.xml and opens a browser session.</summary>
+        public void Start(string installPath)
+        {
+            Configuration.SetConfiguration(new WAConfiguration(installPath));
+            HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("web-access-test", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            Session = context.Session;
+        }
+
+        /// <summary>
+        /// Makes the session signed in to the repository as ConnectionManager.LoginCredentials leaves
+        /// it after the licence check, which refuses here: the test begins behind that check.
+        /// </summary>
+        public void SignInBehindLicence(string repositoryName, string userName, string password)
+        {
+            ConnectionManager cm = ConnectionManager.GetConnectionManager(Session);
+            WARepository repo = cm.GetRepositoryByName(repositoryName);
+            Session session = new Session();
+            session.LogIn(userName, password, repo.RepoReg);
+            typeof(WARepository).GetProperty("Session").GetSetMethod(true).Invoke(repo, new object[] { session });
+            WebAccessSession.GetSessionObject(Session).CurrentTrusteeSID = session.UserIdentity.Value;
+            WebAccessSessionInfo.GetCachedSessionInfo(WebAccessSession.GetSessionObject(Session).SessionID).LoggedInRepository = repo.Name;
+        }
+
+        /// <summary>The signed-in repository, as the web app's pages and services get it.</summary>
+        protected WARepository Repository(string repositoryName)
+        {
+            return ConnectionManager.GetRepositoryHelper(Session, repositoryName);
+        }
+
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// A fresh repository store ("Repo", admin password set in its settings.json), the web app's
+    /// settings naming that repository, and one browser session of the web app in its own domain.
+    /// It sets the process's repository store setting: tests using it run in a collection of
+    /// their own with parallelization off.
+    /// </summary>
+    public sealed class WebAccessSite<TDomain> : IDisposable where TDomain : WebAccessDomain
+    {
+        public const string Repository = "Repo";
+        public const string Password = "s3cret-Pw";
+        private readonly string m_oldStore;
+        private readonly AppDomain m_domain;
+
+        public string Store { get; } = Path.Combine(Path.GetTempPath(), "store015-" + Guid.NewGuid().ToString("N"));
+        public string Install { get; } = Path.Combine(Path.GetTempPath(), "site015-" + Guid.NewGuid().ToString("N"));
+        public TDomain Site { get; }
+
+        public WebAccessSite(string repositoryAttributes = "")
+        {
+            Directory.CreateDirectory(Path.Combine(Store, Repository));
+            File.WriteAllText(Path.Combine(Store, Repository, "settings.json"), "{ \"AdminUser\": \"admin\", \"AdminPassword\": \"" + Password + "\" }");
+            Directory.CreateDirectory(Path.Combine(Install, "Config"));
+            File.WriteAllText(Path.Combine(Install, "Config", "WebAccessConfig.xml"),
+                "<WebAccessConfiguration><LoggingOptions><LogLevel>5</LogLevel><TraceLogLevel>5</TraceLogLevel><EventLogLevel>1</EventLogLevel></LoggingOptions><Repositories><Repository Name=\"" + Repository + "\" Server=\"localhost\" " + repositoryAttributes + "/></Repositories></WebAccessConfiguration>");
+            m_oldStore = Environment.GetEnvironmentVariable("OBNEVIO_REPOSITORY_STORE");
+            Environment.SetEnvironmentVariable("OBNEVIO_REPOSITORY_STORE", Store);
+
+            AppDomainSetup setup = new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
+                ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile,
+            };
+            m_domain = AppDomain.CreateDomain("web app " + Guid.NewGuid().ToString("N"), null, setup);
+            Site = (TDomain)m_domain.CreateInstanceAndUnwrap(typeof(TDomain).Assembly.FullName, typeof(TDomain).FullName);
+            Site.Start(Install);
+        }
+
+        /// <summary>The events of the repository's audit log, in order.</summary>
+        public string[] AuditEvents()
+        {
+            string log = Path.Combine(Store, Repository, "audit.log");
+            return File.Exists(log)
+                ? File.ReadAllLines(log).Select(line => Newtonsoft.Json.Linq.JObject.Parse(line)["Event"].ToString()).ToArray()
+                : new string[0];
+        }
+
+        public void Dispose()
+        {
+            AppDomain.Unload(m_domain);
+            Environment.SetEnvironmentVariable("OBNEVIO_REPOSITORY_STORE", m_oldStore);
+            Directory.Delete(Store, true);
+            Directory.Delete(Install, true);
+        }
+    }
+
+    /// <summary>Tests on a WebAccessSite change the process's repository store setting, so they run alone.</summary>
+    [Xunit.CollectionDefinition("Web app session", DisableParallelization = true)]
+    public class WebAccessSiteCollection
+    {
+    }
+}
