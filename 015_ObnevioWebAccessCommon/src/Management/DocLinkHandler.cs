@@ -1,5 +1,4 @@
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAccess.Common.TemplateFields;
 using Obnevio.WebAccess.Common.Util;
 using System;
 using System.Collections.Generic;

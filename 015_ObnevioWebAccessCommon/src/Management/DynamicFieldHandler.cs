@@ -1,6 +1,5 @@
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Data;
-using Obnevio.WebAccess.Common.TemplateFields;
 using Obnevio.WebAccess.Common.Util;
 using System;
 using System.Collections.Generic;

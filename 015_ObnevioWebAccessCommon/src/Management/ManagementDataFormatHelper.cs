@@ -373,7 +373,7 @@ namespace Obnevio.WebAccess.Common.Management
                         // The label depends on OperationMode.Mode read at call time. A map built
                         // in one mode gives different Export text than a map built in the other,
                         // so it should not be reused across modes.
-                        if (OperationMode.Mode == WebOperationMode.Cloud)
+                        if (OperationMode.Mode == Util.Mode.Cloud)
                         {
                             item["Name"] = StringTable.GetString("MANAGEMENT_FEATURE_PRINT_EXPORT");
                             item["Description"] = StringTable.GetString("MANAGEMENT_FEATURE_PRINT_EXPORT_DESCRIPTION");
@@ -395,7 +395,7 @@ namespace Obnevio.WebAccess.Common.Management
                     // Process keeps one name in both modes and switches only its description.
                     case WebFeatureRights.Process:
                         item["Name"] = StringTable.GetString("MANAGEMENT_FEATURE_PROCESS");
-                        if (OperationMode.Mode == WebOperationMode.Cloud)
+                        if (OperationMode.Mode == Util.Mode.Cloud)
                             item["Description"] = StringTable.GetString("MANAGEMENT_FEATURE_PROCESS_DESCRIPTION_CLOUD");
                         else
                             item["Description"] = StringTable.GetString("MANAGEMENT_FEATURE_PROCESS_DESCRIPTION");
@@ -608,7 +608,7 @@ namespace Obnevio.WebAccess.Common.Management
                         // As with feature rights, the description here depends on the operation
                         // mode at call time, while the name and PropertyName are the same in both
                         // modes.
-                        if (OperationMode.Mode == WebOperationMode.Cloud)
+                        if (OperationMode.Mode == Util.Mode.Cloud)
                             item["Description"] = StringTable.GetString("MANAGEMENT_PRIVILEGE_REPOSITORY_DESCRIPTION_CLOUD");
                         else
                             item["Description"] = StringTable.GetString("MANAGEMENT_PRIVILEGE_REPOSITORY_DESCRIPTION");

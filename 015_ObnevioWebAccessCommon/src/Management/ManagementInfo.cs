@@ -1,4 +1,3 @@
-using Obnevio.WebAccess.Common.Management.MetadataManagement;
 using Web.Util.Cloud;
 
 namespace Obnevio.WebAccess.Common.Management

@@ -1,4 +1,3 @@
-using Obnevio.WebAccess.Common.Drawing.Manager;
 using Obnevio.WebAccess.Common.FileShare;
 using Obnevio.WebAccess.Common.Util;
 using System;

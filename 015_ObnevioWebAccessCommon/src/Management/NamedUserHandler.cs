@@ -6,7 +6,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using Obnevio.RepositoryAccess.Admin;
 using LfPortable.Security.Principal;
-using Obnevio.Util;
 using Obnevio.WebAccess.Resources;
 using Obnevio.RepositoryAccess;
 

@@ -89,7 +89,7 @@ namespace Obnevio.WebAccess.Common.Management
             // this return the SID string instead of throwing.
             try
             {
-                var info = Trustee.GetInfo(sid, repo.Session);
+                var info = RepositoryAccess.Trustee.GetInfo(sid, repo.Session);
                 switch (info.TrusteeType)
                 {
                     // LDAP should be displayed <UserName>
@@ -143,9 +143,9 @@ namespace Obnevio.WebAccess.Common.Management
         /// </summary>
         /// <param name="session">Session</param>
         /// <returns>Repository</returns>
-        public static Repository GetCurrentRepository(this Session session)
+        public static RepositoryAccess.Repository GetCurrentRepository(this Session session)
         {
-            return new Repository(session);
+            return new RepositoryAccess.Repository(session);
         }
         /// <summary>
         /// Get all items into array
@@ -188,10 +188,10 @@ namespace Obnevio.WebAccess.Common.Management
             string sid = account.ToSecurityIdentifier().Value;
             // Everyone counts as a group. Obnevio accounts are grouped by trustee type alone,
             // while Windows, LDAP and LFDS accounts use the user flag.
-            return (account.TrusteeType == TrusteeType.Windows && !account.IsUser) ||
-                    (account.TrusteeType == TrusteeType.Ldap && !account.IsUser ||
-                    (account.TrusteeType == TrusteeType.LFDSAuth && !account.IsUser) ||
-                    account.TrusteeType == TrusteeType.ObnevioGroup ||
+            return (account.TrusteeType == RepositoryAccess.TrusteeType.Windows && !account.IsUser) ||
+                    (account.TrusteeType == RepositoryAccess.TrusteeType.Ldap && !account.IsUser ||
+                    (account.TrusteeType == RepositoryAccess.TrusteeType.LFDSAuth && !account.IsUser) ||
+                    account.TrusteeType == RepositoryAccess.TrusteeType.ObnevioGroup ||
                     sid.Equals("S-1-1-0", StringComparison.InvariantCultureIgnoreCase));
 
         }

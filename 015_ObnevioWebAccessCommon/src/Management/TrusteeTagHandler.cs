@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common.Management;
-using Obnevio.WebAccess.Common.Resources;
 using System.Security.Principal;
 
 namespace Obnevio.WebAccess.Common.Management

@@ -4,7 +4,6 @@ using System.Xml;
 using System.Xml.XPath;
 
 using Obnevio.WebAccess.Common.Management;
-using Obnevio.WebAccess.Common.Resources;
 using Obnevio.WebAccess.Common;
 using Obnevio.RepositoryAccess;
 using System.Security.Principal;

@@ -6,7 +6,6 @@ using System.Web.Script.Serialization;
 using System.Web.SessionState;
 using System.Xml;
 using Obnevio.RepositoryAccess;
-using Obnevio.Util.XMLHelper;
 
 namespace Obnevio.WebAccess.Common.Management
 {

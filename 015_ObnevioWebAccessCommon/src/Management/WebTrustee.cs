@@ -1,5 +1,4 @@
 using Obnevio.RepositoryAccess;
-using Obnevio.RepositoryAccess.DirectoryServices;
 using System;
 using System.Text.RegularExpressions;
 

@@ -1,8 +1,6 @@
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Admin;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Resources.DataAccess;
-using Obnevio.WebAccess.Resources.DataAccess.Management;
 using LfPortable.Security.Principal;
 using System;
 using System.Collections.Generic;

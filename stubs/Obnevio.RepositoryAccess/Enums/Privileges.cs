@@ -48,5 +48,7 @@ namespace Obnevio.RepositoryAccess
         ManageTemplatesAndFields = TemplateFieldAdmin,
         ManageClassifications = ClassificationLevel,
         ManageLinks = LinkAdmin,
+        ManageConnections = ConnectionAdmin,
+        ManageDatabase = ManageLocks,
     }
 }

@@ -12,5 +12,18 @@ namespace Obnevio.RepositoryAccess
         LFDSAccount = 4,
         LfdsAccount = LFDSAccount,
         LdapAccount = 5,
+        ObnevioUser = LocalUser,
+        BasicUser = LocalUser,
+        ObnevioGroup = LocalGroup,
+        Windows = WindowsAccount,
+        WindowsUser = WindowsAccount,
+        Directory = WindowsAccount,
+        LFDSAuth = LFDSAccount,
+        WindowsLFDS = LFDSAccount,
+        LfdsUser = LFDSAccount,
+        Lfds_User = LFDSAccount,
+        Ldap = LdapAccount,
+        WindowsLDAP = LdapAccount,
+        LdapUser = LdapAccount,
     }
 }

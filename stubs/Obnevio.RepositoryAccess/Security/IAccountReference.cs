@@ -4,5 +4,9 @@ namespace Obnevio.RepositoryAccess
     public interface IAccountReference
     {
         string AccountName { get; }
+        string LdapFriendlyName { get; }
+        bool IsUser { get; }
+        TrusteeType TrusteeType { get; }
+        System.Security.Principal.SecurityIdentifier ToSecurityIdentifier();
     }
 }
