@@ -17,7 +17,7 @@ namespace Obnevio.WebAccess.Common.Management
         }
         public PasswordPolicyInfo GetPasswordPolicyInfo()
         {
-            RepositoryOptions _RepoOptions = Repository.GetOptions(m_repo.Session);
+            RepositoryOptions _RepoOptions = RepositoryAccess.Repository.GetOptions(m_repo.Session);
             return new PasswordPolicyInfo() {
                 MaximumPasswordAgeDays = _RepoOptions.MaximumPasswordAgeDays,
                 CheckForNameInPassword = _RepoOptions.CheckForNameInPassword,
@@ -35,7 +35,7 @@ namespace Obnevio.WebAccess.Common.Management
         /// </summary>
         public PasswordPolicyInfo SetPasswordPolicyInfo(PasswordPolicyInfo info)
         {
-            RepositoryOptions _RepoOptions = Repository.GetOptions(m_repo.Session);
+            RepositoryOptions _RepoOptions = RepositoryAccess.Repository.GetOptions(m_repo.Session);
             _RepoOptions.MaximumPasswordAgeDays = info.MaximumPasswordAgeDays;
             _RepoOptions.CheckForNameInPassword = info.CheckForNameInPassword;
             _RepoOptions.MinimumPasswordLength = info.MinimumPasswordLength;

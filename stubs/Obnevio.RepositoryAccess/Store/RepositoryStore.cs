@@ -18,7 +18,7 @@ namespace Obnevio.RepositoryAccess.Store
     /// writes). Every read or change loads repository.json under the lock, so processes always see
     /// each other's changes.
     /// </summary>
-    internal sealed class RepositoryStore
+    internal sealed partial class RepositoryStore
     {
         public const int RootFolderId = 1;
         public const string EveryoneSid = "S-1-1-0";

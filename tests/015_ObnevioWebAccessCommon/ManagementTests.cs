@@ -1,0 +1,28 @@
+using System.IO;
+using Newtonsoft.Json.Linq;
+using Obnevio.Tests.Support;
+using Xunit;
+
+namespace Obnevio.Tests.Management
+{
+    [Collection("Web app session")]
+    public class ManagementTests
+    {
+        [Fact]
+        public void PasswordPolicyAndAccountLockoutAreKeptInTheRepositoryOptions()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+                Assert.Equal("length 0, age 0, name check False, lockout after 0", site.Site.Describe());
+
+                Assert.Equal("length 8, age 90, name check True, lockout after 5", site.Site.SetPolicyAndLockout(8, 90, 5));
+
+                JObject settings = JObject.Parse(File.ReadAllText(Path.Combine(site.Store, WebAccessSite<ManagementDomain>.Repository, "settings.json")));
+                Assert.Equal("8", (string)settings["MinimumPasswordLength"]);
+                Assert.Equal("5", (string)settings["AccountLockoutThreshold"]);
+                Assert.Equal(WebAccessSite<ManagementDomain>.Password, (string)settings["AdminPassword"]);
+            }
+        }
+    }
+}
