@@ -37,7 +37,7 @@ namespace Obnevio.WebAccess.Common.Management
             WebWatermark wmProperty = new WebWatermark();
 
             //get the group level watermark from Repository options
-            RepositoryOptions repoOptions = Repository.GetOptions(m_repo.Session);
+            RepositoryOptions repoOptions = RepositoryAccess.Repository.GetOptions(m_repo.Session);
             wmProperty.XPosition = repoOptions.WatermarkXPosition;
             wmProperty.YPosition = repoOptions.WatermarkYPosition;
             wmProperty.RotationAngle = repoOptions.WatermarkRotationAngle;
@@ -96,7 +96,7 @@ namespace Obnevio.WebAccess.Common.Management
         /// <param name="wmProperty">WebWatermark object</param>
         public void SetProperty(WebWatermark wmProperty)
         {
-            RepositoryOptions repoOptions = Repository.GetOptions(m_repo.Session);
+            RepositoryOptions repoOptions = RepositoryAccess.Repository.GetOptions(m_repo.Session);
             repoOptions.WatermarkXPosition = wmProperty.XPosition;
             repoOptions.WatermarkYPosition = wmProperty.YPosition;
             repoOptions.WatermarkRotationAngle = wmProperty.RotationAngle;

@@ -37,13 +37,13 @@ namespace Obnevio.RepositoryAccess
         public int PasswordReuseCheckDays { get { return Get("PasswordReuseCheckDays", 0); } set { Set("PasswordReuseCheckDays", value); } }
         public int PasswordExpirationWarningDays { get { return Get("PasswordExpirationWarningDays", 0); } set { Set("PasswordExpirationWarningDays", value); } }
 
-        /// <summary>Writes the changed options; needs the trustee or the administrator privilege.</summary>
+        /// <summary>Writes the changed options; needs the trustee, watermark or administrator privilege.</summary>
         public void Save()
         {
             if (m_changes.Count == 0)
                 return;
-            if (m_session == null || !m_session.HasAnyPrivileges(Privileges.TrusteeAdmin | Privileges.ConfigurationAdmin | Privileges.Administrator))
-                throw new AccessDeniedException("Changing the repository options needs the trustee or the administrator privilege.");
+            if (m_session == null || !m_session.HasAnyPrivileges(Privileges.TrusteeAdmin | Privileges.ConfigurationAdmin | Privileges.ManageWatermarks | Privileges.Administrator))
+                throw new AccessDeniedException("Changing the repository options needs the trustee, watermark or administrator privilege.");
             m_store.WriteSettings(m_changes);
             m_changes.Clear();
         }

@@ -27,15 +27,15 @@ namespace Obnevio.RepositoryAccess
             return int.TryParse(Text(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out n) ? n : fallback;
         }
 
-        public string WatermarkHeader { get { return Text("WatermarkHeader", ""); } }
-        public string WatermarkFooter { get { return Text("WatermarkFooter", ""); } }
-        public int WatermarkHeaderPointSize { get { return Number("WatermarkHeaderPointSize", 10); } }
-        public int WatermarkFooterPointSize { get { return Number("WatermarkFooterPointSize", 10); } }
-        public int WatermarkPointSize { get { return Number("WatermarkPointSize", 50); } }
-        public int WatermarkRotationAngle { get { return Number("WatermarkRotationAngle", 0); } }
+        public string WatermarkHeader { get { string v; return m_changes.TryGetValue("WatermarkHeader", out v) ? v : Text("WatermarkHeader", ""); } set { m_changes["WatermarkHeader"] = value ?? ""; } }
+        public string WatermarkFooter { get { string v; return m_changes.TryGetValue("WatermarkFooter", out v) ? v : Text("WatermarkFooter", ""); } set { m_changes["WatermarkFooter"] = value ?? ""; } }
+        public int WatermarkHeaderPointSize { get { return Get("WatermarkHeaderPointSize", 10); } set { Set("WatermarkHeaderPointSize", value); } }
+        public int WatermarkFooterPointSize { get { return Get("WatermarkFooterPointSize", 10); } set { Set("WatermarkFooterPointSize", value); } }
+        public int WatermarkPointSize { get { return Get("WatermarkPointSize", 50); } set { Set("WatermarkPointSize", value); } }
+        public int WatermarkRotationAngle { get { return Get("WatermarkRotationAngle", 0); } set { Set("WatermarkRotationAngle", value); } }
         /// <summary>0 to 2, left to right.</summary>
-        public int WatermarkXPosition { get { return Number("WatermarkXPosition", 1); } }
+        public int WatermarkXPosition { get { return Get("WatermarkXPosition", 1); } set { Set("WatermarkXPosition", value); } }
         /// <summary>0 to 2, top to bottom.</summary>
-        public int WatermarkYPosition { get { return Number("WatermarkYPosition", 1); } }
+        public int WatermarkYPosition { get { return Get("WatermarkYPosition", 1); } set { Set("WatermarkYPosition", value); } }
     }
 }
