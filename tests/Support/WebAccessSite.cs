@@ -44,6 +44,12 @@ namespace Obnevio.Tests.Support
             WebAccessSessionInfo.GetCachedSessionInfo(WebAccessSession.GetSessionObject(Session).SessionID).LoggedInRepository = repo.Name;
         }
 
+        /// <summary>Signs the session out of every repository, as the web app does when a session ends.</summary>
+        public void SignOut()
+        {
+            ConnectionManager.GetConnectionManager(Session).Disconnect();
+        }
+
         /// <summary>The signed-in repository, as the web app's pages and services get it.</summary>
         protected WARepository Repository(string repositoryName)
         {
@@ -104,7 +110,12 @@ namespace Obnevio.Tests.Support
 
         public void Dispose()
         {
-            AppDomain.Unload(m_domain);
+            Site.SignOut();
+            // Mono can wait for ever on a thread the library left in the domain: the domain is
+            // given ten seconds to unload, then left to the end of the test run.
+            var unload = new System.Threading.Thread(() => { try { AppDomain.Unload(m_domain); } catch (CannotUnloadAppDomainException) { } }) { IsBackground = true };
+            unload.Start();
+            unload.Join(10000);
             Environment.SetEnvironmentVariable("OBNEVIO_REPOSITORY_STORE", m_oldStore);
             Directory.Delete(Store, true);
             Directory.Delete(Install, true);
