@@ -1,4 +1,5 @@
 using App.Metrics.Timer;
+using static Obnevio.WebAccess.Common.Metrics.AppMetrics;
 
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
@@ -282,7 +283,7 @@ namespace Obnevio.WebAccess
             // changed, which avoids a remote call on every page.
             if (sessionKeyValueHasChanged || !languageCookieExists || !timezoneCookieExists)
             {
-                string highestPriLanguage = Culture.FindDefaultLanguage(Request.UserLanguages);
+                string highestPriLanguage = Common.Util.Culture.FindDefaultLanguage(Request.UserLanguages);
                 try
                 {
                     AcsLocalizationSettings settings = AcsLocalizationClient.GetSettings(currentCloudSessionKey, highestPriLanguage);
@@ -338,7 +339,7 @@ namespace Obnevio.WebAccess
             Response.Cookies.Set(timezoneCookie);
 
             // The session key is passed through SafeSessionKey before it is logged.
-            Logger.LogMessage(Logger.LogLevel.MediumVerbosity, "SetGlobalizationCookies returning Language='{0}', Timezone='{1}', LangSess='{2}'", lang, timezone, StringUtil.SafeSessionKey(sessionKey));
+            Logger.LogMessage(Logger.LogLevel.Informational, "SetGlobalizationCookies returning Language='{0}', Timezone='{1}', LangSess='{2}'", lang, timezone, StringUtil.SafeSessionKey(sessionKey));
         }
 
         /// <summary>
@@ -348,7 +349,7 @@ namespace Obnevio.WebAccess
         /// <param name="language"></param>
         private void SetThreadGlobalization(string locale, string language)
         {
-            Culture.SetThreadCulture(locale, language);
+            Common.Util.Culture.SetThreadCulture(locale, language);
             CultureName = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
             UICultureName = System.Threading.Thread.CurrentThread.CurrentUICulture.Name;
         }
@@ -495,7 +496,7 @@ namespace Obnevio.WebAccess
             {
                 // Local form is "v" + version + path + repo param, e.g.
                 // "v12/img/a.png?repo=r-1a2b3c4d" in cloud mode.
-                return "v" + JavaScriptVersion + relUrl + RepositoryParam;
+                return "v" + ScriptIncluder.JavaScriptVersion + relUrl + RepositoryParam;
             }
         }
 

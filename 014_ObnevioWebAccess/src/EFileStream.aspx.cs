@@ -80,7 +80,7 @@ namespace Obnevio.WebAccess
                 }
 
                 //If we've been given a Shortcut, we need to find its target.
-                eInfo = (eInfo.EntryType == RepositoryAccess.EntryType.eShortcut) ? RepositoryAccess.Entry.GetShortcutTarget(entryId, repo.Session) : eInfo;
+                eInfo = (eInfo.EntryType == RepositoryAccess.EntryType.Shortcut) ? RepositoryAccess.Entry.GetEntryInfo(((RepositoryAccess.ShortcutInfo)eInfo).TargetId, repo.Session) : eInfo;
 
                 //Code above for throwing away exceptions handles the case that user is sent a volume and decides 
                 //to type in an entryID that is a volume.  Also could have sent a folder URL and changed the entryID 

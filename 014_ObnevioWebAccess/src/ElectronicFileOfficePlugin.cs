@@ -49,7 +49,7 @@ namespace Obnevio.WebAccess
                 // The cast assumes the id resolves to a document; a folder or other entry type
                 // throws and is logged and rethrown. Shortcuts are resolved to their target first.
                 DocumentInfo doc =
-                    (DocumentInfo)repo.OpenEntries.GetEntry(entryId, Common.Util.OpenOption.Print, ShortcutOption.Resolved);
+                    (DocumentInfo)repo.OpenEntries.GetEntry(entryId, Common.Util.OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
                 // Missing "op" and "edoccheckinoption" become empty strings, so the client never
                 // gets null.
                 InjectData(new PageData {

@@ -9,7 +9,6 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using System.Web.UI.HtmlControls;
 using Obnevio.WebAccess.Common.UtilControls;
-using ReadAccess = Obnevio.RepositoryAccess.AccessRequest;
 using Obnevio.RepositoryAccess;
 
 namespace Obnevio.WebAccess

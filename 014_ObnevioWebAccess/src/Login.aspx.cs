@@ -131,8 +131,8 @@ namespace Obnevio.WebAccess
 
                     var configuration = WAConfigHelper.GetConfiguration();
 
-                    // Cookie sign-in is offered in every mode except SecurityMode.pure.
-                    idata.allowCookieAuthentication = configuration.CookieAuthenticationMode != SecurityMode.pure;
+                    // Cookie sign-in is offered in every mode except Disabled.
+                    idata.allowCookieAuthentication = configuration.CookieAuthenticationMode != CookieAuthenticationMode.Disabled;
 
                     WSFederationAuthenticationModule wsFedModule = FederatedAuthentication.WSFederationAuthenticationModule;
                     var lfds = false;

@@ -9,7 +9,6 @@ using Obnevio.Imaging;
 using System.Web.SessionState;
 using System.Xml.XPath;
 using Obnevio.DocumentServices;
-using ReadAccess = Obnevio.RepositoryAccess.AccessRequest;
 using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess

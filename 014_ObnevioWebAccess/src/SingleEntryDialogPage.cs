@@ -46,7 +46,7 @@ namespace Obnevio.WebAccess
                 WARepository repo = ConnectionManager.GetRepositoryHelper(this.Page.Session, this.theEntry.Session.Repository.Name);
                 // The "../" prefix is added because the dialog page sits one folder below the icon
                 // paths.
-                string imageUrl = "../" + EntryHelper.GetIconPathFromEntry(repo, this.theEntry.Id);
+                string imageUrl = "../" + EntryHelper.GetIconPathFromEntry(this.theEntry.Id, repo.Database, this.Server);
 
                 // structure:
                 // table

@@ -49,5 +49,22 @@ namespace Obnevio.WebAccess
                 Server.Transfer("~/LicenseError.aspx");
             }
         }
+
+        /// <summary>
+        /// What the browser told the session of its time zone offsets and number separators, for
+        /// the page's script.
+        /// </summary>
+        protected BrowserLocaleInfo GetBrowserLocaleInfo()
+        {
+            WebAccessSessionInfo sessionInfo = WebAccessSessionInfo.GetCachedSessionInfo(Session.SessionID);
+            return new BrowserLocaleInfo
+            {
+                initializedOffset = sessionInfo.InitializedOffset,
+                utcOffset = sessionInfo.UTCOffset,
+                dstOffset = sessionInfo.DSTOffset,
+                thousandsSeparator = sessionInfo.BrowserNumberSeparators.ThousandsSeparator,
+                decimalSeparator = sessionInfo.BrowserNumberSeparators.DecimalSeparator,
+            };
+        }
     }
 }

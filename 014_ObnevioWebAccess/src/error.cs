@@ -65,7 +65,7 @@ namespace Obnevio.WebAccess
 					{
 						// Messages are stored under their key by whoever redirects here; a missing
 						// key leaves the generic display in place.
-						IDictionary<string, ErrorInfo> globalDictionary = StorageCenterHelper.GetGlobalWebStorage().GetDictionary<ErrorInfo>("UserErrors", true, WebStorageTech.SqlServer, WebStorageType.Temporary);
+						IDictionary<string, ErrorInfo> globalDictionary = StorageCenterHelper.GetGlobalWebStorage().GetDictionary<ErrorInfo>("UserErrors", true, WebStorageTech.Database, WebStorageType.Global);
 
 						ErrorInfo errorInfo;
 						if (globalDictionary.TryGetValue(errStorageKey, out errorInfo))

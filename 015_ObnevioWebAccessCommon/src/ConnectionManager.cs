@@ -16,7 +16,7 @@ namespace Obnevio.WebAccess.Common
     /// (connected, not logged in) and carries the repository session once LoginCredentials
     /// succeeds.
     /// </summary>
-    public class ConnectionManager
+    public partial class ConnectionManager
     {
         private readonly WebAccessSession m_waSession;
         private readonly ConcurrentDictionary<string, WARepository> m_repositories =
@@ -64,7 +64,7 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>The configured repository of that name (case ignored); throws ArgumentException for another name.</summary>
-        private static IRepositoryConfiguration GetRepositoryConfiguration(string repositoryName)
+        public static IRepositoryConfiguration GetRepositoryConfiguration(string repositoryName)
         {
             IRepositoryConfiguration config;
             if (string.IsNullOrEmpty(repositoryName) || !IConfiguration.TryRetrieveRepositoryConfiguration(repositoryName, out config))

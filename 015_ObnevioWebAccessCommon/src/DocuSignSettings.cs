@@ -6,7 +6,7 @@ namespace Obnevio.WebAccess.Common
     /// Account and credential settings for the e-signing service, stored as plain element
     /// attributes.
     /// </summary>
-    public class DocuSignSettings : ConfigNode
+    public class DocuSignSettings : ConfigNode, IDocuSignSettings
     {
         public DocuSignSettings(XPathNavigator node)
             : base(node)
@@ -110,6 +110,26 @@ namespace Obnevio.WebAccess.Common
             {
                 this.SetAttribute("IntegratorsKey", value.ToString());
             }
+        }
+
+        /// <summary>Whether signing requests go to the e-signature service (attribute DocusignEnabled).</summary>
+        public bool DocusignEnabled
+        {
+            get { return StringUtil.IsYesTrueOrOne(GetAttribute("DocusignEnabled")); }
+            set { this.SetAttribute("DocusignEnabled", value ? "True" : "False"); }
+        }
+
+        // The encrypted flags are kept as text here; as the interface's flags they read as yes/no.
+        bool IDocuSignSettings.APIAccountIdEncrypted
+        {
+            get { return StringUtil.IsYesTrueOrOne(APIAccountIdEncrypted); }
+            set { APIAccountIdEncrypted = value ? "True" : "False"; }
+        }
+
+        bool IDocuSignSettings.PasswordEncrypted
+        {
+            get { return StringUtil.IsYesTrueOrOne(PasswordEncrypted); }
+            set { PasswordEncrypted = value ? "True" : "False"; }
         }
     }
 }

@@ -139,5 +139,15 @@ namespace Obnevio.WebAccess.Common
         public abstract bool ForceTileNoCacheHeader { get; }
         public abstract bool EnableViewStateKey { get; }
         public abstract Obnevio.WebAccess.Common.Scanning.ScanningSettings ScanningSettings { get; }
+
+        // Groups of settings that not every configuration has: null where a configuration has none
+        // (as for the web part's).
+        public virtual ILFDSSettings LFDSSettings { get { return null; } }
+        public virtual IWXSettings WXSettings { get { return null; } }
+        public virtual IHttpsSettings HttpsSettings { get { return null; } }
+        public virtual IMapIntegrationSettings MapSettings { get { return null; } }
+
+        /// <summary>The web app's own address as users reach it (for links and sign-in returns); empty when not set.</summary>
+        public virtual string WABaseUrl { get { return ""; } }
     }
 }

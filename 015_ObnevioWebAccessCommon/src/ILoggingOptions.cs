@@ -28,5 +28,17 @@ namespace Obnevio.WebAccess.Common
 		/// enables/disables LFSO tracing
 		/// </summary>
 		bool LFSOTracingEnabled { get;set;}
+		/// <summary>
+		/// enables/disables the timing of operations (performance monitor)
+		/// </summary>
+		bool PerformanceMonitoringEnabled { get; set; }
+		/// <summary>
+		/// enables/disables the periodic health check
+		/// </summary>
+		bool HealthMonitoringEnabled { get; set; }
+		/// <summary>
+		/// enables/disables the periodic web statistics
+		/// </summary>
+		bool WebStatsMonitoringEnabled { get; set; }
 	}
 }

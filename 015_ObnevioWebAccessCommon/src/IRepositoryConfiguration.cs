@@ -158,5 +158,11 @@ namespace Obnevio.WebAccess.Common
 		/// Removes the current element from the configuration file.
 		/// </summary>
 		void RemoveRepository();
+
+		/// <summary>
+		/// Whether the login page lists the repository (it can still be named in the address).
+		/// </summary>
+		bool IsVisible
+		{ get; }
 	}
 }

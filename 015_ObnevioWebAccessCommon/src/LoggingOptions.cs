@@ -137,5 +137,24 @@ namespace Obnevio.WebAccess.Common
                 SetAttribute("LFSOTracingEnabled", value ? "Yes" : "No");
             }
         }
+
+        // The monitoring switches are attributes, "Yes" turning them on, like LFSOTracingEnabled.
+        public bool PerformanceMonitoringEnabled
+        {
+            get { return string.Equals(GetAttribute("PerformanceMonitoringEnabled"), "Yes"); }
+            set { SetAttribute("PerformanceMonitoringEnabled", value ? "Yes" : "No"); }
+        }
+
+        public bool HealthMonitoringEnabled
+        {
+            get { return string.Equals(GetAttribute("HealthMonitoringEnabled"), "Yes"); }
+            set { SetAttribute("HealthMonitoringEnabled", value ? "Yes" : "No"); }
+        }
+
+        public bool WebStatsMonitoringEnabled
+        {
+            get { return string.Equals(GetAttribute("WebStatsMonitoringEnabled"), "Yes"); }
+            set { SetAttribute("WebStatsMonitoringEnabled", value ? "Yes" : "No"); }
+        }
     }
 }

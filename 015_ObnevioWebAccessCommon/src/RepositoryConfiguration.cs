@@ -239,5 +239,11 @@ namespace Obnevio.WebAccess.Common
         {
             m_node.DeleteSelf();
         }
+
+        /// <summary>Listed on the login page unless the attribute Visible is false.</summary>
+        public bool IsVisible
+        {
+            get { return StringUtil.GetBooleanValue(GetAttribute("Visible"), true); }
+        }
     }
 }

@@ -9,7 +9,7 @@ namespace Obnevio.WebAccess.Common
     /// Reading settings and request values as flags and numbers, and making strings safe for
     /// logs, file names and scripts.
     /// </summary>
-    public static class StringUtil
+    public static partial class StringUtil
     {
         private const int SAFE_ID_LENGTH = 8;
 

@@ -11,5 +11,11 @@ namespace Obnevio.WebAccess.Common
         {
             return (WAConfiguration)Configuration.GetConfiguration();
         }
+
+        /// <summary>The help pages that dialogs open (relative paths for GetHelpUrl).</summary>
+        public static class HelpPage
+        {
+            public const string ERROR_DLG = "#Error%20Messages.htm";
+        }
     }
 }

@@ -15,7 +15,7 @@ namespace Obnevio.WebAccess.Common
     /// settings (named after its class, e.g. &lt;MailSettings&gt;) and the offered repositories in
     /// &lt;Repositories&gt;. A missing group is added, empty, when first read; Save writes the file.
     /// </summary>
-    public class WAConfiguration : IConfiguration
+    public partial class WAConfiguration : IConfiguration
     {
         public const string SETTINGS_FILE = "WebAccessConfig.xml";
 
@@ -203,5 +203,9 @@ namespace Obnevio.WebAccess.Common
             }
             return StringTable.GetString(onlinePathID) + relativePath;
         }
+
+        public override IWXSettings WXSettings { get { return new WXSettings(Section("WXSettings")); } }
+        public override IHttpsSettings HttpsSettings { get { return new HttpsSettings(Section("HttpsSettings")); } }
+        public override string WABaseUrl { get { return RootAttribute("WABaseUrl"); } }
     }
 }

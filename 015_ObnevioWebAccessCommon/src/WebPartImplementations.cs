@@ -323,6 +323,11 @@ namespace Obnevio.WebAccess.Common
 		}
 
 		#endregion
+
+		public bool IsVisible
+		{
+			get { return true; }
+		}
 	}
 	/// <summary>
 	/// Read-only auto logon: empty profile name, user name and password, PromptForLogin false;

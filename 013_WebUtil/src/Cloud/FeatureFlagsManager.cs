@@ -39,6 +39,8 @@ namespace Web.Util.Cloud
             }
 
             public bool EnableElasticSearch { get { return m_enabled.Contains("ElasticSearch"); } }
+
+            public bool EnableACSGlobalizationSettings { get { return m_enabled.Contains("ACSGlobalizationSettings"); } }
         }
     }
 }

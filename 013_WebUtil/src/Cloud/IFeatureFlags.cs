@@ -6,5 +6,6 @@ namespace Web.Util.Cloud
     public interface IFeatureFlags
     {
         bool EnableElasticSearch { get; }
+        bool EnableACSGlobalizationSettings { get; }
     }
 }

@@ -186,7 +186,7 @@ namespace Obnevio.WebAccess.Dialogs
                         // A missing CloudEnvironment setting counts as non-production, so the
                         // instance id is appended whenever running in AWS mode without it.
                         bool isNotProdEnv = "production" != (ConfigurationManager.AppSettings["CloudEnvironment"]?.ToLowerInvariant());
-                        if (OperationMode.Mode == Obnevio.WebAccess.Common.Util.Mode.AWS && isNotProdEnv)
+                        if (OperationMode.Mode == Obnevio.WebAccess.Common.Util.Mode.Cloud && isNotProdEnv)
                         {
                             string currentInstance = AWSUtil.GetCurrentInstanceId();
 

@@ -7,7 +7,7 @@ using Obnevio.WebAccess.Common.Util;
 namespace Obnevio.WebAccess.Common.Cloud
 {
     /// <summary>
-    /// Looks up the EC2 instance id of this server, only in the default server mode.
+    /// Looks up the EC2 instance id of this server, only in cloud mode.
     /// </summary>
     public class AWSUtil
     {
@@ -17,8 +17,8 @@ namespace Obnevio.WebAccess.Common.Cloud
         private static string instanceId = "<unknown>";
         public static string GetCurrentInstanceId()
         {
-            // Outside the default server mode the id is always empty.
-            if (OperationMode.Mode != OperationMode.Modes.ServerDefault)
+            // Outside cloud mode the id is always empty.
+            if (OperationMode.Mode != Mode.Cloud)
             {
                 return "";
             }
@@ -26,7 +26,7 @@ namespace Obnevio.WebAccess.Common.Cloud
         }
         public static void LoadInstanceId()
         {
-            if (OperationMode.Mode != OperationMode.Modes.ServerDefault)
+            if (OperationMode.Mode != Mode.Cloud)
             {
                 return;
             }

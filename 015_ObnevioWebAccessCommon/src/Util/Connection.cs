@@ -269,5 +269,11 @@ namespace Obnevio.WebAccess.Common.Util
             }
             return serializer.Serialize(volumeDictionary);
         }
+
+        /// <summary>The same for repositories on the newer API: each is read through its connection on the older one.</summary>
+        public static Dictionary<string, LoginInfo> GetLoginInfo(ICollection<WARepository> repositories, bool checkLoggedin = false)
+        {
+            return GetLoginInfo(repositories.Select(repo => new Repository(repo.Database)).ToList(), checkLoggedin);
+        }
     }
 }

@@ -114,6 +114,31 @@ namespace Obnevio.WebAccess.Common.Util
 
             return String.Format(StringTable.GetString("ERROR_MESSAGE_FORMATTER"), msg, lfError);
         }
+
+        /// <summary>
+        /// The JSON body of a web service call that failed: the error's message (as Standardize
+        /// words it), its type and, for repository errors, their number. The error of a method
+        /// called by reflection is the one it threw. logException logs it first, for errors that
+        /// nothing logged yet.
+        /// </summary>
+        public static System.Collections.Generic.Dictionary<string, object> MakeWebServiceReturn(Exception ex, bool logException)
+        {
+            while (ex is System.Reflection.TargetInvocationException && ex.InnerException != null)
+            {
+                ex = ex.InnerException;
+            }
+            if (logException)
+            {
+                Logger.LogImportantException(ex);
+            }
+            COMException comException = ex as COMException;
+            return new System.Collections.Generic.Dictionary<string, object>
+            {
+                { "Message", comException != null ? GetCOMExceptionMessage(comException) : ex.Message },
+                { "ExceptionType", ex.GetType().FullName },
+                { "ErrorCode", comException != null ? ConvertToLfError(comException.ErrorCode) : -1 },
+            };
+        }
     }
 
     public class CallbackException

@@ -5,7 +5,7 @@ namespace Obnevio.WebAccess.Common.Util
     /// <summary>
     /// Cookies are created here so the Secure flag follows the request's scheme.
     /// </summary>
-    public static class HttpCookieFactory
+    public static partial class HttpCookieFactory
     {
         // returns a new instance of HttpCookie class configured per the company's standard
         public static HttpCookie GetCookie(HttpRequest request, string name, string value)

@@ -1686,7 +1686,7 @@ namespace Obnevio.WebAccess.Common.Util
             //Configuration parameters
             string helpLoc = "";
 
-            if (Obnevio.WebAccess.Resources.Configuration.UseLocalHelp)
+            if (Obnevio.WebAccess.Common.Configuration.UseLocalHelp)
             {
                 helpLoc += untranslatedStrings.GetString("_HELP_LOCATION");
             }
@@ -1706,9 +1706,9 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>
         /// Get all of the strings in a serialized JSON object
         /// </summary>
-        public static string GetStringCollection()
+        public static string GetStringCollection(string culture = null)
         {
-            string culture = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
+            culture = culture ?? System.Threading.Thread.CurrentThread.CurrentCulture.Name;
 
             if (culture.IndexOf("en-", System.StringComparison.InvariantCultureIgnoreCase) == 0)
             {
@@ -1727,7 +1727,7 @@ namespace Obnevio.WebAccess.Common.Util
 
                 //Configuration parameters
                 // we don't omit help location here because it's possible to have help for regional version
-                stringCol.Add("_HELP_LOCATION", Obnevio.WebAccess.Resources.Configuration.GetHelpUrl(""));
+                stringCol.Add("_HELP_LOCATION", Obnevio.WebAccess.Common.Configuration.GetHelpUrl(""));
 
                 //Erect exposed strings
                 System.Web.Script.Serialization.JavaScriptSerializer jsSerializer = new System.Web.Script.Serialization.JavaScriptSerializer();
@@ -1735,6 +1735,18 @@ namespace Obnevio.WebAccess.Common.Util
             }
 
             return m_stringCollection[culture];
+        }
+
+        /// <summary>
+        /// The ETag of a culture's string collection: a hash of its JSON, so it changes with the strings.
+        /// </summary>
+        public static string GetStringCollectionEtag(string culture)
+        {
+            using (System.Security.Cryptography.SHA256 sha = System.Security.Cryptography.SHA256.Create())
+            {
+                byte[] hash = sha.ComputeHash(System.Text.Encoding.UTF8.GetBytes(GetStringCollection(culture)));
+                return "\"" + System.BitConverter.ToString(hash, 0, 16).Replace("-", "") + "\"";
+            }
         }
     }
 }

@@ -108,7 +108,7 @@ namespace Obnevio.WebAccess.Common.Util
                 m_perfWrapper.Dispose();
             m_perfLogger.AddCallTime(m_name, l);
 
-            if (Logger.IsAnyLoggingEnabled(Logger.LogLevel.Debug))
+            if (Logger.AnyTracingEnabled(Logger.LogLevel.Debug))
                 Logger.LogMessage(Logger.LogLevel.Debug, "[CallTimer] {0} ({1} ms)", m_name, l);
         }
     }

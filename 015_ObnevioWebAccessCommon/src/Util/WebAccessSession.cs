@@ -279,6 +279,16 @@ namespace Obnevio.WebAccess.Common.Util
                 }
             }
         }
+
+        /// <summary>The session's cached information; with createIfMissing false, null when there is none yet.</summary>
+        public static WebAccessSessionInfo GetCachedSessionInfo(string sessionId, bool createIfMissing)
+        {
+            if (createIfMissing)
+            {
+                return GetCachedSessionInfo(sessionId);
+            }
+            return StorageCenterHelper.GetWebStorage(sessionId).GetPersistedObject<WebAccessSessionInfo>(StorageKey, WebStorageTech.Default, WebStorageType.Session).Value;
+        }
     }
 
     public class WebServiceCallCache

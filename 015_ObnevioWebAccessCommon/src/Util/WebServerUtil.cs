@@ -5,7 +5,7 @@ namespace Obnevio.WebAccess.Common.Util
     /// <summary>
     /// Numbers read from the web app's appSettings.
     /// </summary>
-    public static class WebServerUtil
+    public static partial class WebServerUtil
     {
         /// <summary>The setting as a number within [min, max], or the default when it is missing or not a number.</summary>
         public static int GetWebConfigInt(string name, int defaultValue, int min, int max)

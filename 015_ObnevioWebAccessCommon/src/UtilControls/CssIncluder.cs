@@ -32,8 +32,8 @@ namespace Obnevio.WebAccess.Common.UtilControls
         {
             try
             {
-                // The repository parameter is added only in app mode, and only on local URLs.
-                if (OperationMode.Mode == OperationModes.App && !string.IsNullOrEmpty(this.RepoName))
+                // The repository parameter is added only in cloud mode, and only on local URLs.
+                if (OperationMode.Mode == Mode.Cloud && !string.IsNullOrEmpty(this.RepoName))
                 {
                     return string.Format("?repo={0}", this.RepoName);
                 }

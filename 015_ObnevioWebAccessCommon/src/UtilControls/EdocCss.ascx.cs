@@ -52,9 +52,9 @@ namespace Obnevio.WebAccess.Common.UtilControls
             {
                 string repoParam = "";
 
-                // Only Classic mode with a non-empty repository adds "?repo=name", for example
+                // Only cloud mode with a non-empty repository adds "?repo=name", for example
                 // "assets/images/icons/edocs/pdf.png?repo=sales".
-                if (OperationMode.Mode == OperationMode.WebMode.Classic && !string.IsNullOrEmpty(RepoName))
+                if (OperationMode.Mode == Mode.Cloud && !string.IsNullOrEmpty(RepoName))
                     repoParam = string.Format("?repo={0}", RepoName);
 
                 return string.Format("{0}{1}{2}", iconPath, edocFile, repoParam);

@@ -42,7 +42,7 @@ namespace Obnevio.WebAccess.Common.UtilControls
 				if (System.IO.File.Exists(HttpContext.Current.Server.MapPath(loc)))
 				{
 					string repoParam = "";
-					if (OperationMode.Mode == OperationMode.OperationType.Proxy
+					if (OperationMode.Mode == Mode.Cloud
 					&& !string.IsNullOrEmpty(RepoName))
 					{
 						repoParam = string.Format("?repo={0}", RepoName);
@@ -175,7 +175,7 @@ namespace Obnevio.WebAccess.Common.UtilControls
 		{
 			try
 			{
-				if (OperationMode.Mode == OperationMode.OperationType.Proxy
+				if (OperationMode.Mode == Mode.Cloud
 				&& !string.IsNullOrEmpty(RepoName))
 				{
 					return string.Format("?repo={0}", RepoName);

@@ -1,0 +1,7 @@
+namespace Obnevio.WebAccess.Common
+{
+    public partial class WAConfiguration
+    {
+        public override IMapIntegrationSettings MapSettings { get { return new MapIntegrationSettings(Section("MapIntegrationSettings")); } }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the repository client SDK: the time zone a session gives dates in.
+using System;
+
+namespace Obnevio.RepositoryAccess
+{
+    public partial class Session
+    {
+        TimeZoneInfo m_timeZone;
+
+        /// <summary>The session's time zone; this machine's until it is set.</summary>
+        public TimeZoneInfo TimeZone
+        {
+            get { return m_timeZone ?? TimeZoneInfo.Local; }
+            set { m_timeZone = value; }
+        }
+    }
+}

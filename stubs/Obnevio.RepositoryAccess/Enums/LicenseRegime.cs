@@ -1,0 +1,12 @@
+// Stand-in for the repository SDK's licence regimes of a repository server.
+namespace Obnevio.RepositoryAccess
+{
+    public enum LicenseRegime
+    {
+        NotSpecified,
+        Enterprise,
+        Named,
+        NamedUser,
+        GroupCredential,
+    }
+}
