@@ -171,7 +171,7 @@ namespace Obnevio.WebAccess
             //   https://stackoverflow.com/questions/48294645/system-diagnostics-is-not-supported-for-native-modules
             RequestTracingModule.Init();
 
-            Logger.LogMessage(Logger.LogLevel.Information, "Application_Start, Web Access " + WebAccessVersionString);
+            Logger.LogMessage(Logger.LogLevel.Informational, "Application_Start, Web Access " + WebAccessVersionString);
 
             try
             {
@@ -250,7 +250,7 @@ namespace Obnevio.WebAccess
 
             Web.Util.RequestIdentificationModule.OnRequestStart += (string msg) =>
             {
-                Obnevio.WebAccess.Common.Logger.LogMessage(Common.Logger.LogLevel.StackTrace, msg);
+                Obnevio.WebAccess.Common.Logger.LogMessage(Common.Logger.LogLevel.Debug, msg);
             };
 
             SetUpAuthenticationErrorHandler();
@@ -325,7 +325,7 @@ namespace Obnevio.WebAccess
 
                 if (!configuration.MapSettings.MapsEnabled)
                 {
-                    Logger.LogMessage(Logger.LogLevel.Basic, "Maps not enabled");
+                    Logger.LogMessage(Logger.LogLevel.Important, "Maps not enabled");
                 }
             }
 
@@ -640,7 +640,7 @@ namespace Obnevio.WebAccess
                 }
             }
 
-            Logger.LogMessage(Logger.LogLevel.Information, "Application_Start complete");
+            Logger.LogMessage(Logger.LogLevel.Informational, "Application_Start complete");
         }
 
         /// <summary>
@@ -989,7 +989,7 @@ namespace Obnevio.WebAccess
             // clean up
             try
             {
-                Logger.LogMessage(Logger.LogLevel.Trace, "DisposeAppPool");
+                Logger.LogMessage(Logger.LogLevel.Debug, "DisposeAppPool");
                 TimerWrapper.DisposeAll();
 
                 // Service cleanup
@@ -1014,7 +1014,7 @@ namespace Obnevio.WebAccess
 
         protected void Application_End(object sender, EventArgs e)
         {
-            Logger.LogMessage(Logger.LogLevel.Trace, "Application_End");
+            Logger.LogMessage(Logger.LogLevel.Debug, "Application_End");
             DisposeAppPool();
         }
 
@@ -1320,7 +1320,7 @@ namespace Obnevio.WebAccess
                         // In cloud mode a feature flag for the claims account picks between ACS
                         // cookie locale and header/cookie locale. A request without a session
                         // skips both and uses the browser defaults.
-                        if (FeatureFlagsManager.GetFeatureFlags(Web.Util.Cloud.ClaimsReader.GetCurrentClaims().AccountId).EnableACSGlobalizationSettings) // RQF-13138
+                        if (Web.Util.Cloud.FeatureFlagsManager.GetFeatureFlags(Web.Util.Cloud.ClaimsReader.GetCurrentClaims().AccountId).EnableACSGlobalizationSettings) // RQF-13138
                         {
                             SetLocaleBasedOnACSCookies();
                         }
@@ -1353,7 +1353,7 @@ namespace Obnevio.WebAccess
 
         private void SetLocaleBasedOnACSCookies()
         {
-            Logger.LogMessage(Logger.LogLevel.StackTrace, "SetLocaleBasedOnACSCookies");
+            Logger.LogMessage(Logger.LogLevel.Debug, "SetLocaleBasedOnACSCookies");
             try
             {
                 bool hasLanguageCookieValue = Request.Cookies.AllKeys.Contains("Language");
@@ -1373,7 +1373,7 @@ namespace Obnevio.WebAccess
 
                     if (sessionKeyDontMatch)
                     {
-                        Logger.LogMessage(Logger.LogLevel.Information, "SetLocaleBasedOnACSCookies LangSess cookie '{0}' does not match current key '{1}'", StringUtil.SafeSessionKey(encodedSess), StringUtil.SafeSessionKey(sessionKeyFromClaims));
+                        Logger.LogMessage(Logger.LogLevel.Informational, "SetLocaleBasedOnACSCookies LangSess cookie '{0}' does not match current key '{1}'", StringUtil.SafeSessionKey(encodedSess), StringUtil.SafeSessionKey(sessionKeyFromClaims));
                     }
                 }
                 // The cookies apply only when both Language and Timezone are present and the
@@ -1397,7 +1397,7 @@ namespace Obnevio.WebAccess
                     // has a live session. The thread culture above is set either way.
                     if (!string.IsNullOrEmpty(repoName) && !connectionManager.GetRepositoryByName(repoName).IsNullSession())
                     {
-                        Logger.LogMessage(Logger.LogLevel.StackTrace, "SetLocaleBasedOnACSCookies updating connection locale");
+                        Logger.LogMessage(Logger.LogLevel.Debug, "SetLocaleBasedOnACSCookies updating connection locale");
                         try
                         {
                             ConnectionLocale.UpdateLocale(repoName, languageCode, connectionManager, HttpContext.Current.Session);
@@ -1406,7 +1406,7 @@ namespace Obnevio.WebAccess
                         }
                         catch(Exception ex)
                         {
-                            Logger.LogMessage(Logger.LogLevel.Information, "SetLocaleBasedOnACSCookies failed to set locale. Language={0}, Timezone={1}, Error:{2}", encodedLanguageCookie, encodedTimezoneCookie, ex.Message);
+                            Logger.LogMessage(Logger.LogLevel.Informational, "SetLocaleBasedOnACSCookies failed to set locale. Language={0}, Timezone={1}, Error:{2}", encodedLanguageCookie, encodedTimezoneCookie, ex.Message);
                             Logger.LogImportantException(ex);
                         }
                     }
@@ -1639,7 +1639,7 @@ namespace Obnevio.WebAccess
         {
             try
             {
-                Logger.LogMessage(Logger.LogLevel.Trace, "CleanUpSession " + StringUtil.SafeSessionId(sessionId));
+                Logger.LogMessage(Logger.LogLevel.Debug, "CleanUpSession " + StringUtil.SafeSessionId(sessionId));
             }
             catch (Exception ex)
             {
@@ -1687,7 +1687,7 @@ namespace Obnevio.WebAccess
                 if(authModule != null)
                 {
                     authModule.AuthorizationFailed += AuthModule_AuthorizationFailed;
-                    Logger.LogMessage(Logger.LogLevel.Trace, "registered handler for authModule.AuthorizationFailed");
+                    Logger.LogMessage(Logger.LogLevel.Debug, "registered handler for authModule.AuthorizationFailed");
                 }
             }
             catch (Exception ex)
@@ -1702,7 +1702,7 @@ namespace Obnevio.WebAccess
             // then we fail in a meaningful way so that the exception is in the log.
             if (Request.RawUrl.StartsWith(Request.ApplicationPath + "/wopi", StringComparison.OrdinalIgnoreCase))
             {
-                Logger.LogMessage(Logger.LogLevel.StackTrace, "Wopi response intercepted");
+                Logger.LogMessage(Logger.LogLevel.Debug, "Wopi response intercepted");
                 Response.End();
                 return;
             }
@@ -1712,7 +1712,7 @@ namespace Obnevio.WebAccess
                 Response.AddHeader("X-Lf-Suppress-Content-Encoding", "1");
             }
 
-            Logger.LogMessage(Logger.LogLevel.Trace, "Authentication failed");
+            Logger.LogMessage(Logger.LogLevel.Debug, "Authentication failed");
 
         }
 

@@ -9,7 +9,7 @@ namespace Obnevio.WebAccess
     /// <summary>
     /// An IHttpModule that will handle logouts.
     /// </summary>
-    public class WaFederatedLogoutModule : Obnevio.Web.Util.FederatedAuthentication.FederatedLogoutModule
+    public class WaFederatedLogoutModule : Web.Util.FederatedAuthentication.FederatedLogoutModule
     {
         /// <summary>
         /// Cleans up a session and deletes the session cookie.

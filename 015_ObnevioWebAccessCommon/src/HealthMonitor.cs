@@ -352,8 +352,8 @@ namespace Obnevio.WebAccess.Common
         Dictionary<string, int> dict = new Dictionary<string, int>();
         foreach (WebStats.WebStatsOperationInfo info in activity)
         {
-          // Running operations are grouped by handlerType/opName with a count for each group.
-          string key = string.Format("{0}/{1}", info.handlerType, info.opName);
+          // Running operations are grouped by handler type/request with a count for each group.
+          string key = string.Format("{0}/{1}", info.HandlerType, info.Request);
           if (dict.ContainsKey(key))
           {
             dict[key] += 1;

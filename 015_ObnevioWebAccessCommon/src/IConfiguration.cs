@@ -146,6 +146,7 @@ namespace Obnevio.WebAccess.Common
         public virtual IWXSettings WXSettings { get { return null; } }
         public virtual IHttpsSettings HttpsSettings { get { return null; } }
         public virtual IMapIntegrationSettings MapSettings { get { return null; } }
+        public virtual IMetisSettings MetisSettings { get { return null; } }
 
         /// <summary>The web app's own address as users reach it (for links and sign-in returns); empty when not set.</summary>
         public virtual string WABaseUrl { get { return ""; } }

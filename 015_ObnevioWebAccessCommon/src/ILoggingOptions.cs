@@ -40,5 +40,13 @@ namespace Obnevio.WebAccess.Common
 		/// enables/disables the periodic web statistics
 		/// </summary>
 		bool WebStatsMonitoringEnabled { get; set; }
+		/// <summary>
+		/// enables/disables the repository SDK's method tracing
+		/// </summary>
+		bool RepositoryAccessTracingEnabled { get; set; }
+		/// <summary>
+		/// the folder of the repository SDK's method trace
+		/// </summary>
+		string RepositoryAccessTracePath { get; set; }
 	}
 }

@@ -188,6 +188,8 @@ namespace Obnevio.WebAccess.Common
 
         private static void WriteLogEntry(LogLevel messageLogLevel, string finalMessage)
         {
+            RememberForHealthService(messageLogLevel, finalMessage);
+
             // Report the message to the event viewer based on EventLogLevel in config file.
             if (messageLogLevel <= EventLogLevel)
             {

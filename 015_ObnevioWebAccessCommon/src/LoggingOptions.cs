@@ -156,5 +156,17 @@ namespace Obnevio.WebAccess.Common
             get { return string.Equals(GetAttribute("WebStatsMonitoringEnabled"), "Yes"); }
             set { SetAttribute("WebStatsMonitoringEnabled", value ? "Yes" : "No"); }
         }
+
+        public bool RepositoryAccessTracingEnabled
+        {
+            get { return string.Equals(GetAttribute("RepositoryAccessTracingEnabled"), "Yes"); }
+            set { SetAttribute("RepositoryAccessTracingEnabled", value ? "Yes" : "No"); }
+        }
+
+        public string RepositoryAccessTracePath
+        {
+            get { return GetAttribute("RepositoryAccessTracePath"); }
+            set { SetAttribute("RepositoryAccessTracePath", value ?? ""); }
+        }
     }
 }

@@ -206,6 +206,7 @@ namespace Obnevio.WebAccess.Common
 
         public override IWXSettings WXSettings { get { return new WXSettings(Section("WXSettings")); } }
         public override IHttpsSettings HttpsSettings { get { return new HttpsSettings(Section("HttpsSettings")); } }
+        public override IMetisSettings MetisSettings { get { return new MetisSettings(Section("MetisSettings")); } }
         public override string WABaseUrl { get { return RootAttribute("WABaseUrl"); } }
     }
 }

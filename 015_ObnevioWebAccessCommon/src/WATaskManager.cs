@@ -1,3 +1,4 @@
+using Obnevio.WebAccess.WebStorage;
 using System;
 using System.Collections.Generic;
 

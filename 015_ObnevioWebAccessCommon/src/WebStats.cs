@@ -81,5 +81,34 @@ namespace Obnevio.WebAccess.Common
                 stats.MaxMilliseconds = Math.Max(stats.MaxMilliseconds, elapsedMilliseconds);
             }
         }
+
+        /// <summary>
+        /// The statistics gathered since the last call, by "handler kind/request": count, total
+        /// and longest time in milliseconds; gathering starts afresh.
+        /// </summary>
+        public static Dictionary<string, object> GetAndClearRequestStats()
+        {
+            ConcurrentDictionary<string, RequestStats> taken = System.Threading.Interlocked.Exchange(ref s_requests, new ConcurrentDictionary<string, RequestStats>());
+            Dictionary<string, object> result = new Dictionary<string, object>();
+            foreach (KeyValuePair<string, RequestStats> entry in taken)
+            {
+                lock (entry.Value)
+                {
+                    result[entry.Key] = new Dictionary<string, object>
+                    {
+                        { "Count", entry.Value.Count },
+                        { "TotalMilliseconds", entry.Value.TotalMilliseconds },
+                        { "MaxMilliseconds", entry.Value.MaxMilliseconds },
+                    };
+                }
+            }
+            return result;
+        }
+
+        /// <summary>The operations running now, oldest first.</summary>
+        public static List<WebStatsOperationInfo> GetCurrentlyRunningOperations()
+        {
+            return s_running.Values.OrderBy(op => op.Started).ToList();
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace LFSO91Lib
         public System.DateTime Timestamp { get; set; }
         public string SigningCertificateThumbprint { get; set; }
         public string SigningCertificateSubject { get; set; }
-        public object GetSigningKeyPair()
+        public LFKeyPair GetSigningKeyPair()
         {
             throw new System.NotSupportedException("LFDocumentSignature.GetSigningKeyPair is not kept by the repository store stand-in.");
         }

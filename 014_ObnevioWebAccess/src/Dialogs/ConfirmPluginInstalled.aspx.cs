@@ -47,7 +47,7 @@ namespace Obnevio.WebAccess.Dialogs
                         HelpLink.HRef = WAConfigHelper.GetHelpUrl("Metadata/Signing_a_Document.htm", "#");
                         break;
                     case "scanning":
-                        var SDKInstallPath = Obnevio.WebAccess.Common.Util.PluginUtil.GetPluginInstallPath(Server, Common.Util.Plugin.ScanningSDK);
+                        var SDKInstallPath = Obnevio.WebAccess.Common.Util.PluginUtil.GetPluginInstallPath(Server, Common.Util.Plugin.Scanning);
                         Description.InnerText = StringTable.GetString("CONFIRM_WEB_SCANNING_INSTALLED_MESSAGE");
                         DownloadLink.InnerText = StringTable.GetString("DOWNLOAD");
                         DownloadLink.Title = StringTable.GetString("SCAN_DOWNLOAD_TITLE");
@@ -67,7 +67,7 @@ namespace Obnevio.WebAccess.Dialogs
                         HelpLink.HRef = WAConfigHelper.GetHelpUrl("Scanning/Install-Scanning-WA.htm", "#");
                         break;
                     case "officePlugin":
-                        var OfficeInstallPath = Common.Util.PluginUtil.GetPluginInstallPath(Server, Common.Util.Plugin.OfficeIntegration);
+                        var OfficeInstallPath = Common.Util.PluginUtil.GetPluginInstallPath(Server, Common.Util.Plugin.OfficePlugin);
                         Description.InnerText = StringTable.GetString("CONFIRM_OP_INSTALLED_MESSAGE");
                         DownloadLink.InnerText = StringTable.GetString("DOWNLOAD");
                         DownloadLink.Title = StringTable.GetString("OFFICE_INTEGRATION_INSTALL_TITLE");

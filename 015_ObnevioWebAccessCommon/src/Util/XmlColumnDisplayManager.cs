@@ -1,4 +1,3 @@
-using Obnevio.Util;
 using Obnevio.RepositoryAccess;
 using System.Web;
 using System.Web.Configuration;
