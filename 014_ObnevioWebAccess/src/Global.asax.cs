@@ -1070,7 +1070,7 @@ namespace Obnevio.WebAccess
             }
             // After headers are sent, cookies and Location can no longer be changed, so everything
             // below is skipped.
-            if (Response.HeadersWritten)
+            if (WebServerUtil.HeadersWritten(Response))
             {
                 return;
             }

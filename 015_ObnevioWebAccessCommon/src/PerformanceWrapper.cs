@@ -22,6 +22,12 @@ namespace Obnevio.WebAccess.Common
             m_context = context;
         }
 
+        /// <summary>Who the timed operation runs for; a caller may fill it in while it runs.</summary>
+        public OperationContext context
+        {
+            get { return m_context; }
+        }
+
         public void Dispose()
         {
             if (m_disposed)

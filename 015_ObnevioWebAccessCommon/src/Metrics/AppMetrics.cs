@@ -58,8 +58,8 @@ namespace Obnevio.WebAccess.Common.Metrics
         {
             //default tags
             List<string> keysList = new List<string> { "app", "instanceId" };
-            // Tags every metric with the instance id reported by EC2 instance metadata.
-            List<string> valuesList = new List<string> { "webaccess", EC2InstanceMetadata.InstanceId };
+            // Tags every metric with the instance id reported by EC2 instance metadata (the machine name off EC2).
+            List<string> valuesList = new List<string> { "webaccess", EC2InstanceMetadata.InstanceId ?? Environment.MachineName };
             webClientAppMetricsTags = new MetricTags(keysList.ToArray(), valuesList.ToArray());
         }
 

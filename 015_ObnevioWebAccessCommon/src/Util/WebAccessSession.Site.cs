@@ -72,5 +72,21 @@ namespace Obnevio.WebAccess.Common.Util
             }
             return abandoned;
         }
+
+        private static readonly ConcurrentDictionary<string, DateTime> s_lastActivity =
+            new ConcurrentDictionary<string, DateTime>(StringComparer.Ordinal);
+
+        /// <summary>Notes that the user did something in the session (any call but the keep-alive).</summary>
+        public static void MarkSessionActivity(string sessionId)
+        {
+            s_lastActivity[sessionId] = DateTime.UtcNow;
+        }
+
+        /// <summary>The seconds since the user last did something in the session; 0 when nothing was noted.</summary>
+        public static int GetSessionIdleTime(string sessionId)
+        {
+            DateTime last;
+            return s_lastActivity.TryGetValue(sessionId, out last) ? (int)(DateTime.UtcNow - last).TotalSeconds : 0;
+        }
     }
 }

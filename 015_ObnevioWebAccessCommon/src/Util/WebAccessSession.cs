@@ -280,6 +280,12 @@ namespace Obnevio.WebAccess.Common.Util
             }
         }
 
+        /// <summary>Writes this information back to the session's web storage, so a change made to it is kept.</summary>
+        public void Save()
+        {
+            StorageCenterHelper.GetWebStorage(m_sessionId).GetPersistedObject<WebAccessSessionInfo>(StorageKey, WebStorageTech.Default, WebStorageType.Session).Value = this;
+        }
+
         /// <summary>The session's cached information; with createIfMissing false, null when there is none yet.</summary>
         public static WebAccessSessionInfo GetCachedSessionInfo(string sessionId, bool createIfMissing)
         {

@@ -80,5 +80,20 @@ namespace Obnevio.WebAccess.Common.Util
         {
             return (int)WAConfigHelper.GetConfiguration().LoggingOptions.TraceLogLevel;
         }
+
+        /// <summary>
+        /// Whether the response's headers went out already (HttpResponse.HeadersWritten, which
+        /// Mono's System.Web does not have; there the response's own flag is read).
+        /// </summary>
+        public static bool HeadersWritten(HttpResponse response)
+        {
+            System.Reflection.PropertyInfo property = typeof(HttpResponse).GetProperty("HeadersWritten");
+            if (property != null)
+            {
+                return (bool)property.GetValue(response);
+            }
+            System.Reflection.FieldInfo field = typeof(HttpResponse).GetField("headers_sent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            return field != null && (bool)field.GetValue(response);
+        }
     }
 }

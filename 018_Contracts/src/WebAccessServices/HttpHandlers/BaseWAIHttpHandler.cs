@@ -12,6 +12,7 @@ using System.DirectoryServices.ActiveDirectory;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
+using PerformanceMonitor = Obnevio.WebAccess.Common.PerformanceMonitor;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.WebStorage;
 using Web.Util;
@@ -285,11 +286,11 @@ namespace WebAccessServices.HttpHandlers
         /// </summary>
         private void ProcessRequestInternal(HttpContext context)
         {
-            bool logTiming = Logger.IsAnyLoggingEnabled(Logger.LogLevel.LowLevelFunctionality);
+            bool logTiming = Logger.AnyTracingEnabled(Logger.LogLevel.Debug);
             Stopwatch stopWatch = null;
             if (logTiming)
             {
-                Logger.LogMessage(Logger.LogLevel.LowLevelFunctionality,
+                Logger.LogMessage(Logger.LogLevel.Debug,
                     "begin ProcessRequest for request {0}",
                     Web.Util.RequestIdentificationModule.GetRequestGuid(context));
 
@@ -377,7 +378,7 @@ namespace WebAccessServices.HttpHandlers
                                 const StringComparison ignoreCase = StringComparison.InvariantCultureIgnoreCase;
                                 if (!String.Equals(referrerHost, request.Url.Host, ignoreCase))
                                 {
-                                    Logger.LogMessage(Logger.LogLevel.Error,
+                                    Logger.LogMessage(Logger.LogLevel.Critical,
                                         "Request Verification Token error detected Host:[{0}( {1} )] Referrer:{2}",
                                         request.ServerVariables["REMOTE_HOST"] ?? "",
                                         request.ServerVariables["REMOTE_ADDR"] ?? "",
@@ -389,7 +390,7 @@ namespace WebAccessServices.HttpHandlers
                             xsrfCheckFailed = true;
                             // Only the first 10 characters of each token are logged, so full
                             // tokens never reach the log.
-                            Logger.LogMessage(Logger.LogLevel.Error, "Error 1779: was expecting XSRF token starting with '{0}', received token starting with '{1}'",
+                            Logger.LogMessage(Logger.LogLevel.Critical, "Error 1779: was expecting XSRF token starting with '{0}', received token starting with '{1}'",
                                 new string((session.RequestVerificationToken ?? "").Take(10).ToArray()), new string((context.Request.Headers["X-XSRF-TOKEN"] ?? "").Take(10).ToArray()));
                             throw new Exception("Operation not allowed.  Please log out and log in again. [1779]");
                         }
@@ -564,7 +565,7 @@ namespace WebAccessServices.HttpHandlers
             context.Response.Write(newJsonContent);
             if (logTiming)
             {
-                Logger.LogMessage(Logger.LogLevel.LowLevelFunctionality,
+                Logger.LogMessage(Logger.LogLevel.Debug,
                     "end ProcessRequest for request {0} ({1} ms)",
                     Web.Util.RequestIdentificationModule.GetRequestGuid(context),
                     stopWatch.ElapsedMilliseconds);
@@ -732,7 +733,7 @@ namespace WebAccessServices.HttpHandlers
             }
             else
             {
-                Logger.LogMessage(Logger.LogLevel.LowLevelFunctionality, "MakeDelegate need {0} for {1} args",
+                Logger.LogMessage(Logger.LogLevel.Debug, "MakeDelegate need {0} for {1} args",
                     isAction ? "action" : "func", parameters.Length);
                 return null;
             }

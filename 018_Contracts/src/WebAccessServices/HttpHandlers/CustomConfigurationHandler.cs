@@ -22,7 +22,7 @@ namespace WebAccessServices.HttpHandlers
 
     public void ProcessRequest(HttpContext context)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "ProcessRequest");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "ProcessRequest");
       try
       {
         string repoName = context.Request.QueryString["repo"];

@@ -24,7 +24,7 @@ namespace WebAccessServices.HttpHandlers
     /// </summary>
     public void ProcessRequest(HttpContext context)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "ProcessRequest");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "ProcessRequest");
       try
       {
         string repoName = context.Request.QueryString["db"];
@@ -46,26 +46,26 @@ namespace WebAccessServices.HttpHandlers
         WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
 
         // Without export rights a plain-text notice is returned instead of the file.
-        if (!repo.SessionAdapter.HasAllFeatureRights(FeatureRights.ExportDocument))
+        if (!repo.SessionAdapter.HasAnyFeatureRights(FeatureRights.Export))
         {
           context.Response.ContentType = "text/plain";
           context.Response.Write("Export rights required");
           return;
         }
 
-        DocumentInfo entryInfo = (DocumentInfo)repo.OpenEntries.OpenEntry(entryId, OpenOption.None);
+        DocumentInfo entryInfo = (DocumentInfo)repo.OpenEntries.OpenEntry(entryId, OpenOption.Default);
         // An entry with no electronic document gets an empty response.
         if (entryInfo.IsElectronicDocument)
         {
           string mimeType;
-          using (ObnevioReadStream entryStream = entryInfo.ReadEdoc(out mimeType))
+          using (System.IO.Stream entryStream = entryInfo.ReadEdoc(out mimeType))
           {
             context.Response.ContentType = mimeType;
             entryStream.CopyTo(context.Response.OutputStream);
           }
 
           // Record as recently opened.
-          EntryHelper.RecordRecentEntry(repo, entryInfo, RecentOpenType.OpenInViewer);
+          RecentEntries.RecordRecentEntry(repo, entryInfo, RecentOpenType.Edoc);
         }
       }
       catch (ThreadAbortException)

@@ -24,7 +24,7 @@ namespace WebAccessServices.HttpHandlers
             // The token is only passed to the log through GetSafeSecurityToken. A null agent
             // version is logged as "<unknown>" rather than left blank.
             CallTracer.GetCallTracer().TraceMethod(null);
-            Logger.LogMessage(Logger.LogLevel.Trace, "Validating security token '{0}', Webtools Agent Version '{1}'", WebtoolsHelpers.GetSafeSecurityToken(securityToken), webtoolsAgentVersion ?? "<unknown>");
+            Logger.LogMessage(Logger.LogLevel.Debug, "Validating security token '{0}', Webtools Agent Version '{1}'", WebtoolsHelpers.GetSafeSecurityToken(securityToken), webtoolsAgentVersion ?? "<unknown>");
             
             // Both keys are set before the try block, so callers always receive "success" and
             // "error", even when validation throws.
@@ -45,7 +45,7 @@ namespace WebAccessServices.HttpHandlers
                 {
                     // An invalid token is an expected outcome, so it is logged at Info level and
                     // leaves "error" empty.
-                    Logger.LogMessage(Logger.LogLevel.Info, "Invalid security token '{0}'", WebtoolsHelpers.GetSafeSecurityToken(securityToken));
+                    Logger.LogMessage(Logger.LogLevel.Informational, "Invalid security token '{0}'", WebtoolsHelpers.GetSafeSecurityToken(securityToken));
                 }
             }
             catch (Exception ex)
