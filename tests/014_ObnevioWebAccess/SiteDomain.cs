@@ -1,0 +1,135 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Web;
+using System.Web.SessionState;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess;
+using Obnevio.WebAccess.Common;
+using WebAccessServices.HttpHandlers;
+
+namespace Obnevio.Tests.WebAccess
+{
+    /// <summary>
+    /// The web app's pages and handlers called in a session that begins behind the licence check
+    /// (WebAccessDomain). Results come back as text.
+    /// </summary>
+    public sealed class SiteDomain : WebAccessDomain
+    {
+        /// <summary>ViewOrCreateFolder's path walk: "id path" of the folder it ends on.</summary>
+        public string OpenFolderByPath(string path)
+        {
+            int id = ViewOrCreateFolder.getPathIdHelper(path, Repository(WebAccessSite<SiteDomain>.Repository));
+            return id + " " + Folder.GetFolderInfo(id, Repository(WebAccessSite<SiteDomain>.Repository).Session).Path;
+        }
+
+        /// <summary>Makes a document with an electronic file in the root folder; its id.</summary>
+        public int AddDocument(string name, string mimeType, string extension, string content)
+        {
+            ISession session = Repository(WebAccessSite<SiteDomain>.Repository).Session;
+            DocumentInfo document = new DocumentInfo(session);
+            document.Create(Folder.GetRootFolder(session), name, "DEFAULT", EntryNameOption.None);
+            byte[] bytes = Encoding.UTF8.GetBytes(content);
+            using (Stream stream = document.WriteEdoc(mimeType, bytes.Length))
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            document.SetExtension(extension);
+            return document.Id;
+        }
+
+        /// <summary>DownloadEdoc.ashx?db=&lt;repository&gt;&amp;id=&lt;id&gt; in this session: "status content-type body".</summary>
+        public string DownloadEdoc(string repositoryName, int id)
+        {
+            var worker = new CapturingWorkerRequest("/DownloadEdoc.ashx", "db=" + repositoryName + "&id=" + id);
+            HttpContext context = new HttpContext(worker);
+            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
+            HttpContext.Current = context;
+            try
+            {
+                new DownloadEdocHandler().ProcessRequest(context);
+                context.Response.Flush();
+                return context.Response.StatusCode + " " + context.Response.ContentType + " " + Encoding.UTF8.GetString(worker.Body.ToArray());
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>
+        /// Shares the signed-in connection by its key (ConnectionManager.MakeAvailableForSharing)
+        /// and joins a second browser session to it as ShareConnection does: "joined", "not joined"
+        /// or the exception.
+        /// </summary>
+        public string ShareConnectionWithAnotherSession()
+        {
+            string key = ConnectionManager.GetConnectionManager(Session).MakeAvailableForSharing(Repository(WebAccessSite<SiteDomain>.Repository));
+            HttpSessionState other = NewSession("second-browser");
+            try
+            {
+                return ConnectionManager.GetConnectionManager(other).ShareConnection(WebAccessSite<SiteDomain>.Repository, null, key, null, false) ? "joined" : "not joined";
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        private IHttpSessionState SessionContainer
+        {
+            get
+            {
+                var items = new SessionStateItemCollection();
+                foreach (string key in Session.Keys)
+                {
+                    items[key] = Session[key];
+                }
+                return new HttpSessionStateContainer(Session.SessionID, items, new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+            }
+        }
+
+        private static HttpSessionState NewSession(string id)
+        {
+            HttpContext context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(id, new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            return context.Session;
+        }
+
+        /// <summary>A request of the given path and query whose answer is kept (status and body).</summary>
+        private sealed class CapturingWorkerRequest : HttpWorkerRequest
+        {
+            private readonly string m_path;
+            private readonly string m_query;
+            public MemoryStream Body { get; } = new MemoryStream();
+
+            public CapturingWorkerRequest(string path, string query)
+            {
+                m_path = path;
+                m_query = query;
+            }
+
+            public override string GetUriPath() { return m_path; }
+            public override string GetQueryString() { return m_query; }
+            public override string GetRawUrl() { return m_path + "?" + m_query; }
+            public override string GetHttpVerbName() { return "GET"; }
+            public override string GetHttpVersion() { return "HTTP/1.0"; }
+            public override string GetRemoteAddress() { return "127.0.0.1"; }
+            public override int GetRemotePort() { return 50000; }
+            public override string GetLocalAddress() { return "127.0.0.1"; }
+            public override int GetLocalPort() { return 80; }
+            public override string GetServerName() { return "localhost"; }
+            public override string GetAppPath() { return "/"; }
+            public override void SendStatus(int statusCode, string statusDescription) { }
+            public override void SendKnownResponseHeader(int index, string value) { }
+            public override void SendUnknownResponseHeader(string name, string value) { }
+            public override void SendResponseFromMemory(byte[] data, int length) { Body.Write(data, 0, length); }
+            public override void SendResponseFromFile(string filename, long offset, long length) { }
+            public override void SendResponseFromFile(IntPtr handle, long offset, long length) { }
+            public override void FlushResponse(bool finalFlush) { }
+            public override void EndOfRequest() { }
+        }
+    }
+}

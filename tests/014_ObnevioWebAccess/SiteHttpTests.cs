@@ -1,0 +1,73 @@
+using Obnevio.Tests.Support;
+using Xunit;
+
+namespace Obnevio.Tests.WebAccess
+{
+    /// <summary>
+    /// What a browser gets from the served web app before anyone can sign in (the licence always
+    /// refuses): the login page, the redirects of pages that need a session, the scripts' string
+    /// table and the request verification token of the JSON services.
+    /// </summary>
+    public class SiteHttpTests : IClassFixture<ServedWebAccessSite>
+    {
+        private readonly ServedWebAccessSite m_site;
+
+        public SiteHttpTests(ServedWebAccessSite site)
+        {
+            m_site = site;
+        }
+
+        [Fact]
+        public void LoginPageChecksTheLicenceAndShowsItsRefusal()
+        {
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("Login.aspx");
+
+            Assert.Equal(200, reply.Status);
+            Assert.Contains("INVALID_LICENSE_MSG_2", reply.Body);
+            Assert.DoesNotContain("LoginController", reply.Body);
+        }
+
+        [Fact]
+        public void PagesThatNeedASignedInSessionSendTheBrowserToTheLoginPage()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+
+            ServedWebAccessSite.Reply index = browser.Get("Index.aspx");
+            ServedWebAccessSite.Reply download = browser.Get("DownloadEdoc.ashx?db=Repo&id=1");
+
+            Assert.Equal(302, index.Status);
+            Assert.EndsWith("/Login.aspx?destURL=Index.aspx", index.Location);
+            Assert.Equal(302, download.Status);
+            Assert.EndsWith("/Login.aspx?destURL=DownloadEdoc.ashx%3fdb%3dRepo%26id%3d1", download.Location);
+        }
+
+        [Fact]
+        public void StringTableScriptIsNotSentAgainWhileItsETagMatches()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+
+            ServedWebAccessSite.Reply first = browser.Get("JavascriptStrings.ashx?lang=en");
+            ServedWebAccessSite.Reply again = browser.Get("JavascriptStrings.ashx?lang=en", "If-None-Match", first.Headers["ETag"]);
+
+            Assert.Equal(200, first.Status);
+            Assert.StartsWith("\r\nwaWindow.stringCollection = {", first.Body);
+            Assert.Equal(304, again.Status);
+            Assert.Equal("", again.Body);
+        }
+
+        [Fact]
+        public void JsonServiceRefusesASessionsCallWithoutItsRequestVerificationToken()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+            browser.Get("Index.aspx");
+
+            ServedWebAccessSite.Reply without = browser.PostJson("svc/ListingsServiceW.ashx/FTC_SetMaxFolder", "{\"maxFolderSize\":10}");
+            ServedWebAccessSite.Reply with = browser.PostJson("svc/ListingsServiceW.ashx/FTC_SetMaxFolder", "{\"maxFolderSize\":10}", "X-XSRF-TOKEN", browser.XsrfToken);
+
+            Assert.Equal(500, without.Status);
+            Assert.Contains("[1779]", without.Body);
+            Assert.Equal(200, with.Status);
+            Assert.StartsWith("{\"d\":true}", with.Body);
+        }
+    }
+}
