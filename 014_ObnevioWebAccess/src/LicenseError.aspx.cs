@@ -18,7 +18,7 @@ namespace Obnevio.WebAccess
     /// </summary>
     public class LicenseError : ExpiringPage
     {
-        protected Controls.CssIncluder CssIncluder;
+        protected Common.UtilControls.CssIncluder CssIncluder;
         protected Literal LicErrMessage;
         protected Literal LicErrMessage2;
 

@@ -58,7 +58,7 @@ namespace Obnevio.WebAccess.WebStorage
                 ScanOperationConfig config = new ScanOperationConfig();
                 config.AttributesToGet = new List<string> { "SessionId" };
                 config.Select = SelectValues.SpecificAttributes;
-                Search search = table.GetTable().Scan(config);
+                ISearch search = table.GetTable().Scan(config);
                 do
                 {
                     List<Document> docList = search.GetNextSet();
@@ -82,9 +82,9 @@ namespace Obnevio.WebAccess.WebStorage
                 ScanOperationConfig config = new ScanOperationConfig();
                 config.AttributesToGet = new List<string> { "SessionId", "Expired", "SerializedSessionList" };
                 config.Select = SelectValues.SpecificAttributes;
-                Search search = table.GetTable().Scan(config);
+                ISearch search = table.GetTable().Scan(config);
 
-                DocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
+                IDocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
                 do
                 {
                     List<Document> docList = search.GetNextSet();
@@ -165,9 +165,9 @@ namespace Obnevio.WebAccess.WebStorage
                 config.Select = SelectValues.SpecificAttributes;
                 config.Filter = filter;
 
-                Search search = table.GetTable().Scan(config);
+                ISearch search = table.GetTable().Scan(config);
 
-                DocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
+                IDocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
                 do
                 {
                     List<Document> docList = search.GetNextSet();
@@ -192,9 +192,9 @@ namespace Obnevio.WebAccess.WebStorage
                 config.Select = SelectValues.SpecificAttributes;
                 config.Filter = filter;
 
-                Search search = table.GetTable().Scan(config);
+                ISearch search = table.GetTable().Scan(config);
 
-                DocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
+                IDocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
                 do
                 {
                     List<Document> docList = search.GetNextSet();
@@ -217,9 +217,9 @@ namespace Obnevio.WebAccess.WebStorage
                 config.Select = SelectValues.SpecificAttributes;
                 config.Filter = filter;
 
-                Search search = table.GetTable().Scan(config);
+                ISearch search = table.GetTable().Scan(config);
 
-                DocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
+                IDocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
                 do
                 {
                     List<Document> scanResults = search.GetNextSet();
@@ -332,8 +332,8 @@ namespace Obnevio.WebAccess.WebStorage
                 ScanOperationConfig config = new ScanOperationConfig();
                 config.AttributesToGet = new List<string> { "SessionId", "ObjKey" };
                 config.Select = SelectValues.SpecificAttributes;
-                DocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
-                Search search = table.GetTable().Scan(config);
+                IDocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
+                ISearch search = table.GetTable().Scan(config);
                 do
                 {
                     IEnumerable<Document> docList = search.GetNextSet();
@@ -364,8 +364,8 @@ namespace Obnevio.WebAccess.WebStorage
                 ScanOperationConfig config = new ScanOperationConfig();
                 config.AttributesToGet = new List<string> { "DictionaryName", "ObjKey" };
                 config.Select = SelectValues.SpecificAttributes;
-                DocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
-                Search search = table.GetTable().Scan(config);
+                IDocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
+                ISearch search = table.GetTable().Scan(config);
                 do
                 {
                     IEnumerable<Document> docList = search.GetNextSet();
@@ -404,8 +404,8 @@ namespace Obnevio.WebAccess.WebStorage
                 ScanOperationConfig config = new ScanOperationConfig();
                 config.AttributesToGet = new List<string> { "SetName", "Value" };
                 config.Select = SelectValues.SpecificAttributes;
-                DocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
-                Search search = table.GetTable().Scan(config);
+                IDocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
+                ISearch search = table.GetTable().Scan(config);
                 do
                 {
                     IEnumerable<Document> docList = search.GetNextSet();
@@ -519,8 +519,8 @@ namespace Obnevio.WebAccess.WebStorage
                 config.Select = SelectValues.SpecificAttributes;
                 config.Filter = filter;
 
-                DocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
-                Search search = table.GetTable().Scan(config);
+                IDocumentBatchWrite batch = table.GetTable().CreateBatchWrite();
+                ISearch search = table.GetTable().Scan(config);
                 List<string> expiredSessions = new List<string>();
 
                 do
@@ -634,7 +634,7 @@ namespace Obnevio.WebAccess.WebStorage
 
                     config.Filter = filter;
 
-                    Search search = table.GetTable().Query(config);
+                    ISearch search = table.GetTable().Query(config);
                     List<string> deleteTokenIds = new List<string>();
                     List<Document> updatedDocs = new List<Document>();
                     do

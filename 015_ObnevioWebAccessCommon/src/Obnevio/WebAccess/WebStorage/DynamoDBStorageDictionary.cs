@@ -383,7 +383,7 @@ namespace Obnevio.WebAccess.WebStorage
 
                         // Count is taken from the single Query page, with the same page limit as
                         // Keys.
-                        return response.Count;
+                        return response.Count ?? 0;
                     }
                 }
                 catch (Exception e)

@@ -12,7 +12,7 @@ namespace Obnevio.WebAccess.WebStorage
     /// "WebStorageMode" ("InProc", the default, or "DynamoDB"); in process mode every session's
     /// storage lives in this process.
     /// </summary>
-    public static class WebStorageUtil
+    public static partial class WebStorageUtil
     {
         private static readonly ConcurrentDictionary<string, InProcessStateServer> s_inProcStorage =
             new ConcurrentDictionary<string, InProcessStateServer>(StringComparer.Ordinal);
