@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Xml;
 using Obnevio.RepositoryAccess.Records;
+using EventInfo = Obnevio.RepositoryAccess.Records.EventInfo;
 
 namespace Obnevio.WebAccess.Common.Management
 {

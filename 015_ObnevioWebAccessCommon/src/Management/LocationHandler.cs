@@ -6,10 +6,7 @@ using System.Reflection;
 using Obnevio.RepositoryAccess;
 using LegacyRecordsJunction = Obnevio.RepositoryAccess.Records.Location;
 using LegacyRecord = Obnevio.RepositoryAccess.Records.LocationInfo;
-using Volume = Obnevio.RepositoryAccess.Volume;
 using Field = Obnevio.RepositoryAccess.Field;
-using VolumeDocItem = Obnevio.RepositoryAccess.VolumeDocItem;
-using Operation = Obnevio.RepositoryAccess.Operation;
 
 namespace Obnevio.WebAccess.Common.Management
 {

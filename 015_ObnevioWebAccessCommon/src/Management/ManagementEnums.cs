@@ -44,7 +44,8 @@ namespace Obnevio.WebAccess.Common.Management
         NotExistCreate = 0,
         AlwaysCreate = 1,
         Update = 2,
-        UpdateCreate = 3
+        UpdateCreate = 3,
+        Create = NotExistCreate,
     }
 
     [Serializable]

@@ -158,7 +158,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetShortDateString(DateTime time)
         {
-            return GetShortDateString(time, null);
+            return GetShortDateString(time, (HttpSessionState)null);
         }
 
         public static String GetShortDateString(DateTime time, HttpSessionState s)
@@ -492,6 +492,25 @@ namespace Obnevio.WebAccess.Common.Util
                 locale.set_Pattern(Locale_Format.SHORT_DATE_TIME, @"yyyy/MM/dd HH:mm:ss");
                 return (DateTime)locale.Parse(str, Locale_Format.SHORT_DATE_TIME);
             }
+        }
+
+        /// <summary>
+        /// Converts a DateTime to a nice certonyx date string in the form "YYYY/MM/DD HH:mm:ss", in
+        /// the newer API's session locale (day/month/year for an Islamic calendar, as above).
+        /// </summary>
+        public static string DateTimeToNiceString(DateTime dateTime, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            Calendar calendar = (locale as CultureInfo)?.Calendar;
+            if (calendar is HijriCalendar || calendar is UmAlQuraCalendar)
+                return string.Format("{0}/{1}/{2} {3}", calendar.GetDayOfMonth(dateTime), calendar.GetMonth(dateTime), calendar.GetYear(dateTime),
+                    dateTime.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
+            return dateTime.ToString(@"yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The date as the newer API's session locale writes a short date.</summary>
+        public static String GetShortDateString(DateTime time, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            return locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.ShortDate);
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: what callers use of a folder.
 namespace Obnevio.RepositoryAccess
 {
-    public interface IFolderInfo
+    public partial interface IFolderInfo
     {
         int Id { get; }
         Session Session { get; }

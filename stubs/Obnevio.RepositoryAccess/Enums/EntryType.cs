@@ -18,5 +18,8 @@ namespace Obnevio.RepositoryAccess
         ENTRY_TYPE_SERIES = RecordSeries,
         /// <summary>A folder the server makes up (the store keeps none).</summary>
         VirtualFolder = 4,
+        Series = RecordSeries,
+        folder = Folder,
+        document = Document,
     }
 }

@@ -48,5 +48,8 @@ namespace Obnevio.RepositoryAccess
         ManageTemplatesAndFields = TemplateFieldAdmin,
         ManageClassifications = ClassificationLevel,
         ManageLinks = LinkAdmin,
+        ManageRecord = RecordsManagement,
+        RecordsManagementSecurityAdministration = RecordsManagement,
+        ClassificationLevelsObjectTypeRights = ClassificationLevel,
     }
 }

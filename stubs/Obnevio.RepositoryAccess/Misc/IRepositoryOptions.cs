@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: what callers use of the repository's options.
 namespace Obnevio.RepositoryAccess
 {
-    public interface IRepositoryOptions
+    public partial interface IRepositoryOptions
     {
         /// <summary>A named option as text, null when it is not set.</summary>
         string this[string name] { get; }

@@ -18,6 +18,6 @@ namespace Obnevio.RepositoryAccess
         public int LevelNumber { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
-        public ISession Session { get; private set; }
+        public ISession Session { get; set; }
     }
 }
