@@ -74,5 +74,11 @@ namespace Obnevio.WebAccess.Common
         {
             m_entries.Clear();
         }
+
+        /// <summary>Closes the opened copy of an entry (the next use reads it again).</summary>
+        public void Close(int entryId)
+        {
+            Refresh(entryId);
+        }
     }
 }

@@ -512,5 +512,32 @@ namespace Obnevio.WebAccess.Common.Util
         {
             return locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.ShortDate);
         }
+
+        /// <summary>
+        /// Converts a nice certonyx date string in the form "YYYY/MM/DD HH:mm:ss" (DD/MM/YYYY for an
+        /// Islamic calendar) to a DateTime, in the newer API's session locale.
+        /// </summary>
+        public static DateTime NiceStringToDateTime(String str, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            Calendar calendar = (locale as CultureInfo)?.Calendar;
+            if (calendar is HijriCalendar || calendar is UmAlQuraCalendar)
+            {
+                string[] dateAndTime = str.Split(' ');
+                string[] date = dateAndTime[0].Split('/');
+                string[] time = dateAndTime[1].Split(':');
+                return calendar.ToDateTime(Int32.Parse(date[2]), Int32.Parse(date[1]), Int32.Parse(date[0]),
+                    Int32.Parse(time[0]), Int32.Parse(time[1]), Int32.Parse(time[2]), 0);
+            }
+            DateTime result;
+            if (DateTime.TryParse(str, out result))
+                return result;
+            return DateTime.ParseExact(str, @"yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A date and time the web client sends in ISO 8601 form (such as "2024-03-14T10:05:00Z").</summary>
+        public static DateTime FromDateTimeServerFormat(string value)
+        {
+            return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        }
     }
 }

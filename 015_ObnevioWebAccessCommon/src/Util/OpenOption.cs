@@ -11,5 +11,6 @@ namespace Obnevio.WebAccess.Common.Util
         ReadOnly,
         /// <summary>Read afresh, replacing the copy opened before.</summary>
         DiscardCached = Default,
+        Refresh = Default,
     }
 }

@@ -9,5 +9,8 @@ namespace Obnevio.WebAccess.Common.Util
         FollowShortcut,
         ReturnShortcut,
         AllowShortcut,
+        /// <summary>The shortcut itself, not followed.</summary>
+        None = ReturnShortcut,
+        Follow = FollowShortcut,
     }
 }

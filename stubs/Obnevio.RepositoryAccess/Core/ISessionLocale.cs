@@ -3,10 +3,10 @@ using System;
 
 namespace Obnevio.RepositoryAccess
 {
-    public interface ISessionLocale
+    public partial interface ISessionLocale
     {
         Session Session { get; }
-        string ShortDatePattern { get; }
+        string ShortDatePattern { get; set; }
         string ShortTimePattern { get; }
         string FormatCustom(object value, string pattern);
         string Format(object value, LocaleFormat format);

@@ -15,7 +15,7 @@ namespace Obnevio.RepositoryAccess
 
         public Session Session { get { return m_session; } }
 
-        public string ShortDatePattern { get { return DateTimeFormat.ShortDatePattern; } }
+        public string ShortDatePattern { get { return DateTimeFormat.ShortDatePattern; } set { DateTimeFormat.ShortDatePattern = value; } }
 
         public string ShortTimePattern { get { return DateTimeFormat.ShortTimePattern; } }
 

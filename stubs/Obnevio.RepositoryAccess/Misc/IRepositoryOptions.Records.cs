@@ -1,8 +1,9 @@
-// Stand-in for the repository client SDK: reading an option that may not be set.
+// Stand-in for the repository client SDK: records management options, and reading an option that may not be set.
 namespace Obnevio.RepositoryAccess
 {
     public partial interface IRepositoryOptions
     {
         bool TryGetValue(string name, out string value);
+        bool TransferOrAccessionToNARA { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: reading an option that may not be set.
+// Stand-in for the repository client SDK: records management options, and reading an option that may not be set.
 namespace Obnevio.RepositoryAccess
 {
     public partial class RepositoryOptions
@@ -7,6 +7,16 @@ namespace Obnevio.RepositoryAccess
         {
             value = this[name];
             return value != null;
+        }
+
+        /// <summary>Whether transfers and accessions go to the national archives (option "TransferOrAccessionToNARA", "T" or "true").</summary>
+        public bool TransferOrAccessionToNARA
+        {
+            get
+            {
+                string value = this["TransferOrAccessionToNARA"];
+                return value == "T" || string.Equals(value, "true", System.StringComparison.OrdinalIgnoreCase);
+            }
         }
     }
 }

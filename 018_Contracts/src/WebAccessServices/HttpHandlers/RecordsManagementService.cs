@@ -14,6 +14,7 @@ using System.Web;
 using System.Web.SessionState;
 using Web.Util.Collections;
 using System.Web.Configuration;
+using Util = Obnevio.WebAccess.Common.Util;
 
 namespace WebAccessServices.HttpHandlers
 {
