@@ -48,6 +48,6 @@ namespace Obnevio.RepositoryAccess
         /// <summary>Whether the document is locked (checked out) beyond this session.</summary>
         public bool IsPersistentlyLocked { get { return IsCheckedOut; } }
 
-        public PersistentLock PersistentLock { get { return new PersistentLock(this); } }
+        public PersistentLock PersistentLock { get { return new PersistentLock(Session, Id); } }
     }
 }

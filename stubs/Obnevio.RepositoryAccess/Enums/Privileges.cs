@@ -51,5 +51,7 @@ namespace Obnevio.RepositoryAccess
         ManageRecord = RecordsManagement,
         RecordsManagementSecurityAdministration = RecordsManagement,
         ClassificationLevelsObjectTypeRights = ClassificationLevel,
+        ManageConnections = ConnectionAdmin,
+        ManageDatabase = ManageLocks,
     }
 }

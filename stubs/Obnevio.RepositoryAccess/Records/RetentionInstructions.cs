@@ -15,6 +15,7 @@ namespace Obnevio.RepositoryAccess.Records
         /// <summary>Everything is kept.</summary>
         RetainAllData = 3,
         EnableMetadataTracking = RetainAllData,
+        Transfer = RetainAllData,
         NotApplicable = 4,
     }
 }
