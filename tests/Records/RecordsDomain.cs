@@ -9,8 +9,8 @@ namespace Obnevio.Tests.Records
 {
     /// <summary>
     /// The web app's session signed in behind the licence check, with a record series "100 Contracts"
-    /// holding the record folder "Case A" (event-based cutoff "On case close", a schedule keeping the
-    /// folder 12 months after cutoff, then destroying it). Results come back as text.
+    /// holding the record folder "Case A" (event-based cutoff "On case close"; schedule "One year":
+    /// 12 months at home after cutoff, 24 months at "Archive", then destroyed). Results come back as text.
     /// </summary>
     public sealed class RecordsDomain : WebAccessDomain
     {
@@ -28,7 +28,10 @@ namespace Obnevio.Tests.Records
             CutoffCriterionInfo cutoff = new CutoffCriterionInfo(session) { Name = "On case close", RetentionType = RetentionType.Event };
             cutoff.AddEvent(EventId);
             cutoff.Save();
+            LocationInfo archive = new LocationInfo(session) { Name = "Archive", Address = "1 Vault Rd" };
+            archive.Save();
             DispositionScheduleInfo schedule = new DispositionScheduleInfo(session) { Name = "One year", RetentionMonths = 12 };
+            schedule.InsertTransfer(1, archive.Id, 24, RetentionInstructions.RetainAllData, "to the archive");
             schedule.SetFinalDisposition(DispositionType.Destroy, RetentionInstructions.Destroy);
             schedule.Save();
             SeriesId = Folder.CreateRecordSeries(Folder.GetRootFolder(session), "100 Contracts", "100", EntryNameOption.None, session);
@@ -94,6 +97,32 @@ namespace Obnevio.Tests.Records
         {
             RecordFolderProperties p = Props();
             return RecordManagementHelper.GetCutoffEligibilityDate(p).ToString("yyyy-MM-dd") + " " + RecordManagementHelper.GetFinalDispositionEligibilityDate(p).ToString("yyyy-MM-dd");
+        }
+    
+        /// <summary>What the record properties and file plan read (RMHelper.GetRMInfo) of the series and the folder.</summary>
+        public string Info()
+        {
+            WARepository repo = Repo;
+            RMInfo series = RMHelper.GetRMInfo(Folder.GetFolderInfo(SeriesId, repo.Session), false, repo);
+            RMInfo folder = RMHelper.GetRMInfo(Folder.GetFolderInfo(FolderId, repo.Session), true, repo);
+            return string.Join(" | ", new[]
+            {
+                series.IsSeries + " " + series.Code + " " + series.SeriesName,
+                folder.IsRecordFolder + " " + folder.CutoffName + " " + folder.CutoffDispositionType + " " + string.Join(",", folder.CutoffCriterionEvents),
+                folder.RetentionName + " " + folder.RetentionHoldDuration + " " + folder.FinalDispositionAction + " " + folder.DeleteMetadata,
+                string.Join(",", folder.RMTransfers.Select(t => t.RMLocation.Location + "/" + t.RMLocation.Address + "/" + t.Duration + "/" + t.RetentionInstruction)),
+                folder.IsFrozen + " " + string.Join(",", folder.FreezeInfo.Select(f => f.Reason)),
+            });
+        }
+
+        /// <summary>The transfers RecordManagementHelper lists for the folder: location, projected date, actual date; and the current one.</summary>
+        public string Transfers()
+        {
+            WARepository repo = Repo;
+            TransferLocation current;
+            var transfers = RecordManagementHelper.GetTransferLocations(Props(), repo, repo.SessionAdapter.GetSessionLocale(), out current);
+            return string.Join(",", transfers.Select(t => t.LocationName + " " + (t.ProjectedDate.HasValue ? t.ProjectedDate.Value.ToString("yyyy-MM-dd") : "-") + " " + t.Transferred))
+                + " current " + (current == null ? "-" : current.LocationName);
         }
     }
 }
