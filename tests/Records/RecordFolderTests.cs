@@ -64,5 +64,24 @@ namespace Obnevio.Tests.Records
                 Assert.EndsWith("| True Litigation", d.Info());
             }
         }
+    
+        [Fact]
+        public void RecordFollowsItsFolderCutoffAndWithItsOwnScheduleMakesTheFolderOfferDestruction()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                // A record without a criterion of its own lists no event dates: they are its folder's.
+                Assert.Equal("Active | folder: ACTIVE", d.RecordState());
+                Assert.Equal("ok", d.Do("event"));
+                Assert.Equal("ok", d.Do("cutoff"));
+                // The record is cut off with its folder and cannot be un-cut off on its own.
+                Assert.Equal("Cutoff | folder: CUTOFF", d.RecordState());
+
+                d.ScheduleRecordOnItsOwn();
+                Assert.Equal("EligibleForFinalDisposition destroy | folder: CUTOFF - SOME_RECORDS_ELIGIBLE_FOR_DESTRUCTION destroy", d.RecordState());
+            }
+        }
     }
 }

@@ -14,7 +14,7 @@ namespace Obnevio.Tests.Records
     /// </summary>
     public sealed class RecordsDomain : WebAccessDomain
     {
-        public int SeriesId, FolderId, EventId;
+        public int SeriesId, FolderId, EventId, RecordId;
 
         private WARepository Repo { get { return Repository(WebAccessSite<RecordsDomain>.Repository); } }
 
@@ -37,6 +37,9 @@ namespace Obnevio.Tests.Records
             SeriesId = Folder.CreateRecordSeries(Folder.GetRootFolder(session), "100 Contracts", "100", EntryNameOption.None, session);
             FolderInfo folder = new FolderInfo(session);
             folder.Create(Folder.GetRecordSeriesInfo(SeriesId, session), "Case A", EntryNameOption.None);
+            DocumentInfo contract = new DocumentInfo(session);
+            contract.Create(folder, "Contract", "DEFAULT", EntryNameOption.None);
+            RecordId = contract.Id;
             folder.SetRecordFolder();
             FolderId = folder.Id;
             RecordFolderProperties rfp = folder.GetRFProperties();
@@ -123,6 +126,37 @@ namespace Obnevio.Tests.Records
             var transfers = RecordManagementHelper.GetTransferLocations(Props(), repo, repo.SessionAdapter.GetSessionLocale(), out current);
             return string.Join(",", transfers.Select(t => t.LocationName + " " + (t.ProjectedDate.HasValue ? t.ProjectedDate.Value.ToString("yyyy-MM-dd") : "-") + " " + t.Transferred))
                 + " current " + (current == null ? "-" : current.LocationName);
+        }
+    
+        /// <summary>Gives the record a schedule of its own: destroyed at once after cutoff.</summary>
+        public void ScheduleRecordOnItsOwn()
+        {
+            ISession session = Repo.Session;
+            DispositionScheduleInfo schedule = new DispositionScheduleInfo(session) { Name = "At once" };
+            schedule.SetFinalDisposition(DispositionType.Destroy, RetentionInstructions.Destroy);
+            schedule.Save();
+            RecordProperties rp = ((DocumentInfo)Entry.GetEntryInfo(RecordId, session)).GetRecordProperties();
+            rp.DispositionScheduleId = schedule.Id;
+            rp.Save();
+        }
+
+        /// <summary>The record's status, event dates and allowed actions by RecordManagementHelper, then the folder's status text and destroy action.</summary>
+        public string RecordState()
+        {
+            WARepository repo = Repo;
+            RecordProperties rp = ((DocumentInfo)Entry.GetEntryInfo(RecordId, repo.Session)).GetRecordProperties();
+            var events = RecordManagementHelper.GetEventDates(rp, repo).Select(e => e.Name + "=" + (e.Date.HasValue ? e.Date.Value.ToString("yyyy-MM-dd") : "-"));
+            return string.Join(" ", new[]
+            {
+                RecordManagementHelper.GetStatus(rp).ToString(),
+                events.Any() ? string.Join(",", events) : null,
+                RecordManagementHelper.AllowUncutoff(rp, repo) ? "uncutoff" : null,
+                RecordManagementHelper.AllowModifyEventDates(rp, repo) ? "events" : null,
+                RecordManagementHelper.AllowDestroy(rp) ? "destroy" : null,
+                "| folder:",
+                RecordManagementHelper.GetStatusString(Props()),
+                RecordManagementHelper.AllowDestroy(Props()) ? "destroy" : null,
+            }.Where(x => x != null));
         }
     }
 }
