@@ -5,7 +5,9 @@ using System.Linq;
 using System.Reflection;
 using System.Xml;
 
+using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Records;
+using EventInfo = Obnevio.RepositoryAccess.Records.EventInfo;
 using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess.Common.Management
@@ -44,7 +46,7 @@ namespace Obnevio.WebAccess.Common.Management
                 webCutoff.ID = cutoff.Id;
                 webCutoff.Name = cutoff.Name;
                 webCutoff.Description = cutoff.Description;
-                webCutoff.Type = cutoff.RetentionType;
+                webCutoff.Type = (WebRetentionType)cutoff.RetentionType;
 
                 if (cutoff.RetentionType == RetentionType.Interval || cutoff.RetentionType == RetentionType.IntervalAndEvent)
                 {
@@ -93,7 +95,7 @@ namespace Obnevio.WebAccess.Common.Management
                     EntryLinkTypeInfo linkInfo = EntryLinkType.GetInfo(cutoff.TriggerLinkTypeId, m_repo.Session);
                     webCutoff.DocLink = linkInfo.SourceLabel + ":" + linkInfo.TargetLabel;
 
-                    webCutoff.LinkAction = cutoff.TriggerAction;
+                    webCutoff.LinkAction = (WebRetentionTriggerAction)cutoff.TriggerAction;
                     if (cutoff.TriggerAction == RetentionTriggerAction.TransferSpecifiedLocation)
                     {
                         LocationInfo location = Location.GetInfo(cutoff.TriggerLocationId, m_repo.Session);
@@ -141,15 +143,15 @@ namespace Obnevio.WebAccess.Common.Management
             webCutoff.Events = new WebEvent[0];
             // A null description is returned as an empty string.
             webCutoff.Description = cutoff.Description == null ? "" : cutoff.Description;
-            webCutoff.Type = cutoff.RetentionType;
+            webCutoff.Type = (WebRetentionType)cutoff.RetentionType;
 
 
-            if (cutoff.RetentionType == WebRetentionType.Interval || cutoff.RetentionType == WebRetentionType.IntervalAndEvent)
+            if ((WebRetentionType)cutoff.RetentionType == WebRetentionType.Interval || (WebRetentionType)cutoff.RetentionType == WebRetentionType.IntervalAndEvent)
             {
                 webCutoff.Interval = cutoff.Interval;
             }
 
-            if (cutoff.RetentionType == WebRetentionType.Time || cutoff.RetentionType == WebRetentionType.TimeAndEvent)
+            if ((WebRetentionType)cutoff.RetentionType == WebRetentionType.Time || (WebRetentionType)cutoff.RetentionType == WebRetentionType.TimeAndEvent)
             {
                 webCutoff.CycyleId = cutoff.CalendarCycleId;
             }
@@ -167,10 +169,10 @@ namespace Obnevio.WebAccess.Common.Management
                 webCutoff.IsTriggerWithAnyEvent = cutoff.IsEligibleByAnyEvent;
             }
 
-            if (cutoff.RetentionType == WebRetentionType.LinkedDisposition)
+            if ((WebRetentionType)cutoff.RetentionType == WebRetentionType.LinkedDisposition)
             {
                 webCutoff.TriggerLinkType = cutoff.TriggerLinkTypeId;                
-                webCutoff.LinkAction = cutoff.TriggerAction;                                             
+                webCutoff.LinkAction = (WebRetentionTriggerAction)cutoff.TriggerAction;                                             
                 webCutoff.TriggerLocation = cutoff.TriggerLocationId;                
             }
 
@@ -285,7 +287,7 @@ namespace Obnevio.WebAccess.Common.Management
             CutoffCriterionInfo cutoffInfo = CutoffCriterion.GetInfo(id, m_repo.Session);
             cutoffInfo.Name = webCutoff.Name;
             cutoffInfo.Description = webCutoff.Description ?? "";
-            cutoffInfo.RetentionType = webCutoff.Type;
+            cutoffInfo.RetentionType = (RetentionType)webCutoff.Type;
 
             if (webCutoff.Type == WebRetentionType.Interval || webCutoff.Type == WebRetentionType.IntervalAndEvent)
             {
@@ -316,7 +318,7 @@ namespace Obnevio.WebAccess.Common.Management
                     {
                         cutoffInfo.TriggerLinkTypeId = webCutoff.TriggerLinkType;
                     }
-                    cutoffInfo.TriggerAction = webCutoff.LinkAction;
+                    cutoffInfo.TriggerAction = (RetentionTriggerAction)webCutoff.LinkAction;
                     if (cutoffInfo.TriggerAction == RetentionTriggerAction.TransferSpecifiedLocation)
                     {
                         // A location is only stored for TransferSpecifiedLocation, and 0 or less
@@ -340,7 +342,7 @@ namespace Obnevio.WebAccess.Common.Management
             CutoffCriterionInfo cutoffInfo = new CutoffCriterionInfo(m_repo.Session);
             cutoffInfo.Name = webCutoff.Name;
             cutoffInfo.Description = webCutoff.Description ?? "";
-            cutoffInfo.RetentionType = webCutoff.Type;
+            cutoffInfo.RetentionType = (RetentionType)webCutoff.Type;
 
             if (webCutoff.Type == WebRetentionType.Interval || webCutoff.Type == WebRetentionType.IntervalAndEvent)
             {
@@ -367,7 +369,7 @@ namespace Obnevio.WebAccess.Common.Management
                     {
                         cutoffInfo.TriggerLinkTypeId = webCutoff.TriggerLinkType;
                     }
-                    cutoffInfo.TriggerAction = webCutoff.LinkAction;
+                    cutoffInfo.TriggerAction = (RetentionTriggerAction)webCutoff.LinkAction;
                     // Unlike EditCutoffById, a location is stored for any action other than
                     // DestroyAll or 0, as long as it is positive.
                     if (cutoffInfo.TriggerAction != RetentionTriggerAction.DestroyAll && cutoffInfo.TriggerAction != 0)

@@ -48,6 +48,9 @@ namespace Obnevio.RepositoryAccess
         ManageTemplatesAndFields = TemplateFieldAdmin,
         ManageClassifications = ClassificationLevel,
         ManageLinks = LinkAdmin,
+        ManageRecord = RecordsManagement,
+        RecordsManagementSecurityAdministration = RecordsManagement,
+        ClassificationLevelsObjectTypeRights = ClassificationLevel,
         ManageConnections = ConnectionAdmin,
         ManageDatabase = ManageLocks,
     }
