@@ -268,5 +268,75 @@ namespace Obnevio.WebAccess.Common
         {
             WebAccessSession.LogoutSession(sessionId, null);
         }
+
+        private static readonly ConcurrentDictionary<string, KeyValuePair<string, string>> s_sharedConnections =
+            new ConcurrentDictionary<string, KeyValuePair<string, string>>();
+
+        /// <summary>
+        /// Runs an action on the older API's connection of a repository. When the repository
+        /// reports the connection lost, the repository's connection is fetched anew (once, for
+        /// all requests waiting on it) and the action runs again.
+        /// </summary>
+        public static void RunActionWithReconnect(Repository repository, HttpContext context, Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (NoConnectionException ex)
+            {
+                Logger.LogInformationalException(ex);
+                repository.TryReconnect(repository.ClearCache);
+                action();
+            }
+        }
+
+        /// <summary>
+        /// A key by which another session (a WOPI client, a desktop tool) may join this session's
+        /// connection to the repository; the same key while the connection lasts.
+        /// </summary>
+        public string MakeAvailableForSharing(WARepository repo)
+        {
+            string connection = ((Session)repo.Session).SerializeToLFConnectionString();
+            foreach (KeyValuePair<string, KeyValuePair<string, string>> shared in s_sharedConnections)
+            {
+                if (shared.Value.Key == repo.Name && shared.Value.Value == connection)
+                    return shared.Key;
+            }
+            string key = Guid.NewGuid().ToString("N");
+            s_sharedConnections[key] = new KeyValuePair<string, string>(repo.Name, connection);
+            return key;
+        }
+
+        /// <summary>
+        /// Signs this session in to the repository on the connection another session made
+        /// available under the sharing key (for the user given, when one is given). False for an
+        /// unknown key or another user; the licence check runs as at sign-in.
+        /// </summary>
+        public bool ShareConnection(string repositoryName, string userName, string sharingKey, IRepositoryConfiguration config, bool verifyRepositoryNameMatch)
+        {
+            KeyValuePair<string, string> shared;
+            if (string.IsNullOrEmpty(sharingKey) || !s_sharedConnections.TryGetValue(sharingKey, out shared) || shared.Key != repositoryName)
+                return false;
+            Session session;
+            try
+            {
+                session = Session.CreateFromSerializedLFConnectionString(shared.Value);
+            }
+            catch (NoConnectionException)
+            {
+                s_sharedConnections.TryRemove(sharingKey, out shared);
+                return false;
+            }
+            if (!string.IsNullOrEmpty(userName) && !string.Equals(userName, session.UserName, StringComparison.OrdinalIgnoreCase))
+                return false;
+            License.GetLicense().CheckConnection(session.Repository);
+            WARepository repo = GetRepositoryByName(repositoryName, verifyRepositoryNameMatch);
+            repo.Session = session;
+            m_waSession.CurrentTrusteeSID = session.UserIdentity.Value;
+            WebAccessSessionInfo.GetCachedSessionInfo(m_waSession.SessionID).LoggedInRepository = repo.Name;
+            m_repositories[repo.Name] = repo;
+            return true;
+        }
     }
 }

@@ -471,5 +471,10 @@ namespace Obnevio.WebAccess.Common
             return GetIconPathFromEntry(entryid, database, Server, Session, large, enforced, useLFIcon, null);
         }
 
+        /// <summary>Records the visit in the user's recent documents or folders (RecentEntries).</summary>
+        public static void RecordRecentEntry(WARepository repo, Obnevio.RepositoryAccess.EntryInfo entry, RecentOpenType openType)
+        {
+            RecentEntries.RecordRecentEntry(repo, entry, openType);
+        }
     }
 }

@@ -22,7 +22,7 @@ namespace Obnevio.WebAccess.Common
             {
                 // In Full mode, DisableGoogleMaps turns maps off outright, and a configured
                 // JavaScript key turns them on regardless of stored attributes.
-                if (OperationMode.Mode == OperationMode.Modes.Full)
+                if (OperationMode.Mode == Mode.OnPremise)
                 {
                     string cfgGoogleMapsJavaScriptAPIKey = ConfigurationManager.AppSettings["GoogleMapsJavaScriptAPIKey"];
                     bool cfgDisableGoogleMaps = StringUtil.GetBooleanValue(ConfigurationManager.AppSettings["DisableGoogleMaps"], false);
@@ -57,7 +57,7 @@ namespace Obnevio.WebAccess.Common
 		{
             get
             {
-                if (OperationMode.Mode == OperationMode.Modes.Full)
+                if (OperationMode.Mode == Mode.OnPremise)
                 {
                     string cfgGoogleMapsJavaScriptAPIKey = ConfigurationManager.AppSettings["GoogleMapsJavaScriptAPIKey"];
                     bool cfgDisableGoogleMaps = StringUtil.GetBooleanValue(ConfigurationManager.AppSettings["DisableGoogleMaps"], false);
@@ -95,7 +95,7 @@ namespace Obnevio.WebAccess.Common
 		{
             get
             {
-                if (OperationMode.Mode == OperationMode.Modes.Full)
+                if (OperationMode.Mode == Mode.OnPremise)
                 {
                     string cfgGoogleMapsJavaScriptAPIKey = ConfigurationManager.AppSettings["GoogleMapsJavaScriptAPIKey"];
                     bool cfgDisableGoogleMaps = StringUtil.GetBooleanValue(ConfigurationManager.AppSettings["DisableGoogleMaps"], false);
@@ -126,7 +126,7 @@ namespace Obnevio.WebAccess.Common
         {
             get
             {
-                if (OperationMode.Mode == OperationMode.Modes.Full)
+                if (OperationMode.Mode == Mode.OnPremise)
                 {
                     // Same precedence as the JavaScript key, but with its own app setting, so one
                     // key can be overridden without the other.

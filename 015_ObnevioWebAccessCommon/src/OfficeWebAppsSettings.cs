@@ -82,7 +82,7 @@ namespace Obnevio.WebAccess.Common
             // Init pushes all four settings into discovery so the action URL reflects the current
             // stored values.
             Init();
-            return WopiDiscovery.GetActionUrl(extension, wopiAction);
+            return WopiDiscovery.GetActionUrl(extension, wopiAction, null);
         }
 
         /// <summary>

@@ -203,5 +203,9 @@ namespace Obnevio.WebAccess.Common
             }
             return StringTable.GetString(onlinePathID) + relativePath;
         }
+
+        public IOfficeWebAppsSettings OfficeWebAppsSettings { get { return new OfficeWebAppsSettings(Section("OfficeWebAppsSettings")); } }
+        public ILfWopiServerSettings LfWopiServerSettings { get { return new LfWopiServerSettings(Section("LfWopiServerSettings")); } }
+        public IMapIntegrationSettings MapSettings { get { return new MapIntegrationSettings(Section("MapIntegrationSettings")); } }
     }
 }

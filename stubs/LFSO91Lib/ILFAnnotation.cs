@@ -5,7 +5,7 @@ namespace LFSO91Lib
     {
         Annotation_Type Type { get; }
         string Comment { get; set; }
-        object CreatorName { get; }
+        string CreatorName { get; }
         object Created { get; }
         System.DateTime LastModified { get; }
         bool IsPrivate { get; set; }
@@ -15,6 +15,6 @@ namespace LFSO91Lib
         LFCollection GetAnnotationTrustees();
         void RemoveTrustee(object p0);
         void AddTrustee(object p0);
-        object ID { get; }
+        int ID { get; }
     }
 }

@@ -79,9 +79,31 @@ namespace LFSO91Lib
         public Lock_Type LockType { get; set; }
         public LFVolume Volume { get; set; }
         public string OwnerName { get; set; }
+        /// <summary>The annotations of a type on the document's pages that the user may see, page by page.</summary>
         public LFAnnotationListing GetAllAnnotations(Annotation_Type p0)
         {
-            throw new System.NotSupportedException("LFDocument.GetAllAnnotations is not kept by the repository store stand-in.");
+            var listing = new LFAnnotationListing();
+            foreach (LFPage page in Pages)
+            {
+                for (int i = 1; i <= page.get_AnnotationCount(p0); i++)
+                {
+                    StoredAnnotation a = (StoredAnnotation)page.get_Annotation(p0, i);
+                    string text = a.Get("Text", "");
+                    listing.Rows.Add(new System.Collections.Generic.Dictionary<Annotation_Column, object>
+                    {
+                        { Annotation_Column.ANNCOL_PAGE_NUMBER, page.PageNum },
+                        { Annotation_Column.ANNCOL_ID, a.ID },
+                        { Annotation_Column.ANNCOL_CREATOR_NAME, a.CreatorName },
+                        { Annotation_Column.ANNCOL_PROTECTED, a.Protected },
+                        { Annotation_Column.ANNCOL_LAST_MODIFIED_TIME, a.LastModified },
+                        { Annotation_Column.ANNCOL_ANN_TEXT, a.Comment },
+                        { Annotation_Column.ANNCOL_CALLOUT_TEXT, text },
+                        { Annotation_Column.ANNCOL_ATTACHMENT_NAME, a.Get("Filename", "") },
+                        { Annotation_Column.ANNCOL_STICKY_NOTE_COLOR, a.GetInt("Color", 0) },
+                    });
+                }
+            }
+            return listing;
         }
         public int ElectFileSize
         {

@@ -45,19 +45,10 @@ namespace LFSO91Lib
         {
             get { return new LFPageText(this); }
         }
-        public int get_AnnotationCount(Annotation_Type p0)
-        {
-            throw new System.NotSupportedException("LFPage.get_AnnotationCount is not kept by the repository store stand-in.");
-        }
-        public ILFLinkedAnnotation get_Annotation(Annotation_Type p0, int p1)
-        {
-            throw new System.NotSupportedException("LFPage.get_Annotation is not kept by the repository store stand-in.");
-        }
         public void LoadPageParts(LFPagePartLoadParams p0)
         {
             throw new System.NotSupportedException("LFPage.LoadPageParts is not kept by the repository store stand-in.");
         }
-        public LFImage Image { get; set; }
         public int ImageSize
         {
             get { return ReadImage().Length; }
@@ -66,31 +57,11 @@ namespace LFSO91Lib
         {
             get { return System.Text.Encoding.UTF8.GetByteCount(ReadText()); }
         }
-        public ILFAnnotation GetAnnotationByID(int p0)
-        {
-            throw new System.NotSupportedException("LFPage.GetAnnotationByID is not kept by the repository store stand-in.");
-        }
         public LFDatabase Database
         {
             get { return m_document.Database; }
         }
         public bool SubstituteTextAnnotationsTokens { get; set; }
-        public void Update()
-        {
-            throw new System.NotSupportedException("LFPage.Update is not kept by the repository store stand-in.");
-        }
-        public void RemoveAnnotation(ILFAnnotation p0)
-        {
-            throw new System.NotSupportedException("LFPage.RemoveAnnotation is not kept by the repository store stand-in.");
-        }
-        public ILFAnnotation AddAnnotation(Annotation_Type p0)
-        {
-            throw new System.NotSupportedException("LFPage.AddAnnotation is not kept by the repository store stand-in.");
-        }
-        public bool HasAnnotations()
-        {
-            throw new System.NotSupportedException("LFPage.HasAnnotations is not kept by the repository store stand-in.");
-        }
         public LFDocument Document
         {
             get { return m_document; }

@@ -7,7 +7,13 @@ namespace LFSO91Lib
         public int Bottom { get; set; }
         public int Left { get; set; }
         public int Right { get; set; }
-        public int Height { get; set; }
-        public int Width { get; set; }
+        public int Height
+        {
+            get { return Bottom - Top; }
+        }
+        public int Width
+        {
+            get { return Right - Left; }
+        }
     }
 }

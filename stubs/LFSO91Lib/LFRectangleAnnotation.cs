@@ -1,36 +1,45 @@
-// Stand-in for the repository's older COM API (LFSO91Lib): the LFRectangleAnnotation object with the members that 015 calls
+// Stand-in for the repository's older COM API (LFSO91Lib): a rectangle or ellipse on a page, kept in the store's annotation record
+using Obnevio.RepositoryAccess.Store;
+
 namespace LFSO91Lib
 {
-    public partial class LFRectangleAnnotation : ILFRectangleAnnotation
+    public class LFRectangleAnnotation : StoredAnnotation, ILFRectangleAnnotation
     {
-        public Box_Style BoxStyle { get; set; }
-        public int Opacity { get; set; }
-        public uint FillColor { get; set; }
-        public uint LineColor { get; set; }
-        public Line_Style LineStyle { get; set; }
-        public int Thickness { get; set; }
-        public LFRectangle Rectangle { get; set; }
-        public Annotation_Type Type { get; set; }
-        public string Comment { get; set; }
-        public object CreatorName { get; set; }
-        public object Created { get; set; }
-        public System.DateTime LastModified { get; set; }
-        public bool IsPrivate { get; set; }
-        public bool Protected { get; set; }
-        public int ZOrder { get; set; }
-        public Annot_Access_Type AccessType { get; set; }
-        public LFCollection GetAnnotationTrustees()
+        internal LFRectangleAnnotation(LFPage page, AnnotationRecord record) : base(page, record) { }
+
+        public Box_Style BoxStyle
         {
-            throw new System.NotSupportedException("LFRectangleAnnotation.GetAnnotationTrustees is not kept by the repository store stand-in.");
+            get { return (Box_Style)GetInt("BoxStyle", (int)Box_Style.BOXSTYLE_RECTANGLE); }
+            set { Set("BoxStyle", value); }
         }
-        public void RemoveTrustee(object p0)
+        public int Opacity
         {
-            throw new System.NotSupportedException("LFRectangleAnnotation.RemoveTrustee is not kept by the repository store stand-in.");
+            get { return GetInt("Opacity", 100); }
+            set { Set("Opacity", value); }
         }
-        public void AddTrustee(object p0)
+        public uint FillColor
         {
-            throw new System.NotSupportedException("LFRectangleAnnotation.AddTrustee is not kept by the repository store stand-in.");
+            get { return GetColor("FillColor", 0xFFFFFF); }
+            set { Set("FillColor", value); }
         }
-        public object ID { get; set; }
+        public uint LineColor
+        {
+            get { return GetColor("LineColor", 0); }
+            set { Set("LineColor", value); }
+        }
+        public Line_Style LineStyle
+        {
+            get { return (Line_Style)GetInt("LineStyle", 0); }
+            set { Set("LineStyle", value); }
+        }
+        public int Thickness
+        {
+            get { return GetInt("Thickness", 1); }
+            set { Set("Thickness", value); }
+        }
+        public LFRectangle Rectangle
+        {
+            get { return FirstRectangle; }
+        }
     }
 }

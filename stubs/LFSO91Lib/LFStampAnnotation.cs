@@ -1,38 +1,64 @@
-// Stand-in for the repository's older COM API (LFSO91Lib): the LFStampAnnotation object with the members that 015 calls
+// Stand-in for the repository's older COM API (LFSO91Lib): a stamp placed on a page, kept in the store's annotation record
+using Obnevio.RepositoryAccess.Store;
+
 namespace LFSO91Lib
 {
-    public partial class LFStampAnnotation : ILFStampAnnotation
+    public class LFStampAnnotation : StoredAnnotation, ILFStampAnnotation
     {
-        public int StampID { get; set; }
-        public bool IsPublic { get; set; }
-        public uint Color { get; set; }
-        public bool IsCommon { get; set; }
-        public int Opacity { get; set; }
-        public Rotation_Amount Rotation { get; set; }
-        public LFRectangle Rectangle { get; set; }
-        public byte[] Data { get; set; }
-        public LFCommonStamp Stamp { get; set; }
-        public Annotation_Type Type { get; set; }
-        public string Comment { get; set; }
-        public object CreatorName { get; set; }
-        public object Created { get; set; }
-        public System.DateTime LastModified { get; set; }
-        public bool IsPrivate { get; set; }
-        public bool Protected { get; set; }
-        public int ZOrder { get; set; }
-        public Annot_Access_Type AccessType { get; set; }
-        public LFCollection GetAnnotationTrustees()
+        internal LFStampAnnotation(LFPage page, AnnotationRecord record) : base(page, record) { }
+
+        public int StampID
         {
-            throw new System.NotSupportedException("LFStampAnnotation.GetAnnotationTrustees is not kept by the repository store stand-in.");
+            get { return GetInt("StampID", 0); }
         }
-        public void RemoveTrustee(object p0)
+        public bool IsPublic
         {
-            throw new System.NotSupportedException("LFStampAnnotation.RemoveTrustee is not kept by the repository store stand-in.");
+            get { return Get("IsPublic", "True") == "True"; }
         }
-        public void AddTrustee(object p0)
+        public bool IsCommon
         {
-            throw new System.NotSupportedException("LFStampAnnotation.AddTrustee is not kept by the repository store stand-in.");
+            get { return Get("IsCommon", "False") == "True"; }
         }
-        public object ID { get; set; }
+        public uint Color
+        {
+            get { return GetColor("Color", 0); }
+            set { Set("Color", value); }
+        }
+        public int Opacity
+        {
+            get { return GetInt("Opacity", 100); }
+            set { Set("Opacity", value); }
+        }
+        public Rotation_Amount Rotation
+        {
+            get { return (Rotation_Amount)GetInt("Rotation", 0); }
+            set { Set("Rotation", value); }
+        }
+        public LFRectangle Rectangle
+        {
+            get { return FirstRectangle; }
+        }
+        /// <summary>The stamp's image (a stamp of the repository's lists, or an image of its own).</summary>
+        public byte[] Data
+        {
+            get { return Record.Data; }
+            set
+            {
+                Record.Data = value;
+                Set("IsCommon", false);
+            }
+        }
+        /// <summary>Places a stamp of the repository's public or personal lists: its id and image.</summary>
+        public LFCommonStamp Stamp
+        {
+            get { return null; }
+            set
+            {
+                Set("StampID", value.ID);
+                Set("IsPublic", value.IsPublic);
+                Set("IsCommon", true);
+                Record.Data = value.Image;
+            }
+        }
     }
 }

@@ -4,6 +4,6 @@ namespace LFSO91Lib
     public partial class LFWord
     {
         public string Text { get; set; }
-        public object TrailingDelimiters { get; set; }
+        public string TrailingDelimiters { get; set; }
     }
 }

@@ -4,7 +4,6 @@ using System.Text;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.LfConstants;
 
 namespace Obnevio.WebAccess.Common.Controls
 {

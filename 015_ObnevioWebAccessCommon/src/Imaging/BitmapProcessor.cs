@@ -1,5 +1,4 @@
 using Obnevio.Imaging;
-using Obnevio.DocumentViewerCommon;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -133,7 +132,7 @@ namespace Obnevio.WebAccess.Common.Imaging
 		 */
 		public void LoadBitmapRectFromPath(WebAccessSession waSession, string path, int documentID)
 		{
-			using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+			using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, System.IO.FileShare.Read))
 			{
 				BinaryReader br = new BinaryReader(fs);
 				// The reads follow the BMP file layout: a 14-byte file header, then the 4-byte

@@ -6,7 +6,6 @@ using System.Drawing.Imaging;
 using Obnevio.WebAccess.Common.Util;
 using System.Drawing;
 using System.Text;
-using Obnevio.WebAccess.Common.Authentication;
 using System.Security.Principal;
 using System.IO;
 

@@ -92,6 +92,24 @@ namespace Obnevio.WebAccess.Common.Imaging
       m_image = new LfiCroppedBitmap(m_image, cropRect1);
     }
 
+    /// <summary>
+    /// Loads the image from encoded data (its first frame).
+    /// </summary>
+    /// <param name="stream">The image file's data.</param>
+    public void LoadBitmapFromStream(Stream stream)
+    {
+      m_image = new Obnevio.Imaging.LfiWriteableBitmap(stream);
+    }
+
+    /// <summary>
+    /// The loaded image's size in pixels.
+    /// </summary>
+    public void GetImageDimensions(out int width, out int height)
+    {
+      width = m_image.PixelWidth;
+      height = m_image.PixelHeight;
+    }
+
     private void CalculateImageProperties(int width, int height)
     { 
     }

@@ -89,7 +89,7 @@ namespace Obnevio.WebAccess.Common.Imaging
       }
       catch (Exception e)
       {
-        Obnevio.WebAccess.Common.Util.Logger.LogMessage(Obnevio.WebAccess.Common.Util.Logger.LogLevel.Debug, e.Message);
+        Logger.LogMessage(Logger.LogLevel.Debug, e.Message);
         m_data = new byte[0];
         return ar;
       }

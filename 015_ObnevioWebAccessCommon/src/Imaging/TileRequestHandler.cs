@@ -5,11 +5,9 @@ using System.Text;
 using System.Web;
 using System.Web.SessionState;
 using LFSO91Lib;
-using Obnevio.WebAccess.Common.Thumbnails;
 using Obnevio.WebAccess.Resources;
 using Web.Util;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Thumbnails;
 
 using DocumentProcessor91;
 

@@ -4,7 +4,6 @@ using System.Web.SessionState;
 using Obnevio.WebAccess.Common.Streaming;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.RepositoryAccess;
-using WebStats = Obnevio.WebAccess.Common.Metrics.WebStats;
 
 namespace Obnevio.WebAccess.Common.Media
 {

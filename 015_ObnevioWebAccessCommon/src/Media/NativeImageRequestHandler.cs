@@ -9,7 +9,6 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Audit;
-using WebStats = Obnevio.WebAccess.Common.Metrics.WebStats;
 using System.Drawing;
 using System.IO;
 using System.Drawing.Imaging;

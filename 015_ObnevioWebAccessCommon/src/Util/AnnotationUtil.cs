@@ -418,7 +418,7 @@ namespace Obnevio.WebAccess.Common.Util
             user.Update();
         }
 
-        public static void RegisterChildChange(OpenEntries opendocs, string db, int docID, string annStringID, string property, string strVal)
+        public static void RegisterChildChange(LFOpenEntries opendocs, string db, int docID, string annStringID, string property, string strVal)
         {
             object val = null;
             // Empty strings are stored unchanged. MovePoint values are "dx;dy" strings. Flags are
@@ -514,7 +514,7 @@ namespace Obnevio.WebAccess.Common.Util
             {
                 lock (sess.OpenEntries)
                 {
-                    OpenEntries opendocs = session.OpenEntries;
+                    LFOpenEntries opendocs = session.OpenEntries;
                     IDictionary<string, object> changes = opendocs.GetChanges(repo, docID);
                     List<string> sStringList = new List<string>();
 
@@ -593,7 +593,7 @@ namespace Obnevio.WebAccess.Common.Util
             {
                 lock (sess.OpenEntries)
                 {
-                    OpenEntries opendocs = session.OpenEntries;
+                    LFOpenEntries opendocs = session.OpenEntries;
                     IDictionary<string, object> changes = opendocs.GetChanges(repo, origDocID);
                     List<string> sStringList = new List<string>();
 

@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using LFSO91Lib;
 using Obnevio.RepositoryAccess;
 
@@ -50,6 +51,39 @@ namespace Obnevio.WebAccess.Common.Util
         public ILFEntry OpenEntry(string repositoryName, int entryId, OpenOption option, ShortcutOption shortcutOption)
         {
             return GetEntry(repositoryName, entryId, option, shortcutOption);
+        }
+
+        private readonly ConcurrentDictionary<string, IDictionary<string, object>> m_changes = new ConcurrentDictionary<string, IDictionary<string, object>>(System.StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// The changes not saved yet to the parts of a document (its annotations), by part key
+        /// ("page_annotation id"), each a set of property values; empty when there are none.
+        /// </summary>
+        public IDictionary<string, object> GetChanges(string repositoryName, int entryId)
+        {
+            return m_changes.GetOrAdd(repositoryName + "/" + entryId, unused => new Dictionary<string, object>());
+        }
+
+        /// <summary>The pending property values of one part of a document, or null when it has none.</summary>
+        public IDictionary<string, object> GetChildChanges(string repositoryName, int entryId, string childId)
+        {
+            object changes;
+            return GetChanges(repositoryName, entryId).TryGetValue(childId, out changes) ? (IDictionary<string, object>)changes : null;
+        }
+
+        /// <summary>Keeps a new value of one property of a part of a document until the document's changes are saved.</summary>
+        public void RegisterChildChange(string repositoryName, int entryId, string childId, string property, object value)
+        {
+            IDictionary<string, object> changes = GetChanges(repositoryName, entryId);
+            lock (changes)
+            {
+                object child;
+                if (!changes.TryGetValue(childId, out child))
+                {
+                    changes[childId] = child = new Dictionary<string, object>();
+                }
+                ((IDictionary<string, object>)child)[property] = value;
+            }
         }
     }
 }

@@ -7,7 +7,6 @@ using System.Web.Script.Serialization;
 using Obnevio.Integration.Wopi;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common.Util;
-using Web.Common;
 using Web.Util.Cloud;
 
 namespace Obnevio.WebAccess.Common.Wopi
@@ -153,7 +152,7 @@ namespace Obnevio.WebAccess.Common.Wopi
         {
             // In app mode the claims account's feature flags are loaded before the setting is
             // read.
-            if (OperationMode.Mode == OperationModes.App)
+            if (OperationMode.Mode == Mode.Cloud)
             { 
                 var claims = ClaimsReader.GetCurrentClaims();
                 var flags = FeatureFlagsManager.GetFeatureFlags(claims.AccountId);      // this will enable the flags
@@ -188,7 +187,7 @@ namespace Obnevio.WebAccess.Common.Wopi
                     return string.Empty;
                 }
                 return WopiUrl.GetWopiClientUrl(context, new WopiUtil(connMgr, waRepository),
-                    repository, docId, version, extension, wopiAction, new WopiSessionContext {  ReadOnly = readOnly });
+                    repository, docId, version, extension, wopiAction, new WopiSessionContext {  ReadOnly = readOnly }, System.Threading.Thread.CurrentThread.CurrentUICulture.IetfLanguageTag);
             }
             else
             {
@@ -207,7 +206,7 @@ namespace Obnevio.WebAccess.Common.Wopi
         public static string GetHostEditUrl(HttpContext context, string repositoryName, int docId, string extension)
         {
             // Outside app mode there is no host edit URL, so the result is empty.
-            if (OperationMode.Mode != OperationModes.App) return string.Empty;
+            if (OperationMode.Mode != Mode.Cloud) return string.Empty;
 
             WopiHostUrl urlProvider = new WopiHostUrl();
             return urlProvider.GetHostEditUrl(context, repositoryName, docId, extension);

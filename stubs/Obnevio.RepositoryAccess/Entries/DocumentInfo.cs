@@ -216,6 +216,7 @@ namespace Obnevio.RepositoryAccess
                     throw new ObnevioRepositoryException("The document is checked out by " + Entries.AccountName(data, e.LockOwnerSid) + ".", 14);
                 e.LockOwnerSid = Session.GetAccount(data).Sid;
                 e.LockToken = Guid.NewGuid().ToString("N");
+                e.LockTime = DateTime.UtcNow;
             });
             Refresh();
         }

@@ -61,7 +61,7 @@ namespace Obnevio.RepositoryAccess
         }
 
         /// <summary>Reads the entry again from the store.</summary>
-        internal void Refresh()
+        public void Refresh()
         {
             Load(m_session.Store.Read(data => Entries.Get(data, Record.Id)));
         }

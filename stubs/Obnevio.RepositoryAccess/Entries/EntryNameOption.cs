@@ -4,6 +4,7 @@ namespace Obnevio.RepositoryAccess
     public enum EntryNameOption
     {
         None = 0,
+        Fail = None,
         AutoRename = 1,
         UniqueRename = 2,
     }

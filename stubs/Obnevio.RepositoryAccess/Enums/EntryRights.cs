@@ -11,6 +11,7 @@ namespace Obnevio.RepositoryAccess
         Rea = 2,
         READ = Rea,
         MCn = 4,
+        Modify = MCn,
         ADa = 8,
         Del = 16,
         Delete = Del,

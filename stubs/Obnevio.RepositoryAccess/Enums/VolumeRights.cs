@@ -10,6 +10,7 @@ namespace Obnevio.RepositoryAccess
         Read = 1,
         Write = 2,
         Add = 4,
+        AddDocuments = Add,
         CreateElectronicDocuments = 8,
     }
 }

@@ -7,7 +7,7 @@ namespace Obnevio.RepositoryAccess
     [Serializable]
     public partial class AccessDeniedException : ObnevioRepositoryException
     {
-        public AccessDeniedException(string message) : base(message, 5) { }
+        public AccessDeniedException(string message) : base(message, 9013) { }
 
         protected AccessDeniedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

@@ -5,7 +5,7 @@ using System.Runtime.Serialization;
 namespace Obnevio.RepositoryAccess
 {
     [Serializable]
-    public partial class NotConnectedException : ObnevioRepositoryException
+    public partial class NotConnectedException : NoConnectionException
     {
         public NotConnectedException(string message) : base(message, 2) { }
 

@@ -24,6 +24,8 @@ namespace Obnevio.RepositoryAccess.Store
         public bool IsVersioned;
         public string LockOwnerSid;
         public string LockToken;
+        public DateTime LockTime;
+        public string LockComment;
         /// <summary>Field values by field name; a multi-value field holds several values.</summary>
         public Dictionary<string, List<object>> Fields = new Dictionary<string, List<object>>();
         public List<int> Tags = new List<int>();

@@ -281,7 +281,7 @@ namespace Obnevio.Integration.Wopi
             {
                 BaseFileName = fileName,
                 BreadcrumbDocName = fileName,
-                DisablePrint = !repository.SessionAdapter.HasAnyFeatureRights(Obnevio.WebAccess.Common.Util.OperationMode.Mode == Obnevio.WebAccess.Common.Util.OperationMode.SL5 ? WebAccessFeatureRights.StreamDoc : WebAccessFeatureRights.MLQDownload),
+                DisablePrint = !repository.SessionAdapter.HasAnyFeatureRights(FeatureRights.Print),
                 EditNotificationPostMessage = true,
                 FileExtension = "." + fileExtension,
                 HostEditUrl = readOnlyMode || repository.SessionAdapter.IsReadOnly || version >0 ? string.Empty : GetHostEditUrl(context, wopiUtil, repositoryName, document.Id, fileExtension, ietfLanguageTag),
@@ -290,7 +290,7 @@ namespace Obnevio.Integration.Wopi
                 OwnerId = repositoryName,
                 PostMessageOrigin = WopiUrl.GetWopiServerBaseUrl(request, repositoryName),
                 ReadOnly = readOnlyMode || repository.SessionAdapter.IsReadOnly || version > 0,
-                RestrictedWebViewOnly = !(repository.SessionAdapter.HasAnyFeatureRights(WebAccessFeatureRights.ViewDoc)),
+                RestrictedWebViewOnly = !(repository.SessionAdapter.HasAnyFeatureRights(FeatureRights.Export)),
                 Size = Convert.ToInt32(fileSize),
                 SupportsGetLock = !readOnlyMode,
                 SupportsLocks = !readOnlyMode,

@@ -153,7 +153,7 @@ namespace Obnevio.Integration.Wopi
 
             if (string.Equals(request.RequestType, "GET", StringComparison.OrdinalIgnoreCase))
             {
-              WopiFileOperation op = HasContents ? WopiFileOperation.GET : WopiFileOperation.CHECK;
+              WopiFileOperation op = HasContents ? WopiFileOperation.GetFile : WopiFileOperation.CheckFileInfo;
               WopiFileApi.Process(context, wopiUtil, docId, version, op);
             }
             else
@@ -193,7 +193,7 @@ namespace Obnevio.Integration.Wopi
           {
             if (string.Equals(request.RequestType, "GET", StringComparison.OrdinalIgnoreCase))
             {
-              WopiFileOperation op = HasContents ? WopiFileOperation.GET : WopiFileOperation.CHECK;
+              WopiFileOperation op = HasContents ? WopiFileOperation.GetFile : WopiFileOperation.CheckFileInfo;
               WopiFileApi.Process(context, wopiUtil, fileToken, op);
             }
           }

@@ -203,7 +203,7 @@ namespace Obnevio.Integration.Wopi
                 List<int> idsToClearLock = new List<int>();
                 // The user-info key "[OWAS]Userinfo" also matches this prefix. Its suffix fails
                 // int.TryParse, so it is skipped.
-                foreach (KeyValuePair<string, string> kv in Trustee.GetAttributes(repository.SessionAdapter.UserIdentity, LOCK_ATTRIBUTE_PREFIX, repository.Session))
+                foreach (KeyValuePair<string, string> kv in Obnevio.RepositoryAccess.Trustee.GetAttributes(repository.SessionAdapter.UserIdentity, LOCK_ATTRIBUTE_PREFIX, repository.Session))
                 {
                     try
                     {

@@ -175,7 +175,7 @@ namespace Obnevio.Integration.Wopi
             // in the same folder.
             string newPath = path.Substring(0, path.Length - sourceDocument.Name.Length) + name;
 
-            WARepository repo = wopiUtil.Connection.GetRepository();
+            Obnevio.WebAccess.Common.WARepository repo = wopiUtil.Connection.GetRepository();
             EntryInfo otherEntryInfo = Entry.TryGetEntryInfo(newPath, repo.Session);
 
             int newDocId;

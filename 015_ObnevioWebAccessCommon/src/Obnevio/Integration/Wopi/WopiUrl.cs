@@ -96,7 +96,7 @@ namespace Obnevio.Integration.Wopi
       string extension = wopiOutputFileInfo.Extension;
 
       // Read-write file tokens are always opened with the View action.
-      string action = WopiDiscovery.GetActionUrl(extension, WopiAction.View);
+      string action = WopiDiscovery.GetActionUrl(extension, WopiAction.View, null);
       if (string.IsNullOrEmpty(action))
       {
         return string.Empty;

@@ -1,0 +1,12 @@
+// Stand-in for the repository server's database: the records the document viewer adds (page annotations, WOPI access tokens).
+using System.Collections.Generic;
+
+namespace Obnevio.RepositoryAccess.Store
+{
+    internal partial class StoreData
+    {
+        public int NextAnnotationId = 1;
+        public List<AnnotationRecord> Annotations = new List<AnnotationRecord>();
+        public List<WopiTokenRecord> WopiTokens = new List<WopiTokenRecord>();
+    }
+}

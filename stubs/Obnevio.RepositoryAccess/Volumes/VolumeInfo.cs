@@ -1,0 +1,25 @@
+// Stand-in for the repository client SDK: a volume (where document contents are kept). The store has one, DEFAULT, without volume rights of its own or checksums.
+namespace Obnevio.RepositoryAccess
+{
+    public class VolumeInfo
+    {
+        internal const string DefaultName = "DEFAULT";
+        internal const int DefaultId = 1;
+        readonly Session m_session;
+
+        internal VolumeInfo(Session session)
+        {
+            m_session = session;
+        }
+
+        public int Id { get { return DefaultId; } }
+        public string Name { get { return DefaultName; } }
+        public bool IsDataChecksummed { get { return false; } }
+
+        /// <summary>The store keeps no volume rights: a connected session has all of them.</summary>
+        public VolumeRights GetEffectiveRights()
+        {
+            return m_session.IsConnected ? VolumeRights.Read | VolumeRights.Write | VolumeRights.Add | VolumeRights.CreateElectronicDocuments : VolumeRights.None;
+        }
+    }
+}
