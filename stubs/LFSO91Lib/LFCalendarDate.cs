@@ -9,9 +9,10 @@ namespace LFSO91Lib
         public object DayOfMonth { get; set; }
         public object Month { get; set; }
         public object Year { get; set; }
+        /// <summary>The date and time (Gregorian).</summary>
         public System.DateTime GetOADate()
         {
-            throw new System.NotSupportedException("LFCalendarDate.GetOADate is not kept by the repository store stand-in.");
+            return new System.DateTime(System.Convert.ToInt32(Year), System.Convert.ToInt32(Month), System.Convert.ToInt32(DayOfMonth), Hour, Minute, Second);
         }
     }
 }

@@ -55,8 +55,16 @@ namespace LFSO91Lib
         {
             return ((int)Session.FeatureRights & (int)p0) == (int)p0;
         }
-        public LFLocale Locale { get; set; }
-        public LFTrustee Trustee { get; set; }
+        /// <summary>The session's locale (its culture; the Gregorian calendar).</summary>
+        public LFLocale Locale
+        {
+            get { return new LFLocale { Culture = Session.Locale, Name = Session.Locale.Name, CalendarType = "gregorian" }; }
+        }
+        /// <summary>The connection's user as a trustee of the repository.</summary>
+        public LFTrustee Trustee
+        {
+            get { return LFTrustee.Of(Session, Session.UserSid.Value); }
+        }
         /// <summary>Makes this connection a second handle on the other connection's session.</summary>
         public void Clone(LFConnection p0)
         {

@@ -129,9 +129,10 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFDatabase.GetVolumeByID is not kept by the repository store stand-in.");
         }
+        /// <summary>The account or group with that SID (Everyone: S-1-1-0).</summary>
         public ILFSecurableTrustee GetTrusteeBySID(string p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTrusteeBySID is not kept by the repository store stand-in.");
+            return LFTrustee.Of(Session, p0);
         }
         public LFCommonStamp GetPersonalStampByID(object p0)
         {
@@ -175,9 +176,13 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFDatabase.LookupDomainAccount is not kept by the repository store stand-in.");
         }
+        /// <summary>The account or group with that name.</summary>
         public object GetTrusteeByName(string p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTrusteeByName is not kept by the repository store stand-in.");
+            string sid = Session.Store.Read(data => System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Select(System.Linq.Enumerable.Where(data.Accounts, a => string.Equals(a.Name, p0, System.StringComparison.OrdinalIgnoreCase)), a => a.Sid)));
+            if (sid == null)
+                throw new Obnevio.RepositoryAccess.ObjectNotFoundException("Trustee " + p0 + " not found.");
+            return LFTrustee.Of(Session, sid);
         }
         public LFCollection GetAllClassificationLevels()
         {

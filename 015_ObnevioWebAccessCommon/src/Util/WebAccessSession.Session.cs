@@ -48,6 +48,10 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>The web app session kept in a session state, made on first use.</summary>
         public static WebAccessSession GetSessionObject(HttpSessionState session)
         {
+            if (session == null)
+            {
+                return GetSessionObject();
+            }
             lock (session.SyncRoot)
             {
                 WebAccessSession waSession = session[SessionStateKey] as WebAccessSession;

@@ -37,6 +37,13 @@ namespace Obnevio.Tests.Imaging
         /// <summary>Runs a handler (plain or asynchronous) on the request, with HttpContext.Current set as during a request.</summary>
         public static HandlerRequest Run(IHttpHandler handler, HttpSessionState session, string method, string url, Dictionary<string, string> headers = null, byte[] body = null)
         {
+            // The web configuration that System.Web reads during a request is that of an application
+            // at the domain's folder (as for a site at "/").
+            if (AppDomain.CurrentDomain.GetData(".appPath") == null)
+            {
+                AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+                AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            }
             HandlerRequest worker = new HandlerRequest(method, url, headers, body);
             HttpContext context = new HttpContext(worker);
             IHttpSessionState container = (IHttpSessionState)typeof(HttpSessionState)
@@ -66,6 +73,29 @@ namespace Obnevio.Tests.Imaging
                 HttpContext.Current = previous;
             }
             return worker;
+        }
+
+        /// <summary>Runs code of the web app as during a GET request of the session (HttpContext.Current set).</summary>
+        public static T InRequest<T>(HttpSessionState session, Func<T> code)
+        {
+            T result = default(T);
+            Exception failure = null;
+            Run(new DelegateHandler(() =>
+            {
+                try { result = code(); }
+                catch (Exception ex) { failure = ex; }
+            }), session, "GET", "http://localhost/");
+            if (failure != null)
+                throw new InvalidOperationException(failure.GetType().Name + ": " + failure.Message, failure);
+            return result;
+        }
+
+        private sealed class DelegateHandler : IHttpHandler
+        {
+            private readonly Action m_code;
+            public DelegateHandler(Action code) { m_code = code; }
+            public bool IsReusable { get { return false; } }
+            public void ProcessRequest(HttpContext context) { m_code(); }
         }
 
         public override string GetUriPath() { return m_url.AbsolutePath; }

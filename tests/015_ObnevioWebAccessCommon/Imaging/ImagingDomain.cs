@@ -6,6 +6,8 @@ using System.IO;
 using System.Web;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common.Util;
+using LFSO91Lib;
 
 namespace Obnevio.Tests.Imaging
 {
@@ -68,6 +70,52 @@ namespace Obnevio.Tests.Imaging
             string contentType;
             response.ResponseHeaders.TryGetValue("Content-Type", out contentType);
             return response.Status + " " + contentType + " " + Describe(response.Body);
+        }
+
+        /// <summary>
+        /// Adds an annotation to a page as the viewer does: its properties registered as pending
+        /// changes of the session ("page_ann_n" for a new one), then the page's changes saved.
+        /// </summary>
+        public void AddAnnotation(int docId, int pageNum, string tempId, params string[] properties)
+        {
+            WebAccessSession waSession = WebAccessSession.GetSessionObject(Session);
+            string childId = pageNum + "_" + tempId;
+            for (int i = 0; i < properties.Length; i += 2)
+                AnnotationUtil.RegisterChildChange(waSession.OpenEntries, WebAccessSite<ImagingDomain>.Repository, docId, childId, properties[i], properties[i + 1]);
+            AnnotationUtil.SaveAnnotationChanges(WebAccessSite<ImagingDomain>.Repository, docId, pageNum, waSession);
+        }
+
+        /// <summary>AddAnnotation, as "saved" or the exception's type and message.</summary>
+        public string TryAddAnnotation(int docId, int pageNum, string id, params string[] properties)
+        {
+            try
+            {
+                AddAnnotation(docId, pageNum, id, properties);
+                return "saved";
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        /// <summary>The keys ("page_annotation id") of the document's annotation changes not saved yet.</summary>
+        public string[] PendingAnnotationChanges(int docId)
+        {
+            return new List<string>(WebAccessSession.GetSessionObject(Session).OpenEntries.GetChanges(WebAccessSite<ImagingDomain>.Repository, docId).Keys).ToArray();
+        }
+
+        /// <summary>The annotations of a type on a page as the viewer lists them: "id creator type comment" and the kind's values.</summary>
+        public string[] Annotations(int docId, int pageNum, Annotation_Type type)
+        {
+            WebAccessSession waSession = WebAccessSession.GetSessionObject(Session);
+            Obnevio.WebAccess.Common.Repository repo = waSession.ConnectionManager.GetRepositoryByNameEx(WebAccessSite<ImagingDomain>.Repository);
+            LFPage page = waSession.GetPages(WebAccessSite<ImagingDomain>.Repository, docId)[pageNum];
+            var list = HandlerRequest.InRequest(Session, () => AnnotationUtil.LoadAnnotationType(repo, type, page, new System.Collections.ArrayList(), repo.Conn.UserName, false));
+            var result = new List<string>();
+            foreach (AnnotationInfo a in list)
+                result.Add(a.ID + " " + a.CreatorName + " " + a.Type + " " + a.Comment + " " + Newtonsoft.Json.JsonConvert.SerializeObject(a.MoreInfo));
+            return result.ToArray();
         }
 
         private static string Describe(byte[] body)

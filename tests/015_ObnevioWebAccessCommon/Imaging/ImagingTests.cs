@@ -38,5 +38,35 @@ namespace Obnevio.Tests.Imaging
                     "Thumbnail.aspx?repoName=" + Repo + "&documentId=" + doc + "&pageNum=3&versionNum=0"));
             }
         }
+        [Fact]
+        public void AnnotationAddedToAPageIsReadBackWithItsValues()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.AddDocument("Scan", 2, 850, 1100, 100);
+                site.Site.AddAnnotation(doc, 2, "ann_1", "Create", ((int)LFSO91Lib.Annotation_Type.RECTANGLEANN).ToString(),
+                    "Top", "100", "Left", "50", "Bottom", "300", "Right", "400", "LineColor", "255", "Comment", "Signed copy");
+                string[] rects = site.Site.Annotations(doc, 2, LFSO91Lib.Annotation_Type.RECTANGLEANN);
+                Assert.Equal(new[] { "1 admin " + (int)LFSO91Lib.Annotation_Type.RECTANGLEANN + " Signed copy {\"BoxStyle\":1,\"FillColor\":16777215,\"LineColor\":255," +
+                    "\"LineStyle\":0,\"Thickness\":1,\"Opacity\":100,\"Rectangle\":{\"Top\":100,\"Bottom\":300,\"Left\":50,\"Right\":400}}" }, rects);
+
+                // A later change of the saved annotation (its id now) replaces the value; Remove deletes it.
+                site.Site.AddAnnotation(doc, 2, "1", "Comment", "Void");
+                Assert.Contains(" Void {", site.Site.Annotations(doc, 2, LFSO91Lib.Annotation_Type.RECTANGLEANN)[0]);
+                site.Site.AddAnnotation(doc, 2, "1", "Remove", "1");
+                Assert.Empty(site.Site.Annotations(doc, 2, LFSO91Lib.Annotation_Type.RECTANGLEANN));
+            }
+        }
+
+        [Fact]
+        public void ChangesOfAnAnnotationThePageDoesNotHaveFailTheSaveAndStayPending()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.AddDocument("Scan", 1, 850, 1100, 100);
+                Assert.Equal("Exception: APPLYANNOTATIONCHANGES_PROMPT_ANNOTATION_NOT_FOUND", site.Site.TryAddAnnotation(doc, 1, "42", "Comment", "Lost"));
+                Assert.Equal(new[] { "1_42" }, site.Site.PendingAnnotationChanges(doc));
+            }
+        }
     }
 }
