@@ -90,6 +90,15 @@ namespace Obnevio.Tests.Imaging
             return result;
         }
 
+        /// <summary>A handler running code on the request's context.</summary>
+        public sealed class Handler : IHttpHandler
+        {
+            private readonly Action<HttpContext> m_code;
+            public Handler(Action<HttpContext> code) { m_code = code; }
+            public bool IsReusable { get { return false; } }
+            public void ProcessRequest(HttpContext context) { m_code(context); }
+        }
+
         private sealed class DelegateHandler : IHttpHandler
         {
             private readonly Action m_code;
@@ -102,15 +111,20 @@ namespace Obnevio.Tests.Imaging
         public override string GetQueryString() { return m_url.Query.TrimStart('?'); }
         public override string GetRawUrl() { return m_url.PathAndQuery; }
         public override string GetHttpVerbName() { return m_method; }
-        public override string GetHttpVersion() { return "HTTP/1.1"; }
+        public override string GetHttpVersion() { return "HTTP/1.0"; }
         public override string GetRemoteAddress() { return "127.0.0.1"; }
         public override int GetRemotePort() { return 50000; }
         public override string GetLocalAddress() { return "127.0.0.1"; }
         public override int GetLocalPort() { return m_url.Port; }
         public override string GetServerName() { return m_url.Host; }
         public override string GetAppPath() { return "/"; }
-        public override string GetAppPathTranslated() { return AppDomain.CurrentDomain.BaseDirectory; }
+        public override string GetAppPathTranslated() { return (string)AppDomain.CurrentDomain.GetData(".appPath"); }
         public override string GetFilePath() { return m_url.AbsolutePath; }
+        public override string GetFilePathTranslated() { return MapPath(m_url.AbsolutePath); }
+        public override string MapPath(string virtualPath)
+        {
+            return System.IO.Path.Combine((string)AppDomain.CurrentDomain.GetData(".appPath"), (virtualPath ?? "").TrimStart('/').Replace('/', System.IO.Path.DirectorySeparatorChar));
+        }
         public override bool IsClientConnected() { return true; }
         public override string GetKnownRequestHeader(int index)
         {

@@ -14,7 +14,39 @@ namespace Obnevio.Tests.Imaging
     /// <summary>The document viewer's side of a signed-in browser session: documents made in the repository, and requests to the viewer's handlers.</summary>
     public sealed class ImagingDomain : WebAccessDomain
     {
-        /// <summary>Gives the web app's settings a temp folder (page images are cached there) under its install folder, and reads them again.</summary>
+        /// <summary>A document in the root folder holding an electronic file; its id.</summary>
+        public int AddElectronicDocument(string name, byte[] content, string mimeType)
+        {
+            Session session = (Session)Repository(WebAccessSite<ImagingDomain>.Repository).Session;
+            DocumentInfo doc = new DocumentInfo(session);
+            doc.Create(Folder.GetFolderInfo(1, session), name, "DEFAULT", EntryNameOption.None);
+            using (Stream s = doc.WriteEdoc(mimeType, content.Length))
+                s.Write(content, 0, content.Length);
+            return doc.Id;
+        }
+
+        /// <summary>
+        /// A WOPI file operation (CheckFileInfo, GetFile) on a document, as the WOPI host runs it
+        /// for a request whose access token and proof it accepted: "status", the X-WOPI-ItemVersion
+        /// header when sent, and the body.
+        /// </summary>
+        public string Wopi(int docId, int version, string operation)
+        {
+            Obnevio.WebAccess.Common.WARepository repo = Repository(WebAccessSite<ImagingDomain>.Repository);
+            var wopiUtil = new Obnevio.WebAccess.Common.Wopi.WopiUtil(Obnevio.WebAccess.Common.ConnectionManager.GetConnectionManager(Session), repo);
+            var op = (Obnevio.Integration.Wopi.WopiFileOperation)Enum.Parse(typeof(Obnevio.Integration.Wopi.WopiFileOperation), operation);
+            HandlerRequest response = HandlerRequest.Run(new HandlerRequest.Handler(context =>
+                Obnevio.Integration.Wopi.WopiFileApi.Process(context, wopiUtil, docId, version, op)),
+                Session, "GET", "http://localhost/wopi/files/r_Repo_" + docId + "_" + version);
+            string itemVersion;
+            response.ResponseHeaders.TryGetValue("X-WOPI-ItemVersion", out itemVersion);
+            return response.Status + (itemVersion == null ? "" : " " + itemVersion) + " " + response.Text;
+        }
+
+        /// <summary>
+        /// Gives the web app's settings a temp folder (page images are cached there) under its
+        /// install folder, reads them again, and makes the install folder the site's folder.
+        /// </summary>
         public void UseTempFolder(string installPath)
         {
             string path = Path.Combine(installPath, "Config", "WebAccessConfig.xml");
@@ -24,6 +56,10 @@ namespace Obnevio.Tests.Imaging
             config.DocumentElement.SetAttribute("CachePath", Path.Combine(installPath, "cache"));
             config.Save(path);
             Obnevio.WebAccess.Common.Configuration.SetConfiguration(new Obnevio.WebAccess.Common.WAConfiguration(installPath));
+            // During a request System.Web reads the site's web.config (its appSettings).
+            File.WriteAllText(Path.Combine(installPath, "web.config"), "<configuration><appSettings><add key=\"CatalystMode\" value=\"false\" /></appSettings></configuration>");
+            AppDomain.CurrentDomain.SetData(".appPath", installPath + Path.DirectorySeparatorChar);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
         }
 
         /// <summary>A document in the root folder with pages of the size and resolution given (a black frame on white) and their text; its id.</summary>

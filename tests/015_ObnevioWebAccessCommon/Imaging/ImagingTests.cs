@@ -68,5 +68,24 @@ namespace Obnevio.Tests.Imaging
                 Assert.Equal(new[] { "1_42" }, site.Site.PendingAnnotationChanges(doc));
             }
         }
+
+        [Fact]
+        public void WopiClientGetsTheFileInfoAndContentsOfADocument()
+        {
+            using (var site = SignedInSite())
+            {
+                byte[] content = System.Text.Encoding.UTF8.GetBytes("Quarterly figures");
+                int doc = site.Site.AddElectronicDocument("Figures", content, "application/vnd.openxmlformats-officedocument.wordprocessingml.document");
+                string info = site.Site.Wopi(doc, 0, "CheckFileInfo");
+                Assert.StartsWith("200 {", info);
+                var fileInfo = Newtonsoft.Json.Linq.JObject.Parse(info.Substring(4));
+                Assert.Equal("Figures.docx", (string)fileInfo["BaseFileName"]);
+                Assert.Equal(content.Length, (int)fileInfo["Size"]);
+                Assert.Equal("admin", (string)fileInfo["UserFriendlyName"]);
+                Assert.True((bool)fileInfo["UserCanWrite"]);
+                // GetFile sends the contents with the version CheckFileInfo reported.
+                Assert.Equal("200 " + fileInfo["Version"] + " Quarterly figures", site.Site.Wopi(doc, 0, "GetFile"));
+            }
+        }
     }
 }
