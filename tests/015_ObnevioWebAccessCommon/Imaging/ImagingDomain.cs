@@ -43,6 +43,45 @@ namespace Obnevio.Tests.Imaging
             return response.Status + (itemVersion == null ? "" : " " + itemVersion) + " " + response.Text;
         }
 
+        /// <summary>Names the Office Online (WOPI client) server in the web app's settings and runs the discovery as the web app does at start.</summary>
+        public void UseWopiClient(string installPath, string baseUrl)
+        {
+            string path = Path.Combine(installPath, "Config", "WebAccessConfig.xml");
+            System.Xml.XmlDocument config = new System.Xml.XmlDocument();
+            config.Load(path);
+            System.Xml.XmlElement settings = config.CreateElement("OfficeWebAppsSettings");
+            settings.SetAttribute("BaseUrl", baseUrl);
+            settings.SetAttribute("Enabled", "true");
+            config.DocumentElement.AppendChild(settings);
+            config.Save(path);
+            Obnevio.WebAccess.Common.Configuration.SetConfiguration(new Obnevio.WebAccess.Common.WAConfiguration(installPath));
+            Obnevio.WebAccess.Common.Wopi.WopiHelper.Initialize();
+            // The discovery runs in the background once the settings are read (here by asking
+            // whether docx has an Office viewer); until it is done no file type has one.
+            Obnevio.WebAccess.Common.Wopi.WopiHelper.IsSupported("docx");
+            DateTime until = DateTime.UtcNow.AddSeconds(30);
+            while (Obnevio.Integration.Wopi.WopiDiscovery.GetActionUrl("docx", Obnevio.Integration.Wopi.WopiAction.View, null) == null && DateTime.UtcNow < until)
+                System.Threading.Thread.Sleep(100);
+        }
+
+        /// <summary>The address the viewer opens a document at in the WOPI client (with WOPISrc and access_token).</summary>
+        public string WopiClientUrl(int docId, string extension)
+        {
+            return HandlerRequest.InRequest(Session, () => Obnevio.WebAccess.Common.Wopi.WopiHelper.GetWopiClientUrl(HttpContext.Current,
+                WebAccessSite<ImagingDomain>.Repository, docId, 0, extension, Obnevio.Integration.Wopi.WopiAction.View, false));
+        }
+
+        /// <summary>A request of the WOPI client to the web app's WOPI handler (a session of its own): "status body".</summary>
+        public string WopiClientRequest(string url, Dictionary<string, string> headers)
+        {
+            var container = new System.Web.SessionState.HttpSessionStateContainer("wopi-client", new System.Web.SessionState.SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false);
+            HttpContext holder = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(holder, container);
+            HandlerRequest response = HandlerRequest.Run(new Obnevio.WebAccess.Common.Wopi.WopiHandler(), holder.Session, "GET", url, headers);
+            return response.Status + " " + response.Text;
+        }
+
         /// <summary>
         /// Gives the web app's settings a temp folder (page images are cached there) under its
         /// install folder, reads them again, and makes the install folder the site's folder.

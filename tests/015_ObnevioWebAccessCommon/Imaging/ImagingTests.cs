@@ -87,5 +87,26 @@ namespace Obnevio.Tests.Imaging
                 Assert.Equal("200 " + fileInfo["Version"] + " Quarterly figures", site.Site.Wopi(doc, 0, "GetFile"));
             }
         }
+
+        [Fact]
+        public void WopiClientRequestSignedWithItsProofKeyReachesTheAccessTokenWhereTheLicenceRefuses()
+        {
+            using (var client = new WopiClient())
+            using (var site = SignedInSite())
+            {
+                site.Site.UseWopiClient(site.Install, client.BaseUrl);
+                int doc = site.Site.AddElectronicDocument("Figures", new byte[] { 1, 2, 3 }, "application/vnd.openxmlformats-officedocument.wordprocessingml.document");
+                string clientUrl = site.Site.WopiClientUrl(doc, "docx");
+                Assert.StartsWith(client.BaseUrl + "/wv/wordviewerframe.aspx?WOPISrc=", clientUrl);
+                var query = System.Web.HttpUtility.ParseQueryString(new System.Uri(clientUrl).Query);
+                string wopiUrl = query["WOPISrc"] + "?access_token=" + System.Uri.EscapeDataString(query["access_token"]);
+                Assert.EndsWith("/wopi/files/r_Repo_" + doc + "_0?access_token=" + System.Uri.EscapeDataString(query["access_token"]), wopiUrl);
+
+                // Signed by another key: refused at the proof, before the access token is looked at.
+                Assert.Equal("500 ", site.Site.WopiClientRequest(wopiUrl, client.ProofHeaders(wopiUrl, query["access_token"], false)));
+                // Signed by the client: the access token joins the shared connection, which the licence refuses.
+                Assert.Equal("500 LICENSE_READER_EXCEPTION", site.Site.WopiClientRequest(wopiUrl, client.ProofHeaders(wopiUrl, query["access_token"], true)));
+            }
+        }
     }
 }
