@@ -14,6 +14,13 @@ namespace Obnevio.Tests.Imaging
     /// <summary>The document viewer's side of a signed-in browser session: documents made in the repository, and requests to the viewer's handlers.</summary>
     public sealed class ImagingDomain : WebAccessDomain
     {
+        /// <summary>Ends the web app's background work as its shutdown does (the folder change subscription threads), so the domain can be unloaded.</summary>
+        public void Stop()
+        {
+            Obnevio.WebAccess.Common.FolderChangeNotifier.SubscriptionQueue.Exit();
+            System.Threading.Thread.Sleep(300);
+        }
+
         /// <summary>A document in the root folder holding an electronic file; its id.</summary>
         public int AddElectronicDocument(string name, byte[] content, string mimeType)
         {

@@ -8,12 +8,26 @@ namespace Obnevio.Tests.Imaging
     {
         private const string Repo = WebAccessSite<ImagingDomain>.Repository;
 
-        private static WebAccessSite<ImagingDomain> SignedInSite()
+        private static SignedIn SignedInSite()
         {
-            var site = new WebAccessSite<ImagingDomain>();
+            var site = new SignedIn();
             site.Site.UseTempFolder(site.Install);
             site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<ImagingDomain>.Password);
             return site;
+        }
+
+        /// <summary>The site signed in behind the licence; its web app is stopped as at shutdown before its domain goes.</summary>
+        private sealed class SignedIn : System.IDisposable
+        {
+            private readonly WebAccessSite<ImagingDomain> m_site = new WebAccessSite<ImagingDomain>();
+            public ImagingDomain Site { get { return m_site.Site; } }
+            public string Install { get { return m_site.Install; } }
+
+            public void Dispose()
+            {
+                m_site.Site.Stop();
+                m_site.Dispose();
+            }
         }
 
         [Fact]
