@@ -201,7 +201,7 @@ namespace Obnevio.WebAccess.Common
             }
         }
 
-        public TrusteeType TrusteeType { get { return Trustee.TrusteeType; } }
+        public Obnevio.RepositoryAccess.TrusteeType TrusteeType { get { return Trustee.TrusteeType; } }
 
         public bool IsUser { get { return Trustee.IsUser; } }
 
@@ -416,7 +416,7 @@ namespace Obnevio.WebAccess.Common
         /// </summary>
         public static List<TrusteeListItem> SearchLFDSTrusteeByString(bool searchUsers, bool searchGroups, string searchString, bool startsWith)
         {
-            CallTracer.TraceMethod();
+            CallTracer.GetCallTracer().TraceMethod();
 
             List<TrusteeListItem> results = new List<TrusteeListItem>();
 
@@ -469,7 +469,7 @@ namespace Obnevio.WebAccess.Common
 
                                 // The account name fills both name fields of the item, even when a
                                 // display name exists.
-                                if (!removeFromResults) { results.Add(new TrusteeListItem(lfdsU.Name, lfdsU.Name, lfdsU.SIDString, TrusteeType.ObnevioAccount, true)); }
+                                if (!removeFromResults) { results.Add(new TrusteeListItem(lfdsU.Name, lfdsU.Name, lfdsU.SIDString, Obnevio.RepositoryAccess.TrusteeType.ObnevioAccount, true)); }
                             }
                         }
                     }
@@ -502,7 +502,7 @@ namespace Obnevio.WebAccess.Common
                                 }
                             }
 
-                            if (!removeFromResults) { results.Add(new TrusteeListItem(lfdsG.Name, lfdsG.Name, lfdsG.SIDString, TrusteeType.ObnevioAccount, false)); }
+                            if (!removeFromResults) { results.Add(new TrusteeListItem(lfdsG.Name, lfdsG.Name, lfdsG.SIDString, Obnevio.RepositoryAccess.TrusteeType.ObnevioAccount, false)); }
                         }
                     }
                 }

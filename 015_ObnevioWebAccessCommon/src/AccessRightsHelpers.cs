@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using LFSO91Lib;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.ApplicationResource;
 
 namespace Obnevio.WebAccess.Common
 {
     /// <summary>
     /// Method container for retrieving values and required information about Access Rights (both Entry and System).
     /// </summary>
-    public class AccessRightsHelpers
+    public partial class AccessRightsHelpers
     {
 
         // make this a singleton

@@ -268,5 +268,12 @@ namespace Obnevio.WebAccess.Common
         {
             WebAccessSession.LogoutSession(sessionId, null);
         }
+
+        /// <summary>The repository the session (or, with null, the current request's session) signed in to last.</summary>
+        public static WARepository GetLoggedInRepositoryHelper(HttpSessionState session)
+        {
+            WebAccessSession waSession = session == null ? WebAccessSession.GetSessionObject() : WebAccessSession.GetSessionObject(session);
+            return waSession.ConnectionManager.GetLoggedInRepository();
+        }
     }
 }

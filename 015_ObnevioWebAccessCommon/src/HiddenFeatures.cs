@@ -33,5 +33,7 @@ namespace Obnevio.WebAccess.Common
         public bool HideVolumes { get { return Hides("Volumes"); } }
         public bool HideOCR { get { return Hides("OCR"); } }
         public bool HideBusinessProcesses { get { return Hides("BusinessProcesses"); } }
+        public bool HideSignatures { get { return Hides("Signatures"); } }
+        public bool HideFolderFilters { get { return Hides("FolderFilters"); } }
     }
 }

@@ -12,6 +12,8 @@ namespace Obnevio.WebAccess.Common
     public string Name;
     public bool IsUser;
     public string Profile;
+    // the SID the repository gives the account, once looked up
+    public string SID;
 
     public LFLDAPListEntry()
     {

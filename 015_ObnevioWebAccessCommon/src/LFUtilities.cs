@@ -50,6 +50,19 @@ namespace Obnevio.WebAccess.Common
             description = tag.Description;
             isSecure = tag.IsSecure;
         }
+        public TagDefinition(Obnevio.RepositoryAccess.TagInfo tag)
+        {
+            id = tag.Id;
+            name = tag.Name;
+            description = tag.Description;
+            isSecure = tag.IsSecure;
+        }
+        public TagDefinition(Obnevio.RepositoryAccess.AssignedTag tag)
+        {
+            id = tag.TagId;
+            name = tag.TagName;
+            isSecure = tag.IsSecure;
+        }
     }
 
     public class LinkDefinition

@@ -399,6 +399,13 @@ namespace Obnevio.WebAccess.Common
             }
         }
 
+        // the directory service named in the licence, whose accounts the trustee pickers offer
+        public string LFDSOrganization { get { return m_licenseObj.LFDSOrganization; } }
+        public string LicenseServer { get { return m_licenseObj.LicenseServer; } }
+        public string LFDSRealm { get { return m_licenseObj.LFDSRealm; } }
+        public string LFDSServiceUserName { get { return m_licenseObj.LFDSServiceUserName; } }
+        public string LFDSServiceUserPassword { get { return m_licenseObj.LFDSServiceUserPassword; } }
+
         public static License GetLicense()
         {
             if (s_lic == null)

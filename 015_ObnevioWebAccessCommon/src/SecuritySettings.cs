@@ -7,7 +7,7 @@ namespace Obnevio.WebAccess.Common
     /// Wraps the security section. Flags are stored as "1" or "0", and any other value reads as
     /// false.
     /// </summary>
-    public class SecuritySettings : ConfigNode
+    public class SecuritySettings : ConfigNode, ISecuritySettings
     {
         public SecuritySettings(XPathNavigator node)
             : base(node)
@@ -36,6 +36,24 @@ namespace Obnevio.WebAccess.Common
             {
                 SetAttribute("AllowRemoteAccess", value ? "1" : "0");
             }
+        }
+
+        public Boolean ExposeObnevioServer
+        {
+            get { return GetAttribute("ExposeObnevioServer") == "1"; }
+            set { SetAttribute("ExposeObnevioServer", value ? "1" : "0"); }
+        }
+
+        public Boolean UseRepositoryIdleDisconnect
+        {
+            get { return GetAttribute("UseRepositoryIdleDisconnect") == "1"; }
+            set { SetAttribute("UseRepositoryIdleDisconnect", value ? "1" : "0"); }
+        }
+
+        public Boolean ShowRepositoryPicker
+        {
+            get { return GetAttribute("ShowRepositoryPicker") == "1"; }
+            set { SetAttribute("ShowRepositoryPicker", value ? "1" : "0"); }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using Obnevio.WebAccess.Resources;
 using System.Text.RegularExpressions;
+using Obnevio.RepositoryAccess;
 
 namespace Obnevio.WebAccess.Common
 {
@@ -19,10 +20,15 @@ namespace Obnevio.WebAccess.Common
         public readonly string TrusteeID;
 
         /// <summary>
+        /// The trustee's SID in string form; null for items made without one.
+        /// </summary>
+        public readonly string SID;
+
+        /// <summary>
         /// Gets the trustee type.
         /// </summary>
         /// <value>The trustee type.</value>
-        public readonly TrusteeListItemType TrusteeType;
+        public readonly Obnevio.RepositoryAccess.TrusteeType TrusteeType;
 
         /// <summary>
         /// Whether this trustee is an user or not.
@@ -62,7 +68,7 @@ namespace Obnevio.WebAccess.Common
             // The ID is deliberately taken from the display name, not inTrusteeID; the inTrusteeID
             // argument is never stored.
             this.TrusteeID = inDisplayName; // Passing the display name cause display name is the only thing that can sort of uniquely identify the trustees in the repo
-            this.TrusteeType = inTrusteeType;
+            this.TrusteeType = inTrusteeType == TrusteeListItemType.DOMAIN_TRUSTEE ? Obnevio.RepositoryAccess.TrusteeType.WindowsAccount : inTrusteeType == TrusteeListItemType.LDAP_TRUSTEE ? Obnevio.RepositoryAccess.TrusteeType.LdapAccount : inIsUser ? Obnevio.RepositoryAccess.TrusteeType.LocalUser : Obnevio.RepositoryAccess.TrusteeType.LocalGroup;
             this.IsUser = inIsUser;
             this.IsDisabled = inIsDisabled;
         }
@@ -77,7 +83,8 @@ namespace Obnevio.WebAccess.Common
             // be told apart in the list, e.g. "Pat Lee (plee)".
             this.DisplayName = String.Format("{0} ({1})", inADListEntry.DisplayName, inADListEntry.LoginName);
             this.TrusteeID = inADListEntry.TrusteeID;
-            this.TrusteeType = TrusteeListItemType.DOMAIN_TRUSTEE;
+            this.SID = inADListEntry.SID?.Value;
+            this.TrusteeType = Obnevio.RepositoryAccess.TrusteeType.WindowsAccount;
             this.IsUser = inADListEntry.isUser;
             this.IsDisabled = inADListEntry.isDisabled;
         }
@@ -87,7 +94,8 @@ namespace Obnevio.WebAccess.Common
             this.DisplayName = String.Format("{0} ({1})", inLDAPEntry.Name, inLDAPEntry.DistinguishedName);
             // The distinguished name is used both as the ID and inside the display name.
             this.TrusteeID = inLDAPEntry.DistinguishedName;
-            this.TrusteeType = TrusteeListItemType.LDAP_TRUSTEE;
+            this.SID = inLDAPEntry.SID;
+            this.TrusteeType = Obnevio.RepositoryAccess.TrusteeType.LdapAccount;
             // IsDisabled is never assigned here, so it keeps the field default of false.
             this.IsUser = inLDAPEntry.IsUser;
             // LDAP entry will never be disabled (we get to decide this)
@@ -102,12 +110,81 @@ namespace Obnevio.WebAccess.Common
             this.DisplayName = inLFTrustee.Name;
             // The repository trustee name serves as both display text and ID.
             this.TrusteeID = inLFTrustee.Name; // Yes, there are cases where the trustee ID are different from the repository one. We pass the name because it is the second most unique thing we have for a trustee
-            this.TrusteeType = TrusteeListItemType.LF_TRUSTEE;
+            this.TrusteeType = inLFTrustee.IsUser ? Obnevio.RepositoryAccess.TrusteeType.LocalUser : Obnevio.RepositoryAccess.TrusteeType.LocalGroup;
             this.IsUser = inLFTrustee.IsUser;
             // LF Trustee will never be disabled (the authenticator doesn't support that)
             this.IsDisabled = false;
         }
 
+
+        public TrusteeListItem(string inDisplayName, string inTrusteeID, string inSID, Obnevio.RepositoryAccess.TrusteeType inTrusteeType, bool inIsUser)
+        {
+            this.DisplayName = inDisplayName;
+            this.TrusteeID = inTrusteeID;
+            this.SID = inSID;
+            this.TrusteeType = inTrusteeType;
+            this.IsUser = inIsUser;
+        }
+
+        public TrusteeListItem(TrusteeListItem inItem)
+        {
+            this.DisplayName = inItem.DisplayName;
+            this.TrusteeID = inItem.TrusteeID;
+            this.SID = inItem.SID;
+            this.TrusteeType = inItem.TrusteeType;
+            this.IsUser = inItem.IsUser;
+            this.IsDisabled = inItem.IsDisabled;
+        }
+
+        public TrusteeListItem(AccountReference account)
+        {
+            this.DisplayName = account.AccountName;
+            this.TrusteeID = account.AccountName;
+            this.SID = account.ToSecurityIdentifier().ToString();
+            this.TrusteeType = account.TrusteeType;
+            this.IsUser = account.IsUser;
+        }
+
+        public TrusteeListItem(TrusteeInfo trustee)
+        {
+            // An LDAP account shows its directory name, others their directory service name.
+            this.DisplayName = string.IsNullOrEmpty(trustee.LdapFriendlyName) ? trustee.LfdsName : trustee.LdapFriendlyName;
+            this.TrusteeID = trustee.LdapDistinguishedName;
+            this.SID = trustee.Sid.ToString();
+            this.TrusteeType = trustee.TrusteeType;
+            this.IsUser = trustee.IsLfdsUser || trustee.IsLdapUser;
+        }
+
+        public TrusteeListItem(AccountInfo account)
+        {
+            this.DisplayName = account.Name;
+            this.TrusteeID = account.Name;
+            this.SID = account.Sid.ToString();
+            this.IsUser = account.TrusteeType == Obnevio.RepositoryAccess.TrusteeType.LocalUser;
+            this.TrusteeType = this.IsUser ? Obnevio.RepositoryAccess.TrusteeType.LocalUser : Obnevio.RepositoryAccess.TrusteeType.LocalGroup;
+        }
+
+        public TrusteeListItem(LFAccountInfo account)
+        {
+            this.DisplayName = account.Name;
+            this.TrusteeID = account.Name;
+            this.SID = account.Sid.ToString();
+            this.IsUser = account.IsUser;
+            this.IsDisabled = account.IsDisabled;
+            this.TrusteeType = AccountReference.IsLFDSAccountSid(account.Sid) ? Obnevio.RepositoryAccess.TrusteeType.LFDSAccount : account.IsUser ? Obnevio.RepositoryAccess.TrusteeType.LocalUser : Obnevio.RepositoryAccess.TrusteeType.LocalGroup;
+        }
+
+        /// <summary>
+        /// A user or group of the directory service; a trustee that is no User counts as a group.
+        /// </summary>
+        public TrusteeListItem(Obnevio.LicenseManager.LMO.ITrustee trustee)
+        {
+            this.DisplayName = trustee.Name;
+            this.TrusteeID = trustee.Name;
+            this.SID = trustee.SIDString;
+            this.TrusteeType = Obnevio.RepositoryAccess.TrusteeType.LFDSAccount;
+            this.IsUser = trustee is Obnevio.LicenseManager.LMO.User;
+        }
 
         #region IComparable Members
 

@@ -203,5 +203,7 @@ namespace Obnevio.WebAccess.Common
             }
             return StringTable.GetString(onlinePathID) + relativePath;
         }
+
+        public LicenseManagerSettings LicenseManagerSettings { get { return new LicenseManagerSettings(Section("LicenseManagerSettings")); } }
     }
 }

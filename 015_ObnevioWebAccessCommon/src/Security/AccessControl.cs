@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.Util;
 using System.Security.Principal;
 using System.Web.Configuration;
 using System.Web;
@@ -21,6 +20,9 @@ using LfPortable.Security.Principal;
 
 namespace Obnevio.WebAccess.Common.Security
 {
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+
     /// <summary>
     /// The string constructor takes a resource key and uses the localized text as the message.
     /// </summary>
@@ -300,7 +302,7 @@ namespace Obnevio.WebAccess.Common.Security
                     {
                         // Under the WebAccess operation mode the export right is shown as print
                         // and export together.
-                        if (OperationMode.Mode == LsOperationMode.WebAccess)
+                        if (OperationMode.Mode == Mode.WebAccess)
                             return new FeatureRightDef("FEATURE_RIGHT_PRINT_EXPORT_DESC", "PrX");
                         return new FeatureRightDef("FEATURE_RIGHT_EXPORT_DESC", "Exp");
                     }
@@ -473,7 +475,7 @@ namespace Obnevio.WebAccess.Common.Security
                         token.Tags.Add(new TagDefinition(tag));
                     }
                 }
-                GetGroups(effectiveAccess.Groups, winAccts, repo, token);
+                GetGroups(effectiveAccess.Groups.Select(sid => LFSecurityIdentifier.ToLFSid(sid)).ToList(), winAccts, repo, token);
                 GetPrivileges(effectiveAccess.FeatureRights, effectiveAccess.Privileges, token);
                 // The list is used as it comes back, so it may be null if the effective access
                 // info has none.

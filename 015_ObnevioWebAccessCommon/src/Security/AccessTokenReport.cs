@@ -9,6 +9,8 @@ using System.Text;
 
 namespace Obnevio.WebAccess.Common.Security
 {
+  using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
+
 
   /// <summary>
   /// Manages the lifecycle of Access Token Report.

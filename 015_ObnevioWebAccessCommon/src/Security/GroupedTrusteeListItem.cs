@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 namespace Obnevio.WebAccess.Common.Security
 {
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
+
     /// <summary>
     /// Represents a trustee item in a grouped trustee list.
     /// </summary>

@@ -29,7 +29,7 @@ namespace Obnevio.WebAccess.Common.Security
             var visibleFeatureRights = AllFeatureRights.ToList();
 
             // we don't expect admin users to have 'import' rights so it's misleading for the user to select these options
-            if (OperationMode.Mode == OperationMode.Modes.Admin)
+            if (OperationMode.Mode == Mode.Admin)
             {
                 // List.Remove ignores a value that is absent, so these removals are safe to repeat
                 // or reorder.
@@ -39,7 +39,7 @@ namespace Obnevio.WebAccess.Common.Security
             // This permission has nothing to do with saving items to the Volumes folder. Rather, it allows for creation of Volume attributes.
             // We don't want users available to set these outside of an admin-provided administrator.
             // Note that this has also been removed when users are saving.
-            if (HiddenFeatures.GetHiddenFeatures().HideVolumes || OperationMode.Mode == OperationMode.Modes.Admin)
+            if (HiddenFeatures.GetHiddenFeatures().HideVolumes || OperationMode.Mode == Mode.Admin)
             {
                 // Hidden in Admin mode even when volumes are not hidden, because either condition
                 // alone removes it.
@@ -131,7 +131,7 @@ namespace Obnevio.WebAccess.Common.Security
             // without touching AllPrivileges.
             var visiblePrivileges = AllPrivileges.ToList();
 
-            if (OperationMode.Mode == OperationMode.Modes.Admin)
+            if (OperationMode.Mode == Mode.Admin)
             {
                 // Only allow administer privileges for admin users
                 visiblePrivileges.Remove(Privileges.LF_PRIV_RM_FLAG_UNFLAG_FOLDER);
@@ -146,7 +146,7 @@ namespace Obnevio.WebAccess.Common.Security
 
             // HiddenFeatures is read again for each check, so the four checks may see different
             // values if it changes between calls.
-            if (HiddenFeatures.GetHiddenFeatures().HideVolumes || OperationMode.Mode == OperationMode.Modes.Admin)
+            if (HiddenFeatures.GetHiddenFeatures().HideVolumes || OperationMode.Mode == Mode.Admin)
             {
                 visiblePrivileges.Remove(Privileges.LF_PRIV_VOLUME);
             }

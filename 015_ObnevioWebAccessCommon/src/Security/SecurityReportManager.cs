@@ -2,7 +2,6 @@ using System;
 using LfPortable.Security.Principal;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Admin;
-using Obnevio.LFLicenseReader;
 using Obnevio.WebAccess.Resources;
 using System.Collections.Generic;
 using System.DirectoryServices;
@@ -10,6 +9,8 @@ using System.DirectoryServices.AccountManagement;
 
 namespace Obnevio.WebAccess.Common.Security
 {
+  using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
+
   public class SecurityReportManager
   {
     private static readonly SecurityReportManager instance = new SecurityReportManager();

@@ -9,5 +9,9 @@ namespace Obnevio.WebAccess.Common.Util
         Cloud,
         /// <summary>The hosted service's web tier (notifications travel through the web storage's long poll): the cloud mode.</summary>
         Web = Cloud,
+        /// <summary>The on-premise web app.</summary>
+        WebAccess = OnPremise,
+        /// <summary>The administration console, which offers no import.</summary>
+        Admin,
     }
 }

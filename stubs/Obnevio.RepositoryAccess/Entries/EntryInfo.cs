@@ -134,7 +134,9 @@ namespace Obnevio.RepositoryAccess
             m_newFields = values.Clone();
         }
 
-        /// <summary>Writes the changed name, folder, template and field values.</summary>
+        partial void SaveAccessControl(StoreData data, EntryRecord e);
+
+        /// <summary>Writes the changed name, folder, template and field values (and access control).</summary>
         public void Save()
         {
             EntryRecord saved = m_session.Store.Write(data =>
@@ -163,6 +165,7 @@ namespace Obnevio.RepositoryAccess
                     if (m_newFields != null)
                         m_newFields.ApplyTo(data, e);
                 }
+                SaveAccessControl(data, e);
                 e.Modified = DateTime.UtcNow;
                 e.ModifierSid = m_session.GetAccount(data).Sid;
                 return e;

@@ -23,5 +23,12 @@ namespace Obnevio.RepositoryAccess
         Session = 8192,
         ViewContentItem = 16384,
         Volume = 32768,
+        // the names of the access token pages
+        Custom = CustomClient,
+        EntryList = EntryListing,
+        Export = ExportEntry,
+        PrivilegedUse = Privileged,
+        FilePlan = Rma,
+        ViewAccess = ViewContentItem,
     }
 }

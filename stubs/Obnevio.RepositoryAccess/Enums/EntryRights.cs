@@ -35,5 +35,17 @@ namespace Obnevio.RepositoryAccess
         EvT = 262144,
         Cls = 524288,
         AllAccessRights = 1048575,
+        // the names of the rights as the access rights pages group them
+        ListChildren = Browse,
+        Modify = MCn,
+        RemoveWrite = MCn,
+        CheckIn = MCn,
+        CheckOut = MCn,
+        ModifyStartPoints = MCn,
+        WriteTemplate = WMe,
+        ModifyVersionAttributes = WMe,
+        ModifyAuditTrail = WMe,
+        Destroy = Del,
+        ChangeSecurity = WAc,
     }
 }

@@ -19,5 +19,25 @@ namespace Obnevio.RepositoryAccess
         EditProperties = 512,
         Migrate = 1024,
         Watermark = 2048,
+        // the names of the access token pages
+        DocMove = Move,
+        DocDelete = Delete,
+        Browse = Search,
+        Modify = Edit,
+        SaveAs = Process,
+        PageRestore = EditProperties,
+        // the older API's names of the same twelve feature rights, one each
+        LF_FEATURE_AUDITTRAIL = Move,
+        LF_FEATURE_ADMINISTER = Delete,
+        LF_FEATURE_LICENSEMANAGER = Scan,
+        LF_FEATURE_IMPORT = Import,
+        LF_FEATURE_BROWSE = Search,
+        LF_FEATURE_REPORT = Print,
+        LF_FEATURE_PUBLISH = Export,
+        LF_FEATURE_AUTHOR = Edit,
+        LF_FEATURE_QUERY = Process,
+        LF_FEATURE_VOLUMEATTRIBUTES = EditProperties,
+        LF_FEATURE_RECORDMANAGEMENT = Migrate,
+        LF_FEATURE_DOCSIGNER = Watermark,
     }
 }

@@ -12,5 +12,12 @@ namespace Obnevio.RepositoryAccess
         LFDSAccount = 4,
         LfdsAccount = LFDSAccount,
         LdapAccount = 5,
+        // the names the web app's trustee lists use
+        LF = LocalGroup,
+        AD = WindowsAccount,
+        Windows = WindowsAccount,
+        LFDS = LFDSAccount,
+        ObnevioAccount = LFDSAccount,
+        CustomLdap = LdapAccount,
     }
 }

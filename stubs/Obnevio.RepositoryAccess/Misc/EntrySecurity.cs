@@ -1,10 +1,10 @@
-// Stand-in for the repository client SDK: text forms of entry rights.
+// Stand-in for the repository client SDK: text forms of entry rights, and an entry's access control (see EntrySecurity.Rules.cs).
 using System;
 using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static partial class EntrySecurity
+    public partial class EntrySecurity
     {
         static readonly EntryRights[] s_order = { EntryRights.Browse, EntryRights.Rea, EntryRights.MCn, EntryRights.ADa, EntryRights.Del, EntryRights.Ren, EntryRights.DPg, EntryRights.SAn, EntryRights.Ann, EntryRights.Red, EntryRights.WMe, EntryRights.CrD, EntryRights.CrF, EntryRights.RAc, EntryRights.WAc, EntryRights.COw, EntryRights.SRD, EntryRights.Frz, EntryRights.EvT, EntryRights.Cls };
 

@@ -5,7 +5,7 @@ using System.Security.Principal;
 namespace LfPortable.Security.Principal
 {
     [Serializable]
-    public class LFSecurityIdentifier : IEquatable<LFSecurityIdentifier>
+    public partial class LFSecurityIdentifier : IEquatable<LFSecurityIdentifier>
     {
         private readonly string m_value;
 

@@ -9,5 +9,9 @@ namespace Obnevio.RepositoryAccess.Store
         public int Deny;
         /// <summary>Whether children inherit this entry.</summary>
         public bool Inheritable = true;
+        /// <summary>Where the rule applies; a record that children do not inherit applies to its entry only.</summary>
+        public EntryAccessScope Scope = EntryAccessScope.ThisEntryAndSubEntries;
+
+        public EntryAccessScope EffectiveScope { get { return Inheritable ? Scope : EntryAccessScope.ThisEntryOnly; } }
     }
 }

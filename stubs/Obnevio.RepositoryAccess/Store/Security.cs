@@ -31,7 +31,7 @@ namespace Obnevio.RepositoryAccess.Store
         }
 
         /// <summary>
-        /// The entry's own access control entries and the inheritable ones of its ancestors, up to
+        /// The entry's own access control entries and those of its ancestors whose scope reaches it, up to
         /// the first entry that does not inherit; denials win. An account holding the EntryAccess
         /// privilege has every right.
         /// </summary>
@@ -41,12 +41,12 @@ namespace Obnevio.RepositoryAccess.Store
                 return (int)EntryRights.AllAccessRights;
             int allow = 0, deny = 0;
             EntryRecord e = entry;
-            bool own = true;
+            int levelsUp = 0;
             while (e != null)
             {
                 foreach (AceRecord ace in e.Acl)
                 {
-                    if ((own || ace.Inheritable) && sids.Contains(ace.Sid))
+                    if (EntryAccessRule.Applies(ace.EffectiveScope, levelsUp, entry.Type) && sids.Contains(ace.Sid))
                     {
                         allow |= ace.Allow;
                         deny |= ace.Deny;
@@ -54,7 +54,7 @@ namespace Obnevio.RepositoryAccess.Store
                 }
                 if (!e.InheritAcl)
                     break;
-                own = false;
+                levelsUp++;
                 EntryRecord parent;
                 e = (e.ParentId != 0 && e.ParentId != e.Id && data.Entries.TryGetValue(e.ParentId, out parent)) ? parent : null;
             }
