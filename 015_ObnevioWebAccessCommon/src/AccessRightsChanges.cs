@@ -343,6 +343,12 @@ namespace Obnevio.WebAccess.Common
         /// <param name="origScope"></param>
         /// <param name="newScope"></param>
         /// <returns></returns>
+        /// <summary>Records that a trustee's access control entry of a scope (newer API) was deleted.</summary>
+        public bool DeleteACE(System.Security.Principal.SecurityIdentifier trustee, Obnevio.RepositoryAccess.EntryAccessScope scope)
+        {
+            return DeleteACE(trustee.Value, (EntryAce_Scope)(int)scope);
+        }
+
         public bool ModifyACEScope(string trustee, EntryAce_Scope origScope, EntryAce_Scope newScope)
         {
             TrusteeACEChange target = new TrusteeACEChange(trustee, origScope, null);

@@ -215,5 +215,16 @@ namespace Obnevio.WebAccess.Common
                 info.inheritParents = !entry.GetAccessControl().AreAccessRulesProtected;
             return info;
         }
+
+        /// <summary>
+        /// Whether the account may read, create and edit discussions on the entry (1 or 0 each, in
+        /// that order): a right counts when one of its scopes allows it and none denies it.
+        /// </summary>
+        public static List<int> GetDiscussionsEffectiveReadCreateEdit(WARepository repo, EntryInfo entry, string sid, SocialBPMAPIHelper helper)
+        {
+            List<WAIntegrationSecurity> values = helper.GetDiscussionsSecurity(entry.Id, sid).SecurityValues;
+            Func<Func<WAIntegrationSecurity, int>, int> effective = right => values.Any(v => right(v) == 1) && !values.Any(v => right(v) == 0) ? 1 : 0;
+            return new List<int> { effective(v => v.Read), effective(v => v.Create), effective(v => v.Edit) };
+        }
     }
 }

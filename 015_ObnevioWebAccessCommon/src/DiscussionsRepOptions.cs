@@ -11,7 +11,10 @@ namespace Obnevio.WebAccess.Common
     {
         Read = 10000,
         Create,
-        Edit
+        Edit,
+        DiscussionRead = Read,
+        DiscussionCreate = Create,
+        DiscussionEdit = Edit
     }
 
     /// <summary>

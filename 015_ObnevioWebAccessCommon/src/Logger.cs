@@ -31,6 +31,10 @@ namespace Obnevio.WebAccess.Common
             /// </summary>
             Important = 5,
             /// <summary>
+            /// Details of important operations, such as how long a search took.
+            /// </summary>
+            ImportantVerbose = 7,
+            /// <summary>
             /// Messages added for debugging that you want to remain in the code for a while but could eventually be removed.
             /// </summary>
             Informational = 10,

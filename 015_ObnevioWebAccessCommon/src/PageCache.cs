@@ -27,5 +27,22 @@ namespace Obnevio.WebAccess.Common
                 m_lastUsed.TryRemove(docId, out unused);
             }
         }
+
+        /// <summary>
+        /// Forgets the pages of the document, or of every document when the entry is a folder (after
+        /// a change to its security, what may be shown of them may have changed).
+        /// </summary>
+        public void ClearPagesUnderEntry(Obnevio.RepositoryAccess.EntryInfo entry, WARepository repo)
+        {
+            if (entry.EntryType == Obnevio.RepositoryAccess.EntryType.Document)
+            {
+                DateTime unused;
+                m_lastUsed.TryRemove(entry.Id, out unused);
+            }
+            else
+            {
+                m_lastUsed.Clear();
+            }
+        }
     }
 }

@@ -160,5 +160,11 @@ namespace Obnevio.WebAccess.Common
             }
             return sb.ToString();
         }
+
+        /// <summary>The text with the characters HTML gives a meaning to written as entities.</summary>
+        public static string EscapeHtml(this string text)
+        {
+            return System.Net.WebUtility.HtmlEncode(text);
+        }
     }
 }

@@ -205,5 +205,37 @@ namespace Obnevio.WebAccess.Common
         }
 
         public LicenseManagerSettings LicenseManagerSettings { get { return new LicenseManagerSettings(Section("LicenseManagerSettings")); } }
+
+        public SocialBPMSettings SocialBPMSettings { get { return new SocialBPMSettings(Section("SocialBPMSettings")); } }
+
+        /// <summary>The repositories registered with the discussions service: &lt;SocialBPMSettings&gt;&lt;SocialBPMID RepositoryName="…" ID="…" ApiKey="…"/&gt;.</summary>
+        public IEnumerable<ISocialBPMID> GetSocialBPMIDs()
+        {
+            var ids = new List<ISocialBPMID>();
+            XPathNodeIterator nodes = Section("SocialBPMSettings").Select("SocialBPMID");
+            while (nodes.MoveNext())
+            {
+                ids.Add(new SocialBPMID
+                {
+                    RepositoryName = nodes.Current.GetAttribute("RepositoryName", ""),
+                    ID = nodes.Current.GetAttribute("ID", ""),
+                    ApiKey = nodes.Current.GetAttribute("ApiKey", ""),
+                });
+            }
+            return ids;
+        }
+
+        /// <summary>The discussions service registration of a repository (case ignored); null when it has none.</summary>
+        public ISocialBPMID GetSocialBPMIDByName(string repositoryName)
+        {
+            foreach (ISocialBPMID id in GetSocialBPMIDs())
+            {
+                if (string.Equals(id.RepositoryName, repositoryName, StringComparison.OrdinalIgnoreCase))
+                {
+                    return id;
+                }
+            }
+            return null;
+        }
     }
 }

@@ -11,5 +11,7 @@ namespace Obnevio.WebAccess.Common.Util
         ReadOnly,
         /// <summary>Read afresh, replacing the copy opened before.</summary>
         DiscardCached = Default,
+        /// <summary>Read afresh, to be changed.</summary>
+        ReadWrite = Default,
     }
 }

@@ -9,5 +9,8 @@ namespace Obnevio.WebAccess.Common.Util
         FollowShortcut,
         ReturnShortcut,
         AllowShortcut,
+        /// <summary>The shortcut itself, not the entry it points to.</summary>
+        OpenShortcut = ReturnShortcut,
+        DoNotOpenShortcut = ReturnShortcut,
     }
 }

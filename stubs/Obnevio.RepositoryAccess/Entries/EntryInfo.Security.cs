@@ -10,13 +10,18 @@ namespace Obnevio.RepositoryAccess
         EntrySecurity m_security;
         bool m_securityChanged;
 
-        /// <summary>The entry's access control, read once; changes to it are written by SetAccessControl and Save.</summary>
+        /// <summary>The entry's access control (read once, with the right to read it); changes are written by SetAccessControl and Save.</summary>
         public EntrySecurity GetAccessControl()
         {
             if (m_security == null)
             {
                 int id = Record.Id;
-                m_security = m_session.Store.Read(data => new EntrySecurity(data, m_session, Entries.Get(data, id)));
+                m_security = m_session.Store.Read(data =>
+                {
+                    EntryRecord e = Entries.Get(data, id);
+                    Entries.Demand(data, m_session, e, EntryRights.RAc);
+                    return new EntrySecurity(data, m_session, e);
+                });
             }
             return m_security;
         }

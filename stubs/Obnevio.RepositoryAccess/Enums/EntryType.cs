@@ -9,6 +9,7 @@ namespace Obnevio.RepositoryAccess
         Document = 1,
         DOCUMENT = Document,
         ENTRY_TYPE_DOCUMENT = Document,
+        File = Document,
         Shortcut = 2,
         SHORTCUT = Shortcut,
         ENTRY_TYPE_SHORTCUT = Shortcut,

@@ -49,6 +49,8 @@ namespace Obnevio.RepositoryAccess
         ManageClassifications = ClassificationLevel,
         ManageLinks = LinkAdmin,
         // the names of the access token pages
+        SecurityAdministration = EntryAccess,
+        SystemAdministration = BypassBrowse,
         ManageAccess = EntryAccess,
         ManageRecord = RecordsManagement,
         ManageTrustee = TrusteeAdmin,

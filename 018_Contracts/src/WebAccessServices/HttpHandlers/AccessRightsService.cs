@@ -16,6 +16,8 @@ using System.Linq;
 using LfPortable.Security.Principal;
 using LfPortable.Security.AccessControl;
 using Util = Obnevio.WebAccess.Common.Util;
+using Trustee = Obnevio.RepositoryAccess.Trustee;
+using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
 
 namespace WebAccessServices.HttpHandlers
 {

@@ -1,0 +1,121 @@
+using System;
+using System.Linq;
+using System.Security.Principal;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Util;
+
+namespace Obnevio.Tests.Security
+{
+    /// <summary>
+    /// The web app's side of the security jobs, signed in behind the licence check. Results come
+    /// back as text.
+    /// </summary>
+    public sealed class SecurityDomain : WebAccessDomain
+    {
+        private WARepository Repo { get { return Repository(WebAccessSite<SecurityDomain>.Repository); } }
+
+        /// <summary>Signs the browser session out and in again as another user, with that user's repository session (made elsewhere).</summary>
+        public void SwitchUser(string connectionString)
+        {
+            Obnevio.RepositoryAccess.Session session = Obnevio.RepositoryAccess.Session.CreateFromSerializedLFConnectionString(connectionString);
+            WARepository repo = ConnectionManager.GetConnectionManager(Session).GetRepositoryByName(WebAccessSite<SecurityDomain>.Repository);
+            // the browser session's previous user is signed out first
+            typeof(WARepository).GetMethod("TerminateConnection", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(repo, null);
+            typeof(WARepository).GetProperty("Session").GetSetMethod(true).Invoke(repo, new object[] { session });
+            WebAccessSession.GetSessionObject(Session).CurrentTrusteeSID = session.UserIdentity.Value;
+        }
+
+        /// <summary>Makes a folder below the folder with the id; returns its id.</summary>
+        public int CreateFolder(int parentId, string name)
+        {
+            var folder = new FolderInfo(Repo.Session);
+            folder.Create(Folder.GetFolderInfo(parentId, Repo.Session), name, EntryNameOption.None);
+            return folder.Id;
+        }
+
+        /// <summary>What the access rights page shows of an entry: its summary and one line per access control entry.</summary>
+        public string ReadRights(int entryId)
+        {
+            return Try(() =>
+            {
+                EntryInfo entry = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.OpenShortcut);
+                EntryARInfo info = AccessRightsHelpers.GetEntryARInfo(Repo, entry);
+                string aces = string.Join("; ", AccessControlEntry.GetAssignedAceList(entry.GetAccessControl(), true)
+                    .Select(ace => string.Format("{0} {1} {2} +{3} -{4}", ace.Trustee.AccountName, ace.EntryAccessScope, ace.InheritedFrom ?? "own",
+                        Abbreviations(r => ace.get_Allow(r)), Abbreviations(r => ace.get_Deny(r))))
+                    .OrderBy(s => s));
+                return string.Format("{0} read={1} write={2} inherit={3} | {4}", info.entryFullPath, info.canReadSecurity, info.canWriteSecurity, info.inheritParents, aces);
+            });
+        }
+
+        /// <summary>
+        /// Sets the rights an account is allowed and denied on an entry for a scope, as the access
+        /// rights page saves one changed row: "saved", or the error.
+        /// </summary>
+        public string ChangeRights(int entryId, string sid, EntryAccessScope scope, string allow, string deny)
+        {
+            return Try(() =>
+            {
+                EntryInfo entry = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.OpenShortcut);
+                EntrySecurity security = entry.GetAccessControl();
+                AccessControlEntry ace = AccessControlEntry.GetAssignedAceList(security, true)
+                    .FirstOrDefault(a => a.Trustee.ToSecurityIdentifier().Value == sid && a.EntryAccessScope == scope && a.InheritedFrom == null)
+                    ?? new AccessControlEntry(security, new AccountReference(new SecurityIdentifier(sid), entry.Session), scope);
+                ace.SetAllowedRights(Rights(allow));
+                ace.SetDeniedRights(Rights(deny));
+                entry.SetAccessControl(security);
+                entry.Save();
+                return "saved";
+            });
+        }
+
+        /// <summary>Makes an entry keep (or stop keeping) the rights of its folders, as the access rights page saves its inherit box.</summary>
+        public string SetInherit(int entryId, bool inherit)
+        {
+            return Try(() =>
+            {
+                EntryInfo entry = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.OpenShortcut);
+                EntrySecurity security = entry.GetAccessControl();
+                security.SetAccessRuleProtection(!inherit, false);
+                entry.SetAccessControl(security);
+                entry.Save();
+                return "saved";
+            });
+        }
+
+        /// <summary>The rights the signed-in user has on an entry, by abbreviation.</summary>
+        public string MyRights(int entryId)
+        {
+            return Try(() =>
+            {
+                EntryRights rights = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.OpenShortcut).GetEffectiveRights();
+                return Abbreviations(r => (rights & r) == r);
+            });
+        }
+
+        private string Abbreviations(Func<EntryRights, bool> has)
+        {
+            return string.Join(",", AccessRightsHelpers.GetValidEntryAccessRights(Repo.Server).Where(has).Select(AccessRightsHelpers.GetEntryAccessRightAbbreviation));
+        }
+
+        private static EntryRights Rights(string abbreviations)
+        {
+            return abbreviations.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Aggregate(EntryRights.None, (all, a) => all | AccessRightsHelpers.LookupEntryAccessRightAbbreviation(a));
+        }
+
+        private static string Try(Func<string> action)
+        {
+            try
+            {
+                return action();
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+    }
+}
