@@ -4,6 +4,7 @@ using System.Security.Principal;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.Util;
 
 namespace Obnevio.Tests.Security
@@ -82,6 +83,17 @@ namespace Obnevio.Tests.Security
                 entry.SetAccessControl(security);
                 entry.Save();
                 return "saved";
+            });
+        }
+
+        /// <summary>The access token report of a trustee (null: of the signed-in user): groups, feature rights and privileges.</summary>
+        public string AccessToken(string sid)
+        {
+            return Try(() =>
+            {
+                WAAccessToken token = AccessTokenHelpers.GetAccessToken(Repo, sid == null ? null : new LfPortable.Security.Principal.LFSecurityIdentifier(sid));
+                return string.Format("groups={0}; features={1}; privileges={2}", string.Join(",", token.Groups.Select(g => g.DisplayName).OrderBy(g => g)),
+                    string.Join(",", token.FeatureRights), string.Join(",", token.Privileges));
             });
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Resources;
 using Xunit;
 
 namespace Obnevio.Tests.Security
@@ -15,14 +16,19 @@ namespace Obnevio.Tests.Security
         /// Adds a repository user with an open repository session to the store (as a sign-in of
         /// that user elsewhere leaves it); returns its SID and the session's connection string.
         /// </summary>
-        private static Tuple<string, string> AddUserWithSession(WebAccessSite<SecurityDomain> site, string name)
+        private static Tuple<string, string> AddUserWithSession(WebAccessSite<SecurityDomain> site, string name, int featureRights = 0, int privileges = 0, string groupName = null)
         {
             string path = Path.Combine(site.Store, WebAccessSite<SecurityDomain>.Repository, "repository.json");
             JObject data = JObject.Parse(File.ReadAllText(path));
             int id = (int)data["NextAccountId"];
             data["NextAccountId"] = id + 1;
             string sid = "S-1-9-1-" + id;
-            ((JArray)data["Accounts"]).Add(new JObject { ["Id"] = id, ["Name"] = name, ["Sid"] = sid, ["IsUser"] = true });
+            ((JArray)data["Accounts"]).Add(new JObject { ["Id"] = id, ["Name"] = name, ["Sid"] = sid, ["IsUser"] = true, ["FeatureRights"] = featureRights, ["Privileges"] = privileges });
+            if (groupName != null)
+            {
+                data["NextAccountId"] = id + 2;
+                ((JArray)data["Accounts"]).Add(new JObject { ["Id"] = id + 1, ["Name"] = groupName, ["Sid"] = "S-1-9-1-" + (id + 1), ["IsUser"] = false, ["Members"] = new JArray(sid) });
+            }
             string token = Guid.NewGuid().ToString("N");
             ((JObject)data["Sessions"])[token] = new JObject { ["Token"] = token, ["UserSid"] = sid, ["UserName"] = name, ["Created"] = DateTime.UtcNow, ["LastUsed"] = DateTime.UtcNow };
             File.WriteAllText(path, data.ToString());
@@ -99,6 +105,22 @@ namespace Obnevio.Tests.Security
                 Assert.Equal("Brs,Rea,WMe", site.Site.MyRights(sub));
                 // nothing reaches the folder that stopped inheriting, so jo cannot even see it
                 Assert.Equal("ObjectNotFoundException: Entry " + subsub + " not found.", site.Site.MyRights(subsub));
+            }
+        }
+
+        [Fact]
+        public void TheAccessTokenReportListsATrusteesGroupsFeatureRightsAndPrivilegesAsItsOwnSessionSeesThem()
+        {
+            using (var site = SignedInSite())
+            {
+                // feature rights Print and Export, the privilege to manage tags
+                var ann = AddUserWithSession(site, "ann", 32 | 64, 256, "Sales");
+                string expected = "groups=Everyone,Sales; features=" + StringTable.GetString("FEATURE_RIGHT_PRINT_DESC") + "," + StringTable.GetString("FEATURE_RIGHT_PRINT_EXPORT_DESC")
+                    + "; privileges=" + StringTable.GetString("PRIV_TAG_DESC");
+
+                Assert.Equal(expected, site.Site.AccessToken(ann.Item1));
+                site.Site.SwitchUser(ann.Item2);
+                Assert.Equal(expected, site.Site.AccessToken(null));
             }
         }
 
