@@ -48,6 +48,8 @@ namespace Obnevio.RepositoryAccess
         ManageTemplatesAndFields = TemplateFieldAdmin,
         ManageClassifications = ClassificationLevel,
         ManageLinks = LinkAdmin,
+        ManageConnections = ConnectionAdmin,
+        ManageDatabase = ManageLocks,
         // the names of the access token pages
         SecurityAdministration = EntryAccess,
         SystemAdministration = BypassBrowse,
