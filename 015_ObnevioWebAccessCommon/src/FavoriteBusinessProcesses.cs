@@ -19,5 +19,21 @@ namespace Obnevio.WebAccess.Common
             return (settings[Attribute] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .Where(s => int.TryParse(s, out id)).Select(int.Parse).Distinct().ToList();
         }
+
+        public void AddFavoriteProcess(WAUserSettings settings, int processId)
+        {
+            SetFavoriteIds(settings, GetFavoriteIds(settings).Where(id => id != processId).Concat(new[] { processId }));
+        }
+
+        public void RemoveFavoriteProcess(WAUserSettings settings, int processId)
+        {
+            SetFavoriteIds(settings, GetFavoriteIds(settings).Where(id => id != processId));
+        }
+
+        private void SetFavoriteIds(WAUserSettings settings, IEnumerable<int> ids)
+        {
+            settings[Attribute] = string.Join(",", ids);
+            settings.Update();
+        }
     }
 }

@@ -19,5 +19,11 @@ namespace Obnevio.WebAccess.Common
         {
             m_tags = new ConcurrentDictionary<int, TagInfo>();
         }
+
+        /// <summary>The tag of that name (case ignored) among the ones the user may see; null when there is none.</summary>
+        public TagInfo GetTagInfo(string tagName, WARepository repo)
+        {
+            return System.Linq.Enumerable.FirstOrDefault(repo.AuthorizedTags, t => string.Equals(t.Name, tagName, System.StringComparison.OrdinalIgnoreCase));
+        }
     }
 }

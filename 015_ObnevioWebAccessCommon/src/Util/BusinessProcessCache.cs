@@ -59,6 +59,7 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>The cache of a repository connection: its business processes that are not retired.</summary>
         public BusinessProcessCache(WARepository repo)
         {
+            m_repo = repo;
             foreach (Obnevio.RepositoryAccess.BusinessProcessInfo process in Obnevio.RepositoryAccess.BusinessProcess.EnumAll(repo.Session))
             {
                 if (!((BpFlags)process.Flags).IsRetired())
@@ -112,6 +113,14 @@ namespace Obnevio.WebAccess.Common.Util
             name = "";
             iconClass = "StartBPIcon";
             return false;
+        }
+
+        private readonly WARepository m_repo;
+
+        /// <summary>Every business process of the repository, retired ones included.</summary>
+        public IEnumerable<Obnevio.RepositoryAccess.BusinessProcessInfo> GetAllBusinessProcesses()
+        {
+            return Obnevio.RepositoryAccess.BusinessProcess.EnumAll(m_repo.Session);
         }
     }
 

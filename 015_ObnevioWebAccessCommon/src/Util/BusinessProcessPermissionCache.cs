@@ -153,6 +153,61 @@ namespace Obnevio.WebAccess.Common.Util
 
             return false;
         }
+
+        /// <summary>The view and start rights of a business process of the newer API's repository connection.</summary>
+        private CacheEntry GetRights(int bpid, SecurityPolicyEvaluator eval, string sid, WARepository repo)
+        {
+            var dict = m_perms.Value;
+            if (dict == null)
+            {
+                m_perms.Value = dict = new Dictionary<int, CacheEntry>();
+            }
+
+            CacheEntry entry;
+            lock (_lock)
+            {
+                if (dict.TryGetValue(bpid, out entry))
+                {
+                    return entry;
+                }
+            }
+
+            Obnevio.RepositoryAccess.BusinessProcessInfo bp = null;
+            try
+            {
+                bp = Obnevio.RepositoryAccess.BusinessProcess.GetInfo(bpid, repo.Session);
+            }
+            catch (Exception)
+            {
+                entry = new CacheEntry() { Flags = BpFlags.Retired };
+            }
+            if (entry == null)
+            {
+                entry = new CacheEntry() { Flags = (BpFlags)bp.Flags };
+                var policyDoc = new SecurityPolicyDocument();
+                policyDoc.LoadXml(bp.SecurityPolicy);
+                entry.ViewToken = eval.GetSecurityPolicyToken(policyDoc, sid, SecurityPolicyAccessType.View);
+                entry.StartToken = entry.Flags.IsDisabled() || entry.Flags.IsRetired() ? null : eval.GetSecurityPolicyToken(policyDoc, sid, SecurityPolicyAccessType.Start);
+            }
+
+            lock (_lock)
+            {
+                dict[bpid] = entry;
+            }
+            return entry;
+        }
+
+        public bool HasViewRights(int bpid, SecurityPolicyEvaluator eval, string sid, WARepository repo)
+        {
+            CacheEntry entry = GetRights(bpid, eval, sid, repo);
+            return entry.ViewToken != null && entry.ViewToken.IsAuthorized;
+        }
+
+        public bool HasStartRights(int bpid, SecurityPolicyEvaluator eval, string sid, WARepository repo, out SecurityPolicyToken token)
+        {
+            token = GetRights(bpid, eval, sid, repo).StartToken;
+            return token != null && token.IsAuthorized;
+        }
     }
 
     public static class BpHelper

@@ -19,7 +19,7 @@ namespace Obnevio.RepositoryAccess
         /// <summary>The repository's audit reasons: id and the event they are for.</summary>
         IEnumerable<Tuple<int, AuditEventType>> GetAuditReasons();
         /// <summary>The groups the session's user belongs to, directly or through groups, Everyone included.</summary>
-        IEnumerable<SecurityIdentifier> GetGroupIdentities();
+        IReadOnlyCollection<SecurityIdentifier> GetGroupIdentities();
         /// <summary>The tags the session's user may assign or see.</summary>
         TagInfoReader EnumAuthorizedTags();
     }

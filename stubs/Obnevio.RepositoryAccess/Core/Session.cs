@@ -177,12 +177,12 @@ namespace Obnevio.RepositoryAccess
         }
 
         /// <summary>The groups the session's user belongs to, Everyone included.</summary>
-        public IEnumerable<SecurityIdentifier> GetGroupIdentities()
+        public IReadOnlyCollection<SecurityIdentifier> GetGroupIdentities()
         {
             return Store.Read(data =>
             {
                 string own = GetAccount(data).Sid;
-                return GetSids(data).Where(s => s != own).Select(s => new SecurityIdentifier(s)).ToList();
+                return GetSids(data).Where(s => s != own).Select(s => new SecurityIdentifier(s)).ToList().AsReadOnly();
             });
         }
 

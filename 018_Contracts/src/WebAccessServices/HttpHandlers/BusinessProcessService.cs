@@ -19,6 +19,7 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 
 using Web.Util.Collections;
+using Repository = Obnevio.RepositoryAccess.Repository;
 
 namespace WebAccessServices.HttpHandlers 
 {
@@ -43,7 +44,7 @@ namespace WebAccessServices.HttpHandlers
                 var favIds       = new HashSet<int>(
                                     new FavoriteBusinessProcesses().GetFavoriteIds(repo.SettingsCache.GetUserSettings(repo, true)));
                 var clientProcs  = new List<WABusinessProcess>();
-                var secEval      = new SecurityPolicyEvaluator(new ObnevioSDK84(repo));
+                var secEval      = new SecurityPolicyEvaluator(new ObnevioSDK84((Session)repo.Session));
                 string userSid   = repo.SessionAdapter.UserIdentity.ToString();
                 var permCache    = repo.BusinessProcessPermissionCache;
 
@@ -393,7 +394,7 @@ namespace WebAccessServices.HttpHandlers
                 WARepository repo = ConnectionManager.GetRepositoryHelper(WASession, dbname);
                 var userSid   = repo.SessionAdapter.UserIdentity.ToString();
                 var bpCache   = repo.BusinessProcessCache;
-                var secEval   = new SecurityPolicyEvaluator(new ObnevioSDK84(repo));
+                var secEval   = new SecurityPolicyEvaluator(new ObnevioSDK84((Session)repo.Session));
                 var permCache = repo.BusinessProcessPermissionCache;
 
                 foreach (BusinessProcessEntityInfo processInfo in BusinessProcessEntity.EnumByEntry(entryId, repo.Session))
