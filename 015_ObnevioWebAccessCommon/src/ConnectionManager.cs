@@ -269,6 +269,12 @@ namespace Obnevio.WebAccess.Common
             WebAccessSession.LogoutSession(sessionId, null);
         }
 
+        /// <summary>The repository connections signed in, over every session of the web app.</summary>
+        public static int ConnectionCount
+        {
+            get { return WebAccessSession.AllSessions.Sum(s => s.ConnectionManager.ConnectedRepositoryCount()); }
+        }
+
         /// <summary>The repository the session (or, with null, the current request's session) signed in to last.</summary>
         public static WARepository GetLoggedInRepositoryHelper(HttpSessionState session)
         {

@@ -12,6 +12,9 @@ namespace Obnevio.WebAccess.Common
     {
         FolderBrowserToolbar,
         DocumentViewerToolbar,
-        FolderBrowserContextMenu
+        FolderBrowserContextMenu,
+        FolderToolbar = FolderBrowserToolbar,
+        DocumentToolbar = DocumentViewerToolbar,
+        FolderContextMenu = FolderBrowserContextMenu
     }
 }

@@ -35,5 +35,6 @@ namespace Obnevio.WebAccess.Common
         public bool HideBusinessProcesses { get { return Hides("BusinessProcesses"); } }
         public bool HideSignatures { get { return Hides("Signatures"); } }
         public bool HideFolderFilters { get { return Hides("FolderFilters"); } }
+        public bool HideLFDS { get { return Hides("LFDS"); } }
     }
 }

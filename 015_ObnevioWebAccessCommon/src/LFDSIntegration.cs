@@ -130,7 +130,7 @@ namespace Obnevio.WebAccess.Common
 
         public static void DisableLFDSConfigurations()
         {
-            Configuration configuration = WebConfigurationManager.OpenWebConfiguration("~");
+            System.Configuration.Configuration configuration = WebConfigurationManager.OpenWebConfiguration("~");
             System.Web.Configuration.AuthenticationSection authenticationParameters =
                 (configuration.GetSectionGroup("system.web") as SystemWebSectionGroup).Authentication;
 
@@ -162,7 +162,7 @@ namespace Obnevio.WebAccess.Common
         // Called upon reset of LFDSSettings.Enabled
         public static void EnableLFDSConfigurations()
         {
-            Configuration configuration = WebConfigurationManager.OpenWebConfiguration("~");
+            System.Configuration.Configuration configuration = WebConfigurationManager.OpenWebConfiguration("~");
             System.Web.Configuration.AuthenticationSection authenticationParameters =
                 (configuration.GetSectionGroup("system.web") as SystemWebSectionGroup).Authentication;
 

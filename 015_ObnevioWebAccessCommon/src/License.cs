@@ -405,6 +405,8 @@ namespace Obnevio.WebAccess.Common
         public string LFDSRealm { get { return m_licenseObj.LFDSRealm; } }
         public string LFDSServiceUserName { get { return m_licenseObj.LFDSServiceUserName; } }
         public string LFDSServiceUserPassword { get { return m_licenseObj.LFDSServiceUserPassword; } }
+        public int LicenseServerListeningPort { get { return m_licenseObj.LicenseServerListeningPort; } }
+        public byte[] TokenSigningKey { get { return m_licenseObj.TokenSigningKey; } }
 
         public static License GetLicense()
         {

@@ -1,6 +1,5 @@
 using System.Web;
 using System.Xml;
-using Obnevio.WebAccess.WebSubscription.WebResource;
 
 namespace Obnevio.WebAccess.Common
 {

@@ -166,5 +166,37 @@ namespace Obnevio.WebAccess.Common
         {
             return System.Net.WebUtility.HtmlEncode(text);
         }
+
+        /// <summary>The text encrypted for this machine's web app account, in base 64; false (and null) when it cannot be.</summary>
+        public static bool EncryptCredential(string text, out string encrypted)
+        {
+            try
+            {
+                encrypted = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(text), null, DataProtectionScope.CurrentUser));
+                return true;
+            }
+            catch (CryptographicException ex)
+            {
+                Logger.LogImportantException(ex);
+                encrypted = null;
+                return false;
+            }
+        }
+
+        /// <summary>The text EncryptCredential encrypted; false (and null) when it cannot be read back.</summary>
+        public static bool DecryptCredential(string encrypted, out string text)
+        {
+            try
+            {
+                text = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(encrypted), null, DataProtectionScope.CurrentUser));
+                return true;
+            }
+            catch (Exception ex) when (ex is CryptographicException || ex is FormatException)
+            {
+                Logger.LogImportantException(ex);
+                text = null;
+                return false;
+            }
+        }
     }
 }

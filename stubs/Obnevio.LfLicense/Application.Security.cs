@@ -8,5 +8,7 @@ namespace Obnevio.LfLicense
         public string LFDSRealm { get; set; }
         public string LFDSServiceUserName { get; set; }
         public string LFDSServiceUserPassword { get; set; }
+        public int LicenseServerListeningPort { get; set; }
+        public byte[] TokenSigningKey { get; set; }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using LFSO91Lib;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.LfConstants;
 
 namespace Obnevio.WebAccess.Common.Controls
 {

@@ -1,7 +1,6 @@
 using System;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common;
-using Obnevio.WebAccess.LfConstants;
 
 namespace Obnevio.WebAccess.Common.Controls
 {

@@ -9,7 +9,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.SessionState;
-using Obnevio.WebAccess.Common.Resources;
 using Obnevio.WebAccess.Common;
 using System.Web.Caching;
 using System.Web.Script.Serialization;

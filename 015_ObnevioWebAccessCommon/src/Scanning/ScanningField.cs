@@ -268,7 +268,7 @@ namespace Obnevio.WebAccess.Common.Scanning
         {
             StringBuilder debugMessage = new StringBuilder();
             debugMessage.AppendLine(name);
-            if ( ScanningDebug.ScrubOutput == ScanningDebugScrubOutput.None)
+            if ( ScanningDebug.ScrubOutput == ScanningDebug.DebugScrubLevel.Low)
             {
                 debugMessage.Append("Value: ");
                 ScanningDebug.FormatParameterValue(debugMessage, values);
