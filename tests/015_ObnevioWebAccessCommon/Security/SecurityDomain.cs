@@ -97,6 +97,30 @@ namespace Obnevio.Tests.Security
             });
         }
 
+        /// <summary>
+        /// Adds a custom action shown on the folder browser's toolbar, as the administration page
+        /// does: the new action's id, or the error.
+        /// </summary>
+        public string AddCustomAction(string title, string script, bool publish)
+        {
+            return Try(() =>
+            {
+                WACustomActions.AddCustomAction(Repo, new CustomAction { Title = title, ActionScript = script, Publish = publish }, new[] { CustomToolType.FolderBrowserToolbar });
+                return WACustomActions.GetCustomActionConfiguration(Repo).CustomActions.Last().Id;
+            });
+        }
+
+        /// <summary>The custom actions a user's page gets: "title (toolbar ids)" a action.</summary>
+        public string CustomActionsOfPages()
+        {
+            return Try(() =>
+            {
+                CustomActionConfiguration config = WACustomActions.GetCustomActions(Repo);
+                return string.Join("; ", config.CustomActions.Select(a => a.Title + " " + a.ActionScript)) + " | "
+                    + string.Join("; ", config.CustomActionMenus.Select(m => m.Key + "=" + m.Value.Actions.Count));
+            });
+        }
+
         /// <summary>The rights the signed-in user has on an entry, by abbreviation.</summary>
         public string MyRights(int entryId)
         {

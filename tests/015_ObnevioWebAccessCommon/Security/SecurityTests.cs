@@ -124,6 +124,24 @@ namespace Obnevio.Tests.Security
             }
         }
 
+        [Fact]
+        public void AnAdministratorsCustomActionsReachThePagesOnceTheyArePublishedAndOthersCannotAddAny()
+        {
+            using (var site = SignedInSite())
+            {
+                Assert.StartsWith("CUSTOM_", site.Site.AddCustomAction("Stamp", "alert('stamp')", true));
+                Assert.StartsWith("CUSTOM_", site.Site.AddCustomAction("Draft", "alert('draft')", false));
+                Assert.Equal("Stamp alert('stamp') | FolderBrowserToolbar=1", site.Site.CustomActionsOfPages());
+                // the actions are kept in the site's custom action file
+                Assert.Contains("Title=\"Draft\"", File.ReadAllText(Path.Combine(site.Install, "Config", "CustomActions.xml")));
+
+                var jo = AddUserWithSession(site, "jo");
+                site.Site.SwitchUser(jo.Item2);
+                Assert.Equal("InvalidCredentialException: " + StringTable.GetString("ACCESS_IS_DENIED"), site.Site.AddCustomAction("Mine", "alert(1)", true));
+                Assert.Equal("Stamp alert('stamp') | FolderBrowserToolbar=1", site.Site.CustomActionsOfPages());
+            }
+        }
+
         private const string All = "Brs,Rea,SAn,ADa,CrD,CrF,MCn,Ren,Ann,WMe,Del,DPg,Red,RAc,WAc,COw";
     }
 }
