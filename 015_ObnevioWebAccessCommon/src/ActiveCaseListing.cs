@@ -1,4 +1,4 @@
-using Obnevio.BPM.CaseManagement.CaseListInfo;
+using static Obnevio.BPM.CaseManagement.CaseListInfo;
 using Obnevio.RepositoryAccess;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,7 @@
 using Obnevio.BPM;
 using Obnevio.BPM.BusinessEntities;
 using Obnevio.BPM.CaseManagement;
-using Obnevio.BPM.CaseManagement.CaseDefinition;
-using Obnevio.BPM.CaseManagement.CaseListInfo;
-using Obnevio.BPM.CaseManagement.CaseManagementSearch;
+using static Obnevio.BPM.CaseManagement.CaseListInfo;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Resources;
 using Newtonsoft.Json;
@@ -11,9 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
-using Obnevio.BPM.Storage;
-using Obnevio.BPM.CaseManagement.CaseLogging;
-using Obnevio.BPM.WorkFlowDefinition;
 namespace Obnevio.WebAccess.Common
 {
     [Serializable]

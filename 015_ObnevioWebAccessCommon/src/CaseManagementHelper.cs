@@ -986,5 +986,22 @@ namespace Obnevio.WebAccess.Common
 			}
 			return null;
 		}
+
+		/// <summary>
+		/// A member value of the BPM server as the web app's pages take it: a time in the server's
+		/// format (ISO 8601), a null String as "", anything else as it is.
+		/// </summary>
+		public static object TranslateToWAMemberValue(BPM.BusinessEntities.MemberType memType, object memValue)
+		{
+			if (memValue is DateTime)
+			{
+				return ((DateTime)memValue).ToString("o", System.Globalization.CultureInfo.InvariantCulture);
+			}
+			if (memType == BPM.BusinessEntities.MemberType.String && memValue == null)
+			{
+				return "";
+			}
+			return memValue;
+		}
 	}
 }

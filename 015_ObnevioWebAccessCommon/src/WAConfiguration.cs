@@ -206,6 +206,8 @@ namespace Obnevio.WebAccess.Common
 
         public LicenseManagerSettings LicenseManagerSettings { get { return new LicenseManagerSettings(Section("LicenseManagerSettings")); } }
 
+        public IBPMServerSettings BPMServerSettings { get { return new BPMServerSettings(Section("BPMServerSettings")); } }
+
         public SocialBPMSettings SocialBPMSettings { get { return new SocialBPMSettings(Section("SocialBPMSettings")); } }
 
         /// <summary>The repositories registered with the discussions service: &lt;SocialBPMSettings&gt;&lt;SocialBPMID RepositoryName="…" ID="…" ApiKey="…"/&gt;.</summary>

@@ -493,5 +493,11 @@ namespace Obnevio.WebAccess.Common.Util
                 return (DateTime)locale.Parse(str, Locale_Format.SHORT_DATE_TIME);
             }
         }
+
+        /// <summary>A time sent in the server's format (ISO 8601), as a time of the server's clock.</summary>
+        public static DateTime FromDateTimeServerFormat(string value)
+        {
+            return DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
+        }
     }
 }

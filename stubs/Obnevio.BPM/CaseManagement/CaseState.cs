@@ -8,6 +8,6 @@ namespace Obnevio.BPM.CaseManagement
         public Guid Id { get; set; }
         public string Name { get; set; }
         public string Description { get; set; }
-        public DateTime? AchievedTime { get; set; }
+        public DateTime AchievedTime { get; set; }
     }
 }

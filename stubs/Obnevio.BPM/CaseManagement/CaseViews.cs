@@ -12,9 +12,9 @@ namespace Obnevio.BPM.CaseManagement
             return registration.Unavailable<CaseViewInfo>();
         }
 
-        public static Task<IEnumerable<CaseViewTransitionInfo>> GetViewTransitions(Guid viewId, BPMServerRegistration registration)
+        public static Task<List<CaseViewTransitionInfo>> GetViewTransitions(Guid viewId, BPMServerRegistration registration)
         {
-            return registration.Unavailable<IEnumerable<CaseViewTransitionInfo>>();
+            return registration.Unavailable<List<CaseViewTransitionInfo>>();
         }
 
         public static Task<CaseViewTransitionInfo> UploadTransitionFile(Guid viewId, string name, CaseViewUploadInfo upload, BPMServerRegistration registration)
