@@ -38,6 +38,7 @@ namespace Obnevio.WebAccess.Common
             }
         }
 
+        // The other switches of ISecuritySettings, kept like AllowRemoteAccess as "1" or "0".
         public Boolean ExposeObnevioServer
         {
             get { return GetAttribute("ExposeObnevioServer") == "1"; }

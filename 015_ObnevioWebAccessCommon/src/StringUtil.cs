@@ -9,7 +9,7 @@ namespace Obnevio.WebAccess.Common
     /// Reading settings and request values as flags and numbers, and making strings safe for
     /// logs, file names and scripts.
     /// </summary>
-    public static class StringUtil
+    public static partial class StringUtil
     {
         private const int SAFE_ID_LENGTH = 8;
 
@@ -165,38 +165,6 @@ namespace Obnevio.WebAccess.Common
         public static string EscapeHtml(this string text)
         {
             return System.Net.WebUtility.HtmlEncode(text);
-        }
-
-        /// <summary>The text encrypted for this machine's web app account, in base 64; false (and null) when it cannot be.</summary>
-        public static bool EncryptCredential(string text, out string encrypted)
-        {
-            try
-            {
-                encrypted = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(text), null, DataProtectionScope.CurrentUser));
-                return true;
-            }
-            catch (CryptographicException ex)
-            {
-                Logger.LogImportantException(ex);
-                encrypted = null;
-                return false;
-            }
-        }
-
-        /// <summary>The text EncryptCredential encrypted; false (and null) when it cannot be read back.</summary>
-        public static bool DecryptCredential(string encrypted, out string text)
-        {
-            try
-            {
-                text = Encoding.UTF8.GetString(ProtectedData.Unprotect(Convert.FromBase64String(encrypted), null, DataProtectionScope.CurrentUser));
-                return true;
-            }
-            catch (Exception ex) when (ex is CryptographicException || ex is FormatException)
-            {
-                Logger.LogImportantException(ex);
-                text = null;
-                return false;
-            }
         }
     }
 }
