@@ -269,6 +269,12 @@ namespace Obnevio.WebAccess.Common
             WebAccessSession.LogoutSession(sessionId, null);
         }
 
+        /// <summary>The repository session of a signed-in repository.</summary>
+        public static Session GetSessionHelper(WebAccessSession waSession, string repositoryName)
+        {
+            return (Session)GetRepositoryHelper(waSession, repositoryName).Session;
+        }
+
         /// <summary>The repository connections signed in, over every session of the web app.</summary>
         public static int ConnectionCount
         {

@@ -35,10 +35,10 @@ namespace Obnevio.WebAccess.Dialogs
 				// Uses the user's report listing setting.
 				GenerateReportListingType reportOption = repo.SettingsCache.GetUserSettings(repo, true).ReportListingType;
 				//The CSV option is not used here; fall back to PDF.
-				if (reportOption == GenerateReportListingType.CSV_WEB)
+				if (reportOption == GenerateReportListingType.CSV)
 				{
 					// The dialog only offers the PDF form, so CSV is mapped to PDF.
-					reportOption = GenerateReportListingType.PDF_WEB;
+					reportOption = GenerateReportListingType.HTML_TABLE;
 				}
 				Master.TitleKey = "ACCESS_TOKEN_REPORT";
 				var dd = new DialogData();

@@ -49,19 +49,19 @@ namespace Obnevio.WebAccess.Dialogs
                         {
                             name = Resources.StringTable.GetString("FOLDER"),
                             selected = true,
-                            value = (int)Common.NEntryType.Folder
+                            value = (int)Obnevio.RepositoryAccess.EntryType.Folder
                         });
                     types.Add(new CustomTabEntryType
                         {
                             name = Resources.StringTable.GetString("DOCUMENT"),
                             selected = true,
-                            value = (int)Common.NEntryType.Document
+                            value = (int)Obnevio.RepositoryAccess.EntryType.Document
                         });
                     types.Add(new CustomTabEntryType
                         {
                             name = Resources.StringTable.GetString("SHORTCUT"),
                             selected = true,
-                            value = (int)Common.NEntryType.Shortcut
+                            value = (int)Obnevio.RepositoryAccess.EntryType.Shortcut
                         });
 
                     Master.DialogData = new DialogData
@@ -100,19 +100,19 @@ namespace Obnevio.WebAccess.Dialogs
                         {
                             name = Resources.StringTable.GetString("FOLDER"),
                             selected = entryTypeInts.Contains(EntryType.Folder),
-                            value = (int)Common.NEntryType.Folder
+                            value = (int)Obnevio.RepositoryAccess.EntryType.Folder
                         });
                     types.Add(new CustomTabEntryType
                         {
                             name = Resources.StringTable.GetString("DOCUMENT"),
                             selected = entryTypeInts.Contains(EntryType.Document),
-                            value = (int)Common.NEntryType.Document
+                            value = (int)Obnevio.RepositoryAccess.EntryType.Document
                         });
                     types.Add(new CustomTabEntryType
                         {
                             name = Resources.StringTable.GetString("SHORTCUT"),
                             selected = entryTypeInts.Contains(EntryType.Shortcut),
-                            value = (int)Common.NEntryType.Shortcut
+                            value = (int)Obnevio.RepositoryAccess.EntryType.Shortcut
                         });
 
                     // Get all trustees in the tab

@@ -105,20 +105,20 @@ namespace Obnevio.WebAccess.Dialogs
                 // postback.
                 if (!IsPostBack)
                 {
-                    string installPath = PluginUtil.GetPluginInstallPath(Server, Plugin.LFScanningPlugin);
+                    string installPath = PluginUtil.GetPluginInstallPath(Server, Plugin.Scanning);
                     this.UpgradeDownloadButton.HRef = installPath;
-                    string scanningVersion = PluginUtil.GetPluginVersion(Server, Plugin.LFScanningPlugin);
+                    string scanningVersion = PluginUtil.GetPluginVersion(Server, Plugin.Scanning);
                     // A failure checking an installer shows its message on the link instead of
                     // failing the dialog.
                     try
                     {
-                        if (PluginUtil.CheckIfPluginInstallFileExists(Server, Plugin.LFScanningPlugin))
+                        if (PluginUtil.CheckIfPluginInstallFileExists(Server, Plugin.Scanning))
                         {
                             this.UpgradeDownloadButton.InnerText = StringTable.GetString("SCANNING_UPGRADE_FOUND");
                         }
                         else
                         {
-                            string installerName = PluginUtil.GetPluginInstallerName(Plugin.LFScanningPlugin);
+                            string installerName = PluginUtil.GetPluginInstallerName(Plugin.Scanning);
                             this.UpgradeDownloadButton.InnerText = String.Format(StringTable.GetString("COULD_NOT_FIND_FILE_FORMATTER"), installerName);
                         }
                     }
@@ -128,18 +128,18 @@ namespace Obnevio.WebAccess.Dialogs
                         Logger.LogCriticalException(ex);
                     }
 
-                    string scanningServiceInstallPath = PluginUtil.GetPluginInstallPath(Server, Plugin.LFScanningService);
+                    string scanningServiceInstallPath = PluginUtil.GetPluginInstallPath(Server, Plugin.ScanningService);
                     this.UpgradeScanServiceDownloadButton.HRef = scanningServiceInstallPath;
-                    string scanningServiceVersion = PluginUtil.GetPluginVersion(Server, Plugin.LFScanningService);
+                    string scanningServiceVersion = PluginUtil.GetPluginVersion(Server, Plugin.ScanningService);
                     try
                     {
-                        if (PluginUtil.CheckIfPluginInstallFileExists(Server, Plugin.LFScanningService))
+                        if (PluginUtil.CheckIfPluginInstallFileExists(Server, Plugin.ScanningService))
                         {
                             this.UpgradeScanServiceDownloadButton.InnerText = StringTable.GetString("SCANNING_SERVICE_UPGRADE_FOUND");
                         }
                         else
                         {
-                            string installerName = PluginUtil.GetPluginInstallerName(Plugin.LFScanningService);
+                            string installerName = PluginUtil.GetPluginInstallerName(Plugin.ScanningService);
                             this.UpgradeScanServiceDownloadButton.InnerText = String.Format(StringTable.GetString("COULD_NOT_FIND_FILE_FORMATTER"), installerName);
                         }
                     }

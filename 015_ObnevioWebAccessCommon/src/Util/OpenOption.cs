@@ -13,5 +13,7 @@ namespace Obnevio.WebAccess.Common.Util
         DiscardCached = Default,
         /// <summary>Read afresh, to be changed.</summary>
         ReadWrite = Default,
+        /// <summary>Read afresh, to show its metadata.</summary>
+        Metadata = ReadOnly,
     }
 }

@@ -12,5 +12,6 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>The shortcut itself, not the entry it points to.</summary>
         OpenShortcut = ReturnShortcut,
         DoNotOpenShortcut = ReturnShortcut,
+        Link = ReturnShortcut,
     }
 }

@@ -42,10 +42,10 @@ namespace Obnevio.WebAccess.Dialogs.Scanning
                 base.OnLoad(e);
                 string installError = "";
                 string zipSize = "";
-                installLocation = PluginUtil.GetPluginInstallPath(Server, Plugin.ScanningServices);
+                installLocation = PluginUtil.GetPluginInstallPath(Server, Plugin.ScanningService);
                 try
                 {
-                    long zipSizeBytes = PluginUtil.GetPluginInstallSize(Server, Plugin.ScanningServices);
+                    long zipSizeBytes = PluginUtil.GetPluginInstallSize(Server, Plugin.ScanningService);
                     // A size of -1 leaves zipSize empty, so the message is formatted without any
                     // size text.
                     if (zipSizeBytes != -1)

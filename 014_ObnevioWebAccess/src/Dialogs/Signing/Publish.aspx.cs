@@ -36,17 +36,17 @@ namespace Obnevio.WebAccess.Dialogs.Signing
 
         // The install path is read outside the inner try, so a failure there reaches the outer
         // catch and fails the page.
-        installLocation = PluginUtil.GetPluginInstallPath(Server, Plugin.SigningPlugin);
+        installLocation = PluginUtil.GetPluginInstallPath(Server, Plugin.Signing);
         try
         {
           // A missing installer only sets the error message; the size is still read and the
           // download link is still sent.
-          if (!PluginUtil.CheckIfPluginInstallFileExists(Server, Plugin.SigningPlugin))
+          if (!PluginUtil.CheckIfPluginInstallFileExists(Server, Plugin.Signing))
           {
-            string installerFileName = PluginUtil.GetPluginInstallerName(Plugin.SigningPlugin);
+            string installerFileName = PluginUtil.GetPluginInstallerName(Plugin.Signing);
             errorMessage = string.Format(StringTable.GetString("COULD_NOT_FIND_FILE_FORMATTER"), installerFileName);
           }
-          long installSize = PluginUtil.GetPluginInstallSize(Server, Plugin.SigningPlugin);
+          long installSize = PluginUtil.GetPluginInstallSize(Server, Plugin.Signing);
           // A size of -1 leaves the size text empty in the download message.
           if (installSize != -1)
             installSizeString = Utils.ConvertBytesToString(installSize);
