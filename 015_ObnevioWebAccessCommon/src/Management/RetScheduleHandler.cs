@@ -119,7 +119,7 @@ namespace Obnevio.WebAccess.Common.Management
                 webRetSchedule.Name = schedule.Name;
                 webRetSchedule.Description = schedule.Description;
                 webRetSchedule.RetentionMonths = schedule.RetentionMonths;
-                webRetSchedule.FinalDisposition = schedule.FinalDisposition;
+                webRetSchedule.FinalDisposition = (WebDispositionType)schedule.FinalDisposition;
 
                 // Transfers are read with a 1-based index, so index i + 1 is fetched. For example,
                 // TransferCount 3 reads transfers 1, 2 and 3.
@@ -135,7 +135,7 @@ namespace Obnevio.WebAccess.Common.Management
                     webTransfer.LocationName = Obnevio.RepositoryAccess.Records.Location.GetInfo(transferInfo.LocationId, m_repo.Session).Name;
                     webTransfer.Description = transferInfo.Description;
                     webTransfer.RetentionMonths = transferInfo.RetentionMonths;
-                    webTransfer.Instruction = transferInfo.Instructions;
+                    webTransfer.Instruction = (WebRetentionInstructions)transferInfo.Instructions;
                     webTransfers.Add(webTransfer);
                 }
 
@@ -221,7 +221,7 @@ namespace Obnevio.WebAccess.Common.Management
                 foreach (WebTransfer webTransfer in webRetSchedule.Transfers)
                 {
                     schedule.InsertTransfer(webTransfer.Index, webTransfer.LocationId,
-						webTransfer.RetentionMonths, webTransfer.Instruction, webTransfer.Description);
+						webTransfer.RetentionMonths, (RetentionInstructions)webTransfer.Instruction, webTransfer.Description);
                 }
             }
 
@@ -308,7 +308,7 @@ namespace Obnevio.WebAccess.Common.Management
             {
                 foreach (WebTransfer webTransfer in webRetSchedule.Transfers)
                 {
-                    schedule.InsertTransfer(webTransfer.Index, webTransfer.LocationId, webTransfer.RetentionMonths, webTransfer.Instruction, webTransfer.Description);
+                    schedule.InsertTransfer(webTransfer.Index, webTransfer.LocationId, webTransfer.RetentionMonths, (RetentionInstructions)webTransfer.Instruction, webTransfer.Description);
                 }
             }
 
@@ -841,7 +841,7 @@ namespace Obnevio.WebAccess.Common.Management
                                     {
                                         currInstructions = RetentionInstructions.Keep;
                                     }
-                                    trans.Instruction = currInstructions;
+                                    trans.Instruction = (WebRetentionInstructions)currInstructions;
                                 }
                                 if (element.ChildNodes[i].Attributes["descrip"] != null)
                                 {
@@ -960,7 +960,7 @@ namespace Obnevio.WebAccess.Common.Management
                                 if (transfers[j].RetentionMonths != currTran.RetentionMonths ||
                                    currTranLoc != exitsTranLoc ||
                                    transfers[j].Description != currTran.Description ||
-                                   transfers[j].Instruction != currTran.Instructions)
+                                   (RetentionInstructions)transfers[j].Instruction != currTran.Instructions)
                                 {
                                     noResolve = false;
                                 }
@@ -1050,7 +1050,7 @@ namespace Obnevio.WebAccess.Common.Management
                         ret.ClearTransfers();
                         for (int i = 0; i != transfers.Count; ++i)
                         {
-                            ret.AddTransfer(transfers[i].LocationId, transfers[i].RetentionMonths, transfers[i].Instruction, transfers[i].Description);
+                            ret.AddTransfer(transfers[i].LocationId, transfers[i].RetentionMonths, (RetentionInstructions)transfers[i].Instruction, transfers[i].Description);
                         }
                     }
 

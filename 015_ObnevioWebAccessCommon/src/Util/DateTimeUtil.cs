@@ -158,7 +158,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetShortDateString(DateTime time)
         {
-            return GetShortDateString(time, null);
+            return GetShortDateString(time, (HttpSessionState)null);
         }
 
         public static String GetShortDateString(DateTime time, HttpSessionState s)
@@ -494,10 +494,50 @@ namespace Obnevio.WebAccess.Common.Util
             }
         }
 
-        /// <summary>A time sent in the server's format (ISO 8601), as a time of the server's clock.</summary>
+        /// <summary>
+        /// Converts a DateTime to a nice certonyx date string in the form "YYYY/MM/DD HH:mm:ss", in
+        /// the newer API's session locale (day/month/year for an Islamic calendar, as above).
+        /// </summary>
+        public static string DateTimeToNiceString(DateTime dateTime, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            Calendar calendar = (locale as CultureInfo)?.Calendar;
+            if (calendar is HijriCalendar || calendar is UmAlQuraCalendar)
+                return string.Format("{0}/{1}/{2} {3}", calendar.GetDayOfMonth(dateTime), calendar.GetMonth(dateTime), calendar.GetYear(dateTime),
+                    dateTime.ToString("HH:mm:ss", CultureInfo.InvariantCulture));
+            return dateTime.ToString(@"yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The date as the newer API's session locale writes a short date.</summary>
+        public static String GetShortDateString(DateTime time, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            return locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.ShortDate);
+        }
+
+        /// <summary>
+        /// Converts a nice certonyx date string in the form "YYYY/MM/DD HH:mm:ss" (DD/MM/YYYY for an
+        /// Islamic calendar) to a DateTime, in the newer API's session locale.
+        /// </summary>
+        public static DateTime NiceStringToDateTime(String str, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            Calendar calendar = (locale as CultureInfo)?.Calendar;
+            if (calendar is HijriCalendar || calendar is UmAlQuraCalendar)
+            {
+                string[] dateAndTime = str.Split(' ');
+                string[] date = dateAndTime[0].Split('/');
+                string[] time = dateAndTime[1].Split(':');
+                return calendar.ToDateTime(Int32.Parse(date[2]), Int32.Parse(date[1]), Int32.Parse(date[0]),
+                    Int32.Parse(time[0]), Int32.Parse(time[1]), Int32.Parse(time[2]), 0);
+            }
+            DateTime result;
+            if (DateTime.TryParse(str, out result))
+                return result;
+            return DateTime.ParseExact(str, @"yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A date and time the web client sends in ISO 8601 form (such as "2024-03-14T10:05:00Z").</summary>
         public static DateTime FromDateTimeServerFormat(string value)
         {
-            return DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind);
+            return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
     }
 }

@@ -11,6 +11,7 @@ namespace Obnevio.WebAccess.Common.Util
         ReadOnly,
         /// <summary>Read afresh, replacing the copy opened before.</summary>
         DiscardCached = Default,
+        Refresh = Default,
         /// <summary>Read afresh, to be changed.</summary>
         ReadWrite = Default,
         /// <summary>Read afresh, to show its metadata.</summary>

@@ -9,6 +9,9 @@ namespace Obnevio.WebAccess.Common.Util
         FollowShortcut,
         ReturnShortcut,
         AllowShortcut,
+        /// <summary>The shortcut itself, not followed.</summary>
+        None = ReturnShortcut,
+        Follow = FollowShortcut,
         /// <summary>The shortcut itself, not the entry it points to.</summary>
         OpenShortcut = ReturnShortcut,
         DoNotOpenShortcut = ReturnShortcut,
