@@ -1257,8 +1257,9 @@ namespace Obnevio.WebAccess.Common
 
         public AccessRightsChanges AccessRightsChanges
         {
-            get { return new AccessRightsChanges(this); }
+            get { return m_accessRightsChanges ?? (m_accessRightsChanges = new AccessRightsChanges(this)); }
         }
+        private AccessRightsChanges m_accessRightsChanges;
 
         /// <summary>
         /// This uses double-checked initialization under AuditReasonLock. A failure while loading

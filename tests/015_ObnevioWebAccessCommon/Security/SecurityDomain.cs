@@ -1,6 +1,13 @@
 using System;
 using System.Linq;
 using System.Security.Principal;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Web;
+using System.Web.SessionState;
+using Contracts.WebAccess;
+using WebAccessServices.HttpHandlers;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
@@ -118,6 +125,91 @@ namespace Obnevio.Tests.Security
                 CustomActionConfiguration config = WACustomActions.GetCustomActions(Repo);
                 return string.Join("; ", config.CustomActions.Select(a => a.Title + " " + a.ActionScript)) + " | "
                     + string.Join("; ", config.CustomActionMenus.Select(m => m.Key + "=" + m.Value.Actions.Count));
+            });
+        }
+
+        /// <summary>Makes the current request one of the browser session, as a request to a JSON service is.</summary>
+        private void EnterRequest()
+        {
+            System.Reflection.FieldInfo field = typeof(HttpSessionState).GetField("container", BindingFlags.Instance | BindingFlags.NonPublic)
+                ?? typeof(HttpSessionState).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic);
+            // the web app's folder, as the web server gives it: System.Web reads its settings from there once a request is current
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", Configuration.GetInstallPath());
+            var context = new HttpContext(new HttpRequest("", "http://localhost/svc/Service.ashx/Method", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(context, (IHttpSessionState)field.GetValue(Session));
+            HttpContext.Current = context;
+        }
+
+        /// <summary>The access rights page's table of an entry (AccessRightsService.GetAccessControlTable): "trustee scope inherited-from".</summary>
+        public string AccessControlTable(int entryId)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                return string.Join("; ", new AccessRightsService().GetAccessControlTable(WebAccessSite<SecurityDomain>.Repository, entryId, true)
+                    .Select(row => row.trustee.AccountName + " " + row.scopeVal + " " + (row.isInherited ? row.inherited : "own")).OrderBy(r => r));
+            });
+        }
+
+        /// <summary>
+        /// Saves one changed row of the access rights page (AccessRightsService.ACEChanges): the
+        /// account's allowed and denied rights for a scope. "saved", or the error.
+        /// </summary>
+        public string ChangeRightsThroughService(int entryId, string sid, EntryAccessScope scope, string allow, string deny)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                EntryRights allowed = Rights(allow), denied = Rights(deny);
+                object[] rights = AccessRightsHelpers.GetValidEntryAccessRights(Repo.Server)
+                    .Select(r => (object)new object[] { (int)r, (allowed & r) == r, (denied & r) == r }).ToArray();
+                var change = new AccessControlEntryChange { Sid = sid, Scope = (int)scope, OldScope = (int)scope, AccessRights = rights };
+                var result = (AccessRightsPageDialogResult)new AccessRightsService().ACEChanges(WebAccessSite<SecurityDomain>.Repository, new[] { change }, entryId, true, true);
+                return result.Success ? "saved" : result.Message;
+            });
+        }
+
+        /// <summary>The rights a trustee has on an entry as the effective rights page lists them (AccessRightsService.GetEffectiveRightsTable).</summary>
+        public string EffectiveRightsThroughService(int entryId, string trusteeName, string sid)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                List<RightsGranted> rows = new AccessRightsService().GetEffectiveRightsTable(WebAccessSite<SecurityDomain>.Repository, entryId, trusteeName, sid, true);
+                return string.Join(",", rows.Where(r => r.Granted).Select(r => AccessRightsHelpers.GetEntryAccessRightAbbreviation((EntryRights)r.AccessRight)));
+            });
+        }
+
+        /// <summary>The business processes the user may start (BusinessProcessService.GetStartableProcesses): "name: instructions".</summary>
+        public string StartableProcesses()
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                return string.Join("; ", new BusinessProcessService().GetStartableProcesses(WebAccessSite<SecurityDomain>.Repository, false)
+                    .Select(bp => bp.Name + ": " + bp.Instructions + (bp.CanStart ? "" : " (cannot start)")));
+            });
+        }
+
+        /// <summary>Starts a business process on an entry (BusinessProcessService.StartProcess): "started", or the error.</summary>
+        public string StartProcess(int processId, int entryId)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                return new BusinessProcessService().StartProcess(WebAccessSite<SecurityDomain>.Repository, processId, new[] { entryId }) ?? "started";
+            });
+        }
+
+        /// <summary>Runs a custom action through the web app's custom actions service: its message, or the error.</summary>
+        public string PerformCustomAction(string actionId, string argName, string argValue)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                IDictionary<string, object> result = new Obnevio.WebAccess.CustomActionsWebService().PerformCustomAction(actionId, new Dictionary<string, object> { { argName, argValue } });
+                return (string)result["message"];
             });
         }
 

@@ -51,14 +51,16 @@ namespace Obnevio.Tests.Security
                 int sub = site.Site.CreateFolder(shared, "Sub");
                 var jo = AddUserWithSession(site, "jo");
 
+                Assert.Equal("admin ThisEntryAndSubEntries Repo", site.Site.AccessControlTable(shared));
                 Assert.Equal("\\Shared read=True write=True inherit=True | admin ThisEntryAndSubEntries \\ +" + All + " -", site.Site.ReadRights(shared));
+                Assert.Equal("", site.Site.EffectiveRightsThroughService(shared, "jo", jo.Item1));
 
-                Assert.Equal("saved", site.Site.ChangeRights(shared, jo.Item1, EntryAccessScope.ThisEntryAndSubEntries, "Brs,Rea,CrD", "Del"));
+                Assert.Equal("saved", site.Site.ChangeRightsThroughService(shared, jo.Item1, EntryAccessScope.ThisEntryAndSubEntries, "Brs,Rea,CrD", "Del"));
 
-                Assert.Equal("\\Shared read=True write=True inherit=True | admin ThisEntryAndSubEntries \\ +" + All + " -; jo ThisEntryAndSubEntries own +Brs,Rea,CrD -Del",
-                    site.Site.ReadRights(shared));
-                // The sub folder inherits the rule from \Shared.
-                Assert.Contains("jo ThisEntryAndSubEntries \\Shared +Brs,Rea,CrD -Del", site.Site.ReadRights(sub));
+                Assert.Equal("admin ThisEntryAndSubEntries Repo; jo ThisEntryAndSubEntries own", site.Site.AccessControlTable(shared));
+                Assert.Equal("admin ThisEntryAndSubEntries Repo; jo ThisEntryAndSubEntries \\Shared", site.Site.AccessControlTable(sub));
+                Assert.Contains("jo ThisEntryAndSubEntries own +Brs,Rea,CrD -Del", site.Site.ReadRights(shared));
+                Assert.Equal("Brs,Rea,CrD", site.Site.EffectiveRightsThroughService(sub, "jo", jo.Item1));
 
                 site.Site.SwitchUser(jo.Item2);
                 Assert.Equal("Brs,Rea,CrD", site.Site.MyRights(shared));
@@ -79,7 +81,7 @@ namespace Obnevio.Tests.Security
 
                 site.Site.SwitchUser(jo.Item2);
                 Assert.StartsWith("\\Shared read=True write=False", site.Site.ReadRights(shared));
-                Assert.Equal("AccessDeniedException: Access denied to entry " + shared + ".", site.Site.ChangeRights(shared, jo.Item1, EntryAccessScope.ThisEntryOnly, "Brs,Rea,RAc,WAc", ""));
+                Assert.Equal("Exception: Access denied to entry " + shared + ".", site.Site.ChangeRightsThroughService(shared, jo.Item1, EntryAccessScope.ThisEntryOnly, "Brs,Rea,RAc,WAc", ""));
                 Assert.Equal("AccessDeniedException: Access denied to entry " + other + ".", site.Site.ReadRights(other));
                 Assert.Equal("Brs,Rea,RAc", site.Site.MyRights(shared));
             }
@@ -139,6 +141,49 @@ namespace Obnevio.Tests.Security
                 site.Site.SwitchUser(jo.Item2);
                 Assert.Equal("InvalidCredentialException: " + StringTable.GetString("ACCESS_IS_DENIED"), site.Site.AddCustomAction("Mine", "alert(1)", true));
                 Assert.Equal("Stamp alert('stamp') | FolderBrowserToolbar=1", site.Site.CustomActionsOfPages());
+            }
+        }
+
+        /// <summary>Adds a business process to the repository (as the workflow designer publishes one).</summary>
+        private static void AddBusinessProcess(WebAccessSite<SecurityDomain> site, int id, string name, string instructions, string policy)
+        {
+            string path = Path.Combine(site.Store, WebAccessSite<SecurityDomain>.Repository, "repository.json");
+            JObject data = JObject.Parse(File.ReadAllText(path));
+            ((JArray)data["BusinessProcesses"]).Add(new JObject { ["Id"] = id, ["Name"] = name, ["Flags"] = 0, ["StartInstructions"] = instructions, ["SecurityPolicy"] = policy });
+            File.WriteAllText(path, data.ToString());
+        }
+
+        [Fact]
+        public void BusinessProcessesAreListedForTheUsersThePolicyLetsStartThemAndStartingOneIsRefusedWithoutAWorkflowServer()
+        {
+            using (var site = SignedInSite())
+            {
+                int shared = site.Site.CreateFolder(1, "Shared");
+                Assert.Equal("", site.Site.StartableProcesses());
+
+                var jo = AddUserWithSession(site, "jo");
+                AddBusinessProcess(site, 7, "Review", "<StartingInstructions IconIndex=\"2\"><Instructions>Check the folder</Instructions></StartingInstructions>",
+                    "<SecurityPolicy><Rule Trustee=\"" + jo.Item1 + "\" Access=\"View,Start\" /></SecurityPolicy>");
+                AddBusinessProcess(site, 9, "Approve", "<StartingInstructions />", "<SecurityPolicy><Rule Trustee=\"" + jo.Item1 + "\" Access=\"View\" /></SecurityPolicy>");
+                site.Site.ChangeRightsThroughService(shared, jo.Item1, EntryAccessScope.ThisEntryOnly, "Brs,Rea", "");
+
+                site.Site.SwitchUser(jo.Item2);
+                Assert.Equal("Review: Check the folder", site.Site.StartableProcesses());
+                Assert.Equal("Exception: No workflow server is available to start business process 7.", site.Site.StartProcess(7, shared));
+                Assert.Equal("Exception: Business process 8 not found.", site.Site.StartProcess(8, shared));
+                Assert.Equal("Exception: Entry 1 not found.", site.Site.StartProcess(7, 1));
+                // a start the workflow did not take is not audited
+                Assert.DoesNotContain("StartBusinessProcess", site.AuditEvents());
+            }
+        }
+
+        [Fact]
+        public void ACustomActionRunThroughTheWebAppsServiceAnswersForTheSignedInUser()
+        {
+            using (var site = SignedInSite())
+            {
+                Assert.Equal("You are currently logged into Repo as admin.\nYou have provided the following arguments:\n\nentry:42",
+                    site.Site.PerformCustomAction("CUSTOM_1", "entry", "42"));
             }
         }
 
