@@ -338,5 +338,15 @@ namespace Obnevio.WebAccess.Common
             m_repositories[repo.Name] = repo;
             return true;
         }
+        /// <summary>The repository session of a signed-in repository.</summary>
+        public static Session GetSessionHelper(WebAccessSession waSession, string repositoryName)
+            return (Session)GetRepositoryHelper(waSession, repositoryName).Session;
+        /// <summary>The repository connections signed in, over every session of the web app.</summary>
+        public static int ConnectionCount
+            get { return WebAccessSession.AllSessions.Sum(s => s.ConnectionManager.ConnectedRepositoryCount()); }
+        /// <summary>The repository the session (or, with null, the current request's session) signed in to last.</summary>
+        public static WARepository GetLoggedInRepositoryHelper(HttpSessionState session)
+            WebAccessSession waSession = session == null ? WebAccessSession.GetSessionObject() : WebAccessSession.GetSessionObject(session);
+            return waSession.ConnectionManager.GetLoggedInRepository();
     }
 }

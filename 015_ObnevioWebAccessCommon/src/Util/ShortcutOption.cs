@@ -12,5 +12,9 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>The shortcut itself, not followed.</summary>
         None = ReturnShortcut,
         Follow = FollowShortcut,
+        /// <summary>The shortcut itself, not the entry it points to.</summary>
+        OpenShortcut = ReturnShortcut,
+        DoNotOpenShortcut = ReturnShortcut,
+        Link = ReturnShortcut,
     }
 }

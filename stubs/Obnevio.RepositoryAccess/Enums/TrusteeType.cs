@@ -25,5 +25,11 @@ namespace Obnevio.RepositoryAccess
         Ldap = LdapAccount,
         WindowsLDAP = LdapAccount,
         LdapUser = LdapAccount,
+        // the names the web app's trustee lists use
+        LF = LocalGroup,
+        AD = WindowsAccount,
+        LFDS = LFDSAccount,
+        ObnevioAccount = LFDSAccount,
+        CustomLdap = LdapAccount,
     }
 }

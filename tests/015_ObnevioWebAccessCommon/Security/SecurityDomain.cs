@@ -1,0 +1,249 @@
+using System;
+using System.Linq;
+using System.Security.Principal;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Web;
+using System.Web.SessionState;
+using Contracts.WebAccess;
+using WebAccessServices.HttpHandlers;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Security;
+using Obnevio.WebAccess.Common.Util;
+
+namespace Obnevio.Tests.Security
+{
+    /// <summary>
+    /// The web app's side of the security jobs, signed in behind the licence check. Results come
+    /// back as text.
+    /// </summary>
+    public sealed class SecurityDomain : WebAccessDomain
+    {
+        private WARepository Repo { get { return Repository(WebAccessSite<SecurityDomain>.Repository); } }
+
+        /// <summary>Signs the browser session out and in again as another user, with that user's repository session (made elsewhere).</summary>
+        public void SwitchUser(string connectionString)
+        {
+            Obnevio.RepositoryAccess.Session session = Obnevio.RepositoryAccess.Session.CreateFromSerializedLFConnectionString(connectionString);
+            WARepository repo = ConnectionManager.GetConnectionManager(Session).GetRepositoryByName(WebAccessSite<SecurityDomain>.Repository);
+            // the browser session's previous user is signed out first
+            typeof(WARepository).GetMethod("TerminateConnection", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(repo, null);
+            typeof(WARepository).GetProperty("Session").GetSetMethod(true).Invoke(repo, new object[] { session });
+            WebAccessSession.GetSessionObject(Session).CurrentTrusteeSID = session.UserIdentity.Value;
+        }
+
+        /// <summary>Makes a folder below the folder with the id; returns its id.</summary>
+        public int CreateFolder(int parentId, string name)
+        {
+            var folder = new FolderInfo(Repo.Session);
+            folder.Create(Folder.GetFolderInfo(parentId, Repo.Session), name, EntryNameOption.None);
+            return folder.Id;
+        }
+
+        /// <summary>What the access rights page shows of an entry: its summary and one line per access control entry.</summary>
+        public string ReadRights(int entryId)
+        {
+            return Try(() =>
+            {
+                EntryInfo entry = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.OpenShortcut);
+                EntryARInfo info = AccessRightsHelpers.GetEntryARInfo(Repo, entry);
+                string aces = string.Join("; ", AccessControlEntry.GetAssignedAceList(entry.GetAccessControl(), true)
+                    .Select(ace => string.Format("{0} {1} {2} +{3} -{4}", ace.Trustee.AccountName, ace.EntryAccessScope, ace.InheritedFrom ?? "own",
+                        Abbreviations(r => ace.get_Allow(r)), Abbreviations(r => ace.get_Deny(r))))
+                    .OrderBy(s => s));
+                return string.Format("{0} read={1} write={2} inherit={3} | {4}", info.entryFullPath, info.canReadSecurity, info.canWriteSecurity, info.inheritParents, aces);
+            });
+        }
+
+        /// <summary>
+        /// Sets the rights an account is allowed and denied on an entry for a scope, as the access
+        /// rights page saves one changed row: "saved", or the error.
+        /// </summary>
+        public string ChangeRights(int entryId, string sid, EntryAccessScope scope, string allow, string deny)
+        {
+            return Try(() =>
+            {
+                EntryInfo entry = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.OpenShortcut);
+                EntrySecurity security = entry.GetAccessControl();
+                AccessControlEntry ace = AccessControlEntry.GetAssignedAceList(security, true)
+                    .FirstOrDefault(a => a.Trustee.ToSecurityIdentifier().Value == sid && a.EntryAccessScope == scope && a.InheritedFrom == null)
+                    ?? new AccessControlEntry(security, new AccountReference(new SecurityIdentifier(sid), entry.Session), scope);
+                ace.SetAllowedRights(Rights(allow));
+                ace.SetDeniedRights(Rights(deny));
+                entry.SetAccessControl(security);
+                entry.Save();
+                return "saved";
+            });
+        }
+
+        /// <summary>Makes an entry keep (or stop keeping) the rights of its folders, as the access rights page saves its inherit box.</summary>
+        public string SetInherit(int entryId, bool inherit)
+        {
+            return Try(() =>
+            {
+                EntryInfo entry = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.OpenShortcut);
+                EntrySecurity security = entry.GetAccessControl();
+                security.SetAccessRuleProtection(!inherit, false);
+                entry.SetAccessControl(security);
+                entry.Save();
+                return "saved";
+            });
+        }
+
+        /// <summary>The access token report of a trustee (null: of the signed-in user): groups, feature rights and privileges.</summary>
+        public string AccessToken(string sid)
+        {
+            return Try(() =>
+            {
+                WAAccessToken token = AccessTokenHelpers.GetAccessToken(Repo, sid == null ? null : new LfPortable.Security.Principal.LFSecurityIdentifier(sid));
+                return string.Format("groups={0}; features={1}; privileges={2}", string.Join(",", token.Groups.Select(g => g.DisplayName).OrderBy(g => g)),
+                    string.Join(",", token.FeatureRights), string.Join(",", token.Privileges));
+            });
+        }
+
+        /// <summary>
+        /// Adds a custom action shown on the folder browser's toolbar, as the administration page
+        /// does: the new action's id, or the error.
+        /// </summary>
+        public string AddCustomAction(string title, string script, bool publish)
+        {
+            return Try(() =>
+            {
+                WACustomActions.AddCustomAction(Repo, new CustomAction { Title = title, ActionScript = script, Publish = publish }, new[] { CustomToolType.FolderBrowserToolbar });
+                return WACustomActions.GetCustomActionConfiguration(Repo).CustomActions.Last().Id;
+            });
+        }
+
+        /// <summary>The custom actions a user's page gets: "title (toolbar ids)" a action.</summary>
+        public string CustomActionsOfPages()
+        {
+            return Try(() =>
+            {
+                CustomActionConfiguration config = WACustomActions.GetCustomActions(Repo);
+                return string.Join("; ", config.CustomActions.Select(a => a.Title + " " + a.ActionScript)) + " | "
+                    + string.Join("; ", config.CustomActionMenus.Select(m => m.Key + "=" + m.Value.Actions.Count));
+            });
+        }
+
+        /// <summary>Makes the current request one of the browser session, as a request to a JSON service is.</summary>
+        private void EnterRequest()
+        {
+            System.Reflection.FieldInfo field = typeof(HttpSessionState).GetField("container", BindingFlags.Instance | BindingFlags.NonPublic)
+                ?? typeof(HttpSessionState).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic);
+            // the web app's folder, as the web server gives it: System.Web reads its settings from there once a request is current
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", Configuration.GetInstallPath());
+            var context = new HttpContext(new HttpRequest("", "http://localhost/svc/Service.ashx/Method", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(context, (IHttpSessionState)field.GetValue(Session));
+            HttpContext.Current = context;
+        }
+
+        /// <summary>The access rights page's table of an entry (AccessRightsService.GetAccessControlTable): "trustee scope inherited-from".</summary>
+        public string AccessControlTable(int entryId)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                return string.Join("; ", new AccessRightsService().GetAccessControlTable(WebAccessSite<SecurityDomain>.Repository, entryId, true)
+                    .Select(row => row.trustee.AccountName + " " + row.scopeVal + " " + (row.isInherited ? row.inherited : "own")).OrderBy(r => r));
+            });
+        }
+
+        /// <summary>
+        /// Saves one changed row of the access rights page (AccessRightsService.ACEChanges): the
+        /// account's allowed and denied rights for a scope. "saved", or the error.
+        /// </summary>
+        public string ChangeRightsThroughService(int entryId, string sid, EntryAccessScope scope, string allow, string deny)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                EntryRights allowed = Rights(allow), denied = Rights(deny);
+                object[] rights = AccessRightsHelpers.GetValidEntryAccessRights(Repo.Server)
+                    .Select(r => (object)new object[] { (int)r, (allowed & r) == r, (denied & r) == r }).ToArray();
+                var change = new AccessControlEntryChange { Sid = sid, Scope = (int)scope, OldScope = (int)scope, AccessRights = rights };
+                var result = (AccessRightsPageDialogResult)new AccessRightsService().ACEChanges(WebAccessSite<SecurityDomain>.Repository, new[] { change }, entryId, true, true);
+                return result.Success ? "saved" : result.Message;
+            });
+        }
+
+        /// <summary>The rights a trustee has on an entry as the effective rights page lists them (AccessRightsService.GetEffectiveRightsTable).</summary>
+        public string EffectiveRightsThroughService(int entryId, string trusteeName, string sid)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                List<RightsGranted> rows = new AccessRightsService().GetEffectiveRightsTable(WebAccessSite<SecurityDomain>.Repository, entryId, trusteeName, sid, true);
+                return string.Join(",", rows.Where(r => r.Granted).Select(r => AccessRightsHelpers.GetEntryAccessRightAbbreviation((EntryRights)r.AccessRight)));
+            });
+        }
+
+        /// <summary>The business processes the user may start (BusinessProcessService.GetStartableProcesses): "name: instructions".</summary>
+        public string StartableProcesses()
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                return string.Join("; ", new BusinessProcessService().GetStartableProcesses(WebAccessSite<SecurityDomain>.Repository, false)
+                    .Select(bp => bp.Name + ": " + bp.Instructions + (bp.CanStart ? "" : " (cannot start)")));
+            });
+        }
+
+        /// <summary>Starts a business process on an entry (BusinessProcessService.StartProcess): "started", or the error.</summary>
+        public string StartProcess(int processId, int entryId)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                return new BusinessProcessService().StartProcess(WebAccessSite<SecurityDomain>.Repository, processId, new[] { entryId }) ?? "started";
+            });
+        }
+
+        /// <summary>Runs a custom action through the web app's custom actions service: its message, or the error.</summary>
+        public string PerformCustomAction(string actionId, string argName, string argValue)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                IDictionary<string, object> result = new Obnevio.WebAccess.CustomActionsWebService().PerformCustomAction(actionId, new Dictionary<string, object> { { argName, argValue } });
+                return (string)result["message"];
+            });
+        }
+
+        /// <summary>The rights the signed-in user has on an entry, by abbreviation.</summary>
+        public string MyRights(int entryId)
+        {
+            return Try(() =>
+            {
+                EntryRights rights = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.OpenShortcut).GetEffectiveRights();
+                return Abbreviations(r => (rights & r) == r);
+            });
+        }
+
+        private string Abbreviations(Func<EntryRights, bool> has)
+        {
+            return string.Join(",", AccessRightsHelpers.GetValidEntryAccessRights(Repo.Server).Where(has).Select(AccessRightsHelpers.GetEntryAccessRightAbbreviation));
+        }
+
+        private static EntryRights Rights(string abbreviations)
+        {
+            return abbreviations.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+                .Aggregate(EntryRights.None, (all, a) => all | AccessRightsHelpers.LookupEntryAccessRightAbbreviation(a));
+        }
+
+        private static string Try(Func<string> action)
+        {
+            try
+            {
+                return action();
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+    }
+}
