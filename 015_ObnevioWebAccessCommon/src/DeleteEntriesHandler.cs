@@ -22,9 +22,14 @@ namespace Obnevio.WebAccess.Common
         public int ParentFolderId;
         public string ParentFullPath;
         public int Percent;
-        public int State;
+        public DeleteState State;
         public string errorMessage = string.Empty;
         public int[] linkedIDs;
+        public int[] entryIds;
+
+        public DeleteStatus()
+        {
+        }
 
         public DeleteStatus(string entryId, int entryCount, int parentFolderId, string parentFullPath, int percent, DeleteState state, string errorMessage, int[] linkedIds)
         {
@@ -33,7 +38,7 @@ namespace Obnevio.WebAccess.Common
             this.ParentFolderId = parentFolderId;
             this.ParentFullPath = parentFullPath;
             this.Percent = percent;
-            this.State = (int)state;
+            this.State = state;
             this.errorMessage = errorMessage;
             this.linkedIDs = linkedIds;
         }
@@ -547,7 +552,7 @@ namespace Obnevio.WebAccess.Common
         {
             ConnectionManager cm = ConnectionManager.GetConnectionManager(HttpContext.Current.Session);
             //Get the repository 
-            Repository rh = cm.GetRepositoryByName(repository);
+            Repository rh = cm.GetRepositoryByNameEx(repository);
             //Generate a token to send back
             //This token can be a problem if there are two identical requests made at the same time.  However, this is not that likely....
             int token = (HttpContext.Current.Session.SessionID.GetHashCode() + repository.GetHashCode() + entries.GetHashCode() + DateTime.Now.GetHashCode());
@@ -567,7 +572,7 @@ namespace Obnevio.WebAccess.Common
         {
             ConnectionManager cm = ConnectionManager.GetConnectionManager(HttpContext.Current.Session);
             //Get the repository 
-            Repository rh = cm.GetRepositoryByName(repository);
+            Repository rh = cm.GetRepositoryByNameEx(repository);
             //Generate a token to send back
             //This token can be a problem if there are two identical requests made at the same time.  However, this is not that likely....
             int token = (HttpContext.Current.Session.SessionID.GetHashCode() + repository.GetHashCode() + entries.GetHashCode() + DateTime.Now.GetHashCode());
@@ -621,5 +626,55 @@ namespace Obnevio.WebAccess.Common
             return null;
         }
         #endregion PublicMethods
+
+        #region Jobs of a repository connection
+
+        private readonly WARepository m_repo;
+
+        /// <summary>The delete jobs of one repository connection, each known by its token.</summary>
+        public DeleteServiceManager(WARepository repo)
+        {
+            m_repo = repo;
+        }
+
+        private Obnevio.WebAccess.WebStorage.IStorageCell<DeleteStatus> StatusCell(Token token)
+        {
+            return Obnevio.WebAccess.WebStorage.StateServerExtensions.GetStorage<DeleteStatus>(m_repo.WebStorage, "DeletionStatus/" + token,
+                Obnevio.WebAccess.WebStorage.WebStorageTech.Local, Obnevio.WebAccess.WebStorage.WebStorageType.Session);
+        }
+
+        /// <summary>Starts deleting the entries in the background (purge: past the recycle bin) and gives the job's token.</summary>
+        public Token StartDelete(string repository, int[] entryIds, int reasonID, string comment, bool purge)
+        {
+            DeleteEntriesJob job = new DeleteEntriesJob(m_repo, entryIds, reasonID, comment, purge);
+            Obnevio.WebAccess.WebStorage.IStorageCell<DeleteStatus> status = StatusCell(job.Token);
+            status.Write(new DeleteStatus { State = DeleteState.NOT_STARTED, entryIds = new int[0] });
+            job.StartDeletion(status);
+            return job.Token;
+        }
+
+        public DeleteStatus GetDeleteProgress(Token token)
+        {
+            return StatusCell(token).Read();
+        }
+
+        /// <summary>The errors the job met, in the order it met them.</summary>
+        public IEnumerable<string> GetDeleteErrors(Token token)
+        {
+            IDictionary<string, string> errors = Obnevio.WebAccess.WebStorage.StateServerExtensions.GetDictionary<string>(m_repo.WebStorage, "DeletionErrors/" + token, true,
+                Obnevio.WebAccess.WebStorage.WebStorageTech.Local, Obnevio.WebAccess.WebStorage.WebStorageType.Session);
+            List<KeyValuePair<string, string>> list = new List<KeyValuePair<string, string>>(errors);
+            list.Sort((a, b) => int.Parse(a.Key).CompareTo(int.Parse(b.Key)));
+            return list.ConvertAll(kv => kv.Value);
+        }
+
+        /// <summary>Asks the job to stop; the entries deleted so far stay deleted.</summary>
+        public DeleteStatus CancelDelete(Token token)
+        {
+            WATaskManager.CancelTask(m_repo, token);
+            return GetDeleteProgress(token);
+        }
+
+        #endregion
     }
 }

@@ -153,7 +153,7 @@ namespace Obnevio.WebAccess.Common
 							ReadOnlyCollection<IEntryLinkInfo> links = EntryLink.GetEntryLinks(entryInfo.Id, m_repo.Session);
 							// Ids on the other end of each link are collected once each, so their
 							// cached copies are refreshed in the finally block after the run.
-							foreach (EntryLinkInfo link in links)
+							foreach (IEntryLinkInfo link in links)
 							{
 								int sourceId = link.SourceId;
 								int targetId = link.TargetId;

@@ -24,6 +24,14 @@ namespace Obnevio.WebAccess.Common
 		/// <summary>
 		/// The operation completed successfully.
 		/// </summary>
-		FINISHED
+		FINISHED,
+		/// <summary>
+		/// The newer services' name for a finished operation.
+		/// </summary>
+		COMPLETE = FINISHED,
+		/// <summary>
+		/// The newer services' name for an aborted operation.
+		/// </summary>
+		CANCELED = ABORTED
 	}
 }

@@ -230,14 +230,14 @@ namespace Obnevio.WebAccess.Common
             string sReturn = string.Empty;
             if (value != null)
             {
-                if (fieldDef.format == Field_Format.Loc_Custom)
+                if (fieldDef.LFFormat == Field_Format.Loc_Custom)
                     sReturn = locale.FormatCustom(value, fieldDef.pattern);
-                else if (fieldDef.format == Field_Format.Loc_Undefined)
+                else if (fieldDef.LFFormat == Field_Format.Loc_Undefined)
                 {
                     sReturn = value.ToString();
                 }
                 else if (string.IsNullOrEmpty(fieldDef.pattern))
-                    sReturn = locale.Format(value, ConvertField_FormatToLocale_Format(fieldDef.format));
+                    sReturn = locale.Format(value, ConvertField_FormatToLocale_Format(fieldDef.LFFormat));
                 else
                     sReturn = locale.FormatCustom(value, fieldDef.pattern);
             }

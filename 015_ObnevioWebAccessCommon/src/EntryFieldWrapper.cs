@@ -1329,5 +1329,16 @@ namespace Obnevio.WebAccess.Common
 
 			return fieldValue;
 		}
+
+		/// <summary>
+		/// The newer API's form of isUsingXMLCache: a document not under version control, locked by
+		/// the session's user, with a cache file.
+		/// </summary>
+		public static bool isUsingXMLCache(Obnevio.RepositoryAccess.EntryInfo curEntry, Obnevio.RepositoryAccess.PersistentLock plock, WARepository repo)
+		{
+			Obnevio.RepositoryAccess.DocumentInfo doc = curEntry as Obnevio.RepositoryAccess.DocumentInfo;
+			return doc != null && !doc.IsUnderVersionControl && plock != null && plock.Owner == repo.SessionAdapter.UserIdentity
+				&& MetadataSerializer.MetadataCacheExists(doc, repo);
+		}
 	}
 }

@@ -64,5 +64,32 @@ namespace Obnevio.WebAccess.Common
             canModify = (rights & FieldRights.Modify) != 0;
             canModifyOnNew = (rights & (FieldRights.Modify | FieldRights.Add)) != 0;
         }
-    }
+    
+        /// <summary>The format as the older API (LFSO91Lib) names it, for the code written on that API.</summary>
+        public LFSO91Lib.Field_Format LFFormat
+        {
+            get { return ToLFFormat(format); }
+        }
+
+        public static LFSO91Lib.Field_Format ToLFFormat(FieldFormat format)
+        {
+            switch (format)
+            {
+                case FieldFormat.Decimal: return LFSO91Lib.Field_Format.Loc_Number;
+                case FieldFormat.Currency: return LFSO91Lib.Field_Format.Loc_Currency;
+                case FieldFormat.Percent: return LFSO91Lib.Field_Format.NUMERIC_FORMAT_PERCENT;
+                case FieldFormat.Scientific: return LFSO91Lib.Field_Format.NUMERIC_FORMAT_EXPONENT;
+                case FieldFormat.Date:
+                case FieldFormat.ShortDate: return LFSO91Lib.Field_Format.FF_SHORTDATE;
+                case FieldFormat.LongDate: return LFSO91Lib.Field_Format.FF_LONGDATE;
+                case FieldFormat.Time:
+                case FieldFormat.ShortTime: return LFSO91Lib.Field_Format.FF_SHORTTIME;
+                case FieldFormat.LongTime: return LFSO91Lib.Field_Format.FF_LONGTIME;
+                case FieldFormat.ShortDateTime: return LFSO91Lib.Field_Format.FF_SHORTDATETIME;
+                case FieldFormat.LongDateTime: return LFSO91Lib.Field_Format.FF_LONGDATETIME;
+                case FieldFormat.Custom: return LFSO91Lib.Field_Format.Loc_Custom;
+                default: return LFSO91Lib.Field_Format.Loc_Undefined;
+            }
+        }
+}
 }

@@ -18,5 +18,17 @@ namespace Obnevio.WebAccess.Common
                     return LFSO91Lib.Fuzzy_Type.FUZZY_TYPE_BY_PERCENTAGE;
             }
         }
+
+        /// <summary>The same translation for the newer repository API's searches.</summary>
+        public static Obnevio.RepositoryAccess.FuzzyType ClientFuzzyTypeToSearchFuzzyType(Client_Fuzzy_Type type)
+        {
+            switch (type)
+            {
+                case Client_Fuzzy_Type.FUZZY_TYPE_NONE_FUZZY:
+                    return Obnevio.RepositoryAccess.FuzzyType.Exact;
+                default:
+                    return Obnevio.RepositoryAccess.FuzzyType.Default;
+            }
+        }
     }
 }

@@ -20,8 +20,8 @@ namespace Obnevio.WebAccess.Common
     public class MetadataSerializer
     {
         /// <summary>
-        /// Directory for the per-document, per-user cache files. It must be set before
-        /// GetCacheFilePath runs, because Path.Combine throws on a null path.
+        /// Directory for the per-document, per-user cache files; when it is not set, the web app's
+        /// cache directory is used.
         /// </summary>
         public static string MetadataCacheDir;
 
@@ -233,7 +233,8 @@ namespace Obnevio.WebAccess.Common
             // One file per document and user. For example, document 42 for user 7 gives
             // d42_u7_metadata.xml, so users editing the same document keep separate caches.
             string fileName = string.Format("d{0}_u{1}_metadata.xml", doc.ID, userID);
-            string filePath = Path.Combine(MetadataCacheDir, fileName);
+            // Nothing sets the directory beforehand; the web app's cache directory is the default.
+            string filePath = Path.Combine(MetadataCacheDir ?? Configuration.GetCacheDirectoryPath(), fileName);
 
             return filePath;
         }
@@ -608,5 +609,65 @@ namespace Obnevio.WebAccess.Common
             }
             return values.ToArray();
         }
+
+        #region Documents of the newer API
+
+        /// <summary>The document as the older API (whose cache and field code this class uses) opens it.</summary>
+        private static LFSO91Lib.LFDocument OldApiDocument(Obnevio.RepositoryAccess.EntryInfo doc, WARepository repo)
+        {
+            return (LFSO91Lib.LFDocument)repo.Database.GetEntryByID(doc.Id);
+        }
+
+        public static bool MetadataCacheExists(Obnevio.RepositoryAccess.EntryInfo doc, WARepository repo)
+        {
+            return MetadataCacheExists(OldApiDocument(doc, repo));
+        }
+
+        /// <summary>The metadata kept for the document while it is checked out, or null when none is kept.</summary>
+        public static XmlDocument GetDocumentMetadataCache(Obnevio.RepositoryAccess.EntryInfo doc, WARepository repo)
+        {
+            string filePath = GetCacheFilePath(OldApiDocument(doc, repo));
+            if (!File.Exists(filePath))
+            {
+                return null;
+            }
+            XmlDocument xmlDoc = new XmlDocument();
+            xmlDoc.XmlResolver = null;
+            xmlDoc.Load(filePath);
+            return xmlDoc;
+        }
+
+        public static void SaveDocumentMetadataCache(Obnevio.RepositoryAccess.EntryInfo doc, WARepository repo, XmlDocument xmlDoc)
+        {
+            string filePath = GetCacheFilePath(OldApiDocument(doc, repo));
+            Directory.CreateDirectory(Path.GetDirectoryName(filePath));
+            xmlDoc.Save(filePath);
+        }
+
+        public static void DeleteDocumentMetadataCache(Obnevio.RepositoryAccess.EntryInfo doc, WARepository repo)
+        {
+            string filePath = GetCacheFilePath(OldApiDocument(doc, repo));
+            if (File.Exists(filePath))
+            {
+                File.Delete(filePath);
+            }
+        }
+
+        public static bool Deserialize(XmlDocument xmlDoc, Obnevio.RepositoryAccess.EntryInfo doc, WARepository repo)
+        {
+            return Deserialize(xmlDoc, OldApiDocument(doc, repo));
+        }
+
+        public static MetadataObject GetMetadataObjectFromXml(XmlDocument xmlDoc, WARepository repo)
+        {
+            return getMetadataObjectFromXml(xmlDoc, repo.Database);
+        }
+
+        public static MetadataObject GetMetadataObjectFromDoc(Obnevio.RepositoryAccess.EntryInfo doc, WARepository repo)
+        {
+            return getMetadataObjectFromDoc(OldApiDocument(doc, repo));
+        }
+
+        #endregion
     }
 }

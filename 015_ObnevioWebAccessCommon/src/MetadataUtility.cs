@@ -71,12 +71,12 @@ namespace Obnevio.WebAccess.Common
             {
                 values = new String[numbers.Length];
 
-                if (fieldDef.format != LFSO91Lib.Field_Format.FORMAT_CUSTOM)
+                if (fieldDef.LFFormat != LFSO91Lib.Field_Format.FORMAT_CUSTOM)
                 {
                     Locale_Format locale_format;
-                    if (fieldDef.format == Field_Format.NUMERIC_FORMAT_EXPONENT) { locale_format = Locale_Format.FORMAT_SCIENTIFIC; }
-                    else if (fieldDef.format == Field_Format.NUMERIC_FORMAT_PERCENT) { locale_format = Locale_Format.FORMAT_PERCENT; }
-                    else if (fieldDef.format == Field_Format.NUMERIC_FORMAT_CURRENCY) { locale_format = Locale_Format.FORMAT_CURRENCY; }
+                    if (fieldDef.LFFormat == Field_Format.NUMERIC_FORMAT_EXPONENT) { locale_format = Locale_Format.FORMAT_SCIENTIFIC; }
+                    else if (fieldDef.LFFormat == Field_Format.NUMERIC_FORMAT_PERCENT) { locale_format = Locale_Format.FORMAT_PERCENT; }
+                    else if (fieldDef.LFFormat == Field_Format.NUMERIC_FORMAT_CURRENCY) { locale_format = Locale_Format.FORMAT_CURRENCY; }
                     else { locale_format = Locale_Format.FORMAT_NUMBERS; }
 
                     for (int i = 0; i < numbers.Length; i++)

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.SessionState;
 using LFSO91Lib;
-using Obnevio.Docs.WebAccess.Shared.Lfso.App;
 using Obnevio.WebAccess.Common.Metadata;
 
 namespace Obnevio.WebAccess.Common

@@ -11,7 +11,6 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.WebStorage;
-using static Obnevio.WebAccess.Common.Constants;
 
 namespace Obnevio.WebAccess.Common
 {

@@ -1,4 +1,3 @@
-using Obnevio.Cache;
 using Obnevio.DocumentServices;
 using Obnevio.I18n;
 using Obnevio.RepositoryAccess;

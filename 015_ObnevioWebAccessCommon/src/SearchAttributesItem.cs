@@ -4,7 +4,6 @@ using System.Web;
 
 using LFSO91Lib;
 
-using Obnevio.WebAccess.Common.Encoding;
 using Obnevio.WebAccess.Common.Configurations;
 using Obnevio.WebAccess.Common.Util;
 using System.Collections;

@@ -908,6 +908,47 @@ namespace Obnevio.WebAccess.Common
 
         }
 
+        /// <summary>The undo list of the web app session that holds the repository connection.</summary>
+        private static UndoManager Of(WARepository repo)
+        {
+            WebAccessSession webSession = WebAccessSession.GetSessionObject(repo.ASPSessionID);
+            if (webSession == null)
+            {
+                throw new System.InvalidOperationException("The web app session of the repository connection has ended.");
+            }
+            return webSession.UndoManager;
+        }
+
+        public static bool PushUndoEvent(WARepository repo, UndoContents uc)
+        {
+            return Of(repo).PushUndoEvent(repo.Name, uc);
+        }
+
+        public static bool HasEvents(WARepository repo)
+        {
+            return Of(repo).HasEvents(repo.Name);
+        }
+
+        /// <summary>Undoes the last action; message tells what was done, folders gets the folders it changed.</summary>
+        public static bool ExecuteUndoCommand(WARepository repo, ref string message, List<int> folders)
+        {
+            UndoManager manager = Of(repo);
+            bool done = manager.ExecuteUndoCommand(repo.Name);
+            message = manager.m_DescriptionLastAction;
+            folders.AddRange(manager.GetFoldersOfLastAction());
+            return done;
+        }
+
+        /// <summary>Redoes the action undone last; message tells what was done, folders gets the folders it changed.</summary>
+        public static bool ExecuteRedoCommand(WARepository repo, ref string message, List<int> folders)
+        {
+            UndoManager manager = Of(repo);
+            bool done = manager.ExecuteRedoCommand(repo.Name);
+            message = manager.m_DescriptionLastAction;
+            folders.AddRange(manager.GetFoldersOfLastAction());
+            return done;
+        }
+
 
 	}
 }

@@ -4,13 +4,25 @@ namespace LFSO91Lib
     public partial class LFEffectiveRights : ILFEffectiveRights
     {
         public string RightsString { get; set; }
+        internal Access_Right Rights;
+
+        internal LFEffectiveRights(Access_Right rights)
+        {
+            Rights = rights;
+        }
+
+        public LFEffectiveRights()
+        {
+        }
+
+        /// <summary>Whether every right in p0 is granted.</summary>
         public bool get_HasRight(Access_Right p0)
         {
-            throw new System.NotSupportedException("LFEffectiveRights.get_HasRight is not kept by the repository store stand-in.");
+            return (Rights & p0) == p0;
         }
         public bool HasRight(Access_Right p0)
         {
-            throw new System.NotSupportedException("LFEffectiveRights.HasRight is not kept by the repository store stand-in.");
+            return get_HasRight(p0);
         }
     }
 }

@@ -110,7 +110,11 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFEntry.FindLinks is not kept by the repository store stand-in.");
         }
-        public LFEffectiveRights EffectiveRights { get; set; }
+        /// <summary>The session's rights on the entry.</summary>
+        public LFEffectiveRights EffectiveRights
+        {
+            get { return new LFEffectiveRights((Access_Right)(int)Info.GetEffectiveRights()); }
+        }
         public LFTagData TagData { get; set; }
         public System.DateTime LastChanged
         {

@@ -33,7 +33,8 @@ namespace LFSO91Lib
             get { return Items.Count; }
         }
         public LFDatabase Database { get; set; }
-        public object EffectiveRights { get; set; }
+        /// <summary>The store keeps no rights on templates: every right is granted.</summary>
+        public LFEffectiveRights EffectiveRights { get; set; } = new LFEffectiveRights((Access_Right)int.MaxValue);
         public LFTemplateField get_ItemByName(string p0)
         {
             foreach (LFTemplateField field in Items)
@@ -45,13 +46,15 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFTemplate.GetFieldFormLogicRule is not kept by the repository store stand-in.");
         }
+        /// <summary>The store keeps no form logic rules: no field has one.</summary>
         public LFFormLogicRule GetFieldFormLogicRuleByFieldName(string p0)
         {
-            throw new System.NotSupportedException("LFTemplate.GetFieldFormLogicRuleByFieldName is not kept by the repository store stand-in.");
+            return null;
         }
+        /// <summary>The store keeps no form logic rules: the collection is empty.</summary>
         public ILFFormLogicRuleCollection GetAllFieldFormLogicRules()
         {
-            throw new System.NotSupportedException("LFTemplate.GetAllFieldFormLogicRules is not kept by the repository store stand-in.");
+            return new LFFormLogicRuleCollection();
         }
         public LFTemplateField get_Item(int p0)
         {

@@ -11,7 +11,7 @@ namespace LFSO91Lib
                 Name = field.Name,
                 ID = field.Id,
                 Type = (Field_Type)(int)field.FieldType,
-                Format = (Field_Format)(int)field.Format,
+                Format = FormatOf(field.Format),
                 FormatPattern = field.FormatPattern,
                 Default = field.DefaultValue,
                 MultiValued = field.IsMultiValue,
@@ -22,6 +22,28 @@ namespace LFSO91Lib
             return f;
         }
 
+
+        /// <summary>The older API's name of a field format.</summary>
+        internal static Field_Format FormatOf(Obnevio.RepositoryAccess.FieldFormat format)
+        {
+            switch (format)
+            {
+                case Obnevio.RepositoryAccess.FieldFormat.Decimal: return Field_Format.Loc_Number;
+                case Obnevio.RepositoryAccess.FieldFormat.Currency: return Field_Format.Loc_Currency;
+                case Obnevio.RepositoryAccess.FieldFormat.Percent: return Field_Format.NUMERIC_FORMAT_PERCENT;
+                case Obnevio.RepositoryAccess.FieldFormat.Scientific: return Field_Format.NUMERIC_FORMAT_EXPONENT;
+                case Obnevio.RepositoryAccess.FieldFormat.Date:
+                case Obnevio.RepositoryAccess.FieldFormat.ShortDate: return Field_Format.FF_SHORTDATE;
+                case Obnevio.RepositoryAccess.FieldFormat.LongDate: return Field_Format.FF_LONGDATE;
+                case Obnevio.RepositoryAccess.FieldFormat.Time:
+                case Obnevio.RepositoryAccess.FieldFormat.ShortTime: return Field_Format.FF_SHORTTIME;
+                case Obnevio.RepositoryAccess.FieldFormat.LongTime: return Field_Format.FF_LONGTIME;
+                case Obnevio.RepositoryAccess.FieldFormat.ShortDateTime: return Field_Format.FF_SHORTDATETIME;
+                case Obnevio.RepositoryAccess.FieldFormat.LongDateTime: return Field_Format.FF_LONGDATETIME;
+                case Obnevio.RepositoryAccess.FieldFormat.Custom: return Field_Format.Loc_Custom;
+                default: return Field_Format.Loc_Undefined;
+            }
+        }
 
         internal readonly System.Collections.Generic.List<string> Items = new System.Collections.Generic.List<string>();
 

@@ -203,7 +203,7 @@ namespace Obnevio.WebAccess.Common.Searching
             WAUserSettings userSettingsObj, bool streamingMode)
         {
             // Set the proper listing settings for the user here.
-            search.FuzzyType = FuzzyTypeTranslation.ClientFuzzyTypeToFuzzyType(userSettingsObj.TypeOfFuzzySearch);
+            search.FuzzyType = FuzzyTypeTranslation.ClientFuzzyTypeToSearchFuzzyType(userSettingsObj.TypeOfFuzzySearch);
             // Exact matching keeps its default fuzzy factor; only the stemmed and default modes
             // take the user's error value.
             switch (search.FuzzyType)

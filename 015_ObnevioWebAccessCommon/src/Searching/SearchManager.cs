@@ -1,4 +1,3 @@
-using Obnevio.LicenseManager.LFCLic;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;

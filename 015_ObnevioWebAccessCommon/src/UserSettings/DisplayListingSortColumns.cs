@@ -37,7 +37,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
             List<SortColumn> retVal = GetFolderListingSortColumnsEx(WASession, settings, folder);
             if (retVal != null && retVal.Count > 0)
             {
-                retVal = retVal.Where(col => (s_columnsToSkip == null || col.Type != Column_Type.Column_UserDefined || !s_columnsToSkip.ContainsKey(col.SystemType))).ToList();
+                retVal = retVal.Where(col => (s_columnsToSkip == null || col.Type != ColType.UserDefined || !s_columnsToSkip.ContainsKey(col.SystemType))).ToList();
             }
             // Unlike the column listing, this result is neither sanitized nor guaranteed to be
             // non-null.

@@ -305,7 +305,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static string[] GetFieldStrings(FieldDefinition fieldDef, Object[] value, HttpSessionState s)
         {
-            return GetFieldStrings((Field_Format)(int)fieldDef.format, fieldDef.pattern, value, s);
+            return GetFieldStrings(fieldDef.LFFormat, fieldDef.pattern, value, s);
         }      
 
         /// <summary>

@@ -11,5 +11,7 @@ namespace Obnevio.RepositoryAccess
         string FormatCustom(object value, string pattern);
         string Format(object value, LocaleFormat format);
         DateTime ToLocalTime(DateTime utc);
+        /// <summary>The session's culture.</summary>
+        System.Globalization.CultureInfo Locale { get; }
     }
 }

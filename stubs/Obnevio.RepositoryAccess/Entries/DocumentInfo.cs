@@ -270,6 +270,9 @@ namespace Obnevio.RepositoryAccess
         {
             if (e.LockOwnerSid != null && e.LockOwnerSid != Session.GetAccount(data).Sid && e.LockToken != m_heldLockToken)
                 throw new ObnevioRepositoryException("The document is checked out by " + Entries.AccountName(data, e.LockOwnerSid) + ".", 14);
+            PersistentLockRecord pl;
+            if (data.PersistentLocks.TryGetValue(e.Id, out pl) && pl.OwnerSid != Session.GetAccount(data).Sid && pl.Token != m_heldLockToken)
+                throw new ObnevioRepositoryException("The document is locked by " + Entries.AccountName(data, pl.OwnerSid) + ".", 14);
         }
 
         void KeepVersion(StoreData data, EntryRecord e, string comment)

@@ -20,6 +20,7 @@ namespace Obnevio.RepositoryAccess
         int? m_newParent;
         int? m_newTemplate;
         FieldValueCollection m_newFields;
+        string m_newComment;
 
         protected EntryInfo(ISession session)
         {
@@ -48,6 +49,7 @@ namespace Obnevio.RepositoryAccess
             m_newParent = null;
             m_newTemplate = null;
             m_newFields = null;
+            m_newComment = null;
         }
 
         internal EntryRecord Record
@@ -92,7 +94,12 @@ namespace Obnevio.RepositoryAccess
 
         public string Creator { get { return m_session.Store.Read(data => Entries.AccountName(data, Record.CreatorSid)); } }
 
-        public string Comment { get { return Record.Comment; } }
+        /// <summary>The entry's comment; a new one is written by Save.</summary>
+        public string Comment
+        {
+            get { return m_newComment ?? Record.Comment; }
+            set { m_newComment = value ?? ""; }
+        }
 
         public int TemplateId { get { return m_newTemplate ?? Record.TemplateId; } }
 
@@ -163,6 +170,8 @@ namespace Obnevio.RepositoryAccess
                     if (m_newFields != null)
                         m_newFields.ApplyTo(data, e);
                 }
+                if (m_newComment != null)
+                    e.Comment = m_newComment;
                 e.Modified = DateTime.UtcNow;
                 e.ModifierSid = m_session.GetAccount(data).Sid;
                 return e;

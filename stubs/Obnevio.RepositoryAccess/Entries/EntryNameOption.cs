@@ -6,5 +6,7 @@ namespace Obnevio.RepositoryAccess
         None = 0,
         AutoRename = 1,
         UniqueRename = 2,
+        Default = 0,
+        DeleteEmptyVolumeFiles = 4,
     }
 }

@@ -13,5 +13,7 @@ namespace Obnevio.RepositoryAccess
         int WatermarkFooterPointSize { get; }
         int WatermarkRotationAngle { get; }
         int WatermarkPointSize { get; }
+        /// <summary>Whether deleted entries go to the recycle bin (setting "UseRecycleBin", true by default).</summary>
+        bool UseRecycleBin { get; }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the repository client SDK: one deleted entry in the recycle bin.
 using System;
-using System.Threading.Tasks;
 using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
@@ -35,15 +34,15 @@ namespace Obnevio.RepositoryAccess
         public DateTime CreatedTime { get { return m_record.Created; } }
 
         /// <summary>Puts the entry back, into the folder at the path or, when it is empty, where it was.</summary>
-        public Task RestoreAsync(string path)
+        public LongOperation RestoreAsync(string path)
         {
-            RecycleBin.Restore(m_session, m_record.Id, path);
-            return Task.FromResult(0);
+            return new LongOperation(() => RecycleBin.Restore(m_session, m_record.Id, path));
         }
 
-        public void Purge()
+        public bool Purge()
         {
             RecycleBin.Purge(m_session, m_record.Id);
+            return true;
         }
     }
 }

@@ -6,5 +6,10 @@ namespace Obnevio.RepositoryAccess
         Off = 0,
         Fuzzy,
         Stemmed,
+        UseModernSearch,
+        /// <summary>Exact words: no fuzziness.</summary>
+        Exact = Off,
+        /// <summary>The server's fuzziness, by the fuzzy factor.</summary>
+        Default = Fuzzy,
     }
 }

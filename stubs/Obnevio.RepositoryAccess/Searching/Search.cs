@@ -40,12 +40,18 @@ namespace Obnevio.RepositoryAccess
         {
             string command = Command;
             bool shortcuts = WillIncludeShortcuts;
+            string within = m_refines;
+            int limit = FullTextSearchResultLimit;
             m_session.Store.Write(data =>
             {
                 HashSet<string> sids = m_session.GetSids(data);
+                HashSet<int> earlier = within == null ? null : new HashSet<int>(data.Searches[within].Results);
                 var candidates = data.Entries.Values.Where(e => e.Id != RepositoryStore.RootFolderId && (shortcuts || e.Type != EntryType.Shortcut)
+                    && (earlier == null || earlier.Contains(e.Id))
                     && ((EntryRights)Security.EffectiveRights(data, e, sids) & EntryRights.Browse) != 0);
                 Dictionary<int, int> hits = SearchQuery.Run(command, data, m_session.Store, candidates);
+                if (limit > 0 && hits.Count > limit)
+                    hits = hits.OrderByDescending(h => h.Value).Take(limit).ToDictionary(h => h.Key, h => h.Value);
                 data.Searches[Id.ToString()] = new SearchRecord { Id = Id.ToString(), Query = command, SessionToken = m_session.Token, Created = DateTime.UtcNow, Results = hits.Keys.ToList(), HitCounts = hits };
             });
             m_session.Store.Audit(m_session.UserName, "Search", 0, command);
