@@ -1,5 +1,4 @@
-// Stand-in for the repository client SDK: a document's persistent lock, who checked it out, and check-in with options.
-using System;
+// Stand-in for the repository client SDK: a document's persistent lock (its check-out), who holds it, and check-in with options.
 using System.Security.Principal;
 using Obnevio.RepositoryAccess.Store;
 
@@ -9,29 +8,23 @@ namespace Obnevio.RepositoryAccess
     {
         public bool IsPersistentlyLocked
         {
-            get { return Session.Store.Read(data => data.PersistentLocks.ContainsKey(Id)); }
+            get
+            {
+                int id = Id;
+                return Session.Store.Read(data => Entries.Get(data, id).LockOwnerSid != null);
+            }
         }
 
         /// <summary>The document's persistent lock, or null.</summary>
         public PersistentLock PersistentLock
         {
-            get
-            {
-                int id = Id;
-                PersistentLockRecord r = Session.Store.Read(data =>
-                {
-                    PersistentLockRecord x;
-                    return data.PersistentLocks.TryGetValue(id, out x) ? x : null;
-                });
-                return r == null ? null : new PersistentLock(Session, id, r);
-            }
+            get { return IsPersistentlyLocked ? new PersistentLock(Session, Id) : null; }
         }
 
         /// <summary>A new persistent lock of the session's user; it is taken when saved.</summary>
         public PersistentLock LockPersistently(string comment, LockExtent extent)
         {
-            string sid = Session.Store.Read(data => Session.GetAccount(data).Sid);
-            return new PersistentLock(Session, Id, new PersistentLockRecord { EntryId = Id, OwnerSid = sid, Token = Guid.NewGuid().ToString("N"), Comment = comment ?? "", Created = DateTime.UtcNow, Extent = extent }) { Comment = comment };
+            return PersistentLock.New(Session, Id, comment);
         }
 
         /// <summary>The account that checked the document out, or null.</summary>

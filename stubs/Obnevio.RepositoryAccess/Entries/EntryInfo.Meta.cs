@@ -11,13 +11,13 @@ namespace Obnevio.RepositoryAccess
             Refresh();
         }
 
-        /// <summary>Whether the entry is locked: checked out, or under a persistent lock.</summary>
+        /// <summary>Whether the entry is locked (checked out).</summary>
         public bool IsLocked
         {
             get
             {
                 int id = Id;
-                return m_session.Store.Read(data => Entries.Get(data, id).LockOwnerSid != null || data.PersistentLocks.ContainsKey(id));
+                return m_session.Store.Read(data => Entries.Get(data, id).LockOwnerSid != null);
             }
         }
     }

@@ -1,12 +1,12 @@
-// Stand-in for the repository client SDK: the columns a listing of locks sorts by.
+// Stand-in for the repository client SDK: sort columns of the entry lock listing.
 namespace Obnevio.RepositoryAccess
 {
     public enum PersistentLockColumn
     {
         EntryName = 0,
-        TypeName = 1,
-        OwnerName = 2,
+        Path = 1,
+        Owner = 2,
         CreationTime = 3,
-        EntryId = 4,
+        TypeName = 4,
     }
 }

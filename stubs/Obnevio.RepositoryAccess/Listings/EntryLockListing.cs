@@ -1,56 +1,76 @@
-// Stand-in for the repository client SDK: the locks held on the repository's entries (persistent locks and check-outs).
+// Stand-in for the repository client SDK: the repository's locked entries (here every lock is a check-out, so persistent).
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Principal;
 using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public partial class EntryLockListing : IEnumerable<EntryLockListingRow>, IDisposable
+    public class EntryLockListing : IEnumerable<EntryLockListingRow>, IDisposable
     {
-        readonly List<EntryLockListingRow> m_rows;
+        private readonly Session m_session;
+        private readonly List<EntryLockListingRow> m_rows;
 
-        EntryLockListing(List<EntryLockListingRow> rows)
+        private EntryLockListing(Session session, List<EntryLockListingRow> rows)
         {
+            m_session = session;
             m_rows = rows;
         }
 
-        /// <summary>The locks (the first argument, a starting entry, is 0 for the whole repository).</summary>
-        public static EntryLockListing GetListing(int entryId, EntryLockListingSettings settings, ISession session)
+        public static EntryLockListing GetListing(ISession session)
+        {
+            return GetListing(0, new EntryLockListingSettings(), session);
+        }
+
+        /// <summary>The locks of the repository (folderId 0) or of the entries under one folder.</summary>
+        public static EntryLockListing GetListing(int folderId, EntryLockListingSettings settings, ISession session)
         {
             Session s = Entries.Of(session);
-            return s.Store.Read(data =>
+            List<EntryLockListingRow> rows = s.Store.Read(data =>
             {
-                s.GetAccount(data);
-                var rows = new List<EntryLockListingRow>();
-                foreach (PersistentLockRecord l in data.PersistentLocks.Values.Where(l => data.Entries.ContainsKey(l.EntryId)))
-                    rows.Add(new EntryLockListingRow { EntryId = l.EntryId, EntryName = data.Entries[l.EntryId].Name, LockToken = l.Token, OwnerSid = l.OwnerSid, OwnerName = Entries.AccountName(data, l.OwnerSid), IsPersistent = true, CreationTime = l.Created, Comment = l.Comment });
-                if (!settings.PersistentLocksOnly)
-                    foreach (EntryRecord e in data.Entries.Values.Where(e => e.LockOwnerSid != null))
-                        rows.Add(new EntryLockListingRow { EntryId = e.Id, EntryName = e.Name, LockToken = e.LockToken, OwnerSid = e.LockOwnerSid, OwnerName = Entries.AccountName(data, e.LockOwnerSid), IsPersistent = false, CreationTime = e.Modified, Comment = e.Comment });
-                if (settings.IdentityReference != null)
-                    rows = rows.Where(r => r.OwnerSid == settings.IdentityReference.Value).ToList();
-                Func<EntryLockListingRow, object> key;
-                switch (settings.SortColumn)
-                {
-                    case PersistentLockColumn.OwnerName: key = r => r.OwnerName; break;
-                    case PersistentLockColumn.CreationTime: key = r => r.CreationTime; break;
-                    case PersistentLockColumn.EntryId: key = r => r.EntryId; break;
-                    case PersistentLockColumn.TypeName: key = r => r.IsPersistent ? 0 : 1; break;
-                    default: key = r => r.EntryName; break;
-                }
-                rows = (settings.SortDirection == SortDirection.Descending ? rows.OrderByDescending(key) : rows.OrderBy(key)).ToList();
-                return new EntryLockListing(rows);
+                if ((Security.PrivilegesOf(data, s.GetSids(data)) & (int)Privileges.ManageDatabase) == 0)
+                    throw new AccessDeniedException("Listing the locked entries needs the database privilege.");
+                return data.Entries.Values
+                    .Where(e => e.LockOwnerSid != null && (folderId == 0 || Entries.PathOf(data, e).StartsWith(Entries.PathOf(data, Entries.Get(data, folderId)) + "\\", StringComparison.OrdinalIgnoreCase)))
+                    .Select(e => new EntryLockListingRow
+                    {
+                        LockLifeTime = 2,
+                        EntryId = e.Id,
+                        EntryName = e.Name,
+                        Path = Entries.PathOf(data, e),
+                        Sid = new SecurityIdentifier(e.LockOwnerSid),
+                        CreationTime = e.Modified,
+                        Extension = e.Edoc != null ? e.Edoc.Extension : "",
+                        EntryType = e.Type,
+                        Comment = e.Comment,
+                        LockToken = e.LockToken,
+                    }).Where(r => settings.IdentityReference == null || r.Sid.Value == settings.IdentityReference.Value).ToList();
             });
+            Func<EntryLockListingRow, object> key;
+            switch (settings.SortColumn)
+            {
+                case PersistentLockColumn.Path: key = r => r.Path; break;
+                case PersistentLockColumn.Owner: key = r => r.Sid.Value; break;
+                case PersistentLockColumn.CreationTime: key = r => r.CreationTime; break;
+                default: key = r => r.EntryName; break;
+            }
+            rows = (settings.SortDirection == SortDirection.Descending ? rows.OrderByDescending(key) : rows.OrderBy(key)).ToList();
+            return new EntryLockListing(s, rows);
         }
 
         public int RowCount { get { return m_rows.Count; } }
 
-        /// <summary>The row at this 1-based number.</summary>
+        /// <summary>Rows count from 1.</summary>
         public EntryLockListingRow GetRow(int row)
         {
             return m_rows[row - 1];
+        }
+
+        public PersistentLock GetPersistentLockFromRow(int row)
+        {
+            return new PersistentLock(m_session, GetRow(row).EntryId);
         }
 
         public IEnumerator<EntryLockListingRow> GetEnumerator()
