@@ -8,8 +8,8 @@ namespace Contracts.WebAccess
     interface IRecycleBinService
     {
         string PurgeEntries(string repoName, RecycleBinRow[] rows, bool purgeAll);
-        RecycleBinItems GetProgress(string repoName, string token);
-        RecycleBinItems Cancel(string repoName, string token);
+        RecycleBinProgress GetProgress(string repoName, string token);
+        RecycleBinProgress Cancel(string repoName, string token);
         string RestorePages(string repoName, RecycleBinRow[] rows, string howToHandle);
         string RestoreEntriesByTargetId(string repoName, RecycleBinRow[] rows, int id);
         string RestoreEntriesByFullPath(string repoName, RecycleBinRow[] rows, string targetPath);

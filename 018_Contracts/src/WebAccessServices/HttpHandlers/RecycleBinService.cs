@@ -39,7 +39,7 @@ namespace WebAccessServices.HttpHandlers
         }
 
         [WAWebMethod]
-        public RecycleBinItems GetProgress(string repoName, string token)
+        public RecycleBinProgress GetProgress(string repoName, string token)
         {
             CallTracer _ct = CallTracer.GetCallTracer();
             _ct.TraceMethod(null);
@@ -58,7 +58,7 @@ namespace WebAccessServices.HttpHandlers
         }
 
         [WAWebMethod]
-        public RecycleBinItems Cancel(string repoName, string token)
+        public RecycleBinProgress Cancel(string repoName, string token)
         {
             CallTracer _ct = CallTracer.GetCallTracer();
             _ct.TraceMethod(null);
@@ -66,7 +66,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository wr = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
                 wr.CheckConnected();
-                // Cancel returns the same RecycleBinItems shape as GetProgress, so the client can
+                // Cancel returns the same RecycleBinProgress shape as GetProgress, so the client can
                 // render the final state from the reply.
                 return RecycleBinServiceManager.Instance.Cancel(Token.Parse(token), wr);
             }

@@ -35,7 +35,7 @@ namespace WebAccessServices.HttpHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
 
@@ -57,7 +57,7 @@ namespace WebAccessServices.HttpHandlers
             }
             catch (Exception ex)
             {
-                throw Util.ErrorHandler.Standardize(ex);
+                throw ErrorHandler.Standardize(ex);
             }
         }
         #endregion

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Web;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Searching;
+using Obnevio.WebAccess.Common.Util;
+
+namespace Obnevio.Tests.Meta
+{
+    /// <summary>
+    /// The web app's session for the metadata, search, versioning and recycle bin jobs: a small
+    /// repository is made through the repository's own API, then each job runs through the web
+    /// app's library as its pages and services call it. Results come back as text.
+    /// </summary>
+    public sealed class MetaDomain : WebAccessDomain
+    {
+        private readonly Dictionary<string, int> m_ids = new Dictionary<string, int>();
+
+        private WARepository Repo
+        {
+            get { return Repository(WebAccessSite<MetaDomain>.Repository); }
+        }
+
+        /// <summary>
+        /// \Projects with the documents "b report" (page text "quarterly figures for the board")
+        /// and "a memo", the template Invoice (fields Amount, Customer) and \Projects\Invoice 7
+        /// using it; \Projects\Old as an empty folder.
+        /// </summary>
+        public void Seed()
+        {
+            Session session = (Session)Repo.Session;
+            FolderInfo root = Folder.GetFolderInfo(1, session);
+            FolderInfo projects = new FolderInfo(session);
+            projects.Create(root, "Projects", EntryNameOption.None);
+            m_ids["Projects"] = projects.Id;
+            FolderInfo old = new FolderInfo(session);
+            old.Create(projects, "Old", EntryNameOption.None);
+            m_ids["Old"] = old.Id;
+
+            DocumentInfo report = new DocumentInfo(session);
+            report.Create(projects, "b report", "", EntryNameOption.None);
+            report.AppendPage().WriteTextData("Quarterly figures for the board\nnothing else");
+            m_ids["b report"] = report.Id;
+            DocumentInfo memo = new DocumentInfo(session);
+            memo.Create(projects, "a memo", "", EntryNameOption.None);
+            m_ids["a memo"] = memo.Id;
+
+            FieldInfo amount = Field.Create(new FieldInfo { Name = "Amount", FieldType = FieldType.Number }, false, session);
+            FieldInfo customer = Field.Create(new FieldInfo { Name = "Customer", FieldType = FieldType.String, Length = 40 }, false, session);
+            Obnevio.RepositoryAccess.TemplateInfo invoice = new Obnevio.RepositoryAccess.TemplateInfo { Name = "Invoice" };
+            invoice.AddField(amount);
+            invoice.AddField(customer);
+            Template.Create(invoice, false, session);
+            DocumentInfo invoice7 = new DocumentInfo(session);
+            invoice7.Create(projects, "Invoice 7", "", EntryNameOption.None);
+            invoice7.SetTemplate("Invoice");
+            FieldValueCollection values = new FieldValueCollection();
+            values.Add("Customer", "Acme");
+            values.Add("Amount", 125.5m);
+            invoice7.SetFieldValues(values);
+            invoice7.Save();
+            m_ids["Invoice 7"] = invoice7.Id;
+        }
+
+        public int Id(string name)
+        {
+            return m_ids[name];
+        }
+
+        private static string Run(Func<string> job)
+        {
+            try
+            {
+                return job();
+            }
+            catch (Exception ex)
+            {
+                if (Environment.GetEnvironmentVariable("META_TRACE") != null) File.AppendAllText(Environment.GetEnvironmentVariable("META_TRACE"), ex + "\n");
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        /// <summary>Runs a search as ListingsService.RunSearch does and lists its results (names, by name) and the context hits of the first.</summary>
+        public string Search(string syntax)
+        {
+            return Run(() =>
+            {
+                string handle = SearchListings.RunSearch(Session, WebAccessSite<MetaDomain>.Repository, syntax, null, false, null, null);
+                WARepository repo = Repo;
+                SearchListingDatum page = Listings.GetSearchListing(repo, handle, 20, 1, 1, "Name", true, null, false, null);
+                string[] names = page.result.Select(row => row[page.requiredColumnIndices.nameIndex]).ToArray();
+                string hits = "";
+                if (page.result.Length > 0)
+                {
+                    int first = int.Parse(page.result[0][page.requiredColumnIndices.idIndex]);
+                    ContextHitListingDatum context = SearchListings.GetContextHitListing(repo, first, syntax, 10, 1, handle);
+                    hits = string.Join(" | ", context.result.Select(h => h.pagenum + ":" + h.context));
+                }
+                return page.total + " [" + string.Join(", ", names) + "] " + hits;
+            });
+        }
+
+        /// <summary>Checks the document out as the check-out dialog does (CICO), with a comment.</summary>
+        public string CheckOut(string name, string comment)
+        {
+            return Run(() => CICO.CheckoutDocument(Repo, m_ids[name], comment) + " " + LockState(name));
+        }
+
+        public string CheckIn(string name)
+        {
+            return Run(() => CICO.CheckinDocument(Repo, m_ids[name], 0) + " " + LockState(name));
+        }
+
+        public string UndoCheckOut(string name)
+        {
+            return Run(() => CICO.UndoCheckoutDocument(Repo, new[] { m_ids[name] }) + " " + LockState(name));
+        }
+
+        private string LockState(string name)
+        {
+            string comment;
+            bool locked = CICO.GetCheckoutComment(Repo, m_ids[name], out comment);
+            return (locked ? "locked(" + comment + ")" : "unlocked") + (CICO.IsPersistentlyLockedByMe(Repo, m_ids[name]) ? " by me" : "");
+        }
+
+        /// <summary>Puts the document under version control (as the versioning service does before checking it out).</summary>
+        public void PutUnderVersionControl(string name)
+        {
+            ((DocumentInfo)Repo.OpenEntries.OpenEntry(m_ids[name])).PutUnderVersionControl();
+        }
+
+        /// <summary>The version history as the version cache gives it to the versioning pages: "number:comment" each.</summary>
+        public string VersionHistory(string name)
+        {
+            return Run(() =>
+            {
+                WARepository repo = Repo;
+                repo.VersionHistoryCache.ClearDocumentCache(m_ids[name]);
+                DocumentInfo doc = (DocumentInfo)repo.OpenEntries.OpenEntry(m_ids[name]);
+                return string.Join(", ", doc.GetVersionHistory().Select(v => v.Version + ":" + repo.VersionHistoryCache.GetVersion(doc, v.Version).Comment));
+            });
+        }
+
+        /// <summary>Another user of the repository checks the document out (for the refusal of a second check-out).</summary>
+        public string CheckOutAs(string user, string password, string name)
+        {
+            return Run(() =>
+            {
+                Session other = new Session();
+                other.LogIn(user, password, Repo.RepoReg);
+                DocumentInfo doc = Document.GetDocumentInfo(m_ids[name], other);
+                doc.CheckOut();
+                return "checked out by " + user;
+            });
+        }
+
+        /// <summary>Moves the entry to the recycle bin through the repository (as a delete job does).</summary>
+        public void Recycle(string name)
+        {
+            Entry.Delete(m_ids[name], Repo.Session);
+        }
+
+        /// <summary>Restores recycle bin rows as RecycleBinService.RestoreEntriesByFullPath does and waits for the job.</summary>
+        public string Restore(string name, string targetPath)
+        {
+            return Run(() =>
+            {
+                RecycleBinRow row = new RecycleBinRow { Id = m_ids[name], ObjectType = "Entry", Name = name };
+                Token token = RecycleBinServiceManager.Instance.StartRestoreEntriesByFullPath(Repo, new[] { row }, targetPath);
+                return Progress(token) + " at " + Entry.GetEntryInfo(m_ids[name], Repo.Session).Path;
+            });
+        }
+
+        /// <summary>Purges recycle bin rows as RecycleBinService.PurgeEntries does and waits for the job.</summary>
+        public string Purge(string name)
+        {
+            return Run(() =>
+            {
+                RecycleBinRow row = new RecycleBinRow { Id = m_ids[name], ObjectType = "Entry", Name = name };
+                return Progress(RecycleBinServiceManager.Instance.StartPurgeEntries(Repo, new[] { row }, false));
+            });
+        }
+
+        private string Progress(Token token)
+        {
+            RecycleBinProgress progress = null;
+            for (int i = 0; i < 100; i++)
+            {
+                progress = RecycleBinServiceManager.Instance.GetProgress(token, Repo);
+                if (progress.state != RecycleState.IN_PROGRESS && progress.state != RecycleState.NOT_STARTED)
+                {
+                    break;
+                }
+                Thread.Sleep(50);
+            }
+            return progress.state + " " + progress.percent + "%" + (string.IsNullOrEmpty(progress.errorMessage) ? "" : " " + progress.errorMessage);
+        }
+
+        public string RecentRestores()
+        {
+            return string.Join(", ", RecentRestoreHelper.GetRecentRestores(Repo).Select(r => r.FullPath));
+        }
+
+        public string RecycleBinNames()
+        {
+            using (RecycleBinListing listing = RecycleBin.GetListing(RecycleBinColumn.NAME, SortDirection.Ascending, Repo.Session))
+            {
+                return string.Join(", ", listing.Select(r => r.Name));
+            }
+        }
+
+        public string Path(string name)
+        {
+            return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Obnevio.Tests.Support;
+using Xunit;
+
+namespace Obnevio.Tests.Meta
+{
+    [Collection("Web app session")]
+    public class MetaTests
+    {
+        private static WebAccessSite<MetaDomain> Site()
+        {
+            var site = new WebAccessSite<MetaDomain>();
+            site.Site.SignInBehindLicence(WebAccessSite<MetaDomain>.Repository, "admin", WebAccessSite<MetaDomain>.Password);
+            site.Site.Seed();
+            return site;
+        }
+
+        [Fact]
+        public void SearchFindsPageTextAndShowsTheHitInItsLine()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> figures for the board", site.Site.Search("{LF:Basic~=\"quarterly\"}"));
+            }
+        }
+
+        [Fact]
+        public void CheckOutThenCheckInKeepsANewVersion()
+        {
+            using (var site = Site())
+            {
+                site.Site.PutUnderVersionControl("a memo");
+                Assert.Equal("True locked(editing) by me", site.Site.CheckOut("a memo", "editing"));
+                Assert.Equal("True unlocked", site.Site.CheckIn("a memo"));
+                Assert.Equal("1:, 2:", site.Site.VersionHistory("a memo"));
+            }
+        }
+
+        [Fact]
+        public void RestoreFromTheRecycleBinPutsTheEntryBackAndRemembersIt()
+        {
+            using (var site = Site())
+            {
+                site.Site.Recycle("b report");
+                Assert.Equal("b report", site.Site.RecycleBinNames());
+                Assert.Equal("FINISHED 100% at \\Projects\\Old\\b report", site.Site.Restore("b report", "\\Projects\\Old"));
+                Assert.Equal("", site.Site.RecycleBinNames());
+                Assert.Equal("\\Projects\\Old\\b report", site.Site.RecentRestores());
+            }
+        }
+    }
+}
