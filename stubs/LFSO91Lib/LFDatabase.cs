@@ -129,9 +129,13 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFDatabase.GetVolumeByID is not kept by the repository store stand-in.");
         }
+        /// <summary>The account (user or group) with this SID, as the store keeps it.</summary>
         public ILFSecurableTrustee GetTrusteeBySID(string p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTrusteeBySID is not kept by the repository store stand-in.");
+            var account = new Obnevio.RepositoryAccess.AccountReference(new System.Security.Principal.SecurityIdentifier(p0), Session);
+            // The older API names two kinds here: the repository's own user accounts and groups.
+            Trustee_Type type = account.TrusteeType == Obnevio.RepositoryAccess.TrusteeType.LocalUser ? Trustee_Type.Trustee_Type_ObnevioUserAccount : Trustee_Type.LTT_GROUP;
+            return new LFTrustee { SID = p0, Name = account.AccountName, IsUser = account.IsUser, TrusteeType = type };
         }
         public LFCommonStamp GetPersonalStampByID(object p0)
         {

@@ -63,8 +63,11 @@ namespace LFSO91Lib
         }
 
         /// <summary>The value of the listing's p1-th column (from 1) in row p0.</summary>
+        /// <summary>The value in row p0 of column p1 (columns count from 1; column 0 holds nothing).</summary>
         public object get_Datum(int p0, int p1)
         {
+            if (p1 == 0)
+                return null;
             object column = m_settings.Columns[p1 - 1];
             return Read(p0, (data, e) => LFColumns.Value(data, m_database.Session, e, column, m_hitCounts));
         }

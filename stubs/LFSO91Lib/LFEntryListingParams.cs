@@ -19,9 +19,19 @@ namespace LFSO91Lib
 
         public bool OmitOldVersions { get; set; }
 
+        /// <summary>
+        /// The columns as the older API gives them: numbered from 1 (element 0 holds no column),
+        /// a standard column as its Column_Type number (Int32), a template field by its name.
+        /// </summary>
         public object ColumnTypes
         {
-            get { return Columns.ToArray(); }
+            get
+            {
+                var types = new List<object> { -1 };
+                foreach (object column in Columns)
+                    types.Add(column is Column_Type ? (object)(int)(Column_Type)column : column);
+                return types.ToArray();
+            }
         }
 
         public void AddStandardColumn(Column_Type p0)

@@ -26,6 +26,34 @@ namespace Obnevio.Tests.Meta
             get { return Repository(WebAccessSite<MetaDomain>.Repository); }
         }
 
+        private string m_install;
+        private HttpContext m_context;
+
+        public void UseSite(string installPath)
+        {
+            m_install = installPath;
+        }
+
+        /// <summary>
+        /// For the older code that finds its session through the current request
+        /// (WebAccessSession.GetSessionObject()): a request of this browser session, in an
+        /// application whose folder is the site's, as the web server would set it up.
+        /// </summary>
+        private void InRequest()
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", m_install);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            if (m_context == null)
+            {
+                // The web app finds its session data by the session id.
+                m_context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(TextWriter.Null));
+                System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(m_context, new System.Web.SessionState.HttpSessionStateContainer(Session.SessionID,
+                    new System.Web.SessionState.SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies,
+                    System.Web.SessionState.SessionStateMode.InProc, false));
+            }
+            HttpContext.Current = m_context;
+        }
+
         /// <summary>
         /// \Projects with the documents "b report" (page text "quarterly figures for the board")
         /// and "a memo", the template Invoice (fields Amount, Customer) and \Projects\Invoice 7
@@ -212,6 +240,20 @@ namespace Obnevio.Tests.Meta
             {
                 return string.Join(", ", listing.Select(r => r.Name));
             }
+        }
+
+        /// <summary>The folder's listing as the printable listing page asks for it: the user's columns, sorted by a column (by its title) either way.</summary>
+        public string FolderListing(string name, string sortColumn, bool ascending)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                EntryListingDatum listing = Listings.GetEntryListingToPrint(Session, WebAccessSite<MetaDomain>.Repository, m_ids[name], sortColumn, ascending,
+                    new Obnevio.WebAccess.Common.UserSettings.DisplayColumnListing());
+                // The name column is the one holding the entry names (its title is a resource text).
+                int nameColumn = Enumerable.Range(0, listing.columnNames.Length).First(c => listing.result.Any(row => row[c] == "a memo"));
+                return listing.columnNames.Length + " columns: " + string.Join(", ", listing.result.Select(row => row[nameColumn]));
+            });
         }
 
         public string Path(string name)

@@ -10,6 +10,7 @@ namespace Obnevio.Tests.Meta
         {
             var site = new WebAccessSite<MetaDomain>();
             site.Site.SignInBehindLicence(WebAccessSite<MetaDomain>.Repository, "admin", WebAccessSite<MetaDomain>.Password);
+            site.Site.UseSite(site.Install);
             site.Site.Seed();
             return site;
         }
@@ -20,6 +21,16 @@ namespace Obnevio.Tests.Meta
             using (var site = Site())
             {
                 Assert.Equal("1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> figures for the board", site.Site.Search("{LF:Basic~=\"quarterly\"}"));
+            }
+        }
+
+        [Fact]
+        public void FolderListingShowsTheUserColumnsSortedEitherWay()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("2 columns: a memo, b report, Invoice 7, Old", site.Site.FolderListing("Projects", "Name", true));
+                Assert.Equal("2 columns: Old, Invoice 7, b report, a memo", site.Site.FolderListing("Projects", "Name", false));
             }
         }
 
