@@ -42,7 +42,7 @@ namespace LFSO91Lib
         }
         public LFQuery CreateQuery()
         {
-            throw new System.NotSupportedException("LFDatabase.CreateQuery is not kept by the repository store stand-in.");
+            return new LFQuery { m_database = this };
         }
         public LFCollection GetAllTemplates()
         {
@@ -53,7 +53,7 @@ namespace LFSO91Lib
         }
         public LFSingleEntryListing GetSingleEntryListingByID(int p0, LFSingleListingParams p1)
         {
-            throw new System.NotSupportedException("LFDatabase.GetSingleEntryListingByID is not kept by the repository store stand-in.");
+            return LFSingleEntryListing.Of(this, p0, p1);
         }
         public LFRecycleBin GetRecycleBin(bool p0)
         {

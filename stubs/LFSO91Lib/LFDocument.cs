@@ -45,9 +45,31 @@ namespace LFSO91Lib
         {
             get { return new LFDocumentPages(this); }
         }
-        public LFVersionControlInfo VersionControlInfo { get; set; }
+        /// <summary>The document's version control state, read from the store.</summary>
+        public LFVersionControlInfo VersionControlInfo
+        {
+            get
+            {
+                Obnevio.RepositoryAccess.DocumentInfo info = DocInfo;
+                return new LFVersionControlInfo
+                {
+                    Document = this,
+                    IsVersionControlled = info.IsUnderVersionControl,
+                    IsCheckedOut = info.IsCheckedOut,
+                    IsCheckedOutByMe = info.CheckedOutBy != null && info.CheckedOutBy.Equals(m_database.Session.UserSid),
+                };
+            }
+        }
         public ILFElectFile ElectFile { get; set; }
-        public LFPLockData PLockData { get; set; }
+        /// <summary>The document's persistent lock (its check-out), read from the store.</summary>
+        public LFPLockData PLockData
+        {
+            get
+            {
+                Obnevio.RepositoryAccess.DocumentInfo info = DocInfo;
+                return new LFPLockData { IsLocked = info.IsPersistentlyLocked, IsOwnedByMe = info.CheckedOutBy != null && info.CheckedOutBy.Equals(m_database.Session.UserSid) };
+            }
+        }
         public LFTagWatermarkListing GetTagWatermarks()
         {
             throw new System.NotSupportedException("LFDocument.GetTagWatermarks is not kept by the repository store stand-in.");

@@ -1,11 +1,13 @@
-// Stand-in for the repository's older COM API (LFSO91Lib): the LFSingleListingParams object with the members that 015 calls
+// Stand-in for the repository's older COM API (LFSO91Lib): the columns a single-entry listing reads.
 namespace LFSO91Lib
 {
     public partial class LFSingleListingParams
     {
+        internal readonly System.Collections.Generic.List<object> Columns = new System.Collections.Generic.List<object>();
+
         public void AddStandardColumn(Column_Type p0)
         {
-            throw new System.NotSupportedException("LFSingleListingParams.AddStandardColumn is not kept by the repository store stand-in.");
+            Columns.Add(p0);
         }
     }
 }

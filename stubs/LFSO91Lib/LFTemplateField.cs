@@ -57,7 +57,8 @@ namespace LFSO91Lib
         public int ID { get; set; }
         public Field_Format Format { get; set; }
         public string FormatPattern { get; set; }
-        public LFEffectiveRights EffectiveRights { get; set; }
+        /// <summary>The store keeps no rights on fields: every right is granted.</summary>
+        public LFEffectiveRights EffectiveRights { get; set; } = new LFEffectiveRights((Access_Right)int.MaxValue);
         public Field_Type Type { get; set; }
         public object Default { get; set; }
         public bool MultiValued { get; set; }

@@ -256,6 +256,39 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>
+        /// The template fields as the metadata summary reads them for one entry (the fields
+        /// section of MetadataWrapper.SummarizeMetadata): "template: field=value; ...".
+        /// </summary>
+        public string TemplateFields(string name)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                WARepository repo = Repo;
+                EntryFieldWrapper fields = new EntryFieldWrapper(repo.Database, null, Session, DateTime.MinValue);
+                fields.Process(repo.Database.GetEntryByID(m_ids[name]));
+                return fields.TemplateName + ": " + string.Join("; ", fields.TemplateFields.Select(f => f.name + "=" + f.strValue));
+            });
+        }
+
+        /// <summary>Sets a template field as the metadata update does for each entry (MetadataWrapper.UpdateMetadata's field step, then the entry's update).</summary>
+        public string SetField(string name, string field, string value)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                WARepository repo = Repo;
+                LFSO91Lib.ILFHasTemplate entry = (LFSO91Lib.ILFHasTemplate)repo.Database.GetEntryByID(m_ids[name]);
+                int fieldId = Field.GetInfo(field, repo.Session).Id;
+                EntryFieldUpdater updater = new EntryFieldUpdater(repo.Database, 0, false,
+                    new[] { new FieldChangeInfo { fieldId = fieldId, value = value, fieldIndex = 1 } }, new SessionCountObj(Session));
+                updater.UpdateFields(entry);
+                entry.Update();
+                return string.Join(", ", Entry.GetEntryInfo(m_ids[name], repo.Session).GetFieldValues().Select(kv => kv.Key + "=" + Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)));
+            });
+        }
+
         public string Path(string name)
         {
             return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);

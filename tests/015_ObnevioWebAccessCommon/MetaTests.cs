@@ -35,6 +35,17 @@ namespace Obnevio.Tests.Meta
         }
 
         [Fact]
+        public void TemplateFieldsAreReadAndSet()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("Invoice: Amount=125.5; Customer=Acme", site.Site.TemplateFields("Invoice 7"));
+                Assert.Equal("Amount=125.5, Customer=Globex", site.Site.SetField("Invoice 7", "Customer", "Globex"));
+                Assert.Equal("Invoice: Amount=125.5; Customer=Globex", site.Site.TemplateFields("Invoice 7"));
+            }
+        }
+
+        [Fact]
         public void CheckOutThenCheckInKeepsANewVersion()
         {
             using (var site = Site())
