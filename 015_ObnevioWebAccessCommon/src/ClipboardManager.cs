@@ -78,17 +78,28 @@ namespace Obnevio.WebAccess.Common
             switch (type)
             {
                 // Versions deserialize as entry records. A type with no case leaves items null.
+                // The items are converted one by one (Mono's serializer converts no lists of objects).
                 case ClipboardItemType.ENTRIES:
                 case ClipboardItemType.VERSIONS:
-                    items = jss.ConvertToType<EntryClipboardEntry[]>(dyn["items"]);
+                    items = ConvertItems<EntryClipboardEntry>(jss, dyn["items"]);
                     break;
                 case ClipboardItemType.PAGES:
-                    items = jss.ConvertToType<PageClipboardEntry[]>(dyn["items"]);
+                    items = ConvertItems<PageClipboardEntry>(jss, dyn["items"]);
                     break;
                 case ClipboardItemType.ANNOTATIONS:
-                    items = jss.ConvertToType<AnnotationClipboardEntry[]>(dyn["items"]);
+                    items = ConvertItems<AnnotationClipboardEntry>(jss, dyn["items"]);
                     break;
             }
+        }
+
+        private static T[] ConvertItems<T>(JavaScriptSerializer jss, object list)
+        {
+            List<T> items = new List<T>();
+            foreach (object item in (System.Collections.IEnumerable)list)
+            {
+                items.Add(jss.ConvertToType<T>(item));
+            }
+            return items.ToArray();
         }
     }
 

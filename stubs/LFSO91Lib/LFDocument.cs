@@ -86,9 +86,10 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFDocument.CreateCopyOfEx is not kept by the repository store stand-in.");
         }
+        /// <summary>Ends this connection's lock (LockObject).</summary>
         public void UnlockObject()
         {
-            throw new System.NotSupportedException("LFDocument.UnlockObject is not kept by the repository store stand-in.");
+            IsLocked = false;
         }
         /// <summary>Creates the document in the folder p1; p3 renames it to a free name when the name is taken.</summary>
         public void Create(string p0, object p1, object p2, bool p3 = default)

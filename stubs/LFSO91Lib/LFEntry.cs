@@ -129,9 +129,17 @@ namespace LFSO91Lib
         {
             get { return Info.Path; }
         }
+        /// <summary>
+        /// Locks the entry for this connection's changes (IsLocked); an entry checked out by
+        /// another account cannot be locked.
+        /// </summary>
         public void LockObject(Lock_Type p0)
         {
-            throw new System.NotSupportedException("LFEntry.LockObject is not kept by the repository store stand-in.");
+            Obnevio.RepositoryAccess.EntryInfo info = Info;
+            var doc = info as Obnevio.RepositoryAccess.DocumentInfo;
+            if (doc != null && doc.CheckedOutBy != null && !doc.CheckedOutBy.Equals(m_database.Session.UserSid))
+                throw new Obnevio.RepositoryAccess.ObnevioRepositoryException("The entry is locked by another user.", 9014);
+            IsLocked = true;
         }
         public LFRecordSeriesProperties RecordProperties { get; set; }
         public int ClassificationLevel { get; set; }

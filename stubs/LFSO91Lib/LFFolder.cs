@@ -35,9 +35,10 @@ namespace LFSO91Lib
             Attach(database, info.Id);
         }
         public Lock_Type LockType { get; set; }
+        /// <summary>Ends this connection's lock (LockObject).</summary>
         public void UnlockObject()
         {
-            throw new System.NotSupportedException("LFFolder.UnlockObject is not kept by the repository store stand-in.");
+            IsLocked = false;
         }
         public LFProgress CreateCopyOfEx(object p0, object p1, LFFolder p2, int p3)
         {

@@ -289,6 +289,39 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>Moves an entry into a folder with the clipboard, as the clipboard dialogs do (cut, then paste onto the folder), and waits for it.</summary>
+        public string Move(string name, string folder)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                ClipboardManager clipboard = WebAccessSession.GetSessionObject(Session).ClipboardManager;
+                string repository = WebAccessSite<MetaDomain>.Repository;
+                // The objects as the service gets them from the browser's JSON.
+                var json = new System.Web.Script.Serialization.JavaScriptSerializer();
+                clipboard.SetClipboard(repository, "CUT", json.DeserializeObject("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + m_ids[name] + "}]}"));
+                clipboard.SetClipboardTarget(repository, "PASTE", json.DeserializeObject("{\"type\":\"ENTRIES\",\"item\":{\"id\":" + m_ids[folder] + "}}"));
+                clipboard.StartClipboardOperation(repository, new Dictionary<string, object>(), Session);
+                ClipboardStatus status = null;
+                for (int i = 0; i < 100; i++)
+                {
+                    status = clipboard.GetClipboardStatus(repository);
+                    if (status.State != (int)ClipboardState.IN_PROGRESS && status.State != (int)ClipboardState.NOT_STARTED)
+                    {
+                        break;
+                    }
+                    Thread.Sleep(50);
+                }
+                return (ClipboardState)status.State + (string.IsNullOrEmpty(status.errorMessage) ? "" : " " + status.errorMessage) + " at " + Path(name);
+            });
+        }
+
+        /// <summary>Renames an entry as the listing's rename does.</summary>
+        public string Rename(string name, string newName)
+        {
+            return Run(() => Listings.ChangeEntryName(Session, WebAccessSite<MetaDomain>.Repository, m_ids[name], newName) + " at " + Path(name));
+        }
+
         public string Path(string name)
         {
             return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);

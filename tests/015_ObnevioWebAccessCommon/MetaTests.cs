@@ -46,6 +46,16 @@ namespace Obnevio.Tests.Meta
         }
 
         [Fact]
+        public void EntriesAreRenamedAndMoved()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("c memo at \\Projects\\c memo", site.Site.Rename("a memo", "c memo"));
+                Assert.Equal("FINISHED at \\Projects\\Old\\c memo", site.Site.Move("a memo", "Old"));
+            }
+        }
+
+        [Fact]
         public void CheckOutThenCheckInKeepsANewVersion()
         {
             using (var site = Site())
