@@ -322,6 +322,28 @@ namespace Obnevio.Tests.Meta
             return Run(() => Listings.ChangeEntryName(Session, WebAccessSite<MetaDomain>.Repository, m_ids[name], newName) + " at " + Path(name));
         }
 
+        /// <summary>Changes a user setting as UserSettingsService.SaveUserSettings does (a property of the user's settings, then Update).</summary>
+        public string SaveUserSetting(string property, object value)
+        {
+            return Run(() =>
+            {
+                Obnevio.WebAccess.Common.UserSettings.WAUserSettings settings = ConnectionManager.GetSettingsHelper(WebAccessSession.GetSessionObject(Session), WebAccessSite<MetaDomain>.Repository);
+                settings.GetType().GetProperty(property).SetValue(settings, value, null);
+                settings.Update();
+                return "saved";
+            });
+        }
+
+        /// <summary>A user setting as the older pages read it (the older API's settings of the signed-in user).</summary>
+        public string OldApiSetting(string attribute)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                return ConnectionManager.GetConnectionManager(Session).GetUserSettings(Repo.Database)[attribute];
+            });
+        }
+
         public string Path(string name)
         {
             return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);

@@ -56,6 +56,17 @@ namespace Obnevio.Tests.Meta
         }
 
         [Fact]
+        public void ChangedUserSettingIsSeenByBothSettingsAndShortensContextHits()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("saved", site.Site.SaveUserSetting("LengthOfContextHitLine", 12));
+                Assert.Equal("12", site.Site.OldApiSetting("[SETTINGS]LengthOfContextHitLine"));
+                Assert.Equal("1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> fi", site.Site.Search("{LF:Basic~=\"quarterly\"}"));
+            }
+        }
+
+        [Fact]
         public void CheckOutThenCheckInKeepsANewVersion()
         {
             using (var site = Site())
