@@ -42,7 +42,7 @@ namespace LFSO91Lib
         }
         public LFQuery CreateQuery()
         {
-            throw new System.NotSupportedException("LFDatabase.CreateQuery is not kept by the repository store stand-in.");
+            return new LFQuery { m_database = this };
         }
         public LFCollection GetAllTemplates()
         {
@@ -53,7 +53,7 @@ namespace LFSO91Lib
         }
         public LFSingleEntryListing GetSingleEntryListingByID(int p0, LFSingleListingParams p1)
         {
-            throw new System.NotSupportedException("LFDatabase.GetSingleEntryListingByID is not kept by the repository store stand-in.");
+            return LFSingleEntryListing.Of(this, p0, p1);
         }
         public LFRecycleBin GetRecycleBin(bool p0)
         {
@@ -130,9 +130,14 @@ namespace LFSO91Lib
             throw new System.NotSupportedException("LFDatabase.GetVolumeByID is not kept by the repository store stand-in.");
         }
         /// <summary>The account or group with that SID (Everyone: S-1-1-0).</summary>
+        /// <summary>The account (user or group) with this SID, as the store keeps it.</summary>
         public ILFSecurableTrustee GetTrusteeBySID(string p0)
         {
             return LFTrustee.Of(Session, p0);
+            var account = new Obnevio.RepositoryAccess.AccountReference(new System.Security.Principal.SecurityIdentifier(p0), Session);
+            // The older API names two kinds here: the repository's own user accounts and groups.
+            Trustee_Type type = account.TrusteeType == Obnevio.RepositoryAccess.TrusteeType.LocalUser ? Trustee_Type.Trustee_Type_ObnevioUserAccount : Trustee_Type.LTT_GROUP;
+            return new LFTrustee { SID = p0, Name = account.AccountName, IsUser = account.IsUser, TrusteeType = type };
         }
         public LFCommonStamp GetPersonalStampByID(object p0)
         {

@@ -10,9 +10,9 @@ namespace Obnevio.RepositoryAccess
             Session s = Entries.Of(session);
             s.Store.Write(data =>
             {
-                if ((Security.PrivilegesOf(data, s.GetSids(data)) & (int)Privileges.ManageLocks) == 0)
-                    throw new AccessDeniedException("Releasing a lock needs the lock privilege.");
                 EntryRecord e = Entries.Get(data, entryId);
+                if (e.LockOwnerSid != s.GetAccount(data).Sid && (Security.PrivilegesOf(data, s.GetSids(data)) & (int)Privileges.ManageLocks) == 0)
+                    throw new AccessDeniedException("Releasing a lock needs the lock privilege.");
                 if (e.LockToken == lockToken)
                 {
                     e.LockOwnerSid = null;

@@ -7,5 +7,7 @@ namespace Obnevio.RepositoryAccess
         Fail = None,
         AutoRename = 1,
         UniqueRename = 2,
+        Default = 0,
+        DeleteEmptyVolumeFiles = 4,
     }
 }

@@ -7,5 +7,6 @@ namespace Obnevio.RepositoryAccess
         Path = 1,
         Owner = 2,
         CreationTime = 3,
+        TypeName = 4,
     }
 }

@@ -12,3 +12,6 @@ namespace Obnevio.RepositoryAccess
         protected NoConnectionException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }
 }
+// Stand-in for the repository client SDK: thrown when the repository server cannot be reached.
+    public partial class NoConnectionException : ObnevioRepositoryException
+        public NoConnectionException(string message) : base(message, 3) { }

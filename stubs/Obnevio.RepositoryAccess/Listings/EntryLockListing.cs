@@ -46,7 +46,7 @@ namespace Obnevio.RepositoryAccess
                         EntryType = e.Type,
                         Comment = e.Comment,
                         LockToken = e.LockToken,
-                    }).ToList();
+                    }).Where(r => settings.IdentityReference == null || r.Sid.Value == settings.IdentityReference.Value).ToList();
             });
             Func<EntryLockListingRow, object> key;
             switch (settings.SortColumn)

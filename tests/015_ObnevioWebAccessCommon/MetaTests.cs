@@ -1,0 +1,94 @@
+using Obnevio.Tests.Support;
+using Xunit;
+
+namespace Obnevio.Tests.Meta
+{
+    [Collection("Web app session")]
+    public class MetaTests
+    {
+        private static WebAccessSite<MetaDomain> Site()
+        {
+            var site = new WebAccessSite<MetaDomain>();
+            site.Site.SignInBehindLicence(WebAccessSite<MetaDomain>.Repository, "admin", WebAccessSite<MetaDomain>.Password);
+            site.Site.UseSite(site.Install);
+            site.Site.Seed();
+            return site;
+        }
+
+        [Fact]
+        public void SearchFindsPageTextAndShowsTheHitInItsLine()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> figures for the board", site.Site.Search("{LF:Basic~=\"quarterly\"}"));
+            }
+        }
+
+        [Fact]
+        public void FolderListingShowsTheUserColumnsSortedEitherWay()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("2 columns: a memo, b report, Invoice 7, Old", site.Site.FolderListing("Projects", "Name", true));
+                Assert.Equal("2 columns: Old, Invoice 7, b report, a memo", site.Site.FolderListing("Projects", "Name", false));
+            }
+        }
+
+        [Fact]
+        public void TemplateFieldsAreReadAndSet()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("Invoice: Amount=125.5; Customer=Acme", site.Site.TemplateFields("Invoice 7"));
+                Assert.Equal("Amount=125.5, Customer=Globex", site.Site.SetField("Invoice 7", "Customer", "Globex"));
+                Assert.Equal("Invoice: Amount=125.5; Customer=Globex", site.Site.TemplateFields("Invoice 7"));
+            }
+        }
+
+        [Fact]
+        public void EntriesAreRenamedAndMoved()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("c memo at \\Projects\\c memo", site.Site.Rename("a memo", "c memo"));
+                Assert.Equal("FINISHED at \\Projects\\Old\\c memo", site.Site.Move("a memo", "Old"));
+            }
+        }
+
+        [Fact]
+        public void ChangedUserSettingIsSeenByBothSettingsAndShortensContextHits()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("saved", site.Site.SaveUserSetting("LengthOfContextHitLine", 12));
+                Assert.Equal("12", site.Site.OldApiSetting("[SETTINGS]LengthOfContextHitLine"));
+                Assert.Equal("1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> fi", site.Site.Search("{LF:Basic~=\"quarterly\"}"));
+            }
+        }
+
+        [Fact]
+        public void CheckOutThenCheckInKeepsANewVersion()
+        {
+            using (var site = Site())
+            {
+                site.Site.PutUnderVersionControl("a memo");
+                Assert.Equal("True locked(editing) by me", site.Site.CheckOut("a memo", "editing"));
+                Assert.Equal("True unlocked", site.Site.CheckIn("a memo"));
+                Assert.Equal("1:, 2:", site.Site.VersionHistory("a memo"));
+            }
+        }
+
+        [Fact]
+        public void RestoreFromTheRecycleBinPutsTheEntryBackAndRemembersIt()
+        {
+            using (var site = Site())
+            {
+                site.Site.Recycle("b report");
+                Assert.Equal("b report", site.Site.RecycleBinNames());
+                Assert.Equal("FINISHED 100% at \\Projects\\Old\\b report", site.Site.Restore("b report", "\\Projects\\Old"));
+                Assert.Equal("", site.Site.RecycleBinNames());
+                Assert.Equal("\\Projects\\Old\\b report", site.Site.RecentRestores());
+            }
+        }
+    }
+}
