@@ -106,58 +106,6 @@ namespace Obnevio.WebAccess.Common
             }
         }
 
-        /// <summary>
-        /// Makes a signed-in repository's connection available to other sessions: the key that
-        /// ShareConnection takes to join it.
-        /// </summary>
-        public string MakeAvailableForSharing(WARepository repo)
-        {
-            repo.CheckConnected();
-            string key = ((Session)repo.Session).SerializeToLFConnectionString();
-            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(key));
-        }
-
-        /// <summary>
-        /// Joins this session to the repository connection a sharing key names (see
-        /// MakeAvailableForSharing), when the repository's configuration allows sharing. As at
-        /// sign-in, the web app's licence must allow the connection, or LicenseException is thrown.
-        /// False when the key names no open connection (or another user's, when a user is given).
-        /// </summary>
-        public bool ShareConnection(string repositoryName, string userName, string sharingKey, IRepositoryConfiguration config, bool throwOnError)
-        {
-            config = config ?? GetRepositoryConfiguration(repositoryName);
-            if (!config.AllowConnectionSharing || string.IsNullOrEmpty(sharingKey))
-            {
-                return false;
-            }
-            Session session;
-            try
-            {
-                session = Session.CreateFromSerializedLFConnectionString(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(sharingKey)));
-            }
-            catch (Exception ex)
-            {
-                Logger.LogInformationalException(ex);
-                if (throwOnError)
-                {
-                    throw;
-                }
-                return false;
-            }
-            WARepository repo = GetNewRepositoryByName(repositoryName);
-            if (!string.Equals(session.Repository.Name, repo.Name, StringComparison.OrdinalIgnoreCase)
-                || (!string.IsNullOrEmpty(userName) && !string.Equals(session.UserName, userName, StringComparison.OrdinalIgnoreCase)))
-            {
-                return false;
-            }
-            License.GetLicense().CheckConnection(session.Repository);
-            repo.Session = session;
-            m_waSession.CurrentTrusteeSID = session.UserIdentity.Value;
-            WebAccessSessionInfo.GetCachedSessionInfo(m_waSession.SessionID).LoggedInRepository = repo.Name;
-            m_repositories[repo.Name] = repo;
-            return true;
-        }
-
         /// <summary>A tag for the browser's machine, kept in a cookie so a shared connection can be matched to it.</summary>
         public static string GetMachineTag(HttpRequest request, HttpResponse response)
         {

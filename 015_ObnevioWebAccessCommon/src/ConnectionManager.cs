@@ -311,12 +311,13 @@ namespace Obnevio.WebAccess.Common
         /// <summary>
         /// Signs this session in to the repository on the connection another session made
         /// available under the sharing key (for the user given, when one is given). False for an
-        /// unknown key or another user; the licence check runs as at sign-in.
+        /// unknown key or another user, or when the repository's configuration does not allow
+        /// sharing; the licence check runs as at sign-in.
         /// </summary>
         public bool ShareConnection(string repositoryName, string userName, string sharingKey, IRepositoryConfiguration config, bool verifyRepositoryNameMatch)
         {
             KeyValuePair<string, string> shared;
-            if (string.IsNullOrEmpty(sharingKey) || !s_sharedConnections.TryGetValue(sharingKey, out shared) || shared.Key != repositoryName)
+            if (!(config ?? GetRepositoryConfiguration(repositoryName)).AllowConnectionSharing || string.IsNullOrEmpty(sharingKey) || !s_sharedConnections.TryGetValue(sharingKey, out shared) || shared.Key != repositoryName)
                 return false;
             Session session;
             try
@@ -338,15 +339,24 @@ namespace Obnevio.WebAccess.Common
             m_repositories[repo.Name] = repo;
             return true;
         }
+
         /// <summary>The repository session of a signed-in repository.</summary>
         public static Session GetSessionHelper(WebAccessSession waSession, string repositoryName)
+        {
             return (Session)GetRepositoryHelper(waSession, repositoryName).Session;
+        }
+
         /// <summary>The repository connections signed in, over every session of the web app.</summary>
         public static int ConnectionCount
+        {
             get { return WebAccessSession.AllSessions.Sum(s => s.ConnectionManager.ConnectedRepositoryCount()); }
+        }
+
         /// <summary>The repository the session (or, with null, the current request's session) signed in to last.</summary>
         public static WARepository GetLoggedInRepositoryHelper(HttpSessionState session)
+        {
             WebAccessSession waSession = session == null ? WebAccessSession.GetSessionObject() : WebAccessSession.GetSessionObject(session);
             return waSession.ConnectionManager.GetLoggedInRepository();
+        }
     }
 }

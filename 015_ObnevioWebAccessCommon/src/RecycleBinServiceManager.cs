@@ -93,11 +93,13 @@ namespace Obnevio.WebAccess.Common
             m_jobs[token] = job;
             new ThreadPoolWrapper(delegate
             {
-                job.Run(work);
-                if (job.RecentRestores.Count > 0)
+                job.Run(work, delegate
                 {
-                    RecentRestoreHelper.AddRecentRestores(repo, job.RecentRestores);
-                }
+                    if (job.RecentRestores.Count > 0)
+                    {
+                        RecentRestoreHelper.AddRecentRestores(repo, job.RecentRestores);
+                    }
+                });
             }, "RecycleBinJob", token, repo.ASPSessionID, ThreadPoolPriority.Normal).Start();
             return token;
         }
@@ -154,7 +156,8 @@ namespace Obnevio.WebAccess.Common
                 }
             }
 
-            public void Run(Action<Job, RecycleBinRow> work)
+            /// <summary>Works through the rows, then runs the job's last step before it reports its end.</summary>
+            public void Run(Action<Job, RecycleBinRow> work, Action lastStep)
             {
                 m_state = RecycleState.IN_PROGRESS;
                 foreach (RecycleBinRow row in m_rows)
@@ -180,6 +183,7 @@ namespace Obnevio.WebAccess.Common
                         m_done++;
                     }
                 }
+                lastStep();
                 m_state = m_errors.Count > 0 ? RecycleState.FAILED : RecycleState.FINISHED;
             }
 

@@ -244,6 +244,7 @@ namespace Obnevio.WebAccess.Common
         public override IHttpsSettings HttpsSettings { get { return new HttpsSettings(Section("HttpsSettings")); } }
         public override IMetisSettings MetisSettings { get { return new MetisSettings(Section("MetisSettings")); } }
         public override string WABaseUrl { get { return RootAttribute("WABaseUrl"); } }
+
         public IOfficeWebAppsSettings OfficeWebAppsSettings { get { return new OfficeWebAppsSettings(Section("OfficeWebAppsSettings")); } }
         public ILfWopiServerSettings LfWopiServerSettings { get { return new LfWopiServerSettings(Section("LfWopiServerSettings")); } }
         public IMapIntegrationSettings MapSettings { get { return new MapIntegrationSettings(Section("MapIntegrationSettings")); } }

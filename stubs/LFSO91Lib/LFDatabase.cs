@@ -134,10 +134,6 @@ namespace LFSO91Lib
         public ILFSecurableTrustee GetTrusteeBySID(string p0)
         {
             return LFTrustee.Of(Session, p0);
-            var account = new Obnevio.RepositoryAccess.AccountReference(new System.Security.Principal.SecurityIdentifier(p0), Session);
-            // The older API names two kinds here: the repository's own user accounts and groups.
-            Trustee_Type type = account.TrusteeType == Obnevio.RepositoryAccess.TrusteeType.LocalUser ? Trustee_Type.Trustee_Type_ObnevioUserAccount : Trustee_Type.LTT_GROUP;
-            return new LFTrustee { SID = p0, Name = account.AccountName, IsUser = account.IsUser, TrusteeType = type };
         }
         public LFCommonStamp GetPersonalStampByID(object p0)
         {

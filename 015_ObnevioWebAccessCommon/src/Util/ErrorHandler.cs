@@ -139,25 +139,35 @@ namespace Obnevio.WebAccess.Common.Util
                 { "ErrorCode", comException != null ? ConvertToLfError(comException.ErrorCode) : -1 },
             };
         }
+
         /// <summary>The message of a repository error as the older API's error objects show it.</summary>
         public static String GetErrorObjectMessage(Obnevio.RepositoryAccess.ObnevioRepositoryException err)
+        {
             int lfError = ConvertToLfError(err.ErrorCode);
             String msg = err.Message;
             if (lfError == 6000)
+            {
                 msg = StringTable.GetString("UNKNOWN_ERROR");
+            }
             else if (Enum.IsDefined(typeof(Obnevio.WebAccess.Common.LfErrorEnum), lfError))
+            {
                 String errorString = ((LfErrorEnum)Enum.ToObject(typeof(LfErrorEnum), lfError)).ToString();
                 msg = StringTable.GetErrorString(errorString);
                 if (msg.Contains(@"[1]"))
                 {
                     msg = err.Message;
                 }
+            }
             return String.Format(StringTable.GetString("ERROR_MESSAGE_FORMATTER"), msg, lfError);
+        }
+
         /// <summary>The failure a long operation of the repository ended with, as an exception with its message.</summary>
         public static Exception GetLongOperationException(Obnevio.RepositoryAccess.LongOperation op)
+        {
             string msg = string.IsNullOrEmpty(op.ErrorMessage) ? StringTable.GetString("UNKNOWN_ERROR") : op.ErrorMessage;
             Logger.LogMessage(Logger.LogLevel.Important, msg);
             return new Exception(msg);
+        }
     }
 
     public class CallbackException

@@ -66,7 +66,7 @@ namespace Obnevio.WebAccess.Common.Wopi
         public bool IsPersistentlyLockedByMe(DocumentInfo document)
         {
             document.Refresh();
-            return document.IsPersistentlyLocked && document.PersistentLock.OwnerSid == m_repository.SessionAdapter.UserIdentity.Value;
+            return document.IsPersistentlyLocked && document.PersistentLock.Owner.Value == m_repository.SessionAdapter.UserIdentity.Value;
         }
 
         public bool ChangeCheckoutComment(DocumentInfo document, string newComment)

@@ -5,7 +5,6 @@ namespace Obnevio.RepositoryAccess
 {
     public partial interface ISession
     {
-        bool IsReadOnly { get; }
         string HostName { get; }
         DelegatedAccessToken GetDelegatedAccessToken(DateTime expires, int maxUses, Privileges privileges, bool allowRenew);
     }

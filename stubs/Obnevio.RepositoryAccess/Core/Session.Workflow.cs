@@ -6,9 +6,6 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class Session
     {
-        /// <summary>The store has no retrieval-only accounts, so no session is read-only.</summary>
-        public bool IsReadOnly { get { return false; } }
-
         public string HostName { get { return m_serverName; } }
 
         /// <summary>A new session of the same user; its token is the password the other program signs in with.</summary>

@@ -22,17 +22,7 @@ namespace Obnevio.RepositoryAccess
             get { return DateTime.SpecifyKind(Record.Modified, DateTimeKind.Utc); }
         }
 
-        /// <summary>Whether the document is checked out (its persistent lock).</summary>
-        public bool IsPersistentlyLocked
-        {
-            get { return Record.LockOwnerSid != null; }
-        }
 
-        /// <summary>The check-out of the document, or null when it is not checked out.</summary>
-        public PersistentLockInfo PersistentLock
-        {
-            get { return IsPersistentlyLocked ? new PersistentLockInfo(Record.LockToken, DateTime.SpecifyKind(Record.LockTime, DateTimeKind.Utc), Record.LockOwnerSid) : null; }
-        }
 
         /// <summary>Checks the document out with a comment (the check-out's note, such as an editor's lock id).</summary>
         public void CheckOut(string comment)

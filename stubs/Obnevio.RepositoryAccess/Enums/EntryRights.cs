@@ -38,7 +38,6 @@ namespace Obnevio.RepositoryAccess
         AllAccessRights = 1048575,
         // the names of the rights as the access rights pages group them
         ListChildren = Browse,
-        Modify = MCn,
         RemoveWrite = MCn,
         CheckIn = MCn,
         CheckOut = MCn,

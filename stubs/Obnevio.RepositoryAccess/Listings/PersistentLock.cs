@@ -62,6 +62,7 @@ namespace Obnevio.RepositoryAccess
                         throw new ObnevioRepositoryException("The entry is locked by " + Entries.AccountName(data, e.LockOwnerSid) + ".", 14);
                     e.LockOwnerSid = me;
                     e.LockToken = token;
+                    e.LockTime = DateTime.UtcNow;
                 }
                 else if (e.LockOwnerSid != me && (Security.PrivilegesOf(data, m_session.GetSids(data)) & (int)Privileges.ManageDatabase) == 0)
                     throw new AccessDeniedException("Ending a check-out needs the database privilege.");
@@ -85,7 +86,7 @@ namespace Obnevio.RepositoryAccess
             Owner = e.LockOwnerSid == null ? null : new SecurityIdentifier(e.LockOwnerSid);
             LockToken = e.LockToken;
             Comment = e.Comment;
-            CreationTimestampUtc = e.Modified;
+            CreationTimestampUtc = DateTime.SpecifyKind(e.LockTime == default(DateTime) ? e.Modified : e.LockTime, DateTimeKind.Utc);
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Obnevio.Tests.Imaging
         /// <summary>The site signed in behind the licence; its web app is stopped as at shutdown before its domain goes.</summary>
         private sealed class SignedIn : System.IDisposable
         {
-            private readonly WebAccessSite<ImagingDomain> m_site = new WebAccessSite<ImagingDomain>();
+            private readonly WebAccessSite<ImagingDomain> m_site = new WebAccessSite<ImagingDomain>("AllowConnectionSharing=\"true\"");
             public ImagingDomain Site { get { return m_site.Site; } }
             public string Install { get { return m_site.Install; } }
 
