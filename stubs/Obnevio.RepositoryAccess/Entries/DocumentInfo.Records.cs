@@ -44,10 +44,5 @@ namespace Obnevio.RepositoryAccess
                 }
             });
         }
-
-        /// <summary>Whether the document is locked (checked out) beyond this session.</summary>
-        public bool IsPersistentlyLocked { get { return IsCheckedOut; } }
-
-        public PersistentLock PersistentLock { get { return new PersistentLock(Session, Id); } }
     }
 }

@@ -8,12 +8,6 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class EntryInfo
     {
-        /// <summary>Reads the entry again from the store.</summary>
-        public void Refresh(bool requeryForErrors)
-        {
-            Refresh();
-        }
-
         /// <summary>Whether the entry is in a record series.</summary>
         public bool InRecordSeries { get { return m_session.Store.Read(data => RecordRules.Above(data, Id, RmEntryRecord.Series) != null); } }
 

@@ -28,8 +28,6 @@ namespace Obnevio.RepositoryAccess
             set { m_newComment = value ?? ""; }
         }
 
-        public bool IsLocked { get { return Record.LockOwnerSid != null; } }
-
         public void Unlock()
         {
             int id = Id;
