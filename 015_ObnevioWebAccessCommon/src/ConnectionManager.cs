@@ -16,7 +16,7 @@ namespace Obnevio.WebAccess.Common
     /// (connected, not logged in) and carries the repository session once LoginCredentials
     /// succeeds.
     /// </summary>
-    public class ConnectionManager
+    public partial class ConnectionManager
     {
         private readonly WebAccessSession m_waSession;
         private readonly ConcurrentDictionary<string, WARepository> m_repositories =
@@ -64,7 +64,7 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>The configured repository of that name (case ignored); throws ArgumentException for another name.</summary>
-        private static IRepositoryConfiguration GetRepositoryConfiguration(string repositoryName)
+        public static IRepositoryConfiguration GetRepositoryConfiguration(string repositoryName)
         {
             IRepositoryConfiguration config;
             if (string.IsNullOrEmpty(repositoryName) || !IConfiguration.TryRetrieveRepositoryConfiguration(repositoryName, out config))
@@ -269,9 +269,6 @@ namespace Obnevio.WebAccess.Common
             WebAccessSession.LogoutSession(sessionId, null);
         }
 
-        private static readonly ConcurrentDictionary<string, KeyValuePair<string, string>> s_sharedConnections =
-            new ConcurrentDictionary<string, KeyValuePair<string, string>>();
-
         /// <summary>
         /// Runs an action on the older API's connection of a repository. When the repository
         /// reports the connection lost, the repository's connection is fetched anew (once, for
@@ -292,51 +289,26 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
-        /// A key by which another session (a WOPI client, a desktop tool) may join this session's
-        /// connection to the repository; the same key while the connection lasts.
+        /// Runs a task on a signed-in repository's connection. When the repository reports the
+        /// connection lost while the session is still signed in to it, the task runs once more;
+        /// otherwise the lost connection is reported as such (ConnectionException).
         /// </summary>
-        public string MakeAvailableForSharing(WARepository repo)
+        public static async System.Threading.Tasks.Task RunTaskWithReconnect(string repositoryName, HttpContext context, Func<System.Threading.Tasks.Task> task)
         {
-            string connection = ((Session)repo.Session).SerializeToLFConnectionString();
-            foreach (KeyValuePair<string, KeyValuePair<string, string>> shared in s_sharedConnections)
-            {
-                if (shared.Value.Key == repo.Name && shared.Value.Value == connection)
-                    return shared.Key;
-            }
-            string key = Guid.NewGuid().ToString("N");
-            s_sharedConnections[key] = new KeyValuePair<string, string>(repo.Name, connection);
-            return key;
-        }
-
-        /// <summary>
-        /// Signs this session in to the repository on the connection another session made
-        /// available under the sharing key (for the user given, when one is given). False for an
-        /// unknown key or another user; the licence check runs as at sign-in.
-        /// </summary>
-        public bool ShareConnection(string repositoryName, string userName, string sharingKey, IRepositoryConfiguration config, bool verifyRepositoryNameMatch)
-        {
-            KeyValuePair<string, string> shared;
-            if (string.IsNullOrEmpty(sharingKey) || !s_sharedConnections.TryGetValue(sharingKey, out shared) || shared.Key != repositoryName)
-                return false;
-            Session session;
             try
             {
-                session = Session.CreateFromSerializedLFConnectionString(shared.Value);
+                await task();
+                return;
             }
-            catch (NoConnectionException)
+            catch (NoConnectionException ex)
             {
-                s_sharedConnections.TryRemove(sharingKey, out shared);
-                return false;
+                Logger.LogInformationalException(ex);
+                if (!IsLoggedIn(repositoryName, context.Session))
+                {
+                    throw new ConnectionException(repositoryName);
+                }
             }
-            if (!string.IsNullOrEmpty(userName) && !string.Equals(userName, session.UserName, StringComparison.OrdinalIgnoreCase))
-                return false;
-            License.GetLicense().CheckConnection(session.Repository);
-            WARepository repo = GetRepositoryByName(repositoryName, verifyRepositoryNameMatch);
-            repo.Session = session;
-            m_waSession.CurrentTrusteeSID = session.UserIdentity.Value;
-            WebAccessSessionInfo.GetCachedSessionInfo(m_waSession.SessionID).LoggedInRepository = repo.Name;
-            m_repositories[repo.Name] = repo;
-            return true;
+            await task();
         }
     }
 }

@@ -28,5 +28,25 @@ namespace Obnevio.WebAccess.Common
 		/// enables/disables LFSO tracing
 		/// </summary>
 		bool LFSOTracingEnabled { get;set;}
+		/// <summary>
+		/// enables/disables the timing of operations (performance monitor)
+		/// </summary>
+		bool PerformanceMonitoringEnabled { get; set; }
+		/// <summary>
+		/// enables/disables the periodic health check
+		/// </summary>
+		bool HealthMonitoringEnabled { get; set; }
+		/// <summary>
+		/// enables/disables the periodic web statistics
+		/// </summary>
+		bool WebStatsMonitoringEnabled { get; set; }
+		/// <summary>
+		/// enables/disables the repository SDK's method tracing
+		/// </summary>
+		bool RepositoryAccessTracingEnabled { get; set; }
+		/// <summary>
+		/// the folder of the repository SDK's method trace
+		/// </summary>
+		string RepositoryAccessTracePath { get; set; }
 	}
 }

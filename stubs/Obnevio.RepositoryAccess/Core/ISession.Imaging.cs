@@ -1,8 +1,9 @@
-// Stand-in for the repository client SDK: whether the session may only read (a retrieval licence).
+// Stand-in for the repository client SDK: whether the session may only read (a retrieval licence); whether it has all of some feature rights.
 namespace Obnevio.RepositoryAccess
 {
     public partial interface ISession
     {
         bool IsReadOnly { get; }
+        bool HasAllFeatureRights(FeatureRights rights);
     }
 }

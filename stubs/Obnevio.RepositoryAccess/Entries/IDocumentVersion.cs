@@ -3,7 +3,7 @@ using System;
 
 namespace Obnevio.RepositoryAccess
 {
-    public interface IDocumentVersion
+    public interface IDocumentVersion : IDocumentContents
     {
         int Version { get; }
         DateTime CreationTime { get; }

@@ -19,5 +19,6 @@ namespace Obnevio.RepositoryAccess
         EditProperties = 512,
         Migrate = 1024,
         Watermark = 2048,
+        EnterpriseWeb = 4096,
     }
 }
