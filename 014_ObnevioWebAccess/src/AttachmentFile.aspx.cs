@@ -41,7 +41,7 @@ namespace Obnevio.WebAccess
 
         protected override void Render(HtmlTextWriter writer)
         {
-            this.LogTimingMessage("end AttachmentFile.Render");
+            Logger.LogMessage(Logger.LogLevel.Debug, "end AttachmentFile.Render");
         }
 
         protected void ProcessQueryString()

@@ -1,6 +1,7 @@
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using System;
+using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
 using System.IO;
 
 namespace Obnevio.WebAccess

@@ -27,5 +27,41 @@ namespace Obnevio.WebAccess.Common
                 m_lastUsed.TryRemove(docId, out unused);
             }
         }
+
+        private readonly ConcurrentDictionary<string, Util.DocumentPageCache> m_pages = new ConcurrentDictionary<string, Util.DocumentPageCache>();
+        private readonly ConcurrentDictionary<int, string> m_etags = new ConcurrentDictionary<int, string>();
+
+        /// <summary>The pages of a document (version 0: current), read once and kept until the document changes.</summary>
+        public Util.DocumentPageCache GetPages(WARepository repo, int docId, int version, Util.OpenOption option)
+        {
+            m_lastUsed[docId] = DateTime.UtcNow;
+            string key = docId + "/" + version;
+            if (option == Util.OpenOption.DiscardCached)
+            {
+                Util.DocumentPageCache discarded;
+                m_pages.TryRemove(key, out discarded);
+            }
+            return m_pages.GetOrAdd(key, unused => new Util.DocumentPageCache(repo, docId, version));
+        }
+
+        public Util.DocumentPageCache GetPages(WARepository repo, int docId, Util.OpenOption option)
+        {
+            return GetPages(repo, docId, 0, option);
+        }
+
+        /// <summary>Forgets the pages read of a document when its ETag is not the one they were read at.</summary>
+        public void CheckExpiration(int docId, WARepository repo, string etag)
+        {
+            string seen;
+            if (m_etags.TryGetValue(docId, out seen) && seen != etag)
+            {
+                foreach (string key in m_pages.Keys.Where(k => k.StartsWith(docId + "/")).ToList())
+                {
+                    Util.DocumentPageCache removed;
+                    m_pages.TryRemove(key, out removed);
+                }
+            }
+            m_etags[docId] = etag;
+        }
     }
 }

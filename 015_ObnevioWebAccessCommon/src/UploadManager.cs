@@ -124,6 +124,18 @@ namespace Obnevio.WebAccess.Common
             return Get(Token.Parse(token)).Path;
         }
 
+        /// <summary>Removes the file at once; false when no file has the token.</summary>
+        public static bool RemoveFile(Token token)
+        {
+            UploadedFile file;
+            if (token == null || !s_files.TryRemove(token, out file))
+            {
+                return false;
+            }
+            File.Delete(file.Path);
+            return true;
+        }
+
         /// <summary>Removes the file a minute from now (a request may still be reading it).</summary>
         public void RemoveEntryDelayed(string token)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the repository's older COM API (LFSO91Lib): a page's annotations and image properties, on the repository store
+// Stand-in for the repository's older COM API (LFSO91Lib): a page's annotations, image properties and page parts, on the repository store
 using System.Collections.Generic;
 using System.Linq;
 using Obnevio.RepositoryAccess;
@@ -97,7 +97,17 @@ namespace LFSO91Lib
         /// <summary>The page image's size, resolution and depth, read from the stored image.</summary>
         public LFImage Image
         {
-            get { return LFImage.Of(ReadImage()); }
+            get
+            {
+                LFImage image = LFImage.Of(ReadImage());
+                image.FileInfo = new LFFileInfo { Path = Info.PartFilePath(PagePart.Normal), Size = ImageSize };
+                return image;
+            }
+        }
+
+        /// <summary>Makes the page parts asked for readable as files: the store keeps every part in a file already.</summary>
+        public void LoadPageParts(LFPagePartLoadParams p0)
+        {
         }
     }
 }

@@ -45,10 +45,6 @@ namespace LFSO91Lib
         {
             get { return new LFPageText(this); }
         }
-        public void LoadPageParts(LFPagePartLoadParams p0)
-        {
-            throw new System.NotSupportedException("LFPage.LoadPageParts is not kept by the repository store stand-in.");
-        }
         public int ImageSize
         {
             get { return ReadImage().Length; }

@@ -3,9 +3,12 @@ namespace LFSO91Lib
 {
     public partial class LFPagePartLoadParams
     {
+        internal readonly System.Collections.Generic.List<Page_Part> Parts = new System.Collections.Generic.List<Page_Part>();
+
+        /// <summary>Asks for a part of the page to be loaded.</summary>
         public void AddPagePart(Page_Part p0)
         {
-            throw new System.NotSupportedException("LFPagePartLoadParams.AddPagePart is not kept by the repository store stand-in.");
+            Parts.Add(p0);
         }
     }
 }

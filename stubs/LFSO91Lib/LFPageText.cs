@@ -41,7 +41,7 @@ namespace LFSO91Lib
 
         public LFFileInfo FileInfo
         {
-            get { throw new NotSupportedException("Page parts are not handed out as files by the repository store stand-in."); }
+            get { return new LFFileInfo { Path = m_page.Info.PartFilePath(Obnevio.RepositoryAccess.PagePart.Text), Size = m_page.TextSize }; }
         }
 
         public bool IsEmpty

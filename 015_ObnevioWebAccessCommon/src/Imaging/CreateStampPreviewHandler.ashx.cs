@@ -448,5 +448,21 @@ namespace Obnevio.WebAccess.Common.Imaging
       outString = outString.Replace("\u0380", "%");
       return outString;
     }
+
+    /// <summary>
+    /// The picture of a text stamp with the document's tokens filled in, drawn as the stamp
+    /// dialog's defaults draw it (Arial, 64 pt, border 3); null for an image stamp or a text
+    /// without tokens, whose stored image is used as it is.
+    /// </summary>
+    public static Bitmap CreateDynamicStamp(Obnevio.RepositoryAccess.StampInfo stamp, WARepository repository, int docId)
+    {
+      HttpContext context = HttpContext.Current;
+      if (string.IsNullOrEmpty(stamp.Text) || !HasTokens(stamp.Text, repository.Name, docId, context))
+      {
+        return null;
+      }
+      string text = ReplaceTokens(stamp.Text, repository.Name, docId, context);
+      return GetStampBitmap(text, "Arial", 64f, false, false, false, false, 0, 0, 3);
+    }
   }
 }

@@ -11,5 +11,7 @@ namespace Obnevio.WebAccess.Common.Util
         ReadOnly,
         /// <summary>Read afresh, replacing the copy opened before.</summary>
         DiscardCached = Default,
+        /// <summary>Read for its information only (pages, sizes), not kept open.</summary>
+        Info = ReadOnly,
     }
 }

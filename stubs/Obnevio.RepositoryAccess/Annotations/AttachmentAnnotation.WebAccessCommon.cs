@@ -8,9 +8,9 @@ namespace Obnevio.RepositoryAccess
         internal byte[] Data { get; set; }
 
         /// <summary>The attached file's content.</summary>
-        public Stream GetAttachmentReader()
+        public ObnevioReadStream GetAttachmentReader()
         {
-            return new MemoryStream(Data ?? new byte[0], false);
+            return new ObnevioReadStream(Data ?? new byte[0]);
         }
     }
 }

@@ -20,5 +20,6 @@ namespace Obnevio.RepositoryAccess
         Migrate = 1024,
         Watermark = 2048,
         EnterpriseWeb = 4096,
+        LFUseWebAnnotate = 8192,
     }
 }

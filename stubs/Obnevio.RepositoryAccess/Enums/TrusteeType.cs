@@ -23,6 +23,8 @@ namespace Obnevio.RepositoryAccess
         LfdsUser = LFDSAccount,
         Lfds_User = LFDSAccount,
         Ldap = LdapAccount,
+        WindowsPrincipal = WindowsAccount,
+        LDAPPrincipal = LdapAccount,
         WindowsLDAP = LdapAccount,
         LdapUser = LdapAccount,
     }

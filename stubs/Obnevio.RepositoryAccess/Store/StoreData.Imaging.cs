@@ -1,4 +1,4 @@
-// Stand-in for the repository server's database: the records the document viewer adds (page annotations, WOPI access tokens).
+// Stand-in for the repository server's database: the records the document viewer adds (page annotations, WOPI access tokens, stamps).
 using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess.Store
@@ -8,5 +8,7 @@ namespace Obnevio.RepositoryAccess.Store
         public int NextAnnotationId = 1;
         public List<AnnotationRecord> Annotations = new List<AnnotationRecord>();
         public List<WopiTokenRecord> WopiTokens = new List<WopiTokenRecord>();
+        public int NextStampId = 1;
+        public List<StampRecord> Stamps = new List<StampRecord>();
     }
 }

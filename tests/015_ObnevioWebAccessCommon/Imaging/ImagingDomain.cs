@@ -21,6 +21,22 @@ namespace Obnevio.Tests.Imaging
             System.Threading.Thread.Sleep(300);
         }
 
+        /// <summary>The page list of a document as the page information dialog gets it: "page imageSize textSize" and whether the image and text files are there.</summary>
+        public string[] PageInfos(int docId)
+        {
+            var listing = Obnevio.WebAccess.Common.Listings.GetPageInfoListing(Session, WebAccessSite<ImagingDomain>.Repository, docId);
+            var result = new List<string>();
+            foreach (var page in listing.Results)
+                result.Add(page.pageID + " " + page.imageSize + " " + page.textSize + " " + (File.Exists(page.imagePath) && File.Exists(page.textPath)));
+            return result.ToArray();
+        }
+
+        /// <summary>The size of the image file of a page of the size and resolution given, as AddDocument makes it.</summary>
+        public int PageImageSize(int width, int height, int dpi)
+        {
+            return PageImage(width, height, dpi).Length;
+        }
+
         /// <summary>A document in the root folder holding an electronic file; its id.</summary>
         public int AddElectronicDocument(string name, byte[] content, string mimeType)
         {

@@ -123,5 +123,16 @@ namespace Obnevio.Tests.Imaging
                 Assert.Equal("500 LICENSE_READER_EXCEPTION", site.Site.WopiClientRequest(wopiUrl, client.ProofHeaders(wopiUrl, query["access_token"], true)));
             }
         }
+
+        [Fact]
+        public void PageListOfADocumentGivesEachPageWithTheSizesOfItsImageAndText()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.AddDocument("Scan", 2, 850, 1100, 100);
+                int image = site.Site.PageImageSize(850, 1100, 100);
+                Assert.Equal(new[] { "1 " + image + " 14 True", "2 " + image + " 14 True" }, site.Site.PageInfos(doc));
+            }
+        }
     }
 }
