@@ -37,7 +37,11 @@ namespace Obnevio.WebAccess.Common
             /// <summary>
             /// Messages for debug use only.
             /// </summary>
-            Debug = 100
+            Debug = 100,
+            /// <summary>The names of other versions: the least kept, timings, call traces.</summary>
+            Minimal = Critical,
+            Performance = Informational,
+            Trace = Debug
         }
 
         /// <summary>

@@ -41,6 +41,8 @@ namespace Web.Util.Cloud
             public bool EnableElasticSearch { get { return m_enabled.Contains("ElasticSearch"); } }
 
             public bool EnableACSGlobalizationSettings { get { return m_enabled.Contains("ACSGlobalizationSettings"); } }
+
+            public bool EnableMediaTranscription { get { return m_enabled.Contains("MediaTranscription"); } }
         }
     }
 }

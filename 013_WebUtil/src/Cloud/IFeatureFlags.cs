@@ -7,5 +7,6 @@ namespace Web.Util.Cloud
     {
         bool EnableElasticSearch { get; }
         bool EnableACSGlobalizationSettings { get; }
+        bool EnableMediaTranscription { get; }
     }
 }

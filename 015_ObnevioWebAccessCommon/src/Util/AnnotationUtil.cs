@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using System.Drawing;
 using System.Drawing.Imaging;
 using LFSO91Lib;
@@ -2454,6 +2455,40 @@ namespace Obnevio.WebAccess.Common.Util
             return failed;
         }
         #endregion
+        /// <summary>
+        /// The upper left corner of what an annotation covers (its rectangle, the top left of its
+        /// rectangles or points, or its position), so annotations can be put in reading order.
+        /// </summary>
+        public static Obnevio.RepositoryAccess.Common.LfPoint GetUpperLeft(AnnotationInfo annotation)
+        {
+            List<RectangleInfo> rects = new List<RectangleInfo>();
+            List<PointInfo> points = new List<PointInfo>();
+            MoreAnnotationInfo more = annotation.MoreInfo;
+            if (more is BlockAnnotationInfo && ((BlockAnnotationInfo)more).Rectangles != null) rects.AddRange(((BlockAnnotationInfo)more).Rectangles);
+            if (more is BitmapAnnotationInfo) rects.Add(((BitmapAnnotationInfo)more).Rectangle);
+            if (more is CalloutAnnotationInfo) rects.Add(((CalloutAnnotationInfo)more).Rectangle);
+            if (more is RectangleAnnotationInfo) rects.Add(((RectangleAnnotationInfo)more).Rectangle);
+            if (more is StampAnnotationInfo) rects.Add(((StampAnnotationInfo)more).Rectangle);
+            if (more is TextboxAnnotationInfo) rects.Add(((TextboxAnnotationInfo)more).Rectangle);
+            if (more is LineAnnotationInfo) points.AddRange(new[] { ((LineAnnotationInfo)more).BeginPosition, ((LineAnnotationInfo)more).EndPosition });
+            if (more is VectorAnnotationInfo && ((VectorAnnotationInfo)more).Points != null) points.AddRange(((VectorAnnotationInfo)more).Points);
+            if (more is StickyNoteAnnotationInfo) points.Add(((StickyNoteAnnotationInfo)more).Position);
+            if (more is AttachmentAnnotationInfo) points.Add(((AttachmentAnnotationInfo)more).Position);
+            foreach (RectangleInfo rect in rects)
+            {
+                if (rect != null)
+                {
+                    points.Add(new PointInfo { X = Math.Min(rect.Left, rect.Right), Y = Math.Min(rect.Top, rect.Bottom) });
+                }
+            }
+            points.RemoveAll(p => p == null);
+            if (points.Count == 0)
+            {
+                return new Obnevio.RepositoryAccess.Common.LfPoint(0, 0);
+            }
+            return new Obnevio.RepositoryAccess.Common.LfPoint(points.Min(p => p.X), points.Min(p => p.Y));
+        }
+
         #region Things copied from WebAnnotationInfo
 
         private static RectangleInfo MakeRect(LFRectangle rect)

@@ -1,6 +1,6 @@
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Common;
-using Obnevio.WebAccess.Common.Rendering;
+
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Util;
 using System;
