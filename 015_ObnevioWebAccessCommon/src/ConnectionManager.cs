@@ -292,6 +292,29 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
+        /// Runs a task on a signed-in repository's connection. When the repository reports the
+        /// connection lost while the session is still signed in to it, the task runs once more;
+        /// otherwise the lost connection is reported as such (ConnectionException).
+        /// </summary>
+        public static async System.Threading.Tasks.Task RunTaskWithReconnect(string repositoryName, HttpContext context, Func<System.Threading.Tasks.Task> task)
+        {
+            try
+            {
+                await task();
+                return;
+            }
+            catch (NoConnectionException ex)
+            {
+                Logger.LogInformationalException(ex);
+                if (!IsLoggedIn(repositoryName, context.Session))
+                {
+                    throw new ConnectionException(repositoryName);
+                }
+            }
+            await task();
+        }
+
+        /// <summary>
         /// A key by which another session (a WOPI client, a desktop tool) may join this session's
         /// connection to the repository; the same key while the connection lasts.
         /// </summary>

@@ -247,6 +247,5 @@ namespace Obnevio.WebAccess.Common
 
         public IOfficeWebAppsSettings OfficeWebAppsSettings { get { return new OfficeWebAppsSettings(Section("OfficeWebAppsSettings")); } }
         public ILfWopiServerSettings LfWopiServerSettings { get { return new LfWopiServerSettings(Section("LfWopiServerSettings")); } }
-        public IMapIntegrationSettings MapSettings { get { return new MapIntegrationSettings(Section("MapIntegrationSettings")); } }
     }
 }

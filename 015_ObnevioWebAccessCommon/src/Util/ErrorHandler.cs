@@ -168,6 +168,17 @@ namespace Obnevio.WebAccess.Common.Util
             Logger.LogMessage(Logger.LogLevel.Important, msg);
             return new Exception(msg);
         }
+
+        /// <summary>Whether the error is the repository connection's (lost, or not signed in), not the request's.</summary>
+        public static bool IsInvalidConnectionError(Exception ex)
+        {
+            while (ex is System.Reflection.TargetInvocationException && ex.InnerException != null)
+            {
+                ex = ex.InnerException;
+            }
+            return ex is Obnevio.RepositoryAccess.NoConnectionException || ex is ConnectionException;
+        }
+
     }
 
     public class CallbackException

@@ -16,5 +16,7 @@ namespace Obnevio.WebAccess.Common.Util
         ReadWrite = Default,
         /// <summary>Read afresh, to show its metadata.</summary>
         Metadata = ReadOnly,
+        /// <summary>Read for its information only (pages, sizes), not kept open.</summary>
+        Info = ReadOnly,
     }
 }

@@ -14,5 +14,6 @@ namespace Obnevio.RepositoryAccess.Audit
         ExportCheckout,
         Print,
         PrintDocument,
+        DocumentOpened,
     }
 }

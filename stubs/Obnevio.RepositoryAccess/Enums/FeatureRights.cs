@@ -39,5 +39,7 @@ namespace Obnevio.RepositoryAccess
         LF_FEATURE_VOLUMEATTRIBUTES = EditProperties,
         LF_FEATURE_RECORDMANAGEMENT = Migrate,
         LF_FEATURE_DOCSIGNER = Watermark,
+        EnterpriseWeb = 4096,
+        LFUseWebAnnotate = 8192,
     }
 }

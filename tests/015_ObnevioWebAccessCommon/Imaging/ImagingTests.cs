@@ -8,9 +8,9 @@ namespace Obnevio.Tests.Imaging
     {
         private const string Repo = WebAccessSite<ImagingDomain>.Repository;
 
-        private static SignedIn SignedInSite()
+        private static SignedIn SignedInSite(string repositoryAttributes = "")
         {
-            var site = new SignedIn();
+            var site = new SignedIn(repositoryAttributes);
             site.Site.UseTempFolder(site.Install);
             site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<ImagingDomain>.Password);
             return site;
@@ -19,7 +19,8 @@ namespace Obnevio.Tests.Imaging
         /// <summary>The site signed in behind the licence; its web app is stopped as at shutdown before its domain goes.</summary>
         private sealed class SignedIn : System.IDisposable
         {
-            private readonly WebAccessSite<ImagingDomain> m_site = new WebAccessSite<ImagingDomain>("AllowConnectionSharing=\"true\"");
+            private readonly WebAccessSite<ImagingDomain> m_site;
+            public SignedIn(string repositoryAttributes) { m_site = new WebAccessSite<ImagingDomain>(repositoryAttributes); }
             public ImagingDomain Site { get { return m_site.Site; } }
             public string Install { get { return m_site.Install; } }
 
@@ -106,7 +107,7 @@ namespace Obnevio.Tests.Imaging
         public void WopiClientRequestSignedWithItsProofKeyReachesTheAccessTokenWhereTheLicenceRefuses()
         {
             using (var client = new WopiClient())
-            using (var site = SignedInSite())
+            using (var site = SignedInSite("AllowConnectionSharing=\"true\""))
             {
                 site.Site.UseWopiClient(site.Install, client.BaseUrl);
                 int doc = site.Site.AddElectronicDocument("Figures", new byte[] { 1, 2, 3 }, "application/vnd.openxmlformats-officedocument.wordprocessingml.document");
@@ -120,6 +121,17 @@ namespace Obnevio.Tests.Imaging
                 Assert.Equal("500 ", site.Site.WopiClientRequest(wopiUrl, client.ProofHeaders(wopiUrl, query["access_token"], false)));
                 // Signed by the client: the access token joins the shared connection, which the licence refuses.
                 Assert.Equal("500 LICENSE_READER_EXCEPTION", site.Site.WopiClientRequest(wopiUrl, client.ProofHeaders(wopiUrl, query["access_token"], true)));
+            }
+        }
+
+        [Fact]
+        public void PageListOfADocumentGivesEachPageWithTheSizesOfItsImageAndText()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.AddDocument("Scan", 2, 850, 1100, 100);
+                int image = site.Site.PageImageSize(850, 1100, 100);
+                Assert.Equal(new[] { "1 " + image + " 14 True", "2 " + image + " 14 True" }, site.Site.PageInfos(doc));
             }
         }
     }
