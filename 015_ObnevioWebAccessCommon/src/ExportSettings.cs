@@ -6,7 +6,7 @@ namespace Obnevio.WebAccess.Common
     /// <summary>
     /// Export limits, kept as a string to match how they are edited.
     /// </summary>
-    public class ExportSettings : ConfigNode
+    public class ExportSettings : ConfigNode, IExportSettings
     {
         public const int DEFAULT_PAGE_LIMIT = 75;
 
@@ -52,6 +52,32 @@ namespace Obnevio.WebAccess.Common
                     this.SetAttribute("PageLimit", DEFAULT_PAGE_LIMIT.ToString());
                 }
             }
+        }
+
+        /// <summary>
+        /// Largest estimated size, in bytes, of a batch PDF export (attribute BatchExportLimit);
+        /// missing, unreadable or non-positive values read as 1 GB.
+        /// </summary>
+        public long BatchExportLimit
+        {
+            get { return ReadLimit("BatchExportLimit", 1073741824L); }
+            set { SetAttribute("BatchExportLimit", value.ToString()); }
+        }
+
+        /// <summary>
+        /// Largest size, in bytes, of the PDF the helper process makes of a batch; it stops
+        /// adding documents past it (attribute WebAccessHelperBatchExportLimit, default 1 GB).
+        /// </summary>
+        public long WebAccessHelperBatchExportLimit
+        {
+            get { return ReadLimit("WebAccessHelperBatchExportLimit", 1073741824L); }
+            set { SetAttribute("WebAccessHelperBatchExportLimit", value.ToString()); }
+        }
+
+        private long ReadLimit(string name, long defaultValue)
+        {
+            long limit;
+            return long.TryParse(GetAttribute(name), out limit) && limit > 0 ? limit : defaultValue;
         }
     }
 }

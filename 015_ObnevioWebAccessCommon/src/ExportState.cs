@@ -36,6 +36,14 @@ namespace Obnevio.WebAccess.Common
 		/// <summary>
 		/// Waiting for the user to choose watermark settings.
 		/// </summary>
-		WAITING_FOR_WATERMARK_SELECTION
+		WAITING_FOR_WATERMARK_SELECTION,
+		/// <summary>
+		/// The job is made but its worker has not looked at it yet.
+		/// </summary>
+		STARTING,
+		/// <summary>
+		/// Done, but only some of the entries could be exported.
+		/// </summary>
+		PARTIALLY_EXPORTED
 	}
 }

@@ -48,5 +48,13 @@ namespace Obnevio.WebAccess.Common
 		/// the folder of the repository SDK's method trace
 		/// </summary>
 		string RepositoryAccessTracePath { get; set; }
+		/// <summary>
+		/// folder of the event log files (the web app's and its helper processes')
+		/// </summary>
+		string EventLogDirectory { get; set; }
+		/// <summary>
+		/// size at which a log file is rolled over
+		/// </summary>
+		long LogRolloverBytes { get; set; }
 	}
 }

@@ -168,5 +168,26 @@ namespace Obnevio.WebAccess.Common
             get { return GetAttribute("RepositoryAccessTracePath"); }
             set { SetAttribute("RepositoryAccessTracePath", value ?? ""); }
         }
+
+        // The log folder and its roll-over size are child elements, like the LFSO trace path.
+        public string EventLogDirectory
+        {
+            get
+            {
+                string val = ChildNode("EventLogDirectory").Value;
+                return string.IsNullOrEmpty(val) ? Logger.GetLogsDirectory() : val;
+            }
+            set { ChildNode("EventLogDirectory").SetValue(value); }
+        }
+
+        public long LogRolloverBytes
+        {
+            get
+            {
+                long val;
+                return long.TryParse(ChildNode("LogRolloverBytes").Value, out val) && val > 0 ? val : 10485760;
+            }
+            set { ChildNode("LogRolloverBytes").SetValue(value.ToString()); }
+        }
     }
 }

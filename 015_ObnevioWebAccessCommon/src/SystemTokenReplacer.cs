@@ -332,5 +332,28 @@ namespace Obnevio.WebAccess.Common
                 return origText;
             }
         }
+
+        /// <summary>
+        /// Replaces the tokens of a group watermark's header or footer with the values of the
+        /// entry being exported (its name, fields, the user, the date, ...). On failure the text
+        /// is kept as it is.
+        /// </summary>
+        public static string ReplaceTokensInGroupWatermark(WARepository repo, int entryId, string origText)
+        {
+            if (string.IsNullOrEmpty(origText))
+                return origText;
+            try
+            {
+                Obnevio.RepositoryAccess.TokenSubstituter substituter = new Obnevio.RepositoryAccess.TokenSubstituter(repo.Session);
+                substituter.RegisterSystemTokens();
+                var context = Obnevio.RepositoryAccess.TokenSubstituter.GetDefaultContext(Obnevio.RepositoryAccess.Entry.GetEntryInfo(entryId, repo.Session));
+                return substituter.SubstituteTokens(origText, context, repo.Session.GetSessionLocale());
+            }
+            catch (Exception ex)
+            {
+                Logger.LogInformationalException(ex);
+                return origText;
+            }
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace Obnevio.DocumentServices
     /// repository keeps no annotations, so the annotation and redaction settings have nothing to
     /// act on; BitsPerPixel is kept but not applied.
     /// </summary>
-    public class DocumentExporter
+    public partial class DocumentExporter
     {
         public delegate void PageExportedEventHandler(object sender, PageExportedEventArgs e);
 

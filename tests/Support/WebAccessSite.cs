@@ -19,6 +19,9 @@ namespace Obnevio.Tests.Support
     {
         protected HttpSessionState Session { get; private set; }
 
+        /// <summary>The request of the session; a domain method sets HttpContext.Current to it where the code reads the current request.</summary>
+        protected HttpContext Context { get; private set; }
+
         /// <summary>Reads the web app's settings from installPath/Config/WebAccessConfig.xml and opens a browser session.</summary>
         public void Start(string installPath)
         {
@@ -27,6 +30,7 @@ namespace Obnevio.Tests.Support
             SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("web-access-test", new SessionStateItemCollection(),
                 new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             Session = context.Session;
+            Context = context;
         }
 
         /// <summary>
@@ -67,6 +71,7 @@ namespace Obnevio.Tests.Support
         public const string Repository = "Repo";
         public const string Password = "s3cret-Pw";
         private readonly string m_oldStore;
+        private readonly string m_oldMetadata;
         private readonly AppDomain m_domain;
 
         public string Store { get; } = Path.Combine(Path.GetTempPath(), "store015-" + Guid.NewGuid().ToString("N"));
@@ -79,9 +84,13 @@ namespace Obnevio.Tests.Support
             File.WriteAllText(Path.Combine(Store, Repository, "settings.json"), "{ \"AdminUser\": \"admin\", \"AdminPassword\": \"" + Password + "\" }");
             Directory.CreateDirectory(Path.Combine(Install, "Config"));
             File.WriteAllText(Path.Combine(Install, "Config", "WebAccessConfig.xml"),
-                "<WebAccessConfiguration><LoggingOptions><LogLevel>5</LogLevel><TraceLogLevel>5</TraceLogLevel><EventLogLevel>1</EventLogLevel></LoggingOptions><Repositories><Repository Name=\"" + Repository + "\" Server=\"localhost\" " + repositoryAttributes + "/></Repositories></WebAccessConfiguration>");
+                "<WebAccessConfiguration TempPath=\"" + Path.Combine(Install, "Temp") + "\"><LoggingOptions><LogLevel>5</LogLevel><TraceLogLevel>5</TraceLogLevel><EventLogLevel>1</EventLogLevel></LoggingOptions><Repositories><Repository Name=\"" + Repository + "\" Server=\"localhost\" " + repositoryAttributes + "/></Repositories></WebAccessConfiguration>");
             m_oldStore = Environment.GetEnvironmentVariable("OBNEVIO_REPOSITORY_STORE");
             Environment.SetEnvironmentVariable("OBNEVIO_REPOSITORY_STORE", Store);
+            // The web app's metrics ask the cloud's instance metadata service (a fixed address)
+            // for the machine's id; this machine is no cloud instance.
+            m_oldMetadata = Environment.GetEnvironmentVariable("AWS_EC2_METADATA_DISABLED");
+            Environment.SetEnvironmentVariable("AWS_EC2_METADATA_DISABLED", "true");
 
             AppDomainSetup setup = new AppDomainSetup
             {
@@ -106,6 +115,7 @@ namespace Obnevio.Tests.Support
         {
             AppDomain.Unload(m_domain);
             Environment.SetEnvironmentVariable("OBNEVIO_REPOSITORY_STORE", m_oldStore);
+            Environment.SetEnvironmentVariable("AWS_EC2_METADATA_DISABLED", m_oldMetadata);
             Directory.Delete(Store, true);
             Directory.Delete(Install, true);
         }

@@ -199,7 +199,7 @@ namespace Obnevio.WebAccess.Common.Export
                     options.TryGetValue("Watermark", out watermark);
                 }
 
-                Dictionary<string, string> pdfOptions = PdfExportHelper.ConfigurePdfExporterOptions(repo, superCompression, annotateImages, printing: true, includeRedacts,
+                Dictionary<string, string> pdfOptions = PdfExportHelper.ConfigurePdfExporterOptions(repo, superCompression, annotateImages, bIncludeText: true, includeRedacts,
                     !notBurningAnnotations, convertToPdfA, forceTextOnly, jpegPdfCompressionQuality, printUIStartPage, ownerPassword, watermark, null);
 
                 pdfOptions["PreferredSource"] = preferredSource;

@@ -34,7 +34,7 @@ namespace Obnevio.WebAccess.Common.Export
                     ExportType exportType = arguments.ExportType;
                     string[] ids = arguments.Ids;
                     var repo = arguments.WARepository;
-                    Tuple<int, int>[] pages = arguments.Pages;
+                    var pages = arguments.Pages;
                     string watermark = arguments.Watermark;
 
                     // Save state as export starting.
@@ -78,7 +78,7 @@ namespace Obnevio.WebAccess.Common.Export
                         // A shortcut resolves to its target. A null result or a non-document ends
                         // the export as FAILED.
                         entryInfo = GetReferencedEntry(entryInfo);
-                        if (entryInfo is null || entryInfo.EntryType != ObnevioEntryType.Document)
+                        if (entryInfo is null || entryInfo.EntryType != EntryType.Document)
                         {
                             Status.State = ExportState.FAILED;
                             string failMsg = StringTable.GetString("SELECTED_ENTRY_NEITHER_DOCUMENT_NOR_SHORTCUT_ERROR");

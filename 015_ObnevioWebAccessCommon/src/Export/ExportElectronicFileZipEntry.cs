@@ -62,10 +62,10 @@ namespace Obnevio.WebAccess.Common.Export
                 try
                 {
 
-                    int approach = arguments.ExportType;
+                    int approach = (int)arguments.ExportType;
                     string[] Ids = arguments.Ids;
                     WARepository repo = arguments.WARepository;
-                    string[] pages = arguments.Pages;
+                    var pages = arguments.Pages;
                     string watermark = arguments.Watermark;
 
 
@@ -214,7 +214,7 @@ namespace Obnevio.WebAccess.Common.Export
                 }
                 catch (Exception e)
                 {
-                    this.Logger.LogInformationalException(e);
+                    Logger.LogInformationalException(e);
                     this.Status.State = ExportState.FAILED;
                     this.Status.FailMsg = ErrorHandler.Standardize(e).Message;
                     SaveState();
@@ -232,7 +232,7 @@ namespace Obnevio.WebAccess.Common.Export
                     }
                     catch (Exception ex)
                     {
-                        this.Logger.LogInformationalException(ex);
+                        Logger.LogInformationalException(ex);
                     }
                     try
                     {
@@ -240,7 +240,7 @@ namespace Obnevio.WebAccess.Common.Export
                     }
                     catch (Exception ex)
                     {
-                        this.Logger.LogInformationalException(ex);
+                        Logger.LogInformationalException(ex);
                     }
                 }
             }

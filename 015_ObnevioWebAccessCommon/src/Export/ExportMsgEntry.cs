@@ -1,15 +1,11 @@
-using Obnevio.Api.Client;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Audit;
-using Obnevio.StorageCenter.Models;
 using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
-using RepositoryApiClientImpl.Exceptions;
 using System;
 using System.Data;
 using System.IO;
-using Utils;
 
 namespace Obnevio.WebAccess.Common.Export
 {

@@ -1,8 +1,6 @@
 using Obnevio.DocumentServices;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Audit;
-using Obnevio.RepositoryAccess.Search.Parsing;
-using Obnevio.StorageCenter.Models;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using System;
@@ -13,9 +11,6 @@ using System.Linq;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Security;
 using Web.Util.Collections;
-using Obnevio.StorageCenter.Core;
-using RepositoryAccess;
-using Utils;
 
 namespace Obnevio.WebAccess.Common.Export
 {

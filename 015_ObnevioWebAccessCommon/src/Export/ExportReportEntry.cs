@@ -1,13 +1,9 @@
-using Obnevio.Api.Client;
 using Obnevio.RepositoryAccess.Audit;
-using Obnevio.StorageCenter.Models;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
-using RepositoryApiClientImpl.Exceptions;
 using System;
 using System.Collections.Generic;
-using static Obnevio.WebAccess.Common.Export.ListingExportUtil;
-using Utils;
+using Obnevio.WebAccess.Common.UserSettings;
 
 namespace Obnevio.WebAccess.Common.Export
 {

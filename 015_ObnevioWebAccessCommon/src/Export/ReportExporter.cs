@@ -10,7 +10,7 @@ using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 using OpenXmlPowerTools;
-using Obnevio.WebAccess.Common.Listings;
+using static Obnevio.WebAccess.Common.Listings;
 using Obnevio.WebAccess.Resources;
 using System.Web.Script.Serialization;
 

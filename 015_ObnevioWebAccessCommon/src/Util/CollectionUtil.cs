@@ -8,7 +8,7 @@ namespace Obnevio.WebAccess.Common.Util
     public static class CollectionUtil
     {
         /// <summary>True and the value when the key is there and its value is a T.</summary>
-        public static bool TryGetValue<K, V, T>(IDictionary<K, V> dict, K key, out T value)
+        public static bool TryGetValue<K, V, T>(this IDictionary<K, V> dict, K key, out T value)
         {
             V raw;
             if (dict != null && key != null && dict.TryGetValue(key, out raw) && raw is T)
@@ -20,14 +20,14 @@ namespace Obnevio.WebAccess.Common.Util
             return false;
         }
 
-        public static T GetValueOrDefault<K, V, T>(IDictionary<K, V> dict, K key, T defaultValue)
+        public static T GetValueOrDefault<K, V, T>(this IDictionary<K, V> dict, K key, T defaultValue)
         {
             T value;
             return TryGetValue(dict, key, out value) ? value : defaultValue;
         }
 
         /// <summary>True when the key holds true (a bool, or the text "true").</summary>
-        public static bool IsValueSet<K, V>(IDictionary<K, V> dict, K key)
+        public static bool IsValueSet<K, V>(this IDictionary<K, V> dict, K key)
         {
             V raw;
             if (dict == null || key == null || !dict.TryGetValue(key, out raw) || raw == null)

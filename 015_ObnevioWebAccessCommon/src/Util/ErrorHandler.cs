@@ -4,7 +4,7 @@ using Obnevio.WebAccess.Resources;
 
 namespace Obnevio.WebAccess.Common.Util
 {
-    public class ErrorHandler
+    public static class ErrorHandler
     {
         public static int ConvertToLfError(int errorCode)
         {
@@ -22,7 +22,7 @@ namespace Obnevio.WebAccess.Common.Util
         /// </summary>
         /// <param name="ex"></param>
         /// <returns></returns>
-        public static Exception Standardize(Exception ex)
+        public static Exception Standardize(this Exception ex)
         {
             String msg = ex.Message;
             if (ex is COMException)

@@ -14,5 +14,9 @@ namespace Obnevio.RepositoryAccess.Audit
         ExportCheckout,
         Print,
         PrintDocument,
+        ExportEdoc,
+        ExportedLFBriefcase,
+        EXPORT_DOCUMENT_CONTENTS,
+        PRINT_DOCUMENT_CONTENTS,
     }
 }

@@ -131,7 +131,7 @@ namespace Obnevio.RepositoryAccess
                 throw new ObjectNotFoundException("The document has no electronic file.");
             mimeType = Record.Edoc.MimeType;
             Session.Store.Audit(Session.UserName, "ReadElectronicFile", Id, Path);
-            return new MemoryStream(File.ReadAllBytes(Session.Store.ContentPath(Id, "edoc.bin")), false);
+            return new ObnevioReadStream(File.ReadAllBytes(Session.Store.ContentPath(Id, "edoc.bin")), null);
         }
 
         /// <summary>Returns a stream to write the electronic file to; it is stored when the stream is closed.</summary>

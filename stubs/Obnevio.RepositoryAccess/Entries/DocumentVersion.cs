@@ -48,7 +48,7 @@ namespace Obnevio.RepositoryAccess
                 throw new ObjectNotFoundException("The version has no electronic file.");
             mimeType = m_version.Edoc.MimeType;
             string path = Path.Combine(m_document.Session.Store.ContentFolder(m_document.Id), "v" + m_version.Version, "edoc.bin");
-            return new MemoryStream(File.ReadAllBytes(path), false);
+            return new ObnevioReadStream(File.ReadAllBytes(path), null);
         }
     }
 }

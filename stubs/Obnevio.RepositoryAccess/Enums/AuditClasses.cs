@@ -23,5 +23,9 @@ namespace Obnevio.RepositoryAccess
         Session = 8192,
         ViewContentItem = 16384,
         Volume = 32768,
+        Security = 65536,
+        OTHER = 131072,
+        Export = ExportEntry,
+        EXPORTED_LF_BRIEFCASE = ExportEntry,
     }
 }

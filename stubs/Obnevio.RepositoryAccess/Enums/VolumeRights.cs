@@ -11,5 +11,6 @@ namespace Obnevio.RepositoryAccess
         Write = 2,
         Add = 4,
         CreateElectronicDocuments = 8,
+        EdrsContent = 16,
     }
 }
