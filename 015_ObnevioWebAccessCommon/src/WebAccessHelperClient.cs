@@ -33,8 +33,8 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
-        /// LaunchHelperProcess sets this back to NamedPipe each time, so the HTTP branches below
-        /// are reached only if something else assigns it.
+        /// LaunchHelperProcess sets this each time: NamedPipe, or Http under Mono, whose WCF has no
+        /// named pipes.
         /// </summary>
         private static WebAccessHelperClientType s_helperType = WebAccessHelperClientType.NamedPipe;
         private static WebAccesHelperProcessPool s_WebAccessProcessPool = new WebAccesHelperProcessPool();
@@ -552,7 +552,9 @@ namespace Obnevio.WebAccess.Common
                 // helpers never collide.
                 string pipeName = "WebAccessHelper_" + System.Guid.NewGuid().ToString();
               
-                s_helperType = WebAccessHelperClientType.NamedPipe;
+                // Named-pipe WCF does not run under Mono: there the helper serves the same contract
+                // over HTTP on this machine, at a free port of 127.0.0.1.
+                s_helperType = Type.GetType("Mono.Runtime") != null ? WebAccessHelperClientType.Http : WebAccessHelperClientType.NamedPipe;
 
                 string endpointAddress;
                 ProcessStartInfo helperStartInfo = new ProcessStartInfo();
@@ -562,6 +564,11 @@ namespace Obnevio.WebAccess.Common
                 SortedList<DateTime, string> helperPaths = new SortedList<DateTime, string>();
 
                 string deployedPath = WAConfigHelper.GetInstallPath() + @".\Web Files\bin\WebAccessHelper.exe";
+                if (!File.Exists(deployedPath))
+                {
+                    // The site's own bin folder, where the web app's build puts the helper.
+                    deployedPath = Path.Combine(WAConfigHelper.GetInstallPath(), "bin", "WebAccessHelper.exe");
+                }
                 if (File.Exists(deployedPath))
                 {
                     FileInfo fInfo = new FileInfo(deployedPath);
@@ -596,7 +603,21 @@ namespace Obnevio.WebAccess.Common
                 if (!Directory.Exists(logDir))
                     Directory.CreateDirectory(logDir);
 
-                string args = "-pipename " + pipeName;
+                string listenUrl = null;
+                string args;
+                if (s_helperType == WebAccessHelperClientType.Http)
+                {
+                    System.Net.Sockets.TcpListener portFinder = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                    portFinder.Start();
+                    int port = ((System.Net.IPEndPoint)portFinder.LocalEndpoint).Port;
+                    portFinder.Stop();
+                    listenUrl = "http://127.0.0.1:" + port + "/";
+                    args = "-listenurl " + listenUrl;
+                }
+                else
+                {
+                    args = "-pipename " + pipeName;
+                }
 
                 args += " -logdir \"" + logDir + "\"";
                 args += " -parentpid " + Process.GetCurrentProcess().Id;
@@ -614,7 +635,7 @@ namespace Obnevio.WebAccess.Common
                 // The pipe name appears twice in the address; the helper receives only the pipe
                 // name through -pipename, so both sides have to follow the same pipename/pipename
                 // address form.
-                endpointAddress = "net.pipe://localhost/" + pipeName + "/" + pipeName;
+                endpointAddress = listenUrl != null ? listenUrl + "WebAccessHelper" : "net.pipe://localhost/" + pipeName + "/" + pipeName;
 
 
                 using (Process helperProcess = Process.Start(helperStartInfo))

@@ -3,9 +3,16 @@ namespace LFSO91Lib
 {
     public partial class LFEffectiveFeatureRights
     {
+        private readonly int m_rights;
+
+        internal LFEffectiveFeatureRights(int rights)
+        {
+            m_rights = rights;
+        }
+
         public bool get_HasFeatureRight(Feature_Right p0)
         {
-            throw new System.NotSupportedException("LFEffectiveFeatureRights.get_HasFeatureRight is not kept by the repository store stand-in.");
+            return (m_rights & (int)p0) == (int)p0;
         }
     }
 }

@@ -131,7 +131,11 @@ namespace LFSO91Lib
         }
         public LFRecordSeriesProperties RecordProperties { get; set; }
         public int ClassificationLevel { get; set; }
-        public LFEffectiveFeatureRights EffectiveFeatureRights { get; set; }
+        /// <summary>The store keeps feature rights per user only: those of the session's user.</summary>
+        public LFEffectiveFeatureRights EffectiveFeatureRights
+        {
+            get { return new LFEffectiveFeatureRights((int)m_database.Session.FeatureRights); }
+        }
         public int Flags
         {
             get { return Info.Flags; }

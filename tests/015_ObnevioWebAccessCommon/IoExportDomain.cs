@@ -4,6 +4,9 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Web;
+using System.Drawing;
+using System.Drawing.Imaging;
+using Obnevio.WebAccess.Common.Export;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
@@ -28,6 +31,89 @@ namespace Obnevio.Tests.Io
                 s.Write(content, 0, content.Length);
             }
             return doc.Id;
+        }
+
+        /// <summary>Makes a document whose pages have an image and the given text each; returns its id.</summary>
+        public int AddPagedDocument(string name, params string[] pageTexts)
+        {
+            WARepository repo = Repository(WebAccessSite<ExportDomain>.Repository);
+            DocumentInfo doc = new DocumentInfo(repo.Session);
+            doc.Create(Folder.GetRootFolder(repo.Session), name, "DEFAULT", EntryNameOption.AutoRename);
+            foreach (string text in pageTexts)
+            {
+                PageInfo page = doc.AppendPage();
+                byte[] png;
+                using (Bitmap bitmap = new Bitmap(425, 550))
+                using (Graphics g = Graphics.FromImage(bitmap))
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    g.Clear(Color.White);
+                    g.FillRectangle(Brushes.Black, 40, 40, 200, 20);
+                    bitmap.SetResolution(50, 50);
+                    bitmap.Save(ms, ImageFormat.Png);
+                    png = ms.ToArray();
+                }
+                using (Stream s = page.WritePagePart(PagePart.Normal, png.Length))
+                {
+                    s.Write(png, 0, png.Length);
+                }
+                page.WriteTextData(text);
+            }
+            return doc.Id;
+        }
+
+        /// <summary>Starts the print of several documents as one PDF, as ExportDisplay does; returns the token.</summary>
+        public string StartBatchPdf(string[] ids)
+        {
+            ExportServiceManager manager = ExportServiceManager.Instance;
+            BeginRequest();
+            try
+            {
+                Dictionary<string, object> options = new Dictionary<string, object> { { "Watermark", null }, { "PreferredSource", "Pdf" } };
+                return manager.StartExportBatchPdf(WebAccessSite<ExportDomain>.Repository, ids, options, true).ToString();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>
+        /// Has the web app's PDF helper process (started as the web app starts it) make the PDF of
+        /// a document, with the options PdfExportHelper.ConfigurePdfExporterOptions gives a
+        /// licensed site without a demonstration licence; returns the PDF's bytes as base64.
+        /// </summary>
+        public string ExportPdfThroughHelper(int documentId, string pages)
+        {
+            WARepository repo = Repository(WebAccessSite<ExportDomain>.Repository);
+            string output = TempFileManager.GetLocalTempFilePath();
+            Dictionary<string, string> options = new Dictionary<string, string>
+            {
+                { "SuperCompression", "0" }, { "IncludeAnnotations", "0" }, { "IncludeText", "1" }, { "ApplyRedactions", "0" },
+                { "PdfAnnotations", "0" }, { "PdfA", "0" }, { "Lossless", "0" }, { "ImageQuality", "75" }, { "MaxBitDepth", "0" },
+                { "BlackoutCharacter", "X" }, { "DemoLicense", "0" }, { "DemoLicenseString", "" }, { "Pages", pages },
+                { "Password", "" }, { "Watermark", "" }, { "WatermarkIntensity", "30" }, { "ServerFeatures", "" }, { "PreferredSource", "" },
+            };
+            bool cancel = false;
+            try
+            {
+                PdfExportHelper.ExportPdfHelper(repo, null, documentId, 0, output, options, null, null, ref cancel);
+                return Convert.ToBase64String(File.ReadAllBytes(output));
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+            finally
+            {
+                File.Delete(output);
+            }
+        }
+
+        /// <summary>Ends the helper processes the web app started, as it does when it stops.</summary>
+        public void ShutdownHelpers()
+        {
+            WebAccessHelperClient.ShutdownHelpers();
         }
 
         /// <summary>Starts an export job as ExportDisplay does for one type and the entries; returns its token.</summary>

@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using Obnevio.Tests.Support;
+using Xunit;
+
+namespace Obnevio.Tests.Io
+{
+    [Collection("Web app session")]
+    public class ExportTests
+    {
+        private const int Download = 3;
+        private const int ElectronicZip = 6;
+
+        [Fact]
+        public void PdfExportReachesTheDemonstrationLicenceCheckWhichRefuses()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                int first = site.Site.AddPagedDocument("Letter", "page one");
+                int second = site.Site.AddPagedDocument("Reply", "page two");
+
+                // The PDF options name the demonstration watermark, which asks the licence.
+                string token = site.Site.StartBatchPdf(new[] { first.ToString(), second.ToString() });
+                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+            }
+        }
+
+        [Fact]
+        public void TheHelperProcessTheWebAppStartsMakesThePdfOfTheChosenPages()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                // The web app finds WebAccessHelper.exe in its bin folder.
+                string helperFolder = Path.GetDirectoryName(ServerProcess.Program("016_WebAccessHelper", "WebAccessHelper.exe"));
+                using (var ln = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ln", "-s \"" + helperFolder + "\" \"" + Path.Combine(site.Install, "bin") + "\"") { UseShellExecute = false }))
+                {
+                    ln.WaitForExit();
+                }
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                int id = site.Site.AddPagedDocument("Report", "first page", "second page", "third page");
+                try
+                {
+                    string result = site.Site.ExportPdfThroughHelper(id, "1,3");
+                    byte[] pdf;
+                    try { pdf = Convert.FromBase64String(result); }
+                    catch (FormatException) { throw new Xunit.Sdk.XunitException(result); }
+                    var reader = new iTextSharp.text.pdf.PdfReader(pdf);
+                    Assert.Equal(2, reader.NumberOfPages);
+                    Assert.Contains("third page", Encoding.ASCII.GetString(reader.GetPageContent(2)));
+                    reader.Close();
+                }
+                finally
+                {
+                    site.Site.ShutdownHelpers();
+                }
+            }
+        }
+
+        [Fact]
+        public void ElectronicFileExportGivesTheStoredFileUnderTheDocumentsName()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                byte[] content = Encoding.UTF8.GetBytes("minutes of the meeting");
+                int id = site.Site.AddDocument("Minutes", "text/plain", content);
+                string token = site.Site.Start(Download, new[] { id.ToString() });
+                Assert.Equal("EXPORTED", site.Site.Wait(token));
+
+                string[] download = site.Site.Download(token).Split('|');
+                Assert.Equal("Minutes.txt", download[0]);
+                Assert.Equal("text/plain", download[1]);
+                Assert.Equal(content, Convert.FromBase64String(download[2]));
+            }
+        }
+    }
+}
