@@ -15,5 +15,9 @@ namespace Obnevio.RepositoryAccess.Audit
         Print,
         PrintDocument,
         DocumentOpened,
+        ExportEdoc,
+        ExportedLFBriefcase,
+        EXPORT_DOCUMENT_CONTENTS,
+        PRINT_DOCUMENT_CONTENTS,
     }
 }

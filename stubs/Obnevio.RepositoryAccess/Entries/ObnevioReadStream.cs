@@ -1,14 +1,40 @@
-// Stand-in for the repository client SDK: the read stream of stored content (an electronic file, an attachment).
+// Stand-in for the repository client SDK: the read stream of stored content (an electronic file, an attachment), which checks it against its stored checksum.
 using System.IO;
+using System.Security.Cryptography;
 
 namespace Obnevio.RepositoryAccess
 {
-    /// <summary>Content read from the repository, held in memory once read.</summary>
+    /// <summary>
+    /// Content read from the repository, held in memory once read. ComputedChecksum (MD5, hex) is
+    /// that of the content; StoredChecksum is the one the store keeps, null when it keeps none.
+    /// </summary>
     public class ObnevioReadStream : MemoryStream
     {
+        private readonly byte[] m_content;
+
         internal ObnevioReadStream(byte[] content)
+            : this(content, null)
+        {
+        }
+
+        public ObnevioReadStream(byte[] content, string storedChecksum)
             : base(content, false)
         {
+            m_content = content;
+            StoredChecksum = storedChecksum;
+        }
+
+        public string StoredChecksum { get; private set; }
+
+        public string ComputedChecksum
+        {
+            get
+            {
+                using (MD5 md5 = MD5.Create())
+                {
+                    return System.BitConverter.ToString(md5.ComputeHash(m_content)).Replace("-", "").ToLowerInvariant();
+                }
+            }
         }
 
         /// <summary>The part of content that range names (all of it without a range).</summary>

@@ -30,5 +30,8 @@ namespace Obnevio.RepositoryAccess
         PrivilegedUse = Privileged,
         FilePlan = Rma,
         ViewAccess = ViewContentItem,
+        Security = 65536,
+        OTHER = 131072,
+        EXPORTED_LF_BRIEFCASE = ExportEntry,
     }
 }

@@ -12,5 +12,6 @@ namespace Obnevio.RepositoryAccess
         Add = 4,
         AddDocuments = Add,
         CreateElectronicDocuments = 8,
+        EdrsContent = 16,
     }
 }

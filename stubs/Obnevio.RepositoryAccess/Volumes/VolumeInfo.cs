@@ -19,7 +19,7 @@ namespace Obnevio.RepositoryAccess
         /// <summary>The store keeps no volume rights: a connected session has all of them.</summary>
         public VolumeRights GetEffectiveRights()
         {
-            return m_session.IsConnected ? VolumeRights.Read | VolumeRights.Write | VolumeRights.Add | VolumeRights.CreateElectronicDocuments : VolumeRights.None;
+            return m_session.IsConnected ? VolumeRights.Read | VolumeRights.Write | VolumeRights.Add | VolumeRights.CreateElectronicDocuments | VolumeRights.EdrsContent : VolumeRights.None;
         }
     }
 }
