@@ -13,5 +13,12 @@ namespace Obnevio.WebAccess.Common
         {
             m_formats.Clear();
         }
+
+        /// <summary>The formatter of a field that has a display format of its own; null when it has none.</summary>
+        public CustomFieldFormatter GetCustomFieldFormatter(string fieldName)
+        {
+            string format;
+            return m_formats.TryGetValue(fieldName, out format) ? new CustomFieldFormatter(format) : null;
+        }
     }
 }

@@ -1340,5 +1340,21 @@ namespace Obnevio.WebAccess.Common
 			return doc != null && !doc.IsUnderVersionControl && plock != null && plock.Owner == repo.SessionAdapter.UserIdentity
 				&& MetadataSerializer.MetadataCacheExists(doc, repo);
 		}
+
+		/// <summary>The cached string values of a field as the object the field's type takes (an array for a multi-value field, null when there are none).</summary>
+		public static object GetFieldObjectByName(MetadataObject metadataObject, string fieldName, Obnevio.RepositoryAccess.FieldInfo field)
+		{
+			string[] strArr = metadataObject.fieldValues[fieldName];
+			if (strArr.Length == 0)
+				return null;
+			if (!field.IsMultiValue)
+				return MetadataSerializer.GetFieldObject(strArr[0], field.FieldType);
+			object[] objArr = new object[strArr.Length];
+			for (int i = 0; i < strArr.Length; i++)
+			{
+				objArr[i] = MetadataSerializer.GetFieldObject(strArr[i], field.FieldType);
+			}
+			return objArr;
+		}
 	}
 }

@@ -101,5 +101,29 @@ namespace Obnevio.WebAccess.Common
             definition.containingTemplateCount = Template.EnumAll(repo.Session).Count(t => t.Fields.Any(f => f.Id == fieldId));
             return definition;
         }
+
+        private ConcurrentDictionary<int, RepositoryAccess.TemplateInfo> Templates(WARepository repo)
+        {
+            ConcurrentDictionary<int, RepositoryAccess.TemplateInfo> templates = m_templates;
+            if (templates == null)
+            {
+                templates = new ConcurrentDictionary<int, RepositoryAccess.TemplateInfo>(Template.EnumAll(repo.Session).ToDictionary(t => t.Id));
+                m_templates = templates;
+            }
+            return templates;
+        }
+
+        /// <summary>The template with that id, or null.</summary>
+        public RepositoryAccess.TemplateInfo RetrieveTemplate(WARepository repo, int templateId)
+        {
+            RepositoryAccess.TemplateInfo template;
+            return Templates(repo).TryGetValue(templateId, out template) ? template : null;
+        }
+
+        /// <summary>The template of that name, or null.</summary>
+        public RepositoryAccess.TemplateInfo RetrieveTemplate(WARepository repo, string templateName)
+        {
+            return Templates(repo).Values.FirstOrDefault(t => string.Equals(t.Name, templateName, StringComparison.OrdinalIgnoreCase));
+        }
     }
 }

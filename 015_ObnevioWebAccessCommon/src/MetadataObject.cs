@@ -25,5 +25,8 @@ namespace Obnevio.WebAccess.Common
             fieldValues = new Dictionary<string, string[]>();
             tagValues = new Dictionary<string, string>();
         }
+
+        /// <summary>The row numbers of multi-value fields' values, by field name (none kept when null).</summary>
+        public IDictionary<string, List<int>> rowNumbers;
     }
 }

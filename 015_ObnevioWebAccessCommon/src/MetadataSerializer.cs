@@ -668,6 +668,40 @@ namespace Obnevio.WebAccess.Common
             return getMetadataObjectFromDoc(OldApiDocument(doc, repo));
         }
 
+        /// <summary>A field value as the metadata cache keeps it (dates in the sortable pattern; null for types it does not keep).</summary>
+        public static string GetFieldString(object o, Obnevio.RepositoryAccess.FieldType fieldType)
+        {
+            return getFieldString(o, OldFieldType(fieldType));
+        }
+
+        /// <summary>Reads back a value GetFieldString wrote.</summary>
+        public static object GetFieldObject(string stringVal, Obnevio.RepositoryAccess.FieldType fieldType)
+        {
+            return getFieldObject(stringVal, OldFieldType(fieldType));
+        }
+
+        private static LFSO91Lib.Field_Type OldFieldType(Obnevio.RepositoryAccess.FieldType fieldType)
+        {
+            switch (fieldType)
+            {
+                case Obnevio.RepositoryAccess.FieldType.Date:
+                    return LFSO91Lib.Field_Type.FIELDTYPE_DATE;
+                case Obnevio.RepositoryAccess.FieldType.Time:
+                case Obnevio.RepositoryAccess.FieldType.TimeOfDay:
+                    return LFSO91Lib.Field_Type.FIELDTYPE_TIME;
+                case Obnevio.RepositoryAccess.FieldType.DateTime:
+                    return LFSO91Lib.Field_Type.FIELDTYPE_TIMESTAMP;
+                case Obnevio.RepositoryAccess.FieldType.Number:
+                    return LFSO91Lib.Field_Type.FIELDTYPE_DOUBLE;
+                case Obnevio.RepositoryAccess.FieldType.LongInteger:
+                    return LFSO91Lib.Field_Type.FIELDTYPE_LONG;
+                case Obnevio.RepositoryAccess.FieldType.ShortInteger:
+                    return LFSO91Lib.Field_Type.FIELDTYPE_SHORT;
+                default:
+                    return LFSO91Lib.Field_Type.FIELDTYPE_ALPHA;
+            }
+        }
+
         #endregion
     }
 }

@@ -151,5 +151,39 @@ namespace Obnevio.WebAccess.Common
                 timer.Dispose();
             }, null, s_removeDelay, Timeout.InfiniteTimeSpan);
         }
+
+        /// <summary>Appends data to the file (a file sent in ranges); the token stays the file's.</summary>
+        public static Token WriteFile(Token token, byte[] data)
+        {
+            using (FileStream file = new FileStream(Get(token).Path, FileMode.Append, FileAccess.Write))
+            {
+                file.Write(data, 0, data.Length);
+            }
+            return token;
+        }
+
+        /// <summary>Keeps data as the first range of a named file of an import; the file's token is returned.</summary>
+        public static Token CreateFile(string sessionId, byte[] data, string fileName, string contentType, Token importToken, TimeSpan lifetime)
+        {
+            return Put(new MemoryStream(data ?? new byte[0], false), fileName, sessionId, contentType);
+        }
+
+        /// <summary>The file has all its ranges: it stays kept under its token for the import.</summary>
+        public static void CommitFile(Token fileToken, Token importToken)
+        {
+            Get(fileToken);
+        }
+
+        /// <summary>Drops the file of an import that was cancelled.</summary>
+        public static void CancelCloudImport(Token fileToken)
+        {
+            RemoveFile(fileToken);
+        }
+
+        /// <summary>The path of the file, to be read only.</summary>
+        public static string GetReadOnlyFilePath(Token token)
+        {
+            return Get(token).Path;
+        }
     }
 }

@@ -5,5 +5,18 @@ namespace Obnevio.WebAccess.Common
     /// </summary>
     public class VolumeCache
     {
+        /// <summary>
+        /// The volumes on which the session's user may add documents.
+        /// </summary>
+        public System.Collections.Generic.List<Util.WAVolumeInfo> GetWritableVolumeList(WARepository repo)
+        {
+            var list = new System.Collections.Generic.List<Util.WAVolumeInfo>();
+            foreach (Obnevio.RepositoryAccess.VolumeInfo volume in Obnevio.RepositoryAccess.Volume.EnumAll(repo.Session))
+            {
+                if ((volume.GetEffectiveRights() & Obnevio.RepositoryAccess.VolumeRights.Add) != 0)
+                    list.Add(new Util.WAVolumeInfo { name = volume.Name, id = volume.Id });
+            }
+            return list;
+        }
     }
 }

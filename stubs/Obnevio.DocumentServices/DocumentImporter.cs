@@ -115,7 +115,7 @@ namespace Obnevio.DocumentServices
             ImportText(text, Encoding.UTF8);
         }
 
-        private void ImportText(Stream text, Encoding encoding)
+        public void ImportText(Stream text, Encoding encoding)
         {
             string[] lines;
             using (var reader = new StreamReader(text, encoding, true))

@@ -499,7 +499,7 @@ namespace Obnevio.WebAccess.App_Services
                     {
                         String extension;
                         long fileSize;
-                        tmpToken = OfficeIntegrationService.ExportElectDocumentToTemp(repositoryName, docId, reason, out extension, out fileSize);
+                        tmpToken = ExportElectDocumentToTemp(repositoryName, docId, reason, out extension, out fileSize);
                         packet.Extension = extension;
                         packet.Size = fileSize;
                         packet.Token = tmpToken.ToString();
@@ -723,7 +723,7 @@ namespace Obnevio.WebAccess.App_Services
                     // exported
                     if (lastRange)
                     {
-                        OfficeIntegrationService.ImportElectFromTemp(docMgr, repositoryName, docId, eToken, tToken, efile.AutoGenerateText, efile.Extension);
+                        ImportElectFromTemp(docMgr, repositoryName, docId, eToken, tToken, efile.AutoGenerateText, efile.Extension);
                     }
 
                     // Set the results object with the new cached contents representation

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using System.Web;
 using System.Web.Services;
+using Obnevio.RepositoryAccess.Common;
 using System.Web.Services.Protocols;
 using System.Globalization;
 using System.ComponentModel;

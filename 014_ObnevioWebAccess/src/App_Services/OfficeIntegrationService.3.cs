@@ -7,6 +7,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Obnevio.RepositoryAccess;
+using SortDirection = Obnevio.RepositoryAccess.SortDirection;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
 

@@ -575,7 +575,7 @@ namespace Obnevio.WebAccess.App_Services
             }
             // Recorded as a checkout in recent entries even though the document is not checked
             // out.
-            EntryHelper.RecordRecentEntry(repository, document, RecentOpenType.Checkout); //We did not do an actual checkout.
+            EntryHelper.RecordRecentEntry(repository, document, RecentOpenType.OfficePlugin); //We did not do an actual checkout.
             size = tmpSize;
             return token;
         }
@@ -648,7 +648,7 @@ namespace Obnevio.WebAccess.App_Services
 
             var settings = repository.SettingsCache.GetUserSettings(repository, true);
 
-            EntryHelper.RecordRecentEntry(repository, entryObj, RecentOpenType.ViewImage);
+            EntryHelper.RecordRecentEntry(repository, entryObj, RecentOpenType.Pages);
 
             // Example: 5 pages, request from page 2, first image on page 3, so pageLeft is 2 and
             // nextPageId is 4. If no image is found, the counts are based on the requested id.

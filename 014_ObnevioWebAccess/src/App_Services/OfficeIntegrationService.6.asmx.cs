@@ -12,6 +12,7 @@ using DocusignIntegration;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.DocumentServices;
 using Obnevio.RepositoryAccess;
+using PerformanceMonitor = Obnevio.WebAccess.Common.PerformanceMonitor;
 using Obnevio.Workflow.BusinessProcess;
 using Obnevio.WebAccess;
 using Obnevio.WebAccess.Common;

@@ -10,6 +10,8 @@ using System.Diagnostics.CodeAnalysis;
 using Brettle.Web.NeatUpload;
 using System.Security.Principal;
 using Obnevio.RepositoryAccess;
+using Obnevio.RepositoryAccess.Common;
+using TemplateInfo = Obnevio.RepositoryAccess.TemplateInfo;
 using Obnevio.WebAccess.Common.Metadata;
 using System.Drawing.Imaging;
 
@@ -214,7 +216,7 @@ namespace Obnevio.WebAccess.App_Services
                     // version control, is persistently locked, and the lock belongs to the current
                     // session's user. In every other case the repository entry is changed and
                     // saved directly.
-                    if ((!entry.IsUnderVersionControl) && entry.IsPersistentlyLocked && pLock != null && pLock.Owner == ((ObnevioObject)entry).Session.UserIdentity)
+                    if ((!entry.IsUnderVersionControl) && entry.IsPersistentlyLocked && pLock != null && pLock.Owner == entry.Session.UserIdentity)
                     {
                         // If no cache exists yet, it is seeded from the document's own metadata,
                         // so the first edit under a lock starts from the repository values.

@@ -410,14 +410,14 @@ namespace Obnevio.WebAccess.App_Services
                     EntryInfo entry = Entry.GetEntryInfo(real, repo.Session);
                     // A record series is accepted as a folder, and a shortcut is followed only
                     // when it targets a folder or record series.
-                    if (entry.EntryType == EntryType.Folder || entry.EntryType == EntryType.RecordSeries)
+                    if (entry.EntryType == RepositoryAccess.EntryType.Folder || entry.EntryType == RepositoryAccess.EntryType.RecordSeries)
                     {
                         return (FolderInfo)entry;
                     }
-                    if (entry.EntryType == EntryType.Shortcut)
+                    if (entry.EntryType == RepositoryAccess.EntryType.Shortcut)
                     {
                         ShortcutInfo shortcut = (ShortcutInfo) entry;
-                        if (shortcut.TargetType == EntryType.Folder || shortcut.TargetType == EntryType.RecordSeries)
+                        if (shortcut.TargetType == RepositoryAccess.EntryType.Folder || shortcut.TargetType == RepositoryAccess.EntryType.RecordSeries)
                         {
                             return Folder.GetFolderInfo(shortcut.TargetId, repo.Session);
                         }
@@ -605,7 +605,7 @@ namespace Obnevio.WebAccess.App_Services
                     LongPollMessage message = new LongPollMessage()
                     {
                         Key = "FolderNotification",
-                        Message = new FolderNotification() { FolderId = folderId }
+                        Message = new Common.FolderNotification() { FolderId = folderId }
                     };
                     repo.GetLongPollMessageQueue().SendMessage(message);
 
@@ -646,7 +646,7 @@ namespace Obnevio.WebAccess.App_Services
             public static OPEntry Create(WARepository repo, EntryInfo lfEntry)
             {
                 OPEntry entry = new OPEntry();
-                if (lfEntry.EntryType == EntryType.Document)
+                if (lfEntry.EntryType == RepositoryAccess.EntryType.Document)
                 {
                     DocumentInfo lfDoc = (DocumentInfo)lfEntry;
                     entry.EntryType = OPEntryType.Document;
@@ -668,7 +668,7 @@ namespace Obnevio.WebAccess.App_Services
                     // with an empty name, so the entry is still returned.
                     try
                     {
-                        FolderInfo parentFolder = lfDoc.GetParentFolder();
+                        FolderInfo parentFolder = (FolderInfo)lfDoc.GetParentFolder();
                         entry.Parent.Id = parentFolder.Id;
                         entry.Parent.Name = parentFolder.Name;
                     }
@@ -682,7 +682,7 @@ namespace Obnevio.WebAccess.App_Services
                     entry.Volume = OPVolume.CreateVolume(lfDoc.VolumeName, repo);
                 }
 
-                if (lfEntry.EntryType == EntryType.Folder || lfEntry.EntryType == EntryType.RecordSeries)
+                if (lfEntry.EntryType == RepositoryAccess.EntryType.Folder || lfEntry.EntryType == RepositoryAccess.EntryType.RecordSeries)
                 {
                     FolderInfo lfFolder = (FolderInfo)lfEntry;
                     entry.EntryType = OPEntryType.Folder;
@@ -699,7 +699,7 @@ namespace Obnevio.WebAccess.App_Services
 
                 // Shortcuts are resolved by recursing on the target, so the result describes the
                 // target, not the shortcut.
-                if (lfEntry.EntryType == EntryType.Shortcut)
+                if (lfEntry.EntryType == RepositoryAccess.EntryType.Shortcut)
                 {
                     // update info based on lfEntry instead
                     ShortcutInfo lfEntryShortcut = (ShortcutInfo)lfEntry;
@@ -749,7 +749,7 @@ namespace Obnevio.WebAccess.App_Services
                 EntryInfo info = Entry.GetEntryInfo(origPath, repo.Session);
 
                 // Do not support copying record folders
-                if (info.EntryType == EntryType.RecordSeries)
+                if (info.EntryType == RepositoryAccess.EntryType.RecordSeries)
                 {
                     throw new Exception("Could not copy or move a record series.");
                 }

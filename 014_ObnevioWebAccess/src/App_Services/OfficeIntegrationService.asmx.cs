@@ -13,6 +13,7 @@ using Obnevio.Workflow.BusinessProcess;
 using static Obnevio.WebAccess.App_Services.OfficeIntegrationService;
 using System.Threading;
 using System.Data;
+using PropertyCollection = Obnevio.WebAccess.Common.PropertyCollection;
 
 namespace Obnevio.WebAccess.App_Services
 {
@@ -89,7 +90,7 @@ namespace Obnevio.WebAccess.App_Services
                     WARepository repo = ConnectionManager.GetConnectionManager(Session).GetRepositoryByName(repositoryName, false);
                     // User settings come from the repository's settings cache, and the requested
                     // field names are mapped against them.
-                    UserSettings.WAUserSettings settings = repo.SettingsCache.GetUserSettings(repo, true);
+                    Common.UserSettings.WAUserSettings settings = repo.SettingsCache.GetUserSettings(repo, true);
                     opdbg.Result = new OPDataResult<OPOutlookFieldMap[]>(OPOutlookFieldMap.GetEmailFieldMap(settings, fieldsNames));
                 }
                 catch (Exception e)
@@ -204,7 +205,7 @@ namespace Obnevio.WebAccess.App_Services
                             LockDateTime = obtainedLock.CreationTimestamp
                         };
 
-                        Obnevio.Web.Util.LongPollMessage msg = new Obnevio.Web.Util.LongPollMessage()
+                        Web.Util.LongPollMessage msg = new Web.Util.LongPollMessage()
                         {
                             Key = "OfficePluginMessage",
                             Message = new OfficePluginEvent()
@@ -218,7 +219,7 @@ namespace Obnevio.WebAccess.App_Services
 
                         // In REST mode the event also goes through the web storage long-poll
                         // channel, in addition to the repository's own queue.
-                        if (Util.OperationMode.Mode == Util.Mode.Rest)
+                        if (Common.Util.OperationMode.Mode == Common.Util.Mode.Cloud)
                         {
                             RwsLongPoll.SendMessage(repo.WebStorageSessionId, msg);
                         }
@@ -327,7 +328,7 @@ namespace Obnevio.WebAccess.App_Services
 
                         // Clients are told about the check-in only when a lock actually existed.
                         // With no lock, the call still succeeds silently.
-                        Obnevio.Web.Util.LongPollMessage msg = new Obnevio.Web.Util.LongPollMessage()
+                        Web.Util.LongPollMessage msg = new Web.Util.LongPollMessage()
                         {
                             Key = "OfficePluginMessage",
                             Message = new OfficePluginEvent()
@@ -339,7 +340,7 @@ namespace Obnevio.WebAccess.App_Services
                         };
                         repo.GetLongPollMessageQueue().SendMessage(msg);
 
-                        if (Util.OperationMode.Mode == Util.Mode.Rest)
+                        if (Common.Util.OperationMode.Mode == Common.Util.Mode.Cloud)
                         {
                             RwsLongPoll.SendMessage(repo.WebStorageSessionId, msg);
                         }

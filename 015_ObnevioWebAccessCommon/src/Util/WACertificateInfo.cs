@@ -765,5 +765,11 @@ namespace Obnevio.WebAccess.Common.Util
 
         #endregion Private Utility Functions
 
+
+        /// <summary>The signing certificate of a signature on a repository document.</summary>
+        public static WACertificateInfo GetCertificateInfo(Obnevio.RepositoryAccess.DocumentSignatureInfo sig, WARepository repo)
+        {
+            return new WACertificateInfo(sig.Certificate);
+        }
     }
 }

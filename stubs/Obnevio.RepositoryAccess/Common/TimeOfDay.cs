@@ -14,6 +14,11 @@ namespace Obnevio.RepositoryAccess.Common
         {
         }
 
+        public TimeOfDay(int hour, int minute, int second, int millisecond)
+            : this(new TimeSpan(0, hour, minute, second, millisecond))
+        {
+        }
+
         TimeOfDay(TimeSpan time)
         {
             m_time = TimeSpan.FromTicks(((time.Ticks % TimeSpan.TicksPerDay) + TimeSpan.TicksPerDay) % TimeSpan.TicksPerDay);

@@ -38,9 +38,26 @@ namespace Obnevio.RepositoryAccess
 
         public bool IsElectronicDocument { get { return Record.Edoc != null; } }
 
-        public string Extension { get { return Record.Edoc != null ? Record.Edoc.Extension : ""; } }
+        public string Extension
+        {
+            get { return Record.Edoc != null ? Record.Edoc.Extension : m_pendingExtension ?? ""; }
+            set { m_pendingExtension = (value ?? "").TrimStart('.'); SetExtension(value); }
+        }
 
-        public string MimeType { get { return Record.Edoc != null ? Record.Edoc.MimeType : ""; } }
+        /// <summary>Set before the electronic file is written, it is the type the file is written with.</summary>
+        public string MimeType
+        {
+            get { return Record.Edoc != null ? Record.Edoc.MimeType : m_pendingMimeType ?? ""; }
+            set
+            {
+                m_pendingMimeType = value ?? "";
+                int id = Id;
+                Session.Store.Write(data => { EntryRecord e = Entries.Get(data, id); if (e.Edoc != null) e.Edoc.MimeType = m_pendingMimeType; });
+                Refresh();
+            }
+        }
+
+        string m_pendingExtension, m_pendingMimeType;
 
         public long ElecDocumentSize { get { return Record.Edoc != null ? Record.Edoc.Size : 0; } }
 

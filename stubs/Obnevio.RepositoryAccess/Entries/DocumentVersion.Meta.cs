@@ -59,6 +59,11 @@ namespace Obnevio.RepositoryAccess
                     List<string> clash = other.Value.Intersect(labels).ToList();
                     if (clash.Count == 0 || strategy == LabelConflictStrategy.AllowDuplicates)
                         continue;
+                    if (strategy == LabelConflictStrategy.SkipLabel)
+                    {
+                        labels.RemoveAll(clash.Contains);
+                        continue;
+                    }
                     if (strategy == LabelConflictStrategy.Fail)
                         throw new ObnevioRepositoryException("The label " + clash[0] + " is used by another version.", 15);
                     other.Value.RemoveAll(clash.Contains);

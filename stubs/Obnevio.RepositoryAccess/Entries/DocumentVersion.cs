@@ -24,7 +24,17 @@ namespace Obnevio.RepositoryAccess
 
         public DateTime CreationTime { get { return m_version.Created; } }
 
-        public string Comment { get { return m_version.Comment; } }
+        public string Comment
+        {
+            get { return m_version.Comment; }
+            set
+            {
+                string comment = value ?? "";
+                int id = m_document.Id, number = m_version.Version;
+                m_document.Session.Store.Write(data => { VersionRecord v = Entries.Get(data, id).Versions.FirstOrDefault(x => x.Version == number); if (v != null) v.Comment = comment; });
+                m_version.Comment = comment;
+            }
+        }
 
         public string Creator { get { return m_document.Session.Store.Read(data => Entries.AccountName(data, m_version.CreatorSid)); } }
 

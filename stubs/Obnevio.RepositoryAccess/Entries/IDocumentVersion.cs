@@ -8,5 +8,7 @@ namespace Obnevio.RepositoryAccess
         int Version { get; }
         DateTime CreationTime { get; }
         string Comment { get; }
+        void Delete(string comment);
+        void Save();
     }
 }

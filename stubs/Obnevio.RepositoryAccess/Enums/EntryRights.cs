@@ -47,5 +47,19 @@ namespace Obnevio.RepositoryAccess
         ModifyAuditTrail = WMe,
         Destroy = Del,
         ChangeSecurity = WAc,
+        // the names of the rights as the Office add-in service reports them
+        AddDocument = CrD,
+        AssignTemplate = WMe,
+        Copy = Rea,
+        Create = CrF,
+        Extract = Rea,
+        ExtractWithLinks = Rea,
+        ModifyPages = MCn,
+        Move = Del,
+        Open = Rea,
+        PerformChecks = MCn,
+        Publish = Rea,
+        Search = Browse,
+        Audit = RAc,
     }
 }

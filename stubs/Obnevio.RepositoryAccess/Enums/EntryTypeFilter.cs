@@ -7,5 +7,6 @@ namespace Obnevio.RepositoryAccess
         None = 0,
         /// <summary>Only folders (record series included) are listed.</summary>
         FilterFolder = 1,
+        LIST_ALL_ITEMS = None,
     }
 }

@@ -11,5 +11,7 @@ namespace Obnevio.RepositoryAccess
         Modify = 2,
         Add = 4,
         All = Read | Modify | Add,
+        AssignPermanent = Add,
+        AssignTemporary = Modify,
     }
 }

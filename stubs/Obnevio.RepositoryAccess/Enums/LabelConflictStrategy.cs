@@ -6,5 +6,7 @@ namespace Obnevio.RepositoryAccess
         AllowDuplicates = 0,
         MoveLabel = 1,
         Fail = 2,
+        /// <summary>A label another version has is not added.</summary>
+        SkipLabel = 3,
     }
 }

@@ -11,5 +11,6 @@ namespace Obnevio.RepositoryAccess
         Annotations = 2,
         EntireEntry = 3,
         WithAllLinks = 4,
+        Exclusive = EntireEntry,
     }
 }

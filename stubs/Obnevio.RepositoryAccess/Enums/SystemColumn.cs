@@ -327,5 +327,8 @@ namespace Obnevio.RepositoryAccess
         IsShortcutTargetFolder = 142,
         DateVersioned = 143,
         CurrentLocationPath = 144,
+        /// <summary>The account holding a document's temporary lock (the store keeps none).</summary>
+        GenericColumn1 = 145,
+        VERS_FILE_NAME = Extension,
     }
 }

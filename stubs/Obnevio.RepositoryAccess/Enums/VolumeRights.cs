@@ -13,5 +13,9 @@ namespace Obnevio.RepositoryAccess
         AddDocuments = Add,
         CreateElectronicDocuments = 8,
         EdrsContent = 16,
+        PermViewFolder = Read,
+        PermEdit = Write,
+        PermListing = Read,
+        PermVolume = Add,
     }
 }

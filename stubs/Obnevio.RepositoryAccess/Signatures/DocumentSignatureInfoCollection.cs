@@ -15,6 +15,8 @@ namespace Obnevio.RepositoryAccess
 
         public int Count { get { return m_signatures.Count; } }
 
+        public DocumentSignatureInfo this[int index] { get { return m_signatures[index]; } }
+
         public IEnumerator<DocumentSignatureInfo> GetEnumerator() { return m_signatures.GetEnumerator(); }
         IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }

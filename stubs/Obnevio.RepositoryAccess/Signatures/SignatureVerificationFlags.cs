@@ -8,5 +8,10 @@ namespace Obnevio.RepositoryAccess
         VerifySignature = 1,
         VerifyCertificateChain = 2,
         DigestCertificateValidation = 4,
+        VerifyVersion = 8,
+        UseExtraStore = 16,
+        NotLastVersion = 32,
+        TrustChain = 64,
+        NotTrusted = 128,
     }
 }

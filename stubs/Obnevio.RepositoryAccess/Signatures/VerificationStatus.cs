@@ -7,5 +7,7 @@ namespace Obnevio.RepositoryAccess
         Success = 1,
         Failure = 2,
         SignCertRootNotFound = 3,
+        Unknown = 4,
+        UnTrustedChain = 5,
     }
 }

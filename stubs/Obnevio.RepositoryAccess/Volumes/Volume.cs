@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: volume look-ups. The store keeps every document in its one volume, DEFAULT (id 1).
 namespace Obnevio.RepositoryAccess
 {
-    public static class Volume
+    public static partial class Volume
     {
         public static VolumeInfo GetInfo(string name, ISession session)
         {

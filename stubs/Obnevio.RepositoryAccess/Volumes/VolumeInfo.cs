@@ -15,6 +15,9 @@ namespace Obnevio.RepositoryAccess
         public int Id { get { return DefaultId; } }
         public string Name { get { return DefaultName; } }
         public bool IsDataChecksummed { get { return false; } }
+        /// <summary>A logical volume (bit 1); the store's volume is one, and has no source volume.</summary>
+        public int VolumeType { get { return 1; } }
+        public int SourceVolumeId { get { return 0; } }
 
         /// <summary>The store keeps no volume rights: a connected session has all of them.</summary>
         public VolumeRights GetEffectiveRights()

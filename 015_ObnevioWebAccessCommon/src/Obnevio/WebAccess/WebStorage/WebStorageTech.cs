@@ -15,6 +15,7 @@ namespace Obnevio.WebAccess.WebStorage
         Dynamo,
         Normal,
         Database,
-        CollabDocServer
+        CollabDocServer,
+        Metabase
     }
 }

@@ -14,5 +14,6 @@ namespace Obnevio.WebAccess.WebStorage
         PerUser,
         Persistent,
         VirtualDirectory,
+        AbsoluteExpiration,
     }
 }

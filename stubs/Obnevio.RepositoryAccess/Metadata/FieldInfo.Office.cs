@@ -1,0 +1,23 @@
+// Stand-in for the repository client SDK: a field's rights, value constraint and list items as the Office add-in service reads them.
+using System.Collections.Generic;
+
+namespace Obnevio.RepositoryAccess
+{
+    public partial class FieldInfo
+    {
+        /// <summary>The store keeps no field rights: a user may read and write every field.</summary>
+        public FieldRights GetEffectiveRights()
+        {
+            return FieldRights.All;
+        }
+
+        /// <summary>The store keeps no value constraints.</summary>
+        public string Constraint { get { return ""; } }
+        public string ConstraintError { get { return ""; } }
+
+        public FieldItemList GetItemList()
+        {
+            return new FieldItemList(ListItems ?? new List<string>());
+        }
+    }
+}
