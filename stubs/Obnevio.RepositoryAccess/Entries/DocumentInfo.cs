@@ -215,7 +215,7 @@ namespace Obnevio.RepositoryAccess
                 if (!e.IsVersioned)
                 {
                     e.IsVersioned = true;
-                    KeepVersion(data, e, "");
+                    KeepVersion(data, e, e.Comment ?? "");
                 }
             });
             Refresh();
@@ -238,10 +238,10 @@ namespace Obnevio.RepositoryAccess
             Refresh();
         }
 
-        /// <summary>Keeps the current contents as a new version and releases the check-out.</summary>
+        /// <summary>Keeps the current contents as a new version, with the document's comment, and releases the check-out.</summary>
         public void CheckIn()
         {
-            CheckIn("");
+            CheckIn(null);
         }
 
         public void CheckIn(string comment)
@@ -252,7 +252,7 @@ namespace Obnevio.RepositoryAccess
                 EntryRecord e = Entries.Get(data, id);
                 CheckLock(data, e);
                 if (e.IsVersioned)
-                    KeepVersion(data, e, comment ?? "");
+                    KeepVersion(data, e, comment ?? e.Comment ?? "");
                 e.LockOwnerSid = null;
                 e.LockToken = null;
             });
