@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Xml.Serialization;
-using StateServer;
 using System.Web.UI.WebControls;
 using Obnevio.RepositoryAccess;
 using System.Xml;
@@ -36,7 +35,7 @@ namespace Obnevio.WebAccess.Common.Upload
 
                 try
                 {
-                    List<UploadedFile> files = new List<UploadedFile>();
+                    List<UploadedFileInfo> files = new List<UploadedFileInfo>();
 
                     var reqRepoId = context.Request.QueryString["repo"];
                     WARepository warepos = Obnevio.WebAccess.Common.ConnectionManager.GetRepositoryHelper(context.Session, reqRepoId);
@@ -59,7 +58,7 @@ namespace Obnevio.WebAccess.Common.Upload
                             doc.Load(httpPostedFile.InputStream);
                         }
                         WACustomActions.SetConfiguration(warepos, doc);
-                        UploadedFile newFile = new UploadedFile();
+                        UploadedFileInfo newFile = new UploadedFileInfo();
                         newFile.name = fileName;
                         newFile.size = httpPostedFile.ContentLength;
                         newFile.mime = httpPostedFile.ContentType;

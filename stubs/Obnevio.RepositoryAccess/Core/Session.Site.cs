@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: the time zone a session gives dates in.
+// Stand-in for the repository client SDK: the time zone a session gives dates in; whether its connection is encrypted.
 using System;
 
 namespace Obnevio.RepositoryAccess
@@ -12,6 +12,12 @@ namespace Obnevio.RepositoryAccess
         {
             get { return m_timeZone ?? TimeZoneInfo.Local; }
             set { m_timeZone = value; }
+        }
+
+        /// <summary>False: the stand-in's sessions read the store on this machine, over no network connection.</summary>
+        public bool IsSecure
+        {
+            get { return false; }
         }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the repository client SDK: whether a session's connection to the server is encrypted.
+namespace Obnevio.RepositoryAccess
+{
+    public partial interface ISession
+    {
+        bool IsSecure { get; }
+    }
+}
