@@ -11,6 +11,8 @@ run=$(mktemp -d /tmp/site-run.XXXXXX)
 mkdir -p "$site/bin" "$site/App_Data"
 (cd "$part/src" && find . -type f ! -name '*.cs' -exec cp --parents {} "$site" \;)
 cp "$part"/bin/Debug/*.dll "$site/bin/"
+# The helper programs the site starts from its bin (WebAccessHelper.exe), whose assemblies it also loads.
+cp "$part"/bin/Debug/*.exe "$part"/bin/Debug/*.exe.config "$site/bin/" 2>/dev/null || true
 # The machine's ODBC driver list, which the database pages read from the registry (none installed here).
 export MONO_REGISTRY_PATH="$site/App_Data/registry"
 mkdir -p "$MONO_REGISTRY_PATH/LocalMachine/software/odbc/odbcinst.ini/odbc drivers"

@@ -995,7 +995,7 @@ namespace Obnevio.WebAccess
                 // Service cleanup
                 WebAccessHelperClient.ShutdownHelpers();
                 ActiveDirectoryAccountCache.Cancel();
-                ExportEntry.ExitStatusWriter();
+                // The export jobs save their status as they go (ExportEntry.SaveState): no status writer to stop.
                 RecentEntryUpdater.Instance.ShutdownTimer();
 
                 FolderChangeNotifier.SubscriptionQueue.Exit();

@@ -11,7 +11,7 @@ namespace Obnevio.WebAccess.Common
     /// kept under a token in the web app's temp folder ("Uploads"), with its name, content type
     /// and the session it belongs to, until removed.
     /// </summary>
-    public class UploadManager
+    public partial class UploadManager
     {
         private class UploadedFile
         {
@@ -136,20 +136,11 @@ namespace Obnevio.WebAccess.Common
             return true;
         }
 
-        /// <summary>Removes the file a minute from now (a request may still be reading it).</summary>
+        /// <summary>Removes the file a minute from now (a request may still be reading it): the
+        /// first DelayedDelete or Cleanup after that removes it.</summary>
         public void RemoveEntryDelayed(string token)
         {
-            Token parsed = Token.Parse(token);
-            Timer timer = null;
-            timer = new Timer(state =>
-            {
-                UploadedFile file;
-                if (s_files.TryRemove(parsed, out file))
-                {
-                    File.Delete(file.Path);
-                }
-                timer.Dispose();
-            }, null, s_removeDelay, Timeout.InfiniteTimeSpan);
+            s_removeAt[Token.Parse(token)] = DateTime.UtcNow + s_removeDelay;
         }
     }
 }
