@@ -229,5 +229,15 @@ namespace Obnevio.WebAccess.Common
         {
             WebAccessSession.LogoutSession(sessionId, null);
         }
+
+        /// <summary>Releases the WOPI locks the user holds in the repository (before signing out of it).</summary>
+        public void ClearWopiLocks(string repositoryName)
+        {
+            WARepository repo = GetRepositoryByName(repositoryName, false);
+            if (repo != null && IsLoggedIn(repo))
+            {
+                Obnevio.Integration.Wopi.WopiLockApi.ReleaseAllLocks(new Wopi.WopiUtil(this, repo));
+            }
+        }
     }
 }

@@ -88,5 +88,14 @@ namespace Obnevio.WebAccess.Common.Util
             DateTime last;
             return s_lastActivity.TryGetValue(sessionId, out last) ? (int)(DateTime.UtcNow - last).TotalSeconds : 0;
         }
+
+        /// <summary>
+        /// The session's last repository was signed out of: its long poll is told that the
+        /// session is shut down (the browser stops polling).
+        /// </summary>
+        public static void AbandonSession(Obnevio.WebAccess.WebStorage.IStateServer webStorage, IWebStorageQueue<Web.Util.LongPollMessage> longPollQueue)
+        {
+            longPollQueue.SendMessage(new Web.Util.LongPollMessage { Key = Web.Util.LongPollMessageKey.SessionShutdownMessage, Message = webStorage.SessionID });
+        }
     }
 }

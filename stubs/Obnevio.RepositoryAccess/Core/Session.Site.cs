@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: the time zone a session gives dates in; whether its connection is encrypted.
+// Stand-in for the repository client SDK: the time zone a session gives dates in; whether its connection is encrypted; the server's version.
 using System;
 
 namespace Obnevio.RepositoryAccess
@@ -18,6 +18,12 @@ namespace Obnevio.RepositoryAccess
         public bool IsSecure
         {
             get { return false; }
+        }
+
+        /// <summary>The version of the server the session is connected to.</summary>
+        public string ServerVersion
+        {
+            get { return new Server(this).Version; }
         }
     }
 }

@@ -317,6 +317,6 @@ namespace WebAccessServices.HttpHandlers
         /// This is evaluated once per process when the type is first used, so a change of operation
         /// mode takes effect only after a restart.
         /// </summary>
-        private static bool CloudMode = OperationMode.Mode == Mode.WebAccessCloud;
+        private static bool CloudMode = OperationMode.Mode == Mode.Cloud;
     }
 }

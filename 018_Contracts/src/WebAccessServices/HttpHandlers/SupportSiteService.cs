@@ -12,7 +12,7 @@ namespace WebAccessServices.HttpHandlers
     /// <summary>
     /// Summary description for SupportSiteService
     /// </summary>
-    public class SupportSiteService : BaseWAIHttpHandler, ISupportSiteService
+    public class SupportSiteService : BaseWAIHttpHandler, System.Web.SessionState.IReadOnlySessionState, ISupportSiteService
     {
         /// <summary>
         /// Cached for the process lifetime once built by WebAccessVersion; null means not yet read.
@@ -30,7 +30,7 @@ namespace WebAccessServices.HttpHandlers
             CallTracer.GetCallTracer().TraceMethod();
             // Uses the repository the session is logged into, so this fails when the session has
             // no logged-in repository.
-            var repo = ConnectionManager.GetConnectionManager(this.context.Session).GetLoggedInRepository(this.context.Session);
+            var repo = ConnectionManager.GetConnectionManager(this.context.Session).GetLoggedInRepository();
             Server server = repo.Server;
             var result = new SupportInfo
             {
