@@ -10,6 +10,7 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Dialogs;
 using Obnevio.WebAccess.Properties;
+using Obnevio.WebAccess.Resources;
 using System.Web.Script.Serialization;
 
 namespace Obnevio.WebAccess
@@ -83,7 +84,7 @@ namespace Obnevio.WebAccess
             WebAccessSession waSession = WebAccessSession.GetSessionObject(Page.Session);
 
             CheckConnectionLocalization();
-            Obnevio.RepositoryAccess.EntryInfo entry = connection.OpenEntries.GetEntry(entryId, OpenOption.RegularOpen, ShortcutOption.ResolveShortcut);
+            Obnevio.RepositoryAccess.EntryInfo entry = connection.OpenEntries.GetEntry(entryId, OpenOption.Default, ShortcutOption.FollowShortcut);
             if (entry.EntryType == EntryType.Folder || entry.EntryType == EntryType.RecordSeries)
             {
                 Server.Transfer("~/Error.aspx?err=NOT_A_DOCUMENT");
@@ -215,7 +216,7 @@ namespace Obnevio.WebAccess
                 {
                     isReadOnly = true;
                 }
-                else if ((document.GetEffectiveRights() & AccessRight.Write) == 0)
+                else if ((document.GetEffectiveRights() & EntryRights.Modify) == 0)
                 {
                     isReadOnly = true;
                 }
@@ -250,7 +251,7 @@ namespace Obnevio.WebAccess
                     Token exportToken;
                     if (versionNum > 0)
                     {
-                        exportToken = ExportServiceManager.Instance.StartExport(repoName, ExportType.VersionExport, docid, null, null, null, null, null, -1, false, new int[] { versionNum }, false, RecordsSubview.None);
+                        exportToken = ExportServiceManager.Instance.StartExport(repoName, ExportType.VersionExport, docid, null, null, null, null, null, -1, false, new int[] { versionNum }, false, Listings.RecordsSubview.None);
                     }
                     else
                     {
@@ -261,7 +262,7 @@ namespace Obnevio.WebAccess
 
                     MyAuditReason[] auditReasons = null;
 
-                    if ((connection.SessionAdapter.SuccessAuditMask & AuditEventTypeMask.ExportWithAudit) == AuditEventTypeMask.ExportWithAudit
+                    if ((connection.SessionAdapter.SuccessAuditMask & AuditClasses.Export) == AuditClasses.Export
                         && connection.GetAuditReasons(AuditEventType.Export).Count() > 0)
                     {
                         auditReasons = connection.GetAuditReasons(AuditEventType.Export)

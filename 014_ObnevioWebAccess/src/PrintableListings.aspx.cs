@@ -82,7 +82,7 @@ namespace Obnevio.WebAccess
                     exportName = entry.Name + "." + entry.Extension;
                     Response.AddHeader("Content-Disposition", StringUtil.GetContentDispositionString(exportName, Request.Browser));
                 }
-                else if (m_reportType == GenerateReportListingType.Csv)
+                else if (m_reportType == GenerateReportListingType.CSV)
                 {
                     Response.Charset = "utf-16";
                     Response.Buffer = true;
@@ -93,7 +93,7 @@ namespace Obnevio.WebAccess
                     Response.AddHeader("Content-Disposition", StringUtil.GetContentDispositionString(exportName, Request.Browser));
                     Response.BinaryWrite(unicodePreample);
                 }
-                else if (m_reportType == GenerateReportListingType.Json)
+                else if (m_reportType == GenerateReportListingType.JSON)
                 {
                     Response.Charset = "utf-16";
                     Response.Buffer = true;
@@ -104,7 +104,7 @@ namespace Obnevio.WebAccess
                     Response.AddHeader("Content-Disposition", StringUtil.GetContentDispositionString(exportName, Request.Browser));
                     Response.BinaryWrite(unicodePreample);
                 }
-                else if (m_reportType == GenerateReportListingType.Xlsx)
+                else if (m_reportType == GenerateReportListingType.EXCEL)
                 {
                     Response.Charset = "utf-16";
                     Response.Buffer = true;
