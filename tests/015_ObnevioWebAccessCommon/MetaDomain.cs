@@ -29,9 +29,11 @@ namespace Obnevio.Tests.Meta
         private string m_install;
         private HttpContext m_context;
 
+        /// <summary>The site's folder; its cache directory keeps the metadata of checked-out documents.</summary>
         public void UseSite(string installPath)
         {
             m_install = installPath;
+            MetadataSerializer.MetadataCacheDir = System.IO.Path.Combine(installPath, "cache");
         }
 
         /// <summary>
@@ -136,17 +138,17 @@ namespace Obnevio.Tests.Meta
         /// <summary>Checks the document out as the check-out dialog does (CICO), with a comment.</summary>
         public string CheckOut(string name, string comment)
         {
-            return Run(() => CICO.CheckoutDocument(Repo, m_ids[name], comment) + " " + LockState(name));
+            return Run(() => { InRequest(); return CICO.CheckoutDocument(Repo, m_ids[name], comment) + " " + LockState(name); });
         }
 
         public string CheckIn(string name)
         {
-            return Run(() => CICO.CheckinDocument(Repo, m_ids[name], 0) + " " + LockState(name));
+            return Run(() => { InRequest(); return CICO.CheckinDocument(Repo, m_ids[name], 0) + " " + LockState(name); });
         }
 
         public string UndoCheckOut(string name)
         {
-            return Run(() => CICO.UndoCheckoutDocument(Repo, new[] { m_ids[name] }) + " " + LockState(name));
+            return Run(() => { InRequest(); return CICO.UndoCheckoutDocument(Repo, new[] { m_ids[name] }) + " " + LockState(name); });
         }
 
         private string LockState(string name)
@@ -200,7 +202,7 @@ namespace Obnevio.Tests.Meta
             {
                 RecycleBinRow row = new RecycleBinRow { Id = m_ids[name], ObjectType = "Entry", Name = name };
                 Token token = RecycleBinServiceManager.Instance.StartRestoreEntriesByFullPath(Repo, new[] { row }, targetPath);
-                return Progress(token) + " at " + Entry.GetEntryInfo(m_ids[name], Repo.Session).Path;
+                return Progress(token) + " at " + Path(name);
             });
         }
 

@@ -90,5 +90,53 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("\\Projects\\Old\\b report", site.Site.RecentRestores());
             }
         }
+
+        [Fact]
+        public void RestoreIntoAFolderThatIsGoneFailsAndTheEntryStaysInTheBin()
+        {
+            using (var site = Site())
+            {
+                site.Site.Recycle("a memo");
+                site.Site.Recycle("Old");
+                string result = site.Site.Restore("a memo", "\\Projects\\Old");
+                Assert.StartsWith("FAILED 100% a memo: ", result);
+                Assert.Equal("a memo, Old", site.Site.RecycleBinNames());
+            }
+        }
+
+        [Fact]
+        public void PurgedEntryIsGoneForGood()
+        {
+            using (var site = Site())
+            {
+                site.Site.Recycle("a memo");
+                Assert.Equal("FINISHED 100%", site.Site.Purge("a memo"));
+                Assert.Equal("", site.Site.RecycleBinNames());
+                Assert.StartsWith("FAILED 100% a memo: Recycle bin item", site.Site.Restore("a memo", ""));
+            }
+        }
+
+        [Fact]
+        public void UndoneCheckOutKeepsNoNewVersionAndCheckInWithoutCheckOutIsRefused()
+        {
+            using (var site = Site())
+            {
+                site.Site.PutUnderVersionControl("a memo");
+                Assert.Equal("False unlocked", site.Site.CheckIn("a memo"));
+                Assert.Equal("True locked(draft) by me", site.Site.CheckOut("a memo", "draft"));
+                Assert.Equal("True unlocked", site.Site.UndoCheckOut("a memo"));
+                Assert.Equal("1:", site.Site.VersionHistory("a memo"));
+            }
+        }
+
+        [Fact]
+        public void FolderCannotBeMovedIntoItsOwnSubfolder()
+        {
+            using (var site = Site())
+            {
+                Assert.StartsWith("FINISHED CUT_ERROR_FORMATTER_SINGLE", site.Site.Move("Projects", "Old"));
+                Assert.Equal("\\Projects", site.Site.Path("Projects"));
+            }
+        }
     }
 }
