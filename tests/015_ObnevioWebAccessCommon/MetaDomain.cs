@@ -9,6 +9,7 @@ using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Searching;
 using Obnevio.WebAccess.Common.Util;
+using Contracts.WebAccess;
 
 namespace Obnevio.Tests.Meta
 {
@@ -343,6 +344,18 @@ namespace Obnevio.Tests.Meta
             {
                 InRequest();
                 return ConnectionManager.GetConnectionManager(Session).GetUserSettings(Repo.Database)[attribute];
+            });
+        }
+
+        /// <summary>Undoes the session's last action as the undo button does (UndoService.ExecuteUndoCommand): "success message folders-to-refresh".</summary>
+        public string Undo()
+        {
+            return Run(() =>
+            {
+                InRequest();
+                UndoResult result = new WebAccessServices.HttpHandlers.UndoService().ExecuteUndoCommand(WebAccessSite<MetaDomain>.Repository);
+                return result.success + " [" + result.message + "] " + string.Join(",", result.folders.Select(f => f == m_ids["Projects"] ? "Projects" : f == m_ids["Old"] ? "Old" : f.ToString()))
+                    + (result.isClipboardEmpty ? " nothing left" : "");
             });
         }
 

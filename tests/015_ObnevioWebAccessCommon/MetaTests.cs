@@ -138,5 +138,16 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("\\Projects", site.Site.Path("Projects"));
             }
         }
+
+        [Fact]
+        public void UndoPutsAMovedEntryBack()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("FINISHED at \\Projects\\Old\\a memo", site.Site.Move("a memo", "Old"));
+                Assert.Equal("True [MOVE_ENTRY] Projects nothing left", site.Site.Undo());
+                Assert.Equal("\\Projects\\a memo", site.Site.Path("a memo"));
+            }
+        }
     }
 }
