@@ -359,6 +359,31 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>Saves a search of the user as the save search dialog does (SearchService.SaveSearchXML).</summary>
+        public string SaveSearch(string name, string syntax, bool overwrite)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                return new WebAccessServices.HttpHandlers.SearchService().SaveSearchXML(WebAccessSite<MetaDomain>.Repository, name, syntax, null, overwrite,
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null, null, Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null).ToString();
+            });
+        }
+
+        /// <summary>The saved searches of the search pane (SearchService.GetSavedSearches), then the first one opened and run (GetSavedSearch, then the search).</summary>
+        public string SavedSearchesAndFirstRun()
+        {
+            return Run(() =>
+            {
+                InRequest();
+                var service = new WebAccessServices.HttpHandlers.SearchService();
+                SavedSearchItem[] items = service.GetSavedSearches(WebAccessSite<MetaDomain>.Repository);
+                SavedSearchContent first = service.GetSavedSearch(WebAccessSite<MetaDomain>.Repository, items[0].Name, items[0].Guid,
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null);
+                return string.Join(", ", items.Select(i => i.Name)) + " | " + first.SearchXml + " -> " + Search(first.SearchXml);
+            });
+        }
+
         public string Path(string name)
         {
             return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);

@@ -149,5 +149,18 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("\\Projects\\a memo", site.Site.Path("a memo"));
             }
         }
+
+        [Fact]
+        public void SavedSearchIsListedAndRunsAgainAndItsNameIsNotTakenTwice()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("True", site.Site.SaveSearch("Board", "{LF:Basic~=\"quarterly\"}", false));
+                Assert.Equal("Exception: SEARCH_NAME_ALREADY_EXISTS", site.Site.SaveSearch("board", "{LF:Name=\"a memo\"}", false));
+                Assert.Equal("Board | {LF:Basic~=\"quarterly\"} -> 1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> figures for the board", site.Site.SavedSearchesAndFirstRun());
+                Assert.Equal("True", site.Site.SaveSearch("board", "{LF:Name=\"a memo\"}", true));
+                Assert.Equal("board | {LF:Name=\"a memo\"} -> 1 [a memo] ", site.Site.SavedSearchesAndFirstRun());
+            }
+        }
     }
 }
