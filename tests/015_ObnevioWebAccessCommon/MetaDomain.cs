@@ -384,6 +384,52 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>
+        /// Saves a column profile of the user (ColumnListingService.SaveColumnProfile, column codes
+        /// as the column selector sends them) and applies it to a folder (SetColumnProfile); gives
+        /// the profiles the user can pick and the folder's columns as its listing takes them.
+        /// </summary>
+        public string ApplyColumnProfile(string profile, string folder, params string[] codes)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                var service = new WebAccessServices.HttpHandlers.ColumnListingService();
+                string repository = WebAccessSite<MetaDomain>.Repository;
+                var user = Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User;
+                service.SaveColumnProfile(repository, profile, codes.Select(c => new SelectedColumn { Code = c, Width = 120 }).ToArray(), user, null);
+                service.SetColumnProfile(repository, m_ids[folder], null, profile, user, null);
+                return string.Join(", ", service.GetAvailableColumnProfileNames(repository, false).Select(p => p.name)) + " | "
+                    + string.Join(", ", FolderColumns(folder).Select(c => c.m_nColumnType + ":" + c.m_strColCode));
+            });
+        }
+
+        /// <summary>The columns of a folder's listing as the column selector reads them: the folder's own, or those of all folders.</summary>
+        private List<Obnevio.WebAccess.Common.UserSettings.NewXmlColumnInstance> FolderColumns(string folder)
+        {
+            WARepository repo = Repo;
+            return repo.SettingsCache.GetUserSettings(repo, true).ColumnsDifferentForEachFolder
+                ? repo.NewColumnDisplayManager.GetColumns(Folder.GetFolderInfo(m_ids[folder], repo.Session))
+                : repo.NewColumnDisplayManager.GetColumns("allfolders");
+        }
+
+        /// <summary>Applies a saved column profile to a folder by its name (ColumnListingService.SetColumnProfile).</summary>
+        public string ApplyColumnProfileByName(string profile, string folder)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                new WebAccessServices.HttpHandlers.ColumnListingService().SetColumnProfile(WebAccessSite<MetaDomain>.Repository, m_ids[folder], null, profile,
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null);
+                return "applied";
+            });
+        }
+
+        public int FieldId(string field)
+        {
+            return Field.GetInfo(field, Repo.Session).Id;
+        }
+
         public string Path(string name)
         {
             return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);

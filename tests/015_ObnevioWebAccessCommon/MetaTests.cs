@@ -162,5 +162,15 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("board | {LF:Name=\"a memo\"} -> 1 [a memo] ", site.Site.SavedSearchesAndFirstRun());
             }
         }
+
+        [Fact]
+        public void ColumnProfileAppliedToAFolderGivesItsColumns()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("Invoices | System:N, Field:Customer, Field:Amount", site.Site.ApplyColumnProfile("Invoices", "Projects", "N", "F\"Customer\"", "FIELDID_" + site.Site.FieldId("Amount")));
+                Assert.StartsWith("Exception: Column profile not found.", site.Site.ApplyColumnProfileByName("Other", "Projects"));
+            }
+        }
     }
 }

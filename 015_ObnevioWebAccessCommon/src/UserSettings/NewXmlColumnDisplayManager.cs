@@ -10,7 +10,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
     /// "[XmlColumnDisplay]Data":
     /// &lt;ColumnDisplay&gt;&lt;Layout name="…"&gt;&lt;Column type="…" code="…" width="…" sortPriority="…" sortAscending="…"/&gt;…
     /// </summary>
-    public class NewXmlColumnDisplayManager
+    public partial class NewXmlColumnDisplayManager
     {
         public const string DATA_ATTRIBUTE = "[XmlColumnDisplay]Data";
 

@@ -26,7 +26,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 try
                 {
-                    outColumns.Add(UserSettingsHandler.NewColumnDisplayManager.ParseColumn(repo, inColumn.Code, inColumn.Width, isRecycleBin));
+                    outColumns.Add(NewColumnDisplayManager.ParseColumn(repo, inColumn.Code, inColumn.Width, isRecycleBin));
                 }
                 catch (Exception e)
                 {

@@ -400,7 +400,7 @@ namespace WebAccessServices.HttpHandlers
                     RecycleBinColumn recycleBinCol;
                     if (Enum.TryParse(col.name, out recycleBinCol))
                     {
-                        NewXmlColumnInstance vcol = new NewXmlColumnInstance(NewXmlColumnType.Recycle, ColumnHelper.Encode(recycleBinCol), col.width);
+                        NewXmlColumnInstance vcol = new NewXmlColumnInstance(NewXmlColumnType.RecycleBin, ColumnHelper.Encode(recycleBinCol), col.width);
                         outColumns.Add(vcol);
                     }
                 }
@@ -565,7 +565,7 @@ namespace WebAccessServices.HttpHandlers
                     }
                     else if (pi.PropertyType == typeof(Int32) && val.Value.GetType() == typeof(decimal))
                     {
-                        Logger.LogMessage(Logger.LogLevel.Error, "SaveUserSettings: User setting {0} expected integer, got decimal", val.Key);
+                        Logger.LogMessage(Logger.LogLevel.Critical, "SaveUserSettings: User setting {0} expected integer, got decimal", val.Key);
                         value = (int)Math.Floor((decimal)val.Value);
                     }
                     else if (type.IsEnum)
@@ -597,7 +597,7 @@ namespace WebAccessServices.HttpHandlers
                     }
                     catch (Exception exception)
                     {
-                        Logger.LogMessage(Logger.LogLevel.Error, "SaveUserSettings: Error saving {0}: {1}", val.Key, exception.Message);
+                        Logger.LogMessage(Logger.LogLevel.Critical, "SaveUserSettings: Error saving {0}: {1}", val.Key, exception.Message);
                     }
                 }
                 else if (val.Key.StartsWith("[") && val.Key.Contains("]"))
@@ -776,7 +776,7 @@ namespace WebAccessServices.HttpHandlers
                 // A level of 0 is logged before the change is applied, so this message is written
                 // while the old level is still in effect.
                 if (logLevel == 0)
-                    Logger.LogMessage(Logger.LogLevel.Error, "Disabling session logging for session " + StringUtil.SafeSessionId(context.Session.SessionID));
+                    Logger.LogMessage(Logger.LogLevel.Critical, "Disabling session logging for session " + StringUtil.SafeSessionId(context.Session.SessionID));
                 var wai = ConnectionManager.GetRepositoryHelper(WASession, repoName);
                 // The integer is cast straight to the LogLevel enum without a range check.
                 Logger.EnableSessionTracing(context.Session.SessionID, (Logger.LogLevel) logLevel, wai);
@@ -785,7 +785,7 @@ namespace WebAccessServices.HttpHandlers
                     string previousTraceIdLog = "";
                     if (!string.IsNullOrEmpty(lastTraceId))
                         previousTraceIdLog = string.Format(", Last trace id: {0}", lastTraceId);
-                    Logger.LogMessage(Logger.LogLevel.Error, "Enabled session logging for session {0}, Repository {1}, Username {2}, Log Level {3}{4}", 
+                    Logger.LogMessage(Logger.LogLevel.Critical, "Enabled session logging for session {0}, Repository {1}, Username {2}, Log Level {3}{4}", 
                             StringUtil.SafeSessionId(context.Session.SessionID), wai.Name, wai.SessionAdapter.UserName, ((Logger.LogLevel)logLevel).ToString(), previousTraceIdLog);
                 }
                 // The current trace id is returned so the client can pass it back as lastTraceId
