@@ -4,7 +4,6 @@ using System.Web.SessionState;
 using System.Web;
 using System.Diagnostics;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.Util;
 using Obnevio.WebAccess.Common.Metadata;
 
 namespace Obnevio.WebAccess.Common

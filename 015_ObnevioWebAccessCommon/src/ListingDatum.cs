@@ -67,6 +67,11 @@ namespace Obnevio.WebAccess.Common
         /// Matches sortColumns one for one: sortIsAsc[i] gives the direction of sortColumns[i].
         /// </summary>
         public bool[] sortIsAsc;
+
+        /// <summary>Per column, whether it shows a template field (a printed report formats its values as the field's type).</summary>
+        public bool[] isField;
+        /// <summary>The rows' values before formatting, as result has them as text; may be shorter than result.</summary>
+        public object[][] rawResult;
     }
 
     [Serializable]

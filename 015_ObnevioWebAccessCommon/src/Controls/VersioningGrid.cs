@@ -342,7 +342,7 @@ namespace Obnevio.WebAccess.Common.Controls
                 return "[]";
             }
 
-            ConnectionManager connectionManager = Obnevio.WebAccess.Common.Util.ConnectionManager.GetConnectionManager(Page.Session);
+            ConnectionManager connectionManager = Obnevio.WebAccess.Common.ConnectionManager.GetConnectionManager(Page.Session);
             LFDatabase             db                   = connectionManager.GetRepositoryByName(RepositoryName);
             LFDocument             le                   = (LFDocument)db.GetEntryByID(int.Parse(EntryID));
 		

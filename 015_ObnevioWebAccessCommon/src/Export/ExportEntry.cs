@@ -48,6 +48,7 @@ namespace Obnevio.WebAccess.Common
         public string FailMsg = string.Empty;
         public Token LogToken = null;
         public int EntriesExported = 0;
+        public bool hasWarnings = false;
     }
 
     /// <summary>
@@ -390,5 +391,16 @@ namespace Obnevio.WebAccess.Common
         }
 
         #endregion
+
+        /// <summary>Adds a line to the job's warning log (made at its first warning), which is offered by Status.LogToken.</summary>
+        public void WriteToWarningLog(string message)
+        {
+            if (Status.LogToken == null)
+            {
+                Status.LogToken = Token.NewToken();
+            }
+            System.IO.File.AppendAllText(LogDataStore.GetLogPathByToken(Status.LogToken), message + Environment.NewLine);
+            LogDataStore.GetLogDataStore().UploadLog(Status.LogToken, LogDataStore.GetLogPathByToken(Status.LogToken));
+        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Obnevio.RepositoryAccess;
-using Obnevio.WebAccess.Common.Fields;
 using Obnevio.WebAccess.Common.Management;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;

@@ -52,8 +52,6 @@ namespace Obnevio.WebAccess.Common.Security
             // appended to reportFiles[0]. NORMAL sets no extension or MIME type.
             switch (reportType)
             {
-                case GenerateReportListingType.NORMAL:
-                    break;
                 case GenerateReportListingType.CSV:
                     extension = "csv";
                     mimeType = "text/csv";
@@ -196,8 +194,6 @@ namespace Obnevio.WebAccess.Common.Security
             string reportFile;
             switch (reportType)
             {
-                case GenerateReportListingType.NORMAL:
-                    break;
                 case GenerateReportListingType.CSV:
                     reportFile = GetReportFilePath();
                     // Encoding.Unicode writes UTF-16 with a byte order mark.

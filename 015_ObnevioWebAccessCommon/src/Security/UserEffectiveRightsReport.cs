@@ -1,7 +1,5 @@
 using System;
 using Obnevio.RepositoryAccess;
-using Obnevio.RepositoryAccess.DocumentServices;
-using Obnevio.WebAccess.Common.Fields;
 using Obnevio.WebAccess.Common.Management;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;

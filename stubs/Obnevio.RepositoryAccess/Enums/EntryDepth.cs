@@ -7,6 +7,7 @@ namespace Obnevio.RepositoryAccess
         Immediate = 1,
         Children = Immediate,
         Direct = Immediate,
+        ENTRY_DEPTH_CHILD_FOLDERS = Immediate,
         AllDescendents = 2,
         Recursive = AllDescendents,
     }

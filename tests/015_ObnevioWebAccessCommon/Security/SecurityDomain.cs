@@ -13,6 +13,7 @@ using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.Export;
 
 namespace Obnevio.Tests.Security
 {
@@ -220,6 +221,43 @@ namespace Obnevio.Tests.Security
             {
                 EntryRights rights = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.OpenShortcut).GetEffectiveRights();
                 return Abbreviations(r => (rights & r) == r);
+            });
+        }
+
+        /// <summary>
+        /// Runs the entry rights audit report of the entries for the trustees (SIDs) with the rights
+        /// columns (abbreviations), with the options SecurityReportService gives it, waits for it and
+        /// downloads it: "file name|mime type|text", or how it ended.
+        /// </summary>
+        public string EntryRightsReport(int[] ids, string[] sids, string[] columnCodes, GenerateReportListingType listingType)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                // the folder the web app's start makes for the reports
+                Directory.CreateDirectory(WAConfigHelper.GetTempDirectoryPath() + "\\Reports");
+                var options = new SecurityReportOptions
+                {
+                    m_ids = ids,
+                    m_listingType = listingType,
+                    m_trustees = sids.Select(sid => new GroupedTrusteeListItem(new AccountReference(new SecurityIdentifier(sid), Repo.Session))).ToList(),
+                    m_listingRowFormatter = "<span class=\"CHClass\">{0}:</span><span class=\"CDClass\"> {1}</span><br />\n",
+                    m_tableCellFormatter = "<td {1}>{0}</td>",
+                    m_includedRights = columnCodes.Select(AccessRightsHelpers.LookupEntryAccessRightAbbreviation).Where(r => r > 0).ToList(),
+                    m_integrationRights = new List<IntegrationAccessRight>(),
+                };
+                Token token = ExportServiceManager.Instance.StartEntryRightsAuditReport(Repo, Session.SessionID, options);
+                ExportEntry entry;
+                DateTime until = DateTime.Now.AddSeconds(60);
+                while ((entry = ExportServiceManager.Instance.GetExportEntry(token, Repo, true)).Status.State != ExportState.EXPORTED && DateTime.Now < until)
+                {
+                    if (entry.Status.State == ExportState.FAILED)
+                    {
+                        return "FAILED: " + entry.Status.FailMsg;
+                    }
+                    System.Threading.Thread.Sleep(100);
+                }
+                return entry.Name + "|" + entry.MimeType + "|" + File.ReadAllText(ExportServiceManager.Instance.DataStore.GetLocalFile(entry));
             });
         }
 

@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Resources;
+using Obnevio.WebAccess.Common.Export;
 using Xunit;
 
 namespace Obnevio.Tests.Security
@@ -184,6 +185,28 @@ namespace Obnevio.Tests.Security
             {
                 Assert.Equal("You are currently logged into Repo as admin.\nYou have provided the following arguments:\n\nentry:42",
                     site.Site.PerformCustomAction("CUSTOM_1", "entry", "42"));
+            }
+        }
+
+        [Fact]
+        public void AnEntryRightsAuditReportIsExportedWithEachTrusteesRightsOnTheEntry()
+        {
+            using (var site = SignedInSite())
+            {
+                int shared = site.Site.CreateFolder(1, "Shared");
+                var jo = AddUserWithSession(site, "jo");
+                var ann = AddUserWithSession(site, "ann", 0, 0, "Sales");
+                site.Site.ChangeRights(shared, jo.Item1, EntryAccessScope.ThisEntryOnly, "Brs,Rea", "Del");
+                string sales = "S-1-9-1-" + (int.Parse(ann.Item1.Split('-').Last()) + 1);
+                site.Site.ChangeRights(shared, sales, EntryAccessScope.ThisEntryOnly, "Brs,Del", "");
+
+                // the group is reported as its users
+                string report = site.Site.EntryRightsReport(new[] { shared }, new[] { jo.Item1, sales }, new[] { "Brs", "Rea", "Del" }, GenerateReportListingType.CSV);
+                string[] lines = report.Split('|')[2].Split('\n');
+                Assert.Equal("text/csv", report.Split('|')[1]);
+                Assert.Equal("2 (\\Shared)", lines[1]);
+                string yes = StringTable.GetString("YES"), no = StringTable.GetString("NO");
+                Assert.Equal(new[] { "jo,," + yes + "," + yes + "," + no, "ann,Sales," + yes + "," + no + "," + yes, "" }, lines.Skip(3));
             }
         }
 
