@@ -8,6 +8,6 @@ namespace Obnevio.RepositoryAccess
         Privileges Privileges { get; }
         AuditClasses SuccessAuditMask { get; }
         AuditClasses FailureAuditMask { get; }
-        IEnumerable<string> GetWatermarks();
+        WatermarkCollection GetWatermarks();
     }
 }

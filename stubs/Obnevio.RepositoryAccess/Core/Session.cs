@@ -186,9 +186,9 @@ namespace Obnevio.RepositoryAccess
             });
         }
 
-        public IEnumerable<string> GetWatermarks()
+        public WatermarkCollection GetWatermarks()
         {
-            return Store.Read(data => GetAccount(data).Watermarks.ToList());
+            return new WatermarkCollection(Store.Read(data => GetAccount(data).Watermarks.ToList()));
         }
 
         /// <summary>The tags the session's user may assign or see.</summary>

@@ -41,5 +41,7 @@ namespace Obnevio.RepositoryAccess
         LF_FEATURE_DOCSIGNER = Watermark,
         EnterpriseWeb = 4096,
         LFUseWebAnnotate = 8192,
+        // the right to put optional watermarks on exports (the value the web app's PDF export names)
+        CanApplyWatermarks = 0x20000000,
     }
 }

@@ -261,6 +261,46 @@ namespace Obnevio.Tests.Security
             });
         }
 
+        /// <summary>Makes a document under the root folder; returns its id.</summary>
+        public int CreateDocument(string name)
+        {
+            var doc = new DocumentInfo(Repo.Session);
+            doc.Create(Folder.GetRootFolder(Repo.Session), name, "DEFAULT", EntryNameOption.AutoRename);
+            return doc.Id;
+        }
+
+        /// <summary>Sets the user's settings by attribute name ("[Settings]…"), as the options page saves them.</summary>
+        public void SetUserSettings(params string[] namesAndValues)
+        {
+            var settings = Repo.SettingsCache.GetUserSettings(Repo, true);
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                settings.SetUserAttribute(namesAndValues[i], namesAndValues[i + 1]);
+            }
+            settings.Update();
+        }
+
+        /// <summary>The user picks the optional watermark with this number for exports, as the export dialog (ExportDisplay) saves it.</summary>
+        public void ChooseExportWatermark(string number)
+        {
+            WatermarkDefinition.SetExportWatermark(Repo, number);
+        }
+
+        /// <summary>What the watermark picker (WatermarkSelection on ChooseWatermark) hands the dialog for a document: its dialog-data JSON.</summary>
+        public string WatermarkChoices(int docId)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                var control = new Obnevio.WebAccess.Controls91.WatermarkSelection { RepositoryName = WebAccessSite<SecurityDomain>.Repository, EntryId = docId };
+                var container = new System.Web.UI.HtmlControls.HtmlGenericControl("div");
+                typeof(Obnevio.WebAccess.Controls91.WatermarkSelection).GetField("container", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(control, container);
+                control.Page = new System.Web.UI.Page();
+                typeof(System.Web.UI.Control).GetMethod("OnLoad", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+                return container.Attributes["dialog-data"];
+            });
+        }
+
         private string Abbreviations(Func<EntryRights, bool> has)
         {
             return string.Join(",", AccessRightsHelpers.GetValidEntryAccessRights(Repo.Server).Where(has).Select(AccessRightsHelpers.GetEntryAccessRightAbbreviation));

@@ -210,6 +210,22 @@ namespace Obnevio.Tests.Security
             }
         }
 
+        [Fact]
+        public void TheWatermarkPickerOffersTheUsersOptionalWatermarksWithTheOneChosenForExports()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.CreateDocument("Contract");
+                site.Site.SetUserSettings("[SETTINGS]ApplyOptionalWatermark", "Yes", "[Settings]OptionalWatermark1", "1|1|45|50|DRAFT",
+                    "[Settings]OptionalWatermark2", "0|2|0|30|COPY|internal", "[Settings]OptionalWatermark3", "not a watermark");
+                site.Site.ChooseExportWatermark("2");
+                // the setting that does not read as a watermark is left out; the empty choice puts none
+                Assert.Equal("{\"watermarks\":[{\"text\":\"\",\"index\":-1},{\"text\":\"DRAFT\",\"index\":1},{\"text\":\"COPY|internal\",\"index\":2}],"
+                    + "\"optionalWatermarks\":true,\"optWmIndex\":2,\"docData\":[{\"id\":" + doc + ",\"name\":\"Contract\",\"tagIds\":null,\"selectedTagWatermark\":null}],"
+                    + "\"tagData\":[],\"multiSelectTagWatermarks\":null}", site.Site.WatermarkChoices(doc));
+            }
+        }
+
         private const string All = "Brs,Rea,SAn,ADa,CrD,CrF,MCn,Ren,Ann,WMe,Del,DPg,Red,RAc,WAc,COw";
     }
 }
