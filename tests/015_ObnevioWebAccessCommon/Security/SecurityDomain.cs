@@ -231,6 +231,15 @@ namespace Obnevio.Tests.Security
         /// </summary>
         public string EntryRightsReport(int[] ids, string[] sids, string[] columnCodes, GenerateReportListingType listingType)
         {
+            return SecurityReport("EntryRights", ids, sids, columnCodes, listingType);
+        }
+
+        /// <summary>
+        /// Runs a security report ("EntryRights", "UserRights" or "AccessToken") as SecurityReportService
+        /// starts it, waits for it and downloads it: "file name|mime type|text", or how it ended.
+        /// </summary>
+        public string SecurityReport(string kind, int[] ids, string[] sids, string[] columnCodes, GenerateReportListingType listingType)
+        {
             return Try(() =>
             {
                 EnterRequest();
@@ -240,13 +249,17 @@ namespace Obnevio.Tests.Security
                 {
                     m_ids = ids,
                     m_listingType = listingType,
-                    m_trustees = sids.Select(sid => new GroupedTrusteeListItem(new AccountReference(new SecurityIdentifier(sid), Repo.Session))).ToList(),
+                    m_includeSubfolders = kind == "UserRights",
+                    m_trustees = (sids ?? new string[0]).Select(sid => new GroupedTrusteeListItem(new AccountReference(new SecurityIdentifier(sid), Repo.Session))).ToList(),
                     m_listingRowFormatter = "<span class=\"CHClass\">{0}:</span><span class=\"CDClass\"> {1}</span><br />\n",
                     m_tableCellFormatter = "<td {1}>{0}</td>",
                     m_includedRights = columnCodes.Select(AccessRightsHelpers.LookupEntryAccessRightAbbreviation).Where(r => r > 0).ToList(),
                     m_integrationRights = new List<IntegrationAccessRight>(),
                 };
-                Token token = ExportServiceManager.Instance.StartEntryRightsAuditReport(Repo, Session.SessionID, options);
+                TrusteeListItem[] trustees = sids == null ? null : options.m_trustees.ToArray();
+                Token token = kind == "EntryRights" ? ExportServiceManager.Instance.StartEntryRightsAuditReport(Repo, Session.SessionID, options)
+                    : kind == "UserRights" ? ExportServiceManager.Instance.StartUserEffectiveRightsReport(Repo, Session.SessionID, trustees, options)
+                    : ExportServiceManager.Instance.StartAccessTokenReport(Repo, Session.SessionID, trustees, options);
                 ExportEntry entry;
                 DateTime until = DateTime.Now.AddSeconds(60);
                 while ((entry = ExportServiceManager.Instance.GetExportEntry(token, Repo, true)).Status.State != ExportState.EXPORTED && DateTime.Now < until)

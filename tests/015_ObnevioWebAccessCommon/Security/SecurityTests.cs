@@ -226,6 +226,31 @@ namespace Obnevio.Tests.Security
             }
         }
 
+        [Fact]
+        public void AUserRightsReportCrawlsTheFolderAndItsSubfoldersAndAReportWithoutTrusteesCoversEveryUser()
+        {
+            using (var site = SignedInSite())
+            {
+                int shared = site.Site.CreateFolder(1, "Shared");
+                int sub = site.Site.CreateFolder(shared, "Sub");
+                site.Site.CreateFolder(sub, "Deeper");
+                var jo = AddUserWithSession(site, "jo");
+                site.Site.ChangeRights(shared, jo.Item1, EntryAccessScope.ThisEntryAndSubFolders, "Brs", "");
+                site.Site.ChangeRights(sub, jo.Item1, EntryAccessScope.ThisEntryOnly, "Del", "");
+
+                string report = site.Site.SecurityReport("UserRights", new[] { shared }, new[] { jo.Item1 }, new[] { "Brs", "Del" }, GenerateReportListingType.CSV);
+                string yes = StringTable.GetString("YES"), no = StringTable.GetString("NO");
+                Assert.Equal(new[] { "\\Shared," + yes + "," + no, "\\Shared\\Sub," + yes + "," + yes, "\\Shared\\Sub\\Deeper," + yes + "," + no, "" },
+                    report.Split('|')[2].Split('\n').Skip(3));
+
+                // no trustees chosen: every user of the repository
+                Assert.Equal(new[] { "admin,," + yes, "jo,," + yes, "" },
+                    site.Site.SecurityReport("EntryRights", new[] { shared }, new string[0], new[] { "Brs" }, GenerateReportListingType.CSV).Split('|')[2].Split('\n').Skip(3));
+                Assert.Equal("FAILED: " + StringTable.GetString("NO_ENTRIES_SELECTED"),
+                    site.Site.SecurityReport("EntryRights", new int[0], new[] { jo.Item1 }, new[] { "Brs" }, GenerateReportListingType.CSV));
+            }
+        }
+
         private const string All = "Brs,Rea,SAn,ADa,CrD,CrF,MCn,Ren,Ann,WMe,Del,DPg,Red,RAc,WAc,COw";
     }
 }
