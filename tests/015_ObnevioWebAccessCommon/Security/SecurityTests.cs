@@ -5,6 +5,7 @@ using Newtonsoft.Json.Linq;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Resources;
+using Obnevio.WebAccess.Common.Export;
 using Xunit;
 
 namespace Obnevio.Tests.Security
@@ -184,6 +185,69 @@ namespace Obnevio.Tests.Security
             {
                 Assert.Equal("You are currently logged into Repo as admin.\nYou have provided the following arguments:\n\nentry:42",
                     site.Site.PerformCustomAction("CUSTOM_1", "entry", "42"));
+            }
+        }
+
+        [Fact]
+        public void AnEntryRightsAuditReportIsExportedWithEachTrusteesRightsOnTheEntry()
+        {
+            using (var site = SignedInSite())
+            {
+                int shared = site.Site.CreateFolder(1, "Shared");
+                var jo = AddUserWithSession(site, "jo");
+                var ann = AddUserWithSession(site, "ann", 0, 0, "Sales");
+                site.Site.ChangeRights(shared, jo.Item1, EntryAccessScope.ThisEntryOnly, "Brs,Rea", "Del");
+                string sales = "S-1-9-1-" + (int.Parse(ann.Item1.Split('-').Last()) + 1);
+                site.Site.ChangeRights(shared, sales, EntryAccessScope.ThisEntryOnly, "Brs,Del", "");
+
+                // the group is reported as its users
+                string report = site.Site.EntryRightsReport(new[] { shared }, new[] { jo.Item1, sales }, new[] { "Brs", "Rea", "Del" }, GenerateReportListingType.CSV);
+                string[] lines = report.Split('|')[2].Split('\n');
+                Assert.Equal("text/csv", report.Split('|')[1]);
+                Assert.Equal("2 (\\Shared)", lines[1]);
+                string yes = StringTable.GetString("YES"), no = StringTable.GetString("NO");
+                Assert.Equal(new[] { "jo,," + yes + "," + yes + "," + no, "ann,Sales," + yes + "," + no + "," + yes, "" }, lines.Skip(3));
+            }
+        }
+
+        [Fact]
+        public void TheWatermarkPickerOffersTheUsersOptionalWatermarksWithTheOneChosenForExports()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.CreateDocument("Contract");
+                site.Site.SetUserSettings("[SETTINGS]ApplyOptionalWatermark", "Yes", "[Settings]OptionalWatermark1", "1|1|45|50|DRAFT",
+                    "[Settings]OptionalWatermark2", "0|2|0|30|COPY|internal", "[Settings]OptionalWatermark3", "not a watermark");
+                site.Site.ChooseExportWatermark("2");
+                // the setting that does not read as a watermark is left out; the empty choice puts none
+                Assert.Equal("{\"watermarks\":[{\"text\":\"\",\"index\":-1},{\"text\":\"DRAFT\",\"index\":1},{\"text\":\"COPY|internal\",\"index\":2}],"
+                    + "\"optionalWatermarks\":true,\"optWmIndex\":2,\"docData\":[{\"id\":" + doc + ",\"name\":\"Contract\",\"tagIds\":null,\"selectedTagWatermark\":null}],"
+                    + "\"tagData\":[],\"multiSelectTagWatermarks\":null}", site.Site.WatermarkChoices(doc));
+            }
+        }
+
+        [Fact]
+        public void AUserRightsReportCrawlsTheFolderAndItsSubfoldersAndAReportWithoutTrusteesCoversEveryUser()
+        {
+            using (var site = SignedInSite())
+            {
+                int shared = site.Site.CreateFolder(1, "Shared");
+                int sub = site.Site.CreateFolder(shared, "Sub");
+                site.Site.CreateFolder(sub, "Deeper");
+                var jo = AddUserWithSession(site, "jo");
+                site.Site.ChangeRights(shared, jo.Item1, EntryAccessScope.ThisEntryAndSubFolders, "Brs", "");
+                site.Site.ChangeRights(sub, jo.Item1, EntryAccessScope.ThisEntryOnly, "Del", "");
+
+                string report = site.Site.SecurityReport("UserRights", new[] { shared }, new[] { jo.Item1 }, new[] { "Brs", "Del" }, GenerateReportListingType.CSV);
+                string yes = StringTable.GetString("YES"), no = StringTable.GetString("NO");
+                Assert.Equal(new[] { "\\Shared," + yes + "," + no, "\\Shared\\Sub," + yes + "," + yes, "\\Shared\\Sub\\Deeper," + yes + "," + no, "" },
+                    report.Split('|')[2].Split('\n').Skip(3));
+
+                // no trustees chosen: every user of the repository
+                Assert.Equal(new[] { "admin,," + yes, "jo,," + yes, "" },
+                    site.Site.SecurityReport("EntryRights", new[] { shared }, new string[0], new[] { "Brs" }, GenerateReportListingType.CSV).Split('|')[2].Split('\n').Skip(3));
+                Assert.Equal("FAILED: " + StringTable.GetString("NO_ENTRIES_SELECTED"),
+                    site.Site.SecurityReport("EntryRights", new int[0], new[] { jo.Item1 }, new[] { "Brs" }, GenerateReportListingType.CSV));
             }
         }
 
