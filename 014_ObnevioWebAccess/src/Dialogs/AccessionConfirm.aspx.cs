@@ -7,7 +7,6 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Common.UserSettings;
-using ReadOnlyNameValueCollection = Obnevio.WebAccess.Common.ReadOnlyNameValueCollection;
 
 namespace Obnevio.WebAccess.Dialogs
 {

@@ -18,5 +18,7 @@ namespace Obnevio.WebAccess.Common.Util
         Metadata = ReadOnly,
         /// <summary>Read for its information only (pages, sizes), not kept open.</summary>
         Info = ReadOnly,
+        /// <summary>Read afresh with all its information.</summary>
+        All = Default,
     }
 }

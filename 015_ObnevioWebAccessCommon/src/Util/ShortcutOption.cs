@@ -16,5 +16,9 @@ namespace Obnevio.WebAccess.Common.Util
         OpenShortcut = ReturnShortcut,
         DoNotOpenShortcut = ReturnShortcut,
         Link = ReturnShortcut,
+        /// <summary>The entry a shortcut points to; a missing one throws.</summary>
+        OpenLinkToOriginalEntryOrThrowIfMissing = FollowShortcut,
+        /// <summary>The entry asked for itself.</summary>
+        CurrentEntry = ReturnShortcut,
     }
 }
