@@ -44,6 +44,8 @@ namespace Obnevio.RepositoryAccess.Store
         public static RmEntryRecord Require(StoreData d, int entryId, int kind)
         {
             RmEntryRecord p = Props(d, entryId);
+            if (p == null && !d.Entries.ContainsKey(entryId))
+                throw new ObjectNotFoundException("Entry " + entryId + " not found.");
             if (p == null || p.Kind != kind)
                 throw new ObnevioRepositoryException("Entry " + entryId + " is not a " + KindName(kind) + ".", 9030);
             return p;
@@ -328,7 +330,15 @@ namespace Obnevio.RepositoryAccess.Store
                 changed.ClosedDate = DateTime.Now;
             if (!changed.IsClosed)
                 changed.ClosedDate = default(DateTime);
-            d.RmEntries[changed.EntryId] = Copy(changed);
+            // Cutoff, transfers and disposition are the server's own: properties read before them keep what they became.
+            RmEntryRecord saved = Copy(changed);
+            saved.IsCutoff = old.IsCutoff;
+            saved.CutoffDate = old.CutoffDate;
+            saved.LocationId = old.LocationId;
+            saved.DispositionState = old.DispositionState;
+            saved.DispositionDate = old.DispositionDate;
+            saved.TransferDates = new Dictionary<int, DateTime>(old.TransferDates);
+            d.RmEntries[changed.EntryId] = saved;
         }
 
         /// <summary>Makes the entry a record series, record folder or record, with the defaults of the series or folder above it.</summary>
