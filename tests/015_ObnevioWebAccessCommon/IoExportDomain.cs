@@ -62,6 +62,15 @@ namespace Obnevio.Tests.Io
             return doc.Id;
         }
 
+        /// <summary>Stores one of the signed-in user's settings, as the options page does.</summary>
+        public void SetUserSetting(string name, string value)
+        {
+            WARepository repo = Repository(WebAccessSite<ExportDomain>.Repository);
+            var settings = repo.SettingsCache.GetUserSettings(repo, true);
+            settings[name] = value;
+            settings.Update();
+        }
+
         /// <summary>Starts the print of several documents as one PDF, as ExportDisplay does; returns the token.</summary>
         public string StartBatchPdf(string[] ids)
         {

@@ -13,6 +13,7 @@ namespace Obnevio.Tests.Io
     {
         private const int Download = 3;
         private const int ElectronicZip = 6;
+        private const int Pdf = 4;
 
         [Fact]
         public void PdfExportReachesTheDemonstrationLicenceCheckWhichRefuses()
@@ -57,6 +58,21 @@ namespace Obnevio.Tests.Io
                 {
                     site.Site.ShutdownHelpers();
                 }
+            }
+        }
+
+        [Fact]
+        public void PdfExportOfOneDocumentAsksTheLicenceForTheDemonstrationStampWhichRefuses()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                // Made in the web app itself (the user's setting) or by its helper process, the
+                // PDF first asks whether the licence is a demonstration one.
+                site.Site.SetUserSetting("[WebAccess]UseWebAccessHelperForPdfExport", "No");
+                int id = site.Site.AddPagedDocument("Letter", "page one", "page two");
+                string token = site.Site.Start(Pdf, new[] { id.ToString() });
+                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
             }
         }
 

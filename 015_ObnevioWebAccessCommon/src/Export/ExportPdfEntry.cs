@@ -11,6 +11,7 @@ using System.Linq;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Common.Security;
 using Web.Util.Collections;
+using CollectionUtil = Obnevio.WebAccess.Common.Util.CollectionUtil;
 
 namespace Obnevio.WebAccess.Common.Export
 {
@@ -437,7 +438,7 @@ namespace Obnevio.WebAccess.Common.Export
 			}
 			else if (repo.HasWatermarks)
 			{
-				var requiredWmCount = repo.SessionAdapter.GetWatermarks().Count;
+				var requiredWmCount = repo.SessionAdapter.GetWatermarks().Count();
 				if (requiredWmCount > 0) // Only want to throw if the repo license has watermarking available, which is indicated by a non-zero length watermark list.
 					throw new Exception("ERR_SELECT_GROUP_WATERMARK/" + repo.Name);
 			}

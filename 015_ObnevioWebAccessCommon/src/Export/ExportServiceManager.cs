@@ -152,6 +152,10 @@ namespace Obnevio.WebAccess.Common
                     return new ExportElectronicFileEntry(repo, token);
                 case ExportType.ElectronicZip:
                     return new ExportElectronicFileZipEntry(repo, token);
+                case ExportType.Pdf:
+                case ExportType.PdfData:
+                case ExportType.WordData:
+                    return new ExportPdfEntry(repo, token);
                 default:
                     throw new NotSupportedException(string.Format("Export type {0} is not supported", exportType));
             }

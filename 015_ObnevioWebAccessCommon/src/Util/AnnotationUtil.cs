@@ -2496,6 +2496,10 @@ namespace Obnevio.WebAccess.Common.Util
             return new RectangleInfo { Top = rect.Top, Bottom = rect.Bottom, Left = rect.Left, Right = rect.Right };
         }
         #endregion
+
+        /// <summary>Every kind of annotation, in the order of its values (the PDF export leaves these out when annotations are not wanted).</summary>
+        public static readonly Obnevio.RepositoryAccess.AnnotationType[] AnnTypeOrder =
+            (Obnevio.RepositoryAccess.AnnotationType[])Enum.GetValues(typeof(Obnevio.RepositoryAccess.AnnotationType));
     }
 
     #region AnnotationInfo objects
