@@ -88,10 +88,10 @@ namespace Obnevio.WebAccess.Common.Export
                 try
                 {
                     // Link local variables to thread arguments
-                    ExportObjType type = args.ExportType;
+                    ExportType type = args.ExportType;
                     string[] IDArray = args.Ids;
                     WARepository repo = args.WARepository;
-                    int[] pages = args.Pages;
+                    System.Collections.Generic.List<int>[] pages = args.Pages;
                     string wmTag = args.Watermark;
                     Listings.RecordsSubview subview = args.Subview;
                     Search search = args.SearchObj;
@@ -480,7 +480,7 @@ namespace Obnevio.WebAccess.Common.Export
                             }
 
                             LogDataStore.GetLogDataStore().UploadLog(logToken, logpath);
-                            Status.LogToken = logToken.ToString();
+                            Status.LogToken = logToken;
                         }
                     }
 
@@ -528,7 +528,7 @@ namespace Obnevio.WebAccess.Common.Export
         void configureBriefcaseExporter(WARepository repo, BriefcaseExporter briefcaseExporter, string[] EntryIDArray, int rmLocTransferIndex, BriefcaseExportOption overrideOpts)
         {
             WAUserSettings usrSettings = repo.SettingsCache.GetUserSettings(repo, true);
-            BasicSettings basSettings = new BasicSettings(usrSettings);
+            BasicSettings basSettings = new BasicSettings(Obnevio.WebAccess.Common.UserSettings.UserSettings.GetUserSettings(repo));
 
             briefcaseExporter.ExcludeAnnotations = !usrSettings.ExportBriefcaseAnnotations;
             briefcaseExporter.ExcludeShortcuts = !usrSettings.ExportBriefcaseShortcuts;
@@ -626,7 +626,7 @@ namespace Obnevio.WebAccess.Common.Export
                 // The name is captured and sanitized before Close, because the exporter is not
                 // used after it is closed.
                 string briefcaseName = m_briefcaseExporter.BriefcaseName;
-                briefcaseName = StringUtil.SanitizeFileName(briefcaseName);
+                briefcaseName = StringUtil.RemoveIllegalFileNameChar(briefcaseName);
 
                 try
                 {
