@@ -19,5 +19,7 @@ namespace Obnevio.RepositoryAccess.Audit
         ExportedLFBriefcase,
         EXPORT_DOCUMENT_CONTENTS,
         PRINT_DOCUMENT_CONTENTS,
+        /// <summary>Documents handed to an outside service (sent for e-signature).</summary>
+        GetRelatedResources,
     }
 }

@@ -33,5 +33,7 @@ namespace Obnevio.RepositoryAccess
         Security = 65536,
         OTHER = 131072,
         EXPORTED_LF_BRIEFCASE = ExportEntry,
+        /// <summary>Special events of the third category (documents handed to outside services).</summary>
+        Cat3AuditSpecial = 262144,
     }
 }

@@ -31,7 +31,7 @@ namespace WebAccessServices.HttpHandlers
     [WAWebMethod]
     public Dictionary<string, object> GetDSTemplateInfoById(string repoName, string templateID)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "GetDSTemplateInfoById");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "GetDSTemplateInfoById");
 
       try
       {
@@ -53,7 +53,7 @@ namespace WebAccessServices.HttpHandlers
     [WAWebMethod]
     public string SendDocuSignEnvelope(string repoName, int[] ids, string templateID, string subj, string text, Role[] roles)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "SendDocuSignEnvelope");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "SendDocuSignEnvelope");
       try
       {
         WARepository repo;
@@ -85,7 +85,7 @@ namespace WebAccessServices.HttpHandlers
     [WAWebMethod]
     public DocuSignTaskStatus CheckDSSendStatus(string repoName, string token)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "CheckDSSendStatus");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "CheckDSSendStatus");
       try
       {
         WARepository repo;
@@ -148,7 +148,7 @@ namespace WebAccessServices.HttpHandlers
     [WAWebMethod]
     public bool IsDSAPIUserValid(string repoName)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "IsDSAPIUserValid");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "IsDSAPIUserValid");
       bool hasDSApiUser;
       try
       {
@@ -182,7 +182,7 @@ namespace WebAccessServices.HttpHandlers
     [WAWebMethod]
     public void SetAuditReason(string repoName, int[] ids, int reasonID, string reasonComment)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "SetAuditReason");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "SetAuditReason");
       try
       {
         WARepository repo = ConnectionManager.GetConnectionManager(context.Session).GetRepositoryByName(repoName, false);
@@ -191,7 +191,7 @@ namespace WebAccessServices.HttpHandlers
         // loop, leaving earlier ids already audited.
         foreach (int id in ids)
         {
-          DocumentInfo entry = (DocumentInfo)repo.OpenEntries.GetEntry(id, OpenOption.None, ShortcutOption.MapToTarget);
+          DocumentInfo entry = (DocumentInfo)repo.OpenEntries.GetEntry(id, OpenOption.Default, ShortcutOption.FollowShortcut);
 
           AuditEvent auditEvent = new AuditEvent(AuditEventType.GetRelatedResources, repo.Session);
           auditEvent.AuditReasonId = reasonID;
@@ -235,7 +235,7 @@ namespace WebAccessServices.HttpHandlers
 
     public DocuSignData GetDocuSignData(string repoName)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "GetDocuSignData");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "GetDocuSignData");
       try
       {
         WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
@@ -294,7 +294,7 @@ namespace WebAccessServices.HttpHandlers
         for (int i = 0; i < dsTask.m_ids.Length; i++)
         {
           int id = dsTask.m_ids[i];
-          DocumentInfo doc = (DocumentInfo)dsTask.m_repo.OpenEntries.GetEntry(id, OpenOption.None, ShortcutOption.MapToTarget);
+          DocumentInfo doc = (DocumentInfo)dsTask.m_repo.OpenEntries.GetEntry(id, OpenOption.Default, ShortcutOption.FollowShortcut);
           // Documents are numbered from 1 to match the LFGUID custom field naming in
           // GetDocumentData.
           docDataArray.Add(GetDocumentData(doc, i + 1));
@@ -362,7 +362,7 @@ namespace WebAccessServices.HttpHandlers
     [WAWebMethod]
     public void CacheLastDocuSignError(string dsError)
     {
-      CallTracer.GetCallTracer().TraceMethod(methodName: "CacheLastDocuSignError");
+      CallTracer.GetCallTracer().TraceMethod(callerName: "CacheLastDocuSignError");
       try
       {
         WebAccessSession waSession = WebAccessSession.GetSessionObject(context.Session);
@@ -389,7 +389,7 @@ namespace WebAccessServices.HttpHandlers
         extension = doc.Extension;
 
         string mimeTypeDummy;
-        using (ObnevioReadStream input = doc.ReadEdoc(out mimeTypeDummy))
+        using (ObnevioReadStream input = (ObnevioReadStream)doc.ReadEdoc(out mimeTypeDummy))
         using (MemoryStream memoryStream = new MemoryStream())
         {
           input.CopyTo(memoryStream);
@@ -445,7 +445,7 @@ namespace WebAccessServices.HttpHandlers
           Dictionary<string, LoginInfo> loginInfoObjs = ConnectionData.GetLoginInfo(repoList);
           if (loginInfoObjs != null && loginInfoObjs[repo.Name] != null)
           {
-            if (loginInfoObjs[repo.Name].HasDocuSign)
+            if (loginInfoObjs[repo.Name].DocuSign)
             {
               return true;
             }
