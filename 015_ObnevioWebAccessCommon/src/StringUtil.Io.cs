@@ -19,5 +19,11 @@ namespace Obnevio.WebAccess.Common
             string root = Path.GetPathRoot(full);
             return full.Length > root.Length ? full.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) : full;
         }
+
+        /// <summary>A document's name with the number of its version, as exported files of a version are named.</summary>
+        public static string GetNameWithVersion(string name, int version)
+        {
+            return string.Format(Obnevio.WebAccess.Resources.StringTable.GetString("DOC_NAME_AND_REV_FORMATTER"), name, version);
+        }
     }
 }

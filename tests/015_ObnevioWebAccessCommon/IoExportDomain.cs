@@ -71,6 +71,32 @@ namespace Obnevio.Tests.Io
             settings.Update();
         }
 
+        /// <summary>
+        /// Writes the e-mail message file of the basket's "open in my mail program" choice: an EML
+        /// message with each document's electronic file attached, made by the message export job
+        /// (ExportMsgEntry with EmlWriter, as the basket joins them); returns the job's token.
+        /// </summary>
+        public string ExportEmailMessage(string subject, string[] ids)
+        {
+            WARepository repo = Repository(WebAccessSite<ExportDomain>.Repository);
+            ExportMsgEntry entry = new ExportMsgEntry(repo, Token.NewToken());
+            EmlWriter writer = new EmlWriter { Subject = subject, Body = "<p>" + subject + "</p>" };
+            foreach (string id in ids)
+            {
+                DocumentInfo doc = (DocumentInfo)Entry.GetEntryInfo(int.Parse(id), repo.Session);
+                string path = TempFileManager.GetLocalTempFilePath();
+                string mimeType;
+                using (Stream edoc = doc.ReadEdoc(out mimeType))
+                using (FileStream file = File.Create(path))
+                {
+                    edoc.CopyTo(file);
+                }
+                writer.AddAttachment(path, doc.Name + "." + doc.Extension, doc.Extension, mimeType, true);
+            }
+            entry.StartExportFunc(new ExportEntryArgs { Ids = ids, WARepository = repo }, writer, null);
+            return entry.Token.ToString();
+        }
+
         /// <summary>Starts the print of several documents as one PDF, as ExportDisplay does; returns the token.</summary>
         public string StartBatchPdf(string[] ids)
         {

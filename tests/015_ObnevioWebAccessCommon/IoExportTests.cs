@@ -77,6 +77,33 @@ namespace Obnevio.Tests.Io
         }
 
         [Fact]
+        public void EmailMessageFileCarriesTheDocumentsElectronicFilesAsAttachments()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                byte[] minutes = Encoding.UTF8.GetBytes("minutes of the meeting");
+                byte[] budget = Encoding.UTF8.GetBytes("<p>budget 2027</p>");
+                int first = site.Site.AddDocument("Minutes", "text/plain", minutes);
+                int second = site.Site.AddDocument("Budget", "text/html", budget);
+                string token = site.Site.ExportEmailMessage("Papers for Tuesday", new[] { first.ToString(), second.ToString() });
+                Assert.Equal("EXPORTED", site.Site.Wait(token));
+
+                string[] download = site.Site.Download(token).Split('|');
+                Assert.Equal("message/rfc822", download[1]);
+                Assert.EndsWith(".eml", download[0]);
+                string eml = Encoding.ASCII.GetString(Convert.FromBase64String(download[2]));
+                Assert.StartsWith("X-Unsent: 1\r\n", eml);
+                Assert.DoesNotContain("user@example.com", eml);
+                Assert.Contains("Subject: Papers for Tuesday\r\n", eml);
+                Assert.Contains("filename=\"Minutes.txt\"", eml);
+                Assert.Contains("filename=\"Budget.html\"", eml);
+                Assert.Contains(Convert.ToBase64String(minutes), eml);
+                Assert.Contains(Convert.ToBase64String(budget), eml);
+            }
+        }
+
+        [Fact]
         public void ElectronicFileExportGivesTheStoredFileUnderTheDocumentsName()
         {
             using (var site = new WebAccessSite<ExportDomain>())
