@@ -4,6 +4,8 @@ using Obnevio.WebAccess.Resources;
 using System.Data;
 using Obnevio.DistributedProcessing.Common;
 using Obnevio.DistributedProcessing.Modules;
+using DpsAndOcr = Obnevio.WebAccess.Common.DccAndOcr;
+using OcrLfEntryModuleInterface = Obnevio.DistributedProcessing.Modules.OcrLfEntryModuleInterface;
 
 namespace Obnevio.WebAccess.Common
 {
@@ -65,7 +67,7 @@ namespace Obnevio.WebAccess.Common
             {
                 string errorMsg = string.Format(StringTable.GetString("DPS_SCHEDULER_DOES_NOT_MEET_MIN_ERROR_FORMATTER"),
                     MIN_REQUIRED_MAJOR, MIN_REQUIRED_MINOR, MIN_REQUIRED_BUILD, version.ProductMajorPart, version.ProductMinorPart, version.ProductBuildPart, version.ProductPrivatePart);
-                throw new DpsAndOcr.MinimumDPSVersionException(errorMsg);                
+                throw new DpsAndOcr.MinimumDCCSVersionException(errorMsg);                
             }
             string OcrModuleUnAvaliableErrorMsg = StringTable.GetString("OCR_MODULE_NOT_AVALIABLE_ERROR_MSG");
             // Only a scheduler node can accept jobs, so a worker node is rejected even when its

@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Obnevio.WebAccess.Common.OutlookImport;
 using Obnevio.WebAccess.Common.UserSettings;
-using OutlookStorage;
+using Obnevio.WebAccess.Common.OutlookStorage;
 
 namespace Obnevio.WebAccess.Common
 {

@@ -17,7 +17,7 @@ using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common.Util;
 
-using OutlookStorage;
+using Obnevio.WebAccess.Common.OutlookStorage;
 
 namespace Obnevio.WebAccess.Common
 {

@@ -18,5 +18,11 @@ namespace Obnevio.WebAccess.Common
         {
             get { return WebServerUtil.GetWebConfigInt("WatermarkIntensity", 20, 0, 100); }
         }
+
+        /// <summary>The import profile a user gets when theirs is removed (appSettings "DefaultImportProfile", none when not set).</summary>
+        public string DefaultImportProfile
+        {
+            get { return ConfigurationManager.AppSettings["DefaultImportProfile"] ?? ""; }
+        }
     }
 }

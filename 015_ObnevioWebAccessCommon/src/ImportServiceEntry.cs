@@ -1,8 +1,6 @@
-using Obnevio.Doctor;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;
 using Obnevio.Workflow.BusinessProcess;
-using Obnevio.Cab.BusinessProcess;
 using System.ServiceModel;
 
 namespace Obnevio.WebAccess.Common

@@ -17,14 +17,10 @@ using Obnevio.WebAccess.Common.Util;
 
 using ICSharpCode.SharpZipLib.Zip;
 
-using Obnevio.WebAccess.Common.DataClass;
 using Obnevio.WebAccess.Resources;
-using Obnevio.WebAccess.Common.Exceptions;
 using System.Web.Configuration;
-using Obnevio.WebAccess.Common.Util.DocumentProcessing;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using Microsoft.Exchange.WebServices.Data;
 using Obnevio.WebAccess.Common.UserSettings;
 
 namespace Obnevio.WebAccess.Common

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common.Util;
-using Obnevio.WebAccess.Configuration;
 using Obnevio.WebAccess.Common.UserSettings;
-using Obnevio.WebAccess.Common.Services;
 using System.Web;
 
 namespace Obnevio.WebAccess.Common

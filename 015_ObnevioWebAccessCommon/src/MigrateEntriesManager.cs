@@ -6,7 +6,6 @@ using Obnevio.WebAccess.Common.Util;
 using LFSO91Lib;
 using System.Web;
 using System.EnterpriseServices;
-using Obnevio.Util;
 using System.Runtime.InteropServices;
 
 namespace Obnevio.WebAccess.Common

@@ -1,7 +1,6 @@
 using Obnevio.WebAccess.Common.Util;
 using System.Web;
 using System;
-using Obnevio.Util;
 using System.Threading;
 using System.Collections.Generic;
 using System.Security.Cryptography;

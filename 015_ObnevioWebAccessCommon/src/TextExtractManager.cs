@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Web;
 using LFSO91Lib;
-using Obnevio.WebAccess.Common.ServiceReference;
 using Obnevio.WebAccess.Common.Util;
 
 namespace Obnevio.WebAccess.Common

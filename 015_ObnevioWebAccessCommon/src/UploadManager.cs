@@ -151,5 +151,12 @@ namespace Obnevio.WebAccess.Common
                 timer.Dispose();
             }, null, s_removeDelay, Timeout.InfiniteTimeSpan);
         }
+
+        /// <summary>The path of the uploaded file, for reading only ("" when no file has the token).</summary>
+        public static string GetReadOnlyFilePath(Token token)
+        {
+            UploadedFile file;
+            return token != null && s_files.TryGetValue(token, out file) ? file.Path : "";
+        }
     }
 }

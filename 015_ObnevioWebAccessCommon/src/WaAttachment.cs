@@ -1,4 +1,3 @@
-using Obnevio.Util;
 using Obnevio.WebAccess.Common.Util;
 using Encoding = System.Text.Encoding;
 namespace Obnevio.WebAccess.Common

@@ -46,7 +46,7 @@ namespace Obnevio.WebAccess.Common.Controls
         private ILFDatabase GetDB()
         {
             ConnectionManager connectionManager = ConnectionManager.GetConnectionManager(this.Page.Session);
-            ILFDatabase db = connectionManager.GetRepositoryByName(this.RepositoryName);
+            ILFDatabase db = (LFDatabase)connectionManager.GetRepositoryByName(this.RepositoryName);
             return db;
         }
         #endregion

@@ -183,7 +183,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
                 {
                     if (defaultProfileName == profileName && sid == sidToRemove)
                     {
-                        Obnevio.WebAccess.Common.Util.HostedDefaults defaults = Obnevio.WebAccess.Common.Util.HostedDefaults.GetHostedDefaults();
+                        HostedDefaults defaults = HostedDefaults.GetHostedDefaults();
                         userSettingsObj.DefaultImportProfile = defaults.DefaultImportProfile;
                         userSettingsObj.Update();
                     }

@@ -38,9 +38,13 @@ namespace Obnevio.RepositoryAccess
 
         public bool IsElectronicDocument { get { return Record.Edoc != null; } }
 
-        public string Extension { get { return Record.Edoc != null ? Record.Edoc.Extension : ""; } }
+        /// <summary>Set before WriteEdoc, names the electronic file it writes.</summary>
+        public string Extension { get { return m_newExtension ?? (Record.Edoc != null ? Record.Edoc.Extension : ""); } set { m_newExtension = value; } }
 
-        public string MimeType { get { return Record.Edoc != null ? Record.Edoc.MimeType : ""; } }
+        public string MimeType { get { return m_newMimeType ?? (Record.Edoc != null ? Record.Edoc.MimeType : ""); } set { m_newMimeType = value; } }
+
+        private string m_newExtension;
+        private string m_newMimeType;
 
         public long ElecDocumentSize { get { return Record.Edoc != null ? Record.Edoc.Size : 0; } }
 
@@ -151,10 +155,11 @@ namespace Obnevio.RepositoryAccess
                     if (File.Exists(path))
                         File.Delete(path);
                     File.Move(tmp, path);
-                    string extension = e.Edoc != null && e.Edoc.MimeType == mimeType ? e.Edoc.Extension : MimeTypes.ExtensionOf(mimeType);
+                    string extension = m_newExtension != null ? m_newExtension.TrimStart('.') : e.Edoc != null && e.Edoc.MimeType == mimeType ? e.Edoc.Extension : MimeTypes.ExtensionOf(mimeType);
                     e.Edoc = new EdocRecord { MimeType = mimeType ?? "", Extension = extension, Size = bytes.Length, Modified = DateTime.UtcNow };
                     e.Modified = DateTime.UtcNow;
                 });
+                m_newExtension = m_newMimeType = null;
                 Refresh();
                 Session.Store.Audit(Session.UserName, "WriteElectronicFile", id, Path);
             });

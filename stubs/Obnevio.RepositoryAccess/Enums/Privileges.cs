@@ -56,6 +56,7 @@ namespace Obnevio.RepositoryAccess
         // the names of the access token pages
         SecurityAdministration = EntryAccess,
         SystemAdministration = BypassBrowse,
+        UserAndGroupSecurity = TrusteeAdmin,
         ManageAccess = EntryAccess,
         ManageTrustee = TrusteeAdmin,
         ManageVolume = VolumeAdmin,

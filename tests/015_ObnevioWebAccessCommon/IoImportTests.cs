@@ -1,0 +1,48 @@
+using System;
+using System.Text;
+using Obnevio.Tests.Support;
+using Xunit;
+
+namespace Obnevio.Tests.IoImport
+{
+    [Collection("Web app session")]
+    public class ImportTests
+    {
+        private const string Mail =
+            "Received: from mx.example.org by mail.example.org; Tue, 3 Mar 2026 10:15:02 +0000\r\n" +
+            "From: \"Ann Smith\" <ann@example.org>\r\n" +
+            "To: Bob Jones <bob@example.org>, carol@example.org\r\n" +
+            "Cc: dave@example.org\r\n" +
+            "Subject: =?utf-8?B?UXVhcnRlcmx5IHJlcG9ydA==?=\r\n" +
+            "Date: Tue, 3 Mar 2026 10:14:00 +0000\r\n" +
+            "X-Priority: 1 (Highest)\r\n" +
+            "MIME-Version: 1.0\r\n" +
+            "Content-Type: multipart/mixed; boundary=\"b1\"\r\n" +
+            "\r\n" +
+            "--b1\r\n" +
+            "Content-Type: text/plain; charset=utf-8\r\n" +
+            "\r\n" +
+            "Figures attached.\r\n" +
+            "--b1\r\n" +
+            "Content-Type: text/csv; name=\"figures.csv\"\r\n" +
+            "Content-Disposition: attachment; filename=\"figures.csv\"\r\n" +
+            "Content-Transfer-Encoding: base64\r\n" +
+            "\r\n" +
+            "cTEsMTAKcTIsMjA=\r\n" +
+            "--b1--\r\n";
+
+        [Fact]
+        public void AnUploadedEmlMailIsReadWithItsHeadersAndAttachments()
+        {
+            using (var site = new WebAccessSite<ImportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
+                string read = site.Site.ReadEmail("report.eml", Encoding.UTF8.GetBytes(Mail));
+                Assert.Equal(
+                    "Subject: Quarterly report\nFrom: Ann Smith <ann@example.org>\nTo: Bob Jones <bob@example.org>,  <carol@example.org>\n" +
+                    "CC: dave@example.org\nSent: 2026-03-03 10:14:00Z\nPriority: 1\nAttachment: figures.csv (text/csv) q1,10\nq2,20\nWithout attachments: 0",
+                    read);
+            }
+        }
+    }
+}
