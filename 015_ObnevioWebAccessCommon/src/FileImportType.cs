@@ -45,5 +45,50 @@ namespace Obnevio.WebAccess.Common
             return "Electronic";
         }
 
+        /// <summary>How the import takes an uploaded file, by the extension of its name (see the other overloads).</summary>
+        public static string GetDocumentType(Util.Token uploadToken, String list)
+        {
+            string path = UploadManager.GetReadOnlyFilePath(uploadToken);
+            return GetDocumentType(UploadManager.GetFileName(uploadToken), () => File.OpenRead(path), list);
+        }
+
+        /// <summary>
+        /// How the import takes a file of that name or extension: "Briefcase" for .lfb, "Image" or
+        /// "Text" for an extension of the conversion list (by the content, when open gives it; else
+        /// by the extension), "Electronic" for any other.
+        /// </summary>
+        public static string GetDocumentType(String nameOrExtension, Func<Stream> open, String list)
+        {
+            string[] impTypes = (list == null) ? new string[] { "tif", "tiff", "bmp", "pcx", "jpg", "jpeg", "txt", "gif", "png" } : list.Split(new char[] { ',' });
+            string extension = Path.GetExtension(nameOrExtension ?? "");
+            if (string.IsNullOrEmpty(extension))
+                return "Electronic";
+            extension = extension.ToLower();
+            if (extension.Equals(".lfb"))
+                return "Briefcase";
+            if (!Array.Exists(impTypes, t => extension.Equals("." + t.Trim().ToLower())))
+                return "Electronic";
+            if (open == null)
+                return Array.IndexOf(new[] { ".tif", ".tiff", ".bmp", ".pcx", ".jpg", ".jpeg", ".gif", ".png" }, extension) >= 0 ? "Image" : "Text";
+            string head = Path.GetTempFileName();
+            try
+            {
+                using (Stream content = open())
+                using (FileStream copy = File.Create(head))
+                {
+                    byte[] buffer = new byte[16];
+                    copy.Write(buffer, 0, content.Read(buffer, 0, buffer.Length));
+                }
+                return new DocumentImporter().IsAnImageFile(head) ? "Image" : "Text";
+            }
+            catch (Exception)
+            {
+                return "Text";
+            }
+            finally
+            {
+                File.Delete(head);
+            }
+        }
     }
 }

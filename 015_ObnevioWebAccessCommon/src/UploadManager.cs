@@ -11,7 +11,7 @@ namespace Obnevio.WebAccess.Common
     /// kept under a token in the web app's temp folder ("Uploads"), with its name, content type
     /// and the session it belongs to, until removed.
     /// </summary>
-    public class UploadManager
+    public partial class UploadManager
     {
         private class UploadedFile
         {
@@ -150,13 +150,6 @@ namespace Obnevio.WebAccess.Common
                 }
                 timer.Dispose();
             }, null, s_removeDelay, Timeout.InfiniteTimeSpan);
-        }
-
-        /// <summary>The path of the uploaded file, for reading only ("" when no file has the token).</summary>
-        public static string GetReadOnlyFilePath(Token token)
-        {
-            UploadedFile file;
-            return token != null && s_files.TryGetValue(token, out file) ? file.Path : "";
         }
     }
 }

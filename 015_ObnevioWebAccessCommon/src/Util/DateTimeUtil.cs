@@ -539,5 +539,15 @@ namespace Obnevio.WebAccess.Common.Util
         {
             return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
+
+        /// <summary>A duration as hours, minutes and seconds ("1:05:03"; days count as hours).</summary>
+        public static string PrettyPrintTimeSpan(TimeSpan span)
+        {
+            if (span < TimeSpan.Zero)
+            {
+                span = TimeSpan.Zero;
+            }
+            return string.Format("{0}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds);
+        }
     }
 }

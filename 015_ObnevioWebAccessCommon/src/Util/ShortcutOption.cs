@@ -16,5 +16,6 @@ namespace Obnevio.WebAccess.Common.Util
         OpenShortcut = ReturnShortcut,
         DoNotOpenShortcut = ReturnShortcut,
         Link = ReturnShortcut,
+        Dereferenced = FollowShortcut,
     }
 }

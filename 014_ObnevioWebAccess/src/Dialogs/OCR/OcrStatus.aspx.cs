@@ -22,7 +22,7 @@ namespace Obnevio.WebAccess.Dialogs.OCR
 
         // When distributed computing is off, the job lookup is skipped and only the error fields
         // are sent.
-        IConfiguration conf = WAConfigHelper.GetConfiguration();
+        WAConfiguration conf = WAConfigHelper.GetConfiguration();
 
         // Show a message that OCR is not enabled
         if (!conf.DistributedComputingClusterSettings.Enabled)
@@ -50,7 +50,7 @@ namespace Obnevio.WebAccess.Dialogs.OCR
             ex = ErrorHandler.Standardize(ex);
 
             // If the server throws an invalid connection error we want to show the login dialog
-            if (ErrorHandler.IsInvalidConnectionError(ex.Message))
+            if (ErrorHandler.IsInvalidConnectionError(ex))
               throw ex;
 
             // If the server throws an exception parsing the job data, show an error message

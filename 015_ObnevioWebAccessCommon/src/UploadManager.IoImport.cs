@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using Obnevio.WebAccess.Common.Util;
+
+namespace Obnevio.WebAccess.Common
+{
+    /// <summary>What the import side reads of uploaded files.</summary>
+    public partial class UploadManager
+    {
+        /// <summary>
+        /// Keeps a file on disk as an uploaded file of the session: a copy of it with copyFile, else
+        /// the file itself, which goes with the upload. A lastModified other than DateTime.MinValue
+        /// is the file's time of last change as the browser gave it.
+        /// </summary>
+        public static Token Put(string filePath, string fileName, string sessionId, bool copyFile, string contentType, DateTime lastModified)
+        {
+            Token token = Token.NewToken();
+            string path = Path.Combine(Folder, token.ToString());
+            if (copyFile)
+            {
+                File.Copy(filePath, path);
+            }
+            else
+            {
+                File.Move(filePath, path);
+            }
+            if (lastModified != DateTime.MinValue)
+            {
+                File.SetLastWriteTimeUtc(path, lastModified.ToUniversalTime());
+            }
+            s_files[token] = new UploadedFile { Path = path, Name = fileName ?? "", ContentType = contentType ?? "", SessionId = sessionId, ConversionList = "" };
+            return token;
+        }
+
+        /// <summary>Keeps the data of a stream as an uploaded file of the session, with the file's time of last change.</summary>
+        public static Token Put(Stream data, string fileName, string sessionId, string contentType, DateTime lastModified)
+        {
+            Token token = Put(data, fileName, sessionId, contentType);
+            if (lastModified != DateTime.MinValue)
+            {
+                File.SetLastWriteTimeUtc(Get(token).Path, lastModified.ToUniversalTime());
+            }
+            return token;
+        }
+
+        /// <summary>How the import takes the uploaded file ("Image", "Text", "Electronic" or "Briefcase"), by the user's conversion list.</summary>
+        public static string GetFileType(Token token, string conversionList)
+        {
+            return FileImportType.GetDocumentType(token, conversionList);
+        }
+
+        /// <summary>The path of the uploaded file, for reading only ("" when no file has the token).</summary>
+        public static string GetReadOnlyFilePath(Token token)
+        {
+            UploadedFile file;
+            return token != null && s_files.TryGetValue(token, out file) ? file.Path : "";
+        }
+    }
+}
