@@ -167,5 +167,43 @@ namespace Obnevio.WebAccess.Common
 			}
 			return null;
 		}
+
+		/// <summary>The jobs' tokens as the web services give them out, by the job's number.</summary>
+		private static readonly Dictionary<Token, int> m_serviceTokens = new Dictionary<Token, int>();
+
+		/// <summary>Starts moving the entries (ids separated by ';') to the volume; the token is for GetMigrateProgress and CancelMigrate.</summary>
+		public Token StartMigrate(WARepository repo, string entries, int volID)
+		{
+			int count = string.IsNullOrEmpty(entries) ? 0 : entries.Split(';').Length;
+			Token token = Token.NewToken();
+			lock (m_serviceTokens)
+			{
+				m_serviceTokens[token] = StartMigrate(repo.Name, entries, count, volID);
+			}
+			return token;
+		}
+
+		/// <summary>The job's progress; null for a token of no job (or of a job that has ended and been read).</summary>
+		public MigrateReturnInfo GetMigrateProgress(Token token, WARepository repo)
+		{
+			int number;
+			lock (m_serviceTokens)
+			{
+				if (token == null || !m_serviceTokens.TryGetValue(token, out number))
+					return null;
+			}
+			return GetMigrateProgress(number);
+		}
+
+		public MigrateReturnInfo CancelMigrate(Token token, WARepository repo)
+		{
+			int number;
+			lock (m_serviceTokens)
+			{
+				if (token == null || !m_serviceTokens.TryGetValue(token, out number))
+					return null;
+			}
+			return CancelMigrate(number);
+		}
 	}
 }

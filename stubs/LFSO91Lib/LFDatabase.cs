@@ -125,9 +125,11 @@ namespace LFSO91Lib
         {
             get { return Session.Repository.Name; }
         }
+        /// <summary>The volume with that id (the store keeps one, DEFAULT); ObjectNotFoundException for any other.</summary>
         public LFVolume GetVolumeByID(int p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetVolumeByID is not kept by the repository store stand-in.");
+            Obnevio.RepositoryAccess.VolumeInfo info = Obnevio.RepositoryAccess.Volume.GetInfo(p0, Session);
+            return new LFVolume { ID = info.Id, Name = info.Name, IsMounted = true };
         }
         /// <summary>The account or group with that SID (Everyone: S-1-1-0).</summary>
         /// <summary>The account (user or group) with this SID, as the store keeps it.</summary>

@@ -52,6 +52,47 @@ namespace Obnevio.Tests.IoImport
             }
         }
 
+        /// <summary>Makes a document with an electronic file under the root folder; returns its id.</summary>
+        public int AddDocument(string name, string mimeType, byte[] content)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+            DocumentInfo doc = new DocumentInfo(repo.Session);
+            doc.Create(Folder.GetRootFolder(repo.Session), name, "DEFAULT", EntryNameOption.AutoRename);
+            using (Stream s = doc.WriteEdoc(mimeType, content.Length))
+            {
+                s.Write(content, 0, content.Length);
+            }
+            return doc.Id;
+        }
+
+        /// <summary>
+        /// Moves the entries to the volume as the migrate dialog's service (MigrateEntries) starts it,
+        /// then polls GetMigrateProgress as the progress dialog does; returns the last state read
+        /// ("state percent: error message").
+        /// </summary>
+        public string Migrate(string entryIds, int volumeId)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+            HttpContext.Current = Context;
+            try
+            {
+                Token token = MigrateServiceManager.Instance.StartMigrate(repo, entryIds, volumeId);
+                MigrateReturnInfo info = null;
+                for (int i = 0; i < 200; i++)
+                {
+                    info = MigrateServiceManager.Instance.GetMigrateProgress(token, repo);
+                    if (info.State == (int)MigrateState.FINISHED || info.State == (int)MigrateState.FAILED)
+                        break;
+                    Thread.Sleep(50);
+                }
+                return (MigrateState)info.State + " " + info.Percent + ": " + info.ErrorMessage + " / again: " + (MigrateServiceManager.Instance.GetMigrateProgress(token, repo) == null ? "gone" : "kept");
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         private sealed class Email2
         {
             public readonly int AttachmentCount;

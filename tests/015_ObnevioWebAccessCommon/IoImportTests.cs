@@ -32,6 +32,19 @@ namespace Obnevio.Tests.IoImport
             "--b1--\r\n";
 
         [Fact]
+        public void MigratingEntriesRunsAsAJobThatReportsTheEntriesItCouldNotMove()
+        {
+            using (var site = new WebAccessSite<ImportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
+                int id = site.Site.AddDocument("Contract", "text/plain", Encoding.UTF8.GetBytes("terms"));
+                Assert.Equal("FINISHED 100:  / again: gone", site.Site.Migrate(id.ToString(), 1));
+                // A missing entry is named in the job's error text; the others are moved.
+                Assert.Equal("FINISHED 100: MIGRATE_ERROR_PROMPT\nUnknown Entry: Entry 99999 not found. / again: gone", site.Site.Migrate(id + ";99999", 1));
+            }
+        }
+
+        [Fact]
         public void AnUploadedEmlMailIsReadWithItsHeadersAndAttachments()
         {
             using (var site = new WebAccessSite<ImportDomain>())
