@@ -22,5 +22,6 @@ namespace Obnevio.WebAccess.Common.Util
         Normal = Default,
         /// <summary>Read afresh with all its information.</summary>
         All = Default,
+        CurrentVersion = Default,
     }
 }

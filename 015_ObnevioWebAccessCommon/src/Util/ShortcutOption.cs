@@ -20,5 +20,6 @@ namespace Obnevio.WebAccess.Common.Util
         OpenLinkToOriginalEntryOrThrowIfMissing = FollowShortcut,
         /// <summary>The entry asked for itself.</summary>
         CurrentEntry = ReturnShortcut,
+        Dereferenced = FollowShortcut,
     }
 }
