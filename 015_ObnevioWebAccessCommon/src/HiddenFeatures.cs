@@ -36,5 +36,6 @@ namespace Obnevio.WebAccess.Common
         public bool HideSignatures { get { return Hides("Signatures"); } }
         public bool HideFolderFilters { get { return Hides("FolderFilters"); } }
         public bool HideLFDS { get { return Hides("LFDS"); } }
+        public bool HideAuditRetention { get { return Hides("AuditRetention"); } }
     }
 }

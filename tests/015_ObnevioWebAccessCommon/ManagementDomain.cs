@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
+using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Management;
 
 namespace Obnevio.Tests.Management
@@ -31,6 +34,75 @@ namespace Obnevio.Tests.Management
             AccountLockoutInfo lockout = new TrusteeLockoutHandler(Repository("Repo")).GetAccountLockoutInfo();
             return "length " + policy.MinimumPasswordLength + ", age " + policy.MaximumPasswordAgeDays + ", name check " + policy.CheckForNameInPassword
                 + ", lockout after " + lockout.AccountLockoutThreshold;
+        }
+
+        /// <summary>
+        /// Adds a repository user and a repository group with the user as member, as the management
+        /// page's dialogs do, and reads back the group's members and the user's groups.
+        /// </summary>
+        public string CreateUserAndGroup(string user, string password, string group)
+        {
+            try
+            {
+                WARepository repo = Repository("Repo");
+                string userSid = MetadataManagementHelper.GetUser(repo).AddAccount(new WebLfUser { Name = user, Password = password, Description = "clerk" });
+                string groupSid = MetadataManagementHelper.GetLFGroup(repo).AddAccount(new WebLFGroup { Name = group, Description = "clerks", Members = new[] { userSid } });
+                GroupMembers members = MetadataManagementHelper.GetGroup(repo).GetGroupMembers(groupSid, "", 0, false);
+                WebTrustee info = MetadataManagementHelper.GetUser(repo).GetGeneralInfo(userSid);
+                return "members " + string.Join(",", members.MemberList.Select(m => m.Name + ":" + m.Type))
+                    + "; " + info.Name + " (" + info.Type + ", " + ((WebLfUser)info).Description + ") in " + string.Join(",", info.AssignedGroups);
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        /// <summary>Signs a browser session in as the login page does: "refused", or the exception (the licence check after a right password).</summary>
+        public string LogIn(string user, string password)
+        {
+            try
+            {
+                ConnectionManager cm = ConnectionManager.GetConnectionManager(Session);
+                return cm.LoginCredentials(cm.GetNewRepositoryByName("Repo"), user, password, null, null) ? "signed in" : "refused";
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name;
+            }
+        }
+
+        /// <summary>Creates a secure tag through the management page's tag handler and lists the tags.</summary>
+        public string CreateTag(string name)
+        {
+            try
+            {
+                ITag tags = MetadataManagementHelper.GetTag(Repository("Repo"));
+                string id = tags.CreateTag(new WebTag { Name = name, Description = "for the board", IsSecure = true });
+                WebTag tag = tags.GetTagById(int.Parse(id));
+                return tag.Name + " secure " + tag.IsSecure + "; all: " + string.Join(",", tags.GetAllTagDefinitions().Select(t => t.id + "=" + t.name));
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        /// <summary>Creates two fields and a template holding them through the management page's handlers, and lists the templates.</summary>
+        public string CreateTemplate(string template, params string[] fields)
+        {
+            try
+            {
+                WARepository repo = Repository("Repo");
+                WebField[] created = fields.Select(f => MetadataManagementHelper.GetField(repo).CreateField(new WebField { Name = f, Type = FieldType.String, Length = 40 })).ToArray();
+                MetadataManagementHelper.GetTemplate(repo).CreateTemplate(new WebTemplate { Name = template, Description = "invoices", Fields = created });
+                return string.Join("; ", MetadataManagementHelper.GetTemplate(repo).GetAllTemplates()
+                    .Select(t => t.Name + ": " + string.Join(",", MetadataManagementHelper.GetField(repo).GetTemplateFields(int.Parse(t.ID)).Select(f => f.Name))));
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
         }
     }
 }

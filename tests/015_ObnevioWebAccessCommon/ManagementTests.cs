@@ -24,5 +24,43 @@ namespace Obnevio.Tests.Management
                 Assert.Equal(WebAccessSite<ManagementDomain>.Password, (string)settings["AdminPassword"]);
             }
         }
+            [Fact]
+        public void ARepositoryUserIsCreatedAndAddedToANewGroup()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+
+                Assert.Equal("members jdoe:ObnevioUser; jdoe (ObnevioUser, clerk) in Clerks", site.Site.CreateUserAndGroup("jdoe", "Pa55-word", "Clerks"));
+
+                // The new account signs in with its password: the licence check comes after it.
+                Assert.Equal("refused", site.Site.LogIn("jdoe", "wrong"));
+                Assert.Equal("LicenseException", site.Site.LogIn("jdoe", "Pa55-word"));
+                Assert.StartsWith("ObjectExistsException", site.Site.CreateUserAndGroup("jdoe", "x", "Other"));
+            }
+        }
+
+        [Fact]
+        public void ATagIsCreated()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+
+                Assert.Equal("Confidential secure True; all: 1=Confidential", site.Site.CreateTag("Confidential"));
+                Assert.StartsWith("ObjectExistsException", site.Site.CreateTag("confidential"));
+            }
+        }
+
+        [Fact]
+        public void ATemplateIsCreatedWithItsFields()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+
+                Assert.Equal("Invoice: Vendor,Amount", site.Site.CreateTemplate("Invoice", "Vendor", "Amount"));
+            }
+        }
     }
 }

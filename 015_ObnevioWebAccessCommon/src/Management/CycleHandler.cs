@@ -116,7 +116,7 @@ namespace Obnevio.WebAccess.Common.Management
             // A type that is neither Monthly nor Weekly adds no items, leaving the cycle empty.
             foreach (WebCycleDefinition definition in webCycle.Definitions)
             {
-                if ((int)webCycle.Type == (int)WebCycleType.Monthly)
+                if ((int)webCycle.Type == (int)WebCycleType.Annual)
                 {
                     cycle.Add((MonthOfYear)definition.Name, definition.Description);
                 }
@@ -145,7 +145,7 @@ namespace Obnevio.WebAccess.Common.Management
             cycleInfo.ClearItems();
             foreach (WebCycleDefinition def in webCycle.Definitions)
             {
-                if ((int)webCycle.Type == (int)WebCycleType.Monthly)
+                if ((int)webCycle.Type == (int)WebCycleType.Annual)
                 {
                     cycleInfo.Add((MonthOfYear)def.Name, def.Description);
                 }
@@ -247,7 +247,7 @@ namespace Obnevio.WebAccess.Common.Management
                             {
                                 for (int defIndex = 0; defIndex != cycle.ItemCount; defIndex++)
                                 {
-                                    PeriodAndDescription item = cycle[defIndex];
+                                    CalendarCycleItem item = cycle[defIndex];
                                     if (defNodes.Keys.Contains((int)item.DayOfWeek))
                                     {
                                         if (defNodes[(int)item.DayOfWeek] != item.Description)
@@ -262,7 +262,7 @@ namespace Obnevio.WebAccess.Common.Management
                             {
                                 for (int defIndex = 0; defIndex != cycle.ItemCount; defIndex++)
                                 {
-                                    PeriodAndDescription item = cycle[defIndex];
+                                    CalendarCycleItem item = cycle[defIndex];
                                     if (defNodes.Keys.Contains((int)item.Month))
                                     {
                                         if (defNodes[(int)item.Month] != item.Description)
@@ -283,7 +283,7 @@ namespace Obnevio.WebAccess.Common.Management
                     // existing cycle differs or is missing, and for UpdateCreate only when none
                     // exists. Update and UpdateCreate otherwise edit the existing cycle; any other
                     // case skips the node.
-                    if ((isIdentical == false) && (conflict == ConflictResolution.NormalCreate || conflict == ConflictResolution.AlwaysCreate)
+                    if ((isIdentical == false) && (conflict == ConflictResolution.NotExistCreate || conflict == ConflictResolution.AlwaysCreate)
                         || (conflict == ConflictResolution.AlwaysCreate)
                         || (conflict == ConflictResolution.UpdateCreate && cycle == null))
                     {

@@ -8,6 +8,9 @@ using System.Linq;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
+    using TemplateInfo = Obnevio.RepositoryAccess.TemplateInfo;
     /// <summary>
     /// Handler class for dynamic fields located in the management service.
     /// </summary>
@@ -84,7 +87,7 @@ namespace Obnevio.WebAccess.Common.Management
                                 rule.BoundColumn = ruleInfo.BoundColumn;
                                 rule.ParentFields = ruleInfo.ParentFields;
                                 rule.SortColumn = ruleInfo.SortColumn;
-                                rule.SortDirection = ruleInfo.SortDirection;
+                                rule.SortDirection = (WebSortDirection)ruleInfo.SortDirection;
                                 rule.Validate = ruleInfo.Validate;
                                 rules.Add(rule);
                             }
@@ -138,7 +141,7 @@ namespace Obnevio.WebAccess.Common.Management
                                 BoundColumn = ruleInfo.BoundColumn,
                                 ParentFieldNames = ruleInfo.ParentFields.Select(rl => Field.GetInfo(rl, m_repo.Session).Name).ToArray(),
                                 SortColumn = ruleInfo.SortColumn,
-                                SortDirection = ruleInfo.SortDirection,
+                                SortDirection = (WebSortDirection)ruleInfo.SortDirection,
                                 Validate = ruleInfo.Validate
                             };
                         }).ToArray();
@@ -257,7 +260,7 @@ namespace Obnevio.WebAccess.Common.Management
                     ruleInfo.BoundColumn = rule.BoundColumn;
                     ruleInfo.ParentFields = rule.ParentFields;
                     ruleInfo.SortColumn = rule.SortColumn;
-                    ruleInfo.SortDirection = rule.SortDirection;
+                    ruleInfo.SortDirection = (SortDirection)rule.SortDirection;
                     ruleInfo.Validate = rule.Validate;
                     ruleInfo.Save();
                     curFields.Add(rule.FieldId);

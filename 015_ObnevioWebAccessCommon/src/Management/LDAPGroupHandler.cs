@@ -8,6 +8,8 @@ using System.DirectoryServices;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     /// <summary>
     /// Lists repository trustees that are directory-service groups, and expands a group's
     /// membership recursively through the directory.

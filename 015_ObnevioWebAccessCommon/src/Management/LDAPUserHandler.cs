@@ -8,6 +8,8 @@ using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Resources;
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     /// <summary>
     /// Lists repository trustees that are directory-service users, with localized last logon and
     /// logoff times.

@@ -5,6 +5,8 @@ using System.Linq;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     /// <summary>
     /// Lists directory-service groups, here drawn from the granted, denied and secured lists
     /// combined.

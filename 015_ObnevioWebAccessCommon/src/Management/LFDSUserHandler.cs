@@ -6,6 +6,8 @@ using Obnevio.RepositoryAccess;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
   /// <summary>
   /// Class for handling LFDS User operations.
   /// </summary>
@@ -97,11 +99,11 @@ namespace Obnevio.WebAccess.Common.Management
 
             // Only user accounts get this far because of the IsLfdsUser check above, so the
             // LfdsAdGroup branch is never taken here.
-            tmpTrustee.Type = lfdsAcc.IsLfdsUser ? WebTrusteeType.LfdsUser : WebTrusteeType.LfdsAdGroup;
+            tmpTrustee.Type = lfdsAcc.IsLfdsUser ? WebTrusteeType.LfdsUser : WebTrusteeType.LfdsGroup;
             tmpTrustee.ReadOnlyAccess = lfdsAcc.ReadOnlyAccess;
             // One extra repository lookup per account, since the named-user status is read through
             // Trustee.GetInfo and not from the enumerated entry.
-            tmpTrustee.NamedUserStatus = RepositoryAccess.Trustee.GetInfo(lfdsAcc.Sid, m_repo.Session).NamedUserStatus;
+            tmpTrustee.NamedUserStatus = (WebNamedUserStatus)RepositoryAccess.Trustee.GetInfo(lfdsAcc.Sid, m_repo.Session).NamedUserStatus;
             tmpTrustee.LastLogin = new WebDateTime
             {
               LocaleFormatedTicks = lfdsAcc.LastLogOn.Equals(DateTime.MinValue) ? Resources.StringTable.GetString("NEVER") : ((ILfLocale)m_repo.SessionAdapter.GetSessionLocale()).Format(lfdsAcc.LastLogOn, LocaleFormat.ShortDateTime),

@@ -11,6 +11,8 @@ using LfPortable.Security.Principal;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     internal class LFGroupHandler : TrusteeHandlerBase
     {
         internal LFGroupHandler(WARepository repConn)

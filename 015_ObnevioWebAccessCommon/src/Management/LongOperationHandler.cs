@@ -5,6 +5,7 @@ using Obnevio.RepositoryAccess;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Repository = Obnevio.RepositoryAccess.Repository;
     internal class LongOperationHandler : ILongOperation
     {
         public WARepository m_repo { get; private set; }
@@ -52,7 +53,7 @@ namespace Obnevio.WebAccess.Common.Management
                         webLO.AccountName = sessions[lo.Session.SessionId].UserName;
                     }
 
-                    webLO.OperationType = lo.Type;
+                    webLO.OperationType = (WebOperationType)lo.Type;
 
                     webLO.StartedTime = new WebDateTime
                     {

@@ -14,6 +14,8 @@ using LfPortable.Security.Principal;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     /// <summary>
     /// Stateless factory for the administration handlers. Every getter builds a new handler bound
     /// to the given repository, so callers never share handler state.
@@ -283,7 +285,7 @@ namespace Obnevio.WebAccess.Common.Management
             if (WebAccess.Common.Util.OperationMode.Mode == WebAccess.Common.Util.Mode.Cloud)
             {
                 mInfo.ImportServicesOption = iRo.LoadImportServiceConfiguration();
-                if (loginInfo.HasDocuSign)
+                if (loginInfo.DocuSign)
                 {
                     mInfo.DocuSignOption = iRo.LoadDocuSignConfigure();
                 }

@@ -11,6 +11,10 @@ using Web.Util.Cloud;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
+    using TemplateInfo = Obnevio.RepositoryAccess.TemplateInfo;
+    using Repository = Obnevio.RepositoryAccess.Repository;
     /// <summary>
     /// class that implement IRepositoryOption
     /// </summary>

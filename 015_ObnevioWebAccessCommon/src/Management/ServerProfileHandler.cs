@@ -6,6 +6,8 @@ using System.Text;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     public class ServerProfileHandler : IServerProfile
     {
         private WARepository m_repo;
@@ -24,7 +26,7 @@ namespace Obnevio.WebAccess.Common.Management
                 Name = info.Name,
                 ServerName = info.ServerName,
                 DistinguishedNameBase = info.DistinguishedNameBase,
-                SchemaType = info.SchemaType,
+                SchemaType = (WebLdapSchemaType)info.SchemaType,
                 LfsUsername = info.LdapUserName,
                 UniqueAttribute = info.UniqueAttribute
             };
@@ -52,7 +54,7 @@ namespace Obnevio.WebAccess.Common.Management
                             DistinguishedNameBase = info.DistinguishedNameBase,
                             IsUsingTls = info.IsUsingTls,
                             ServerName = info.ServerName,
-                            SchemaType = info.SchemaType,
+                            SchemaType = (WebLdapSchemaType)info.SchemaType,
                             UniqueAttribute = info.UniqueAttribute
                         });
                     }
@@ -111,7 +113,7 @@ namespace Obnevio.WebAccess.Common.Management
                 DistinguishedNameBase = info.DistinguishedNameBase,
                 IsUsingTls = info.IsUsingTls,
                 ServerName = info.ServerName,
-                SchemaType = info.SchemaType,
+                SchemaType = (WebLdapSchemaType)info.SchemaType,
                 LfsUsername = info.LdapUserName,
                 UniqueAttribute = info.UniqueAttribute,
                 HasPrivilege_Trustee = m_repo.SessionAdapter.HasAllPrivileges(Privileges.User)
@@ -126,7 +128,7 @@ namespace Obnevio.WebAccess.Common.Management
             repoInfo.Name = info.Name;
             repoInfo.DistinguishedNameBase = info.DistinguishedNameBase;
             repoInfo.ServerName = info.ServerName;
-            repoInfo.SchemaType = info.SchemaType;
+            repoInfo.SchemaType = (LdapSchemaType)info.SchemaType;
             repoInfo.IsUsingTls = info.IsUsingTls;
             repoInfo.LdapUserName = info.LfsUsername;
             repoInfo.UniqueAttribute = info.UniqueAttribute;
@@ -143,7 +145,7 @@ namespace Obnevio.WebAccess.Common.Management
             LdapServerProfileInfo sInfo = new LdapServerProfileInfo()
             {
                 DistinguishedNameBase = info.DistinguishedNameBase,
-                SchemaType = info.SchemaType,
+                SchemaType = (LdapSchemaType)info.SchemaType,
                 AuthenticationType = LdapAuthenticationType.EffectiveUser,
                 ServerName = info.ServerName,
                 IsUsingTls = info.IsUsingTls,

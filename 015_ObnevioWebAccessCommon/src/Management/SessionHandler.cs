@@ -5,6 +5,7 @@ using System.Linq;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Repository = Obnevio.RepositoryAccess.Repository;
     internal class SessionHandler : ISession
     {
         private WARepository m_repo;
@@ -67,7 +68,7 @@ namespace Obnevio.WebAccess.Common.Management
                         }
                         else if (tasks.Length == 1)
                         {
-                            wc.LongOperation = tasks[0].Type;
+                            wc.LongOperation = (WebOperationType)tasks[0].Type;
                         }
                         else
                         {

@@ -11,6 +11,8 @@ using Audit = Obnevio.RepositoryAccess.Audit;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     /// <summary>
     /// Walks account, linked-account and inherited-group links from one trustee and merges tags,
     /// audit reasons, feature rights and privileges onto shared result lists, recording each
@@ -90,14 +92,14 @@ namespace Obnevio.WebAccess.Common.Management
                     if (!firstHit)
                     {
                         var info = new EffectiveInfo { ID = tag.TagId, Name = tag.TagName };
-                        info.Trustees.Add(new WebTypeTrustee { Name = accInfo.Name, Type = accInfo.TrusteeType });
+                        info.Trustees.Add(new WebTypeTrustee { Name = accInfo.Name, Type = (WebTrusteeType)accInfo.TrusteeType });
                         tagList.Add(info);
                     }
                 }
 
                 // Travels through all the group ancestors of that user
                 AccountInfo info1 = accInfo;
-                List<string> groups = info1.Groups;
+                List<string> groups = info1.Groups.ToList();
                 foreach (string id in groups)
                 {
                     // Group IDs are resolved to SIDs here so they can be compared against
@@ -275,7 +277,7 @@ namespace Obnevio.WebAccess.Common.Management
                 InspectReasons(trusteeInfo, accInfo, type, auditingReasons);
 
                 AccountInfo info = Account.GetInfo(sid, m_repo.Session);
-                List<string> groups = info.Groups;
+                List<string> groups = info.Groups.ToList();
                 foreach (string id in groups)
                 {
                     LFSecurityIdentifier groupSid = m_repo.GetAccountReference(id).ToSecurityIdentifier().ToLFSid();
@@ -319,7 +321,7 @@ namespace Obnevio.WebAccess.Common.Management
 
                 // Linked accounts and inherited groups are collected into one list so a single
                 // loop below can filter and walk them all.
-                List<IAccountReference> references = linkedAccounts.ToList();
+                List<IAccountReference> references = linkedAccounts.ToList<IAccountReference>();
 
                 // HashSet.Add returns false if the SID is already present. That makes this one
                 // call both the check and the mark, so each SID has its inherited groups
@@ -539,7 +541,7 @@ namespace Obnevio.WebAccess.Common.Management
                         if (hasFeature)
                         {
                             // Any trustee type other than User is shown as Group.
-                            feList[index].Trustees.Add(new WebTypeTrustee { Name = accInfo.Name, Sid = accInfo.Sid.ToString(), Type = accInfo.TrusteeType.Equals(TrusteeType.User) ? WebTrusteeType.User : WebTrusteeType.Group });
+                            feList[index].Trustees.Add(new WebTypeTrustee { Name = accInfo.Name, Sid = accInfo.Sid.ToString(), Type = accInfo.TrusteeType.Equals(TrusteeType.User) ? WebTrusteeType.ObnevioUser : WebTrusteeType.ObnevioGroup });
                         }
                     }
                 }
@@ -550,14 +552,14 @@ namespace Obnevio.WebAccess.Common.Management
                     {
                         if (((int)accInfo.Privileges & (int)visiblePrivileges[index]) != 0)
                         {
-                            prList[index].Trustees.Add(new WebTypeTrustee { Name = accInfo.Name, Sid = accInfo.Sid.ToString(), Type = accInfo.TrusteeType.Equals(TrusteeType.User) ? WebTrusteeType.User : WebTrusteeType.Group });
+                            prList[index].Trustees.Add(new WebTypeTrustee { Name = accInfo.Name, Sid = accInfo.Sid.ToString(), Type = accInfo.TrusteeType.Equals(TrusteeType.User) ? WebTrusteeType.ObnevioUser : WebTrusteeType.ObnevioGroup });
                         }
                     }
                 }
 
                 // Travels through all the group ancestors of that user
                 AccountInfo info = accInfo;
-                List<string> groups = info.Groups;
+                List<string> groups = info.Groups.ToList();
                 foreach (string id in groups)
                 {
                     LFSecurityIdentifier groupSid = m_repo.GetAccountReference(id).ToSecurityIdentifier().ToLFSid();

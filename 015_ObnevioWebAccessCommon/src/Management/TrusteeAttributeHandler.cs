@@ -11,6 +11,8 @@ using System.Xml;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     public class TrusteeAttributeHandler
     {
         private WARepository m_repo;

@@ -19,6 +19,8 @@ using LfPortable.Security.Principal;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     class TrusteeAuditHandler
     {
         private WARepository m_repo;
@@ -79,8 +81,8 @@ namespace Obnevio.WebAccess.Common.Management
             // If not inheriting
             if (auditInfo.AuditMaskAssigned)
             {
-                auditInfo.SuccessAuditMask = info.SuccessAuditMask;
-                auditInfo.FailureAuditMask = info.FailureAuditMask;
+                auditInfo.SuccessAuditMask = (WebAuditClasses)info.SuccessAuditMask;
+                auditInfo.FailureAuditMask = (WebAuditClasses)info.FailureAuditMask;
             }
             else
             {
@@ -91,8 +93,8 @@ namespace Obnevio.WebAccess.Common.Management
                 {
                     //specify the field mask to indicate which fields are to be retrieved
                     info.Refresh(TrusteeInfo.TrusteeFields.SuccessAuditMask | TrusteeInfo.TrusteeFields.FailureAuditMask, false);
-                    auditInfo.SuccessAuditMask = info.SuccessAuditMask;
-                    auditInfo.FailureAuditMask = info.FailureAuditMask;
+                    auditInfo.SuccessAuditMask = (WebAuditClasses)info.SuccessAuditMask;
+                    auditInfo.FailureAuditMask = (WebAuditClasses)info.FailureAuditMask;
                 }
                 catch (ObnevioRepositoryException ex)
                 {
@@ -308,11 +310,11 @@ namespace Obnevio.WebAccess.Common.Management
                     info.FailureAuditMask &= ~WebAuditClasses.RecordsManagement;
                 }
 
-                trustee.SuccessAuditMask = info.SuccessAuditMask;
+                trustee.SuccessAuditMask = (AuditClasses)info.SuccessAuditMask;
 
                 if (m_repo.Server.Features.Contains(FEATURE.FEATURE_ADVANCEDAUDITTRAIL) || m_repo.Server.Features.Contains(FEATURE.FEATURE_AUDITTRAIL))
                 {
-                    trustee.FailureAuditMask = info.FailureAuditMask;
+                    trustee.FailureAuditMask = (AuditClasses)info.FailureAuditMask;
                 }
             }
             

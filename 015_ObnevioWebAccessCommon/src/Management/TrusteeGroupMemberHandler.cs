@@ -6,6 +6,8 @@ using System.Linq;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     public class TrusteeGroupMemberHandler
     {
         /// <summary>

@@ -1,5 +1,7 @@
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     using System;
     using System.Collections.Generic;
     using System.Data;
@@ -283,7 +285,7 @@ namespace Obnevio.WebAccess.Common.Management
         {
             SecurityIdentifier sid = new SecurityIdentifier(id);
 
-            if (info == WebAuthenticationType.Allow)
+            if (info == WebAuthenticationType.Trust)
             {
                 Repository.GrantLogOnAccess(sid, m_repo.Session);
             }
@@ -409,7 +411,7 @@ namespace Obnevio.WebAccess.Common.Management
                     return WebNamedUserStatus.None;
                 }
 
-                return namedUser.Status;
+                return (WebNamedUserStatus)namedUser.Status;
             }
 
             return WebNamedUserStatus.None;

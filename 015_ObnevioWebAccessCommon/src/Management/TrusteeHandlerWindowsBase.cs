@@ -10,6 +10,8 @@ using System.Xml;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     public class TrusteeHandlerWindowsBase : TrusteeHandlerBase
     {
         /// <summary>
@@ -42,7 +44,7 @@ namespace Obnevio.WebAccess.Common.Management
             trusteeInfo.ReadOnlyAccess = info.ReadOnlyAccess;
 
             // Any authentication type other than Trusted or Deny leaves logon rights untouched.
-            if (info.AuthenticationType == WebAuthenticationType.Trusted)
+            if (info.AuthenticationType == WebAuthenticationType.Trust)
                 Obnevio.RepositoryAccess.Repository.GrantLogOnAccess(trusteeInfo.Sid, m_repo.Session); ;
 
             if (info.AuthenticationType == WebAuthenticationType.Deny)
@@ -134,7 +136,7 @@ namespace Obnevio.WebAccess.Common.Management
             trusteeInfo = Obnevio.RepositoryAccess.Trustee.GetInfo(windowsAccInfo.Name, m_repo.Session);
             trusteeInfo.ReadOnlyAccess = windowsAccInfo.ReadOnlyAccess;
 
-            if (info.AuthenticationType == WebAuthenticationType.Trusted)
+            if (info.AuthenticationType == WebAuthenticationType.Trust)
                 Obnevio.RepositoryAccess.Repository.GrantLogOnAccess(trusteeInfo.Sid, m_repo.Session);
 
             if (info.AuthenticationType == WebAuthenticationType.Deny)

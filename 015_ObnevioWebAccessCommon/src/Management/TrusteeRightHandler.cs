@@ -10,6 +10,8 @@ using Obnevio.WebAccess.Common.Security;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     /// <summary>
     /// The feature rights and privileges handler control.
     /// </summary>

@@ -8,6 +8,8 @@ using System.Security.Principal;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
    /// <summary>
     /// The trustee tag handler control.
     /// </summary>

@@ -10,6 +10,8 @@ using System.Security.Principal;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
     /// <summary>
     /// This is a trustee watermark handler control.
     /// </summary>

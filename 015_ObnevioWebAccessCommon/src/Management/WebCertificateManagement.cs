@@ -10,7 +10,7 @@ namespace Obnevio.WebAccess.Common.Management
     {
         public string Thumbprint;
         public string Subject;
-        public int KeySize;
+        public int? KeySize;
         public string IssuedBy;
         public WebDateTime ValidFrom;
         public WebDateTime ValidTo;

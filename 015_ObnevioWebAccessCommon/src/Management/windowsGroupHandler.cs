@@ -10,6 +10,8 @@ using System.Text;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
   /// <summary>
   /// Lists, reads and saves the Windows group accounts known to the repository, and expands a
   /// group's directory membership recursively.
@@ -74,7 +76,7 @@ namespace Obnevio.WebAccess.Common.Management
         if (!(trusteeInfo.Sid.Value == "S-1-1-0"))
         {
           // Allow takes precedence over Deny; an account in neither list gets None.
-          WebAuthenticationType authType = !securityIdentifierList1.Contains(trusteeInfo.Sid) ? (!securityIdentifierList2.Contains(trusteeInfo.Sid) ? WebAuthenticationType.None : WebAuthenticationType.Deny) : WebAuthenticationType.Allow;
+          WebAuthenticationType authType = !securityIdentifierList1.Contains(trusteeInfo.Sid) ? (!securityIdentifierList2.Contains(trusteeInfo.Sid) ? WebAuthenticationType.Inherit : WebAuthenticationType.Deny) : WebAuthenticationType.Trust;
           string trusteeID;
           ActiveDirectoryListEntry directoryListEntry;
           // The directory cache is tried first. Only on a cache miss is the account resolved

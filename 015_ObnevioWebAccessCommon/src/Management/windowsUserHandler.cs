@@ -10,6 +10,8 @@ using System.Text.RegularExpressions;
 
 namespace Obnevio.WebAccess.Common.Management
 {
+    using Trustee = Obnevio.RepositoryAccess.Trustee;
+    using TrusteeType = Obnevio.RepositoryAccess.TrusteeType;
   /// <summary>
   /// Lists, reads and saves the Windows user accounts known to the repository, including login
   /// times and named-user licences.
@@ -69,7 +71,7 @@ namespace Obnevio.WebAccess.Common.Management
         {
           if (!(trusteeInfo.Sid.Value == "S-1-1-0"))
           {
-            WebAuthenticationType authType = !securityIdentifierList1.Contains(trusteeInfo.Sid) ? (!securityIdentifierList2.Contains(trusteeInfo.Sid) ? WebAuthenticationType.None : WebAuthenticationType.Deny) : WebAuthenticationType.Allow;
+            WebAuthenticationType authType = !securityIdentifierList1.Contains(trusteeInfo.Sid) ? (!securityIdentifierList2.Contains(trusteeInfo.Sid) ? WebAuthenticationType.Inherit : WebAuthenticationType.Deny) : WebAuthenticationType.Trust;
             ActiveDirectoryListEntry directoryListEntry = ActiveDirectoryAccountCache.LookupAccount(trusteeInfo.Sid);
             string trusteeID;
             if (directoryListEntry != null)
@@ -159,7 +161,7 @@ namespace Obnevio.WebAccess.Common.Management
       info1.AssignedTags = tags.Select<AssignedTag, string>((Func<AssignedTag, string>) (tag => tag.TagName)).ToArray<string>();
       info1.Name = RAExtension.GetRealName(trusteeId, m_repo);
       info1.ID = id;
-      info1.NamedUserStatus = trusteeInfo.NamedUserStatus;
+      info1.NamedUserStatus = (WebNamedUserStatus)trusteeInfo.NamedUserStatus;
       // A directory-service user whose licence is ReadOnly or Restricted is reported as read-only,
       // whatever its stored flag says.
       if (info1.Type == WebTrusteeType.LfdsUser && (info1.NamedUserStatus == WebNamedUserStatus.ReadOnly || info1.NamedUserStatus == WebNamedUserStatus.Restricted))

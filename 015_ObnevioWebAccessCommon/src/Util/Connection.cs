@@ -187,6 +187,9 @@ namespace Obnevio.WebAccess.Common.Util
                 this.ServerVersionInt = string.Format("{0}.{1}", ServerVersionMajorVersion, ServerVersionMinorVersion);
             }
         }
+
+        /// <summary>Whether the signed-in account has the associated apps (LaserApp) feature; only the cloud grants it.</summary>
+        public bool HasLaserApp;
     }
 
 

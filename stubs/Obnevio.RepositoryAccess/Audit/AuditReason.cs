@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess.Audit
 {
-    public class AuditReason
+    public partial class AuditReason
     {
         private readonly Session m_session;
 

@@ -11,6 +11,7 @@ namespace Obnevio.RepositoryAccess
         public Server(Session session)
         {
             m_store = session.Store;
+            m_session = session;
         }
 
         internal Server(RepositoryStore store)

@@ -13,7 +13,7 @@ namespace Obnevio.RepositoryAccess.Data
     public partial class LfCommand : IDisposable
     {
         static readonly Regex s_select = new Regex(@"^\s*SELECT\s+(?<cols>.+?)\s+FROM\s+LF\.(?<table>\w+)(\s+WHERE\s+(?<wcol>\w+)\s+IS\s+(?<not>NOT\s+)?NULL)?\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-        readonly string m_text;
+        string m_text;
         readonly LfConnection m_connection;
 
         public LfCommand(string commandText, LfConnection connection)

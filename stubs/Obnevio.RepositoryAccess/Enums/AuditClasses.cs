@@ -33,5 +33,9 @@ namespace Obnevio.RepositoryAccess
         Security = 65536,
         OTHER = 131072,
         EXPORTED_LF_BRIEFCASE = ExportEntry,
+        // the names of the management pages
+        Auditing = AuditConfiguration,
+        PrivilegedOperation = Privileged,
+        View = ViewContentItem,
     }
 }

@@ -41,5 +41,10 @@ namespace Obnevio.RepositoryAccess
         LF_FEATURE_DOCSIGNER = Watermark,
         EnterpriseWeb = 4096,
         LFUseWebAnnotate = 8192,
+        // the names of the management pages
+        EditText = Edit,
+        Extended = EditProperties,
+        EnterpriseFileSystemAccess = 16384,
+        DirectAccessClient = 32768,
     }
 }

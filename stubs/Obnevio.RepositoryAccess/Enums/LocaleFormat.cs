@@ -16,5 +16,8 @@ namespace Obnevio.RepositoryAccess
         ShortDateTime = 7,
         LongDateTime = 8,
         FullDateTime = LongDateTime,
+        // the names of the management pages
+        LocalTime = ShortDateTime,
+        YearMonthDayHourMinuteSecond = LongDateTime,
     }
 }

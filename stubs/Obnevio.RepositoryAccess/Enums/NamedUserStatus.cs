@@ -1,14 +1,14 @@
-// Stand-in for the repository client SDK: what a named user licence allows.
+// Stand-in for the repository client SDK: what a named user licence allows (values as the web app's WebNamedUserStatus, which it casts to).
 namespace Obnevio.RepositoryAccess
 {
     public enum NamedUserStatus
     {
         None = 0,
-        Full = 1,
+        Read = 1,
+        ReadOnlyAccess = Read,
+        Full = 2,
         FullAccess = Full,
         ReadWrite = Full,
-        Read = 2,
-        ReadOnlyAccess = Read,
         Restricted = 3,
     }
 }

@@ -18,6 +18,6 @@ namespace Obnevio.RepositoryAccess
         public string SourceLabel { get; set; }
         public string TargetLabel { get; set; }
         public string Description { get; set; }
-        public ISession Session { get; private set; }
+        public ISession Session { get; set; }
     }
 }

@@ -17,7 +17,7 @@ namespace Obnevio.RepositoryAccess
                 TemplateRecord r = data.Templates.FirstOrDefault(t => string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
                 if (r == null)
                     throw new ObjectNotFoundException("Template " + name + " not found.");
-                return new TemplateInfo(r, data);
+                return new TemplateInfo(r, data) { Session = s };
             });
         }
 
@@ -30,14 +30,14 @@ namespace Obnevio.RepositoryAccess
                 TemplateRecord r = data.Templates.FirstOrDefault(t => t.Id == id);
                 if (r == null)
                     throw new ObjectNotFoundException("Template " + id + " not found.");
-                return new TemplateInfo(r, data);
+                return new TemplateInfo(r, data) { Session = s };
             });
         }
 
-        public static IEnumerable<TemplateInfo> EnumAll(ISession session)
+        public static TemplateInfoReader EnumAll(ISession session)
         {
             Session s = Entries.Of(session);
-            return s.Store.Read(data => { s.GetAccount(data); return data.Templates.Select(t => new TemplateInfo(t, data)).ToList(); });
+            return new TemplateInfoReader(s.Store.Read(data => { s.GetAccount(data); return data.Templates.Select(t => new TemplateInfo(t, data) { Session = s }).ToList(); }));
         }
 
         /// <summary>Adds a template with the given (existing) fields; needs the TemplateFieldAdmin privilege.</summary>

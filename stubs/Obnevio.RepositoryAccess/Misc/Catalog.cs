@@ -6,11 +6,11 @@ namespace Obnevio.RepositoryAccess
         public Catalog(ISession session)
         {
             Store.Entries.Of(session);
-            Id = 1;
+            Id = "1";
             Server = "http://127.0.0.1/";
         }
 
-        public int Id { get; private set; }
+        public string Id { get; private set; }
         public string Server { get; private set; }
         public int Port { get; private set; }
         public bool IsUsingSSL { get { return false; } }

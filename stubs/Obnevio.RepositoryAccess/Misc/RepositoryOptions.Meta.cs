@@ -3,6 +3,6 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class RepositoryOptions
     {
-        public bool UseRecycleBin { get { return !string.Equals(Text("UseRecycleBin", "true"), "false", System.StringComparison.OrdinalIgnoreCase); } }
+        public bool UseRecycleBin { get { string v; return !string.Equals(m_changes.TryGetValue("UseRecycleBin", out v) ? v : Text("UseRecycleBin", "true"), "false", System.StringComparison.OrdinalIgnoreCase); } set { m_changes["UseRecycleBin"] = value ? "true" : "false"; } }
     }
 }

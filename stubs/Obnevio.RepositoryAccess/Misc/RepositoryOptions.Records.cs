@@ -17,6 +17,7 @@ namespace Obnevio.RepositoryAccess
                 string value = this["TransferOrAccessionToNARA"];
                 return value == "T" || string.Equals(value, "true", System.StringComparison.OrdinalIgnoreCase);
             }
+            set { m_changes["TransferOrAccessionToNARA"] = value ? "T" : "F"; }
         }
     }
 }

@@ -30,7 +30,8 @@ namespace Obnevio.RepositoryAccess
 
         internal static AccountInfo Info(StoreData data, AccountRecord a, Session s)
         {
-            AccountInfo info = a.IsUser ? new AccountInfo(a) : new GroupInfo(a, s);
+            AccountInfo info = a.IsUser ? new UserInfo(a) : new GroupInfo(a, s);
+            info.Load(data, a, s);
             info.Groups = data.Accounts.Where(g => !g.IsUser && g.Members.Contains(a.Sid)).Select(g => g.Name).ToArray();
             return info;
         }

@@ -15,7 +15,7 @@ namespace Obnevio.RepositoryAccess
                 AccountRecord a = data.Accounts.FirstOrDefault(x => x.Sid == sid.Value);
                 if (a == null)
                     throw new ObjectNotFoundException("Account " + sid + " not found.");
-                return a.IsUser ? new AccountInfo(a) : new GroupInfo(a, s);
+                return Info(data, a, s);
             });
         }
     }

@@ -13,7 +13,7 @@ namespace Obnevio.RepositoryAccess
             TrusteeType = r.IsUser ? TrusteeType.LocalUser : TrusteeType.LocalGroup;
         }
 
-        public string Name { get; private set; }
+        public string Name { get; set; }
         public SecurityIdentifier Sid { get; private set; }
         public TrusteeType TrusteeType { get; private set; }
     }

@@ -9,7 +9,7 @@ namespace Obnevio.RepositoryAccess
         public static LdapServerProfileInfoReader EnumLdapServerProfiles(ISession session)
         {
             Session s = Entries.Of(session);
-            return new LdapServerProfileInfoReader(s.Store.Read(data => data.LdapServerProfiles.Select(r => new LdapServerProfileInfo(r)).ToList()));
+            return new LdapServerProfileInfoReader(s.Store.Read(data => data.LdapServerProfiles.Select(r => new LdapServerProfileInfo(r).Load(data, r, s)).ToList()));
         }
     }
 }

@@ -12,6 +12,6 @@ namespace Obnevio.RepositoryAccess
         }
 
         public int Id { get; private set; }
-        public string Name { get; private set; }
+        public string Name { get; set; }
     }
 }

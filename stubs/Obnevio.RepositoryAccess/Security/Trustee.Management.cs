@@ -14,8 +14,8 @@ namespace Obnevio.RepositoryAccess
             Session s = Entries.Of(session);
             AccountRecord a = s.Store.Read(data => data.Accounts.FirstOrDefault(x => x.Sid == sid.Value));
             return a != null
-                ? new TrusteeInfo(a.Name, sid, a.IsUser ? TrusteeType.LocalUser : TrusteeType.LocalGroup, a.IsUser)
-                : new TrusteeInfo(sid.Value, sid, TrusteeType.WindowsAccount, true);
+                ? new TrusteeInfo(a.Name, sid, a.IsUser ? TrusteeType.LocalUser : TrusteeType.LocalGroup, a.IsUser).Load(s)
+                : new TrusteeInfo(sid.Value, sid, TrusteeType.WindowsAccount, true).Load(s);
         }
 
         public static TrusteeInfo GetInfo(LFSecurityIdentifier sid, ISession session)

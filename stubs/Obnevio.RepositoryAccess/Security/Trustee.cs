@@ -21,12 +21,12 @@ namespace Obnevio.RepositoryAccess
         }
 
         /// <summary>The Windows accounts known to the repository; the store keeps none of its own.</summary>
-        public static IEnumerable<TrusteeInfo> EnumAllWindowsAccounts(ISession session, int start, int count)
+        public static WindowsAccountReader EnumAllWindowsAccounts(ISession session, int start, int count)
         {
             Session s = Entries.Of(session);
-            return s.Store.Read(data => data.Accounts.Where(a => a.Sid.StartsWith("S-1-5-"))
+            return new WindowsAccountReader(s.Store.Read(data => data.Accounts.Where(a => a.Sid.StartsWith("S-1-5-"))
                 .Select(a => new TrusteeInfo(a.Name, new SecurityIdentifier(a.Sid), TrusteeType.WindowsAccount, a.IsUser))
-                .Skip(start).Take(count < 0 ? int.MaxValue : count).ToList());
+                .Skip(start).Take(count < 0 ? int.MaxValue : count).ToList()).Select(t => t.Load(s)).ToList());
         }
 
         public static EffectiveAccessTokenInfo GetEffectiveAccessTokenInfo(SecurityIdentifier sid, ISession session)

@@ -3,7 +3,7 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class TrusteeInfo
     {
-        public Privileges Privileges { get; internal set; }
+        public Privileges Privileges { get; set; }
 
         public bool HasAnyPrivileges(Privileges privileges)
         {

@@ -3,7 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class LfX509Certificate
+    public partial class LfX509Certificate
     {
         internal LfX509Certificate(X509Certificate2 certificate)
         {

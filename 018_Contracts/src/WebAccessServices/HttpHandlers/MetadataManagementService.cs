@@ -2358,11 +2358,11 @@ namespace WebAccessServices.HttpHandlers
         WARepository wa = ConnectionManager.GetRepositoryHelper(this.context.Session, repoName);
         ITrustee accountHandler = null;
         // Only User and Group types get a handler.
-        if (type == WebTrusteeType.User)
+        if (type == WebTrusteeType.ObnevioUser)
         {
           accountHandler = MetadataManagementHelper.GetLFUser(wa);
         }
-        else if (type == WebTrusteeType.Group)
+        else if (type == WebTrusteeType.ObnevioGroup)
         {
           accountHandler = MetadataManagementHelper.GetLFGroup(wa);
         }
