@@ -35,5 +35,9 @@ namespace Obnevio.RepositoryAccess
         EXPORTED_LF_BRIEFCASE = ExportEntry,
         /// <summary>Special events of the third category (documents handed to outside services).</summary>
         Cat3AuditSpecial = 262144,
+        // the names of the management pages
+        Auditing = AuditConfiguration,
+        PrivilegedOperation = Privileged,
+        View = ViewContentItem,
     }
 }

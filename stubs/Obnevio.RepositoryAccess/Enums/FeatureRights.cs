@@ -43,5 +43,10 @@ namespace Obnevio.RepositoryAccess
         LFUseWebAnnotate = 8192,
         // the right to put optional watermarks on exports (the value the web app's PDF export names)
         CanApplyWatermarks = 0x20000000,
+        // the names of the management pages
+        EditText = Edit,
+        Extended = EditProperties,
+        EnterpriseFileSystemAccess = 16384,
+        DirectAccessClient = 32768,
     }
 }
