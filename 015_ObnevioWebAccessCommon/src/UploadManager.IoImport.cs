@@ -48,12 +48,5 @@ namespace Obnevio.WebAccess.Common
         {
             return FileImportType.GetDocumentType(token, conversionList);
         }
-
-        /// <summary>The path of the uploaded file, for reading only ("" when no file has the token).</summary>
-        public static string GetReadOnlyFilePath(Token token)
-        {
-            UploadedFile file;
-            return token != null && s_files.TryGetValue(token, out file) ? file.Path : "";
-        }
     }
 }

@@ -23,30 +23,6 @@ namespace Obnevio.WebAccess.Common
             return repo.SettingsCache.GetUserSettings(repo, true).ApplyOptionalWatermark;
         }
 
-        /// <summary>The user's (and Everyone's) optional watermarks by number; a setting that does not read as one is left out.</summary>
-        public static List<WatermarkDefinition> GetOptionalWatermarks(WARepository repo)
-        {
-            WAUserSettings settings = repo.SettingsCache.GetUserSettings(repo, true);
-            var definitions = new List<WatermarkDefinition>();
-            foreach (string key in settings.GetKeysByPrefix("Settings", true))
-            {
-                Match match = s_settingName.Match(key);
-                int id;
-                if (match.Success && int.TryParse(match.Groups[1].Value, out id))
-                {
-                    try
-                    {
-                        definitions.Add(new WatermarkDefinition(id, settings[key]));
-                    }
-                    catch (FormatException ex)
-                    {
-                        Logger.LogInformationalException(ex);
-                    }
-                }
-            }
-            return definitions.OrderBy(d => d.Id).ToList();
-        }
-
         /// <summary>
         /// The number of the optional watermark the user chose for exports
         /// ("[Settings]OptionalWatermarkExport"), -1 for none; with mustExist also -1 when no

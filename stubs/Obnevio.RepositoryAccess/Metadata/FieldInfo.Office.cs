@@ -5,12 +5,6 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class FieldInfo
     {
-        /// <summary>The store keeps no field rights: a user may read and write every field.</summary>
-        public FieldRights GetEffectiveRights()
-        {
-            return FieldRights.All;
-        }
-
         /// <summary>The store keeps no value constraints.</summary>
         public string Constraint { get { return ""; } }
         public string ConstraintError { get { return ""; } }

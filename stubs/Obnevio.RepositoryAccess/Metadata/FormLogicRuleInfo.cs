@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class FormLogicRuleInfo
+    public partial class FormLogicRuleInfo : IFormLogicRuleInfo
     {
         private bool m_deleted;
 
@@ -74,15 +74,7 @@ namespace Obnevio.RepositoryAccess
                 });
             });
         }
-    }
-}
-// Stand-in for the repository client SDK: a form logic rule as read from a template.
-namespace Obnevio.RepositoryAccess
-{
-    public partial class FormLogicRuleInfo : IFormLogicRuleInfo
-    {
-        public int FieldId { get; set; }
-        public int[] ParentFields { get; set; } = new int[0];
+
         public bool IsValueRequired { get; set; }
 
         /// <summary>The fields the rule relates to that way; a rule relates to its parent fields only.</summary>
@@ -91,10 +83,10 @@ namespace Obnevio.RepositoryAccess
             return relationship == FormLogicRuleRelationship.Parent ? ParentFields : new int[0];
         }
 
-        /// <summary>The values the rule offers for the field values; the store keeps no rules, so none are read.</summary>
+        /// <summary>The values the rule offers for the field values: the stand-in reads no external table rows.</summary>
         public Data.LfDataReader GetDataReader(FieldValueCollection fieldValues)
         {
-            throw new System.NotSupportedException("Form logic rules are not kept by the repository store stand-in.");
+            throw new System.NotSupportedException("Form logic rule values are not read by the repository store stand-in.");
         }
     }
 }
