@@ -38,26 +38,13 @@ namespace Obnevio.RepositoryAccess
 
         public bool IsElectronicDocument { get { return Record.Edoc != null; } }
 
-        public string Extension
-        {
-            get { return Record.Edoc != null ? Record.Edoc.Extension : m_pendingExtension ?? ""; }
-            set { m_pendingExtension = (value ?? "").TrimStart('.'); SetExtension(value); }
-        }
+        /// <summary>Set before WriteEdoc, names the electronic file it writes.</summary>
+        public string Extension { get { return m_newExtension ?? (Record.Edoc != null ? Record.Edoc.Extension : ""); } set { m_newExtension = value; } }
 
-        /// <summary>Set before the electronic file is written, it is the type the file is written with.</summary>
-        public string MimeType
-        {
-            get { return Record.Edoc != null ? Record.Edoc.MimeType : m_pendingMimeType ?? ""; }
-            set
-            {
-                m_pendingMimeType = value ?? "";
-                int id = Id;
-                Session.Store.Write(data => { EntryRecord e = Entries.Get(data, id); if (e.Edoc != null) e.Edoc.MimeType = m_pendingMimeType; });
-                Refresh();
-            }
-        }
+        public string MimeType { get { return m_newMimeType ?? (Record.Edoc != null ? Record.Edoc.MimeType : ""); } set { m_newMimeType = value; } }
 
-        string m_pendingExtension, m_pendingMimeType;
+        private string m_newExtension;
+        private string m_newMimeType;
 
         public long ElecDocumentSize { get { return Record.Edoc != null ? Record.Edoc.Size : 0; } }
 
@@ -168,10 +155,11 @@ namespace Obnevio.RepositoryAccess
                     if (File.Exists(path))
                         File.Delete(path);
                     File.Move(tmp, path);
-                    string extension = e.Edoc != null && e.Edoc.MimeType == mimeType ? e.Edoc.Extension : MimeTypes.ExtensionOf(mimeType);
+                    string extension = m_newExtension != null ? m_newExtension.TrimStart('.') : e.Edoc != null && e.Edoc.MimeType == mimeType ? e.Edoc.Extension : MimeTypes.ExtensionOf(mimeType);
                     e.Edoc = new EdocRecord { MimeType = mimeType ?? "", Extension = extension, Size = bytes.Length, Modified = DateTime.UtcNow };
                     e.Modified = DateTime.UtcNow;
                 });
+                m_newExtension = m_newMimeType = null;
                 Refresh();
                 Session.Store.Audit(Session.UserName, "WriteElectronicFile", id, Path);
             });
