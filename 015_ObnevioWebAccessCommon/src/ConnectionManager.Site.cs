@@ -239,5 +239,16 @@ namespace Obnevio.WebAccess.Common
                 Obnevio.Integration.Wopi.WopiLockApi.ReleaseAllLocks(new Wopi.WopiUtil(this, repo));
             }
         }
+
+        /// <summary>
+        /// Signs in to the repository with these credentials and closes the session at once:
+        /// throws when the repository refuses them (nothing else is done with the session).
+        /// </summary>
+        public static void TestConnection(Obnevio.RepositoryAccess.Repository repository, string userName, string password, bool secure)
+        {
+            Session session = new Session();
+            session.LogIn(userName, password, new RepositoryRegistration(repository.GetServer().Name, repository.Name));
+            session.Close();
+        }
     }
 }

@@ -3,7 +3,7 @@ namespace Obnevio.WebAccess.Common
     /// <summary>
     /// The repository's volumes as read for the session's user.
     /// </summary>
-    public class VolumeCache
+    public partial class VolumeCache
     {
     }
 }

@@ -7,6 +7,7 @@ using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess;
 using Obnevio.WebAccess.Common;
+using Contracts.WebAccess;
 using WebAccessServices.HttpHandlers;
 
 namespace Obnevio.Tests.WebAccess
@@ -75,6 +76,119 @@ namespace Obnevio.Tests.WebAccess
             {
                 return ex.GetType().Name + ": " + ex.Message;
             }
+        }
+
+        /// <summary>
+        /// RepositoryService's volume management: creates the volume, makes it read-only, lists the
+        /// volumes ("id name read-only" each), deletes it and lists again; "error: message" when a
+        /// call is refused.
+        /// </summary>
+        public string ManageVolumes(string name)
+        {
+            BeginRequest();
+            try
+            {
+                var service = new RepositoryService();
+                service.CreateNewVolume(Repo, new RepositoryService.VolumeCreationData { name = name, fixedPath = "/volumes/" + name, volumeType = "physical" });
+                RepositoryService.VolumeListingData created = Array.Find(service.GetVolumesForManagement(Repo), v => v.name == name);
+                service.SetVolumesReadOnly(Repo, new[] { created.id });
+                string listed = Volumes(service.GetVolumesForManagement(Repo));
+                service.DeleteVolumes(Repo, new[] { created.id });
+                return listed + " | " + Volumes(service.GetVolumesForManagement(Repo));
+            }
+            catch (Exception ex)
+            {
+                return "error: " + ex.Message;
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>RepositoryService.DeleteVolumes of the volume that holds the documents: "error: message" when refused.</summary>
+        public string DeleteDefaultVolume()
+        {
+            BeginRequest();
+            try
+            {
+                new RepositoryService().DeleteVolumes(Repo, new[] { 1 });
+                return "deleted";
+            }
+            catch (Exception ex)
+            {
+                return "error: " + ex.Message;
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>RepositoryService.ChangePassword of the signed-in user: "True" or "error: message".</summary>
+        public string ChangePassword(string userName, string oldPassword, string newPassword, string confirmPassword)
+        {
+            BeginRequest();
+            try
+            {
+                return new RepositoryService().ChangePassword(Repo, oldPassword, newPassword, confirmPassword, userName).ToString();
+            }
+            catch (Exception ex)
+            {
+                return "error: " + ex.Message;
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>SupportSiteService.GetSupportInformation: "serial|server version|client".</summary>
+        public string SupportInformation()
+        {
+            BeginRequest();
+            try
+            {
+                SupportInfo info = new SupportSiteService().GetSupportInformation();
+                return info.SerialNumber + "|" + info.Version + "|" + info.ClientApplication;
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>RepositoryServiceW.Logout of the repository, then whether the session is still signed in to it.</summary>
+        public string SignOutThroughService()
+        {
+            BeginRequest();
+            try
+            {
+                new RepositoryServiceW().Logout(Repo);
+                return ConnectionManager.IsLoggedIn(Repo, Session) ? "signed in" : "signed out";
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        private const string Repo = WebAccessSite<SiteDomain>.Repository;
+
+        /// <summary>
+        /// Makes the session's request the current one, as a service sees it; System.Web then reads
+        /// the settings as a web site's, so the domain names its application folder as a web server would.
+        /// </summary>
+        private void BeginRequest()
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            HttpContext.Current = Context;
+        }
+
+        private static string Volumes(RepositoryService.VolumeListingData[] volumes)
+        {
+            return string.Join("; ", Array.ConvertAll(volumes, v => v.id + " " + v.name + " " + v.isReadOnly));
         }
 
         private IHttpSessionState SessionContainer

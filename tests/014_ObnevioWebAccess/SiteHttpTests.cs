@@ -69,5 +69,50 @@ namespace Obnevio.Tests.WebAccess
             Assert.Equal(200, with.Status);
             Assert.StartsWith("{\"d\":true}", with.Body);
         }
+
+        [Fact]
+        public void SignInRefusesAWrongPasswordAndEndsTheRightOneInTheLicenceRefusal()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+
+            ServedWebAccessSite.Reply wrong = browser.PostJson("svc/RepositoryService.ashx/Login", "{\"repoName\":\"Repo\",\"username\":\"admin\",\"password\":\"wrong\"}");
+            ServedWebAccessSite.Reply right = browser.PostJson("svc/RepositoryService.ashx/Login", "{\"repoName\":\"Repo\",\"username\":\"admin\",\"password\":\"" + ServedWebAccessSite.Password + "\"}");
+            ServedWebAccessSite.Reply index = browser.Get("Index.aspx");
+
+            Assert.Equal(200, wrong.Status);
+            Assert.Contains("\"LoggedIn\":false", wrong.Body);
+            Assert.Equal(500, right.Status);
+            Assert.Contains("LICENSE_READER_EXCEPTION", right.Body);
+            Assert.Equal(302, index.Status);
+        }
+
+        [Fact]
+        public void DownloadPagesRefuseABrowserThatIsNotSignedIn()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+
+            ServedWebAccessSite.Reply file = browser.Get("ElectronicFile.aspx?repo=Repo&docID=5");
+            ServedWebAccessSite.Reply listing = browser.Get("PrintableListings.aspx?r=Repo&t=CSV&token=" + System.Guid.NewGuid());
+            ServedWebAccessSite.Reply configuration = browser.Get("CustomConfiguration.ashx?repo=Repo");
+
+            Assert.Equal(302, file.Status);
+            Assert.Contains("/Login.aspx?destURL=ElectronicFile.aspx", file.Location);
+            Assert.Equal(500, listing.Status);
+            Assert.Contains("INVALID_CONNECTION", listing.Body);
+            Assert.Equal(500, configuration.Status);
+            Assert.Contains("INVALID_CONNECTION", configuration.Body);
+        }
+
+        [Fact]
+        public void SupportInformationNeedsASignedInRepository()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+            browser.Get("Index.aspx");
+
+            ServedWebAccessSite.Reply reply = browser.PostJson("svc/SupportSiteService.ashx/GetSupportInformation", "{}", "X-XSRF-TOKEN", browser.XsrfToken);
+
+            Assert.Equal(500, reply.Status);
+            Assert.DoesNotContain("no session state", reply.Body);
+        }
     }
 }

@@ -56,5 +56,53 @@ namespace Obnevio.Tests.WebAccess
                 Assert.Equal("LicenseException: LICENSE_READER_EXCEPTION", site.Site.ShareConnectionWithAnotherSession());
             }
         }
+
+        [Fact]
+        public void VolumesAreCreatedChangedAndDeletedButNotTheOneHoldingTheDocuments()
+        {
+            using (var site = new WebAccessSite<SiteDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<SiteDomain>.Password);
+
+                Assert.Equal("1 DEFAULT False; 2 Archive True | 1 DEFAULT False", site.Site.ManageVolumes("Archive"));
+                Assert.StartsWith("error: ", site.Site.DeleteDefaultVolume());
+            }
+        }
+
+        [Fact]
+        public void PasswordChangeNeedsTheOldPasswordAndTwoEqualNewOnes()
+        {
+            using (var site = new WebAccessSite<SiteDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<SiteDomain>.Password);
+
+                Assert.Equal("error: PASSWORD_DO_NOT_MATCH_ERROR", site.Site.ChangePassword("admin", WebAccessSite<SiteDomain>.Password, "n3w-Pw", "other"));
+                Assert.StartsWith("error: ", site.Site.ChangePassword("admin", "wrong", "n3w-Pw", "n3w-Pw"));
+                Assert.Equal("True", site.Site.ChangePassword("admin", WebAccessSite<SiteDomain>.Password, "n3w-Pw", "n3w-Pw"));
+                Assert.Equal("True", site.Site.ChangePassword("admin", "n3w-Pw", "again-Pw", "again-Pw"));
+            }
+        }
+
+        [Fact]
+        public void SupportInformationNamesTheServerAndTheWebApp()
+        {
+            using (var site = new WebAccessSite<SiteDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<SiteDomain>.Password);
+
+                Assert.StartsWith("|11.0.0.0|Web Access ", site.Site.SupportInformation());
+            }
+        }
+
+        [Fact]
+        public void SigningOutThroughTheServiceEndsTheConnection()
+        {
+            using (var site = new WebAccessSite<SiteDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<SiteDomain>.Password);
+
+                Assert.Equal("signed out", site.Site.SignOutThroughService());
+            }
+        }
     }
 }

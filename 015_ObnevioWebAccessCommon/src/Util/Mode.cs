@@ -13,5 +13,7 @@ namespace Obnevio.WebAccess.Common.Util
         WebAccess = OnPremise,
         /// <summary>The administration console, which offers no import.</summary>
         Admin,
+        /// <summary>The browse-only web client, which prints with the Print feature right (nothing sets it here).</summary>
+        Browse,
     }
 }

@@ -1,5 +1,7 @@
-// Stand-in for the repository client SDK: the time zone a session gives dates in; whether its connection is encrypted; the server's version.
+// Stand-in for the repository client SDK: the time zone a session gives dates in; whether its connection is encrypted; the server's version; the user's password change.
 using System;
+using System.Linq;
+using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
@@ -24,6 +26,32 @@ namespace Obnevio.RepositoryAccess
         public string ServerVersion
         {
             get { return new Server(this).Version; }
+        }
+
+        string m_oldPassword, m_newPassword;
+
+        /// <summary>Asks to change the user's password; Save makes the change.</summary>
+        public void ChangePassword(string oldPassword, string newPassword)
+        {
+            m_oldPassword = oldPassword;
+            m_newPassword = newPassword;
+        }
+
+        /// <summary>Makes the asked password change: the old password must be the user's, the new one not empty.</summary>
+        public void Save()
+        {
+            if (m_newPassword == null)
+                return;
+            if (m_newPassword.Length == 0)
+                throw new AccessDeniedException("The new password is empty.");
+            Store.Write(data =>
+            {
+                AccountRecord account = data.Accounts.First(a => a.Sid == UserSidString);
+                if (!RepositoryStore.CheckPassword(account, m_oldPassword))
+                    throw new AccessDeniedException("The user name or password is incorrect.");
+                RepositoryStore.SetPassword(account, m_newPassword);
+            });
+            m_oldPassword = m_newPassword = null;
         }
     }
 }

@@ -41,5 +41,10 @@ namespace Obnevio.RepositoryAccess
         LF_FEATURE_DOCSIGNER = Watermark,
         EnterpriseWeb = 4096,
         LFUseWebAnnotate = 8192,
+        // the sign-in result's names
+        PrintImage = Print,
+        EditText = Edit,
+        Processing = Process,
+        MoreInfo = EditProperties,
     }
 }

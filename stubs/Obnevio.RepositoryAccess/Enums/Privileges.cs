@@ -105,5 +105,14 @@ namespace Obnevio.RepositoryAccess
         LF_PRIV_SANITIZATION = ActivityLog,
         LF_PRIV_CUSTOM_ACTION_RUN = TagAdmin,
         LF_PRIV_RM_CLASSIFICATION_LEVELS = ClassificationLevel,
+        // the web app's names (sign-in result, breadcrumbs)
+        WebAccessAclAccess = EntryAccess,
+        WebAccessPurge = PurgeDeletedEntries,
+        WebAccessPermanentFilter = ManageFFE,
+        WebAccessRetentionEnabled = RecordsManagement,
+        WebAccessTagManagement = TagAdmin,
+        WebAccessDeleteVersion = ClearEntryVersionHistory,
+        WebAccessEditVersionComment = EntryVersionComment,
+        ManageRepository = Administrator,
     }
 }

@@ -11,7 +11,7 @@ namespace Contracts.WebAccess
         RepoLoginResult Login(string repoName, string username, string password);
         bool ChangePassword(string repoName, string oldPassword, string newPassword, string confirmPassword, string userName);
         Dictionary<string, object>[] GetVolumesForSearch(string repoName);
-        VolumeListingData[] GetVolumesForManagement(string repoName);
+        RepositoryService.VolumeListingData[] GetVolumesForManagement(string repoName);
         void DeleteVolumes(string repoName, int[] volumeIds);
         void SetVolumesReadOnly(string repoName, int[] volumeIds);
         void SetVolumesReadWrite(string repoName, int[] volumeIds);
@@ -23,6 +23,6 @@ namespace Contracts.WebAccess
         void LockVolume(string repoName, int[] volumeIds);
         void UnlockVolume(string repoName, int[] volumeIds, string pwd);
         void DecompressVolume(string repoName, int[] volumeIds, string pwd);
-        void CreateNewVolume(string repoName, VolumeCreationData volumeData);
+        void CreateNewVolume(string repoName, RepositoryService.VolumeCreationData volumeData);
     }
 }

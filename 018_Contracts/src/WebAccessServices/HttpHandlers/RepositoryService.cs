@@ -133,13 +133,13 @@ namespace WebAccessServices.HttpHandlers
                     databaseOptions["HasRecyclebin"] = repOptions.UseRecycleBin;
                     // The watermark list is fetched only when the repository has watermarks;
                     // otherwise the count is 0 and no call is made.
-                    databaseOptions["GroupWatermarkCount"] = wr.HasWatermarks ? session.GetWatermarks().Count : 0;
+                    databaseOptions["GroupWatermarkCount"] = wr.HasWatermarks ? System.Linq.Enumerable.Count(session.GetWatermarks()) : 0;
                     ConnectionOptions connectionOptions = new ConnectionOptions(wr);
                     Dictionary<string, object> webAccessOptions = new Dictionary<string, object>();
-                    IMailSettings mailSettings = WAConfigHelper.GetConfiguration().MailSettings;
+                    MailSettings mailSettings = WAConfigHelper.GetConfiguration().MailSettings;
                     // SMTP counts as configured if the settings were verified before, or if they
                     // pass the local validity check.
-                    webAccessOptions["SmtpConfigured"] = (mailSettings.IsVerified || EmailHelper.IsValidMailSetings(mailSettings));
+                    webAccessOptions["SmtpConfigured"] = (StringUtil.IsYesTrueOrOne(mailSettings.Verified) || EmailHelper.IsValidMailSetings(mailSettings.Host, mailSettings.ReplyEmail));
 
                     loginResult.curUserFeatureRights = featureRights;
                     loginResult.curUserPrivileges = privileges;
