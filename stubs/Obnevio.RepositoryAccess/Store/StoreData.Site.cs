@@ -1,4 +1,4 @@
-// Stand-in for the repository server's database: the volumes (DEFAULT, id 1, holds every document and is always there).
+// Stand-in for the repository server's database: the volumes (DEFAULT, id 1, a logical volume, holds every document and is always there).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -11,7 +11,7 @@ namespace Obnevio.RepositoryAccess.Store
         public List<VolumeRecord> AllVolumes()
         {
             if (!Volumes.Any(v => v.Id == VolumeInfo.DefaultId))
-                Volumes.Insert(0, new VolumeRecord { Id = VolumeInfo.DefaultId, Name = VolumeInfo.DefaultName });
+                Volumes.Insert(0, new VolumeRecord { Id = VolumeInfo.DefaultId, Name = VolumeInfo.DefaultName, VolumeType = (int)VolumeType.LogicalVolume });
             return Volumes;
         }
     }

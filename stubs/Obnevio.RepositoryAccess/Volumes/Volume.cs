@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public static class Volume
+    public static partial class Volume
     {
         public static VolumeInfo GetInfo(string name, ISession session)
         {

@@ -43,6 +43,8 @@ namespace Obnevio.RepositoryAccess
         public bool IsCompressed { get { return m_record.IsCompressed; } set { m_record.IsCompressed = value; } }
         public bool IsEncrypted { get { return m_record.IsEncrypted; } }
         public bool IsLocked { get { return m_record.IsLocked; } }
+        /// <summary>The physical volume a logical one rolls over from; the store keeps none (0).</summary>
+        public int SourceVolumeId { get { return 0; } }
 
         /// <summary>The store keeps no volume rights: a connected session has all of them.</summary>
         public VolumeRights GetEffectiveRights()
