@@ -18,5 +18,17 @@ namespace Obnevio.WebAccess.Common
             ShortcutInfo shortcut = entry as ShortcutInfo;
             return shortcut == null ? entry : Entry.GetEntryInfo(shortcut.TargetId, entry.Session);
         }
+
+        /// <summary>The icon path of an entry of the repository (see the older API's form, which it uses).</summary>
+        public static string GetIconPathFromEntry(WARepository repo, int entryId, bool large, bool enforced)
+        {
+            return GetIconPathFromEntry(entryId, repo.Database, System.Web.HttpContext.Current.Server, null, large, enforced, false, null);
+        }
+
+        /// <summary>The icon path of the entry that the single-entry listing reads; the icon is worked out from the entry itself.</summary>
+        public static string GetIconPathFromEntry(WARepository repo, int entryId, bool large, bool enforced, bool useLFIcon, SingleEntryListing listing)
+        {
+            return GetIconPathFromEntry(entryId, repo.Database, System.Web.HttpContext.Current.Server, null, large, enforced, useLFIcon, null);
+        }
     }
 }

@@ -173,6 +173,22 @@ namespace Obnevio.Tests.WebAccess
             }
         }
 
+        /// <summary>BreadCrumbService.GetPathNodesToRoot of the folder at the path: "id label folder iconPath" of each node, root first.</summary>
+        public string Breadcrumbs(string path)
+        {
+            int id = ViewOrCreateFolder.getPathIdHelper(path, Repository(Repo));
+            BeginRequest();
+            try
+            {
+                var nodes = new BreadCrumbService().GetPathNodesToRoot(Repo, id);
+                return string.Join("; ", Array.ConvertAll(nodes, n => n["id"] + " " + n["label"] + " " + n["folder"] + " " + n["iconPath"]));
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         private const string Repo = WebAccessSite<SiteDomain>.Repository;
 
         /// <summary>

@@ -104,5 +104,18 @@ namespace Obnevio.Tests.WebAccess
                 Assert.Equal("signed out", site.Site.SignOutThroughService());
             }
         }
+
+        [Fact]
+        public void BreadcrumbsLeadFromTheRootToTheFolder()
+        {
+            using (var site = new WebAccessSite<SiteDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<SiteDomain>.Password);
+
+                string crumbs = site.Site.Breadcrumbs(@"Cases\2024");
+
+                Assert.Matches(@"^1 Repo True Assets/images/icons/\S+; \d+ \\Cases True Assets/images/icons/\S+; \d+ \\Cases\\2024 True Assets/images/icons/\S+$", crumbs);
+            }
+        }
     }
 }

@@ -330,5 +330,10 @@ namespace Obnevio.RepositoryAccess
         /// <summary>The account holding a document's temporary lock (the store keeps none).</summary>
         GenericColumn1 = 145,
         VERS_FILE_NAME = Extension,
+        /// <summary>The name of an entry's icon and whether it is a link inside an application (the store keeps neither).</summary>
+        IconName = 146,
+        CORE_COL_ICON_NAME = IconName,
+        InternalAppLink = 147,
+        CORE_COL_INTERNAL_APPLINK = InternalAppLink,
     }
 }
