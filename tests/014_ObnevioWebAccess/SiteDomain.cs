@@ -189,6 +189,21 @@ namespace Obnevio.Tests.WebAccess
             }
         }
 
+        /// <summary>CustomActionsWebService.PerformCustomAction (006's action) with one argument: its "message".</summary>
+        public string PerformCustomAction(string actionId, string argument, string value)
+        {
+            BeginRequest();
+            try
+            {
+                var args = new System.Collections.Generic.Dictionary<string, object> { { argument, value } };
+                return (string)new CustomActionsWebService().PerformCustomAction(actionId, args)["message"];
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         private const string Repo = WebAccessSite<SiteDomain>.Repository;
 
         /// <summary>

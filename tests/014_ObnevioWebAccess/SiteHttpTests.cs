@@ -114,5 +114,20 @@ namespace Obnevio.Tests.WebAccess
             Assert.Equal(500, reply.Status);
             Assert.DoesNotContain("no session state", reply.Body);
         }
+
+        [Fact]
+        public void ServicesOfASignedInRepositoryRefuseABrowserThatIsNotSignedIn()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+            browser.Get("Index.aspx");
+
+            ServedWebAccessSite.Reply action = browser.PostJson("CustomActionsWebService.asmx/PerformCustomAction", "{\"actionID\":\"sample\",\"args\":{\"case\":\"42\"}}", "X-XSRF-TOKEN", browser.XsrfToken);
+            ServedWebAccessSite.Reply crumbs = browser.PostJson("svc/BreadCrumbService.ashx/GetPathNodesToRoot", "{\"repoName\":\"Repo\",\"entryId\":1}", "X-XSRF-TOKEN", browser.XsrfToken);
+
+            Assert.Equal(500, action.Status);
+            Assert.Contains("INVALID_CONNECTION", action.Body);
+            Assert.Equal(500, crumbs.Status);
+            Assert.Contains("INVALID_CONNECTION", crumbs.Body);
+        }
     }
 }

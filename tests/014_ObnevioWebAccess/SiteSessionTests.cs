@@ -117,5 +117,17 @@ namespace Obnevio.Tests.WebAccess
                 Assert.Matches(@"^1 Repo True Assets/images/icons/\S+; \d+ \\Cases True Assets/images/icons/\S+; \d+ \\Cases\\2024 True Assets/images/icons/\S+$", crumbs);
             }
         }
+
+        [Fact]
+        public void CustomActionAnswersWithTheSignedInUserAndItsArguments()
+        {
+            using (var site = new WebAccessSite<SiteDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<SiteDomain>.Password);
+
+                Assert.Equal("You are currently logged into Repo as admin.\nYou have provided the following arguments:\n\ncase:42",
+                    site.Site.PerformCustomAction("sample", "case", "42"));
+            }
+        }
     }
 }
