@@ -57,7 +57,7 @@ namespace LFSO91Lib
         }
         public LFRecycleBin GetRecycleBin(bool p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetRecycleBin is not kept by the repository store stand-in.");
+            return new LFRecycleBin(this);
         }
         public LFRecycleBin GetRecycleBinByParentID(object p0, bool p1)
         {

@@ -430,6 +430,29 @@ namespace Obnevio.Tests.Meta
             return Field.GetInfo(field, Repo.Session).Id;
         }
 
+        /// <summary>Deletes entries as ActionsWebService.DeleteEntries does (DeleteServiceManager.StartDelete) and waits: "state percent errors".</summary>
+        public string Delete(bool purge, params string[] names)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                WARepository repo = Repo;
+                DeleteServiceManager manager = new DeleteServiceManager(repo);
+                Token token = manager.StartDelete(WebAccessSite<MetaDomain>.Repository, names.Select(n => m_ids[n]).ToArray(), -1, "", purge);
+                DeleteStatus status = null;
+                for (int i = 0; i < 100; i++)
+                {
+                    status = manager.GetDeleteProgress(token);
+                    if (status.State == DeleteState.COMPLETE || status.State == DeleteState.CANCELED)
+                    {
+                        break;
+                    }
+                    Thread.Sleep(50);
+                }
+                return status.State + " " + status.Percent + "% " + string.Join("; ", manager.GetDeleteErrors(token));
+            });
+        }
+
         public string Path(string name)
         {
             return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);

@@ -172,5 +172,18 @@ namespace Obnevio.Tests.Meta
                 Assert.StartsWith("Exception: Column profile not found.", site.Site.ApplyColumnProfileByName("Other", "Projects"));
             }
         }
+
+        [Fact]
+        public void DeletedEntriesGoToTheRecycleBinAndUndoBringsThemBack()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("FINISHED 100% ", site.Site.Delete(false, "a memo", "Old"));
+                Assert.Equal("a memo, Old", site.Site.RecycleBinNames());
+                Assert.Equal("True [RESTORED_ALL_DELETED_ITEM] Projects nothing left", site.Site.Undo());
+                Assert.Equal("", site.Site.RecycleBinNames());
+                Assert.Equal("\\Projects\\Old", site.Site.Path("Old"));
+            }
+        }
     }
 }
