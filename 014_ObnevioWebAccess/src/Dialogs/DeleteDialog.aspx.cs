@@ -26,8 +26,8 @@ namespace Obnevio.WebAccess.Dialogs
                 Master.DialogData = new DialogData
                 {
                     recycleBinEnabled = repo.RepositoryOptions.UseRecycleBin,
-                    finishedState = (int)DeleteProgressStatic.PageState.Done,
-                    failedState = (int)DeleteProgressStatic.PageState.Error
+                    finishedState = (int)DeleteState.FINISHED,
+                    failedState = (int)DeleteState.FAILED
                 };
                 base.OnLoad(e);
             }

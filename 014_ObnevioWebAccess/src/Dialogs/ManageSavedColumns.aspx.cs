@@ -6,6 +6,8 @@ using System.Web.UI.WebControls;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.UserSettings;
+using WebAccessServices.HttpHandlers;
 
 namespace Obnevio.WebAccess.Dialogs
 {

@@ -122,7 +122,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetString(DateTime time, String format)
         {
-            return GetString(time, format, null);
+            return GetString(time, format, (HttpSessionState)null);
         }
 
         public static String GetString(DateTime time, String format, HttpSessionState s)
@@ -538,6 +538,12 @@ namespace Obnevio.WebAccess.Common.Util
         public static DateTime FromDateTimeServerFormat(string value)
         {
             return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        }
+
+        /// <summary>The time in the newer API's session locale, in a custom format (a null format gives the short date and long time).</summary>
+        public static String GetString(DateTime time, String format, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            return locale.FormatCustom(time, string.IsNullOrEmpty(format) ? "G" : format);
         }
     }
 }

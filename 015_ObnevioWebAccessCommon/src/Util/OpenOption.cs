@@ -18,5 +18,6 @@ namespace Obnevio.WebAccess.Common.Util
         Metadata = ReadOnly,
         /// <summary>Read for its information only (pages, sizes), not kept open.</summary>
         Info = ReadOnly,
+        Normal = Default,
     }
 }

@@ -16,5 +16,8 @@ namespace Obnevio.WebAccess.Common.Util
         OpenShortcut = ReturnShortcut,
         DoNotOpenShortcut = ReturnShortcut,
         Link = ReturnShortcut,
+        Resolve = FollowShortcut,
+        /// <summary>The entry as asked for, shortcut or not.</summary>
+        NoPreference = AllowShortcut,
     }
 }

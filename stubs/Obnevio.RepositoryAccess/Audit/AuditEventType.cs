@@ -19,5 +19,8 @@ namespace Obnevio.RepositoryAccess.Audit
         ExportedLFBriefcase,
         EXPORT_DOCUMENT_CONTENTS,
         PRINT_DOCUMENT_CONTENTS,
+        Printed = Print,
+        CopiedOutOfRepository = Export,
+        VersionDeleted = DeleteDocumentVersion,
     }
 }

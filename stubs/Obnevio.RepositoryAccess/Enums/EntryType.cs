@@ -22,5 +22,9 @@ namespace Obnevio.RepositoryAccess
         Series = RecordSeries,
         folder = Folder,
         document = Document,
+        shortcut = Shortcut,
+        fdlFolder = Folder,
+        fdlDocument = Document,
+        fdlShortcut = Shortcut,
     }
 }

@@ -105,5 +105,6 @@ namespace Obnevio.RepositoryAccess
         LF_PRIV_SANITIZATION = ActivityLog,
         LF_PRIV_CUSTOM_ACTION_RUN = TagAdmin,
         LF_PRIV_RM_CLASSIFICATION_LEVELS = ClassificationLevel,
+        ManageSearchesAndReports = SearchConfiguration,
     }
 }

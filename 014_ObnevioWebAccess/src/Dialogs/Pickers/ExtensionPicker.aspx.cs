@@ -16,7 +16,7 @@ namespace Obnevio.WebAccess.Dialogs.Pickers
         var dialogData = new Dictionary<string, object>();
         var repoName = Request["r"];
 
-        List<string> extensionList = Repository.GetAllExtensions(ConnectionManager.GetConnectionManager(Context.Session).GetRepositoryByName(repoName, false).Session).ToList();
+        List<string> extensionList = Obnevio.RepositoryAccess.Repository.GetAllExtensions(ConnectionManager.GetConnectionManager(Context.Session).GetRepositoryByName(repoName, false).Session).ToList();
         // A lone "." is appended after the repository's extensions, so the list always has at
         // least one entry.
         extensionList.Add(".");
