@@ -10,7 +10,6 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Resources;
 using WebAccessServices.HttpHandlers;
-using ReadOnlyNameValueCollection = Obnevio.WebAccess.Common.ReadOnlyNameValueCollection;
 
 namespace Obnevio.WebAccess.Dialogs
 {
