@@ -23,5 +23,6 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>Read afresh with all its information.</summary>
         All = Default,
         CurrentVersion = Default,
+        Normal = Default,
     }
 }

@@ -141,5 +141,6 @@ namespace Obnevio.RepositoryAccess
         WebAccessDeleteVersion = ClearEntryVersionHistory,
         WebAccessEditVersionComment = EntryVersionComment,
         ManageRepository = Administrator,
+        ManageSearchesAndReports = SearchConfiguration,
     }
 }
