@@ -150,5 +150,20 @@ namespace Obnevio.WebAccess.Common
 
         /// <summary>The web app's own address as users reach it (for links and sign-in returns); empty when not set.</summary>
         public virtual string WABaseUrl { get { return ""; } }
+
+        /// <summary>The configuration of the repository with that name among this configuration's repositories (ignoring case); false when there is none.</summary>
+        public bool TryGetConfiguration(string repository, out IRepositoryConfiguration config)
+        {
+            config = null;
+            foreach (IRepositoryConfiguration repositoryConfig in GetRepositories())
+            {
+                if (String.Compare(repositoryConfig.RepositoryName, repository, true) == 0)
+                {
+                    config = repositoryConfig;
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

@@ -117,7 +117,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetString(DateTime time)
         {
-            return GetShortDateLongTimeString(time, null);
+            return GetShortDateLongTimeString(time, (HttpSessionState)null);
         }
 
         public static String GetString(DateTime time, String format)
@@ -206,7 +206,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetShortDateLongTimeString(DateTime time)
         {
-            return GetShortDateLongTimeString(time, null);
+            return GetShortDateLongTimeString(time, (HttpSessionState)null);
         }
 
         public static String GetShortDateLongTimeString(DateTime time, HttpSessionState s)
@@ -218,7 +218,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetShortDateTimeString(DateTime time)
         {
-            return GetShortDateTimeString(time, null);
+            return GetShortDateTimeString(time, (HttpSessionState)null);
         }
 
         public static String GetShortDateTimeString(DateTime time, HttpSessionState s)
@@ -538,6 +538,16 @@ namespace Obnevio.WebAccess.Common.Util
         public static DateTime FromDateTimeServerFormat(string value)
         {
             return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
+        }
+
+        public static String GetShortDateLongTimeString(DateTime time, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            return locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.ShortDate) + " " + locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.Time);
+        }
+
+        public static String GetShortDateTimeString(DateTime time, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            return locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.ShortDateTime);
         }
     }
 }

@@ -20,5 +20,7 @@ namespace Obnevio.WebAccess.Common.Util
         Info = ReadOnly,
         /// <summary>Read afresh, as Default.</summary>
         Normal = Default,
+        /// <summary>Read afresh, hidden entries too.</summary>
+        OpenHiddenEntry = Default,
     }
 }

@@ -765,5 +765,108 @@ namespace Obnevio.WebAccess.Common.Util
 
         #endregion Private Utility Functions
 
+
+        #region Newer repository API
+
+        private WACertificateInfo()
+        {
+        }
+
+        /// <summary>
+        /// The signing certificate of a signature, from the repository's certificate store; a
+        /// certificate the store lacks leaves everything but the thumbprint empty and IsLoaded false.
+        /// </summary>
+        public static WACertificateInfo GetCertificateInfo(Obnevio.RepositoryAccess.DocumentSignatureInfo sig, WARepository repo)
+        {
+            X509Certificate2 certificate = sig.Certificate;
+            if (certificate == null)
+            {
+                return new WACertificateInfo { Thumbprint = sig.SigningCertificateThumbprint };
+            }
+            return new WACertificateInfo
+            {
+                IssuedOn = certificate.NotBefore,
+                ExpiresOn = certificate.NotAfter,
+                Thumbprint = certificate.Thumbprint,
+                IssuedToName = GetCN(certificate.Subject),
+                IssuedByName = GetCN(certificate.Issuer),
+                KeySize = certificate.PublicKey.Key.KeySize,
+                ProtocolName = certificate.SignatureAlgorithm.FriendlyName,
+                FriendyName = certificate.FriendlyName,
+                IssuedToSubject = certificate.Subject,
+                IssuedByOrganization = certificate.Issuer,
+                IsLoaded = true,
+            };
+        }
+
+        /// <summary>
+        /// Checks a signature on the newer API as GetSignatureStatus does on the older one: its
+        /// value against the document (the latest version with compareToLatestVersion) and the
+        /// signatures it countersigns, then its certificate's chain (unless ignoreKeyValidity),
+        /// with the repository's certificate store as extra chain material. The manifests are
+        /// those the caller read for the documents; the repository reads the same ones again.
+        /// </summary>
+        public static SignatureStatus GetSignatureStatus(Obnevio.RepositoryAccess.DocumentSignatureInfo sig, Obnevio.RepositoryAccess.DocumentManifestCollection manifests,
+            WARepository repo, bool ignoreKeyValidity, bool compareToLatestVersion)
+        {
+            SignatureStatus status = new SignatureStatus();
+            var flags = Obnevio.RepositoryAccess.SignatureVerificationFlags.CheckSignatureValue
+                | (ignoreKeyValidity ? 0 : Obnevio.RepositoryAccess.SignatureVerificationFlags.CheckCertValidity)
+                | (compareToLatestVersion ? Obnevio.RepositoryAccess.SignatureVerificationFlags.CompareToLatestVersion : 0);
+            Func<Obnevio.RepositoryAccess.SignatureVerificationFlags, Obnevio.RepositoryAccess.VerificationStatus> verify = f =>
+            {
+                var options = new Obnevio.RepositoryAccess.SignatureVerificationOptions { VerificationFlags = f };
+                foreach (Obnevio.RepositoryAccess.LfX509Certificate cert in new Obnevio.RepositoryAccess.LfCertificateStore(repo.Session).GetAllCertificates())
+                {
+                    options.ExtraStore.Add(cert.Certificate);
+                }
+                return sig.Verify(options);
+            };
+            Obnevio.RepositoryAccess.VerificationStatus vStatus;
+            try
+            {
+                vStatus = verify(flags);
+            }
+            catch (Exception ex)
+            {
+                status.ValidationMessage = ex.Message;
+                return status;
+            }
+            status.Status = (int)vStatus;
+            switch (vStatus)
+            {
+                case Obnevio.RepositoryAccess.VerificationStatus.Success:
+                    status.IsSignatureValid = true;
+                    status.IsCertificateVerified = true;
+                    break;
+                case Obnevio.RepositoryAccess.VerificationStatus.Failure:
+                    // when it holds without its value checked, the value no longer matches: the document, or a
+                    // signature it countersigns, changed
+                    var sStatus = verify(flags & ~Obnevio.RepositoryAccess.SignatureVerificationFlags.CheckSignatureValue);
+                    status.StatusNonRecursive = (int)sStatus;
+                    status.ValidationMessage = StringTable.GetString(sStatus == Obnevio.RepositoryAccess.VerificationStatus.Failure ? "UNKNOWN_ERROR_MSG"
+                        : sig.IsCounterSignature ? "COUNTERSIGN_INVALID_MESSAGE" : "DOCUMENT_MODIFIED_MSG");
+                    break;
+                default:
+                    // the value holds but the certificate's chain does not reach a trusted root
+                    status.IsSignatureValid = true;
+                    status.ValidationMessage = StringTable.GetString("UNTRUSTED_CERT_CHAIN_MSG");
+                    if (sig.Certificate.NotAfter < DateTime.Now)
+                    {
+                        status.ValidationMessage += string.Format(" [{0}]", StringTable.GetString("CERTIFICATE_EXPIRED"));
+                    }
+                    break;
+            }
+            return status;
+        }
+
+        /// <summary>The names of the signatures this one countersigns, the most recent first, separated by commas.</summary>
+        public static String GetCounterSignaturesString(Obnevio.RepositoryAccess.DocumentSignatureInfo sig, WARepository repo)
+        {
+            return HttpUtility.HtmlEncode(string.Join(" , ", sig.TargetSignatures.OrderByDescending(s => s.Timestamp)
+                .Select(s => { X509Certificate2 c = s.Certificate; return c == null ? StringTable.GetString("UNKNOWN_SIGNER") : c.Subject; })));
+        }
+
+        #endregion
     }
 }

@@ -9,5 +9,7 @@ namespace Obnevio.RepositoryAccess
         UniqueRename = 2,
         Default = 0,
         DeleteEmptyVolumeFiles = 4,
+        /// <summary>Deleting: the entry and its volume files both.</summary>
+        Both = 8,
     }
 }

@@ -8,5 +8,6 @@ namespace Obnevio.RepositoryAccess
         int Version { get; }
         DateTime CreationTime { get; }
         string Comment { get; }
+        byte[] GetManifest();
     }
 }

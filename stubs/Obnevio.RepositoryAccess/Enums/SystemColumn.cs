@@ -327,5 +327,6 @@ namespace Obnevio.RepositoryAccess
         IsShortcutTargetFolder = 142,
         DateVersioned = 143,
         CurrentLocationPath = 144,
+        HasNoSignatures = 145,
     }
 }

@@ -13,9 +13,9 @@ namespace Obnevio.RepositoryAccess
         }
 
         /// <summary>
-        /// Checks the signature. The store keeps no signed digest, so the signature itself holds
-        /// when its signing certificate is in the repository's certificate store (Failure
-        /// otherwise); with VerifyCertificateChain that certificate's chain must also build, from
+        /// Checks the signature: its signing certificate must be in the repository's certificate
+        /// store (Failure otherwise); with VerifySignature its value must be the signature of the
+        /// manifest it covers (Failure otherwise); with VerifyCertificateChain that certificate's chain must also build, from
         /// the machine's stores and options.ExtraStore, to a trusted root (SignCertRootNotFound
         /// when the root is missing or untrusted, Failure for other chain faults).
         /// </summary>
@@ -23,6 +23,10 @@ namespace Obnevio.RepositoryAccess
         {
             X509Certificate2 certificate = Certificate;
             if (certificate == null)
+            {
+                return VerificationStatus.Failure;
+            }
+            if ((options.VerificationFlags & SignatureVerificationFlags.VerifySignature) != 0 && !ValueHolds(certificate, options.VerificationFlags))
             {
                 return VerificationStatus.Failure;
             }

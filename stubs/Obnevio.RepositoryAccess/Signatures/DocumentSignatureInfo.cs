@@ -21,7 +21,7 @@ namespace Obnevio.RepositoryAccess
         public int Id { get { return m_record.Id; } }
         public ISession Session { get { return m_session; } }
         public string SigningCertificateThumbprint { get { return m_record.Thumbprint; } }
-        public byte[] Image { get { return m_record.Image; } }
+        public byte[] Image { get { return m_record.Image; } set { m_record.Image = value; } }
 
         /// <summary>The signing certificate when the repository's certificate store has it, else null.</summary>
         public X509Certificate2 Certificate
@@ -30,7 +30,13 @@ namespace Obnevio.RepositoryAccess
             {
                 string thumbprint = m_record.Thumbprint;
                 CertificateRecord c = m_session.Store.Read(data => data.Certificates.FirstOrDefault(x => string.Equals(x.Thumbprint, thumbprint, StringComparison.OrdinalIgnoreCase)));
-                return c == null ? null : new X509Certificate2(c.RawData);
+                return c == null ? (m_newCertificate != null && string.Equals(m_newCertificate.Thumbprint, thumbprint, StringComparison.OrdinalIgnoreCase) ? m_newCertificate : null)
+                    : new X509Certificate2(c.RawData);
+            }
+            set
+            {
+                m_newCertificate = value;
+                m_record.Thumbprint = value == null ? null : value.Thumbprint;
             }
         }
 
@@ -43,6 +49,7 @@ namespace Obnevio.RepositoryAccess
                 return m_session.Store.Read(data => data.Signatures.Where(s => targets.Contains(s.Id)).ToList())
                     .Select(r => new DocumentSignatureInfo(r, m_session)).ToList();
             }
+            set { m_record.Targets = value == null ? new List<int>() : value.Select(t => t.Id).ToList(); }
         }
     }
 }

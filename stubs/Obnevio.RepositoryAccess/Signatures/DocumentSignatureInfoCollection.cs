@@ -1,21 +1,16 @@
 // Stand-in for the repository client SDK: the digital signatures of a document.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class DocumentSignatureInfoCollection : IEnumerable<DocumentSignatureInfo>
+    public class DocumentSignatureInfoCollection : List<DocumentSignatureInfo>
     {
-        private readonly List<DocumentSignatureInfo> m_signatures;
-
-        internal DocumentSignatureInfoCollection(List<DocumentSignatureInfo> signatures)
+        public DocumentSignatureInfoCollection()
         {
-            m_signatures = signatures;
         }
 
-        public int Count { get { return m_signatures.Count; } }
-
-        public IEnumerator<DocumentSignatureInfo> GetEnumerator() { return m_signatures.GetEnumerator(); }
-        IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
+        internal DocumentSignatureInfoCollection(List<DocumentSignatureInfo> signatures) : base(signatures)
+        {
+        }
     }
 }

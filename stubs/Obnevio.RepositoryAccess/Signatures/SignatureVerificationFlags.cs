@@ -8,5 +8,10 @@ namespace Obnevio.RepositoryAccess
         VerifySignature = 1,
         VerifyCertificateChain = 2,
         DigestCertificateValidation = 4,
+        /// <summary>A signature of a version is checked against the document as it is now.</summary>
+        CompareToLatestVersion = 8,
+        // the SDK's other names
+        CheckSignatureValue = VerifySignature,
+        CheckCertValidity = VerifyCertificateChain,
     }
 }

@@ -7,5 +7,6 @@ namespace Obnevio.RepositoryAccess
         Success = 1,
         Failure = 2,
         SignCertRootNotFound = 3,
+        IncompleteChain = 4,
     }
 }

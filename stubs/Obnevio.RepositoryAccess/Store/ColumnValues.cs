@@ -79,8 +79,9 @@ namespace Obnevio.RepositoryAccess.Store
                 case SystemColumn.TargetType: return target != null ? target.Type : e.Type;
                 case SystemColumn.IsLinked: return e.Type == EntryType.Shortcut;
                 case SystemColumn.RecordContainerEntryId: return 0;
-                case SystemColumn.DocumentSignatureCount: return 0;
-                case SystemColumn.HasSignatures: return false;
+                case SystemColumn.DocumentSignatureCount: return data.Signatures.Count(s => s.EntryId == e.Id);
+                case SystemColumn.HasSignatures: return data.Signatures.Any(s => s.EntryId == e.Id);
+                case SystemColumn.HasNoSignatures: return !data.Signatures.Any(s => s.EntryId == e.Id);
                 case SystemColumn.IsRecord: return e.Type == EntryType.RecordSeries;
                 default: return DBNull.Value;
             }

@@ -12,6 +12,13 @@ namespace Obnevio.RepositoryAccess.Store
         public string Comments;
         public DateTime Timestamp;
         public byte[] Image;
+        public string ImageMimeType;
+        /// <summary>The signed value of the document's manifest, and how it was signed ("RSA-SHA1").</summary>
+        public byte[] Value;
+        public string Method;
+        /// <summary>The document version signed; 0 for the document itself.</summary>
+        public int Version;
+        public string SignerSid;
         /// <summary>Ids of the signatures this one countersigns.</summary>
         public List<int> Targets = new List<int>();
     }

@@ -14,6 +14,7 @@ using System.Threading;
 using System.Web;
 using System.Web.SessionState;
 using Logger = Obnevio.WebAccess.Common.Logger;
+using UserSettings = Obnevio.WebAccess.Common.UserSettings;
 
 namespace WebAccessServices.HttpHandlers {
     public class SigningService : BaseWAIHttpHandler, IReadOnlySessionState, IRequiresSessionState, ISigningService {
@@ -24,7 +25,7 @@ namespace WebAccessServices.HttpHandlers {
                 WARepository repo = ConnectionManager.GetConnectionManager(context.Session).GetRepositoryByName(repository);
 
                 //  To make sure the connection is alive
-                Folder folder = Folder.GetFolderInfo(1, repo.Session);
+                FolderInfo folder = Folder.GetFolderInfo(1, repo.Session);
 
                 // The key is returned as "key|language" so the desktop tool can share the session
                 // and match its language.
@@ -46,7 +47,7 @@ namespace WebAccessServices.HttpHandlers {
                 WARepository repo = ConnectionManager.GetConnectionManager(context.Session).GetRepositoryByName(repository);
 
                 //  To make sure the connection is alive
-                Folder folder = Folder.GetFolderInfo(1, repo.Session);
+                FolderInfo folder = Folder.GetFolderInfo(1, repo.Session);
 
                 string sharedKey = ConnectionSharing.GetSharingKey(context, repository);
 
@@ -798,7 +799,7 @@ namespace WebAccessServices.HttpHandlers {
 
                     SignatureStatus thisSigStatus = WACertificateInfo.GetSignatureStatus(sigInfo, validateManif, repo, false, underVerCont);
 
-                    result.Status = thisSigStatus.Status;
+                    result.Status = (SignatureValidity)thisSigStatus.Status;
                     result.ValidationMessage = thisSigStatus.ValidationMessage;
 
                     result.CounterSignaturesPreview = WACertificateInfo.GetCounterSignaturesString(sigInfo, repo);
@@ -846,7 +847,7 @@ namespace WebAccessServices.HttpHandlers {
                         // The caller decides whether to compare against the latest version. The
                         // other methods decide this from the document's version control state.
                         SignatureStatus thisSigStatus = WACertificateInfo.GetSignatureStatus(sigInfo, validateManif, repo, false, compareToLatestVersion);
-                        result.Status = thisSigStatus.Status;
+                        result.Status = (SignatureValidity)thisSigStatus.Status;
                         // -1 marks the key-validity status as not computed.
                         result.StatusIgnoreKeyValidity = -1;
                         result.ValidationMessage = thisSigStatus.ValidationMessage;
@@ -917,7 +918,7 @@ namespace WebAccessServices.HttpHandlers {
 
                         SignatureValidityClass result = new SignatureValidityClass();
                         SignatureStatus thisSigStatus = WACertificateInfo.GetSignatureStatus(sigInfo, validateManif, repo, false, underVerCont);
-                        result.Status = thisSigStatus.Status;
+                        result.Status = (SignatureValidity)thisSigStatus.Status;
                         result.StatusIgnoreKeyValidity = -1;
                         result.ValidationMessage = thisSigStatus.ValidationMessage;
                         result.CounterSignaturesPreview = WACertificateInfo.GetCounterSignaturesString(sigInfo, repo);
@@ -987,7 +988,7 @@ namespace WebAccessServices.HttpHandlers {
                     entry = mgr.GetExportEntry(Token.Parse(exportToken), repo);
                 }
                 if (entry == null) {
-                    Logger.LogMessage(Logger.LogLevel.Error, "Export entry not found.");
+                    Logger.LogMessage(Logger.LogLevel.Critical, "Export entry not found.");
                     return false;
                 }
                 string localFile = mgr.DataStore.GetLocalFile(entry);
@@ -1019,7 +1020,7 @@ namespace WebAccessServices.HttpHandlers {
                     }
                     
                     if (!signatureValid) {
-                        Logger.LogMessage(Logger.LogLevel.Error, "Briefcase signature not valid.");
+                        Logger.LogMessage(Logger.LogLevel.Critical, "Briefcase signature not valid.");
                     }
                     return signatureValid;
                 }
