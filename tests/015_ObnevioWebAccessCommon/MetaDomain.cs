@@ -9,6 +9,7 @@ using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Searching;
 using Obnevio.WebAccess.Common.Util;
+using Contracts.WebAccess;
 
 namespace Obnevio.Tests.Meta
 {
@@ -29,9 +30,11 @@ namespace Obnevio.Tests.Meta
         private string m_install;
         private HttpContext m_context;
 
+        /// <summary>The site's folder; its cache directory keeps the metadata of checked-out documents.</summary>
         public void UseSite(string installPath)
         {
             m_install = installPath;
+            MetadataSerializer.MetadataCacheDir = System.IO.Path.Combine(installPath, "cache");
         }
 
         /// <summary>
@@ -136,17 +139,17 @@ namespace Obnevio.Tests.Meta
         /// <summary>Checks the document out as the check-out dialog does (CICO), with a comment.</summary>
         public string CheckOut(string name, string comment)
         {
-            return Run(() => CICO.CheckoutDocument(Repo, m_ids[name], comment) + " " + LockState(name));
+            return Run(() => { InRequest(); return CICO.CheckoutDocument(Repo, m_ids[name], comment) + " " + LockState(name); });
         }
 
         public string CheckIn(string name)
         {
-            return Run(() => CICO.CheckinDocument(Repo, m_ids[name], 0) + " " + LockState(name));
+            return Run(() => { InRequest(); return CICO.CheckinDocument(Repo, m_ids[name], 0) + " " + LockState(name); });
         }
 
         public string UndoCheckOut(string name)
         {
-            return Run(() => CICO.UndoCheckoutDocument(Repo, new[] { m_ids[name] }) + " " + LockState(name));
+            return Run(() => { InRequest(); return CICO.UndoCheckoutDocument(Repo, new[] { m_ids[name] }) + " " + LockState(name); });
         }
 
         private string LockState(string name)
@@ -200,7 +203,7 @@ namespace Obnevio.Tests.Meta
             {
                 RecycleBinRow row = new RecycleBinRow { Id = m_ids[name], ObjectType = "Entry", Name = name };
                 Token token = RecycleBinServiceManager.Instance.StartRestoreEntriesByFullPath(Repo, new[] { row }, targetPath);
-                return Progress(token) + " at " + Entry.GetEntryInfo(m_ids[name], Repo.Session).Path;
+                return Progress(token) + " at " + Path(name);
             });
         }
 
@@ -342,6 +345,89 @@ namespace Obnevio.Tests.Meta
                 InRequest();
                 return ConnectionManager.GetConnectionManager(Session).GetUserSettings(Repo.Database)[attribute];
             });
+        }
+
+        /// <summary>Undoes the session's last action as the undo button does (UndoService.ExecuteUndoCommand): "success message folders-to-refresh".</summary>
+        public string Undo()
+        {
+            return Run(() =>
+            {
+                InRequest();
+                UndoResult result = new WebAccessServices.HttpHandlers.UndoService().ExecuteUndoCommand(WebAccessSite<MetaDomain>.Repository);
+                return result.success + " [" + result.message + "] " + string.Join(",", result.folders.Select(f => f == m_ids["Projects"] ? "Projects" : f == m_ids["Old"] ? "Old" : f.ToString()))
+                    + (result.isClipboardEmpty ? " nothing left" : "");
+            });
+        }
+
+        /// <summary>Saves a search of the user as the save search dialog does (SearchService.SaveSearchXML).</summary>
+        public string SaveSearch(string name, string syntax, bool overwrite)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                return new WebAccessServices.HttpHandlers.SearchService().SaveSearchXML(WebAccessSite<MetaDomain>.Repository, name, syntax, null, overwrite,
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null, null, Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null).ToString();
+            });
+        }
+
+        /// <summary>The saved searches of the search pane (SearchService.GetSavedSearches), then the first one opened and run (GetSavedSearch, then the search).</summary>
+        public string SavedSearchesAndFirstRun()
+        {
+            return Run(() =>
+            {
+                InRequest();
+                var service = new WebAccessServices.HttpHandlers.SearchService();
+                SavedSearchItem[] items = service.GetSavedSearches(WebAccessSite<MetaDomain>.Repository);
+                SavedSearchContent first = service.GetSavedSearch(WebAccessSite<MetaDomain>.Repository, items[0].Name, items[0].Guid,
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null);
+                return string.Join(", ", items.Select(i => i.Name)) + " | " + first.SearchXml + " -> " + Search(first.SearchXml);
+            });
+        }
+
+        /// <summary>
+        /// Saves a column profile of the user (ColumnListingService.SaveColumnProfile, column codes
+        /// as the column selector sends them) and applies it to a folder (SetColumnProfile); gives
+        /// the profiles the user can pick and the folder's columns as its listing takes them.
+        /// </summary>
+        public string ApplyColumnProfile(string profile, string folder, params string[] codes)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                var service = new WebAccessServices.HttpHandlers.ColumnListingService();
+                string repository = WebAccessSite<MetaDomain>.Repository;
+                var user = Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User;
+                service.SaveColumnProfile(repository, profile, codes.Select(c => new SelectedColumn { Code = c, Width = 120 }).ToArray(), user, null);
+                service.SetColumnProfile(repository, m_ids[folder], null, profile, user, null);
+                return string.Join(", ", service.GetAvailableColumnProfileNames(repository, false).Select(p => p.name)) + " | "
+                    + string.Join(", ", FolderColumns(folder).Select(c => c.m_nColumnType + ":" + c.m_strColCode));
+            });
+        }
+
+        /// <summary>The columns of a folder's listing as the column selector reads them: the folder's own, or those of all folders.</summary>
+        private List<Obnevio.WebAccess.Common.UserSettings.NewXmlColumnInstance> FolderColumns(string folder)
+        {
+            WARepository repo = Repo;
+            return repo.SettingsCache.GetUserSettings(repo, true).ColumnsDifferentForEachFolder
+                ? repo.NewColumnDisplayManager.GetColumns(Folder.GetFolderInfo(m_ids[folder], repo.Session))
+                : repo.NewColumnDisplayManager.GetColumns("allfolders");
+        }
+
+        /// <summary>Applies a saved column profile to a folder by its name (ColumnListingService.SetColumnProfile).</summary>
+        public string ApplyColumnProfileByName(string profile, string folder)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                new WebAccessServices.HttpHandlers.ColumnListingService().SetColumnProfile(WebAccessSite<MetaDomain>.Repository, m_ids[folder], null, profile,
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null);
+                return "applied";
+            });
+        }
+
+        public int FieldId(string field)
+        {
+            return Field.GetInfo(field, Repo.Session).Id;
         }
 
         public string Path(string name)

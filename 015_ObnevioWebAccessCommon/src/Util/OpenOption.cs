@@ -20,6 +20,9 @@ namespace Obnevio.WebAccess.Common.Util
         Info = ReadOnly,
         /// <summary>Read afresh, as Default.</summary>
         Normal = Default,
+        /// <summary>Read afresh with all its information.</summary>
+        All = Default,
+        CurrentVersion = Default,
         /// <summary>Read afresh, hidden entries too.</summary>
         OpenHiddenEntry = Default,
     }

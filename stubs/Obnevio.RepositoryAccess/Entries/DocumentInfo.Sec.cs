@@ -12,7 +12,7 @@ namespace Obnevio.RepositoryAccess
         }
 
         /// <summary>The manifest of the document as it is now, with the signatures to countersign (null: none).</summary>
-        public byte[] GetManifest(DocumentSignatureInfoCollection targets)
+        public byte[] GetManifest(System.Collections.Generic.IEnumerable<DocumentSignatureInfo> targets)
         {
             Refresh();
             byte[] edoc = Record.Edoc == null ? null : File.ReadAllBytes(Session.Store.ContentPath(Id, "edoc.bin"));

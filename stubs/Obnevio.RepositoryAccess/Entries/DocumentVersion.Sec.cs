@@ -11,7 +11,7 @@ namespace Obnevio.RepositoryAccess
         }
 
         /// <summary>The manifest of the version, with the signatures to countersign (null: none).</summary>
-        public byte[] GetManifest(DocumentSignatureInfoCollection targets)
+        public byte[] GetManifest(System.Collections.Generic.IEnumerable<DocumentSignatureInfo> targets)
         {
             byte[] edoc = m_version.Edoc == null ? null
                 : File.ReadAllBytes(Path.Combine(m_document.Session.Store.ContentFolder(m_document.Id), "v" + m_version.Version, "edoc.bin"));

@@ -9,5 +9,7 @@ namespace Obnevio.RepositoryAccess
         DateTime CreationTime { get; }
         string Comment { get; }
         byte[] GetManifest();
+        void Delete(string comment);
+        void Save();
     }
 }

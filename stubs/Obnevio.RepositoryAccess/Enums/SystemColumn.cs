@@ -327,6 +327,9 @@ namespace Obnevio.RepositoryAccess
         IsShortcutTargetFolder = 142,
         DateVersioned = 143,
         CurrentLocationPath = 144,
-        HasNoSignatures = 145,
+        /// <summary>The account holding a document's temporary lock (the store keeps none).</summary>
+        GenericColumn1 = 145,
+        VERS_FILE_NAME = Extension,
+        HasNoSignatures = 146,
     }
 }

@@ -11,13 +11,13 @@ namespace Obnevio.RepositoryAccess
     public static class DocumentSignature
     {
         /// <summary>The manifest of the document as it is now, with the signatures to countersign (null: none).</summary>
-        public static byte[] GetManifest(int entryId, DocumentSignatureInfoCollection targets, ISession session)
+        public static byte[] GetManifest(int entryId, IEnumerable<DocumentSignatureInfo> targets, ISession session)
         {
             return ((DocumentInfo)Entry.GetEntryInfo(entryId, session)).GetManifest(targets);
         }
 
         /// <summary>The manifest of a version of the document, with the signatures to countersign (null: none).</summary>
-        public static byte[] GetManifest(int entryId, int version, DocumentSignatureInfoCollection targets, ISession session)
+        public static byte[] GetManifest(int entryId, int version, IEnumerable<DocumentSignatureInfo> targets, ISession session)
         {
             return ((DocumentInfo)Entry.GetEntryInfo(entryId, session)).GetVersionHistory().GetVersion(version).GetManifest(targets);
         }

@@ -8,8 +8,13 @@ namespace Obnevio.RepositoryAccess
         VerifySignature = 1,
         VerifyCertificateChain = 2,
         DigestCertificateValidation = 4,
+        VerifyVersion = 8,
+        UseExtraStore = 16,
+        NotLastVersion = 32,
+        TrustChain = 64,
+        NotTrusted = 128,
         /// <summary>A signature of a version is checked against the document as it is now.</summary>
-        CompareToLatestVersion = 8,
+        CompareToLatestVersion = 256,
         // the SDK's other names
         CheckSignatureValue = VerifySignature,
         CheckCertValidity = VerifyCertificateChain,

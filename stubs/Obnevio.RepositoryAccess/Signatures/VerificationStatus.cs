@@ -7,6 +7,8 @@ namespace Obnevio.RepositoryAccess
         Success = 1,
         Failure = 2,
         SignCertRootNotFound = 3,
-        IncompleteChain = 4,
+        Unknown = 4,
+        UnTrustedChain = 5,
+        IncompleteChain = 6,
     }
 }

@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Web;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Util;
+
+namespace Obnevio.Tests.IoImport
+{
+    /// <summary>The web app's import side in a signed-in session of the web app.</summary>
+    public sealed class ImportDomain : WebAccessDomain
+    {
+        /// <summary>
+        /// Opens an uploaded mail file as the import does (Email.OpenEmail, by the upload's
+        /// extension) and saves its attachments as the import extracts them; returns what it read,
+        /// one "name: value" a line.
+        /// </summary>
+        public string ReadEmail(string fileName, byte[] content)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+            Token token = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
+            string folder = Path.Combine(Path.GetTempPath(), "eml-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using (IEmail mail = Email.OpenEmail(UploadManager.GetReadOnlyFilePath(token), UploadManager.GetFileExt(token), repo.SettingsCache.GetUserSettings(repo, true)))
+                {
+                    string text = "Subject: " + mail.Subject + "\nFrom: " + mail.From + " <" + mail.FromEmail + ">"
+                        + "\nTo: " + string.Join(", ", mail.Recipients.Where(r => r.Type == RecipientType.To).Select(r => r.DisplayName + " <" + r.Email + ">"))
+                        + "\nCC: " + mail.RecipientsCC + "\nSent: " + mail.TimeSent.ToString("u") + "\nPriority: " + mail.XPriority;
+                    foreach (IGenericAttachment attachment in mail.Attachments)
+                    {
+                        string path = Path.Combine(folder, attachment.Filename);
+                        attachment.Save(path);
+                        text += "\nAttachment: " + attachment.Filename + " (" + attachment.ContentType + ") " + File.ReadAllText(path);
+                    }
+                    using (MemoryStream kept = new MemoryStream())
+                    {
+                        mail.Save(kept, true, new bool[mail.AttachmentCount]);
+                        text += "\nWithout attachments: " + new Email2(kept.ToArray()).AttachmentCount;
+                    }
+                    return text;
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+                UploadManager.RemoveFile(token);
+            }
+        }
+
+        /// <summary>Makes a document with an electronic file under the root folder; returns its id.</summary>
+        public int AddDocument(string name, string mimeType, byte[] content)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+            DocumentInfo doc = new DocumentInfo(repo.Session);
+            doc.Create(Folder.GetRootFolder(repo.Session), name, "DEFAULT", EntryNameOption.AutoRename);
+            using (Stream s = doc.WriteEdoc(mimeType, content.Length))
+            {
+                s.Write(content, 0, content.Length);
+            }
+            return doc.Id;
+        }
+
+        /// <summary>
+        /// Moves the entries to the volume as the migrate dialog's service (MigrateEntries) starts it,
+        /// then polls GetMigrateProgress as the progress dialog does; returns the last state read
+        /// ("state percent: error message").
+        /// </summary>
+        public string Migrate(string entryIds, int volumeId)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+            HttpContext.Current = Context;
+            try
+            {
+                Token token = MigrateServiceManager.Instance.StartMigrate(repo, entryIds, volumeId);
+                MigrateReturnInfo info = null;
+                for (int i = 0; i < 200; i++)
+                {
+                    info = MigrateServiceManager.Instance.GetMigrateProgress(token, repo);
+                    if (info.State == (int)MigrateState.FINISHED || info.State == (int)MigrateState.FAILED)
+                        break;
+                    Thread.Sleep(50);
+                }
+                return (MigrateState)info.State + " " + info.Percent + ": " + info.ErrorMessage + " / again: " + (MigrateServiceManager.Instance.GetMigrateProgress(token, repo) == null ? "gone" : "kept");
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        private sealed class Email2
+        {
+            public readonly int AttachmentCount;
+
+            public Email2(byte[] saved)
+            {
+                using (IEmail mail = new Obnevio.WebAccess.Common.OutlookImport.EmlParser().Parse(new MemoryStream(saved)))
+                {
+                    AttachmentCount = mail.AttachmentCount;
+                }
+            }
+        }
+    }
+}
