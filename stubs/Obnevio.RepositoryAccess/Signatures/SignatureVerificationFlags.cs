@@ -13,9 +13,8 @@ namespace Obnevio.RepositoryAccess
         NotLastVersion = 32,
         TrustChain = 64,
         NotTrusted = 128,
-        /// <summary>A signature of a version is checked against the document as it is now.</summary>
-        CompareToLatestVersion = 256,
-        // the SDK's other names
+        // the SDK's other names; a signature of a version is checked against the document as it is now
+        CompareToLatestVersion = NotLastVersion,
         CheckSignatureValue = VerifySignature,
         CheckCertValidity = VerifyCertificateChain,
     }
