@@ -24,5 +24,7 @@ namespace Obnevio.WebAccess.Common.Util
         All = Default,
         CurrentVersion = Default,
         Normal = Default,
+        /// <summary>Read afresh, hidden entries too.</summary>
+        OpenHiddenEntry = Default,
     }
 }

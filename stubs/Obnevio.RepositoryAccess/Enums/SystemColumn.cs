@@ -335,5 +335,6 @@ namespace Obnevio.RepositoryAccess
         CORE_COL_ICON_NAME = IconName,
         InternalAppLink = 147,
         CORE_COL_INTERNAL_APPLINK = InternalAppLink,
+        HasNoSignatures = 146,
     }
 }

@@ -13,5 +13,9 @@ namespace Obnevio.RepositoryAccess
         NotLastVersion = 32,
         TrustChain = 64,
         NotTrusted = 128,
+        // the SDK's other names; a signature of a version is checked against the document as it is now
+        CompareToLatestVersion = NotLastVersion,
+        CheckSignatureValue = VerifySignature,
+        CheckCertValidity = VerifyCertificateChain,
     }
 }
