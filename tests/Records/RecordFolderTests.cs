@@ -83,5 +83,106 @@ namespace Obnevio.Tests.Records
                 Assert.Equal("EligibleForFinalDisposition destroy | folder: CUTOFF - SOME_RECORDS_ELIGIBLE_FOR_DESTRUCTION destroy", d.RecordState());
             }
         }
+
+        [Fact]
+        public void ServiceCreatesASeriesAndARecordFolderWithItsCutoffAndSchedule()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                // The string table's texts are absent (017 has keys only), so the types show their keys.
+                Assert.Equal("True 200 GRS 1.1 | True True | On case close RM_EVENT_TYPE_FORMATTER | One year DESTROY YEARS_MONTHS_FORMATTER", d.CreateSeriesAndRecordFolder());
+            }
+        }
+
+        [Fact]
+        public void ServiceClosesReopensSetsTheEventDateAndCutsOff()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                Assert.Equal("{\"hasError\":false,\"successes\":[" + d.FolderId + "]} Closed reopen events freeze", d.FolderAction("close") + " " + d.State());
+                Assert.Equal("{\"hasError\":false,\"successes\":[" + d.FolderId + "]} Active close events freeze", d.FolderAction("reopen") + " " + d.State());
+                Assert.Equal("{\"hasError\":true,\"successes\":[],\"errors\":{\"" + d.FolderId + "\":\"Entry " + d.FolderId + " is not eligible for cutoff.\"}}", d.FolderAction("cutoff"));
+
+                Assert.Equal("ok", d.SetEventDateThroughService(DateTime.Today.AddDays(-2)));
+                Assert.Equal("EligibleForCutoff close cutoff events freeze", d.State());
+                Assert.Equal(DateTime.Today.AddDays(-2).ToString("yyyy-MM-dd") + " 0001-01-01", d.Dates());
+
+                Assert.Equal("{\"hasError\":false,\"successes\":[" + d.FolderId + "],\"performedCutoff\":true}", d.FolderAction("cutoff"));
+                Assert.Equal("Cutoff uncutoff freeze", d.State());
+                Assert.Equal("{\"hasError\":true,\"successes\":[],\"errors\":{\"" + d.FolderId + "\":\"A record folder that has been cut off cannot be reopened.\"}}", d.FolderAction("reopen"));
+            }
+        }
+
+        [Fact]
+        public void ServiceFreezesAndUnfreezesTheFolder()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                Assert.Equal("Audit 2026", d.FreezeThroughService(false));
+                Assert.Equal("Active unfreeze", d.State());
+                Assert.Equal("{\"hasError\":true,\"successes\":[],\"errors\":{\"" + d.FolderId + "\":\"Entry " + d.FolderId + " is frozen.\"}}", d.FolderAction("close"));
+
+                Assert.Equal("", d.FreezeThroughService(true));
+                Assert.Equal("Active close events freeze", d.State());
+            }
+        }
+
+        [Fact]
+        public void ServiceProjectsTransferAndFinalDispositionFromACutoffDate()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                // 12 months at home, then 24 at the archive
+                Assert.Equal("FinalDispEligibilityDate=1/31/2033 | Archive 2031-01-31", d.ProjectCutoff(new DateTime(2030, 1, 31)));
+            }
+        }
+
+        [Fact]
+        public void ConfirmingFinalDispositionDestroysOrAccessionsTheCutOffFolder()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                d.ScheduleFolderToEndAtOnce(false);
+                Assert.Equal("Exception: Entry " + d.FolderId + " is not eligible for final disposition.", d.ConfirmFinalDisposition());
+                Assert.Equal("ok", d.Do("event"));
+                Assert.Equal("ok", d.Do("cutoff"));
+                Assert.Equal("Eligible for Destruction at Unassigned destroy", d.Pane());
+                Assert.Equal("{\"parentID\":" + d.SeriesId + ",\"entryId\":" + d.FolderId + ",\"entryDestroyed\":true} | Exception: Entry " + d.FolderId + " not found.", d.ConfirmFinalDisposition());
+            }
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                d.ScheduleFolderToEndAtOnce(true);
+                Assert.Equal("ok", d.Do("event"));
+                Assert.Equal("ok", d.Do("cutoff"));
+                Assert.Equal("Eligible for Accession: at Unassigned accession", d.Pane());
+                Assert.Equal("{\"parentID\":" + d.SeriesId + ",\"entryId\":" + d.FolderId + ",\"entryDestroyed\":false} | ACCESSIONED at Archive", d.ConfirmFinalDisposition());
+            }
+        }
+
+        [Fact]
+        public void PrintFilePlanListsTheSeriesAndItsRecordFolder()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+// the series first, then its record folder with its cutoff, schedule, transfer and final disposition
+                Assert.Equal(@"100 Contracts (PATH=Repo\100 Contracts, CODE=100, DESCRIPTION=, Permanent=NO, DISPOSITION_AUTHORITY=, Vital Record=NO, FROZEN=NO) cutoff  [] schedule  transfers  final  | "
+                    + @"Case A (PATH=Repo\100 Contracts\Case A, Filing Date=" + DateTime.Today.ToString("M/d/yyyy", System.Globalization.CultureInfo.InvariantCulture)
+                    + ", Permanent=NO, DISPOSITION_AUTHORITY=, Vital Record=NO, FROZEN=NO) cutoff On case close [Case closed] schedule One year transfers Archive final Destroy", d.PrintFilePlan());
+            }
+        }
     }
 }

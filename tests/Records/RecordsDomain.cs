@@ -1,9 +1,18 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using BindingFlags = System.Reflection.BindingFlags;
+using FieldInfo = System.Reflection.FieldInfo;
+using System.Web;
+using System.Web.Script.Serialization;
+using System.Web.SessionState;
+using Contracts.WebAccess;
 using Obnevio.RepositoryAccess;
 using Obnevio.RepositoryAccess.Records;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
+using WebAccessServices.HttpHandlers;
 
 namespace Obnevio.Tests.Records
 {
@@ -14,7 +23,7 @@ namespace Obnevio.Tests.Records
     /// </summary>
     public sealed class RecordsDomain : WebAccessDomain
     {
-        public int SeriesId, FolderId, EventId, RecordId;
+        public int SeriesId, FolderId, EventId, RecordId, CutoffId, ScheduleId, ArchiveId;
 
         private WARepository Repo { get { return Repository(WebAccessSite<RecordsDomain>.Repository); } }
 
@@ -28,12 +37,15 @@ namespace Obnevio.Tests.Records
             CutoffCriterionInfo cutoff = new CutoffCriterionInfo(session) { Name = "On case close", RetentionType = RetentionType.Event };
             cutoff.AddEvent(EventId);
             cutoff.Save();
+            CutoffId = cutoff.Id;
             LocationInfo archive = new LocationInfo(session) { Name = "Archive", Address = "1 Vault Rd" };
             archive.Save();
             DispositionScheduleInfo schedule = new DispositionScheduleInfo(session) { Name = "One year", RetentionMonths = 12 };
             schedule.InsertTransfer(1, archive.Id, 24, RetentionInstructions.RetainAllData, "to the archive");
             schedule.SetFinalDisposition(DispositionType.Destroy, RetentionInstructions.Destroy);
             schedule.Save();
+            ScheduleId = schedule.Id;
+            ArchiveId = archive.Id;
             SeriesId = Folder.CreateRecordSeries(Folder.GetRootFolder(session), "100 Contracts", "100", EntryNameOption.None, session);
             FolderInfo folder = new FolderInfo(session);
             folder.Create(Folder.GetRecordSeriesInfo(SeriesId, session), "Case A", EntryNameOption.None);
@@ -157,6 +169,208 @@ namespace Obnevio.Tests.Records
                 RecordManagementHelper.GetStatusString(Props()),
                 RecordManagementHelper.AllowDestroy(Props()) ? "destroy" : null,
             }.Where(x => x != null));
+        }
+    
+        /// <summary>Calls the service in a request of the browser session, as a request to a JSON service is made.</summary>
+        private T Call<T>(Func<RecordsManagementService, T> call)
+        {
+            FieldInfo field = typeof(HttpSessionState).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).First(f => typeof(IHttpSessionState).IsAssignableFrom(f.FieldType));
+            var context = new HttpContext(new HttpRequest("", "http://localhost/svc/RecordsManagementService.ashx/Method", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(context, (IHttpSessionState)field.GetValue(Session));
+            HttpContext.Current = context;
+            try
+            {
+                return call(new RecordsManagementService());
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        private void Call(Action<RecordsManagementService> call)
+        {
+            Call<object>(service => { call(service); return null; });
+        }
+
+        private static string Text(object value)
+        {
+            return new JavaScriptSerializer().Serialize(value);
+        }
+
+        private static string Try(Func<string> call)
+        {
+            try
+            {
+                return call();
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        private string ShortDate(DateTime date)
+        {
+            return Repo.SessionAdapter.GetSessionLocale().FormatCustom(date.Date, Repo.SessionAdapter.GetSessionLocale().ShortDatePattern);
+        }
+
+        /// <summary>
+        /// The record properties dialog's saves (SaveRecordProperties): a series "200 Leases" made
+        /// under the root with the cutoff and schedule, then a folder made in it turned into a record
+        /// folder with them; what the dialog then reads of the folder (GetRecordPropertiesData).
+        /// </summary>
+        public string CreateSeriesAndRecordFolder()
+        {
+            return Try(() =>
+            {
+                Call(service => service.SaveRecordProperties(WebAccessSite<RecordsDomain>.Repository, new[] { 1 }, new Dictionary<string, object>
+                {
+                    { "create", true }, { "code", "200" }, { "name", "Leases" }, { "dispositionAuthority", "GRS 1.1" }, { "retentionId", ScheduleId }, { "cutoffId", CutoffId },
+                }));
+                FolderInfo series = Folder.GetFolderInfo(@"\200 Leases", Repo.Session);
+                FolderInfo folder = new FolderInfo(Repo.Session);
+                folder.Create(series, "Lease B", EntryNameOption.None);
+                Call(service => service.SaveRecordProperties(WebAccessSite<RecordsDomain>.Repository, new[] { folder.Id }, new Dictionary<string, object>
+                {
+                    { "retentionId", ScheduleId }, { "cutoffId", CutoffId },
+                }));
+                RecordPropertiesData data = Call(service => service.GetRecordPropertiesData(WebAccessSite<RecordsDomain>.Repository, folder.Id));
+                RecordPropertiesData seriesData = Call(service => service.GetRecordPropertiesData(WebAccessSite<RecordsDomain>.Repository, series.Id));
+                return string.Join(" | ", new[]
+                {
+                    seriesData.IsSeries + " " + seriesData.Code + " " + seriesData.DispositionAuthorityInfo.Authority,
+                    data.IsRecordFolder + " " + data.ParentIsSeries,
+                    data.CutoffInstructionInfo.Name + " " + data.CutoffInstructionInfo.Type,
+                    data.RetentionScheduleInfo.Name + " " + data.RetentionScheduleInfo.Type + " " + data.RetentionScheduleInfo.For,
+                });
+            });
+        }
+
+        /// <summary>Sets the folder's event date as the set event date dialog does (UpdateEventDates), as the client sends it: a short date.</summary>
+        public string SetEventDateThroughService(DateTime date)
+        {
+            return Try(() =>
+            {
+                Call(service => service.UpdateEventDates(WebAccessSite<RecordsDomain>.Repository, new[] { FolderId }, new[] { new EventDateInfo { Id = EventId, Date = ShortDate(date) } }));
+                return "ok";
+            });
+        }
+
+        /// <summary>Runs a folder action of the records management pane through the service: its answer as JSON.</summary>
+        public string FolderAction(string action)
+        {
+            return Try(() =>
+            {
+                string repo = WebAccessSite<RecordsDomain>.Repository;
+                return Text(Call(service =>
+                {
+                    switch (action)
+                    {
+                        case "close": return service.CloseFolders(repo, new[] { FolderId });
+                        case "reopen": return service.ReopenFolders(repo, new[] { FolderId });
+                        case "cutoff": return service.PerformCutoffMultiple(repo, new[] { FolderId });
+                        default: return service.PerformUncutoffMultiple(repo, new[] { FolderId });
+                    }
+                }));
+            });
+        }
+
+        /// <summary>
+        /// The freeze dialogs: a new freeze of the folder (NewFreeze), the freezes listed
+        /// (GetAllFreezes: their reasons), and the freeze removed from the folder (RemoveFreezesFromEntries).
+        /// </summary>
+        public string FreezeThroughService(bool remove)
+        {
+            return Try(() =>
+            {
+                string repo = WebAccessSite<RecordsDomain>.Repository;
+                if (!remove)
+                {
+                    Call(service => service.NewFreeze(repo, new[] { FolderId }, "Audit 2026", null));
+                }
+                else
+                {
+                    Call(service => service.RemoveFreezesFromEntries(repo, new[] { Freeze.GetFreezes(FolderId, Repo.Session).First().FreezeId }, new[] { FolderId }));
+                }
+                return string.Join(",", Call(service => service.GetAllFreezes(repo).Select(f => f.Reason)));
+            });
+        }
+
+        /// <summary>The projected eligibility dialog: cutoff on the given date (CutoffProjection), the dates and transfers it projects.</summary>
+        public string ProjectCutoff(DateTime cutoffDate)
+        {
+            return Try(() =>
+            {
+                var result = (Dictionary<string, object>)Call(service => service.CutoffProjection(WebAccessSite<RecordsDomain>.Repository, new[] { FolderId.ToString() }, cutoffDate));
+                object transfers;
+                result.TryGetValue("Transfers", out transfers);
+                return string.Join(" ", result.Where(kv => kv.Key != "Transfers").Select(kv => kv.Key + "=" + kv.Value))
+                    + " | " + (transfers == null ? "-" : string.Join(",", ((IEnumerable<TransferLocation>)transfers).Select(t => t.LocationName + " " + (t.ProjectedDate.HasValue ? t.ProjectedDate.Value.ToString("yyyy-MM-dd") : "-"))));
+            });
+        }
+
+        /// <summary>Gives the folder a schedule ending at once after cutoff, in the given final disposition ("Destroy", or accession to the archive).</summary>
+        public void ScheduleFolderToEndAtOnce(bool accession)
+        {
+            DispositionScheduleInfo schedule = new DispositionScheduleInfo(Repo.Session) { Name = accession ? "Accession" : "At once" };
+            if (accession)
+            {
+                schedule.SetFinalDisposition(DispositionType.Accession, RetentionInstructions.RetainAllData, ArchiveId);
+            }
+            else
+            {
+                schedule.SetFinalDisposition(DispositionType.Destroy, RetentionInstructions.Destroy);
+            }
+            schedule.Save();
+            RecordFolderProperties rfp = Props();
+            rfp.DispositionScheduleId = schedule.Id;
+            rfp.Save();
+        }
+
+        /// <summary>The destroy/accession confirm dialogs' action (ConfirmFinalDisposition): its answer, then what the records management pane shows of the folder (GetRecordManagementData).</summary>
+        public string ConfirmFinalDisposition()
+        {
+            return Try(() =>
+            {
+                var result = Call(service => service.ConfirmFinalDisposition(WebAccessSite<RecordsDomain>.Repository, FolderId));
+                return Text(result) + " | " + Pane();
+            });
+        }
+
+        /// <summary>What the records management pane shows of the folder (GetRecordManagementData): status, location and the final disposition it offers (shown and allowed).</summary>
+        public string Pane()
+        {
+            return Try(() =>
+            {
+                RecordManagementData pane = Call(service => service.GetRecordManagementData(WebAccessSite<RecordsDomain>.Repository, new[] { FolderId })).Single();
+                return pane.CurrentStatus + " at " + pane.CurrentLocation + (pane.ShowRetentionAccession && pane.AllowConfirmAccession ? " accession" : "") + (pane.ShowRetentionDestroy && pane.AllowDestroy ? " destroy" : "");
+            });
+        }
+
+        /// <summary>The print file plan page's plan of the whole repository (PrintFilePlan, as for ids=1): each section in short.</summary>
+        public string PrintFilePlan()
+        {
+            return Try(() =>
+            {
+                var page = new Obnevio.WebAccess.Dialogs.PrintFilePlan { RepositoryName = WebAccessSite<RecordsDomain>.Repository };
+                Type type = page.GetType();
+                FieldInfo data = type.GetField("data", BindingFlags.Instance | BindingFlags.NonPublic);
+                data.SetValue(page, Activator.CreateInstance(data.FieldType, true));
+                type.GetField("m_repo", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, Repo);
+                type.GetField("m_permanentLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, "Permanent");
+                type.GetMethod("RenderResults", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { Folder.GetRootFolder(Repo.Session), Repo });
+                // the page's data as the browser gets it (JSON), in short: "record (attributes) cutoff [events] schedule transfers final"
+                var json = new JavaScriptSerializer();
+                var plan = (Dictionary<string, object>)json.DeserializeObject(json.Serialize(data.GetValue(page)));
+                Func<object, string, object> get = (o, key) => ((Dictionary<string, object>)o)[key];
+                return string.Join(" | ", ((object[])plan["recordFolderInfo"]).Select(section =>
+                    get(get(section, "record"), "Value") + " (" + string.Join(", ", ((object[])get(section, "basicAttributes")).Select(a => get(a, "Name") + "=" + get(a, "Value"))) + ")"
+                    + " cutoff " + get(get(section, "cutoffCriterion"), "Value") + " [" + string.Join(",", (object[])get(section, "cutoffEvents")) + "]"
+                    + " schedule " + get(get(section, "retentionSchedule"), "Value")
+                    + " transfers " + string.Join(",", ((object[])get(section, "transfer")).Select(t => get(((object[])get(t, "location"))[0], "Value")))
+                    + " final " + get(get(get(section, "disposition"), "method"), "Value")));
+            });
         }
     }
 }

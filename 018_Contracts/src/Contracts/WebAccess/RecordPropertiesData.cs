@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Contracts.WebAccess
 {
@@ -26,5 +27,11 @@ namespace Contracts.WebAccess
         public bool IsCutoffCriterionInherited { get; set; }
         public bool CutoffTriggerWithAnyEvent { get; set; }
         public bool HideFilingDateAndCutoff { get; set; }
+        public LifeCycleInfo LifeCycleInfo { get; set; } = new LifeCycleInfo();
+        public List<FreezeStatusInfo> FreezeInfo { get; set; } = new List<FreezeStatusInfo>();
+        public CutoffInstructionInfo CutoffInstructionInfo { get; set; } = new CutoffInstructionInfo();
+        public RetentionScheduleInfo RetentionScheduleInfo { get; set; } = new RetentionScheduleInfo();
+        public VitalRecordsInfo VitalRecordsInfo { get; set; } = new VitalRecordsInfo();
+        public DispositionAuthorityInfo DispositionAuthorityInfo { get; set; } = new DispositionAuthorityInfo();
     }
 }
