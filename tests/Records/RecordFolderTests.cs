@@ -92,7 +92,7 @@ namespace Obnevio.Tests.Records
                 RecordsDomain d = site.Site;
                 d.Setup();
                 // The string table's texts are absent (017 has keys only), so the types show their keys.
-                Assert.Equal("True 200 GRS 1.1 | True True | On case close RM_EVENT_TYPE_FORMATTER | One year DESTROY YEARS_MONTHS_FORMATTER", d.CreateSeriesAndRecordFolder());
+                Assert.Equal("True 200 GRS 1.1 | True True | On case close RM_EVENT_TYPE_FORMATTER | Five years ACCESSION Archive YES", d.CreateSeriesAndRecordFolder());
             }
         }
 

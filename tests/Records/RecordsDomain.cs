@@ -216,24 +216,31 @@ namespace Obnevio.Tests.Records
         }
 
         /// <summary>
-        /// The record properties dialog's saves (SaveRecordProperties): a series "200 Leases" made
-        /// under the root with the cutoff and schedule, then a folder made in it turned into a record
-        /// folder with them; what the dialog then reads of the folder (GetRecordPropertiesData).
+        /// A schedule "Five years" made as the management page makes it (MetadataManagementHelper's
+        /// IRetSchedule: 24 months at home, 36 at the archive, then accessioned there); the record
+        /// properties dialog's saves (SaveRecordProperties): a series "200 Leases" made under the
+        /// root with the cutoff and that schedule, then a folder made in it turned into a record
+        /// folder with them; what the dialog then reads of the series and the folder (GetRecordPropertiesData).
         /// </summary>
         public string CreateSeriesAndRecordFolder()
         {
             return Try(() =>
             {
+                int scheduleId = Obnevio.WebAccess.Common.Management.MetadataManagementHelper.GetRetSchedule(Repo).CreateRetSchedule(new Obnevio.WebAccess.Common.Management.WebRetSchedule
+                {
+                    Name = "Five years", RetentionMonths = 24, FinalDisposition = Obnevio.WebAccess.Common.Management.WebDispositionType.Accession, FinalLocationId = ArchiveId, RetainMetadata = true,
+                    Transfers = new[] { new Obnevio.WebAccess.Common.Management.WebTransfer { Index = 1, LocationId = ArchiveId, RetentionMonths = 36, Instruction = Obnevio.WebAccess.Common.Management.WebRetentionInstructions.RetainAll } },
+                });
                 Call(service => service.SaveRecordProperties(WebAccessSite<RecordsDomain>.Repository, new[] { 1 }, new Dictionary<string, object>
                 {
-                    { "create", true }, { "code", "200" }, { "name", "Leases" }, { "dispositionAuthority", "GRS 1.1" }, { "retentionId", ScheduleId }, { "cutoffId", CutoffId },
+                    { "create", true }, { "code", "200" }, { "name", "Leases" }, { "dispositionAuthority", "GRS 1.1" }, { "retentionId", scheduleId }, { "cutoffId", CutoffId },
                 }));
                 FolderInfo series = Folder.GetFolderInfo(@"\200 Leases", Repo.Session);
                 FolderInfo folder = new FolderInfo(Repo.Session);
                 folder.Create(series, "Lease B", EntryNameOption.None);
                 Call(service => service.SaveRecordProperties(WebAccessSite<RecordsDomain>.Repository, new[] { folder.Id }, new Dictionary<string, object>
                 {
-                    { "retentionId", ScheduleId }, { "cutoffId", CutoffId },
+                    { "retentionId", scheduleId }, { "cutoffId", CutoffId },
                 }));
                 RecordPropertiesData data = Call(service => service.GetRecordPropertiesData(WebAccessSite<RecordsDomain>.Repository, folder.Id));
                 RecordPropertiesData seriesData = Call(service => service.GetRecordPropertiesData(WebAccessSite<RecordsDomain>.Repository, series.Id));
@@ -242,7 +249,7 @@ namespace Obnevio.Tests.Records
                     seriesData.IsSeries + " " + seriesData.Code + " " + seriesData.DispositionAuthorityInfo.Authority,
                     data.IsRecordFolder + " " + data.ParentIsSeries,
                     data.CutoffInstructionInfo.Name + " " + data.CutoffInstructionInfo.Type,
-                    data.RetentionScheduleInfo.Name + " " + data.RetentionScheduleInfo.Type + " " + data.RetentionScheduleInfo.For,
+                    data.RetentionScheduleInfo.Name + " " + data.RetentionScheduleInfo.Type + " " + data.RetentionScheduleInfo.Location + " " + data.RetentionScheduleInfo.Metadata,
                 });
             });
         }
