@@ -184,5 +184,22 @@ namespace Obnevio.Tests.Records
                     + ", Permanent=NO, DISPOSITION_AUTHORITY=, Vital Record=NO, FROZEN=NO) cutoff On case close [Case closed] schedule One year transfers Archive final Destroy", d.PrintFilePlan());
             }
         }
+
+        [Fact]
+        public void WithoutTheRecordsManagementPrivilegeTheServiceChangesNothing()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                Assert.Equal("ok", d.Do("event"));
+                d.SignInAsClerk();
+                // every entry right, but not the records management privilege
+                Assert.Equal("{\"hasError\":true,\"successes\":[],\"errors\":{\"" + d.FolderId + "\":\"The records management privilege is needed.\"}}", d.FolderAction("cutoff"));
+                Assert.Equal("Exception: The records management privilege is needed.", d.FreezeThroughService(false));
+                Assert.Equal("AccessDeniedException: The records management privilege is needed.", d.CreateSeriesAndRecordFolder());
+                Assert.Equal("EligibleForCutoff close events freeze", d.State());
+            }
+        }
     }
 }

@@ -175,6 +175,9 @@ namespace Obnevio.Tests.Records
         private T Call<T>(Func<RecordsManagementService, T> call)
         {
             FieldInfo field = typeof(HttpSessionState).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).First(f => typeof(IHttpSessionState).IsAssignableFrom(f.FieldType));
+            // the web app's folder, as the web server gives it: System.Web reads its settings from there once a request is current
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", Configuration.GetInstallPath());
             var context = new HttpContext(new HttpRequest("", "http://localhost/svc/RecordsManagementService.ashx/Method", ""), new HttpResponse(TextWriter.Null));
             SessionStateUtility.AddHttpSessionStateToContext(context, (IHttpSessionState)field.GetValue(Session));
             HttpContext.Current = context;
@@ -343,6 +346,23 @@ namespace Obnevio.Tests.Records
                 var result = Call(service => service.ConfirmFinalDisposition(WebAccessSite<RecordsDomain>.Repository, FolderId));
                 return Text(result) + " | " + Pane();
             });
+        }
+
+        /// <summary>
+        /// Adds the user "clerk" (no records management privilege) as the management page does, gives
+        /// it every entry right on the repository, and signs the session in as that user behind the
+        /// licence check.
+        /// </summary>
+        public void SignInAsClerk()
+        {
+            string sid = Obnevio.WebAccess.Common.Management.MetadataManagementHelper.GetUser(Repo).AddAccount(new Obnevio.WebAccess.Common.Management.WebLfUser { Name = "clerk", Password = "Clerk-Pw1" });
+            EntryInfo root = Entry.GetEntryInfo(1, Repo.Session);
+            EntrySecurity security = root.GetAccessControl();
+            new AccessControlEntry(security, new AccountReference(new System.Security.Principal.SecurityIdentifier(sid), Repo.Session), EntryAccessScope.ThisEntryAndSubEntries).SetAllowedRights(EntryRights.AllAccessRights);
+            root.SetAccessControl(security);
+            root.Save();
+            SignOut();
+            SignInBehindLicence(WebAccessSite<RecordsDomain>.Repository, "clerk", "Clerk-Pw1");
         }
 
         /// <summary>What the records management pane shows of the folder (GetRecordManagementData): status, location and the final disposition it offers (shown and allowed).</summary>

@@ -83,6 +83,7 @@ namespace Obnevio.RepositoryAccess.Records
             m_session = session;
             return session.Store.Write(data =>
             {
+                RecordRules.DemandManage(data, session);
                 if (m_deleted)
                 {
                     if (data.RmCutoffs.Any(c => c.CycleId == Id) || data.RmEntries.Values.Any(p => p.ReviewCycleId == Id))

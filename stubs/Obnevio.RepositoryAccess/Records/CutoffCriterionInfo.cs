@@ -91,6 +91,7 @@ namespace Obnevio.RepositoryAccess.Records
             m_session = session;
             return session.Store.Write(data =>
             {
+                RecordRules.DemandManage(data, session);
                 if (m_deleted)
                 {
                     if (data.RmEntries.Values.Any(p => p.CutoffCriterionId == Id))

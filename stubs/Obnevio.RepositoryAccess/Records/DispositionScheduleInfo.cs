@@ -127,6 +127,7 @@ namespace Obnevio.RepositoryAccess.Records
             m_session = session;
             return session.Store.Write(data =>
             {
+                RecordRules.DemandManage(data, session);
                 if (m_deleted)
                 {
                     if (data.RmEntries.Values.Any(p => p.DispositionScheduleId == Id) || data.RmSchedules.Any(s => s.AltScheduleId == Id))

@@ -60,6 +60,7 @@ namespace Obnevio.RepositoryAccess.Records
             m_session = session;
             return session.Store.Write(data =>
             {
+                RecordRules.DemandManage(data, session);
                 if (m_deleted)
                 {
                     if (data.RmCutoffs.Any(c => c.EventIds.Contains(Id)) || data.RmSchedules.Any(s => s.AltEventId == Id))

@@ -75,6 +75,7 @@ namespace Obnevio.RepositoryAccess.Records
             m_session = session;
             return session.Store.Write(data =>
             {
+                RecordRules.DemandManage(data, session);
                 var locations = RecordRules.Locations(data);
                 if (m_deleted)
                 {

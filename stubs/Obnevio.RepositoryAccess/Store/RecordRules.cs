@@ -301,7 +301,8 @@ namespace Obnevio.RepositoryAccess.Store
             return c;
         }
 
-        static void DemandManage(StoreData d, Session session)
+        /// <summary>Records management changes, the definitions included, need the records management privilege.</summary>
+        internal static void DemandManage(StoreData d, Session session)
         {
             if ((Security.PrivilegesOf(d, session.GetSids(d)) & (int)(Privileges.RecordsManagement | Privileges.Administrator)) == 0)
                 throw new AccessDeniedException("The records management privilege is needed.");
