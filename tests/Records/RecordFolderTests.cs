@@ -201,5 +201,25 @@ namespace Obnevio.Tests.Records
                 Assert.Equal("EligibleForCutoff close events freeze", d.State());
             }
         }
+
+        [Fact]
+        public void TransferConfirmedMovesTheCutOffFolderToTheArchive()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                d.ScheduleFolderToTransferAtOnce();
+                // not yet cut off: nothing is due, and the confirmation changes nothing
+                Assert.Equal("ok", d.ConfirmTransfer(1));
+                Assert.Equal("ACTIVE at Unassigned", d.Pane());
+                Assert.Equal("ok", d.Do("event"));
+                Assert.Equal("ok", d.Do("cutoff"));
+                Assert.Equal("ok", d.ConfirmTransfer(1));
+                Assert.Equal("TRANSFERRED at Archive", d.Pane());
+                Assert.Equal("Archive " + DateTime.Today.ToString("yyyy-MM-dd") + " True current Archive", d.Transfers());
+                Assert.StartsWith("Exception: Transfer ", d.ConfirmTransfer(1));
+            }
+        }
     }
 }

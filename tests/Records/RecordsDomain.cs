@@ -320,6 +320,28 @@ namespace Obnevio.Tests.Records
             });
         }
 
+        /// <summary>Gives the folder a schedule that transfers it to the archive at once after cutoff, for 12 months, then destroys it.</summary>
+        public void ScheduleFolderToTransferAtOnce()
+        {
+            DispositionScheduleInfo schedule = new DispositionScheduleInfo(Repo.Session) { Name = "Archive at once" };
+            schedule.InsertTransfer(1, ArchiveId, 12, RetentionInstructions.RetainAllData, "to the archive");
+            schedule.SetFinalDisposition(DispositionType.Destroy, RetentionInstructions.Destroy);
+            schedule.Save();
+            RecordFolderProperties rfp = Props();
+            rfp.DispositionScheduleId = schedule.Id;
+            rfp.Save();
+        }
+
+        /// <summary>The transfer dialog's action (TransferConfirm) for the schedule's transfer at the given index: "ok", or the error.</summary>
+        public string ConfirmTransfer(int index)
+        {
+            return Try(() =>
+            {
+                Call(service => service.TransferConfirm(WebAccessSite<RecordsDomain>.Repository, new[] { FolderId }, index));
+                return "ok";
+            });
+        }
+
         /// <summary>Gives the folder a schedule ending at once after cutoff, in the given final disposition ("Destroy", or accession to the archive).</summary>
         public void ScheduleFolderToEndAtOnce(bool accession)
         {
