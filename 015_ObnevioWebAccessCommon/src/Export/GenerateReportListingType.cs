@@ -9,6 +9,10 @@ namespace Obnevio.WebAccess.Common.Export
         HTML_LIST = 1,
         CSV = 2,
         JSON = 3,
-        EXCEL = 4
+        EXCEL = 4,
+        // the names the printable listing download page reads from its "t" parameter
+        Csv = CSV,
+        Json = JSON,
+        Xlsx = EXCEL,
     }
 }
