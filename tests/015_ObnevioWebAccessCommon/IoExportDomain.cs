@@ -152,14 +152,14 @@ namespace Obnevio.Tests.Io
         }
 
         /// <summary>Starts an export job as ExportDisplay does for one type and the entries; returns its token.</summary>
-        public string Start(int exportType, string[] ids)
+        public string Start(int exportType, string[] ids, bool printing = false)
         {
             ExportServiceManager manager = ExportServiceManager.Instance;
             BeginRequest();
             try
             {
                 return manager.StartExport(WebAccessSite<ExportDomain>.Repository, (ExportType)exportType, ids,
-                    new List<int>[ids.Length], null, null, null, null, 0, true, null, false, Listings.RecordsSubview.None, null).ToString();
+                    new List<int>[ids.Length], null, null, null, null, 0, true, null, printing, Listings.RecordsSubview.None, null).ToString();
             }
             catch (Exception ex)
             {

@@ -3,6 +3,8 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using Newtonsoft.Json.Linq;
+using Obnevio.WebAccess.Resources;
 using Obnevio.Tests.Support;
 using Xunit;
 
@@ -72,6 +74,34 @@ namespace Obnevio.Tests.Io
                 site.Site.SetUserSetting("[WebAccess]UseWebAccessHelperForPdfExport", "No");
                 int id = site.Site.AddPagedDocument("Letter", "page one", "page two");
                 string token = site.Site.Start(Pdf, new[] { id.ToString() });
+                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+            }
+        }
+
+        /// <summary>Gives the store's admin account these feature rights (-1: all of them).</summary>
+        private static void SetAdminFeatureRights(WebAccessSite<ExportDomain> site, int featureRights)
+        {
+            string path = Path.Combine(site.Store, WebAccessSite<ExportDomain>.Repository, "repository.json");
+            JObject data = JObject.Parse(File.ReadAllText(path));
+            ((JArray)data["Accounts"]).First(a => (string)a["Name"] == "admin")["FeatureRights"] = featureRights;
+            File.WriteAllText(path, data.ToString());
+        }
+
+        [Fact]
+        public void PrintIsRefusedWithoutThePrintRightAndOtherwiseAsksTheLicence()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                int id = site.Site.AddPagedDocument("Invoice", "page one");
+                // The print dialog starts the PDF job as a print: the user's print right (the
+                // older API's feature rights) is checked before the PDF is made.
+                SetAdminFeatureRights(site, 64);
+                string refused = site.Site.Start(Pdf, new[] { id.ToString() }, printing: true);
+                Assert.Equal("FAILED: " + StringTable.GetString("NO_PRINT_RIGHTS_EXCEPTION"), site.Site.Wait(refused));
+
+                SetAdminFeatureRights(site, -1);
+                string token = site.Site.Start(Pdf, new[] { id.ToString() }, printing: true);
                 Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
             }
         }
