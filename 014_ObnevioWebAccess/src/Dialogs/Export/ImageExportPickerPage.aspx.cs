@@ -29,8 +29,8 @@ namespace Obnevio.WebAccess.Dialogs.Export
             }
         }
 
-        public readonly int TIFF_BW = (int)WA_Document_Format.ExportTIFF_1;
-        public readonly int PNG_BW = (int)WA_Document_Format.ExportPNG_1;
+        public readonly int TIFF_BW = (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFG4;
+        public readonly int PNG_BW = (int)WA_Document_Format.DOCUMENT_FORMAT_TWO_COLOR_PNG;
 
         [Serializable]
         private class DialogOptions
@@ -53,7 +53,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
         
         public static string GetPDFValue()
         {
-            return ((int)WA_Document_Format.ExportPDF_3).ToString();
+            return ((int)WA_Document_Format.DOCUMENT_FORMAT_PDF).ToString();
         }
 
         private static bool isColorImage(DocumentInfo docPages)

@@ -35,7 +35,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
 
             // Without the RetrieveDocument right, the request transfers to the error page and the
             // rest of this method never runs.
-            if (!waRepo.SessionAdapter.HasAllFeatureRights(FeatureRights.RetrieveDocument))
+            if (!waRepo.SessionAdapter.HasAllFeatureRights(FeatureRights.Print))
             {
                 Server.Transfer("~/Error.aspx?err=" + StringTable.GetString("ACTION_INSUFFICIENT_RIGHTS_ERROR"));
             }
@@ -43,7 +43,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
             PrintDocument.DialogData dialogData = new PrintDocument.DialogData();
             // The client must ask for an audit reason only when successful EDM events are audited
             // and reasons are defined for printing.
-            dialogData.needsAuditReason = NeedsAuditReason(waRepo, AuditClasses.ElectronicDocumentManagement, AuditEventType.PrintDocument);
+            dialogData.needsAuditReason = NeedsAuditReason(waRepo, AuditClasses.Export, AuditEventType.PrintDocument);
             Master.DialogData = dialogData;
             Master.TitleKey = Obnevio.WebAccess.Resources.StringTable.GetString("PRINT");
 
