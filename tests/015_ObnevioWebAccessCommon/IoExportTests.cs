@@ -119,9 +119,10 @@ namespace Obnevio.Tests.Io
                 string token = site.Site.ExportEmailMessage("Papers for Tuesday", new[] { first.ToString(), second.ToString() });
                 Assert.Equal("EXPORTED", site.Site.Wait(token));
 
-                string[] download = site.Site.Download(token).Split('|');
-                Assert.Equal("message/rfc822", download[1]);
-                Assert.EndsWith(".eml", download[0]);
+                string[] download = site.Site.DownloadThroughPage(token).Split('|');
+                Assert.True(download.Length == 3, download[0]);
+                Assert.Equal("message/rfc822", download[0]);
+                Assert.Contains(".eml", download[1]);
                 string eml = Encoding.ASCII.GetString(Convert.FromBase64String(download[2]));
                 Assert.StartsWith("X-Unsent: 1\r\n", eml);
                 Assert.DoesNotContain("user@example.com", eml);
@@ -134,7 +135,7 @@ namespace Obnevio.Tests.Io
         }
 
         [Fact]
-        public void ElectronicFileExportGivesTheStoredFileUnderTheDocumentsName()
+        public void ElectronicFileExportIsDownloadedByItsTokenUnderTheDocumentsName()
         {
             using (var site = new WebAccessSite<ExportDomain>())
             {
@@ -144,10 +145,12 @@ namespace Obnevio.Tests.Io
                 string token = site.Site.Start(Download, new[] { id.ToString() });
                 Assert.Equal("EXPORTED", site.Site.Wait(token));
 
-                string[] download = site.Site.Download(token).Split('|');
-                Assert.Equal("Minutes.txt", download[0]);
-                Assert.Equal("text/plain", download[1]);
-                Assert.Equal(content, Convert.FromBase64String(download[2]));
+                string[] page = site.Site.DownloadThroughPage(token).Split('|');
+                Assert.True(page.Length == 3, page[0]);
+                Assert.Equal("text/plain", page[0]);
+                Assert.Contains("Minutes.txt", page[1]);
+                Assert.Equal(content, Convert.FromBase64String(page[2]));
+
             }
         }
     }
