@@ -19,7 +19,7 @@ namespace Obnevio.WebAccess.Common
         private DateTime m_currentItemTimeStart;
         private int m_processID;
         private LFDatabase m_repository;
-        private int[] m_docIDs;
+        private int[] m_docIDs = new int[0];
         private string m_token;
         private ExtractState m_currentImportState = ExtractState.UNKNOWN;
         /// <summary>

@@ -60,7 +60,11 @@ namespace LFSO91Lib
                 };
             }
         }
-        public ILFElectFile ElectFile { get; set; }
+        /// <summary>The document's electronic file (IsEmpty when it has none).</summary>
+        public ILFElectFile ElectFile
+        {
+            get { return new LFElectFile(DocInfo); }
+        }
         /// <summary>The document's persistent lock (its check-out), read from the store.</summary>
         public LFPLockData PLockData
         {

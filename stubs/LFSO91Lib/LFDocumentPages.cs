@@ -35,9 +35,22 @@ namespace LFSO91Lib
             foreach (LFPage page in Items)
                 Marked.Add(page);
         }
+        /// <summary>Deletes the marked pages from the document (the later pages move up).</summary>
         public void DeleteMarkedPages()
         {
-            throw new System.NotSupportedException("LFDocumentPages.DeleteMarkedPages is not kept by the repository store stand-in.");
+            System.Collections.Generic.List<string> ids = new System.Collections.Generic.List<string>();
+            foreach (LFPage page in Marked)
+                ids.Add(page.PageID);
+            Obnevio.RepositoryAccess.DocumentInfo info = m_document.DocInfo;
+            System.Collections.Generic.List<int> numbers = new System.Collections.Generic.List<int>();
+            foreach (Obnevio.RepositoryAccess.PageInfo page in info.GetPageInfos())
+                if (ids.Contains(page.Id.ToString()))
+                    numbers.Add(page.PageNumber);
+            numbers.Sort();
+            for (int i = numbers.Count - 1; i >= 0; i--)
+                info.DeletePages(new Obnevio.RepositoryAccess.PageSet(new Obnevio.RepositoryAccess.PageRange(numbers[i], numbers[i])));
+            Items.RemoveAll(item => Marked.Contains((LFPage)item));
+            Marked.Clear();
         }
         public int Count
         {

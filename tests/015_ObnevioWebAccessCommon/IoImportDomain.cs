@@ -93,6 +93,46 @@ namespace Obnevio.Tests.IoImport
             }
         }
 
+        /// <summary>
+        /// Generates a document's text as its text extraction dialog does (TextExtractManager, which
+        /// picks the PDF job for a PDF and the text extractor for any other file), polls the job the
+        /// method names until it ends, and returns "method state: page texts".
+        /// </summary>
+        public string GenerateText(int documentId)
+        {
+            HttpContext.Current = Context;
+            try
+            {
+                var started = TextExtractManager.Instance.StartTextExtract(WebAccessSite<ImportDomain>.Repository, documentId);
+                string method = (string)started["method"], token = (string)started["token"], state = "";
+                for (int i = 0; i < 200; i++)
+                {
+                    if (method == "ifilter")
+                    {
+                        ExtractProgress progress = TextExtractManager.Instance.GetCompletionStatus(token);
+                        state = progress.importState + (progress.errMessage != null ? " " + progress.errMessage : "");
+                        if (progress.importState != ExtractState.IN_PROGRESS && progress.importState != ExtractState.UNKNOWN)
+                            break;
+                    }
+                    else
+                    {
+                        PdfImportProgress progress = PdfImporterManager.Instance.GetProgress(int.Parse(token));
+                        state = progress.State + " " + progress.Message;
+                        if (progress.State != PdfImportState.IN_PROGRESS)
+                            break;
+                    }
+                    Thread.Sleep(50);
+                }
+                WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+                DocumentInfo doc = Document.GetDocumentInfo(documentId, repo.Session);
+                return method + " " + state.Trim() + ": " + string.Join(" | ", doc.GetPageInfos().Select(p => p.ReadTextData().Trim()));
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         private sealed class Email2
         {
             public readonly int AttachmentCount;

@@ -45,6 +45,38 @@ namespace Obnevio.Tests.IoImport
         }
 
         [Fact]
+        public void GeneratingTextMakesTheDocumentsPagesFromItsElectronicFile()
+        {
+            using (var site = new WebAccessSite<ImportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
+                int text = site.Site.AddDocument("Notes", "text/plain", Encoding.UTF8.GetBytes("first line\nsecond line"));
+                Assert.Equal("ifilter COMPLETE: first line\r\nsecond line", site.Site.GenerateText(text).Replace(Environment.NewLine, "\r\n"));
+
+                int pdf = site.Site.AddDocument("Scan", "application/pdf", Pdf("Page one text", "Page two text"));
+                Assert.Equal("pdfimporter COMPLETE: Page one text | Page two text", site.Site.GenerateText(pdf));
+            }
+        }
+
+        private static byte[] Pdf(params string[] pages)
+        {
+            using (var ms = new System.IO.MemoryStream())
+            {
+                var document = new iTextSharp.text.Document();
+                iTextSharp.text.pdf.PdfWriter.GetInstance(document, ms);
+                document.Open();
+                for (int i = 0; i < pages.Length; i++)
+                {
+                    if (i > 0)
+                        document.NewPage();
+                    document.Add(new iTextSharp.text.Paragraph(pages[i]));
+                }
+                document.Close();
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
         public void AnUploadedEmlMailIsReadWithItsHeadersAndAttachments()
         {
             using (var site = new WebAccessSite<ImportDomain>())
