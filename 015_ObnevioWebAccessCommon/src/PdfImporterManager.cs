@@ -12,7 +12,7 @@ namespace Obnevio.WebAccess.Common
     /// The web app's PDF jobs, each followed by its id: making the page text of a PDF document
     /// from its electronic file (one text page a PDF page, replacing the document's pages).
     /// </summary>
-    public class PdfImporterManager
+    public partial class PdfImporterManager
     {
         private sealed class Job
         {

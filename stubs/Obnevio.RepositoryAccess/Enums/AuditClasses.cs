@@ -33,5 +33,11 @@ namespace Obnevio.RepositoryAccess
         Security = 65536,
         OTHER = 131072,
         EXPORTED_LF_BRIEFCASE = ExportEntry,
+        /// <summary>Special events of the third category (documents handed to outside services).</summary>
+        Cat3AuditSpecial = 262144,
+        // the names of the management pages
+        Auditing = AuditConfiguration,
+        PrivilegedOperation = Privileged,
+        View = ViewContentItem,
     }
 }
