@@ -43,6 +43,37 @@ namespace Obnevio.WebAccess.Common
             return token;
         }
 
+        /// <summary>Where a part of a file uploaded in parts stands in the whole file.</summary>
+        public class ChunkRange
+        {
+            public long From;
+            public long Size;
+        }
+
+        private static readonly System.Collections.Concurrent.ConcurrentDictionary<Token, ChunkRange> s_chunks = new System.Collections.Concurrent.ConcurrentDictionary<Token, ChunkRange>();
+
+        /// <summary>Keeps one part of a file uploaded in parts, which starts at byte from of the whole file.</summary>
+        public static Token Put(Stream data, string fileName, string sessionId, string contentType, DateTime lastModified, long from)
+        {
+            Token token = Put(data, fileName, sessionId, contentType, lastModified);
+            s_chunks[token] = new ChunkRange { From = from, Size = GetFileSize(token) };
+            return token;
+        }
+
+        /// <summary>The part's place in the whole file; null when no part has the token (any longer).</summary>
+        public static ChunkRange GetChunkRange(Token token)
+        {
+            ChunkRange range;
+            if (token == null || !s_chunks.TryGetValue(token, out range))
+                return null;
+            if (!s_files.ContainsKey(token))
+            {
+                s_chunks.TryRemove(token, out range);
+                return null;
+            }
+            return range;
+        }
+
         /// <summary>How the import takes the uploaded file ("Image", "Text", "Electronic" or "Briefcase"), by the user's conversion list.</summary>
         public static string GetFileType(Token token, string conversionList)
         {

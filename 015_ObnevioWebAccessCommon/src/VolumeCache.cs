@@ -18,5 +18,27 @@ namespace Obnevio.WebAccess.Common
             }
             return list;
         }
+
+        public Obnevio.RepositoryAccess.VolumeInfo GetVolumeInfo(string name, WARepository repo)
+        {
+            return Obnevio.RepositoryAccess.Volume.GetInfo(name, repo.Session);
+        }
+
+        public Obnevio.RepositoryAccess.VolumeInfo GetVolumeInfo(int id, WARepository repo)
+        {
+            return Obnevio.RepositoryAccess.Volume.GetInfo(id, repo.Session);
+        }
+
+        /// <summary>The volumes on which the session's user may write.</summary>
+        public System.Collections.Generic.List<Obnevio.RepositoryAccess.VolumeInfo> GetWritableVolumes(WARepository repo)
+        {
+            var list = new System.Collections.Generic.List<Obnevio.RepositoryAccess.VolumeInfo>();
+            foreach (Obnevio.RepositoryAccess.VolumeInfo volume in Obnevio.RepositoryAccess.Volume.EnumAll(repo.Session))
+            {
+                if ((volume.GetEffectiveRights() & Obnevio.RepositoryAccess.VolumeRights.Write) != 0)
+                    list.Add(volume);
+            }
+            return list;
+        }
     }
 }

@@ -53,7 +53,7 @@ namespace Obnevio.WebAccess.Common.Upload
                     WARepository repository = null;
                     if (string.IsNullOrEmpty(repoName))
                     {
-                        repository = ConnectionManager.GetLoggedInRepositoryHelper(WebAccessSession.GetSessionObject(HttpContext.Current.Session));
+                        repository = ConnectionManager.GetLoggedInRepositoryHelper(HttpContext.Current.Session);
                         repoName = repository.Name;
                     }
                     else
@@ -121,7 +121,7 @@ namespace Obnevio.WebAccess.Common.Upload
                                     throw new ArgumentException("Invalid Content-Range length");
                                 }
                                 var tokenForPart = UploadManager.Put(file.InputStream, fileName, ownerSessionId, file.ContentType, lastModified, contentRangeParsed.From.Value);
-                                ISet<string> uploadParts = repository.WebStorage.GetSet("PartialUploads/" + uploadId, Obnevio.WebAccess.WebStorage.WebStorageTech.Dynamo, Obnevio.WebAccess.WebStorage.WebStorageType.SharedFiles);
+                                ISet<string> uploadParts = repository.WebStorage.GetSet("PartialUploads/" + uploadId);
                                 uploadParts.Add(tokenForPart.ToString());
                                 try {
                                     // Check if completed file upload
@@ -154,7 +154,7 @@ namespace Obnevio.WebAccess.Common.Upload
                                             }
                                             
                                             using (FileStream sourceStream = File.OpenRead(currentFile)) {
-                                                using (FileStream writeStream = new FileStream(localTempFilePath, FileMode.Append, FileAccess.Write, FileShare.None)) {
+                                                using (FileStream writeStream = new FileStream(localTempFilePath, FileMode.Append, FileAccess.Write, System.IO.FileShare.None)) {
                                                     int bytesRead;
                                                     while ((bytesRead = sourceStream.Read(buffer, 0, buffer.Length)) > 0) {
                                                         writeStream.Write(buffer, 0, bytesRead);

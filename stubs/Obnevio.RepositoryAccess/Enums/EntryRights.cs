@@ -61,5 +61,8 @@ namespace Obnevio.RepositoryAccess
         Publish = Rea,
         Search = Browse,
         Audit = RAc,
+        // the names the electronic file dialog uses
+        CreateElectronicDocuments = MCn,
+        DeleteEntries = Del,
     }
 }

@@ -17,5 +17,6 @@ namespace Obnevio.RepositoryAccess
         PermEdit = Write,
         PermListing = Read,
         PermVolume = Add,
+        DeleteDocuments = Write,
     }
 }
