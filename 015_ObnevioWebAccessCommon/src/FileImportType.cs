@@ -70,16 +70,15 @@ namespace Obnevio.WebAccess.Common
                 return "Electronic";
             if (open == null)
                 return Array.IndexOf(new[] { ".tif", ".tiff", ".bmp", ".pcx", ".jpg", ".jpeg", ".gif", ".png" }, extension) >= 0 ? "Image" : "Text";
-            string head = Path.GetTempFileName();
+            string copyPath = Path.GetTempFileName();
             try
             {
                 using (Stream content = open())
-                using (FileStream copy = File.Create(head))
+                using (FileStream copy = File.Create(copyPath))
                 {
-                    byte[] buffer = new byte[16];
-                    copy.Write(buffer, 0, content.Read(buffer, 0, buffer.Length));
+                    content.CopyTo(copy);
                 }
-                return new DocumentImporter().IsAnImageFile(head) ? "Image" : "Text";
+                return new DocumentImporter().IsAnImageFile(copyPath) ? "Image" : "Text";
             }
             catch (Exception)
             {
@@ -87,7 +86,7 @@ namespace Obnevio.WebAccess.Common
             }
             finally
             {
-                File.Delete(head);
+                File.Delete(copyPath);
             }
         }
     }

@@ -52,6 +52,27 @@ namespace Obnevio.Tests.IoImport
             }
         }
 
+        /// <summary>
+        /// Keeps a file the upload page received (moved out of its temp path) as the page does, and
+        /// returns "type size name left", the import type by the user's conversion list.
+        /// </summary>
+        public string Upload(string fileName, byte[] content)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+            string received = Path.Combine(Path.GetTempPath(), "uploadfile_" + Path.GetRandomFileName());
+            File.WriteAllBytes(received, content);
+            Token token = UploadManager.Put(received, fileName, Session.SessionID, false, "", DateTime.MinValue);
+            try
+            {
+                string type = UploadManager.GetFileType(token, repo.SettingsCache.GetUserSettings(repo, true).ImportConversionList);
+                return type + " " + UploadManager.GetFileSize(token) + " " + UploadManager.GetFileName(token) + " " + (File.Exists(received) ? "left" : "moved");
+            }
+            finally
+            {
+                UploadManager.RemoveFile(token);
+            }
+        }
+
         /// <summary>Makes a document with an electronic file under the root folder; returns its id.</summary>
         public int AddDocument(string name, string mimeType, byte[] content)
         {

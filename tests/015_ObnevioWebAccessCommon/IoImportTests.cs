@@ -32,6 +32,22 @@ namespace Obnevio.Tests.IoImport
             "--b1--\r\n";
 
         [Fact]
+        public void AnUploadIsKeptUnderATokenAndTypedForTheImportByNameAndContent()
+        {
+            using (var site = new WebAccessSite<ImportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
+                byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+                Assert.Equal("Image 70 scan.png moved", site.Site.Upload("scan.png", png));
+                Assert.Equal("Text 5 notes.txt moved", site.Site.Upload("notes.txt", Encoding.UTF8.GetBytes("hello")));
+                // An extension of the conversion list whose content is no image is imported as text.
+                Assert.Equal("Text 5 fake.png moved", site.Site.Upload("fake.png", Encoding.UTF8.GetBytes("hello")));
+                Assert.Equal("Electronic 5 report.docx moved", site.Site.Upload("report.docx", Encoding.UTF8.GetBytes("hello")));
+                Assert.Equal("Briefcase 5 box.lfb moved", site.Site.Upload("box.lfb", Encoding.UTF8.GetBytes("hello")));
+            }
+        }
+
+        [Fact]
         public void MigratingEntriesRunsAsAJobThatReportsTheEntriesItCouldNotMove()
         {
             using (var site = new WebAccessSite<ImportDomain>())
