@@ -101,5 +101,16 @@ namespace Obnevio.WebAccess.Common
             definition.containingTemplateCount = Template.EnumAll(repo.Session).Count(t => t.Fields.Any(f => f.Id == fieldId));
             return definition;
         }
+
+        /// <summary>Drops one template, so it is read again after it was changed.</summary>
+        public void ClearTemplate(WARepository repo, int templateId)
+        {
+            CheckMatchingSession(repo);
+            RepositoryAccess.TemplateInfo removed;
+            if (m_templates != null)
+            {
+                m_templates.TryRemove(templateId, out removed);
+            }
+        }
     }
 }

@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Text;
+using System.Web;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Management;
+using Obnevio.WebAccess.Common.Util;
 
 namespace Obnevio.Tests.Management
 {
@@ -103,6 +107,30 @@ namespace Obnevio.Tests.Management
             {
                 return ex.GetType().Name + ": " + ex.Message;
             }
+        }
+
+        /// <summary>
+        /// A request of the management page to its JSON service (MetadataManagementService, the
+        /// handler web.config registers at /svc/MetadataManagementService.ashx) with the session's
+        /// XSRF token: "status body".
+        /// </summary>
+        public string CallService(string method, string jsonBody)
+        {
+            return Post(method, jsonBody, WebAccessSession.GetSessionObject(Session).RequestVerificationToken);
+        }
+
+        private string Post(string method, string jsonBody, string token)
+        {
+            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(Type.GetType("WebAccessServices.HttpHandlers.MetadataManagementService, Contracts", true), true);
+            byte[] body = Encoding.UTF8.GetBytes(jsonBody);
+            var headers = new Dictionary<string, string>
+            {
+                { "Content-Type", "application/json; charset=utf-8" },
+                { "Content-Length", body.Length.ToString() },
+                { "X-XSRF-TOKEN", token },
+            };
+            var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/MetadataManagementService.ashx/" + method, headers, body);
+            return request.Status + " " + Encoding.UTF8.GetString(request.Body);
         }
     }
 }

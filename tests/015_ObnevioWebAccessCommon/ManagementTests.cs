@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using Obnevio.Tests.Support;
 using Xunit;
@@ -61,6 +62,31 @@ namespace Obnevio.Tests.Management
 
                 Assert.Equal("Invoice: Vendor,Amount", site.Site.CreateTemplate("Invoice", "Vendor", "Amount"));
             }
+        }
+
+        [Fact]
+        public void TheManagementServiceListsTheUsersGroupsTagsAndTemplates()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+                site.Site.CreateUserAndGroup("jdoe", "Pa55-word", "Clerks");
+                site.Site.CreateTag("Confidential");
+                site.Site.CreateTemplate("Invoice", "Vendor");
+
+                Assert.Equal("admin:1,jdoe:1", Names(site.Site.CallService("GetUserList", "{\"repoName\":\"Repo\",\"searchString\":\"\",\"searchTypes\":null,\"offset\":0,\"count\":10,\"sortColumn\":\"Name\",\"sortIsAsc\":true}"), "listing", "Name", "Type"));
+                Assert.Equal("Clerks:2", Names(site.Site.CallService("GetGroupList", "{\"repoName\":\"Repo\"}"), null, "Name", "Type"));
+                Assert.Equal("Confidential:True", Names(site.Site.CallService("GetAllTagDefinitions", "{\"repoName\":\"Repo\"}"), null, "name", "isSecure"));
+                Assert.Equal("Invoice:invoices", Names(site.Site.CallService("GetAllTemplates", "{\"repoName\":\"Repo\"}"), null, "Name", "Description"));
+            }
+        }
+
+        /// <summary>"name:kind,…" of the items of a service's answer "200 {"d":…}" (of its member list when given).</summary>
+        private static string Names(string answer, string list, string name, string kind)
+        {
+            Assert.StartsWith("200 ", answer);
+            JToken d = JObject.Parse(answer.Substring(4))["d"];
+            return string.Join(",", (list == null ? d : d[list]).Select(item => item[name] + ":" + item[kind]));
         }
     }
 }

@@ -43,6 +43,8 @@ namespace Web.Util.Cloud
             public bool EnableACSGlobalizationSettings { get { return m_enabled.Contains("ACSGlobalizationSettings"); } }
 
             public bool EnableMediaTranscription { get { return m_enabled.Contains("MediaTranscription"); } }
+
+            public bool EnableFileShare { get { return m_enabled.Contains("FileShare"); } }
         }
     }
 }

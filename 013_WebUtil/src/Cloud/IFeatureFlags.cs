@@ -8,5 +8,6 @@ namespace Web.Util.Cloud
         bool EnableElasticSearch { get; }
         bool EnableACSGlobalizationSettings { get; }
         bool EnableMediaTranscription { get; }
+        bool EnableFileShare { get; }
     }
 }

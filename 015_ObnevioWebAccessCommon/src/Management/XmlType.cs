@@ -32,4 +32,23 @@ public enum XmlType
     Thesaurus = 0x11,
     User = 0x12,
     Group = 0x13,
+
+    // the names of the export dialog (GetExportManagementFile) for the same codes
+    USER_ATTRIBUTES = User,
+    GROUP_ATTRIBUTES = Group,
+    LF_USER_ACCOUNT = ObnevioUser,
+    LF_GROUP_ACCOUNT = ObnevioGroup,
+    NT_USER_ACCOUNT = WindowsAccount,
+    LFDS_USER_ACCOUNT = LfdsAccount,
+    LDAP_USER_ACCOUNT = LdapAccount,
+    USER_SELECTEDMETADATA = Attribute,
+    FIELD_DEFINITION = Field,
+    TEMPLATE_DEFINITION = Template,
+    TAG_DEFINITION = Tag,
+    LINK_DEFINITION = DocLink,
+    CYCLE_DEFINITION = Cycle,
+    EVENT_DEFINITION = Event,
+    LOCATION_DEFINITION = Location,
+    CUTOFF_DEFINITION = Cutoff,
+    RETSCHEDULE_DEFINITION = RetSchedule,
 }

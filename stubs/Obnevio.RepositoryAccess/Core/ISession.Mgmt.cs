@@ -4,5 +4,7 @@ namespace Obnevio.RepositoryAccess
     public partial interface ISession
     {
         int Id { get; }
+        /// <summary>Whether the session talks to its server over an encrypted connection.</summary>
+        bool IsSecure { get; }
     }
 }

@@ -7,5 +7,11 @@ namespace Obnevio.RepositoryAccess
         {
             get { return SessionInfo.IdOf(Token); }
         }
+
+        /// <summary>The store is on this machine: no connection to encrypt.</summary>
+        public bool IsSecure
+        {
+            get { return false; }
+        }
     }
 }

@@ -130,6 +130,7 @@ namespace Obnevio.RepositoryAccess
         DeleteRevision = ClearEntryVersionHistory,
         Classification = ClassificationLevel,
         SystemManager = Administrator,
+        ManageAccounts = TrusteeAdmin,
         User = TrusteeAdmin,
     }
 }

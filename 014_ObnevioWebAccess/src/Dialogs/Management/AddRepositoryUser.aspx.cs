@@ -42,7 +42,7 @@ namespace Obnevio.WebAccess.Dialogs.Management
                 accountData.Account.CanUsePassword = true;
                 accountData.Account.CanChangePassword = true;
                 accountData.Account.TemporaryPasswordAgeLimit = 24;
-                accountData.Account.NamedUserStatus = WebNamedUserStatus.NonNamedUser;
+                accountData.Account.NamedUserStatus = WebNamedUserStatus.None;
 
                 ITrustee lfGroup = MetadataManagementHelper.GetLFGroup(m_repo);
                 // Only the group names are sent, for the user's group choices.

@@ -56,8 +56,8 @@ namespace Obnevio.WebAccess.Dialogs.Management
                         AccountName = StringTable.GetString("LDAP_ACCOUNT");
                         break;
 
-                    case WebTrusteeType.LfUser:
-                    case WebTrusteeType.LfGroup:
+                    case WebTrusteeType.LfdsUser:
+                    case WebTrusteeType.LfdsGroup:
                         Master.TitleKey = "MANAGEMENT_ADD_OBNEVIO_ACCOUNT";
                         AccountName = StringTable.GetString("OBNEVIO_ACCOUNT");
                         break;

@@ -2,7 +2,6 @@ using System;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Management;
-using DataView = Obnevio.RepositoryAccess.DataView;
 
 namespace Obnevio.WebAccess.Dialogs.Management
 {

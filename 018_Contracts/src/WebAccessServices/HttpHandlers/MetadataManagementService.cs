@@ -441,7 +441,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "EditWatermarkSettings", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 368);
       try
       {
-        IWatermark wmHelper = MetadataManagementHelper.GetGroupWatermark(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IGroupWatermark wmHelper = MetadataManagementHelper.GetGroupWatermark(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         wmHelper.SetProperty(wmProperty);
       }
       catch (Exception ex)
@@ -1328,7 +1328,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "GetRepositoryConnections", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 1131);
       try
       {
-        ISession sessionHandler = MetadataManagementHelper.GetSession(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        Obnevio.WebAccess.Common.Management.ISession sessionHandler = MetadataManagementHelper.GetSession(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return sessionHandler.GetCurrentConnections();
       }
       catch (Exception ex)
@@ -1347,7 +1347,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "TerminateRepositoryConnection", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 1148);
       try
       {
-        ISession sessionHandler = MetadataManagementHelper.GetSession(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        Obnevio.WebAccess.Common.Management.ISession sessionHandler = MetadataManagementHelper.GetSession(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         sessionHandler.TerminateConnection(sessionIds);
       }
       catch (Exception ex)
@@ -1365,7 +1365,7 @@ namespace WebAccessServices.HttpHandlers
     {
       // Checks run in order: the global Secure Share setting first; then, in cloud mode only, the
       // caller's account claim and that account's feature flag. The first failure throws.
-      WAConfigurationSettings configuration = WAConfigHelper.GetConfiguration();
+      WAConfiguration configuration = WAConfigHelper.GetConfiguration();
       if (!configuration.FileShareSettings.Enabled)
       {
         throw new Exception("Secure Share is not enabled");
@@ -1377,9 +1377,9 @@ namespace WebAccessServices.HttpHandlers
         string accountId = ClaimsReader.GetCurrentClaims().AccountId;
         if (string.IsNullOrEmpty(accountId))
         {
-          throw new Exception(StringTable.GetString("SERVICE_UNAVAILABLE_NO_CLAIMS", new object[0]));
+          throw new Exception(StringTable.GetString("SERVICE_UNAVAILABLE_NO_CLAIMS"));
         }
-        FeatureFlags featureFlags = FeatureFlagsManager.GetFeatureFlags(accountId);
+        IFeatureFlags featureFlags = FeatureFlagsManager.GetFeatureFlags(accountId);
         if (!featureFlags.EnableFileShare)
         {
           throw new Exception("Secure Share is not enabled");
@@ -1401,7 +1401,7 @@ namespace WebAccessServices.HttpHandlers
         && repo.HasPrivilege(RepoPrivileges.ManageDatabase);
       if (!isAdmin)
       {
-        throw new Exception(StringTable.GetString("ACCESS_DENIED", new object[0]));
+        throw new Exception(StringTable.GetString("ACCESS_DENIED"));
       }
     }
 
@@ -1418,7 +1418,7 @@ namespace WebAccessServices.HttpHandlers
         && repo.HasPrivilege(RepoPrivileges.ManageDatabase);
       if (!isAdmin)
       {
-        throw new Exception(StringTable.GetString("ACCESS_DENIED", new object[0]));
+        throw new Exception(StringTable.GetString("ACCESS_DENIED"));
       }
     }
 
@@ -2035,7 +2035,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "GetGroupList", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 1710);
       try
       {
-        IGroup groupHandler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        ITrustee groupHandler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return groupHandler.GetList();
       }
       catch (Exception ex)
@@ -2054,7 +2054,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object) null, "GetGroupGeneralInfo", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 1727);
       try
       {
-        IGroup groupHandler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        ITrustee groupHandler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return groupHandler.GetGeneralInfo(sid);
       }
       catch (Exception ex)
@@ -2114,7 +2114,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "SetRepositoryGroupGeneralInfo", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 1783);
       try
       {
-        IGroup groupHandler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        ITrustee groupHandler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return groupHandler.SetGeneralInfo(sid, info);
       }
       catch (Exception ex)
@@ -2157,7 +2157,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "SetWindowsGroupGeneralInfo", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 1823);
       try
       {
-        IGroup handler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        ITrustee handler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return handler.SetGeneralInfo(sid, info);
       }
       catch (Exception ex)
@@ -2475,7 +2475,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "DeleteGroups", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2088);
       try
       {
-        IGroup groupHandler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        ITrustee groupHandler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         groupHandler.DeleteAccounts(ids);
       }
       catch (Exception ex)
@@ -2574,7 +2574,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object) null, "GetGroupMemebers", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2174);
       try
       {
-        IGroup handler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        ITrustee handler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return handler.GetGroupMembers(sid, searchString, count, extractAvailable);
       }
       catch (Exception ex)
@@ -2595,7 +2595,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object) null, "GetAvailableGroupMemebers", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2191);
       try
       {
-        IGroup handler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        ITrustee handler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return handler.GetAvailableGroupMembers(sid, searchString, count);
       }
       catch (Exception ex)
@@ -2616,7 +2616,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object) null, "SetGroupMemebers", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2208);
       try
       {
-        IGroup handler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        ITrustee handler = MetadataManagementHelper.GetGroup(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return handler.SetGroupMembers(sid, memberList, count);
       }
       catch (Exception ex)
@@ -2703,7 +2703,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "GetLDAPServerProfileList", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2282);
       try
       {
-        IServerProfileHandler handler = MetadataManagementHelper.GetServerProfileHandler(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IServerProfile handler = MetadataManagementHelper.GetServerProfileHandler(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return handler.GetServerProfilesList();
       }
       catch (Exception ex)
@@ -2722,7 +2722,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "SetLDAPServerProfileInfo", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2300);
       try
       {
-        IServerProfileHandler handler = MetadataManagementHelper.GetServerProfileHandler(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IServerProfile handler = MetadataManagementHelper.GetServerProfileHandler(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         handler.SetServerProfileInfo(id, profile);
       }
       catch (Exception ex)
@@ -2740,7 +2740,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "CreateLDAPServerProfileInfo", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2317);
       try
       {
-        IServerProfileHandler handler = MetadataManagementHelper.GetServerProfileHandler(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IServerProfile handler = MetadataManagementHelper.GetServerProfileHandler(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         handler.CreateServerProfile(profile);
       }
       catch (Exception ex)
@@ -2759,7 +2759,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "DeleteLDAPServerProfileInfo", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2334);
       try
       {
-        IServerProfileHandler handler = MetadataManagementHelper.GetServerProfileHandler(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IServerProfile handler = MetadataManagementHelper.GetServerProfileHandler(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         handler.DeleteServerProfiles(idList);
       }
       catch (Exception ex)
@@ -2938,7 +2938,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "GetTableView", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2500);
       try
       {
-        IExternalTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IExtTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return externalTableHandler.GetTableView(extTableName);
       }
       catch (Exception ex)
@@ -2956,7 +2956,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "GetAllExternalTables", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2518);
       try
       {
-        IExternalTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IExtTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return externalTableHandler.GetAllExtTables();
       }
       catch (Exception ex)
@@ -2974,7 +2974,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "CreateExternalTable", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2535);
       try
       {
-        IExternalTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IExtTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         return externalTableHandler.CreateExtTable(table);
       }
       catch (Exception ex)
@@ -2997,7 +2997,7 @@ namespace WebAccessServices.HttpHandlers
         // is still passed on to the handler.
         if (ids != null)
         {
-          IExternalTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+          IExtTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
           externalTableHandler.DeleteExtTables(ids);
         }
       }
@@ -3017,7 +3017,7 @@ namespace WebAccessServices.HttpHandlers
       CallTracer.GetCallTracer().TraceMethod((object)null, "EditExternalTable", "c:\\agent\\15338\\s\\Source\\WebAccessServices\\HttpHandlers\\MetadataManagementService.cs", 2570);
       try
       {
-        IExternalTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
+        IExtTable externalTableHandler = MetadataManagementHelper.GetExternalTable(ConnectionManager.GetRepositoryHelper(this.context.Session, repoName));
         // The table is edited by its own ID; no separate id argument is taken.
         externalTableHandler.EditExtTableById(table.ID, table);
       }
