@@ -13,6 +13,7 @@ namespace Obnevio.Tests.Io
     {
         private const int Download = 3;
         private const int ElectronicZip = 6;
+        private const int Pdf = 4;
 
         [Fact]
         public void PdfExportReachesTheDemonstrationLicenceCheckWhichRefuses()
@@ -57,6 +58,48 @@ namespace Obnevio.Tests.Io
                 {
                     site.Site.ShutdownHelpers();
                 }
+            }
+        }
+
+        [Fact]
+        public void PdfExportOfOneDocumentAsksTheLicenceForTheDemonstrationStampWhichRefuses()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                // Made in the web app itself (the user's setting) or by its helper process, the
+                // PDF first asks whether the licence is a demonstration one.
+                site.Site.SetUserSetting("[WebAccess]UseWebAccessHelperForPdfExport", "No");
+                int id = site.Site.AddPagedDocument("Letter", "page one", "page two");
+                string token = site.Site.Start(Pdf, new[] { id.ToString() });
+                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+            }
+        }
+
+        [Fact]
+        public void EmailMessageFileCarriesTheDocumentsElectronicFilesAsAttachments()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                byte[] minutes = Encoding.UTF8.GetBytes("minutes of the meeting");
+                byte[] budget = Encoding.UTF8.GetBytes("<p>budget 2027</p>");
+                int first = site.Site.AddDocument("Minutes", "text/plain", minutes);
+                int second = site.Site.AddDocument("Budget", "text/html", budget);
+                string token = site.Site.ExportEmailMessage("Papers for Tuesday", new[] { first.ToString(), second.ToString() });
+                Assert.Equal("EXPORTED", site.Site.Wait(token));
+
+                string[] download = site.Site.Download(token).Split('|');
+                Assert.Equal("message/rfc822", download[1]);
+                Assert.EndsWith(".eml", download[0]);
+                string eml = Encoding.ASCII.GetString(Convert.FromBase64String(download[2]));
+                Assert.StartsWith("X-Unsent: 1\r\n", eml);
+                Assert.DoesNotContain("user@example.com", eml);
+                Assert.Contains("Subject: Papers for Tuesday\r\n", eml);
+                Assert.Contains("filename=\"Minutes.txt\"", eml);
+                Assert.Contains("filename=\"Budget.html\"", eml);
+                Assert.Contains(Convert.ToBase64String(minutes), eml);
+                Assert.Contains(Convert.ToBase64String(budget), eml);
             }
         }
 

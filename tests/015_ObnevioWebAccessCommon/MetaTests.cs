@@ -90,5 +90,87 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("\\Projects\\Old\\b report", site.Site.RecentRestores());
             }
         }
+
+        [Fact]
+        public void RestoreIntoAFolderThatIsGoneFailsAndTheEntryStaysInTheBin()
+        {
+            using (var site = Site())
+            {
+                site.Site.Recycle("a memo");
+                site.Site.Recycle("Old");
+                string result = site.Site.Restore("a memo", "\\Projects\\Old");
+                Assert.StartsWith("FAILED 100% a memo: ", result);
+                Assert.Equal("a memo, Old", site.Site.RecycleBinNames());
+            }
+        }
+
+        [Fact]
+        public void PurgedEntryIsGoneForGood()
+        {
+            using (var site = Site())
+            {
+                site.Site.Recycle("a memo");
+                Assert.Equal("FINISHED 100%", site.Site.Purge("a memo"));
+                Assert.Equal("", site.Site.RecycleBinNames());
+                Assert.StartsWith("FAILED 100% a memo: Recycle bin item", site.Site.Restore("a memo", ""));
+            }
+        }
+
+        [Fact]
+        public void UndoneCheckOutKeepsNoNewVersionAndCheckInWithoutCheckOutIsRefused()
+        {
+            using (var site = Site())
+            {
+                site.Site.PutUnderVersionControl("a memo");
+                Assert.Equal("False unlocked", site.Site.CheckIn("a memo"));
+                Assert.Equal("True locked(draft) by me", site.Site.CheckOut("a memo", "draft"));
+                Assert.Equal("True unlocked", site.Site.UndoCheckOut("a memo"));
+                Assert.Equal("1:", site.Site.VersionHistory("a memo"));
+            }
+        }
+
+        [Fact]
+        public void FolderCannotBeMovedIntoItsOwnSubfolder()
+        {
+            using (var site = Site())
+            {
+                Assert.StartsWith("FINISHED CUT_ERROR_FORMATTER_SINGLE", site.Site.Move("Projects", "Old"));
+                Assert.Equal("\\Projects", site.Site.Path("Projects"));
+            }
+        }
+
+        [Fact]
+        public void UndoPutsAMovedEntryBack()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("FINISHED at \\Projects\\Old\\a memo", site.Site.Move("a memo", "Old"));
+                Assert.Equal("True [MOVE_ENTRY] Projects nothing left", site.Site.Undo());
+                Assert.Equal("\\Projects\\a memo", site.Site.Path("a memo"));
+            }
+        }
+
+        [Fact]
+        public void SavedSearchIsListedAndRunsAgainAndItsNameIsNotTakenTwice()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("True", site.Site.SaveSearch("Board", "{LF:Basic~=\"quarterly\"}", false));
+                Assert.Equal("Exception: SEARCH_NAME_ALREADY_EXISTS", site.Site.SaveSearch("board", "{LF:Name=\"a memo\"}", false));
+                Assert.Equal("Board | {LF:Basic~=\"quarterly\"} -> 1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> figures for the board", site.Site.SavedSearchesAndFirstRun());
+                Assert.Equal("True", site.Site.SaveSearch("board", "{LF:Name=\"a memo\"}", true));
+                Assert.Equal("board | {LF:Name=\"a memo\"} -> 1 [a memo] ", site.Site.SavedSearchesAndFirstRun());
+            }
+        }
+
+        [Fact]
+        public void ColumnProfileAppliedToAFolderGivesItsColumns()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("Invoices | System:N, Field:Customer, Field:Amount", site.Site.ApplyColumnProfile("Invoices", "Projects", "N", "F\"Customer\"", "FIELDID_" + site.Site.FieldId("Amount")));
+                Assert.StartsWith("Exception: Column profile not found.", site.Site.ApplyColumnProfileByName("Other", "Projects"));
+            }
+        }
     }
 }

@@ -7,11 +7,5 @@ namespace Obnevio.RepositoryAccess
         {
             get { return SessionInfo.IdOf(Token); }
         }
-
-        /// <summary>The store is on this machine: no connection to encrypt.</summary>
-        public bool IsSecure
-        {
-            get { return false; }
-        }
     }
 }

@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class FormLogicRuleInfo
+    public partial class FormLogicRuleInfo : IFormLogicRuleInfo
     {
         private bool m_deleted;
 
@@ -73,6 +73,20 @@ namespace Obnevio.RepositoryAccess
                     Validate = Validate
                 });
             });
+        }
+
+        public bool IsValueRequired { get; set; }
+
+        /// <summary>The fields the rule relates to that way; a rule relates to its parent fields only.</summary>
+        public int[] GetRelatedFields(FormLogicRuleRelationship relationship)
+        {
+            return relationship == FormLogicRuleRelationship.Parent ? ParentFields : new int[0];
+        }
+
+        /// <summary>The values the rule offers for the field values: the stand-in reads no external table rows.</summary>
+        public Data.LfDataReader GetDataReader(FieldValueCollection fieldValues)
+        {
+            throw new System.NotSupportedException("Form logic rule values are not read by the repository store stand-in.");
         }
     }
 }
