@@ -149,7 +149,7 @@ namespace Obnevio.WebAccess
                     Server.Transfer("~/Error.aspx?err=" + StringTable.GetString("ACCESS_IS_DENIED"));
                 }
 
-                if (OperationMode.Mode == Mode.WebClient)
+                if (OperationMode.Mode == Mode.Cloud)
                 {
                     repo.CacheSession(HttpContext.Current);
                 }
@@ -165,7 +165,7 @@ namespace Obnevio.WebAccess
                 // The RWS handler check runs only in WebClient mode and can be turned off with a
                 // "disablerws" key in any case.
                 bool skipRwsAvailableHandlersCheck = true;
-                if (OperationMode.Mode == Mode.WebClient)
+                if (OperationMode.Mode == Mode.Cloud)
                 {
                     skipRwsAvailableHandlersCheck = false;
                     if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("disablerws"))
@@ -193,7 +193,7 @@ namespace Obnevio.WebAccess
                     // RepositoryName keeps the connection name for links and includes.
                     repositoryBasicInfo = MetadataManagementHelper.GetRepositoryBasicInfo(repo);
 
-                    ClaimData claimData = ClaimsReader.GetCurrentClaims();
+                    ClaimsReader claimData = ClaimsReader.GetCurrentClaims();
                     repositoryBasicInfo.AccountID = claimData.AccountId;
 
                     RepositoryDisplayName = repositoryBasicInfo.RepositoryName; // update cloud rep display name
@@ -231,7 +231,7 @@ namespace Obnevio.WebAccess
                 var ldapSchemaType = ManagementDataFormatHelper.GetLdapSchemaType();
                 var featureRights = ManagementDataFormatHelper.GetFeatureRights();
                 var privileges = ManagementDataFormatHelper.GetPrivileges();
-                var serverType = repo.Server.LicenseRegime;
+                var serverType = (ServerType)repo.Server.LicenseRegime;
                 var emailPropertyOptions = new Dictionary<string, Dictionary<string, string>>();
                 emailPropertyOptions["NoneTypeOptions"] = ManagementDataFormatHelper.GetEmailPropertyOptions(EmailFieldType.None);
                 emailPropertyOptions["DateTypeOptions"] = ManagementDataFormatHelper.GetEmailPropertyOptions(EmailFieldType.Date);

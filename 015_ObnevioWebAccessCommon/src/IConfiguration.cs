@@ -150,5 +150,8 @@ namespace Obnevio.WebAccess.Common
 
         /// <summary>The web app's own address as users reach it (for links and sign-in returns); empty when not set.</summary>
         public virtual string WABaseUrl { get { return ""; } }
+
+        /// <summary>The addresses of the related applications (mobile, audit trail, analytics, account services); null when not kept.</summary>
+        public virtual IExternalLinks ExternalLinks { get { return null; } }
     }
 }

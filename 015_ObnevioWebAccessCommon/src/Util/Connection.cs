@@ -190,6 +190,9 @@ namespace Obnevio.WebAccess.Common.Util
 
         /// <summary>Whether the signed-in account has the associated apps (LaserApp) feature; only the cloud grants it.</summary>
         public bool HasLaserApp;
+
+        /// <summary>The language of the date picker's calendar script (jquery.calendars-LANG.js); empty for its English default.</summary>
+        public string DatePickerLanguage;
     }
 
 
