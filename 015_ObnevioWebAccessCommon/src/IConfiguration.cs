@@ -165,5 +165,8 @@ namespace Obnevio.WebAccess.Common
             }
             return false;
         }
+
+        /// <summary>The addresses of the related applications (mobile, audit trail, analytics, account services); null when not kept.</summary>
+        public virtual IExternalLinks ExternalLinks { get { return null; } }
     }
 }
