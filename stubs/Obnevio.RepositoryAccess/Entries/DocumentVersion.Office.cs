@@ -39,11 +39,6 @@ namespace Obnevio.RepositoryAccess
             throw new NotSupportedException("Signatures of a version are not kept by the repository store stand-in.");
         }
 
-        public byte[] GetManifest(System.Collections.Generic.IEnumerable<DocumentSignatureInfo> targets)
-        {
-            throw new NotSupportedException("Signing manifests are not kept by the repository store stand-in.");
-        }
-
         /// <summary>Removes the kept version.</summary>
         public void Delete(string comment)
         {

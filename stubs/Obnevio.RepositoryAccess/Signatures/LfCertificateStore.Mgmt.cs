@@ -9,7 +9,7 @@ namespace Obnevio.RepositoryAccess
 {
     public partial class LfCertificateStore
     {
-        /// <summary>Adds the certificate (its public part); an existing one of the same thumbprint is replaced when overwrite is set. Needs the certificate privilege.</summary>
+        /// <summary>Adds the certificate (its public part); an existing one of the same thumbprint is replaced when overwrite is set, else refused with error 9002 (as the signing callers expect). Needs the certificate privilege.</summary>
         public void AddCertificate(X509Certificate2 certificate, SecurityIdentifier associatedSid, bool overwrite)
         {
             Session s = m_session;
@@ -19,7 +19,7 @@ namespace Obnevio.RepositoryAccess
                     throw new AccessDeniedException("Adding certificates needs the certificate privilege.");
                 CertificateRecord existing = data.Certificates.FirstOrDefault(x => string.Equals(x.Thumbprint, certificate.Thumbprint, StringComparison.OrdinalIgnoreCase));
                 if (existing != null && !overwrite)
-                    throw new ObjectExistsException("Certificate " + certificate.Thumbprint + " is already in the store.");
+                    throw new ObnevioRepositoryException("Certificate " + certificate.Thumbprint + " is already in the store.", 9002);
                 if (existing != null)
                     data.Certificates.Remove(existing);
                 data.Certificates.Add(new CertificateRecord { Thumbprint = certificate.Thumbprint, RawData = certificate.RawData });
