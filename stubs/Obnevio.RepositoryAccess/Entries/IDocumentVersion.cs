@@ -8,6 +8,7 @@ namespace Obnevio.RepositoryAccess
         int Version { get; }
         DateTime CreationTime { get; }
         string Comment { get; }
+        byte[] GetManifest();
         void Delete(string comment);
         void Save();
     }

@@ -131,6 +131,7 @@ namespace Obnevio.RepositoryAccess
         DeleteRevision = ClearEntryVersionHistory,
         Classification = ClassificationLevel,
         SystemManager = Administrator,
+        ManageAccounts = TrusteeAdmin,
         User = TrusteeAdmin,
         // the web app's names (sign-in result, breadcrumbs)
         WebAccessAclAccess = EntryAccess,
@@ -141,5 +142,6 @@ namespace Obnevio.RepositoryAccess
         WebAccessDeleteVersion = ClearEntryVersionHistory,
         WebAccessEditVersionComment = EntryVersionComment,
         ManageRepository = Administrator,
+        ManageSearchesAndReports = SearchConfiguration,
     }
 }

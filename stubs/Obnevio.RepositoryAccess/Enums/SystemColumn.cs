@@ -33,10 +33,10 @@ namespace Obnevio.RepositoryAccess
         FullPath = 7,
         Path = FullPath,
         PATH = FullPath,
-        PathName = FullPath,
-        PATH_NAME = FullPath,
         CORE_COL_FULL_PATH = FullPath,
         PathToParent = 8,
+        PathName = PathToParent,
+        PATH_NAME = PathToParent,
         Flags = 9,
         FLAGS = Flags,
         EntryFlags = Flags,
@@ -335,5 +335,6 @@ namespace Obnevio.RepositoryAccess
         CORE_COL_ICON_NAME = IconName,
         InternalAppLink = 147,
         CORE_COL_INTERNAL_APPLINK = InternalAppLink,
+        HasNoSignatures = 146,
     }
 }

@@ -27,12 +27,17 @@ namespace Obnevio.RepositoryAccess
         public int EntryId { get { return m_record.EntryId; } }
         public DateTime Timestamp { get { return m_record.Timestamp; } }
 
-        /// <summary>Told for a new signature; the store does not keep these with it.</summary>
-        public string ImageMimeType { get; set; }
-        public byte[] Value { get; set; }
-        public string Method { get; set; }
-        public int Version { get; set; }
-        public LFSecurityIdentifier Signer { get; set; }
+        public string ImageMimeType { get { return m_record.ImageMimeType; } set { m_record.ImageMimeType = value; } }
+        /// <summary>The signed value of the manifest the signature covers, and how it was signed ("RSA-SHA1", "RSA-SHA256").</summary>
+        public byte[] Value { get { return m_record.Value; } set { m_record.Value = value; } }
+        public string Method { get { return m_record.Method; } set { m_record.Method = value; } }
+        /// <summary>The version signed; 0 for the document itself.</summary>
+        public int Version { get { return m_record.Version; } set { m_record.Version = value; } }
+        public LFSecurityIdentifier Signer
+        {
+            get { return m_record.SignerSid == null ? null : new LFSecurityIdentifier(m_record.SignerSid); }
+            set { m_record.SignerSid = value == null ? null : value.ToString(); }
+        }
 
         public DocumentSignatureInfoCollection GetCounterSignatures()
         {

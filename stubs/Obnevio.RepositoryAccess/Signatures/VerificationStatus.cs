@@ -9,5 +9,6 @@ namespace Obnevio.RepositoryAccess
         SignCertRootNotFound = 3,
         Unknown = 4,
         UnTrustedChain = 5,
+        IncompleteChain = 6,
     }
 }
