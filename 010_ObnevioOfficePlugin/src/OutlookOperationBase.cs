@@ -98,6 +98,42 @@ namespace Obnevio.OfficePlugin
 		}
 
 		/// <summary>
+		/// Runs the call on the UI thread (directly when already on it) and waits for its result;
+		/// an exception it throws is thrown here. BeginInvoke without arguments is the dispatcher
+		/// call Mono implements.
+		/// </summary>
+		private object InvokeOnUIThread(Delegate method, object[] args)
+		{
+			if (_dispatcher.CheckAccess())
+			{
+				return method.DynamicInvoke(args);
+			}
+			object result = null;
+			System.Exception error = null;
+			using (ManualResetEvent done = new ManualResetEvent(false))
+			{
+				_dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
+				{
+					try
+					{
+						result = method.DynamicInvoke(args);
+					}
+					catch (System.Reflection.TargetInvocationException ex)
+					{
+						error = ex.InnerException;
+					}
+					done.Set();
+				}));
+				done.WaitOne();
+			}
+			if (error != null)
+			{
+				throw error;
+			}
+			return result;
+		}
+
+		/// <summary>
 		/// Blocks the calling worker thread until the UI thread has written the file. The result is
 		/// the msg path, or null when saving failed.
 		/// </summary>
@@ -105,7 +141,7 @@ namespace Obnevio.OfficePlugin
 		{
 			OutlookObjectDelegate callback = new OutlookObjectDelegate(SaveMailToLocalDelegate);
 			// A null result from the delegate yields null through "as string".
-			return _dispatcher.Invoke(callback, new object[] { outputFolder, id }) as string;
+			return InvokeOnUIThread(callback, new object[] { outputFolder, id }) as string;
 		}
 
 		/// <summary>
@@ -115,7 +151,7 @@ namespace Obnevio.OfficePlugin
 		private void OpenSpecifiedMail(string outputFolder, Guid id)
 		{
 			OutlookObjectDelegate callback = new OutlookObjectDelegate(OpenSpecifiedMailDelegate);
-			_dispatcher.Invoke(callback, new object[] { outputFolder, id });
+			InvokeOnUIThread(callback, new object[] { outputFolder, id });
 		}
 
 		/// <summary>
@@ -258,7 +294,7 @@ namespace Obnevio.OfficePlugin
 		/// </summary>
 		private void ClearCacheItem(Guid id)
 		{
-			_dispatcher.Invoke(new OutlookObjectDelegate(ClearCacheItemDelegate), new object[] { null, id });
+			InvokeOnUIThread(new OutlookObjectDelegate(ClearCacheItemDelegate), new object[] { null, id });
 		}
 
 		private object ClearCacheItemDelegate(string outputFolder, Guid id)
@@ -1975,7 +2011,7 @@ namespace Obnevio.OfficePlugin
 
 		private void ClearSelectedItems(List<Guid> selectedItems)
 		{
-			_dispatcher.Invoke(new ClearDragItemsDelegate(ClearSelectedItemsDelegate), new object[] { selectedItems });
+			InvokeOnUIThread(new ClearDragItemsDelegate(ClearSelectedItemsDelegate), new object[] { selectedItems });
 		}
 
 		private void ClearSelectedItemsDelegate(List<Guid> selectedItems)

@@ -858,8 +858,8 @@ namespace Obnevio.OfficePlugin
                 }
             }
 
-            //Dispose Excel process
-            if (this.application != null)
+            //Dispose Excel process (a runtime reference is released only where Excel is a COM object)
+            if (this.application != null && Marshal.IsComObject(this.application))
             {
                 int iValue = 0;
                 // The loop calls ReleaseComObject until its count reaches 0, so every runtime
