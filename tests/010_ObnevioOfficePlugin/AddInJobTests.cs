@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using System.Windows.Threading;
 using System.Xml.Linq;
 using Extensibility;
 using Microsoft.Office.Core;
 using Obnevio.OfficePlugin;
 using Obnevio.OfficePlugin.Base.Utility;
+using Obnevio.OfficePlugin.UI;
 using Obnevio.Tests.Support;
 using Xunit;
 using Outlook = Microsoft.Office.Interop.Outlook;
@@ -56,7 +58,10 @@ namespace Obnevio.Tests.OutlookAddIn
             get { lock (m_log.Lines) return m_log.Lines.ToArray(); }
         }
 
-        /// <summary>Runs this thread's dispatcher, as Office's UI thread does, until the line is logged (or a minute has passed).</summary>
+        /// <summary>
+        /// Runs this thread's dispatcher, as Office's UI thread does, until the line is logged (or
+        /// a minute has passed); the user presses OK in each of the add-in's dialogs.
+        /// </summary>
         public void PumpUntilLogged(string text)
         {
             var frame = new DispatcherFrame();
@@ -65,6 +70,8 @@ namespace Obnevio.Tests.OutlookAddIn
             timer.Tick += (s, e) =>
             {
                 if (Lines.Any(l => l.Contains(text)) || watch.Elapsed > TimeSpan.FromMinutes(1)) frame.Continue = false;
+                foreach (Form dialog in System.Windows.Forms.Application.OpenForms.OfType<OPDialog>().Where(d => d.Visible).ToArray())
+                    dialog.BeginInvoke(new Action(() => dialog.DialogResult = DialogResult.OK));
             };
             timer.Start();
             Dispatcher.PushFrame(frame);
@@ -121,6 +128,40 @@ namespace Obnevio.Tests.OutlookAddIn
                 {
                     addIn.OnBeginShutdown(ref custom);
                     addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                }
+            }
+        }
+        [Fact]
+        public void SavingTheSelectedMailsAttachmentsAsksTheServiceToSignIn()
+        {
+            string figures = Path.Combine(Path.GetTempPath(), "figures-" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllText(figures, "Q1 12\nQ2 15\n");
+            using (var host = new AddInHost(m_site))
+            {
+                var outlook = new Outlook.Application();
+                var mail = (Outlook.MailItem)outlook.CreateItem(Outlook.OlItemType.olMailItem);
+                mail.Subject = "Budget";
+                mail.Body = "Figures attached.";
+                mail.Attachments.Add(figures);
+                outlook.ActiveExplorer().AddToSelection(mail);
+                var addIn = new SaveToLFOutlook();
+                Array custom = new object[0];
+                addIn.OnConnection(outlook, ext_ConnectMode.ext_cm_External, null, ref custom);
+                addIn.OnStartupComplete(ref custom);
+                try
+                {
+                    var menu = (CommandBarPopup)outlook.ActiveExplorer().CommandBars["Menu Bar"].Controls[1];
+                    menu.Controls.OfType<CommandBarButton>().Single(b => b.Tag == "LfOutlook2007lugin_SaveAttachToLF").Execute();
+                    host.PumpUntilLogged("End point of saving attchment thread process.");
+
+                    string[] lines = host.Lines;
+                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: INVALID_CONNECTION") && l.Contains("SaveAttachmentsToLF"));
+                }
+                finally
+                {
+                    addIn.OnBeginShutdown(ref custom);
+                    addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                    File.Delete(figures);
                 }
             }
         }
