@@ -165,5 +165,46 @@ namespace Obnevio.Tests.OutlookAddIn
                 }
             }
         }
+        /// <summary>
+        /// A new mail is open and "Attach" is pressed in its ribbon: the user names the repository
+        /// document \Plan in the add-in's dialog, and the add-in asks the service for it.
+        /// </summary>
+        [Fact]
+        public void AttachingARepositoryDocumentAsksTheServiceToSignIn()
+        {
+            using (var host = new AddInHost(m_site))
+            using (var user = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                var outlook = new Outlook.Application();
+                var mail = (Outlook.MailItem)outlook.CreateItem(Outlook.OlItemType.olMailItem);
+                mail.Display();
+                var addIn = new SaveToLFOutlook();
+                Array custom = new object[0];
+                addIn.OnConnection(outlook, ext_ConnectMode.ext_cm_External, null, ref custom);
+                addIn.OnStartupComplete(ref custom);
+                user.Tick += (s, e) =>
+                {
+                    foreach (AttachDocumentDialog dialog in System.Windows.Forms.Application.OpenForms.OfType<AttachDocumentDialog>().Where(d => d.Visible).ToArray())
+                    {
+                        Control paths = dialog.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<TextBox>().First();
+                        paths.Text = "\\Plan";
+                        dialog.DialogResult = DialogResult.OK;
+                    }
+                };
+                user.Start();
+                try
+                {
+                    addIn.Action(new RibbonControl("attachButton"));
+
+                    string[] lines = host.Lines;
+                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: INVALID_CONNECTION") && l.Contains("HandleAttachLfDocument"));
+                }
+                finally
+                {
+                    addIn.OnBeginShutdown(ref custom);
+                    addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                }
+            }
+        }
     }
 }
