@@ -21,5 +21,8 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>The entry asked for itself.</summary>
         CurrentEntry = ReturnShortcut,
         Dereferenced = FollowShortcut,
+        Resolve = FollowShortcut,
+        /// <summary>The entry as asked for, shortcut or not.</summary>
+        NoPreference = AllowShortcut,
     }
 }

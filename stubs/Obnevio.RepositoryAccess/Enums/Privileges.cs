@@ -131,6 +131,17 @@ namespace Obnevio.RepositoryAccess
         DeleteRevision = ClearEntryVersionHistory,
         Classification = ClassificationLevel,
         SystemManager = Administrator,
+        ManageAccounts = TrusteeAdmin,
         User = TrusteeAdmin,
+        // the web app's names (sign-in result, breadcrumbs)
+        WebAccessAclAccess = EntryAccess,
+        WebAccessPurge = PurgeDeletedEntries,
+        WebAccessPermanentFilter = ManageFFE,
+        WebAccessRetentionEnabled = RecordsManagement,
+        WebAccessTagManagement = TagAdmin,
+        WebAccessDeleteVersion = ClearEntryVersionHistory,
+        WebAccessEditVersionComment = EntryVersionComment,
+        ManageRepository = Administrator,
+        ManageSearchesAndReports = SearchConfiguration,
     }
 }
