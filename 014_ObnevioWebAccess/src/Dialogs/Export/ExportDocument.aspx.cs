@@ -20,8 +20,8 @@ namespace Obnevio.WebAccess.Dialogs.Export
     /// </summary>
     public class ExportDocument: AngularDialog
     {
-        public readonly int TIFF_BW = (int)WA_Document_Format.WA_DOCUMENT_TIFFG4;
-        public readonly int PNG_BW = (int)WA_Document_Format.WA_DOCUMENT_PNG_2COLOR;
+        public readonly int TIFF_BW = (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFG4;
+        public readonly int PNG_BW = (int)WA_Document_Format.DOCUMENT_FORMAT_TWO_COLOR_PNG;
 
 
         protected System.Web.UI.HtmlControls.HtmlGenericControl MainForm;
@@ -72,7 +72,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
 
                 // Server.Transfer ends processing of this request, so nothing below runs without
                 // the export right.
-                if (!repositoryData.SessionAdapter.HasAllFeatureRights(RepositoryAccess.FeatureRights.EXPORT_DOCUMENTS))
+                if (!repositoryData.SessionAdapter.HasAllFeatureRights(RepositoryAccess.FeatureRights.Export))
                 {
                     Server.Transfer("~/Error.aspx?err=" + StringTable.GetString("ACTION_INSUFFICIENT_RIGHTS_ERROR"));
                 }
@@ -105,14 +105,14 @@ namespace Obnevio.WebAccess.Dialogs.Export
                     // Full image list used as the default for folders and reserved views, where
                     // page contents are unknown.
                     var options = new List<KeyValuePair<string, int>>();
-                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PDF"), (int)WA_Document_Format.WA_DOCUMENT_PDF));
-                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), (int)WA_Document_Format.WA_DOCUMENT_TIFFJPEG));
-                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), (int)WA_Document_Format.WA_DOCUMENT_TIFFG4));
-                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), (int)WA_Document_Format.WA_DOCUMENT_TIFFLZW));
-                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_BMP"), (int)WA_Document_Format.WA_DOCUMENT_BMP));
-                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PNG"), (int)WA_Document_Format.WA_DOCUMENT_PNG));
-                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), (int)WA_Document_Format.WA_DOCUMENT_PNG_2COLOR));
-                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_JPEG"), (int)WA_Document_Format.WA_DOCUMENT_JPEG));
+                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PDF"), (int)WA_Document_Format.DOCUMENT_FORMAT_PDF));
+                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFJPEG));
+                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFG4));
+                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFLZW));
+                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_BMP"), (int)WA_Document_Format.DOCUMENT_FORMAT_BMP));
+                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PNG"), (int)WA_Document_Format.DOCUMENT_FORMAT_PNG));
+                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), (int)WA_Document_Format.DOCUMENT_FORMAT_TWO_COLOR_PNG));
+                    options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_JPEG"), (int)WA_Document_Format.DOCUMENT_FORMAT_JPEG));
                     data.exportOptions = options.ToArray();
 
                     WA_Document_Format currentExportImageSetting = settings.ExportImageFormat;
@@ -140,7 +140,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
                         // Only the first version is used, since a single entry is selected.
                         int? version = (filterVersionIds != null && filterVersionIds.Length > 0) ? (int?)filterVersionIds[0] : null;
 
-                        EntryInfo selectedEntry = repositoryData.OpenEntries.GetEntry(selectedId, Common.Util.OpenOption.Normal, Common.Util.ShortcutOption.Normal);
+                        EntryInfo selectedEntry = repositoryData.OpenEntries.GetEntry(selectedId, Common.Util.OpenOption.Normal, Common.Util.ShortcutOption.FollowShortcut);
                         if (selectedEntry.EntryType != EntryType.Folder && selectedEntry.EntryType != EntryType.RecordSeries)
                         {
                             docInfo = (DocumentInfo)selectedEntry;
@@ -195,17 +195,17 @@ namespace Obnevio.WebAccess.Dialogs.Export
                             // set earlier from the generic list.
                             if (pageCount > 0)
                             {
-                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PDF"), (int)WA_Document_Format.WA_DOCUMENT_PDF));
+                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PDF"), (int)WA_Document_Format.DOCUMENT_FORMAT_PDF));
                             }
                             if (imagePageCount > 0)
                             {
-                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), (int)WA_Document_Format.WA_DOCUMENT_TIFFJPEG));
-                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), (int)WA_Document_Format.WA_DOCUMENT_TIFFG4));
-                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), (int)WA_Document_Format.WA_DOCUMENT_TIFFLZW));
-                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_BMP"), (int)WA_Document_Format.WA_DOCUMENT_BMP));
-                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PNG"), (int)WA_Document_Format.WA_DOCUMENT_PNG));
-                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), (int)WA_Document_Format.WA_DOCUMENT_PNG_2COLOR));
-                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_JPEG"), (int)WA_Document_Format.WA_DOCUMENT_JPEG));
+                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFJPEG));
+                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFG4));
+                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFLZW));
+                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_BMP"), (int)WA_Document_Format.DOCUMENT_FORMAT_BMP));
+                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PNG"), (int)WA_Document_Format.DOCUMENT_FORMAT_PNG));
+                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), (int)WA_Document_Format.DOCUMENT_FORMAT_TWO_COLOR_PNG));
+                                options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_JPEG"), (int)WA_Document_Format.DOCUMENT_FORMAT_JPEG));
                             }
                             data.exportOptions = options.ToArray();
                             currentExportImageSetting = settings.ExportImageFormat;
@@ -290,7 +290,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
                     bool hasEfile = false;
                     for (int i = 0; i < selectedEntryIds.Length; i++)
                     {
-                        EntryInfo eiEntry = repositoryData.OpenEntries.GetEntry(selectedEntryIds[i], Common.Util.OpenOption.Normal, Common.Util.ShortcutOption.Normal);
+                        EntryInfo eiEntry = repositoryData.OpenEntries.GetEntry(selectedEntryIds[i], Common.Util.OpenOption.Normal, Common.Util.ShortcutOption.FollowShortcut);
                         if (eiEntry.EntryType != EntryType.Folder && eiEntry.EntryType != EntryType.RecordSeries)
                         {
                             data.allFolder = false;
@@ -360,27 +360,27 @@ namespace Obnevio.WebAccess.Dialogs.Export
                     var options = new List<KeyValuePair<string, int>>();                    
                     if (hasPdf == true || data.hasFolder == true)
                     {
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PDF"), (int)WA_Document_Format.WA_DOCUMENT_PDF));                        
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PDF"), (int)WA_Document_Format.DOCUMENT_FORMAT_PDF));                        
                     }
                     if (hasImage == true || data.hasFolder == true)
                     {
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), (int)WA_Document_Format.WA_DOCUMENT_TIFFJPEG));
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), (int)WA_Document_Format.WA_DOCUMENT_TIFFG4));
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), (int)WA_Document_Format.WA_DOCUMENT_TIFFLZW));
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_BMP"), (int)WA_Document_Format.WA_DOCUMENT_BMP));
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PNG"), (int)WA_Document_Format.WA_DOCUMENT_PNG));
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), (int)WA_Document_Format.WA_DOCUMENT_PNG_2COLOR));
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_JPEG"), (int)WA_Document_Format.WA_DOCUMENT_JPEG));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFJPEG"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFJPEG));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFG4"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFG4));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_TIFFLZW"), (int)WA_Document_Format.DOCUMENT_FORMAT_TIFFLZW));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_BMP"), (int)WA_Document_Format.DOCUMENT_FORMAT_BMP));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_PNG"), (int)WA_Document_Format.DOCUMENT_FORMAT_PNG));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_2_COLOR_PNG"), (int)WA_Document_Format.DOCUMENT_FORMAT_TWO_COLOR_PNG));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("DOCUMENT_FORMAT_JPEG"), (int)WA_Document_Format.DOCUMENT_FORMAT_JPEG));
                     }
                     // Text and electronic-file exports are offered only when every selected item
                     // supports them and nothing is mixed.
                     if (isTextEnabled == true && !data.mixedContents)
                     {
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("TEXT"), (int)Common.WA_Document_Format.WA_DOCUMENT_TEXT));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("TEXT"), (int)Common.WA_Document_Format.DOCUMENT_FORMAT_TEXT));
                     }
                     if (isEfileEnabled == true && !data.mixedContents)
                     {
-                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("ELECTRONIC_FILE"), (int)Common.WA_Document_Format.WA_DOCUMENT_EFILE));
+                        options.Add(new KeyValuePair<string, int>(StringTable.GetString("ELECTRONIC_FILE"), (int)Common.WA_Document_Format.DOCUMENT_FORMAT_ELECTRONICFILE));
                     }
                     data.exportOptions = options.ToArray();
                     WA_Document_Format currentExportImageSetting = settings.ExportImageFormat;
@@ -395,7 +395,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
                         // saved image format as the default.
                         if (isEfileEnabled)
                         {
-                            if (options[i].Value == (int)Common.WA_Document_Format.WA_DOCUMENT_EFILE)
+                            if (options[i].Value == (int)Common.WA_Document_Format.DOCUMENT_FORMAT_ELECTRONICFILE)
                             {
                                 selectedIndex = i;
                             }                            
@@ -439,7 +439,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
 
         public static string GetPDFValue()
         {
-            return (((int)Common.WA_Document_Format.WA_DOCUMENT_PDF)).ToString();
+            return (((int)Common.WA_Document_Format.DOCUMENT_FORMAT_PDF)).ToString();
         }
 
         /// <summary>
