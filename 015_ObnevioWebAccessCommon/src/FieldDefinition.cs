@@ -7,7 +7,7 @@ namespace Obnevio.WebAccess.Common
     /// A template field as the web app's pages and services describe it: its definition and what
     /// the session's user may do with it.
     /// </summary>
-    public class FieldDefinition
+    public partial class FieldDefinition
     {
         public int id;
         public string name;
