@@ -11,7 +11,7 @@ namespace Obnevio.WebAccess.Common
     /// kept under a token in the web app's temp folder ("Uploads"), with its name, content type
     /// and the session it belongs to, until removed.
     /// </summary>
-    public class UploadManager
+    public partial class UploadManager
     {
         private class UploadedFile
         {
@@ -136,20 +136,45 @@ namespace Obnevio.WebAccess.Common
             return true;
         }
 
-        /// <summary>Removes the file a minute from now (a request may still be reading it).</summary>
+        /// <summary>Removes the file a minute from now (a request may still be reading it): the
+        /// first DelayedDelete or Cleanup after that removes it.</summary>
         public void RemoveEntryDelayed(string token)
         {
-            Token parsed = Token.Parse(token);
-            Timer timer = null;
-            timer = new Timer(state =>
+            s_removeAt[Token.Parse(token)] = DateTime.UtcNow + s_removeDelay;
+        }
+
+        /// <summary>Appends data to the file (a file sent in ranges); the token stays the file's.</summary>
+        public static Token WriteFile(Token token, byte[] data)
+        {
+            using (FileStream file = new FileStream(Get(token).Path, FileMode.Append, FileAccess.Write))
             {
-                UploadedFile file;
-                if (s_files.TryRemove(parsed, out file))
-                {
-                    File.Delete(file.Path);
-                }
-                timer.Dispose();
-            }, null, s_removeDelay, Timeout.InfiniteTimeSpan);
+                file.Write(data, 0, data.Length);
+            }
+            return token;
+        }
+
+        /// <summary>Keeps data as the first range of a named file of an import; the file's token is returned.</summary>
+        public static Token CreateFile(string sessionId, byte[] data, string fileName, string contentType, Token importToken, TimeSpan lifetime)
+        {
+            return Put(new MemoryStream(data ?? new byte[0], false), fileName, sessionId, contentType);
+        }
+
+        /// <summary>The file has all its ranges: it stays kept under its token for the import.</summary>
+        public static void CommitFile(Token fileToken, Token importToken)
+        {
+            Get(fileToken);
+        }
+
+        /// <summary>Drops the file of an import that was cancelled.</summary>
+        public static void CancelCloudImport(Token fileToken)
+        {
+            RemoveFile(fileToken);
+        }
+
+        /// <summary>The path of the file, to be read only.</summary>
+        public static string GetReadOnlyFilePath(Token token)
+        {
+            return Get(token).Path;
         }
     }
 }

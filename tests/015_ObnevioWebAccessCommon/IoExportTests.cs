@@ -3,6 +3,8 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using Newtonsoft.Json.Linq;
+using Obnevio.WebAccess.Resources;
 using Obnevio.Tests.Support;
 using Xunit;
 
@@ -13,6 +15,7 @@ namespace Obnevio.Tests.Io
     {
         private const int Download = 3;
         private const int ElectronicZip = 6;
+        private const int Pdf = 4;
 
         [Fact]
         public void PdfExportReachesTheDemonstrationLicenceCheckWhichRefuses()
@@ -61,7 +64,78 @@ namespace Obnevio.Tests.Io
         }
 
         [Fact]
-        public void ElectronicFileExportGivesTheStoredFileUnderTheDocumentsName()
+        public void PdfExportOfOneDocumentAsksTheLicenceForTheDemonstrationStampWhichRefuses()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                // Made in the web app itself (the user's setting) or by its helper process, the
+                // PDF first asks whether the licence is a demonstration one.
+                site.Site.SetUserSetting("[WebAccess]UseWebAccessHelperForPdfExport", "No");
+                int id = site.Site.AddPagedDocument("Letter", "page one", "page two");
+                string token = site.Site.Start(Pdf, new[] { id.ToString() });
+                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+            }
+        }
+
+        /// <summary>Gives the store's admin account these feature rights (-1: all of them).</summary>
+        private static void SetAdminFeatureRights(WebAccessSite<ExportDomain> site, int featureRights)
+        {
+            string path = Path.Combine(site.Store, WebAccessSite<ExportDomain>.Repository, "repository.json");
+            JObject data = JObject.Parse(File.ReadAllText(path));
+            ((JArray)data["Accounts"]).First(a => (string)a["Name"] == "admin")["FeatureRights"] = featureRights;
+            File.WriteAllText(path, data.ToString());
+        }
+
+        [Fact]
+        public void PrintIsRefusedWithoutThePrintRightAndOtherwiseAsksTheLicence()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                int id = site.Site.AddPagedDocument("Invoice", "page one");
+                // The print dialog starts the PDF job as a print: the user's print right (the
+                // older API's feature rights) is checked before the PDF is made.
+                SetAdminFeatureRights(site, 64);
+                string refused = site.Site.Start(Pdf, new[] { id.ToString() }, printing: true);
+                Assert.Equal("FAILED: " + StringTable.GetString("NO_PRINT_RIGHTS_EXCEPTION"), site.Site.Wait(refused));
+
+                SetAdminFeatureRights(site, -1);
+                string token = site.Site.Start(Pdf, new[] { id.ToString() }, printing: true);
+                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+            }
+        }
+
+        [Fact]
+        public void EmailMessageFileCarriesTheDocumentsElectronicFilesAsAttachments()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                byte[] minutes = Encoding.UTF8.GetBytes("minutes of the meeting");
+                byte[] budget = Encoding.UTF8.GetBytes("<p>budget 2027</p>");
+                int first = site.Site.AddDocument("Minutes", "text/plain", minutes);
+                int second = site.Site.AddDocument("Budget", "text/html", budget);
+                string token = site.Site.ExportEmailMessage("Papers for Tuesday", new[] { first.ToString(), second.ToString() });
+                Assert.Equal("EXPORTED", site.Site.Wait(token));
+
+                string[] download = site.Site.DownloadThroughPage(token).Split('|');
+                Assert.True(download.Length == 3, download[0]);
+                Assert.Equal("message/rfc822", download[0]);
+                Assert.Contains(".eml", download[1]);
+                string eml = Encoding.ASCII.GetString(Convert.FromBase64String(download[2]));
+                Assert.StartsWith("X-Unsent: 1\r\n", eml);
+                Assert.DoesNotContain("user@example.com", eml);
+                Assert.Contains("Subject: Papers for Tuesday\r\n", eml);
+                Assert.Contains("filename=\"Minutes.txt\"", eml);
+                Assert.Contains("filename=\"Budget.html\"", eml);
+                Assert.Contains(Convert.ToBase64String(minutes), eml);
+                Assert.Contains(Convert.ToBase64String(budget), eml);
+            }
+        }
+
+        [Fact]
+        public void ElectronicFileExportIsDownloadedByItsTokenUnderTheDocumentsName()
         {
             using (var site = new WebAccessSite<ExportDomain>())
             {
@@ -71,10 +145,12 @@ namespace Obnevio.Tests.Io
                 string token = site.Site.Start(Download, new[] { id.ToString() });
                 Assert.Equal("EXPORTED", site.Site.Wait(token));
 
-                string[] download = site.Site.Download(token).Split('|');
-                Assert.Equal("Minutes.txt", download[0]);
-                Assert.Equal("text/plain", download[1]);
-                Assert.Equal(content, Convert.FromBase64String(download[2]));
+                string[] page = site.Site.DownloadThroughPage(token).Split('|');
+                Assert.True(page.Length == 3, page[0]);
+                Assert.Equal("text/plain", page[0]);
+                Assert.Contains("Minutes.txt", page[1]);
+                Assert.Equal(content, Convert.FromBase64String(page[2]));
+
             }
         }
     }

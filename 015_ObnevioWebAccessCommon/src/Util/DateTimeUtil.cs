@@ -117,7 +117,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetString(DateTime time)
         {
-            return GetShortDateLongTimeString(time, null);
+            return GetShortDateLongTimeString(time, (HttpSessionState)null);
         }
 
         public static String GetString(DateTime time, String format)
@@ -206,7 +206,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetShortDateLongTimeString(DateTime time)
         {
-            return GetShortDateLongTimeString(time, null);
+            return GetShortDateLongTimeString(time, (HttpSessionState)null);
         }
 
         public static String GetShortDateLongTimeString(DateTime time, HttpSessionState s)
@@ -218,7 +218,7 @@ namespace Obnevio.WebAccess.Common.Util
 
         public static String GetShortDateTimeString(DateTime time)
         {
-            return GetShortDateTimeString(time, null);
+            return GetShortDateTimeString(time, (HttpSessionState)null);
         }
 
         public static String GetShortDateTimeString(DateTime time, HttpSessionState s)
@@ -540,10 +540,30 @@ namespace Obnevio.WebAccess.Common.Util
             return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
         }
 
+        /// <summary>A duration as hours, minutes and seconds ("1:05:03"; days count as hours).</summary>
+        public static string PrettyPrintTimeSpan(TimeSpan span)
+        {
+            if (span < TimeSpan.Zero)
+            {
+                span = TimeSpan.Zero;
+            }
+            return string.Format("{0}:{1:00}:{2:00}", (int)span.TotalHours, span.Minutes, span.Seconds);
+        }
+
         /// <summary>The time in the newer API's session locale, in a custom format (a null format gives the short date and long time).</summary>
         public static String GetString(DateTime time, String format, Obnevio.RepositoryAccess.ISessionLocale locale)
         {
             return locale.FormatCustom(time, string.IsNullOrEmpty(format) ? "G" : format);
+        }
+
+        public static String GetShortDateLongTimeString(DateTime time, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            return locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.ShortDate) + " " + locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.Time);
+        }
+
+        public static String GetShortDateTimeString(DateTime time, Obnevio.RepositoryAccess.ISessionLocale locale)
+        {
+            return locale.Format(time, Obnevio.RepositoryAccess.LocaleFormat.ShortDateTime);
         }
     }
 }

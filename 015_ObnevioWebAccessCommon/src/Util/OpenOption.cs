@@ -18,6 +18,13 @@ namespace Obnevio.WebAccess.Common.Util
         Metadata = ReadOnly,
         /// <summary>Read for its information only (pages, sizes), not kept open.</summary>
         Info = ReadOnly,
+        /// <summary>Read afresh, as Default.</summary>
         Normal = Default,
+        /// <summary>Read afresh with all its information.</summary>
+        All = Default,
+        CurrentVersion = Default,
+        Normal = Default,
+        /// <summary>Read afresh, hidden entries too.</summary>
+        OpenHiddenEntry = Default,
     }
 }

@@ -19,6 +19,8 @@ namespace Obnevio.RepositoryAccess.Audit
         ExportedLFBriefcase,
         EXPORT_DOCUMENT_CONTENTS,
         PRINT_DOCUMENT_CONTENTS,
+        /// <summary>Documents handed to an outside service (sent for e-signature).</summary>
+        GetRelatedResources,
         Printed = Print,
         CopiedOutOfRepository = Export,
         VersionDeleted = DeleteDocumentVersion,

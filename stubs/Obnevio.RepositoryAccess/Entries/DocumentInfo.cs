@@ -38,9 +38,13 @@ namespace Obnevio.RepositoryAccess
 
         public bool IsElectronicDocument { get { return Record.Edoc != null; } }
 
-        public string Extension { get { return Record.Edoc != null ? Record.Edoc.Extension : ""; } }
+        /// <summary>Set before WriteEdoc, names the electronic file it writes.</summary>
+        public string Extension { get { return m_newExtension ?? (Record.Edoc != null ? Record.Edoc.Extension : ""); } set { m_newExtension = value; } }
 
-        public string MimeType { get { return Record.Edoc != null ? Record.Edoc.MimeType : ""; } }
+        public string MimeType { get { return m_newMimeType ?? (Record.Edoc != null ? Record.Edoc.MimeType : ""); } set { m_newMimeType = value; } }
+
+        private string m_newExtension;
+        private string m_newMimeType;
 
         public long ElecDocumentSize { get { return Record.Edoc != null ? Record.Edoc.Size : 0; } }
 
@@ -151,10 +155,11 @@ namespace Obnevio.RepositoryAccess
                     if (File.Exists(path))
                         File.Delete(path);
                     File.Move(tmp, path);
-                    string extension = e.Edoc != null && e.Edoc.MimeType == mimeType ? e.Edoc.Extension : MimeTypes.ExtensionOf(mimeType);
+                    string extension = m_newExtension != null ? m_newExtension.TrimStart('.') : e.Edoc != null && e.Edoc.MimeType == mimeType ? e.Edoc.Extension : MimeTypes.ExtensionOf(mimeType);
                     e.Edoc = new EdocRecord { MimeType = mimeType ?? "", Extension = extension, Size = bytes.Length, Modified = DateTime.UtcNow };
                     e.Modified = DateTime.UtcNow;
                 });
+                m_newExtension = m_newMimeType = null;
                 Refresh();
                 Session.Store.Audit(Session.UserName, "WriteElectronicFile", id, Path);
             });
@@ -198,7 +203,7 @@ namespace Obnevio.RepositoryAccess
                 if (!e.IsVersioned)
                 {
                     e.IsVersioned = true;
-                    KeepVersion(data, e, "");
+                    KeepVersion(data, e, e.Comment ?? "");
                 }
             });
             Refresh();
@@ -221,10 +226,10 @@ namespace Obnevio.RepositoryAccess
             Refresh();
         }
 
-        /// <summary>Keeps the current contents as a new version and releases the check-out.</summary>
+        /// <summary>Keeps the current contents as a new version, with the document's comment, and releases the check-out.</summary>
         public void CheckIn()
         {
-            CheckIn("");
+            CheckIn(null);
         }
 
         public void CheckIn(string comment)
@@ -235,7 +240,7 @@ namespace Obnevio.RepositoryAccess
                 EntryRecord e = Entries.Get(data, id);
                 CheckLock(data, e);
                 if (e.IsVersioned)
-                    KeepVersion(data, e, comment ?? "");
+                    KeepVersion(data, e, comment ?? e.Comment ?? "");
                 e.LockOwnerSid = null;
                 e.LockToken = null;
             });

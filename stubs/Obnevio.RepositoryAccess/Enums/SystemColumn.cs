@@ -33,10 +33,10 @@ namespace Obnevio.RepositoryAccess
         FullPath = 7,
         Path = FullPath,
         PATH = FullPath,
-        PathName = FullPath,
-        PATH_NAME = FullPath,
         CORE_COL_FULL_PATH = FullPath,
         PathToParent = 8,
+        PathName = PathToParent,
+        PATH_NAME = PathToParent,
         Flags = 9,
         FLAGS = Flags,
         EntryFlags = Flags,
@@ -327,5 +327,14 @@ namespace Obnevio.RepositoryAccess
         IsShortcutTargetFolder = 142,
         DateVersioned = 143,
         CurrentLocationPath = 144,
+        /// <summary>The account holding a document's temporary lock (the store keeps none).</summary>
+        GenericColumn1 = 145,
+        VERS_FILE_NAME = Extension,
+        /// <summary>The name of an entry's icon and whether it is a link inside an application (the store keeps neither).</summary>
+        IconName = 146,
+        CORE_COL_ICON_NAME = IconName,
+        InternalAppLink = 147,
+        CORE_COL_INTERNAL_APPLINK = InternalAppLink,
+        HasNoSignatures = 146,
     }
 }

@@ -13,6 +13,7 @@ using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.Export;
 
 namespace Obnevio.Tests.Security
 {
@@ -220,6 +221,96 @@ namespace Obnevio.Tests.Security
             {
                 EntryRights rights = Repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.OpenShortcut).GetEffectiveRights();
                 return Abbreviations(r => (rights & r) == r);
+            });
+        }
+
+        /// <summary>
+        /// Runs the entry rights audit report of the entries for the trustees (SIDs) with the rights
+        /// columns (abbreviations), with the options SecurityReportService gives it, waits for it and
+        /// downloads it: "file name|mime type|text", or how it ended.
+        /// </summary>
+        public string EntryRightsReport(int[] ids, string[] sids, string[] columnCodes, GenerateReportListingType listingType)
+        {
+            return SecurityReport("EntryRights", ids, sids, columnCodes, listingType);
+        }
+
+        /// <summary>
+        /// Runs a security report ("EntryRights", "UserRights" or "AccessToken") as SecurityReportService
+        /// starts it, waits for it and downloads it: "file name|mime type|text", or how it ended.
+        /// </summary>
+        public string SecurityReport(string kind, int[] ids, string[] sids, string[] columnCodes, GenerateReportListingType listingType)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                // the folder the web app's start makes for the reports
+                Directory.CreateDirectory(WAConfigHelper.GetTempDirectoryPath() + "\\Reports");
+                var options = new SecurityReportOptions
+                {
+                    m_ids = ids,
+                    m_listingType = listingType,
+                    m_includeSubfolders = kind == "UserRights",
+                    m_trustees = (sids ?? new string[0]).Select(sid => new GroupedTrusteeListItem(new AccountReference(new SecurityIdentifier(sid), Repo.Session))).ToList(),
+                    m_listingRowFormatter = "<span class=\"CHClass\">{0}:</span><span class=\"CDClass\"> {1}</span><br />\n",
+                    m_tableCellFormatter = "<td {1}>{0}</td>",
+                    m_includedRights = columnCodes.Select(AccessRightsHelpers.LookupEntryAccessRightAbbreviation).Where(r => r > 0).ToList(),
+                    m_integrationRights = new List<IntegrationAccessRight>(),
+                };
+                TrusteeListItem[] trustees = sids == null ? null : options.m_trustees.ToArray();
+                Token token = kind == "EntryRights" ? ExportServiceManager.Instance.StartEntryRightsAuditReport(Repo, Session.SessionID, options)
+                    : kind == "UserRights" ? ExportServiceManager.Instance.StartUserEffectiveRightsReport(Repo, Session.SessionID, trustees, options)
+                    : ExportServiceManager.Instance.StartAccessTokenReport(Repo, Session.SessionID, trustees, options);
+                ExportEntry entry;
+                DateTime until = DateTime.Now.AddSeconds(60);
+                while ((entry = ExportServiceManager.Instance.GetExportEntry(token, Repo, true)).Status.State != ExportState.EXPORTED && DateTime.Now < until)
+                {
+                    if (entry.Status.State == ExportState.FAILED)
+                    {
+                        return "FAILED: " + entry.Status.FailMsg;
+                    }
+                    System.Threading.Thread.Sleep(100);
+                }
+                return entry.Name + "|" + entry.MimeType + "|" + File.ReadAllText(ExportServiceManager.Instance.DataStore.GetLocalFile(entry));
+            });
+        }
+
+        /// <summary>Makes a document under the root folder; returns its id.</summary>
+        public int CreateDocument(string name)
+        {
+            var doc = new DocumentInfo(Repo.Session);
+            doc.Create(Folder.GetRootFolder(Repo.Session), name, "DEFAULT", EntryNameOption.AutoRename);
+            return doc.Id;
+        }
+
+        /// <summary>Sets the user's settings by attribute name ("[Settings]…"), as the options page saves them.</summary>
+        public void SetUserSettings(params string[] namesAndValues)
+        {
+            var settings = Repo.SettingsCache.GetUserSettings(Repo, true);
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                settings.SetUserAttribute(namesAndValues[i], namesAndValues[i + 1]);
+            }
+            settings.Update();
+        }
+
+        /// <summary>The user picks the optional watermark with this number for exports, as the export dialog (ExportDisplay) saves it.</summary>
+        public void ChooseExportWatermark(string number)
+        {
+            WatermarkDefinition.SetExportWatermark(Repo, number);
+        }
+
+        /// <summary>What the watermark picker (WatermarkSelection on ChooseWatermark) hands the dialog for a document: its dialog-data JSON.</summary>
+        public string WatermarkChoices(int docId)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                var control = new Obnevio.WebAccess.Controls91.WatermarkSelection { RepositoryName = WebAccessSite<SecurityDomain>.Repository, EntryId = docId };
+                var container = new System.Web.UI.HtmlControls.HtmlGenericControl("div");
+                typeof(Obnevio.WebAccess.Controls91.WatermarkSelection).GetField("container", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(control, container);
+                control.Page = new System.Web.UI.Page();
+                typeof(System.Web.UI.Control).GetMethod("OnLoad", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { EventArgs.Empty });
+                return container.Attributes["dialog-data"];
             });
         }
 
