@@ -23,7 +23,6 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>Read afresh with all its information.</summary>
         All = Default,
         CurrentVersion = Default,
-        Normal = Default,
         /// <summary>Read afresh, hidden entries too.</summary>
         OpenHiddenEntry = Default,
     }
