@@ -325,15 +325,14 @@ namespace Obnevio.Tests.Meta
             return Run(() => Listings.ChangeEntryName(Session, WebAccessSite<MetaDomain>.Repository, m_ids[name], newName) + " at " + Path(name));
         }
 
-        /// <summary>Changes a user setting as UserSettingsService.SaveUserSettings does (a property of the user's settings, then Update).</summary>
+        /// <summary>Changes user settings through UserSettingsService.SaveUserSettings, the values as the browser's JSON gives them.</summary>
         public string SaveUserSetting(string property, object value)
         {
             return Run(() =>
             {
-                Obnevio.WebAccess.Common.UserSettings.WAUserSettings settings = ConnectionManager.GetSettingsHelper(WebAccessSession.GetSessionObject(Session), WebAccessSite<MetaDomain>.Repository);
-                settings.GetType().GetProperty(property).SetValue(settings, value, null);
-                settings.Update();
-                return "saved";
+                InRequest();
+                return new WebAccessServices.HttpHandlers.UserSettingsService().SaveUserSettings(WebAccessSite<MetaDomain>.Repository,
+                    new Dictionary<string, object> { { property, value } }) ? "saved" : "not saved";
             });
         }
 

@@ -60,7 +60,7 @@ namespace Obnevio.Tests.Meta
         {
             using (var site = Site())
             {
-                Assert.Equal("saved", site.Site.SaveUserSetting("LengthOfContextHitLine", 12));
+                Assert.Equal("saved", site.Site.SaveUserSetting("LengthOfContextHitLine", "12"));
                 Assert.Equal("12", site.Site.OldApiSetting("[SETTINGS]LengthOfContextHitLine"));
                 Assert.Equal("1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> fi", site.Site.Search("{LF:Basic~=\"quarterly\"}"));
             }
@@ -183,6 +183,15 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("True [RESTORED_ALL_DELETED_ITEM] Projects nothing left", site.Site.Undo());
                 Assert.Equal("", site.Site.RecycleBinNames());
                 Assert.Equal("\\Projects\\Old", site.Site.Path("Old"));
+            }
+        }
+
+        [Fact]
+        public void UnknownUserSettingIsRefusedByName()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("Exception: Attempt to set nonexistent user settings properties: 'NoSuchSetting'", site.Site.SaveUserSetting("NoSuchSetting", "1"));
             }
         }
     }
