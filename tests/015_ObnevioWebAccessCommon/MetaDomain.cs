@@ -365,7 +365,7 @@ namespace Obnevio.Tests.Meta
             {
                 InRequest();
                 return new WebAccessServices.HttpHandlers.SearchService().SaveSearchXML(WebAccessSite<MetaDomain>.Repository, name, syntax, null, overwrite,
-                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null, null, Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null).ToString();
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.CURRENT_USER, null, null, Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.CURRENT_USER, null).ToString();
             });
         }
 
@@ -378,7 +378,7 @@ namespace Obnevio.Tests.Meta
                 var service = new WebAccessServices.HttpHandlers.SearchService();
                 SavedSearchItem[] items = service.GetSavedSearches(WebAccessSite<MetaDomain>.Repository);
                 SavedSearchContent first = service.GetSavedSearch(WebAccessSite<MetaDomain>.Repository, items[0].Name, items[0].Guid,
-                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null);
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.CURRENT_USER, null);
                 return string.Join(", ", items.Select(i => i.Name)) + " | " + first.SearchXml + " -> " + Search(first.SearchXml);
             });
         }
@@ -395,7 +395,7 @@ namespace Obnevio.Tests.Meta
                 InRequest();
                 var service = new WebAccessServices.HttpHandlers.ColumnListingService();
                 string repository = WebAccessSite<MetaDomain>.Repository;
-                var user = Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User;
+                var user = Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.CURRENT_USER;
                 service.SaveColumnProfile(repository, profile, codes.Select(c => new SelectedColumn { Code = c, Width = 120 }).ToArray(), user, null);
                 service.SetColumnProfile(repository, m_ids[folder], null, profile, user, null);
                 return string.Join(", ", service.GetAvailableColumnProfileNames(repository, false).Select(p => p.name)) + " | "
@@ -419,7 +419,7 @@ namespace Obnevio.Tests.Meta
             {
                 InRequest();
                 new WebAccessServices.HttpHandlers.ColumnListingService().SetColumnProfile(WebAccessSite<MetaDomain>.Repository, m_ids[folder], null, profile,
-                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.User, null);
+                    Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.CURRENT_USER, null);
                 return "applied";
             });
         }

@@ -48,7 +48,7 @@ namespace Obnevio.WebAccess.Dialogs
                 // Sharing uses the reasons configured for CopiedOutOfRepository, since the
                 // repository is asked for reasons by event type and share is mapped onto copy-out.
                 foreach (AuditReason reason in repo.GetAuditReasons((int)eventType == AuditEventShareDocument
-                                                                            ? AuditEventType.CopiedOutOfRepository : eventType
+                                                                            ? AuditEventType.Export : eventType
                                                                     ))
                 {
                     dialogData.reasons.Add(new KeyValuePair<string, int>(reason.ReasonText, reason.Id));
@@ -58,7 +58,7 @@ namespace Obnevio.WebAccess.Dialogs
                 // passed.
                 if (string.IsNullOrEmpty(Request["isDelete"]))
                 {
-                    if (eventType == AuditEventType.Printed)
+                    if (eventType == AuditEventType.Print)
                         Master.TitleKey = "AUDIT_REASON_PAGE_PRINTING_TITLE";
                     else if ((int)eventType == AuditEventShareDocument)
                         Master.TitleKey = "AUDIT_REASON_PAGE_SHARING_TITLE";

@@ -35,7 +35,7 @@ namespace Obnevio.WebAccess.Dialogs
                 // icon and name.
                 IconContainer = this.IconAndName;
 
-                if (entryInfo.EntryType == EntryType.fdlShortcut)
+                if (entryInfo.EntryType == EntryType.Shortcut)
                 {
                     entryInfo = Entry.GetShortcutTarget(DocumentID, repo.Session);
                 }

@@ -39,11 +39,11 @@ namespace Obnevio.WebAccess.Dialogs
 
                 EntryInfo entry = Entry.GetEntryInfo(DocID, repository.Session);
                 DocumentInfo docInfo = null;
-                if (entry.EntryType == EntryType.fdlDocument)
+                if (entry.EntryType == EntryType.Document)
                 {
                     docInfo = (DocumentInfo)entry;
                 }
-                else if (entry.EntryType == EntryType.fdlShortcut)
+                else if (entry.EntryType == EntryType.Shortcut)
                 {
                     docInfo = (DocumentInfo)Entry.GetShortcutTarget(DocID, repository.Session);
                 }

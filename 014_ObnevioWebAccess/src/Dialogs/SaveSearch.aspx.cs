@@ -31,9 +31,9 @@ namespace Obnevio.WebAccess.Dialogs
                 var repo = ConnectionManager.GetRepositoryHelper(Session, repoName);
                 var searchItems = SavedSearches.GetSavedSearches(this.Context, repoName);
 
-                if (!repo.SessionAdapter.HasAnyPrivileges(Privileges.ManageSearchesAndReports))
+                if (!repo.SessionAdapter.HasAnyPrivileges(Privileges.ManageSearch))
                 {
-                    searchItems = searchItems.Where(search => search.Type == ObjectOwnerType.User).ToArray();
+                    searchItems = searchItems.Where(search => search.Type == ObjectOwnerType.CURRENT_USER).ToArray();
                 }
                 viewData["savedSearches"] = searchItems;
 

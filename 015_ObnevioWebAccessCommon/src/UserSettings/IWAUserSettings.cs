@@ -17,8 +17,6 @@ namespace Obnevio.WebAccess.Common.UserSettings
         CURRENT_USER = 1,
         EVERYONE = 2,
         GROUP = 3,
-        /// <summary>The newer callers' name of CURRENT_USER.</summary>
-        User = CURRENT_USER,
     }
 
     /// <summary>

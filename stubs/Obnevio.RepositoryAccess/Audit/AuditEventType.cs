@@ -21,8 +21,5 @@ namespace Obnevio.RepositoryAccess.Audit
         PRINT_DOCUMENT_CONTENTS,
         /// <summary>Documents handed to an outside service (sent for e-signature).</summary>
         GetRelatedResources,
-        Printed = Print,
-        CopiedOutOfRepository = Export,
-        VersionDeleted = DeleteDocumentVersion,
     }
 }

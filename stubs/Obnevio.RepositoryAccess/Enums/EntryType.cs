@@ -22,9 +22,5 @@ namespace Obnevio.RepositoryAccess
         Series = RecordSeries,
         folder = Folder,
         document = Document,
-        shortcut = Shortcut,
-        fdlFolder = Folder,
-        fdlDocument = Document,
-        fdlShortcut = Shortcut,
     }
 }

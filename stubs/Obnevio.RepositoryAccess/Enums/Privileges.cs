@@ -142,6 +142,5 @@ namespace Obnevio.RepositoryAccess
         WebAccessDeleteVersion = ClearEntryVersionHistory,
         WebAccessEditVersionComment = EntryVersionComment,
         ManageRepository = Administrator,
-        ManageSearchesAndReports = SearchConfiguration,
     }
 }

@@ -141,9 +141,9 @@ namespace WebAccessServices.HttpHandlers
                 List<ProfileNameInfo> columnData = new List<ProfileNameInfo>();
 
                 // User profiles
-                foreach (ColumnProfileNameInfo nameinfo in displayManager.ReadColumnProfileNames(repo, ObjectOwnerType.User, null))
+                foreach (ColumnProfileNameInfo nameinfo in displayManager.ReadColumnProfileNames(repo, ObjectOwnerType.CURRENT_USER, null))
                 {
-                    columnData.Add(new ProfileNameInfo(nameinfo.Name, ObjectOwnerType.User, null, null, true, nameinfo.RawValue, nameinfo.Id));
+                    columnData.Add(new ProfileNameInfo(nameinfo.Name, ObjectOwnerType.CURRENT_USER, null, null, true, nameinfo.RawValue, nameinfo.Id));
                 }
 
                 // Group profiles
