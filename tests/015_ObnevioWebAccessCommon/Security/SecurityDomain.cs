@@ -21,7 +21,7 @@ namespace Obnevio.Tests.Security
     /// The web app's side of the security jobs, signed in behind the licence check. Results come
     /// back as text.
     /// </summary>
-    public sealed class SecurityDomain : WebAccessDomain
+    public sealed partial class SecurityDomain : WebAccessDomain
     {
         private WARepository Repo { get { return Repository(WebAccessSite<SecurityDomain>.Repository); } }
 

@@ -11,7 +11,7 @@ using Xunit;
 namespace Obnevio.Tests.Security
 {
     [Collection("Web app session")]
-    public class SecurityTests
+    public partial class SecurityTests
     {
         /// <summary>
         /// Adds a repository user with an open repository session to the store (as a sign-in of
