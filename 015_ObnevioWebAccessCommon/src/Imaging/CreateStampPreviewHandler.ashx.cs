@@ -54,7 +54,7 @@ namespace Obnevio.WebAccess.Common.Imaging
       try
       {
         m_data = GetStampData(context, true);
-        return ar;
+        return ar.Complete(cb, extraData);
       }
       catch (Exception e)
       {
@@ -62,7 +62,7 @@ namespace Obnevio.WebAccess.Common.Imaging
         stringBuilder.AppendLine("Something bad happened.");
         Logger.LogMessage(Logger.LogLevel.Debug, stringBuilder.ToString());
         m_data = new byte[0];
-        return ar;
+        return ar.Complete(cb, extraData);
       }
     }
 

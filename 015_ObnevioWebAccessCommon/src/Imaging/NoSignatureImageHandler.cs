@@ -116,7 +116,7 @@ namespace Obnevio.WebAccess.Common.Imaging
                 // The picture is rendered in full here on the calling thread, so the returned
                 // result is already complete when handed back.
                 m_data = GetSignatureImage(context);
-                return ret;
+                return ret.Complete(cb, extraData);
             }
             catch (Exception e)
             {
@@ -124,7 +124,7 @@ namespace Obnevio.WebAccess.Common.Imaging
                 // A failure leaves an empty array rather than null, so the Length check in
                 // EndProcessRequest cannot throw.
                 m_data = new byte[0];
-                return ret;
+                return ret.Complete(cb, extraData);
             }
         }
 

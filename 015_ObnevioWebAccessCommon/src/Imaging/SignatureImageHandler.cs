@@ -85,13 +85,13 @@ namespace Obnevio.WebAccess.Common.Imaging
       try
       {
         m_data = GetSignatureImage(context);
-        return ar;
+        return ar.Complete(cb, extraData);
       }
       catch (Exception e)
       {
         Logger.LogMessage(Logger.LogLevel.Debug, e.Message);
         m_data = new byte[0];
-        return ar;
+        return ar.Complete(cb, extraData);
       }
     }
 

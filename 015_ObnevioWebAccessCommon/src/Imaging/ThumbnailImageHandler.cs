@@ -114,13 +114,13 @@ namespace Obnevio.WebAccess.Common.Imaging
             try
             {
                 m_data = GetThumbnailImage(context);
-                return ret;
+                return ret.Complete(cb, extraData);
             }
             catch (Exception e)
             {
                 Logger.LogMessage(Logger.LogLevel.Debug, e.Message);
                 m_data = new byte[0];
-                return ret;
+                return ret.Complete(cb, extraData);
             }
         }
 

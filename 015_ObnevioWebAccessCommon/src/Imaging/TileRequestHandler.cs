@@ -120,7 +120,7 @@ namespace Obnevio.WebAccess.Common.Imaging
 				{
 					m_data = ExtractImage(context);
 				});
-				return aysnc;
+				return aysnc.Complete(cb, extraData);
 			}
 			catch (Exception e)
 			{
@@ -137,7 +137,7 @@ namespace Obnevio.WebAccess.Common.Imaging
 				// gets only the 500 status.
 				this.m_data = new byte[0];
 				this.hasFailed = true;
-				return aysnc;
+				return aysnc.Complete(cb, extraData);
 			}
 		}
 
@@ -344,16 +344,32 @@ namespace Obnevio.WebAccess.Common.Imaging
 	class MyAsyncResult : IAsyncResult
 	{
 		public readonly HttpContext Context;
+		private object m_state;
 		public MyAsyncResult(HttpContext context)
 		{
 			this.Context = context;
+		}
+
+		/// <summary>
+		/// Hands the finished result to the web server's callback, with the state it passed
+		/// (Mono's server waits for the callback and finds the handler to end the request with in
+		/// AsyncState; ASP.NET ends a synchronously completed request itself and ignores it).
+		/// </summary>
+		public IAsyncResult Complete(AsyncCallback cb, object state)
+		{
+			m_state = state;
+			if (cb != null)
+			{
+				cb(this);
+			}
+			return this;
 		}
 
 		#region IAsyncResult Members
 
 		public object AsyncState
 		{
-			get { return null; }
+			get { return m_state; }
 		}
 
 		public System.Threading.WaitHandle AsyncWaitHandle

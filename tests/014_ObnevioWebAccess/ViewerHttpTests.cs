@@ -1,0 +1,30 @@
+using Obnevio.Tests.Support;
+using Xunit;
+
+namespace Obnevio.Tests.Imaging
+{
+    /// <summary>What the served web app's viewer addresses show a browser or WOPI client that has no signed-in session.</summary>
+    public class ViewerHttpTests : IClassFixture<ServedWebAccessSite>
+    {
+        private readonly ServedWebAccessSite m_site;
+
+        public ViewerHttpTests(ServedWebAccessSite site)
+        {
+            m_site = site;
+        }
+
+        [Fact]
+        public void ThumbnailWithoutASessionIsTheErrorPictureAndTheWopiHostRefusesAnUnsignedRequest()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+
+            ServedWebAccessSite.Reply thumbnail = browser.Get("Thumbnail.aspx?repoName=Repo&documentId=1&pageNum=1&versionNum=0");
+            ServedWebAccessSite.Reply wopi = browser.Get("wopi/files/r_Repo_1_0?access_token=none");
+
+            Assert.Equal(200, thumbnail.Status);
+            Assert.Equal("image/png", thumbnail.Headers["Content-Type"]);
+            // No time stamp or proof from a WOPI client: the handler fails the request before anything else.
+            Assert.Equal(500, wopi.Status);
+        }
+    }
+}
