@@ -102,6 +102,17 @@ namespace Obnevio.WebAccess.Common
             return definition;
         }
 
+        /// <summary>Drops one template, so it is read again after it was changed.</summary>
+        public void ClearTemplate(WARepository repo, int templateId)
+        {
+            CheckMatchingSession(repo);
+            RepositoryAccess.TemplateInfo removed;
+            if (m_templates != null)
+            {
+                m_templates.TryRemove(templateId, out removed);
+            }
+        }
+
         private ConcurrentDictionary<int, RepositoryAccess.TemplateInfo> Templates(WARepository repo)
         {
             ConcurrentDictionary<int, RepositoryAccess.TemplateInfo> templates = m_templates;

@@ -52,6 +52,27 @@ namespace Obnevio.Tests.IoImport
             }
         }
 
+        /// <summary>
+        /// Keeps a file the upload page received (moved out of its temp path) as the page does, and
+        /// returns "type size name left", the import type by the user's conversion list.
+        /// </summary>
+        public string Upload(string fileName, byte[] content)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+            string received = Path.Combine(Path.GetTempPath(), "uploadfile_" + Path.GetRandomFileName());
+            File.WriteAllBytes(received, content);
+            Token token = UploadManager.Put(received, fileName, Session.SessionID, false, "", DateTime.MinValue);
+            try
+            {
+                string type = UploadManager.GetFileType(token, repo.SettingsCache.GetUserSettings(repo, true).ImportConversionList);
+                return type + " " + UploadManager.GetFileSize(token) + " " + UploadManager.GetFileName(token) + " " + (File.Exists(received) ? "left" : "moved");
+            }
+            finally
+            {
+                UploadManager.RemoveFile(token);
+            }
+        }
+
         /// <summary>Makes a document with an electronic file under the root folder; returns its id.</summary>
         public int AddDocument(string name, string mimeType, byte[] content)
         {
@@ -86,6 +107,46 @@ namespace Obnevio.Tests.IoImport
                     Thread.Sleep(50);
                 }
                 return (MigrateState)info.State + " " + info.Percent + ": " + info.ErrorMessage + " / again: " + (MigrateServiceManager.Instance.GetMigrateProgress(token, repo) == null ? "gone" : "kept");
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>
+        /// Generates a document's text as its text extraction dialog does (TextExtractManager, which
+        /// picks the PDF job for a PDF and the text extractor for any other file), polls the job the
+        /// method names until it ends, and returns "method state: page texts".
+        /// </summary>
+        public string GenerateText(int documentId)
+        {
+            HttpContext.Current = Context;
+            try
+            {
+                var started = TextExtractManager.Instance.StartTextExtract(WebAccessSite<ImportDomain>.Repository, documentId);
+                string method = (string)started["method"], token = (string)started["token"], state = "";
+                for (int i = 0; i < 200; i++)
+                {
+                    if (method == "ifilter")
+                    {
+                        ExtractProgress progress = TextExtractManager.Instance.GetCompletionStatus(token);
+                        state = progress.importState + (progress.errMessage != null ? " " + progress.errMessage : "");
+                        if (progress.importState != ExtractState.IN_PROGRESS && progress.importState != ExtractState.UNKNOWN)
+                            break;
+                    }
+                    else
+                    {
+                        PdfImportProgress progress = PdfImporterManager.Instance.GetProgress(int.Parse(token));
+                        state = progress.State + " " + progress.Message;
+                        if (progress.State != PdfImportState.IN_PROGRESS)
+                            break;
+                    }
+                    Thread.Sleep(50);
+                }
+                WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+                DocumentInfo doc = Document.GetDocumentInfo(documentId, repo.Session);
+                return method + " " + state.Trim() + ": " + string.Join(" | ", doc.GetPageInfos().Select(p => p.ReadTextData().Trim()));
             }
             finally
             {

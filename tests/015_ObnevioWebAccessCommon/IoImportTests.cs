@@ -32,6 +32,22 @@ namespace Obnevio.Tests.IoImport
             "--b1--\r\n";
 
         [Fact]
+        public void AnUploadIsKeptUnderATokenAndTypedForTheImportByNameAndContent()
+        {
+            using (var site = new WebAccessSite<ImportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
+                byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+                Assert.Equal("Image 70 scan.png moved", site.Site.Upload("scan.png", png));
+                Assert.Equal("Text 5 notes.txt moved", site.Site.Upload("notes.txt", Encoding.UTF8.GetBytes("hello")));
+                // An extension of the conversion list whose content is no image is imported as text.
+                Assert.Equal("Text 5 fake.png moved", site.Site.Upload("fake.png", Encoding.UTF8.GetBytes("hello")));
+                Assert.Equal("Electronic 5 report.docx moved", site.Site.Upload("report.docx", Encoding.UTF8.GetBytes("hello")));
+                Assert.Equal("Briefcase 5 box.lfb moved", site.Site.Upload("box.lfb", Encoding.UTF8.GetBytes("hello")));
+            }
+        }
+
+        [Fact]
         public void MigratingEntriesRunsAsAJobThatReportsTheEntriesItCouldNotMove()
         {
             using (var site = new WebAccessSite<ImportDomain>())
@@ -41,6 +57,38 @@ namespace Obnevio.Tests.IoImport
                 Assert.Equal("FINISHED 100:  / again: gone", site.Site.Migrate(id.ToString(), 1));
                 // A missing entry is named in the job's error text; the others are moved.
                 Assert.Equal("FINISHED 100: MIGRATE_ERROR_PROMPT\nUnknown Entry: Entry 99999 not found. / again: gone", site.Site.Migrate(id + ";99999", 1));
+            }
+        }
+
+        [Fact]
+        public void GeneratingTextMakesTheDocumentsPagesFromItsElectronicFile()
+        {
+            using (var site = new WebAccessSite<ImportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
+                int text = site.Site.AddDocument("Notes", "text/plain", Encoding.UTF8.GetBytes("first line\nsecond line"));
+                Assert.Equal("ifilter COMPLETE: first line\r\nsecond line", site.Site.GenerateText(text).Replace(Environment.NewLine, "\r\n"));
+
+                int pdf = site.Site.AddDocument("Scan", "application/pdf", Pdf("Page one text", "Page two text"));
+                Assert.Equal("pdfimporter COMPLETE: Page one text | Page two text", site.Site.GenerateText(pdf));
+            }
+        }
+
+        private static byte[] Pdf(params string[] pages)
+        {
+            using (var ms = new System.IO.MemoryStream())
+            {
+                var document = new iTextSharp.text.Document();
+                iTextSharp.text.pdf.PdfWriter.GetInstance(document, ms);
+                document.Open();
+                for (int i = 0; i < pages.Length; i++)
+                {
+                    if (i > 0)
+                        document.NewPage();
+                    document.Add(new iTextSharp.text.Paragraph(pages[i]));
+                }
+                document.Close();
+                return ms.ToArray();
             }
         }
 

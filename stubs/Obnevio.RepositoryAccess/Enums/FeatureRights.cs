@@ -48,5 +48,9 @@ namespace Obnevio.RepositoryAccess
         Extended = EditProperties,
         EnterpriseFileSystemAccess = 16384,
         DirectAccessClient = 32768,
+        // the sign-in result's names
+        PrintImage = Print,
+        Processing = Process,
+        MoreInfo = EditProperties,
     }
 }
