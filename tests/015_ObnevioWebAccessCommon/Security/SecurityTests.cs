@@ -251,6 +251,22 @@ namespace Obnevio.Tests.Security
             }
         }
 
+        [Fact]
+        public void AnAccessTokenReportListsEachSectionOfTheTokenOnceWithABlankRowBetweenSections()
+        {
+            using (var site = SignedInSite())
+            {
+                // feature rights Print and Export, the privilege to manage tags
+                var ann = AddUserWithSession(site, "ann", 32 | 64, 256, "Sales");
+                string report = site.Site.SecurityReport("AccessToken", new int[0], new[] { ann.Item1 }, new string[0], GenerateReportListingType.CSV);
+                // a value with a comma or quote is quoted, as CSV has it
+                Func<string, string> csv = key => { string v = StringTable.GetString(key); return v.Contains(",") || v.Contains("\"") ? "\"" + v.Replace("\"", "\"\"") + "\"" : v; };
+                Assert.Equal(new[] { csv("GROUPS") + ",Everyone", ",Sales", ",",
+                    csv("FEATURE_RIGHTS") + "," + csv("FEATURE_RIGHT_PRINT_DESC"), "," + csv("FEATURE_RIGHT_PRINT_EXPORT_DESC"), ",",
+                    csv("PRIVILEGES") + "," + csv("PRIV_TAG_DESC"), "" }, report.Split('|')[2].Split('\n').Skip(3));
+            }
+        }
+
         private const string All = "Brs,Rea,SAn,ADa,CrD,CrF,MCn,Ren,Ann,WMe,Del,DPg,Red,RAc,WAc,COw";
     }
 }
