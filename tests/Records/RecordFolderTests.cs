@@ -221,5 +221,17 @@ namespace Obnevio.Tests.Records
                 Assert.StartsWith("Exception: Transfer ", d.ConfirmTransfer(1));
             }
         }
+
+        [Fact]
+        public void VitalRecordReviewSetsTheNextReviewByTheFolderInterval()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                // six months after the last day of August is the last day of February
+                Assert.Equal("2/28/2037 | {\"hasError\":false,\"successes\":[\"" + d.RecordId + "\"]} | 8/31/2036 2/28/2037 False", d.ReviewVitalRecord(new DateTime(2036, 8, 31)));
+            }
+        }
     }
 }

@@ -320,6 +320,25 @@ namespace Obnevio.Tests.Records
             });
         }
 
+        /// <summary>
+        /// The vital records review: the folder reviewed every 6 months (SaveRecordProperties), the
+        /// next review the dialog offers after a review on the date (GetNextVitalRecordDate), the
+        /// review of the record saved (ReviewVitalRecords), and the record's review dates as the
+        /// record properties dialog reads them (GetRecordPropertiesData).
+        /// </summary>
+        public string ReviewVitalRecord(DateTime reviewDate)
+        {
+            return Try(() =>
+            {
+                string repo = WebAccessSite<RecordsDomain>.Repository;
+                Call(service => service.SaveRecordProperties(repo, new[] { FolderId }, new Dictionary<string, object> { { "reviewInterval", "6" }, { "reviewIntervalUnit", (int)ReviewIntervalUnit.Months } }));
+                string next = string.Join(",", Call(service => service.GetNextVitalRecordDate(ShortDate(reviewDate), repo, new[] { RecordId.ToString() })));
+                string saved = Text(Call(service => service.ReviewVitalRecords(repo, new[] { RecordId.ToString() }, ShortDate(reviewDate))));
+                VitalRecordsInfo vital = Call(service => service.GetRecordPropertiesData(repo, RecordId)).VitalRecordsInfo;
+                return next + " | " + saved + " | " + vital.LastReviewDate + " " + vital.NextReviewDate + " " + vital.NeedReview;
+            });
+        }
+
         /// <summary>Gives the folder a schedule that transfers it to the archive at once after cutoff, for 12 months, then destroys it.</summary>
         public void ScheduleFolderToTransferAtOnce()
         {
