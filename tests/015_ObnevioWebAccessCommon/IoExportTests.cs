@@ -3,6 +3,8 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using Newtonsoft.Json.Linq;
+using Obnevio.WebAccess.Resources;
 using Obnevio.Tests.Support;
 using Xunit;
 
@@ -76,6 +78,34 @@ namespace Obnevio.Tests.Io
             }
         }
 
+        /// <summary>Gives the store's admin account these feature rights (-1: all of them).</summary>
+        private static void SetAdminFeatureRights(WebAccessSite<ExportDomain> site, int featureRights)
+        {
+            string path = Path.Combine(site.Store, WebAccessSite<ExportDomain>.Repository, "repository.json");
+            JObject data = JObject.Parse(File.ReadAllText(path));
+            ((JArray)data["Accounts"]).First(a => (string)a["Name"] == "admin")["FeatureRights"] = featureRights;
+            File.WriteAllText(path, data.ToString());
+        }
+
+        [Fact]
+        public void PrintIsRefusedWithoutThePrintRightAndOtherwiseAsksTheLicence()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                int id = site.Site.AddPagedDocument("Invoice", "page one");
+                // The print dialog starts the PDF job as a print: the user's print right (the
+                // older API's feature rights) is checked before the PDF is made.
+                SetAdminFeatureRights(site, 64);
+                string refused = site.Site.Start(Pdf, new[] { id.ToString() }, printing: true);
+                Assert.Equal("FAILED: " + StringTable.GetString("NO_PRINT_RIGHTS_EXCEPTION"), site.Site.Wait(refused));
+
+                SetAdminFeatureRights(site, -1);
+                string token = site.Site.Start(Pdf, new[] { id.ToString() }, printing: true);
+                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+            }
+        }
+
         [Fact]
         public void EmailMessageFileCarriesTheDocumentsElectronicFilesAsAttachments()
         {
@@ -89,9 +119,10 @@ namespace Obnevio.Tests.Io
                 string token = site.Site.ExportEmailMessage("Papers for Tuesday", new[] { first.ToString(), second.ToString() });
                 Assert.Equal("EXPORTED", site.Site.Wait(token));
 
-                string[] download = site.Site.Download(token).Split('|');
-                Assert.Equal("message/rfc822", download[1]);
-                Assert.EndsWith(".eml", download[0]);
+                string[] download = site.Site.DownloadThroughPage(token).Split('|');
+                Assert.True(download.Length == 3, download[0]);
+                Assert.Equal("message/rfc822", download[0]);
+                Assert.Contains(".eml", download[1]);
                 string eml = Encoding.ASCII.GetString(Convert.FromBase64String(download[2]));
                 Assert.StartsWith("X-Unsent: 1\r\n", eml);
                 Assert.DoesNotContain("user@example.com", eml);
@@ -104,7 +135,7 @@ namespace Obnevio.Tests.Io
         }
 
         [Fact]
-        public void ElectronicFileExportGivesTheStoredFileUnderTheDocumentsName()
+        public void ElectronicFileExportIsDownloadedByItsTokenUnderTheDocumentsName()
         {
             using (var site = new WebAccessSite<ExportDomain>())
             {
@@ -114,10 +145,12 @@ namespace Obnevio.Tests.Io
                 string token = site.Site.Start(Download, new[] { id.ToString() });
                 Assert.Equal("EXPORTED", site.Site.Wait(token));
 
-                string[] download = site.Site.Download(token).Split('|');
-                Assert.Equal("Minutes.txt", download[0]);
-                Assert.Equal("text/plain", download[1]);
-                Assert.Equal(content, Convert.FromBase64String(download[2]));
+                string[] page = site.Site.DownloadThroughPage(token).Split('|');
+                Assert.True(page.Length == 3, page[0]);
+                Assert.Equal("text/plain", page[0]);
+                Assert.Contains("Minutes.txt", page[1]);
+                Assert.Equal(content, Convert.FromBase64String(page[2]));
+
             }
         }
     }

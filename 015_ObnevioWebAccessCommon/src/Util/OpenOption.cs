@@ -23,5 +23,7 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>Read afresh with all its information.</summary>
         All = Default,
         CurrentVersion = Default,
+        /// <summary>Read afresh, hidden entries too.</summary>
+        OpenHiddenEntry = Default,
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: the document members the Office add-in service calls (current version, lock check, version group, and what the store does not keep).
+// Stand-in for the repository client SDK: the document members the Office add-in service calls (current version, lock check, version group, and what the store does not keep; the signing manifest is in DocumentInfo.Sec.cs).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -54,11 +54,6 @@ namespace Obnevio.RepositoryAccess
         public IEnumerable<EntryLinkInfo> GetEntryLinks()
         {
             throw new NotSupportedException("DocumentInfo.GetEntryLinks is not kept by the repository store stand-in.");
-        }
-
-        public byte[] GetManifest(IEnumerable<DocumentSignatureInfo> targets)
-        {
-            throw new NotSupportedException("Signing manifests are not kept by the repository store stand-in.");
         }
     }
 }
