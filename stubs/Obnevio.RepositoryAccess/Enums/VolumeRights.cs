@@ -18,5 +18,7 @@ namespace Obnevio.RepositoryAccess
         PermListing = Read,
         PermVolume = Add,
         DeleteDocuments = Write,
+        // the volume picker's name: searches may look in the volume
+        CreateQueriesInVolume = Read,
     }
 }
