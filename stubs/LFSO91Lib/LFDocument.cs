@@ -104,7 +104,21 @@ namespace LFSO91Lib
             Attach(database, info.Id);
         }
         public Lock_Type LockType { get; set; }
-        public LFVolume Volume { get; set; }
+        /// <summary>The volume the document's contents are kept in; setting it moves them to that volume.</summary>
+        public LFVolume Volume
+        {
+            get
+            {
+                Obnevio.RepositoryAccess.VolumeInfo info = Obnevio.RepositoryAccess.Volume.GetInfo(DocInfo.VolumeName, m_database.Session);
+                return new LFVolume { ID = info.Id, Name = info.Name, IsMounted = true };
+            }
+            set
+            {
+                int id = m_id;
+                string name = Obnevio.RepositoryAccess.Volume.GetInfo(value.ID, m_database.Session).Name;
+                m_database.Session.Store.Write(data => { Obnevio.RepositoryAccess.Store.Entries.Get(data, id).VolumeName = name; });
+            }
+        }
         public string OwnerName { get; set; }
         /// <summary>The annotations of a type on the document's pages that the user may see, page by page.</summary>
         public LFAnnotationListing GetAllAnnotations(Annotation_Type p0)

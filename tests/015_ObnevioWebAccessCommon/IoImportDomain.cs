@@ -86,6 +86,21 @@ namespace Obnevio.Tests.IoImport
             return doc.Id;
         }
 
+        /// <summary>Makes a volume of the repository (as its administration does); returns its id.</summary>
+        public int AddVolume(string name)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportDomain>.Repository);
+            VolumeInfo volume = new VolumeInfo { Session = (Session)repo.Session, Name = name };
+            volume.Save();
+            return Volume.GetInfo(name, repo.Session).Id;
+        }
+
+        /// <summary>The name of the volume the entry's contents are kept in.</summary>
+        public string VolumeOf(int entryId)
+        {
+            return Entry.GetEntryInfo(entryId, Repository(WebAccessSite<ImportDomain>.Repository).Session).VolumeName;
+        }
+
         /// <summary>
         /// Moves the entries to the volume as the migrate dialog's service (MigrateEntries) starts it,
         /// then polls GetMigrateProgress as the progress dialog does; returns the last state read

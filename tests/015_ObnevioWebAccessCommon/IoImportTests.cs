@@ -54,9 +54,12 @@ namespace Obnevio.Tests.IoImport
             {
                 site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
                 int id = site.Site.AddDocument("Contract", "text/plain", Encoding.UTF8.GetBytes("terms"));
-                Assert.Equal("FINISHED 100:  / again: gone", site.Site.Migrate(id.ToString(), 1));
+                int archive = site.Site.AddVolume("Archive");
+                Assert.Equal("FINISHED 100:  / again: gone", site.Site.Migrate(id.ToString(), archive));
+                Assert.Equal("Archive", site.Site.VolumeOf(id));
                 // A missing entry is named in the job's error text; the others are moved.
                 Assert.Equal("FINISHED 100: MIGRATE_ERROR_PROMPT\nUnknown Entry: Entry 99999 not found. / again: gone", site.Site.Migrate(id + ";99999", 1));
+                Assert.Equal("DEFAULT", site.Site.VolumeOf(id));
             }
         }
 
