@@ -132,5 +132,23 @@ namespace Obnevio.Tests.Management
             var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/MetadataManagementService.ashx/" + method, headers, body);
             return request.Status + " " + Encoding.UTF8.GetString(request.Body);
         }
+
+        /// <summary>Deletes a user through the users node and lists the members of a group: "members a,b".</summary>
+        public string DeleteUserAndListGroup(string user, string group)
+        {
+            try
+            {
+                WARepository repo = Repository("Repo");
+                WebTrustee[] users = MetadataManagementHelper.GetUser(repo).GetList();
+                MetadataManagementHelper.GetUser(repo).DeleteAccounts(users.Where(u => u.Name == user).Select(u => u.ID).ToArray());
+                WebTrustee target = MetadataManagementHelper.GetGroup(repo).GetList().Single(g => g.Name == group);
+                GroupMembers members = MetadataManagementHelper.GetGroup(repo).GetGroupMembers(target.ID, "", 0, false);
+                return "members " + string.Join(",", members.MemberList.Select(m => m.Name)) + "; users " + string.Join(",", MetadataManagementHelper.GetUser(repo).GetList().Select(u => u.Name));
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
     }
 }

@@ -42,6 +42,34 @@ namespace Obnevio.Tests.Management
         }
 
         [Fact]
+        public void ADeletedUserLeavesItsGroups()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+                site.Site.CreateUserAndGroup("jdoe", "Pa55-word", "Clerks");
+
+                Assert.Equal("members ; users admin", site.Site.DeleteUserAndListGroup("jdoe", "Clerks"));
+                Assert.Equal("refused", site.Site.LogIn("jdoe", "Pa55-word"));
+            }
+        }
+
+        [Fact]
+        public void AUserWithoutTheTrusteePrivilegeCannotAddAccountsOrTags()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+                site.Site.CreateUserAndGroup("jdoe", "Pa55-word", "Clerks");
+                site.Site.SignOut();
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "jdoe", "Pa55-word");
+
+                Assert.StartsWith("AccessDeniedException", site.Site.CreateUserAndGroup("intruder", "x", "Intruders"));
+                Assert.StartsWith("AccessDeniedException", site.Site.CreateTag("Mine"));
+            }
+        }
+
+        [Fact]
         public void ATagIsCreated()
         {
             using (var site = new WebAccessSite<ManagementDomain>())
