@@ -30,6 +30,12 @@ namespace Obnevio.RepositoryAccess
             });
         }
 
+        internal static SecurityIdentifier AssociatedSidOf(StoreData data, string thumbprint)
+        {
+            string sid;
+            return data.CertificateTrustees.TryGetValue((thumbprint ?? "").ToUpperInvariant(), out sid) ? new SecurityIdentifier(sid) : null;
+        }
+
         public void RemoveCertificate(string thumbprint)
         {
             Session s = m_session;

@@ -9,8 +9,7 @@ namespace Obnevio.RepositoryAccess
     {
         public IEnumerable<LfX509Certificate> GetAllCertificates()
         {
-            return m_session.Store.Read(data => data.Certificates.ToList())
-                .Select(c => new LfX509Certificate(new X509Certificate2(c.RawData))).ToList();
+            return m_session.Store.Read(data => data.Certificates.Select(c => new LfX509Certificate(new X509Certificate2(c.RawData)) { AssociatedSid = AssociatedSidOf(data, c.Thumbprint) }).ToList());
         }
     }
 }

@@ -18,10 +18,15 @@ namespace Obnevio.RepositoryAccess
         /// <summary>The certificate with that thumbprint; throws ObjectNotFoundException when the store lacks it.</summary>
         public LfCertificateInfo GetCertificate(string thumbprint)
         {
-            CertificateRecord c = m_session.Store.Read(data => data.Certificates.FirstOrDefault(x => string.Equals(x.Thumbprint, thumbprint, StringComparison.OrdinalIgnoreCase)));
+            System.Security.Principal.SecurityIdentifier associated = null;
+            CertificateRecord c = m_session.Store.Read(data =>
+            {
+                associated = AssociatedSidOf(data, thumbprint);
+                return data.Certificates.FirstOrDefault(x => string.Equals(x.Thumbprint, thumbprint, StringComparison.OrdinalIgnoreCase));
+            });
             if (c == null)
                 throw new ObjectNotFoundException("Certificate " + thumbprint + " not found.");
-            return new LfCertificateInfo(new X509Certificate2(c.RawData));
+            return new LfCertificateInfo(new X509Certificate2(c.RawData)) { AssociatedSid = associated };
         }
     }
 }
