@@ -21,5 +21,8 @@ namespace Obnevio.RepositoryAccess.Audit
         PRINT_DOCUMENT_CONTENTS,
         /// <summary>Documents handed to an outside service (sent for e-signature).</summary>
         GetRelatedResources,
+        Printed = Print,
+        CopiedOutOfRepository = Export,
+        VersionDeleted = DeleteDocumentVersion,
     }
 }

@@ -133,5 +133,15 @@ namespace Obnevio.RepositoryAccess
         SystemManager = Administrator,
         ManageAccounts = TrusteeAdmin,
         User = TrusteeAdmin,
+        // the web app's names (sign-in result, breadcrumbs)
+        WebAccessAclAccess = EntryAccess,
+        WebAccessPurge = PurgeDeletedEntries,
+        WebAccessPermanentFilter = ManageFFE,
+        WebAccessRetentionEnabled = RecordsManagement,
+        WebAccessTagManagement = TagAdmin,
+        WebAccessDeleteVersion = ClearEntryVersionHistory,
+        WebAccessEditVersionComment = EntryVersionComment,
+        ManageRepository = Administrator,
+        ManageSearchesAndReports = SearchConfiguration,
     }
 }
