@@ -53,7 +53,7 @@ namespace Obnevio.WebAccess
                 XmlElement url = xDoc.CreateElement("Url", ns);
                 url.SetAttribute("type", "text/html");
                 string urlTemplateFormat =
-                "{0}/Index.aspx?db={1}&amp;i={2}#quicksearch={2};view=search";
+                "{0}/Index.aspx?db={1}&i={2}#quicksearch={2};view=search";
 
                 url.SetAttribute("template",
                     string.Format(urlTemplateFormat, path, Request["db"], "{searchTerms}"));

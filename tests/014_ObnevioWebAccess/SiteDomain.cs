@@ -7,6 +7,8 @@ using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess;
 using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Export;
+using Obnevio.WebAccess.Common.Util;
 using Contracts.WebAccess;
 using WebAccessServices.HttpHandlers;
 
@@ -204,6 +206,48 @@ namespace Obnevio.Tests.WebAccess
             }
         }
 
+        /// <summary>
+        /// ElectronicFile's export of a document's electronic file (as the page starts it), then
+        /// PrintableListings.aspx?r=&lt;repository&gt;&amp;token=&lt;token&gt; in this session:
+        /// "content type|content disposition|body".
+        /// </summary>
+        public string ExportElectronicFileAndDownloadItsListingPage(int id)
+        {
+            BeginRequest();
+            try
+            {
+                Token token = ExportServiceManager.Instance.StartExport(Repo, ExportType.VersionExport, new[] { id.ToString() }, null, null, "", null, -1, true);
+                for (DateTime until = DateTime.Now.AddSeconds(30); ExportServiceManager.Instance.GetExportEntry(token, Repository(Repo)).Status.State != ExportState.EXPORTED && DateTime.Now < until;)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+                var worker = new CapturingWorkerRequest("/PrintableListings.aspx", "r=" + Repo + "&token=" + token);
+                HttpContext context = new HttpContext(worker);
+                SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
+                HttpContext.Current = context;
+                try
+                {
+                    ((IHttpHandler)new PrintableListings()).ProcessRequest(context);
+                }
+                catch (System.Threading.ThreadAbortException)
+                {
+                    System.Threading.Thread.ResetAbort();
+                }
+                context.Response.Flush();
+                string disposition;
+                worker.Headers.TryGetValue("Content-Disposition", out disposition);
+                return context.Response.ContentType + "|" + disposition + "|" + Encoding.UTF8.GetString(worker.Body.ToArray());
+            }
+            catch (Exception ex)
+            {
+                return ex.ToString();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         private const string Repo = WebAccessSite<SiteDomain>.Repository;
 
         /// <summary>
@@ -249,6 +293,7 @@ namespace Obnevio.Tests.WebAccess
             private readonly string m_path;
             private readonly string m_query;
             public MemoryStream Body { get; } = new MemoryStream();
+            public System.Collections.Generic.Dictionary<string, string> Headers { get; } = new System.Collections.Generic.Dictionary<string, string>();
 
             public CapturingWorkerRequest(string path, string query)
             {
@@ -257,6 +302,8 @@ namespace Obnevio.Tests.WebAccess
             }
 
             public override string GetUriPath() { return m_path; }
+            public override string GetFilePath() { return m_path; }
+            public override string GetPathInfo() { return ""; }
             public override string GetQueryString() { return m_query; }
             public override string GetRawUrl() { return m_path + "?" + m_query; }
             public override string GetHttpVerbName() { return "GET"; }
@@ -267,9 +314,11 @@ namespace Obnevio.Tests.WebAccess
             public override int GetLocalPort() { return 80; }
             public override string GetServerName() { return "localhost"; }
             public override string GetAppPath() { return "/"; }
+            public override string GetAppPathTranslated() { return AppDomain.CurrentDomain.BaseDirectory; }
+            public override string MapPath(string virtualPath) { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, virtualPath.TrimStart('/', '~')); }
             public override void SendStatus(int statusCode, string statusDescription) { }
-            public override void SendKnownResponseHeader(int index, string value) { }
-            public override void SendUnknownResponseHeader(string name, string value) { }
+            public override void SendKnownResponseHeader(int index, string value) { Headers[GetKnownResponseHeaderName(index)] = value; }
+            public override void SendUnknownResponseHeader(string name, string value) { Headers[name] = value; }
             public override void SendResponseFromMemory(byte[] data, int length) { Body.Write(data, 0, length); }
             public override void SendResponseFromFile(string filename, long offset, long length) { }
             public override void SendResponseFromFile(IntPtr handle, long offset, long length) { }

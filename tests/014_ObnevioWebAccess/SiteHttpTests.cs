@@ -129,5 +129,16 @@ namespace Obnevio.Tests.WebAccess
             Assert.Equal(500, crumbs.Status);
             Assert.Contains("INVALID_CONNECTION", crumbs.Body);
         }
+
+        [Fact]
+        public void OpenSearchDescriptionNamesTheRepositoryAndItsQuickSearchAddress()
+        {
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("OpenSearch.aspx?db=Repo&path=http://example.org/site/Index.aspx");
+
+            Assert.Equal(200, reply.Status);
+            Assert.StartsWith("text/xml", reply.Headers["Content-Type"]);
+            Assert.Contains("<ShortName>Obnevio: Repo</ShortName>", reply.Body);
+            Assert.Contains("template=\"http://example.org/site/Index.aspx?db=Repo&amp;i={searchTerms}#quicksearch={searchTerms};view=search\"", reply.Body);
+        }
     }
 }

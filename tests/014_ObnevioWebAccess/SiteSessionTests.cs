@@ -129,5 +129,17 @@ namespace Obnevio.Tests.WebAccess
                     site.Site.PerformCustomAction("sample", "case", "42"));
             }
         }
+
+        [Fact]
+        public void ElectronicFileExportIsDownloadedThroughThePrintableListingsPageUnderTheDocumentsName()
+        {
+            using (var site = new WebAccessSite<SiteDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<SiteDomain>.Password);
+                int id = site.Site.AddDocument("Figures", "text/csv", "csv", "a,b\n1,2");
+
+                Assert.Equal("text/csv|attachment; filename=\"Figures.csv\"|a,b\n1,2", site.Site.ExportElectronicFileAndDownloadItsListingPage(id));
+            }
+        }
     }
 }
