@@ -11,7 +11,7 @@ using Xunit;
 namespace Obnevio.Tests.Security
 {
     [Collection("Web app session")]
-    public class SecurityTests
+    public partial class SecurityTests
     {
         /// <summary>
         /// Adds a repository user with an open repository session to the store (as a sign-in of
@@ -248,6 +248,22 @@ namespace Obnevio.Tests.Security
                     site.Site.SecurityReport("EntryRights", new[] { shared }, new string[0], new[] { "Brs" }, GenerateReportListingType.CSV).Split('|')[2].Split('\n').Skip(3));
                 Assert.Equal("FAILED: " + StringTable.GetString("NO_ENTRIES_SELECTED"),
                     site.Site.SecurityReport("EntryRights", new int[0], new[] { jo.Item1 }, new[] { "Brs" }, GenerateReportListingType.CSV));
+            }
+        }
+
+        [Fact]
+        public void AnAccessTokenReportListsEachSectionOfTheTokenOnceWithABlankRowBetweenSections()
+        {
+            using (var site = SignedInSite())
+            {
+                // feature rights Print and Export, the privilege to manage tags
+                var ann = AddUserWithSession(site, "ann", 32 | 64, 256, "Sales");
+                string report = site.Site.SecurityReport("AccessToken", new int[0], new[] { ann.Item1 }, new string[0], GenerateReportListingType.CSV);
+                // a value with a comma or quote is quoted, as CSV has it
+                Func<string, string> csv = key => { string v = StringTable.GetString(key); return v.Contains(",") || v.Contains("\"") ? "\"" + v.Replace("\"", "\"\"") + "\"" : v; };
+                Assert.Equal(new[] { csv("GROUPS") + ",Everyone", ",Sales", ",",
+                    csv("FEATURE_RIGHTS") + "," + csv("FEATURE_RIGHT_PRINT_DESC"), "," + csv("FEATURE_RIGHT_PRINT_EXPORT_DESC"), ",",
+                    csv("PRIVILEGES") + "," + csv("PRIV_TAG_DESC"), "" }, report.Split('|')[2].Split('\n').Skip(3));
             }
         }
 
