@@ -140,5 +140,20 @@ namespace Obnevio.Tests.WebAccess
             Assert.Contains("<ShortName>Obnevio: Repo</ShortName>", reply.Body);
             Assert.Contains("template=\"http://example.org/site/Index.aspx?db=Repo&amp;i={searchTerms}#quicksearch={searchTerms};view=search\"", reply.Body);
         }
+
+        [Fact]
+        public void OpeningAFolderByPathSendsABrowserThatIsNotSignedInToTheLoginPageWithThePathAndNeedsAPath()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+
+            ServedWebAccessSite.Reply withPath = browser.Get("ViewOrCreateFolder.aspx?repo=Repo&path=Cases%5C2024");
+            ServedWebAccessSite.Reply withoutPath = browser.Get("ViewOrCreateFolder.aspx?repo=Repo");
+
+            Assert.Equal(302, withPath.Status);
+            Assert.EndsWith("/Login.aspx?destURL=ViewOrCreateFolder.aspx%3frepo%3dRepo%26path%3dCases%255C2024", withPath.Location);
+            Assert.Equal(200, withoutPath.Status);
+            Assert.Contains("The path must be specified in the url", withoutPath.Body);
+            Assert.DoesNotContain("location.replace", withoutPath.Body);
+        }
     }
 }
