@@ -155,5 +155,15 @@ namespace Obnevio.Tests.WebAccess
             Assert.Contains("The path must be specified in the url", withoutPath.Body);
             Assert.DoesNotContain("location.replace", withoutPath.Body);
         }
+
+        [Fact]
+        public void PageThumbnailForABrowserThatIsNotSignedInIsTheErrorPicture()
+        {
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("Thumbnail.aspx?repoName=Repo&documentId=5&pageNum=1");
+
+            Assert.Equal(200, reply.Status);
+            Assert.Equal("image/png", reply.Headers["Content-Type"]);
+            Assert.StartsWith("PNG", reply.Body.Substring(1));
+        }
     }
 }

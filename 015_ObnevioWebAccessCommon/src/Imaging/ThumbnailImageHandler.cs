@@ -110,18 +110,19 @@ namespace Obnevio.WebAccess.Common.Imaging
         /// <returns>the async result</returns>
         public IAsyncResult BeginProcessRequest(HttpContext context, AsyncCallback cb, object extraData) 
         {
-            MyAsyncResult ret = new MyAsyncResult(context);
+            MyAsyncResult ret = new MyAsyncResult(context) { AsyncState = extraData };
             try
             {
                 m_data = GetThumbnailImage(context);
-                return ret;
             }
             catch (Exception e)
             {
                 Logger.LogMessage(Logger.LogLevel.Debug, e.Message);
                 m_data = new byte[0];
-                return ret;
             }
+            // Completed here; a pipeline that waits for the callback (Mono's) ends the request through it.
+            cb?.Invoke(ret);
+            return ret;
         }
 
         /// <summary>

@@ -351,10 +351,8 @@ namespace Obnevio.WebAccess.Common.Imaging
 
 		#region IAsyncResult Members
 
-		public object AsyncState
-		{
-			get { return null; }
-		}
+		/// <summary>What the caller handed BeginProcessRequest (Mono's pipeline calls the handler's EndProcessRequest through it).</summary>
+		public object AsyncState { get; set; }
 
 		public System.Threading.WaitHandle AsyncWaitHandle
 		{
