@@ -142,6 +142,17 @@ namespace Obnevio.Tests.WebAccess
         }
 
         [Fact]
+        public void SearchProviderOffersTheRepositorysRssFeedAndQuickSearchAsADownload()
+        {
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("SearchProvider.aspx?db=Repo");
+
+            Assert.Equal(200, reply.Status);
+            Assert.Equal("attachment; filename=my.osdx", reply.Headers["Content-Disposition"]);
+            Assert.Contains("/OpenSearchRSS.aspx?db=Repo&amp;form_keyword={searchTerms}&amp;start={startIndex}&amp;cnt={count}\"", reply.Body);
+            Assert.Contains("/Index.aspx?db=Repo#quicksearch={searchTerms};view=search\"", reply.Body);
+        }
+
+        [Fact]
         public void OpeningAFolderByPathSendsABrowserThatIsNotSignedInToTheLoginPageWithThePathAndNeedsAPath()
         {
             ServedWebAccessSite.Browser browser = m_site.NewBrowser();
