@@ -116,12 +116,18 @@ namespace Obnevio.Tests.Management
         /// </summary>
         public string CallService(string method, string jsonBody)
         {
-            return Post(method, jsonBody, WebAccessSession.GetSessionObject(Session).RequestVerificationToken);
+            return Post("MetadataManagementService", method, jsonBody, WebAccessSession.GetSessionObject(Session).RequestVerificationToken);
         }
 
-        private string Post(string method, string jsonBody, string token)
+        /// <summary>A request of the tab configuration dialogs to AdminService (/svc/AdminService.ashx): "status body".</summary>
+        public string CallAdminService(string method, string jsonBody)
         {
-            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(Type.GetType("WebAccessServices.HttpHandlers.MetadataManagementService, Contracts", true), true);
+            return Post("AdminService", method, jsonBody, WebAccessSession.GetSessionObject(Session).RequestVerificationToken);
+        }
+
+        private string Post(string service, string method, string jsonBody, string token)
+        {
+            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(Type.GetType("WebAccessServices.HttpHandlers." + service + ", Contracts", true), true);
             byte[] body = Encoding.UTF8.GetBytes(jsonBody);
             var headers = new Dictionary<string, string>
             {
@@ -129,7 +135,7 @@ namespace Obnevio.Tests.Management
                 { "Content-Length", body.Length.ToString() },
                 { "X-XSRF-TOKEN", token },
             };
-            var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/MetadataManagementService.ashx/" + method, headers, body);
+            var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/" + service + ".ashx/" + method, headers, body);
             return request.Status + " " + Encoding.UTF8.GetString(request.Body);
         }
 

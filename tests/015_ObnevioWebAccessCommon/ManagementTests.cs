@@ -109,6 +109,44 @@ namespace Obnevio.Tests.Management
             }
         }
 
+        [Fact]
+        public void TheAdminServiceAddsACustomTabAndSavesAndResetsTheTabOrder()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+
+                string added = site.Site.CallAdminService("AddCustomTab", "{\"repository\":\"Repo\",\"customTab\":{\"Name\":\"Wiki\",\"Url\":\"https://wiki.invalid/\",\"Location\":1}}");
+                Assert.Equal("METADATA:3,ANNOTATIONS:2,Versions:3,LINKS:3,SIGNATURES:3,BUSINESS_PROCESSES:3,RECORD_MANAGEMENT:3,Wiki:1", Names(added, null, "Name", "Location"));
+                string wiki = (string)JObject.Parse(added.Substring(4))["d"].Last["Id"];
+
+                // The custom tab first, the metadata tab hidden: the main page's answer, hidden tabs kept for the administrator.
+                string saved = site.Site.CallAdminService("SaveTabOrder", "{\"repository\":\"Repo\",\"locationFlag\":1,\"tabOrders\":[{\"Id\":\"" + wiki + "\",\"Location\":1,\"Visible\":true},{\"Id\":\"METADATA\",\"Location\":3,\"Visible\":false},{\"Id\":\"VERSIONS\",\"Location\":2,\"Visible\":true}]}");
+                Assert.Equal("Wiki:True,METADATA:False,LINKS:True,SIGNATURES:True,BUSINESS_PROCESSES:True,RECORD_MANAGEMENT:True", Names(saved, null, "Name", "Visible"));
+                Assert.True(File.Exists(Path.Combine(site.Install, "Config", "TabOrder.xml")));
+
+                Assert.Equal("METADATA:True,ANNOTATIONS:True,Versions:True,LINKS:True,SIGNATURES:True,BUSINESS_PROCESSES:True,RECORD_MANAGEMENT:True,Wiki:True",
+                    Names(site.Site.CallAdminService("ResetTabOrder", "{\"repository\":\"Repo\"}"), null, "Name", "Visible"));
+            }
+        }
+
+        [Fact]
+        public void AUserWhoIsNoAdministratorCannotChangeTheTabOrder()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+                site.Site.CreateUserAndGroup("jdoe", "Pa55-word", "Clerks");
+                site.Site.SignOut();
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "jdoe", "Pa55-word");
+
+                string answer = site.Site.CallAdminService("SaveTabOrder", "{\"repository\":\"Repo\",\"locationFlag\":0,\"tabOrders\":[{\"Id\":\"METADATA\",\"Location\":3,\"Visible\":false}]}");
+                Assert.StartsWith("500 ", answer);
+                Assert.Contains("ACCESS_IS_DENIED", answer);
+                Assert.Contains("METADATA:True", Names(site.Site.CallAdminService("GetDefaultTabs", "{\"repository\":\"Repo\",\"showAllToAdmin\":true}"), null, "Name", "Visible"));
+            }
+        }
+
         /// <summary>"name:kind,…" of the items of a service's answer "200 {"d":…}" (of its member list when given).</summary>
         private static string Names(string answer, string list, string name, string kind)
         {
