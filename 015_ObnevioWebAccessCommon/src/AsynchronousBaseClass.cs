@@ -54,7 +54,7 @@ namespace Obnevio.WebAccess.Common
     /// to its status. It runs a main routine and allows a script to check on its status,
     /// specifically the percent complete in the main routine.
     /// </summary>
-    public abstract class AsynchronousBaseClass : IDisposable
+    public abstract partial class AsynchronousBaseClass : IDisposable
     {
         protected Thread m_thread;
 
@@ -232,7 +232,7 @@ namespace Obnevio.WebAccess.Common
     /// <summary>
     /// Applies the Auto-version Children setting to the specified Folders.
     /// </summary>
-    public class SetAutoVersionChildrenOperation : AsynchronousBaseClass
+    public partial class SetAutoVersionChildrenOperation : AsynchronousBaseClass
     {
         private bool m_value = false;
         private int[] m_folderIds = null;

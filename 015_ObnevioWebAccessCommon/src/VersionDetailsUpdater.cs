@@ -13,7 +13,7 @@ namespace Obnevio.WebAccess.Common
   /// Changes a version's labels and comment and restores the values captured at construction if a
   /// change fails. Error codes and messages from the last call are exposed through the properties.
   /// </summary>
-  public class VersionDetailsUpdater
+  public partial class VersionDetailsUpdater
   {
     private LFDocumentVersion m_version;
     protected string[] m_originalLabels;

@@ -12,7 +12,7 @@ namespace Obnevio.WebAccess.Common
     /// One row of a document's version history, flattened from the repository's version object into
     /// plain fields for the web client.
     /// </summary>
-    public class VersionInformation
+    public partial class VersionInformation
     {
         public int VersionNumber;
         public string CreatorName;

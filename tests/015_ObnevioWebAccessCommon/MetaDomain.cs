@@ -452,6 +452,49 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>Puts documents under version control with a comment and labels (VersioningService.PutUnderVersionControl).</summary>
+        public string VersionControl(string name, string comment, params string[] labels)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                return new WebAccessServices.HttpHandlers.VersioningService().PutUnderVersionControl(WebAccessSite<MetaDomain>.Repository, new[] { m_ids[name] }, comment, labels).ToString();
+            });
+        }
+
+        /// <summary>Adds a page with that text to the document (checked out and in, as an edit makes a new version).</summary>
+        public string AddPageAndCheckIn(string name, string text)
+        {
+            return Run(() =>
+            {
+                string result = CheckOut(name, "edit");
+                Document.GetDocumentInfo(m_ids[name], Repo.Session).AppendPage().WriteTextData(text);
+                return result + ", " + CheckIn(name);
+            });
+        }
+
+        /// <summary>Reverts the document to a version (VersioningService.RevertToVersion).</summary>
+        public string Revert(string name, int version, bool overrideFieldLoss)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                return new WebAccessServices.HttpHandlers.VersioningService().RevertToVersion(WebAccessSite<MetaDomain>.Repository, m_ids[name], version, overrideFieldLoss).ToString();
+            });
+        }
+
+        /// <summary>The versions as the version history shows them (VersioningService.SingleVersionInfo): "number:comment[labels] text pages", then the document's page count.</summary>
+        public string Versions(string name, params int[] numbers)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                VersionInformation[] infos = new WebAccessServices.HttpHandlers.VersioningService().SingleVersionInfo(WebAccessSite<MetaDomain>.Repository, m_ids[name], numbers);
+                return string.Join(", ", infos.Select(v => v == null ? "-" : v.VersionNumber + ":" + v.Comment + "[" + v.Labels + "] " + v.TextPages))
+                    + " | now " + Document.GetDocumentInfo(m_ids[name], Repo.Session).GetStatistics().PageCount + " pages";
+            });
+        }
+
         public string Path(string name)
         {
             return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);

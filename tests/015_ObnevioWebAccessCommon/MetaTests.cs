@@ -194,5 +194,17 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("Exception: Attempt to set nonexistent user settings properties: 'NoSuchSetting'", site.Site.SaveUserSetting("NoSuchSetting", "1"));
             }
         }
+
+        [Fact]
+        public void DocumentIsRevertedToAnEarlierVersion()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("True", site.Site.VersionControl("b report", "first", "draft"));
+                Assert.Equal("True locked(edit) by me, True unlocked", site.Site.AddPageAndCheckIn("b report", "appendix"));
+                Assert.Equal("True", site.Site.Revert("b report", 1, false));
+                Assert.Equal("1:first[draft] 1, 2:[] 2, 3:REVERTED_TO_VERSION_X_FORMATTER[] 1 | now 1 pages", site.Site.Versions("b report", 1, 2, 3));
+            }
+        }
     }
 }

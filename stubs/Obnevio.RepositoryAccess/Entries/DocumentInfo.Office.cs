@@ -43,7 +43,7 @@ namespace Obnevio.RepositoryAccess
 
         public void Revert(int version)
         {
-            throw new NotSupportedException("DocumentInfo.Revert is not kept by the repository store stand-in.");
+            Revert(version, RevertOptions.None);
         }
 
         public DocumentDifferenceReport GetVersionDifferences(int version, int otherVersion)

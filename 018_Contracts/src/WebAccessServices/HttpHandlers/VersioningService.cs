@@ -86,7 +86,7 @@ namespace WebAccessServices.HttpHandlers
         private static void ReportAuditDeleteVersionEvent(WARepository repo, DocumentInfo doc, int auditReasonId,
             string auditComment, int versionNum)
         {
-            const AuditEventType auditEventType = AuditEventType.VersionDeleted;
+            const AuditEventType auditEventType = AuditEventType.DeleteDocumentVersion;
             var auditEvent = new AuditEvent(auditEventType, repo.Session);
             // The event gets a reason ID only when it matches a reason the repository defines for
             // version deletion; an unknown ID leaves the reason unset while the event is still
@@ -625,7 +625,7 @@ namespace WebAccessServices.HttpHandlers
                 var repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
                 // Shortcuts are resolved, so the versions compared belong to the target document.
                 var doc = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.Normal, ShortcutOption.Resolve);
-                return repo.VersioningManager.GetVersionDiffReport(doc, previousVersionNum, currentVersionNum);
+                return repo.VersioningManager.GetVersionDiffReport((LFSO91Lib.ILFDocument)repo.Database.GetEntryByID(doc.Id), previousVersionNum, currentVersionNum);
             }
             catch (Exception e)
             {
@@ -664,8 +664,8 @@ namespace WebAccessServices.HttpHandlers
                 // conflict surface as an error so the client can ask the user to confirm and call
                 // again with forceChange set.
                 var labelConflictStrategy = forceChange
-                    ? LabelConflictStrategy.Force
-                    : LabelConflictStrategy.ReturnError;
+                    ? LabelConflictStrategy.MoveLabel
+                    : LabelConflictStrategy.Fail;
                 ret.Add("Success", true);
                 if (labelChanged)
                 {
