@@ -11,7 +11,7 @@ namespace Obnevio.WebAccess.Common
     /// <summary>
     /// Helpers for field formatting, template lookup and applying import defaults.
     /// </summary>
-    public class MetadataUtility
+    public partial class MetadataUtility
     {
         /// <summary>
         /// Gets the formatted string values for a field property value set.

@@ -22,6 +22,8 @@ namespace Obnevio.WebAccess.Common.Util
         Normal = Default,
         /// <summary>Read afresh with all its information.</summary>
         All = Default,
+        /// <summary>Read afresh, not kept for later calls.</summary>
+        DO_NOT_CACHE = Default,
         CurrentVersion = Default,
         /// <summary>Read afresh, hidden entries too.</summary>
         OpenHiddenEntry = Default,

@@ -20,6 +20,7 @@ namespace Obnevio.WebAccess.Common.Util
         OpenLinkToOriginalEntryOrThrowIfMissing = FollowShortcut,
         /// <summary>The entry asked for itself.</summary>
         CurrentEntry = ReturnShortcut,
+        DO_NOT_RESOLVE = ReturnShortcut,
         Dereferenced = FollowShortcut,
         Resolve = FollowShortcut,
         /// <summary>The entry as asked for, shortcut or not.</summary>

@@ -61,7 +61,7 @@ namespace Obnevio.RepositoryAccess
         public DocumentStatistics GetStatistics()
         {
             Refresh();
-            return new DocumentStatistics(Record.Pages, Record.Edoc);
+            return new DocumentStatistics(Record.Pages, Record.Edoc) { ElecDocumentPath = Record.Edoc != null ? System.IO.Path.Combine(Session.Store.ContentFolder(Id), "edoc.bin") : "" };
         }
 
         /// <summary>Adds an empty page at the end; its image and text are written through the PageInfo.</summary>

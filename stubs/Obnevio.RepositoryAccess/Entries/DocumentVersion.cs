@@ -44,7 +44,7 @@ namespace Obnevio.RepositoryAccess
 
         public DocumentStatistics GetStatistics()
         {
-            return new DocumentStatistics(m_version.Pages, m_version.Edoc);
+            return new DocumentStatistics(m_version.Pages, m_version.Edoc) { ElecDocumentPath = m_version.Edoc != null ? System.IO.Path.Combine(m_document.Session.Store.ContentFolder(m_document.Id), "v" + m_version.Version, "edoc.bin") : "" };
         }
 
         public IEnumerable<PageInfo> GetPageInfos()

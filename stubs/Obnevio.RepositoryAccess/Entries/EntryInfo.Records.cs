@@ -78,5 +78,11 @@ namespace Obnevio.RepositoryAccess
                 throw new ObnevioRepositoryException("Entry " + Id + " is not a record folder or record.", 9030);
             return p;
         }
+
+        /// <summary>The owner's name: the account that created the entry.</summary>
+        public string Owner { get { return m_session.Store.Read(data => Entries.AccountName(data, Record.CreatorSid)); } }
+
+        /// <summary>Whether the entry's text is indexed for searching: some page has text.</summary>
+        public bool IsIndexed { get { return Record.Pages.Any(p => p.HasText); } }
     }
 }

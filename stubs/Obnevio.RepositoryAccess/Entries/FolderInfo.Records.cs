@@ -55,5 +55,13 @@ namespace Obnevio.RepositoryAccess
                     RecordRules.ConfirmTransfer(data, Session, r.EntryId, transferId);
             });
         }
+
+        /// <summary>Whether documents made in the folder are put under version control (the folder's versioned flag).</summary>
+        public bool AutoVersionChildren { get { return Record.IsVersioned; } }
+
+        /// <summary>The store keeps no folder filters: none, inherited.</summary>
+        public string FilterExpression { get { return ""; } }
+
+        public bool InheritFilter { get { return true; } }
     }
 }

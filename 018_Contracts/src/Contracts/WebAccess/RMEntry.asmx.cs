@@ -176,7 +176,7 @@ namespace Contracts.WebAccess
         /// </summary>
         private EntryProperties(EntryInfo entry, WARepository repo, bool queryExtendedProperties = false, List<BasicFieldDefinition> fields = null)
         {
-            CanSeeExtendedProperties = repo.SessionAdapter.HasAllFeatureRights(FeatureRights.EXTENDED_PROPERTIES_MODIFICATION_ALLOWED);
+            CanSeeExtendedProperties = repo.SessionAdapter.HasAllFeatureRights(FeatureRights.Extended);
 
             ISessionLocale sessionLocale = entry.Session.GetSessionLocale();
 
@@ -249,7 +249,7 @@ namespace Contracts.WebAccess
             }
             settings.AddColumn(SystemColumn.ENTRY_CREATION_TIME);
             settings.AddColumn(SystemColumn.ENTRY_MODIFICATION_TIME);
-            settings.AddColumn(SystemColumn.ACTIVITY_USER);
+            settings.AddColumn(SystemColumn.ModifierName);
             settings.AddColumn(SystemColumn.EFFECTIVE_RIGHTS);
             settings.AddColumn(SystemColumn.LOCKED_BY);
             settings.AddColumn(SystemColumn.CHECKED_OUT_BY);
@@ -268,8 +268,8 @@ namespace Contracts.WebAccess
 
             // The creation and modification times are cast with no null check, so these columns
             // must always come back with a value.
-            CreationDate = sessionLocale.Format((DateTime)sel.GetDatum(1, SystemColumn.ENTRY_CREATION_TIME), LocaleFormat.SYSTEM);
-            LastModified = sessionLocale.Format((DateTime)sel.GetDatum(1, SystemColumn.ENTRY_MODIFICATION_TIME), LocaleFormat.SYSTEM);
+            CreationDate = sessionLocale.Format((DateTime)sel.GetDatum(1, SystemColumn.ENTRY_CREATION_TIME), LocaleFormat.ShortDateTime);
+            LastModified = sessionLocale.Format((DateTime)sel.GetDatum(1, SystemColumn.ENTRY_MODIFICATION_TIME), LocaleFormat.ShortDateTime);
 
             if (queryExtendedProperties)
             {
@@ -291,13 +291,13 @@ namespace Contracts.WebAccess
                 // A null column becomes an empty string rather than null, so the client always
                 // gets a string.
                 TotalSize = sel.GetDatum(1, SystemColumn.DOC_SIZE) == null ? "" : Utils.ConvertBytesToString((long)(sel.GetDatum(1, SystemColumn.DOC_SIZE)));
-                ElectronicFileLastModified = sel.GetDatum(1, SystemColumn.ELEC_FILE_LAST_MODIFIED) == null ? "" : sessionLocale.Format((DateTime)sel.GetDatum(1, SystemColumn.ELEC_FILE_LAST_MODIFIED), LocaleFormat.SYSTEM);
+                ElectronicFileLastModified = sel.GetDatum(1, SystemColumn.ELEC_FILE_LAST_MODIFIED) == null ? "" : sessionLocale.Format((DateTime)sel.GetDatum(1, SystemColumn.ELEC_FILE_LAST_MODIFIED), LocaleFormat.ShortDateTime);
                 LatestVersion = sel.GetDatum(1, SystemColumn.LATEST_VERSION_NUMBER) == null ? "" : sel.GetDatum(1, SystemColumn.LATEST_VERSION_NUMBER).ToString();
             }
 
-            if (sel.GetDatum(1, SystemColumn.ACTIVITY_USER) != null)
+            if (sel.GetDatum(1, SystemColumn.ModifierName) != null)
             {
-                LastModifiedBy = (string)sel.GetDatum(1, SystemColumn.ACTIVITY_USER);//Activity modification user
+                LastModifiedBy = (string)sel.GetDatum(1, SystemColumn.ModifierName);//Activity modification user
             }
             // Cast without a null check, so the effective-rights column must have a value.
             EffectiveRights = (EntryRights)sel.GetDatum(1, SystemColumn.EFFECTIVE_RIGHTS);
@@ -392,10 +392,10 @@ namespace Contracts.WebAccess
             else if ((bool)sel.GetDatum(1, SystemColumn.HAS_TAGS))
             {
                 // Contains non-field tags
-                EntryTagCollection tags = entry.GetAssignedTags();
+                List<AssignedTag> tags = entry.GetAssignedTags();
                 TagCount = tags.Count;
                 TagIds = new int[TagCount];
-                EntryTag[] tagsArray = new EntryTag[TagCount];
+                AssignedTag[] tagsArray = new AssignedTag[TagCount];
                 tags.CopyTo(tagsArray);
                 for (int k = 0; k < TagCount; k++)
                 {
@@ -606,7 +606,7 @@ namespace Contracts.WebAccess
             ParentClassificationLevelId = 0;
             FolderFilterExpression = String.Empty;
             InheritFilterExpression = true;
-            CanSeeExtendedProperties = repo.SessionAdapter.HasAllFeatureRights(FeatureRights.EXTENDED_PROPERTIES_MODIFICATION_ALLOWED);
+            CanSeeExtendedProperties = repo.SessionAdapter.HasAllFeatureRights(FeatureRights.Extended);
             EdocPath = StringTable.GetString("DOCUMENT_HAS_NO_ELECTRONIC_FILE_PARAN");
             if (CanSeeExtendedProperties)
             {
