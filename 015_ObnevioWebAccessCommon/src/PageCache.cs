@@ -80,5 +80,13 @@ namespace Obnevio.WebAccess.Common
             }
             m_etags[docId] = etag;
         }
+
+        /// <summary>Forgets the pages read so far, so the next read sees the documents' pages as they are now.</summary>
+        public void ClosePages()
+        {
+            m_pages.Clear();
+            m_etags.Clear();
+            m_lastUsed.Clear();
+        }
     }
 }

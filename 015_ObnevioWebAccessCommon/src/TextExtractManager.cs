@@ -108,15 +108,8 @@ namespace Obnevio.WebAccess.Common
                 ConnectionManager curConn = ConnectionManager.GetConnectionManager(HttpContext.Current.Session);
                 LFDatabase database = curConn.GetRepositoryByName(curRepoName);
 
-                byte[] tokenBytes = new byte[4];
-                using (RandomNumberGenerator rng = RandomNumberGenerator.Create())
-                {
-                    rng.GetBytes(tokenBytes);
-                }
-                // Masking with int.MaxValue clears the sign bit, so the token is a non-negative
-                // value in lowercase hex of one to eight digits, e.g. 0x9F3A1C02 becomes
-                // "1f3a1c02".
-                string token = (BitConverter.ToInt32(tokenBytes, 0) & int.MaxValue).ToString("x");
+                // The text extraction service reads the job's token back as a Token.
+                string token = Token.NewToken().ToString();
 
 				ITextExtractEntry session = new TextExtractEntryIFilter(database, token);
 
@@ -224,5 +217,15 @@ namespace Obnevio.WebAccess.Common
         }
         #endregion
 
+        /// <summary>The job's progress, as the text extraction service asks for it.</summary>
+        public ExtractProgress GetCompletionStatus(string token, WARepository repo)
+        {
+            return GetCompletionStatus(token);
+        }
+
+        public void CancelTextExtract(Token token, WARepository repo)
+        {
+            CancelTextExtract(token.ToString());
+        }
     }
 }

@@ -130,29 +130,31 @@ namespace Obnevio.Tests.IoImport
         }
 
         /// <summary>
-        /// Generates a document's text as its text extraction dialog does (TextExtractManager, which
+        /// Generates a document's text through the text extraction service (GenerateText, which
         /// picks the PDF job for a PDF and the text extractor for any other file), polls the job the
-        /// method names until it ends, and returns "method state: page texts".
+        /// method names until it ends (CheckCompletionStatus; the PDF job's progress), and returns
+        /// "method state: page texts".
         /// </summary>
         public string GenerateText(int documentId)
         {
             HttpContext.Current = Context;
             try
             {
-                var started = TextExtractManager.Instance.StartTextExtract(WebAccessSite<ImportDomain>.Repository, documentId);
+                var service = new WebAccessServices.HttpHandlers.TextExtractService();
+                var started = service.GenerateText(WebAccessSite<ImportDomain>.Repository, documentId);
                 string method = (string)started["method"], token = (string)started["token"], state = "";
                 for (int i = 0; i < 200; i++)
                 {
                     if (method == "ifilter")
                     {
-                        ExtractProgress progress = TextExtractManager.Instance.GetCompletionStatus(token);
+                        ExtractProgress progress = service.CheckCompletionStatus(WebAccessSite<ImportDomain>.Repository, token);
                         state = progress.importState + (progress.errMessage != null ? " " + progress.errMessage : "");
                         if (progress.importState != ExtractState.IN_PROGRESS && progress.importState != ExtractState.UNKNOWN)
                             break;
                     }
                     else
                     {
-                        PdfImportProgress progress = PdfImporterManager.Instance.GetProgress(int.Parse(token));
+                        PdfImportProgress progress = PdfImporterManager.GetProgress(Repository(WebAccessSite<ImportDomain>.Repository), Token.Parse(token));
                         state = progress.State + " " + progress.Message;
                         if (progress.State != PdfImportState.IN_PROGRESS)
                             break;

@@ -6,6 +6,8 @@ using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.DccIntegration;
 using Obnevio.WebAccess.Common.Util;
+using Util = Obnevio.WebAccess.Common.Util;
+using DccUtilities = Obnevio.WebAccess.Common.DccIntegration.DpsUtilities;
 using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;
 
@@ -398,7 +400,7 @@ namespace WebAccessServices.HttpHandlers
             }
             catch
             {
-                Logger.LogMessage(Logger.LogLevel.Medium, StringTable.GetString("JOB_STATUS_NOT_UPDATED_INFO"), jobId.ToString());
+                Logger.LogMessage(Logger.LogLevel.Important, StringTable.GetString("JOB_STATUS_NOT_UPDATED_INFO"), jobId.ToString());
             }
         }
 
