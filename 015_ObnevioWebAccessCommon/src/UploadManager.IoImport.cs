@@ -74,6 +74,25 @@ namespace Obnevio.WebAccess.Common
             return range;
         }
 
+        /// <summary>Keeps data as a new named file of the session (the first part of a file sent in parts).</summary>
+        public static Token CreateFile(string sessionId, byte[] data, string fileName, string contentType)
+        {
+            return Put(new MemoryStream(data ?? new byte[0], false), fileName, sessionId, contentType);
+        }
+
+        /// <summary>
+        /// Spares the upload from the clean-up of unused uploads for another expiry period (a page
+        /// still shows it); false when no file has the token any longer.
+        /// </summary>
+        public static bool ExtendFileTimer(Token token)
+        {
+            UploadedFile file;
+            if (token == null || !s_files.TryGetValue(token, out file) || !File.Exists(file.Path))
+                return false;
+            File.SetLastAccessTimeUtc(file.Path, DateTime.UtcNow);
+            return true;
+        }
+
         /// <summary>How the import takes the uploaded file ("Image", "Text", "Electronic" or "Briefcase"), by the user's conversion list.</summary>
         public static string GetFileType(Token token, string conversionList)
         {
