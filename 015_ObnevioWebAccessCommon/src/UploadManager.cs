@@ -171,10 +171,11 @@ namespace Obnevio.WebAccess.Common
             RemoveFile(fileToken);
         }
 
-        /// <summary>The path of the file, to be read only.</summary>
+        /// <summary>The path of the file, to be read only ("" when no file has the token).</summary>
         public static string GetReadOnlyFilePath(Token token)
         {
-            return Get(token).Path;
+            UploadedFile file;
+            return token != null && s_files.TryGetValue(token, out file) ? file.Path : "";
         }
     }
 }
