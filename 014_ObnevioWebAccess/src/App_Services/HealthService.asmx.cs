@@ -61,7 +61,7 @@ namespace Obnevio.WebAccess.App_Services
             List<String> criticalErrorDetails = new List<string>();
             foreach (Logger.LogMessageDetails message in messages)
             {
-                if (message.LogLevel == Logger.LogLevel.Error)
+                if (message.LogLevel == Logger.LogLevel.Critical)
                 {
                     criticalErrorDetails.Add(message.TextEventLogMessage);
                 }
