@@ -499,5 +499,17 @@ namespace Obnevio.Tests.Meta
         {
             return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);
         }
+
+        /// <summary>The properties pane's view of a document (RMEntry's EntryProperties, extended): "checked out by, locked by, pages, latest version, edoc".</summary>
+        public string Properties(string name)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                WARepository repo = Repo;
+                var p = new EntryProperties(Document.GetDocumentInfo(m_ids[name], repo.Session), repo, true);
+                return "out:" + p.CheckedOutBy + " locked:" + p.LockedBy + " pages:" + p.PageCount + " version:" + p.LatestVersion + " edoc:" + p.IsEdoc + " geo:" + p.HasGeographyData;
+            });
+        }
     }
 }

@@ -206,5 +206,16 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("1:first[draft] 1, 2:[] 2, 3:REVERTED_TO_VERSION_X_FORMATTER[] 1 | now 1 pages", site.Site.Versions("b report", 1, 2, 3));
             }
         }
+
+        [Fact]
+        public void PropertiesNameWhoChecksADocumentOut()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("out: locked: pages:1 version:0 edoc:False geo:False", site.Site.Properties("b report"));
+                site.Site.CheckOut("b report", "edit");
+                Assert.Equal("out:admin locked:admin pages:1 version:0 edoc:False geo:False", site.Site.Properties("b report"));
+            }
+        }
     }
 }

@@ -3,6 +3,12 @@ namespace Obnevio.RepositoryAccess.Spatial
 {
     public partial class Point2D : Geometry
     {
+        public Point2D() { }
+
+        public Point2D(GeoPoint p) { P = p; }
+
         public GeoPoint P { get; set; }
+
+        public override string ToString() { return PointWkt("", P); }
     }
 }

@@ -65,12 +65,12 @@ namespace Obnevio.RepositoryAccess.Store
                 case SystemColumn.LockOwnerName:
                 case SystemColumn.CheckedOutByName: return e.LockOwnerSid != null ? Entries.AccountName(data, e.LockOwnerSid) : "";
                 case SystemColumn.LockOwnerSid:
-                case SystemColumn.CheckedOutBySid: return e.LockOwnerSid ?? "";
+                case SystemColumn.CheckedOutBySid: return e.LockOwnerSid != null ? new LfPortable.Security.Principal.LFSecurityIdentifier(e.LockOwnerSid) : null;
                 case SystemColumn.LockType: return e.LockOwnerSid != null ? LockType.CheckedOut : LockType.None;
                 case SystemColumn.IsLocked:
                 case SystemColumn.IsCheckedOut: return e.LockOwnerSid != null;
                 case SystemColumn.Versioned: return e.IsVersioned;
-                case SystemColumn.EdocLastModified: return e.Edoc != null ? (object)e.Edoc.Modified : DBNull.Value;
+                case SystemColumn.EdocLastModified: return e.Edoc != null ? (object)e.Edoc.Modified : null;
                 case SystemColumn.HasElectronicDocument: return e.Edoc != null;
                 case SystemColumn.HasText: return e.Pages.Any(p => p.HasText);
                 case SystemColumn.HasImage: return e.Pages.Any(p => p.HasImage);
@@ -83,7 +83,7 @@ namespace Obnevio.RepositoryAccess.Store
                 case SystemColumn.HasSignatures: return data.Signatures.Any(s => s.EntryId == e.Id);
                 case SystemColumn.HasNoSignatures: return !data.Signatures.Any(s => s.EntryId == e.Id);
                 case SystemColumn.IsRecord: return e.Type == EntryType.RecordSeries;
-                default: return DBNull.Value;
+                default: return null;
             }
         }
     }
