@@ -239,7 +239,7 @@ namespace Obnevio.WebAccess.Common
                 tagsUpdater.UpdateTags((ILFEntry)entry, firstRound);
                 // Links are applied to documents only; folders get field and tag changes but no
                 // link changes.
-                if ((EntryType)entry.EntryType == EntryType.EntryTypeDocument)
+                if (entry.EntryType == EntryType.EntryTypeDocument)
                 {
                     linksUpdater.UpdateLinks((ILFEntry)entry);
                 }
@@ -329,7 +329,7 @@ namespace Obnevio.WebAccess.Common
                 // Overwritten for every entry, so the return value reflects only the last entry's
                 // tag update.
                 tagChanged = tagsUpdater.UpdateTags((ILFEntry)entry, firstRound);
-                if ((EntryType)entry.EntryType == EntryType.EntryTypeDocument)
+                if (entry.EntryType == EntryType.EntryTypeDocument)
                 {
                     linksUpdater.UpdateLinks((ILFEntry)entry);
                 }
@@ -396,7 +396,7 @@ namespace Obnevio.WebAccess.Common
             {
                 // Folders are skipped for links, yet still clear firstRound, so if the first entry
                 // is a folder, no document is summarized as the first round.
-                if ((EntryType)entry.EntryType == EntryType.EntryTypeDocument)
+                if (entry.EntryType == EntryType.EntryTypeDocument)
                 {
                     wrapper.SummarizeLinks((ILFEntry)entry, firstRound);
                 }

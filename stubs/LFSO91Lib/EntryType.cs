@@ -3,14 +3,14 @@ namespace LFSO91Lib
 {
     public static class EntryType
     {
-        public const Entry_Type Document = (Entry_Type)0;
+        public const Entry_Type Document = (Entry_Type)1;
         public const Entry_Type eEntryTypeDocument = (Entry_Type)1;
-        public const Entry_Type ENTRY_TYPE_DOCUMENT = (Entry_Type)2;
-        public const Entry_Type EntryTypeDocument = (Entry_Type)3;
-        public const Entry_Type ETDocument = (Entry_Type)4;
-        public const Entry_Type ETF_DOCUMENT = (Entry_Type)5;
-        public const Entry_Type ETF_SHORTCUT = (Entry_Type)6;
-        public const Entry_Type FL_TYPE_DOCUMENT = (Entry_Type)7;
-        public const Entry_Type FL_TYPE_FOLDER = (Entry_Type)8;
+        public const Entry_Type ENTRY_TYPE_DOCUMENT = (Entry_Type)1;
+        public const Entry_Type EntryTypeDocument = (Entry_Type)1;
+        public const Entry_Type ETDocument = (Entry_Type)1;
+        public const Entry_Type ETF_DOCUMENT = (Entry_Type)1;
+        public const Entry_Type ETF_SHORTCUT = (Entry_Type)2;
+        public const Entry_Type FL_TYPE_DOCUMENT = (Entry_Type)1;
+        public const Entry_Type FL_TYPE_FOLDER = (Entry_Type)0;
     }
 }

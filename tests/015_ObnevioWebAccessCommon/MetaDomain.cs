@@ -269,9 +269,10 @@ namespace Obnevio.Tests.Meta
             {
                 InRequest();
                 WARepository repo = Repo;
-                EntryFieldWrapper fields = new EntryFieldWrapper(repo.Database, null, Session, DateTime.MinValue);
-                fields.Process(repo.Database.GetEntryByID(m_ids[name]));
-                return fields.TemplateName + ": " + string.Join("; ", fields.TemplateFields.Select(f => f.name + "=" + f.strValue));
+                PartialMetadataInfo info = new MetadataWrapper(new[] { (LFSO91Lib.ILFHasTemplate)repo.Database.GetEntryByID(m_ids[name]) })
+                    .SummarizeMetadata(true, false, false, false, false, false, false, null, Session);
+                var fields = (Dictionary<string, object>)info["Fields"];
+                return fields["templateName"] + ": " + string.Join("; ", ((EntryFieldValue[])fields["templateFields"]).Select(f => f.name + "=" + f.strValue));
             });
         }
 
