@@ -97,7 +97,8 @@ namespace LFSO91Lib
         }
         public LFTag GetTagByID(object p0)
         {
-            throw new System.NotSupportedException("LFDatabase.GetTagByID is not kept by the repository store stand-in.");
+            Obnevio.RepositoryAccess.TagInfo t = Obnevio.RepositoryAccess.Tag.GetInfo(System.Convert.ToInt32(p0), Session);
+            return new LFTag { ID = t.Id, Name = t.Name, Description = t.Description, WatermarkText = t.WatermarkText, IsSecure = t.IsSecure };
         }
         /// <summary>The entry at a path such as "\Folder\Document"; an empty path or "\" is the root folder.</summary>
         public ILFEntry GetEntryByPath(string p0)

@@ -108,14 +108,30 @@ namespace LFSO91Lib
         }
         public LFCollection FindLinks()
         {
-            throw new System.NotSupportedException("LFEntry.FindLinks is not kept by the repository store stand-in.");
+            // The links of which the entry is the source or the target, as the store keeps them.
+            var links = new LFCollection();
+            foreach (Obnevio.RepositoryAccess.IEntryLinkInfo l in Obnevio.RepositoryAccess.EntryLink.GetEntryLinks(m_id, m_database.Session))
+                links.Items.Add(new LFEntryLink
+                {
+                    LinkType = new LFLinkType { ID = l.LinkTypeId },
+                    Source = Open(m_database, l.SourceId) as LFDocument,
+                    Target = Open(m_database, l.TargetId) as LFDocument,
+                    Notes = ((Obnevio.RepositoryAccess.EntryLinkInfo)l).Properties
+                });
+            return links;
         }
         /// <summary>The session's rights on the entry.</summary>
         public LFEffectiveRights EffectiveRights
         {
             get { return new LFEffectiveRights((Access_Right)(int)Info.GetEffectiveRights()); }
         }
-        public LFTagData TagData { get; set; }
+        private LFTagData m_tagData;
+        /// <summary>The entry's assigned tags as the store keeps them (read when first asked for).</summary>
+        public LFTagData TagData
+        {
+            get { return m_tagData ?? (m_tagData = LFTagData.Of(this)); }
+            set { m_tagData = value; }
+        }
         public System.DateTime LastChanged
         {
             get { return Info.LastModifiedTime.ToLocalTime(); }

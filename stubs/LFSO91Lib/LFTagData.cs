@@ -19,7 +19,7 @@ namespace LFSO91Lib
 
         public string get_Notes(LFTag p0)
         {
-            throw new System.NotSupportedException("LFTagData.get_Notes is not kept by the repository store stand-in.");
+            return ""; // the store keeps no comment with an assigned tag
         }
         public int Count
         {
@@ -27,19 +27,20 @@ namespace LFSO91Lib
         }
         public void set_Notes(LFTag p0, string p1)
         {
-            throw new System.NotSupportedException("LFTagData.set_Notes is not kept by the repository store stand-in.");
+            // the store keeps no comment with an assigned tag
         }
         public void RemoveTag(LFTag p0)
         {
-            throw new System.NotSupportedException("LFTagData.RemoveTag is not kept by the repository store stand-in.");
+            Items.RemoveAll(t => ((LFTag)t).ID == p0.ID);
         }
         public void AddTag(LFTag p0, string p1)
         {
-            throw new System.NotSupportedException("LFTagData.AddTag is not kept by the repository store stand-in.");
+            if (!Items.Exists(t => ((LFTag)t).ID == p0.ID))
+                Items.Add(p0);
         }
         public void Update()
         {
-            throw new System.NotSupportedException("LFTagData.Update is not kept by the repository store stand-in.");
+            SaveToEntry();
         }
         public LFTag get_Item(int p0)
         {

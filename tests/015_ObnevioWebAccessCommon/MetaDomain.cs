@@ -276,8 +276,8 @@ namespace Obnevio.Tests.Meta
             });
         }
 
-        /// <summary>Sets a template field as the metadata update does for each entry (MetadataWrapper.UpdateMetadata's field step, then the entry's update).</summary>
-        public string SetField(string name, string field, string value)
+        /// <summary>Sets a template field and applies a new tag as the metadata update does (MetadataWrapper.UpdateMetadata on the entry).</summary>
+        public string SetField(string name, string field, string value, string tag)
         {
             return Run(() =>
             {
@@ -285,11 +285,16 @@ namespace Obnevio.Tests.Meta
                 WARepository repo = Repo;
                 LFSO91Lib.ILFHasTemplate entry = (LFSO91Lib.ILFHasTemplate)repo.Database.GetEntryByID(m_ids[name]);
                 int fieldId = Field.GetInfo(field, repo.Session).Id;
-                EntryFieldUpdater updater = new EntryFieldUpdater(repo.Database, 0, false,
-                    new[] { new FieldChangeInfo { fieldId = fieldId, value = value, fieldIndex = 1 } }, new SessionCountObj(Session));
-                updater.UpdateFields(entry);
-                entry.Update();
-                return string.Join(", ", Entry.GetEntryInfo(m_ids[name], repo.Session).GetFieldValues().Select(kv => kv.Key + "=" + Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)));
+                int tagId = Tag.Create(new Obnevio.RepositoryAccess.TagInfo { Name = tag }, false, repo.Session).Id;
+                new MetadataWrapper(new[] { entry }).UpdateMetadata(new MetadataChanges
+                {
+                    fieldChanges = new[] { new FieldChangeInfo { fieldId = fieldId, value = value, fieldIndex = 1 } },
+                    tagChanges = new[] { new TagChangeInfo { tagId = tagId, appliedToAll = true, notes = "" } },
+                    linkChanges = new LinkChangeInfo[0]
+                }, new SessionCountObj(Session));
+                EntryInfo info = Entry.GetEntryInfo(m_ids[name], repo.Session);
+                return string.Join(", ", info.GetFieldValues().Select(kv => kv.Key + "=" + Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)))
+                    + " tags: " + string.Join(", ", info.GetAssignedTags().Select(t => t.TagName));
             });
         }
 

@@ -40,7 +40,7 @@ namespace Obnevio.Tests.Meta
             using (var site = Site())
             {
                 Assert.Equal("Invoice: Amount=125.5; Customer=Acme", site.Site.TemplateFields("Invoice 7"));
-                Assert.Equal("Amount=125.5, Customer=Globex", site.Site.SetField("Invoice 7", "Customer", "Globex"));
+                Assert.Equal("Amount=125.5, Customer=Globex tags: Paid", site.Site.SetField("Invoice 7", "Customer", "Globex", "Paid"));
                 Assert.Equal("Invoice: Amount=125.5; Customer=Globex", site.Site.TemplateFields("Invoice 7"));
             }
         }
