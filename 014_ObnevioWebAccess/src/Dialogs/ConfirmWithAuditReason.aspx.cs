@@ -68,7 +68,7 @@ namespace Obnevio.WebAccess.Dialogs
                 {
                     int entryIdResolveMessage = Int32.Parse(Request.QueryString["resolveIdForMessage"]);
                     EntryInfo entryInfo = Entry.GetEntryInfo(entryIdResolveMessage, repo.Session);
-                    if (entryInfo.EntryType == EntryType.shortcut)
+                    if (entryInfo.EntryType == EntryType.Shortcut)
                     {
                         entryInfo = Entry.GetShortcutTarget(entryIdResolveMessage, repo.Session);
                     }
