@@ -12,66 +12,36 @@ namespace Obnevio.WebAccess.Common.Management
     /// lockout) come from the base class. Users and groups as XML are the Windows accounts'
     /// (repository users and groups have handlers of their own).
     /// </summary>
-    public class UserHandler : TrusteeHandlerBase
+    public class UserHandler : TrusteeKindsHandler
     {
         public UserHandler(WARepository repo)
             : base(repo)
         {
         }
 
-        private IEnumerable<ITrustee> Handlers()
-        {
-            yield return MetadataManagementHelper.GetLFUser(m_repo);
-            yield return MetadataManagementHelper.GetWindowsUser(m_repo);
-            yield return MetadataManagementHelper.GetLDAPUser(m_repo);
-            yield return MetadataManagementHelper.GetLFDSUser(m_repo);
-        }
+        protected override ITrustee RepositoryKind { get { return MetadataManagementHelper.GetLFUser(m_repo); } }
+        protected override ITrustee WindowsKind { get { return MetadataManagementHelper.GetWindowsUser(m_repo); } }
+        protected override ITrustee LdapKind { get { return MetadataManagementHelper.GetLDAPUser(m_repo); } }
+        protected override ITrustee LfdsKind { get { return MetadataManagementHelper.GetLFDSUser(m_repo); } }
 
-        private ITrustee HandlerOf(WebTrusteeType type)
+        protected override ITrustee HandlerOf(WebTrusteeType type)
         {
             switch (type)
             {
                 case WebTrusteeType.ObnevioUser:
-                    return MetadataManagementHelper.GetLFUser(m_repo);
+                    return RepositoryKind;
                 case WebTrusteeType.LdapUser:
-                    return MetadataManagementHelper.GetLDAPUser(m_repo);
+                    return LdapKind;
                 case WebTrusteeType.LfdsUser:
-                    return MetadataManagementHelper.GetLFDSUser(m_repo);
+                    return LfdsKind;
                 default:
-                    return MetadataManagementHelper.GetWindowsUser(m_repo);
+                    return WindowsKind;
             }
         }
 
-        private ITrustee HandlerOf(string id)
+        protected override bool IsRepositoryKind(WebTrustee info)
         {
-            return HandlerOf(new SecurityIdentifier(id).GetTrusteeType(m_repo));
-        }
-
-        private ITrustee HandlerOf(WebTrustee info)
-        {
-            if (info is WebLfUser)
-            {
-                return MetadataManagementHelper.GetLFUser(m_repo);
-            }
-            if (info is WebLdapUser)
-            {
-                return MetadataManagementHelper.GetLDAPUser(m_repo);
-            }
-            if (info is WebLfdsUser)
-            {
-                return MetadataManagementHelper.GetLFDSUser(m_repo);
-            }
-            return MetadataManagementHelper.GetWindowsUser(m_repo);
-        }
-
-        public override WebTrustee[] GetList()
-        {
-            return Handlers().SelectMany(handler => handler.GetList()).ToArray();
-        }
-
-        public override WebTypeTrustee[] GetTypeList()
-        {
-            return Handlers().SelectMany(handler => handler.GetTypeList()).ToArray();
+            return info is WebLfUser;
         }
 
         /// <summary>
@@ -140,49 +110,6 @@ namespace Obnevio.WebAccess.Common.Management
         private static long Ticks(WebDateTime dateTime)
         {
             return dateTime != null ? dateTime.Ticks : 0;
-        }
-
-        public override WebTrustee GetGeneralInfo(string id)
-        {
-            return HandlerOf(id).GetGeneralInfo(id);
-        }
-
-        public override WebTrustee SetGeneralInfo(string id, WebTrustee info)
-        {
-            return HandlerOf(info).SetGeneralInfo(id, info);
-        }
-
-        public override string AddAccount(WebTrustee info)
-        {
-            return HandlerOf(info).AddAccount(info);
-        }
-
-        public override void DeleteAccounts(string[] ids)
-        {
-            foreach (IGrouping<Type, string> kind in ids.GroupBy(id => HandlerOf(id).GetType()))
-            {
-                HandlerOf(kind.First()).DeleteAccounts(kind.ToArray());
-            }
-        }
-
-        public override string SetAccountName(string id, string name)
-        {
-            return MetadataManagementHelper.GetLFUser(m_repo).SetAccountName(id, name);
-        }
-
-        public override Dictionary<string, string> GetDomains()
-        {
-            return MetadataManagementHelper.GetWindowsUser(m_repo).GetDomains();
-        }
-
-        public override string BuildXMLString(string[] ids)
-        {
-            return MetadataManagementHelper.GetWindowsUser(m_repo).BuildXMLString(ids);
-        }
-
-        public override void AddXMLItems(string strXml, ConflictResolution conflict)
-        {
-            MetadataManagementHelper.GetWindowsUser(m_repo).AddXMLItems(strXml, conflict);
         }
     }
 }
