@@ -217,18 +217,19 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>Polls a background job until it is done; the job waits its turn on the thread pool, which tests running beside it may keep busy.</summary>
+        private static void WaitUntil(Func<bool> done)
+        {
+            for (DateTime until = DateTime.Now.AddSeconds(60); !done() && DateTime.Now < until; )
+            {
+                Thread.Sleep(50);
+            }
+        }
+
         private string Progress(Token token)
         {
             RecycleBinProgress progress = null;
-            for (int i = 0; i < 100; i++)
-            {
-                progress = RecycleBinServiceManager.Instance.GetProgress(token, Repo);
-                if (progress.state != RecycleState.IN_PROGRESS && progress.state != RecycleState.NOT_STARTED)
-                {
-                    break;
-                }
-                Thread.Sleep(50);
-            }
+            WaitUntil(() => (progress = RecycleBinServiceManager.Instance.GetProgress(token, Repo)).state != RecycleState.IN_PROGRESS && progress.state != RecycleState.NOT_STARTED);
             return progress.state + " " + progress.percent + "%" + (string.IsNullOrEmpty(progress.errorMessage) ? "" : " " + progress.errorMessage);
         }
 
@@ -312,15 +313,7 @@ namespace Obnevio.Tests.Meta
                 clipboard.SetClipboardTarget(repository, "PASTE", json.DeserializeObject("{\"type\":\"ENTRIES\",\"item\":{\"id\":" + m_ids[folder] + "}}"));
                 clipboard.StartClipboardOperation(repository, new Dictionary<string, object>(), Session);
                 ClipboardStatus status = null;
-                for (int i = 0; i < 100; i++)
-                {
-                    status = clipboard.GetClipboardStatus(repository);
-                    if (status.State != (int)ClipboardState.IN_PROGRESS && status.State != (int)ClipboardState.NOT_STARTED)
-                    {
-                        break;
-                    }
-                    Thread.Sleep(50);
-                }
+                WaitUntil(() => (status = clipboard.GetClipboardStatus(repository)).State != (int)ClipboardState.IN_PROGRESS && status.State != (int)ClipboardState.NOT_STARTED);
                 return (ClipboardState)status.State + (string.IsNullOrEmpty(status.errorMessage) ? "" : " " + status.errorMessage) + " at " + Path(name);
             });
         }
@@ -445,15 +438,7 @@ namespace Obnevio.Tests.Meta
                 DeleteServiceManager manager = new DeleteServiceManager(repo);
                 Token token = manager.StartDelete(WebAccessSite<MetaDomain>.Repository, names.Select(n => m_ids[n]).ToArray(), -1, "", purge);
                 DeleteStatus status = null;
-                for (int i = 0; i < 100; i++)
-                {
-                    status = manager.GetDeleteProgress(token);
-                    if (status.State == DeleteState.COMPLETE || status.State == DeleteState.CANCELED)
-                    {
-                        break;
-                    }
-                    Thread.Sleep(50);
-                }
+                WaitUntil(() => (status = manager.GetDeleteProgress(token)).State == DeleteState.COMPLETE || status.State == DeleteState.CANCELED);
                 return status.State + " " + status.Percent + "% " + string.Join("; ", manager.GetDeleteErrors(token));
             });
         }

@@ -195,8 +195,8 @@ namespace Obnevio.WebAccess.Common.Security
                 {
                     // Any failure, including the validation exceptions above, ends in the FAILED
                     // state with a standardized message instead of propagating to the caller.
-                    this.Status.State = ExportState.FAILED;
                     this.Status.FailMsg = Util.ErrorHandler.Standardize(e).Message;
+                    this.Status.State = ExportState.FAILED;
                     this.SaveState();
                 }
             }

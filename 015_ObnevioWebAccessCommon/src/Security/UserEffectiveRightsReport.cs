@@ -139,8 +139,8 @@ namespace Obnevio.WebAccess.Common.Security
         }
         catch (Exception ex)
         {
-          Status.State = ExportState.FAILED;
           Status.FailMsg = ErrorHandler.Standardize(ex).Message;
+          Status.State = ExportState.FAILED;
           SaveState();
         }
       }
