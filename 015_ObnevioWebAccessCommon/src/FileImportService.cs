@@ -16,6 +16,8 @@ using Obnevio.RepositoryAccess.Records;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.Common.UserSettings;
 using Web.Util.Collections;
+using Obnevio.WebAccess.WebStorage;
+using CollectionUtil = Obnevio.WebAccess.Common.Util.CollectionUtil;
 
 namespace Obnevio.WebAccess.Common
 {
@@ -1058,7 +1060,7 @@ namespace Obnevio.WebAccess.Common
             DocumentImporter docImport, string volumeName, WARepository repo)
         {
             List<DocumentInfo> full = new List<DocumentInfo>();
-            FolderInfo parentFolder = docImport.Document.GetParentFolder();
+            FolderInfo parentFolder = (FolderInfo)docImport.Document.GetParentFolder();
             WAUserSettings userSettings = repo.SettingsCache.GetUserSettings(repo, true);
 
             foreach (WaAttachment attachment in attachments)
@@ -1449,7 +1451,7 @@ namespace Obnevio.WebAccess.Common
             // Unique naming means a second import of the same email does not collide with an
             // existing list document.
             string checkOutDocName = string.Format(StringTable.GetString("DISTRIBUTION_LIST_NAME_FORMATTER"), sourceDoc.Name);
-            checkedOutDoc.Create(sourceDoc.GetParentFolder(), checkOutDocName, volumeName, EntryNameOption.CreateUniqueName);
+            checkedOutDoc.Create((FolderInfo)sourceDoc.GetParentFolder(), checkOutDocName, volumeName, EntryNameOption.CreateUniqueName);
 
             try
             {
@@ -1576,7 +1578,7 @@ namespace Obnevio.WebAccess.Common
         {
             foreach (IEntryLinkInfo iLink in doc.GetEntryLinks(false))
             {
-                EntryLinkInfo eLink = (EntryLinkInfo)iLink;
+                Obnevio.RepositoryAccess.EntryLinkInfo eLink = (Obnevio.RepositoryAccess.EntryLinkInfo)iLink;
                 // Both directions are recreated on the new document; incoming links are created
                 // from the other entry's side.
                 if (eLink.SourceId == doc.Id)
@@ -1610,20 +1612,20 @@ namespace Obnevio.WebAccess.Common
         private static bool transferDocMetadata(DocumentInfo srcDoc, DocumentInfo destDoc, WARepository repo)
         {
             FieldValueCollection srcFieldVals = srcDoc.GetFieldValues();
-            EntryTagCollection srcTagCol = srcDoc.GetAssignedTags();
+            List<AssignedTag> srcTagCol = srcDoc.GetAssignedTags();
             FieldValueCollection destFieldVals = destDoc.GetFieldValues();
-            EntryTagCollection destTagCol = destDoc.GetAssignedTags();
+            List<AssignedTag> destTagCol = destDoc.GetAssignedTags();
 
             // The source field values are passed with the template, so the destination's current
             // values are replaced.
             destDoc.SetTemplate(srcDoc.TemplateName, srcFieldVals);
             // Existing destination tags are cleared first so only the source's tags remain.
-            foreach (EntryTag tag in destTagCol)
+            foreach (AssignedTag tag in destTagCol)
             {
                 destDoc.UnassignTag(tag.TagId);
             }
             // apply template & tag from previous version
-            foreach (EntryTag tag in srcTagCol)
+            foreach (AssignedTag tag in srcTagCol)
             {
                 Obnevio.RepositoryAccess.TagInfo info = Obnevio.RepositoryAccess.Tag.GetInfo(tag.TagId, repo.Session);
                 destDoc.AssignTag(info, tag.Comment);

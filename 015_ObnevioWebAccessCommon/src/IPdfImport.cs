@@ -8,7 +8,7 @@ namespace Obnevio.WebAccess.Common
     internal interface IPdfImport
     {
         PdfImportProgress Progress { get;}
-        int ID { get; }
+        Util.Token ID { get; }
         /// <summary>
         /// Write-only, so a password can be supplied for a protected PDF but never read back.
         /// </summary>

@@ -4,7 +4,7 @@ namespace Obnevio.WebAccess.Common
     /// The metadata loads of a repository connection that run in the background for the metadata
     /// service.
     /// </summary>
-    public class MetadataServiceManager
+    public partial class MetadataServiceManager
     {
     }
 }

@@ -20,6 +20,9 @@ namespace Obnevio.WebAccess.Common
             public volatile PdfImportState State = PdfImportState.IN_PROGRESS;
             public volatile int Percent;
             public volatile string Message = "";
+            /// <summary>The work of a PDF import job (CreateImportPdf), run instead of the text job; given the password.</summary>
+            public Action<string> Work;
+            public string Password;
         }
 
         private static readonly PdfImporterManager s_instance = new PdfImporterManager();
@@ -66,8 +69,33 @@ namespace Obnevio.WebAccess.Common
             job.Percent = 0;
             job.Message = "";
             job.State = PdfImportState.IN_PROGRESS;
+            job.Password = password;
             Run(job);
             return token;
+        }
+
+        private static void Execute(Job job)
+        {
+            try
+            {
+                if (job.Work != null)
+                {
+                    job.Work(job.Password);
+                }
+                else
+                {
+                    ITextExtractor extractor = new TextExtractorClass();
+                    extractor.ExtractText(job.Document, 1, Import_Page_Action.Import_Page_Replace);
+                }
+                job.Percent = 100;
+                job.State = PdfImportState.COMPLETE;
+            }
+            catch (Exception ex)
+            {
+                Logger.LogInformationalException(ex);
+                job.Message = ex.Message;
+                job.State = FileImportService.IsBadPasswordMessage(ex.Message) ? PdfImportState.NEED_PASSWORD : PdfImportState.FAILED;
+            }
         }
 
         private static void Run(Job job)
@@ -76,16 +104,11 @@ namespace Obnevio.WebAccess.Common
             {
                 try
                 {
-                    ITextExtractor extractor = new TextExtractorClass();
-                    extractor.ExtractText(job.Document, 1, Import_Page_Action.Import_Page_Replace);
-                    job.Percent = 100;
-                    job.State = PdfImportState.COMPLETE;
+                    Execute(job);
                 }
                 catch (Exception ex)
                 {
                     Logger.LogInformationalException(ex);
-                    job.Message = ex.Message;
-                    job.State = PdfImportState.FAILED;
                 }
             });
             thread.CurrentCulture = Thread.CurrentThread.CurrentCulture;

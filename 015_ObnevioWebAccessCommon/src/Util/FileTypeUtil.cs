@@ -1,6 +1,6 @@
 namespace Obnevio.WebAccess.Common.Util
 {
-    public class FileTypeUtil
+    public partial class FileTypeUtil
     {
         public static bool IsOfficeFile(string ext)
         {

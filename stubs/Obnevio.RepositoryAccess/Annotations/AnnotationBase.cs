@@ -4,7 +4,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class AnnotationBase
+    public partial class AnnotationBase
     {
         public AnnotationType AnnotationType { get; internal set; }
         public int Id { get; internal set; }

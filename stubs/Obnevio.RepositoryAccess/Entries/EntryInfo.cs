@@ -15,7 +15,7 @@ namespace Obnevio.RepositoryAccess
     {
         internal EntryRecord m_record;
         internal string m_path;
-        readonly Session m_session;
+        Session m_session;
         string m_newName;
         int? m_newParent;
         int? m_newTemplate;
@@ -68,7 +68,7 @@ namespace Obnevio.RepositoryAccess
             Load(m_session.Store.Read(data => Entries.Get(data, Record.Id)));
         }
 
-        public Session Session { get { return m_session; } }
+        public Session Session { get { return m_session; } set { m_session = value; } }
 
         public int Id { get { return Record.Id; } }
 

@@ -11,5 +11,7 @@ namespace Obnevio.RepositoryAccess
         DeleteEmptyVolumeFiles = 4,
         /// <summary>Deleting: the entry and its volume files both.</summary>
         Both = 8,
+        /// <summary>Creating: a free name is made from the name when it is taken.</summary>
+        CreateUniqueName = 16,
     }
 }
