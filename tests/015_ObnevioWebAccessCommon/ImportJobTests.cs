@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Web;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
@@ -25,6 +26,17 @@ namespace Obnevio.Tests.Import
                 // An electronic file is kept as the document's file; a second import of the name gets a free one.
                 Assert.Equal("COMPLETE 100 \\Report: 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
                 Assert.Equal("COMPLETE 100 \\Report (2): 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
+            }
+        }
+
+        [Fact]
+        public void AScanUploadedInPartsByTheScanningDeviceIsImportedIntoItsFolderOnceComplete()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
+                Assert.Equal("after the first part: none / \\Page 1: 1 pages", site.Site.Scan("Page 1.png", png));
             }
         }
     }
@@ -58,6 +70,41 @@ namespace Obnevio.Tests.Import
                 result += " " + doc.Path + ": " + doc.PageCount + " pages, edoc " + (doc.IsElectronicDocument ? doc.Extension + " " + doc.ElecDocumentSize : "");
             }
             return result + " / upload " + (UploadManager.GetReadOnlyFilePath(upload) != "" ? "kept" : "gone");
+        }
+
+        /// <summary>
+        /// Sends the file to the scanning device's service (MFUWebService.Upload) in two parts into the
+        /// root folder, then waits (60 s at most) for the document of its name; returns
+        /// "after the first part: path-or-none / path: pages".
+        /// </summary>
+        public string Scan(string fileName, byte[] content)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
+            string path = "\\" + Path.GetFileNameWithoutExtension(fileName);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            HttpContext.Current = Context;
+            try
+            {
+                var service = new WebAccessServices.HttpHandlers.MFUWebService();
+                int half = content.Length / 2;
+                var first = new Obnevio.WebAccess.Common.Scanning.ScanningFileImportData { Data = content.Take(half).ToArray(), MoreData = true };
+                service.Upload(first, repo.Name, fileName, "1");
+                Thread.Sleep(200);
+                string afterFirst = Entry.TryGetEntryInfo(path, repo.Session) == null ? "none" : path;
+                var second = new Obnevio.WebAccess.Common.Scanning.ScanningFileImportData { Token = first.Token, Data = content.Skip(half).ToArray(), MoreData = false };
+                service.Upload(second, repo.Name, fileName, "1");
+                Stopwatch watch = Stopwatch.StartNew();
+                EntryInfo entry = null;
+                while ((entry = Entry.TryGetEntryInfo(path, repo.Session)) == null && watch.Elapsed < TimeSpan.FromSeconds(60))
+                    Thread.Sleep(50);
+                Thread.Sleep(200);
+                return "after the first part: " + afterFirst + " / " + (entry == null ? "none" : entry.Path + ": " + Document.GetDocumentInfo(entry.Id, repo.Session).PageCount + " pages");
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
         }
     }
 }

@@ -63,7 +63,7 @@ namespace WebAccessServices.HttpHandlers
         }
 
         /// <summary>
-        /// Skips null entries and a null array; each present file must carry a parseable token.
+        /// Skips null entries and a null array; a file with no token yet (its first part) has no upload to extend.
         /// </summary>
         private static void ExtendImportTimers(params ScanningFileImportData[] files)
         {
@@ -75,7 +75,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 if (files[i] != null)
                 {
-                    UploadManager.ExtendFileTimer(Token.Parse(files[i].Token));
+                    UploadManager.ExtendFileTimer(Token.TryParse(files[i].Token));
                 }
             }
         }
