@@ -15,6 +15,8 @@ namespace Obnevio.Tests.Import
     [Collection("Web app session")]
     public class ImportJobTests
     {
+        private const string HelloPdf = "JVBERi0xLjQKMSAwIG9iago8PCAvVHlwZSAvQ2F0YWxvZyAvUGFnZXMgMiAwIFIgPj4KZW5kb2JqCjIgMCBvYmoKPDwgL1R5cGUgL1BhZ2VzIC9LaWRzIFszIDAgUl0gL0NvdW50IDEgPj4KZW5kb2JqCjMgMCBvYmoKPDwgL1R5cGUgL1BhZ2UgL1BhcmVudCAyIDAgUiAvTWVkaWFCb3ggWzAgMCAyMDAgMjAwXSAvQ29udGVudHMgNCAwIFIgL1Jlc291cmNlcyA8PCAvRm9udCA8PCAvRjEgNSAwIFIgPj4gPj4gPj4KZW5kb2JqCjQgMCBvYmoKPDwgL0xlbmd0aCA0MCA+PgpzdHJlYW0KQlQgL0YxIDEyIFRmIDIwIDEwMCBUZCAoSGVsbG8gUERGKSBUaiBFVAplbmRzdHJlYW0KZW5kb2JqCjUgMCBvYmoKPDwgL1R5cGUgL0ZvbnQgL1N1YnR5cGUgL1R5cGUxIC9CYXNlRm9udCAvSGVsdmV0aWNhID4+CmVuZG9iagp4cmVmCjAgNgowMDAwMDAwMDAwIDY1NTM1IGYgCjAwMDAwMDAwMDkgMDAwMDAgbiAKMDAwMDAwMDA1OCAwMDAwMCBuIAowMDAwMDAwMTE1IDAwMDAwIG4gCjAwMDAwMDAyNDEgMDAwMDAgbiAKMDAwMDAwMDMzMSAwMDAwMCBuIAp0cmFpbGVyCjw8IC9TaXplIDYgL1Jvb3QgMSAwIFIgPj4Kc3RhcnR4cmVmCjQwMQolJUVPRgo=";
+
         [Fact]
         public void AnUploadedFileIsImportedAsANewDocumentByAJobFollowedToItsEnd()
         {
@@ -25,7 +27,22 @@ namespace Obnevio.Tests.Import
                 Assert.Equal("COMPLETE 100 \\Scan: 1 pages, edoc  / upload gone", site.Site.Import("scan.png", png, "Scan"));
                 // An electronic file is kept as the document's file; a second import of the name gets a free one.
                 Assert.Equal("COMPLETE 100 \\Report: 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
+                // A PDF is kept as the electronic file, with a page a PDF page.
+                Assert.Equal("COMPLETE 100 \\Hello: 1 pages, edoc pdf 584 / upload gone", site.Site.Import("hello.pdf", Convert.FromBase64String(HelloPdf), "Hello"));
                 Assert.Equal("COMPLETE 100 \\Report (2): 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
+            }
+        }
+
+        [Fact]
+        public void AnImportThatFailsReportsWhyAndLeavesNoDocumentBehind()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                // A file named .pdf that holds no PDF.
+                string result = site.Site.Import("broken.pdf", System.Text.Encoding.ASCII.GetBytes("%PDF-1.4 not a pdf"), "Broken");
+                Assert.StartsWith("FAILED 0 ", result);
+                Assert.EndsWith("no document / upload kept", result);
             }
         }
 
@@ -68,6 +85,10 @@ namespace Obnevio.Tests.Import
             {
                 DocumentInfo doc = Document.GetDocumentInfo(progress.importedEntryId, repo.Session);
                 result += " " + doc.Path + ": " + doc.PageCount + " pages, edoc " + (doc.IsElectronicDocument ? doc.Extension + " " + doc.ElecDocumentSize : "");
+            }
+            else if (Entry.TryGetEntryInfo("\\" + name, repo.Session) == null)
+            {
+                result += " no document";
             }
             return result + " / upload " + (UploadManager.GetReadOnlyFilePath(upload) != "" ? "kept" : "gone");
         }
