@@ -869,7 +869,7 @@ namespace Obnevio.WebAccess.Common
                 // Restore labels and stamps
 
                 VersionDetailsUpdater info = new VersionDetailsUpdater((DocumentVersion)m_newDoc.GetVersionHistory().Last());
-                info.Update(VersionLabels, null, true);
+                info.Update(VersionLabels, null);
                 m_newDoc.Dispose();
             }
             else

@@ -25,11 +25,23 @@ namespace Obnevio.Tests.Import
                 site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
                 byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
                 Assert.Equal("COMPLETE 100 \\Scan: 1 pages, edoc  / upload gone", site.Site.Import("scan.png", png, "Scan"));
-                // An electronic file is kept as the document's file; a second import of the name gets a free one.
-                Assert.Equal("COMPLETE 100 \\Report: 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
                 // A PDF is kept as the electronic file, with a page a PDF page.
                 Assert.Equal("COMPLETE 100 \\Hello: 1 pages, edoc pdf 584 / upload gone", site.Site.Import("hello.pdf", Convert.FromBase64String(HelloPdf), "Hello"));
+                // An electronic file is kept as the document's file; a second import of the name gets a free one.
+                Assert.Equal("COMPLETE 100 \\Report: 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
                 Assert.Equal("COMPLETE 100 \\Report (2): 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
+            }
+        }
+
+        [Fact]
+        public void AFileImportedAsANewVersionIsCheckedInAsTheDocumentsNextVersion()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report");
+                Assert.Equal("COMPLETE 100 \\Report: 0 pages, edoc docx 11 versions 1:,2:second / upload gone",
+                    site.Site.ImportNewVersion("report.docx", System.Text.Encoding.UTF8.GetBytes("hello again"), "\\Report", "second"));
             }
         }
 
@@ -68,10 +80,22 @@ namespace Obnevio.Tests.Import
         /// </summary>
         public string Import(string fileName, byte[] content, string name)
         {
+            return Import(fileName, content, name, 0, null);
+        }
+
+        /// <summary>Imports the file as a new version (with the comment) of the document at the path, as Import does.</summary>
+        public string ImportNewVersion(string fileName, byte[] content, string path, string comment)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
+            return Import(fileName, content, null, Entry.GetEntryInfo(path, repo.Session).Id, comment);
+        }
+
+        private string Import(string fileName, byte[] content, string name, int newVersionOf, string comment)
+        {
             WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
             WebAccessSession session = WebAccessSession.GetSessionObject(Session);
             Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
-            ImportParameters parameters = new ImportParameters { RepositoryName = repo.Name, Handle = upload.ToString(), DestName = name, DestFolder = "\\", ClassificationLevel = -1 };
+            ImportParameters parameters = new ImportParameters { RepositoryName = repo.Name, Handle = upload.ToString(), DestName = name, DestFolder = "\\", ClassificationLevel = -1, NewVersionEntryId = newVersionOf, VersionComment = comment };
             Token job = new ImportTask(repo, parameters).Start(session);
             ImportProgress progress = ImportServiceManager.GetCompletionStatus(job, repo);
             Stopwatch watch = Stopwatch.StartNew();
@@ -85,6 +109,10 @@ namespace Obnevio.Tests.Import
             {
                 DocumentInfo doc = Document.GetDocumentInfo(progress.importedEntryId, repo.Session);
                 result += " " + doc.Path + ": " + doc.PageCount + " pages, edoc " + (doc.IsElectronicDocument ? doc.Extension + " " + doc.ElecDocumentSize : "");
+                if (newVersionOf > 0)
+                {
+                    result += " versions " + string.Join(",", doc.GetVersionHistory().Select(v => v.Version + ":" + v.Comment));
+                }
             }
             else if (Entry.TryGetEntryInfo("\\" + name, repo.Session) == null)
             {
