@@ -25,6 +25,7 @@ namespace Obnevio.WebAccess.Common
         public string ExtensionType { get; private set; }
         public MetadataChanges MetadataChanges { get; private set; }
         public bool GenerateText { get; private set; }
+        /// <summary>Whether the pages are indexed at once; the import page asks for no indexing of its own.</summary>
         public bool IndexPages { get; private set; }
         public Dictionary<string, object> MsgOptions { get; private set; }
         public Dictionary<string, object> PdfOptions { get; private set; }
@@ -43,7 +44,6 @@ namespace Obnevio.WebAccess.Common
             ExtensionType = FileImportType.GetDocumentType(FileToken, userSettings.ImportConversionList);
             MetadataChanges = parameters.Metadata;
             GenerateText = parameters.GenerateText;
-            IndexPages = parameters.GeneratePages;
             MsgOptions = parameters.MsgOptions;
             PdfOptions = parameters.PdfOptions;
             CheckInDocID = parameters.CheckInSourceID;
