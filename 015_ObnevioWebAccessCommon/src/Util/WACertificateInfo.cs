@@ -14,7 +14,7 @@ namespace Obnevio.WebAccess.Common.Util
     /// Holds display fields for one signing certificate, built from whichever certificate source is
     /// at hand. IsLoaded is true only when a certificate could actually be read.
     /// </summary>
-    public class WACertificateInfo
+    public partial class WACertificateInfo
     {
         /// <summary>
         /// COM error code from verification that means the signed target is gone; it maps to its

@@ -1,5 +1,6 @@
 using System;
 using WebAccessServices.HttpHandlers;
+using static WebAccessServices.HttpHandlers.UploadService;
 
 namespace Contracts.WebAccess
 {
