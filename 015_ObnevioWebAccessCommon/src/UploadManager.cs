@@ -159,10 +159,11 @@ namespace Obnevio.WebAccess.Common
             return Put(new MemoryStream(data ?? new byte[0], false), fileName, sessionId, contentType);
         }
 
-        /// <summary>The file has all its ranges: it stays kept under its token for the import.</summary>
+        /// <summary>The file has all its ranges: it stays kept under its token and joins the files of the import.</summary>
         public static void CommitFile(Token fileToken, Token importToken)
         {
             Get(fileToken);
+            AddToCloudImport(fileToken, importToken);
         }
 
         /// <summary>Drops the file of an import that was cancelled.</summary>

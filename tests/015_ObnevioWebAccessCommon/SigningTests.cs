@@ -6,6 +6,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography.Xml;
 using System.Web;
 using System.Xml;
+using Contracts.WebAccess;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
@@ -56,6 +57,23 @@ namespace Obnevio.Tests.Signing
                 Assert.Equal(Convert.ToBase64String(Png), Convert.ToBase64String(site.Site.SignatureImage(token, 0)));
                 // past the last signature: the no-image picture (a PNG)
                 Assert.Equal("89504E47", BitConverter.ToString(site.Site.SignatureImage(token, 1), 0, 4).Replace("-", ""));
+            }
+        }
+        [Fact]
+        public void AnExternalImportListsTheFilesTheAddInSentToItInNameOrder()
+        {
+            using (var site = SignedInSite())
+            {
+                Assert.Equal("folder=1 shared=True files=a.txt:1,b.txt:22", site.Site.ExternalImport("b.txt", "a.txt"));
+            }
+        }
+
+        [Fact]
+        public void AScannedPageIsKeptAsAPngOfItsGroupUntilRemoved()
+        {
+            using (var site = SignedInSite())
+            {
+                Assert.Equal("page1.bmp image/bmp g1/2 image/png 89504E47 removed", site.Site.UploadScannedPage("page1.bmp", "g1", 2));
             }
         }
     }
@@ -160,6 +178,71 @@ namespace Obnevio.Tests.Signing
                     status.IsSignatureValid, status.IsCertificateVerified, status.Status, status.ValidationMessage);
             }
             return text;
+        }
+
+        private T Call<T>(Func<UploadService, T> method)
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            HttpContext.Current = Context;
+            try
+            {
+                return method(new UploadService());
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>
+        /// An import from outside the browser: the browser begins it (UploadService.BeginExternalImport
+        /// into the root folder), the add-in sends each file (OfficeIntegrationService.ImportFile,
+        /// the i-th file i*21+1 bytes) and the browser asks for what came (GetExternalImportInfo).
+        /// </summary>
+        public string ExternalImport(params string[] names)
+        {
+            return Call(service =>
+            {
+                ExternalImportInitInfo init = service.BeginExternalImport(WebAccessSite<SigningDomain>.Repository, 1, "file");
+                for (int i = 0; i < names.Length; i++)
+                {
+                    var result = new Obnevio.WebAccess.App_Services.OfficeIntegrationService().ImportFile(WebAccessSite<SigningDomain>.Repository,
+                        new Obnevio.WebAccess.App_Services.OfficeIntegrationService.OPFileImportData
+                        {
+                            ImportToken = init.ImportToken, FileName = names[i], MimeType = "text/plain", Data = new byte[21 * names.Length + 1], DataLength = 21 * (names.Length - 1 - i) + 1,
+                        });
+                    if (!result.Success)
+                        return "failed: " + result.Error.Message;
+                }
+                ExternalImportCompletionInfo info = service.GetExternalImportInfo(WebAccessSite<SigningDomain>.Repository, init.ImportToken);
+                return string.Format("folder={0} shared={1} files={2}", info.FolderId, !string.IsNullOrEmpty(init.SharingKey),
+                    string.Join(",", info.Files.Select(f => f.name + ":" + UploadManager.GetFileSize(Token.Parse(f.token)))));
+            });
+        }
+
+        /// <summary>
+        /// A scanned page (a bitmap) sent as the scanning page does (UploadService.UploadScannedImage), then
+        /// removed (RemoveUploadedFile): "name mime group/rank kept-type first-bytes removed".
+        /// </summary>
+        public string UploadScannedPage(string name, string group, int rank)
+        {
+            return Call(service =>
+            {
+                byte[] bmp;
+                using (var bitmap = new System.Drawing.Bitmap(2, 2))
+                using (var stream = new MemoryStream())
+                {
+                    bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+                    bmp = stream.ToArray();
+                }
+                var info = service.UploadScannedImage(WebAccessSite<SigningDomain>.Repository, group, rank, name, "image/bmp", Convert.ToBase64String(bmp));
+                Token token = Token.Parse(info.token);
+                string text = string.Format("{0} {1} {2}/{3} {4} {5}", info.name, info.mime, info.multiPageGroupID, info.multiPageGroupRank, UploadManager.GetMimeType(token),
+                    BitConverter.ToString(File.ReadAllBytes(UploadManager.GetReadOnlyFilePath(token)), 0, 4).Replace("-", ""));
+                service.RemoveUploadedFile(info.token);
+                return text + (UploadManager.GetReadOnlyFilePath(token) == "" ? " removed" : " kept");
+            });
         }
 
         /// <summary>The answer of the signature image page (BriefcaseSignatureImage.aspx) for the upload's signature.</summary>
