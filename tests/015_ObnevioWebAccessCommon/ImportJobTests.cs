@@ -46,6 +46,18 @@ namespace Obnevio.Tests.Import
         }
 
         [Fact]
+        public void ScannedPagesOfOneGroupAreImportedAsOneDocument()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                // A scanner's bitmap, kept as PNG.
+                byte[] bmp = Convert.FromBase64String("Qk06AAAAAAAAADYAAAAoAAAAAQAAAAEAAAABABgAAAAAAAQAAAAAAAAAAAAAAAAAAAAAAAAAAAD/AA==");
+                Assert.Equal("COMPLETE 100 \\Scans: 3 pages, edoc  / upload gone", site.Site.ImportScannedPages(bmp, 3, "Scans"));
+            }
+        }
+
+        [Fact]
         public void AnImportThatFailsReportsWhyAndLeavesNoDocumentBehind()
         {
             using (var site = new WebAccessSite<ImportJobDomain>())
@@ -83,6 +95,18 @@ namespace Obnevio.Tests.Import
             return Import(fileName, content, name, 0, null);
         }
 
+        /// <summary>Keeps the image as that many scanned pages of one group, as the upload service does, and imports the group by its last page's upload.</summary>
+        public string ImportScannedPages(byte[] image, int pages, string name)
+        {
+            string group = Guid.NewGuid().ToString("N");
+            Token last = null;
+            for (int rank = 1; rank <= pages; rank++)
+            {
+                last = UploadManager.Put(image, "page" + rank + ".png", Session.SessionID, "image/png", group, rank, "png");
+            }
+            return Import(last, name, 0, null);
+        }
+
         /// <summary>Imports the file as a new version (with the comment) of the document at the path, as Import does.</summary>
         public string ImportNewVersion(string fileName, byte[] content, string path, string comment)
         {
@@ -92,9 +116,13 @@ namespace Obnevio.Tests.Import
 
         private string Import(string fileName, byte[] content, string name, int newVersionOf, string comment)
         {
+            return Import(UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, ""), name, newVersionOf, comment);
+        }
+
+        private string Import(Token upload, string name, int newVersionOf, string comment)
+        {
             WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
             WebAccessSession session = WebAccessSession.GetSessionObject(Session);
-            Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
             ImportParameters parameters = new ImportParameters { RepositoryName = repo.Name, Handle = upload.ToString(), DestName = name, DestFolder = "\\", ClassificationLevel = -1, NewVersionEntryId = newVersionOf, VersionComment = comment };
             Token job = new ImportTask(repo, parameters).Start(session);
             ImportProgress progress = ImportServiceManager.GetCompletionStatus(job, repo);
