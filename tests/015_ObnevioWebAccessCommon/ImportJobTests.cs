@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using System.Web;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
@@ -150,38 +149,48 @@ namespace Obnevio.Tests.Import
         }
 
         /// <summary>
-        /// Sends the file to the scanning device's service (MFUWebService.Upload) in two parts into the
-        /// root folder, then waits (60 s at most) for the document of its name; returns
-        /// "after the first part: path-or-none / path: pages".
+        /// Sends the file in two parts to the scanning device's service as the device does (POST
+        /// /svc/MFUWebService.ashx/Upload, JSON, the session's XSRF token; the second part names the
+        /// token the first answered with) into the root folder, then waits (60 s at most) for the
+        /// document of its name; returns "after the first part: path-or-none / path: pages".
         /// </summary>
         public string Scan(string fileName, byte[] content)
         {
             WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
             string path = "\\" + Path.GetFileNameWithoutExtension(fileName);
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            HttpContext.Current = Context;
-            try
+            int half = content.Length / 2;
+            string first = Upload("", content.Take(half), true, fileName);
+            string token = System.Text.RegularExpressions.Regex.Match(first, "\"ImageToken\":\"([0-9a-f]+)\"").Groups[1].Value;
+            Thread.Sleep(200);
+            string afterFirst = Entry.TryGetEntryInfo(path, repo.Session) == null ? "none" : path;
+            string second = Upload(token, content.Skip(half), false, fileName);
+            if (!second.StartsWith("200 "))
             {
-                var service = new WebAccessServices.HttpHandlers.MFUWebService();
-                int half = content.Length / 2;
-                var first = new Obnevio.WebAccess.Common.Scanning.ScanningFileImportData { Data = content.Take(half).ToArray(), MoreData = true };
-                service.Upload(first, repo.Name, fileName, "1");
-                Thread.Sleep(200);
-                string afterFirst = Entry.TryGetEntryInfo(path, repo.Session) == null ? "none" : path;
-                var second = new Obnevio.WebAccess.Common.Scanning.ScanningFileImportData { Token = first.Token, Data = content.Skip(half).ToArray(), MoreData = false };
-                service.Upload(second, repo.Name, fileName, "1");
-                Stopwatch watch = Stopwatch.StartNew();
-                EntryInfo entry = null;
-                while ((entry = Entry.TryGetEntryInfo(path, repo.Session)) == null && watch.Elapsed < TimeSpan.FromSeconds(60))
-                    Thread.Sleep(50);
-                Thread.Sleep(200);
-                return "after the first part: " + afterFirst + " / " + (entry == null ? "none" : entry.Path + ": " + Document.GetDocumentInfo(entry.Id, repo.Session).PageCount + " pages");
+                return second;
             }
-            finally
+            Stopwatch watch = Stopwatch.StartNew();
+            EntryInfo entry = null;
+            while ((entry = Entry.TryGetEntryInfo(path, repo.Session)) == null && watch.Elapsed < TimeSpan.FromSeconds(60))
             {
-                HttpContext.Current = null;
+                Thread.Sleep(50);
             }
+            Thread.Sleep(200);
+            return "after the first part: " + afterFirst + " / " + (entry == null ? "none" : entry.Path + ": " + Document.GetDocumentInfo(entry.Id, repo.Session).PageCount + " pages");
+        }
+
+        private string Upload(string token, System.Collections.Generic.IEnumerable<byte> data, bool moreData, string fileName)
+        {
+            string json = "{\"file\":{\"Token\":\"" + token + "\",\"Data\":[" + string.Join(",", data) + "],\"MoreData\":" + (moreData ? "true" : "false")
+                + "},\"repoName\":\"" + WebAccessSite<ImportJobDomain>.Repository + "\",\"fileName\":\"" + fileName + "\",\"folderID\":\"1\"}";
+            byte[] body = System.Text.Encoding.UTF8.GetBytes(json);
+            var headers = new System.Collections.Generic.Dictionary<string, string>
+            {
+                { "Content-Type", "application/json; charset=utf-8" },
+                { "Content-Length", body.Length.ToString() },
+                { "X-XSRF-TOKEN", WebAccessSession.GetSessionObject(Session).RequestVerificationToken },
+            };
+            var request = Imaging.HandlerRequest.Run(new WebAccessServices.HttpHandlers.MFUWebService(), Session, "POST", "http://localhost/svc/MFUWebService.ashx/Upload", headers, body);
+            return request.Status + " " + System.Text.Encoding.UTF8.GetString(request.Body);
         }
     }
 }
