@@ -118,7 +118,7 @@ namespace Obnevio.WebAccess.Common
             {
                 // Cloud mode reads the bundle from S3 and first extends the upload's timer so it
                 // is not discarded mid-import; other modes need a local read-only path instead.
-                if (OperationMode.Mode == AppOperationMode.Cloud)
+                if (OperationMode.Mode == Mode.Cloud)
                 {
                     // A false result means the uploaded file is gone, and the import is failed
                     // with a readable message rather than left to error later in the importer.

@@ -70,6 +70,19 @@ namespace Obnevio.Tests.Import
         }
 
         [Fact]
+        public void AnUploadedBriefcaseIsImportedIntoAFolderOnceItsPasswordIsGiven()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report");
+                Assert.Equal("COMPLETE 100 \\Inbox\\Report: 0 pages, edoc docx 5", site.Site.ImportBriefcase("\\Report", null, null));
+                // A briefcase with a password waits for it; the password the user gives resumes it.
+                Assert.Equal("FAILED needs password, then COMPLETE 100 \\Inbox\\Report (2): 0 pages, edoc docx 5", site.Site.ImportBriefcase("\\Report", "pw1", "pw1"));
+            }
+        }
+
+        [Fact]
         public void AScanUploadedInPartsByTheScanningDeviceIsImportedIntoItsFolderOnceComplete()
         {
             using (var site = new WebAccessSite<ImportJobDomain>())
@@ -106,6 +119,63 @@ namespace Obnevio.Tests.Import
             return Import(last, name, 0, null);
         }
 
+        /// <summary>
+        /// Exports the entry to a briefcase (with the password, if any), uploads it, imports it into
+        /// the folder \\Inbox as the import service starts it, follows it to its end (60 s at most)
+        /// and, when it waits for a password, gives the password as the service does and follows it
+        /// again; returns "state [needs password, then state] percent path: pages, edoc extension size".
+        /// </summary>
+        public string ImportBriefcase(string entryPath, string password, string givenPassword)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
+            WebAccessSession session = WebAccessSession.GetSessionObject(Session);
+            if (Entry.TryGetEntryInfo("\\Inbox", repo.Session) == null)
+            {
+                new FolderInfo(repo.Session).Create(Folder.GetFolderInfo("\\", repo.Session), "Inbox", EntryNameOption.None);
+            }
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".lfb");
+            using (BriefcaseExporter exporter = new BriefcaseExporter(repo.Session) { BriefcaseName = "box" })
+            {
+                if (password != null)
+                {
+                    exporter.AddPassword(password);
+                }
+                exporter.AddEntry(Entry.GetEntryInfo(entryPath, repo.Session));
+                exporter.EndExport(exporter.BeginExport(path, null, null));
+            }
+            Token upload = UploadManager.Put(path, "box.lfb", Session.SessionID, false, "", DateTime.MinValue);
+            Token job = ImportServiceManager.StartImportBriefcase(session, repo.Name, upload, "\\Inbox", 0, true, FolderConflictStrategy.StopImport);
+            ImportProgress progress = WaitFor(job, repo);
+            string result = progress.importState.ToString();
+            if (progress.needPassword)
+            {
+                session.CachePassword(repo, givenPassword);
+                ImportServiceManager.ResumeBriefcaseImportWithPassword(repo, job, session.GetCachedPasswords(repo));
+                progress = WaitFor(job, repo, true);
+                result += " needs password, then " + progress.importState;
+            }
+            result += " " + progress.PercentComplete + (progress.errMessage != null && !progress.needPassword && progress.importState != Import_State.COMPLETE ? " " + progress.errMessage : "");
+            if (progress.importState == Import_State.COMPLETE)
+            {
+                DocumentInfo doc = Document.GetDocumentInfo(progress.importedEntryId, repo.Session);
+                result += " " + doc.Path + ": " + doc.PageCount + " pages, edoc " + (doc.IsElectronicDocument ? doc.Extension + " " + doc.ElecDocumentSize : "");
+            }
+            return result;
+        }
+
+        /// <summary>The job's progress once it has ended (or still waits for a password, unless resumed) or 60 s have passed.</summary>
+        private static ImportProgress WaitFor(Token job, WARepository repo, bool resumed = false)
+        {
+            ImportProgress progress = ImportServiceManager.GetCompletionStatus(job, repo);
+            Stopwatch watch = Stopwatch.StartNew();
+            while ((progress.importState == Import_State.UNKNOWN || progress.importState == Import_State.IN_PROGRESS || (resumed && progress.needPassword)) && watch.Elapsed < TimeSpan.FromSeconds(60))
+            {
+                Thread.Sleep(50);
+                progress = ImportServiceManager.GetCompletionStatus(job, repo);
+            }
+            return progress;
+        }
+
         /// <summary>Imports the file as a new version (with the comment) of the document at the path, as Import does.</summary>
         public string ImportNewVersion(string fileName, byte[] content, string path, string comment)
         {
@@ -124,13 +194,7 @@ namespace Obnevio.Tests.Import
             WebAccessSession session = WebAccessSession.GetSessionObject(Session);
             ImportParameters parameters = new ImportParameters { RepositoryName = repo.Name, Handle = upload.ToString(), DestName = name, DestFolder = "\\", ClassificationLevel = -1, NewVersionEntryId = newVersionOf, VersionComment = comment };
             Token job = new ImportTask(repo, parameters).Start(session);
-            ImportProgress progress = ImportServiceManager.GetCompletionStatus(job, repo);
-            Stopwatch watch = Stopwatch.StartNew();
-            while ((progress.importState == Import_State.UNKNOWN || progress.importState == Import_State.IN_PROGRESS) && watch.Elapsed < TimeSpan.FromSeconds(60))
-            {
-                Thread.Sleep(50);
-                progress = ImportServiceManager.GetCompletionStatus(job, repo);
-            }
+            ImportProgress progress = WaitFor(job, repo);
             string result = progress.importState + " " + progress.PercentComplete + (progress.errMessage != null ? " " + progress.errMessage : "");
             if (progress.importState == Import_State.COMPLETE)
             {
