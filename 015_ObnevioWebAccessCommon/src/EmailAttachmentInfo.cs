@@ -6,7 +6,7 @@ namespace Obnevio.WebAccess.Common
 	/// <summary>
 	/// Information required for an individual email attachment.
 	///</summary>
-	public class EmailAttachmentInfo : IEquatable<EmailAttachmentInfo>
+	public partial class EmailAttachmentInfo : IEquatable<EmailAttachmentInfo>
 	{
 		public int attachmentID
 		{

@@ -16,6 +16,14 @@ namespace Obnevio.WebAccess.Common
 		/// <summary>
 		/// The attachment is a link.
 		/// </summary>
-		LINKS
+		LINKS,
+		/// <summary>Each document's files attached one by one (the newer basket's name for FILES).</summary>
+		SEPARATE_PDFS = FILES,
+		/// <summary>All files in one zip file (the newer basket's name for ZIP).</summary>
+		COMBINED_PDF_ZIPPED = ZIP,
+		/// <summary>A link to each document in the message (the newer basket's name for LINKS).</summary>
+		COMBINED_PDF_LINK = LINKS,
+		/// <summary>The repository path of each document in the message.</summary>
+		PATH
 	}
 }

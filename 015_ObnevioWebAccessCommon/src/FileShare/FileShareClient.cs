@@ -10,7 +10,7 @@ namespace Obnevio.WebAccess.Common.FileShare
     /// cloud's file share service. An installation on premises has no such service: it lists no
     /// shares, and sharing files is refused.
     /// </summary>
-    public class FileShareClient : IFileShareClient
+    public partial class FileShareClient : IFileShareClient
     {
         private readonly WARepository m_repository;
         private readonly WAConfiguration m_configuration;

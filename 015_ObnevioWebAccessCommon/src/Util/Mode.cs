@@ -7,6 +7,8 @@ namespace Obnevio.WebAccess.Common.Util
     {
         OnPremise,
         Cloud,
+        /// <summary>The internet viewer application's web tier, whose paths leave out the repository (nothing sets it here).</summary>
+        AurigmaInternetApp = 10,
         /// <summary>The hosted service's web tier (notifications travel through the web storage's long poll): the cloud mode.</summary>
         Web = Cloud,
         /// <summary>The on-premise web app.</summary>

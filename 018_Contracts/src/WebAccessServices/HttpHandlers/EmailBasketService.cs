@@ -305,7 +305,7 @@ namespace WebAccessServices.HttpHandlers
                         // contributes nothing, so the result can be empty.
                         if (sendAs == 0)//send as link
                         {
-                            var userSetting = repo.SettingsCache.GetUserSettings(repo, noCache: true);
+                            var userSetting = repo.SettingsCache.GetUserSettings(repo, useCache: false);
                             var model = EmailBasketManager.GetLinkUrlObject(emailAttachmentInfo, emailEntry, GetBasePath(repo.Name), userSetting);
                             var updatedBaseUrl = model.baseUrl + model.hashValue;
                             collection2.Add(new PreviewLinkUrlInfo()
