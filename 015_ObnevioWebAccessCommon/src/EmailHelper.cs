@@ -8,7 +8,7 @@ using System.Text;
 namespace Obnevio.WebAccess.Common
 {
     /// <summary>Checks on the web app's mail settings.</summary>
-    public static class EmailHelper
+    public static partial class EmailHelper
     {
         /// <summary>
         /// Whether mail can be sent with these settings: a mail server is named and the reply

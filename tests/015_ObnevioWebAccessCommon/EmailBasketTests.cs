@@ -95,7 +95,7 @@ namespace Obnevio.Tests.EmailBasket
                 var attachment = Mime.Attachments(message).Single();
                 Assert.Equal("Plan.txt", attachment.Key);
                 Assert.Equal(content, attachment.Value);
-                Assert.Contains("Export", site.AuditEvents());
+                Assert.Contains("CopiedOutOfRepository", site.AuditEvents());
             }
         }
 

@@ -431,10 +431,10 @@ namespace Obnevio.WebAccess.Common
             return new BasketFile { Path = path, Name = Path.GetFileName(path), MimeType = string.IsNullOrEmpty(mimeType) ? "application/octet-stream" : mimeType };
         }
 
-        /// <summary>Reports the document as exported, with the reason and comment picked for it.</summary>
+        /// <summary>Reports the document as copied out of the repository, with the reason and comment picked for it.</summary>
         private static void Audit(EmailBasketManager manager, WARepository repo, DocumentInfo doc)
         {
-            AuditEvent auditEvent = new AuditEvent(AuditEventType.Export, repo.Session);
+            AuditEvent auditEvent = new AuditEvent(AuditEventType.CopiedOutOfRepository, repo.Session);
             int reason;
             if (manager.m_auditReasons.TryGetValue(doc.Id.ToString(), out reason))
                 auditEvent.AuditReasonId = reason;

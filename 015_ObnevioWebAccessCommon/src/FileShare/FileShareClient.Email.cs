@@ -9,5 +9,13 @@ namespace Obnevio.WebAccess.Common.FileShare
         {
             throw new NotSupportedException("This installation has no file share service.");
         }
+
+        /// <summary>The address the repository's users send shares and mails from: the secure share's sender, else the mail settings' reply address.</summary>
+        public static string GetSenderAddressHelper(WARepository repo)
+        {
+            WAConfiguration config = WAConfigHelper.GetConfiguration();
+            string sender = config.FileShareSettings.FileShareSenderEmail;
+            return string.IsNullOrEmpty(sender) ? config.MailSettings.ReplyEmail : sender;
+        }
     }
 }

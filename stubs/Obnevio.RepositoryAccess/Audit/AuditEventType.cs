@@ -3,6 +3,8 @@ namespace Obnevio.RepositoryAccess.Audit
 {
     public enum AuditEventType
     {
+        /// <summary>Documents copied out of the repository (sent by e-mail or shared); a number of its own after the others.</summary>
+        CopiedOutOfRepository = 100,
         DeleteEntry = 1,
         DeletePage,
         DeleteDocumentVersion,

@@ -26,6 +26,8 @@ namespace Obnevio.RepositoryAccess
         Modify = Edit,
         SaveAs = Process,
         PageRestore = EditProperties,
+        // the e-mail basket's name: sending documents by e-mail is exporting them
+        EmailEntries = Export,
         // the older API's names of the same twelve feature rights, one each
         LF_FEATURE_AUDITTRAIL = Move,
         LF_FEATURE_ADMINISTER = Delete,
