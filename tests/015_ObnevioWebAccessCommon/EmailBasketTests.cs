@@ -100,6 +100,41 @@ namespace Obnevio.Tests.EmailBasket
         }
 
         [Fact]
+        public void SentAsOneZipFileTheMessageCarriesBothDocuments()
+        {
+            using (var site = new WebAccessSite<EmailDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<EmailDomain>.Password);
+                site.Site.Add(site.Site.AddDocument("Letter", "txt", "text/plain", Encoding.ASCII.GetBytes("dear all")),
+                    site.Site.AddDocument("Plan", "txt", "text/plain", Encoding.ASCII.GetBytes("the plan")));
+
+                string token = site.Site.SendEx(useOutlook: true, to: null, sendAs: 2);
+                Assert.Equal("EXPORTED", site.Site.Wait(token));
+                string message = Encoding.ASCII.GetString(Convert.FromBase64String(site.Site.Download(token).Split('|')[2]));
+                var zip = Mime.Attachments(message).Single();
+                Assert.Equal("DOCUMENTS.zip", zip.Key);
+                using (var archive = new System.IO.Compression.ZipArchive(new MemoryStream(zip.Value)))
+                {
+                    Assert.Equal(new[] { "Letter.txt:dear all", "Plan.txt:the plan" },
+                        archive.Entries.Select(e => e.Name + ":" + new StreamReader(e.Open()).ReadToEnd()).OrderBy(n => n).ToArray());
+                }
+            }
+        }
+
+        [Fact]
+        public void SendingWithoutAMailServerIsRefusedAndTheBasketKept()
+        {
+            using (var site = new WebAccessSite<EmailDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<EmailDomain>.Password);
+                int id = site.Site.AddDocument("Plan", "txt", "text/plain", Encoding.ASCII.GetBytes("x"));
+                site.Site.Add(id);
+                Assert.Equal(Obnevio.WebAccess.Resources.StringTable.GetString("EMAIL_UNAVAILABLE_FOR_INSTALLATION_ERROR"), site.Site.TrySend("ann@example.com"));
+                Assert.Equal(new[] { id + " Plan edoc-txt-20" }, site.Site.List());
+            }
+        }
+
+        [Fact]
         public void SharingIsRefusedWhileSecureShareIsOff()
         {
             using (var site = new WebAccessSite<EmailDomain>())
@@ -260,14 +295,27 @@ namespace Obnevio.Tests.EmailBasket
             return Call(service => service.DeleteAttachments(new[] { attachmentId }));
         }
 
-        /// <summary>Sends the basket as files ("send as" 1), for the mail program or through the mail server; returns the service's answer.</summary>
-        public string SendEx(bool useOutlook, string to)
+        /// <summary>Sends the basket as files ("send as" 1; 2: in one zip file), for the mail program or through the mail server; returns the service's answer.</summary>
+        public string SendEx(bool useOutlook, string to, int sendAs = 1)
         {
             return Call(service => service.SendEmailEx(Repo, new SendEmailExParams
             {
-                sendAs = 1, imageFormat = (int)WA_Document_Format.DOCUMENT_FORMAT_PDF, useOutlook = useOutlook,
+                sendAs = sendAs, imageFormat = (int)WA_Document_Format.DOCUMENT_FORMAT_PDF, useOutlook = useOutlook,
                 emailDestination = to, emailSubject = "The plan", emailMessage = "Here it is.",
             }));
+        }
+
+        /// <summary>Sends the basket; the refusal's message, or the service's answer.</summary>
+        public string TrySend(string to)
+        {
+            try
+            {
+                return SendEx(false, to);
+            }
+            catch (Exception ex)
+            {
+                return ex.Message;
+            }
         }
 
         /// <summary>Shares the basket by a secure share link; the refusal's message, or the token.</summary>
