@@ -129,7 +129,7 @@ namespace Obnevio.WebAccess
                             // the document is already under version control; otherwise the flag is
                             // cleared and the option is omitted.
                             if (repo.RepositoryOptions.VersionTrackingDisabled == false || isVC == true)
-                                checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_VERSION"), (int)DocumentSaveAsOption.NewVersion, newVersionButton));
+                                checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_VERSION"), (int)EDocCheckinOption.AddVersion, newVersionButton));
                             else
                                 newVersionButton = false;
                             if (!isVC)
@@ -140,13 +140,13 @@ namespace Obnevio.WebAccess
                                 if (versionGroup != null && versionGroup.VersionCount > 0)
                                 {
                                     newEntryLinkButton = true;
-                                    checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_DOCUMENT_IN_LINK_GROUP"), (int)DocumentSaveAsOption.NewEntryLink, newEntryLinkButton));
+                                    checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_DOCUMENT_IN_LINK_GROUP"), (int)EDocCheckinOption.NewLinkedDocument, newEntryLinkButton));
                                 }
                             }
                             // These two options are always listed; their enabled flag carries the
                             // rights result.
-                            checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_DOCUMENT"), (int)DocumentSaveAsOption.NewDocument, newDocumentButton));
-                            checkinTypes.Add(new CheckinType(StringTable.GetString("OVERWRITE_EXISTING_DOCUMENT"), (int)DocumentSaveAsOption.Overwrite, checkoutRights));
+                            checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_DOCUMENT"), (int)EDocCheckinOption.Document, newDocumentButton));
+                            checkinTypes.Add(new CheckinType(StringTable.GetString("OVERWRITE_EXISTING_DOCUMENT"), (int)EDocCheckinOption.OverwriteDocument, checkoutRights));
                             string selectedType = "";
                             // Picks the preselected option from "mode"; a plain "checkin" means
                             // new version, and an unknown or missing mode leaves it empty so
@@ -155,16 +155,16 @@ namespace Obnevio.WebAccess
                             {
                                 case "checkin":
                                 case "checkin-newversion":
-                                    selectedType = ((int)DocumentSaveAsOption.NewVersion).ToString();
+                                    selectedType = ((int)EDocCheckinOption.AddVersion).ToString();
                                     break;
                                 case "checkin-newlink":
-                                    selectedType = ((int)DocumentSaveAsOption.NewEntryLink).ToString();
+                                    selectedType = ((int)EDocCheckinOption.NewLinkedDocument).ToString();
                                     break;
                                 case "checkin-newdocument":
-                                    selectedType = ((int)DocumentSaveAsOption.NewDocument).ToString();
+                                    selectedType = ((int)EDocCheckinOption.Document).ToString();
                                     break;
                                 case "checkin-overwrite":
-                                    selectedType = ((int)DocumentSaveAsOption.Overwrite).ToString();
+                                    selectedType = ((int)EDocCheckinOption.OverwriteDocument).ToString();
                                     break;
                             }
 

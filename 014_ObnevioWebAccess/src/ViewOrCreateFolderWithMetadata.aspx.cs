@@ -176,7 +176,7 @@ namespace Obnevio.WebAccess
                 // Copies cloud and activity-tracking settings from this repository's login info
                 // for use by the page.
                 LoginInfo loginInfo = ConnectionData.GetLoginInfo(new WARepository[] { repo })[repo.Name];
-                CloudMode = loginInfo.CloudMode;
+                // CloudMode: the page's (WebAccessPage.CloudMode) is read from the operation mode.
                 EnableActivityTracking = loginInfo.EnableActivityTracking;
                 this.CloudAccountID = loginInfo.CloudAccountID;
                 this.CloudUserID = loginInfo.CloudUserID;
@@ -483,7 +483,7 @@ namespace Obnevio.WebAccess
             string invalidTemplate = string.Empty;
             try
             {
-                FieldTemplateInfo templateInfo = Template.GetInfo(Int32.Parse(templateId), repo.Session);
+                Obnevio.RepositoryAccess.TemplateInfo templateInfo = Template.GetInfo(Int32.Parse(templateId), repo.Session);
                 invalidTemplate = templateInfo.Name;
             }
             catch (Exception ex)

@@ -13,7 +13,7 @@ using Obnevio.WebAccess.Common.UserSettings;
 
 namespace Obnevio.WebAccess.Common
 {
-    public class ClipboardManager : IDisposable
+    public partial class ClipboardManager : IDisposable
     {
         private IDictionary<string, ClipboardContents> _clipboardContents;
         private IDictionary<string, ClipboardTarget> _clipboardTarget;

@@ -41,7 +41,7 @@ namespace LFSO91Lib
         }
         public ILFGroupWatermarks GetEffectiveWatermarks()
         {
-            throw new System.NotSupportedException("LFConnection.GetEffectiveWatermarks is not kept by the repository store stand-in.");
+            return new LFGroupWatermarks(Session.GetWatermarks());
         }
         public LFCollection GetAvailableAuditReasons(Audit_Event p0)
         {

@@ -67,7 +67,15 @@ namespace LFSO91Lib
         {
             return LFTemplateField.From(Obnevio.RepositoryAccess.Field.GetInfo(p0, Session));
         }
-        public LFDatabaseOptions DatabaseOptions { get; set; }
+        /// <summary>The repository's options as the store keeps them.</summary>
+        public LFDatabaseOptions DatabaseOptions
+        {
+            get
+            {
+                var options = new Obnevio.RepositoryAccess.RepositoryOptions(Session);
+                return new LFDatabaseOptions { UseRecycleBin = options.UseRecycleBin, VersionTrackingDisabled = options.VersionTrackingDisabled };
+            }
+        }
         public void DeleteEntryByID(int p0)
         {
             Obnevio.RepositoryAccess.Entry.Delete(p0, Session);
@@ -157,7 +165,10 @@ namespace LFSO91Lib
         }
         public LFCollection GetAllTags()
         {
-            throw new System.NotSupportedException("LFDatabase.GetAllTags is not kept by the repository store stand-in.");
+            var all = new LFCollection();
+            foreach (Obnevio.RepositoryAccess.TagInfo t in Obnevio.RepositoryAccess.Tag.EnumAll(Session))
+                all.Items.Add(new LFTag { ID = t.Id, Name = t.Name, Description = t.Description, WatermarkText = t.WatermarkText, IsSecure = t.IsSecure });
+            return all;
         }
         public LFSearch CreateSearch()
         {

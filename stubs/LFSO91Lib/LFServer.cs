@@ -21,7 +21,11 @@ namespace LFSO91Lib
                     return true;
             return false;
         }
-        public string Version { get; set; }
+        /// <summary>The server's version, as the newer API's session reports it.</summary>
+        public string Version
+        {
+            get { return m_database.Session.ServerVersion; }
+        }
         public string DefaultDatabase
         {
             get { return m_database.Name; }

@@ -34,7 +34,7 @@ namespace Obnevio.WebAccess.Dialogs
                         WARepository repo = ConnectionManager.GetRepositoryHelper(Page.Session, m_repoName);
                         // Any failure returns null, so callers that read MessageType throw
                         // NullReferenceException instead.
-                        return ClipboardManager.GetClipboardPromptMessageObject(repo);
+                        return ClipboardManager.GetManager(Page.Session).GetClipboardPromptMessageObject(repo.Name);
                     }
                     catch (Exception)
                     {
@@ -80,17 +80,17 @@ namespace Obnevio.WebAccess.Dialogs
                 // show a generic error.
                 switch (promptMessageObject.MessageType)
                 {
-                    case Obnevio.WebAccess.Common.ClipboardMsgType.ConfirmMoveCopy:
+                    case Obnevio.WebAccess.Common.ClipboardMsgType.ShowMsg:
                         messageText = promptMessageObject.Message;
                         mode = PageMode.Message;
                         break;
 
-                    case Obnevio.WebAccess.Common.ClipboardMsgType.Error:
+                    case Obnevio.WebAccess.Common.ClipboardMsgType.ShowError:
                         messageText = promptMessageObject.Message;
                         mode = PageMode.ErrorMessage;
                         break;
 
-                    case Obnevio.WebAccess.Common.ClipboardMsgType.PageMove:
+                    case Obnevio.WebAccess.Common.ClipboardMsgType.ShowPagePicker:
                         // pageCount is stored on the page but is not copied into DialogData, whose
                         // pageCount stays 0.
                         m_pageCount = GetPageCount(ref selectedPage);
@@ -141,13 +141,28 @@ namespace Obnevio.WebAccess.Dialogs
         {
             switch (PromptMessageObject.MessageType)
             {
-                case ClipboardMsgType.ConfirmMoveCopy:
+                case ClipboardMsgType.ShowMsg:
                     return "CONFIRM_MOVE_COPY";
-                case ClipboardMsgType.PageMove:
+                case ClipboardMsgType.ShowPagePicker:
                     return "CONFIRM_INSERT_BEFORE_PAGE";
                 default:
                     return "";
             }
+        }
+
+        /// <summary>
+        /// The number of pages of the document that the clipboard pastes into; selectedPage becomes
+        /// the page the pasted pages go before, as the paste reads it: after a target page, else at
+        /// the end.
+        /// </summary>
+        private int GetPageCount(ref int selectedPage)
+        {
+            ClipboardTarget target = ClipboardManager.GetManager(Page.Session).GetClipboardTarget(m_repoName);
+            WARepository repo = ConnectionManager.GetRepositoryHelper(Page.Session, m_repoName);
+            int pageCount = Obnevio.RepositoryAccess.Document.GetDocumentInfo(target.item.EntryId, repo.Session).PageCount;
+            PageClipboardEntry targetPage = target.item as PageClipboardEntry;
+            selectedPage = targetPage != null ? targetPage.pageid + 1 : pageCount + 1;
+            return pageCount;
         }
 
         public new AngularMasterDialog Master

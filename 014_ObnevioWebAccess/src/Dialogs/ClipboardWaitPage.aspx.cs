@@ -35,6 +35,21 @@ namespace Obnevio.WebAccess.Dialogs
                 throw;
             }
         }
+        /// <summary>
+        /// Reads the clipboard of the repository: what is pasted onto what, how many items, and the
+        /// progress message's formatter for a move (cut) or a copy.
+        /// </summary>
+        private void Initialize()
+        {
+            Common.ClipboardManager clipboard = Common.ClipboardManager.GetManager(Page.Session);
+            Common.ClipboardContents contents = clipboard.GetClipboard(RepositoryName);
+            Common.ClipboardTarget target = clipboard.GetClipboardTarget(RepositoryName);
+            SourceType = (int)contents.type;
+            TargetType = (int)target.type;
+            Count = contents.items.Length;
+            Formatter = Resources.StringTable.GetString(contents.command == Common.ClipboardCommand.CUT ? "MOVING_ENTRIES_FORMATTER" : "COPYING_ENTRIES_FORMATTER");
+        }
+
         public AngularMasterDialog Master { get { return (AngularMasterDialog)base.Master; } }
     }
 }

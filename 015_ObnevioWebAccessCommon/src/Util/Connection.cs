@@ -13,7 +13,7 @@ using Obnevio.WebAccess.Common.Security;
 namespace Obnevio.WebAccess.Common.Util
 {
     [Serializable]
-    public class LoginInfo
+    public partial class LoginInfo
     {
         /// <summary>
         /// The dots are not escaped and match any character, so "9.1.0" and "9x1y0" both yield 9,

@@ -11,13 +11,18 @@ namespace Obnevio.RepositoryAccess
             Refresh();
         }
 
-        /// <summary>Whether the entry is locked (checked out).</summary>
+        /// <summary>
+        /// Whether the entry is locked against this session. The store keeps no session locks: an
+        /// entry checked out by another account is locked, one checked out by the session's own
+        /// user is not (IsPersistentlyLocked tells the check-out).
+        /// </summary>
         public bool IsLocked
         {
             get
             {
                 int id = Id;
-                return m_session.Store.Read(data => Entries.Get(data, id).LockOwnerSid != null);
+                string user = m_session.UserIdentity.Value;
+                return m_session.Store.Read(data => { string owner = Entries.Get(data, id).LockOwnerSid; return owner != null && owner != user; });
             }
         }
     }

@@ -64,5 +64,10 @@ namespace Obnevio.RepositoryAccess
         // the names the electronic file dialog uses
         CreateElectronicDocuments = MCn,
         DeleteEntries = Del,
+        // the names the check-in dialogs use
+        Write = MCn,
+        Edit = MCn,
+        EditVersionControlInfo = WMe,
+        CreateChildDocument = CrD,
     }
 }

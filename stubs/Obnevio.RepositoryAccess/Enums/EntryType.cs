@@ -22,5 +22,8 @@ namespace Obnevio.RepositoryAccess
         Series = RecordSeries,
         folder = Folder,
         document = Document,
+        // the names the check-in dialog uses
+        fdlDocument = Document,
+        fdlShortcut = Shortcut,
     }
 }

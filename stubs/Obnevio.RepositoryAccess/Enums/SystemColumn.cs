@@ -142,7 +142,8 @@ namespace Obnevio.RepositoryAccess
         LOCKTYPE = LockType,
         EntryLockStatus = LockType,
         IsLocked = 47,
-        EntryInfoEntryLocked = IsLocked,
+        /// <summary>The lock of the entry as text: who holds it, empty when none.</summary>
+        EntryInfoEntryLocked = 148,
         RecordContainerEntryId = 48,
         RECORDFOLDERID = RecordContainerEntryId,
         SeriesCode = 49,

@@ -7,10 +7,10 @@ namespace Obnevio.RepositoryAccess
 {
     public static partial class EntryLinkType
     {
-        public static IEnumerable<EntryLinkTypeInfo> EnumAll(ISession session)
+        public static EntryLinkTypeInfoReader EnumAll(ISession session)
         {
             Session s = Entries.Of(session);
-            return s.Store.Read(data => data.LinkTypes.Select(r => new EntryLinkTypeInfo(r, s)).ToList());
+            return new EntryLinkTypeInfoReader(s.Store.Read(data => data.LinkTypes.Select(r => new EntryLinkTypeInfo(r, s)).ToList()));
         }
     }
 }

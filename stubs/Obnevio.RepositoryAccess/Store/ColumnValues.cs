@@ -67,6 +67,7 @@ namespace Obnevio.RepositoryAccess.Store
                 case SystemColumn.LockOwnerSid:
                 case SystemColumn.CheckedOutBySid: return e.LockOwnerSid != null ? new LfPortable.Security.Principal.LFSecurityIdentifier(e.LockOwnerSid) : null;
                 case SystemColumn.LockType: return e.LockOwnerSid != null ? LockType.CheckedOut : LockType.None;
+                case SystemColumn.EntryInfoEntryLocked: return e.LockOwnerSid != null ? Entries.AccountName(data, e.LockOwnerSid) : "";
                 case SystemColumn.IsLocked:
                 case SystemColumn.IsCheckedOut: return e.LockOwnerSid != null;
                 case SystemColumn.Versioned: return e.IsVersioned;

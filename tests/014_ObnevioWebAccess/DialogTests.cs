@@ -1,0 +1,438 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.UtilControls;
+using Obnevio.WebAccess.Dialogs;
+using Obnevio.WebAccess.Dialogs.Pickers;
+using Xunit;
+
+namespace Obnevio.Tests.Dialogs
+{
+    /// <summary>
+    /// The web app's dialogs (check-out and check-in of electronic files, the check-in dialog, the
+    /// clipboard's confirm and wait pages, the relationship picker, the folder-with-metadata page)
+    /// run as requests of a browser session that begins behind the licence check.
+    /// </summary>
+    [Collection("Web app session")]
+    public class DialogTests
+    {
+        private const string Repo = WebAccessSite<DialogDomain>.Repository;
+
+        [Fact]
+        public void AnElectronicFileIsCheckedOutAndOfferedForCheckInOnlyToItsOwner()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+                int id = site.Site.AddDocument("Notes");
+
+                Assert.Contains("\"checkedOut\":false,\"checkOutRight\":true", site.Site.CheckOutPage(id));
+                Assert.Contains("\"canCheckIn\":false,\"checkinNotAllowedReason\":\"CHECKIN_PAGE_ERROR_CHECKED_OUT_OWNER\"", site.Site.CheckInPage(id, "checkin"));
+
+                Assert.Equal("True", site.Site.CheckOut(id));
+                Assert.Contains("\"checkedOut\":true", site.Site.CheckOutPage(id));
+                string checkIn = site.Site.CheckInPage(id, "checkin-overwrite");
+                Assert.Contains("\"canCheckIn\":true", checkIn);
+                Assert.Contains("\"checkinTypes\":[{\"name\":\"SAVE_AS_NEW_VERSION\",\"value\":0,\"enabled\":true},{\"name\":\"SAVE_AS_NEW_DOCUMENT\",\"value\":1,\"enabled\":true},{\"name\":\"OVERWRITE_EXISTING_DOCUMENT\",\"value\":2,\"enabled\":true}],\"selectedType\":\"2\"", checkIn);
+
+                Assert.Equal("True", site.Site.CheckIn(id));
+                Assert.Contains("\"checkedOut\":false,\"checkOutRight\":true", site.Site.CheckOutPage(id));
+            }
+        }
+
+        [Fact]
+        public void TheCheckInDialogOffersTheOptionsTheRightsAllowAndLocksARequestedOne()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+                int id = site.Site.AddDocument("Notes");
+                site.Site.CheckOut(id);
+
+                Assert.Equal("CHECK_IN_PAGE_TITLE {\"error\":false,\"options\":[{\"name\":\"SAVE_AS_NEW_VERSION\",\"value\":0,\"enabled\":true},{\"name\":\"SAVE_AS_NEW_DOCUMENT\",\"value\":1,\"enabled\":true},{\"name\":\"OVERWRITE_EXISTING_DOCUMENT\",\"value\":2,\"enabled\":true}],\"initialValue\":0,\"selectEnabled\":true}",
+                    site.Site.CheckInDialog(id, ""));
+                Assert.EndsWith("\"initialValue\":2,\"selectEnabled\":false}", site.Site.CheckInDialog(id, "Overwrite"));
+                Assert.Contains("\"versionControlled\":false,\"checkinTypes\":[{\"name\":\"SAVE_AS_NEW_VERSION\",\"value\":0,\"enabled\":true},{\"name\":\"OVERWRITE_EXISTING_DOCUMENT\",\"value\":2,\"enabled\":true},{\"name\":\"SAVE_AS_NEW_DOCUMENT\",\"value\":1,\"enabled\":true}],\"errorText\":\"\",\"defaultCheckinType\":2,\"selectEnabled\":false",
+                    site.Site.CheckinCheckoutDialog(id, "overwrite"));
+            }
+        }
+
+        [Fact]
+        public void TheClipboardConfirmsAMoveIntoAFolderAndItsWaitPageCountsWhatIsMoved()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                Assert.Equal("CONFIRM {\"mode\":\"Message\",\"pageCount\":0,\"messageText\":\"MOVE_ENTRY_CONFIRM_FORMATTER\",\"selectedPage\":-1,\"copyACLs\":true,\"hiddenDialogConfirmType\":\"CONFIRM_MOVE_COPY\"} | source 0 target 0 count 2 MOVING_ENTRIES_FORMATTER",
+                    site.Site.ConfirmAndWaitForMove());
+            }
+        }
+
+        [Fact]
+        public void TheClipboardAsksWhereAMovedDocumentsPagesGoInTheTargetDocument()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                Assert.Equal("INSERT_PAGES PagePicker 3 CONFIRM_INSERT_BEFORE_PAGE", site.Site.ConfirmMoveOntoADocument());
+            }
+        }
+
+        [Fact]
+        public void TheRelationshipPickerListsEachLinkTypeInBothDirectionsOnce()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                Assert.Equal("RELATIONSHIPS {\"relationshipInfo\":[{\"id\":\"S1\",\"name\":\"Parent\"},{\"id\":\"D1\",\"name\":\"Child\"},{\"id\":\"S2\",\"name\":\"Related\"}]}",
+                    site.Site.RelationshipPicker(new[] { "Parent", "Child" }, new[] { "Related", "Related" }));
+            }
+        }
+
+        [Fact]
+        public void TheFolderWithMetadataPageMakesTheFolderUnderThePathWithItsShortcuts()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+                int notes = site.Site.AddDocument("Notes");
+
+                Assert.Equal("\\Cases\\2025: Notes -> Notes | errors: '' '' '' false", site.Site.MakeFolderWithMetadata("Cases", "2025", notes));
+            }
+        }
+    }
+
+    /// <summary>
+    /// Runs the dialogs' pages in the session as the web server would: each page class stands in
+    /// for its compiled markup (a subclass that creates the controls the markup declares), and the
+    /// dialog master page is the one the markup names. Results come back as text.
+    /// </summary>
+    public sealed class DialogDomain : WebAccessDomain
+    {
+        private const string Repo = WebAccessSite<DialogDomain>.Repository;
+
+        /// <summary>A document with a small electronic file in the root folder; its id.</summary>
+        public int AddDocument(string name)
+        {
+            ISession session = Repository(Repo).Session;
+            DocumentInfo document = new DocumentInfo(session);
+            document.Create(Folder.GetRootFolder(session), name, "DEFAULT", EntryNameOption.None);
+            byte[] bytes = Encoding.UTF8.GetBytes("some text");
+            using (Stream stream = document.WriteEdoc("text/plain", bytes.Length))
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            document.SetExtension("txt");
+            return document.Id;
+        }
+
+        /// <summary>CICO.CheckoutDocument, as the check-out handler calls it.</summary>
+        public string CheckOut(int id)
+        {
+            BeginRequest();
+            try
+            {
+                return CICO.CheckoutDocument(Repository(Repo), id, "editing").ToString();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>CICO.CheckinDocument, as the check-in handler calls it.</summary>
+        public string CheckIn(int id)
+        {
+            BeginRequest();
+            try
+            {
+                return CICO.CheckinDocument(Repository(Repo), id, 0).ToString();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>ElectricalFileCheckOut.aspx?db=Repo&amp;id=: the dialog data it hands the browser.</summary>
+        public string CheckOutPage(int id)
+        {
+            var page = new CheckOutPageMarkup();
+            return Run(page, "/ElectricalFileCheckOut.aspx", "db=" + Repo + "&id=" + id, () => page.Controller.Attributes["dialog-data"]);
+        }
+
+        /// <summary>ElectronicFileCheckIn.aspx?db=Repo&amp;id=&amp;mode=: the dialog data it hands the browser.</summary>
+        public string CheckInPage(int id, string mode)
+        {
+            var page = new CheckInPageMarkup();
+            return Run(page, "/ElectronicFileCheckIn.aspx", "db=" + Repo + "&id=" + id + "&mode=" + mode, () => page.Controller.Attributes["dialog-data"]);
+        }
+
+        /// <summary>Dialogs/CheckInDocument.aspx?r=Repo&amp;i=&amp;edoccheckinoption=: "title dialog-data".</summary>
+        public string CheckInDialog(int id, string option)
+        {
+            return RunDialog(new CheckInDocumentMarkup(), "/Dialogs/CheckInDocument.aspx", "r=" + Repo + "&i=" + id + "&edoccheckinoption=" + option);
+        }
+
+        /// <summary>Dialogs/CheckinCheckoutDocument.aspx?r=Repo&amp;i=&amp;m=ci&amp;edoccheckinoption=: "title dialog-data".</summary>
+        public string CheckinCheckoutDialog(int id, string option)
+        {
+            return RunDialog(new CheckinCheckoutDocumentMarkup(), "/Dialogs/CheckinCheckoutDocument.aspx", "r=" + Repo + "&i=" + id + "&m=ci&edoccheckinoption=" + option);
+        }
+
+        /// <summary>
+        /// Two documents are cut and pasted onto a folder (as the clipboard service sets it up),
+        /// then Dialogs/ClipboardConfirm.aspx and Dialogs/ClipboardWaitPage.aspx are asked:
+        /// "title dialog-data | source target count formatter".
+        /// </summary>
+        public string ConfirmAndWaitForMove()
+        {
+            int first = AddDocument("First");
+            int second = AddDocument("Second");
+            FolderInfo folder = new FolderInfo(Repository(Repo).Session);
+            folder.Create(Folder.GetRootFolder(Repository(Repo).Session), "Archive", EntryNameOption.None);
+            SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + first + "},{\"id\":" + second + "}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + folder.Id + "}}");
+
+            string confirm = RunDialog(new ClipboardConfirmMarkup(), "/Dialogs/ClipboardConfirm.aspx", "r=" + Repo);
+            var wait = new ClipboardWaitPageMarkup();
+            Run(wait, "/Dialogs/ClipboardWaitPage.aspx", "r=" + Repo, () => "");
+            return confirm + " | source " + wait.SourceType + " target " + wait.TargetType + " count " + wait.Count + " " + wait.Formatter;
+        }
+
+        /// <summary>
+        /// A document is cut and pasted onto a document of two pages: Dialogs/ClipboardConfirm.aspx
+        /// shows the page picker: "title mode page-to-insert-before confirm-type".
+        /// </summary>
+        public string ConfirmMoveOntoADocument()
+        {
+            int source = AddDocument("Source");
+            int target = AddDocument("Target");
+            DocumentInfo document = Document.GetDocumentInfo(target, Repository(Repo).Session);
+            document.AppendPage().WriteTextData("one");
+            document.AppendPage().WriteTextData("two");
+            SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + source + "}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + target + "}}");
+
+            var page = new ClipboardConfirmMarkup();
+            string shown = RunDialog(page, "/Dialogs/ClipboardConfirm.aspx", "r=" + Repo);
+            var data = (ClipboardConfirm.DialogData)page.DialogMaster.DialogData;
+            return page.DialogMaster.TitleKey + " " + data.mode + " " + data.selectedPage + " " + data.hiddenDialogConfirmType;
+        }
+
+        /// <summary>Link types with the labels given (source, target), then Dialogs/Pickers/RelationshipPicker.aspx: "title dialog-data".</summary>
+        public string RelationshipPicker(params string[][] labels)
+        {
+            foreach (string[] pair in labels)
+            {
+                EntryLinkType.Create(new EntryLinkTypeInfo { SourceLabel = pair[0], TargetLabel = pair[1], Description = "" }, false, Repository(Repo).Session);
+            }
+            return RunDialog(new RelationshipPickerMarkup(), "/Dialogs/Pickers/RelationshipPicker.aspx", "r=" + Repo);
+        }
+
+        /// <summary>
+        /// ViewOrCreateFolderWithMetadata's page method HandleMessage, making the named folder under
+        /// the path with a shortcut to an entry: "path: shortcut -> target | errors: ...".
+        /// </summary>
+        public string MakeFolderWithMetadata(string path, string name, int shortcutTo)
+        {
+            BeginRequest();
+            try
+            {
+                string answer = ViewOrCreateFolderWithMetadata.HandleMessage(Repo, path, "", "{}", "[\"" + shortcutTo + "\"]", name, 0);
+                var result = (System.Collections.Generic.Dictionary<string, object>)new System.Web.Script.Serialization.JavaScriptSerializer().DeserializeObject(answer);
+                if (!string.IsNullOrEmpty((string)result["ErrorMessage"]))
+                {
+                    return answer;
+                }
+                ISession session = Repository(Repo).Session;
+                FolderInfo folder = Folder.GetFolderInfo(int.Parse((string)result["FolderId"]), session);
+                EntryInfo shortcut = Entry.GetEntryInfo(folder.Path + "\\Notes", session);
+                string target = Entry.GetEntryInfo(((ShortcutInfo)shortcut).TargetId, session).Name;
+                return folder.Path + ": " + shortcut.Name + " -> " + target + " | errors: '" + result["ErrorMessage"] + "' '" + result["InvalidTemplateId"] + "' '" + result["InvalidFieldIds"] + "' " + result["IsMetadataFailed"];
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        private void SetClipboard(string source, string target)
+        {
+            BeginRequest();
+            try
+            {
+                var json = new System.Web.Script.Serialization.JavaScriptSerializer();
+                ClipboardManager clipboard = WebAccessSession.GetSessionObject(Session).ClipboardManager;
+                clipboard.SetClipboard(Repo, "CUT", json.DeserializeObject(source));
+                clipboard.SetClipboardTarget(Repo, "PASTE", json.DeserializeObject(target));
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        private string RunDialog(IDialogMarkup page, string path, string query)
+        {
+            return Run((Page)page, path, query, () => page.DialogMaster.TitleKey + " " + page.DialogMaster.Body.Attributes["dialog-data"]);
+        }
+
+        /// <summary>The page answers a request of this browser session; then the result is read from it, or the exception comes back as text.</summary>
+        private string Run(Page page, string path, string query, Func<string> result)
+        {
+            BeginRequest();
+            var worker = new CapturingWorkerRequest(path, query);
+            HttpContext context = new HttpContext(worker);
+            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
+            HttpContext.Current = context;
+            try
+            {
+                ((IHttpHandler)page).ProcessRequest(context);
+                return result();
+            }
+            catch (Exception ex)
+            {
+                return ex.ToString();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        private void BeginRequest()
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            HttpContext.Current = Context;
+        }
+
+        private IHttpSessionState SessionContainer
+        {
+            get
+            {
+                var items = new SessionStateItemCollection();
+                foreach (string key in Session.Keys)
+                {
+                    items[key] = Session[key];
+                }
+                return new HttpSessionStateContainer(Session.SessionID, items, new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+            }
+        }
+
+        /// <summary>The dialog master page (Dialogs/AngularMasterDialog.Master) with the controls its markup declares.</summary>
+        public sealed class DialogMasterMarkup : AngularMasterDialog
+        {
+            public DialogMasterMarkup()
+            {
+                TitleString = new Localizer();
+                headerDiv = new HtmlGenericControl("div");
+                bodyDiv = new HtmlGenericControl("div");
+                footerDiv = new HtmlGenericControl("div");
+                helpButton = new HtmlButton();
+            }
+
+            public HtmlGenericControl Body { get { return bodyDiv; } }
+        }
+
+        private interface IDialogMarkup
+        {
+            DialogMasterMarkup DialogMaster { get; }
+        }
+
+        /// <summary>Gives a page its master page as its markup's MasterPageFile does.</summary>
+        private static DialogMasterMarkup UseMaster(Page page)
+        {
+            var master = new DialogMasterMarkup();
+            typeof(Page).GetField("masterPageFile", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, "~/Dialogs/AngularMasterDialog.Master");
+            typeof(Page).GetField("masterPage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(page, master);
+            return master;
+        }
+
+        private sealed class CheckOutPageMarkup : ElectricalFileCheckOut
+        {
+            public CheckOutPageMarkup()
+            {
+                ElectronicFileCheckOutController = new HtmlGenericControl("div");
+                MsgOpWarning = new HtmlGenericControl("div");
+            }
+
+            public HtmlGenericControl Controller { get { return ElectronicFileCheckOutController; } }
+        }
+
+        private sealed class CheckInPageMarkup : ElectronicFileCheckIn
+        {
+            public CheckInPageMarkup()
+            {
+                ElectronicFileCheckInController = new HtmlGenericControl("div");
+                MsgOpWarning = new HtmlGenericControl("div");
+            }
+
+            public HtmlGenericControl Controller { get { return ElectronicFileCheckInController; } }
+        }
+
+        private sealed class CheckInDocumentMarkup : CheckInDocument, IDialogMarkup
+        {
+            public CheckInDocumentMarkup()
+            {
+                LFFilePathValue = new System.Web.UI.WebControls.Label();
+                ErrorLabel = new System.Web.UI.WebControls.Label();
+                DialogMaster = UseMaster(this);
+            }
+
+            public DialogMasterMarkup DialogMaster { get; }
+        }
+
+        private sealed class CheckinCheckoutDocumentMarkup : CheckinCheckoutDocument, IDialogMarkup
+        {
+            public CheckinCheckoutDocumentMarkup()
+            {
+                DialogMaster = UseMaster(this);
+            }
+
+            public DialogMasterMarkup DialogMaster { get; }
+        }
+
+        private sealed class ClipboardConfirmMarkup : ClipboardConfirm, IDialogMarkup
+        {
+            public ClipboardConfirmMarkup()
+            {
+                DialogMaster = UseMaster(this);
+            }
+
+            public DialogMasterMarkup DialogMaster { get; }
+        }
+
+        private sealed class ClipboardWaitPageMarkup : ClipboardWaitPage, IDialogMarkup
+        {
+            public ClipboardWaitPageMarkup()
+            {
+                DialogMaster = UseMaster(this);
+            }
+
+            public DialogMasterMarkup DialogMaster { get; }
+        }
+
+        private sealed class RelationshipPickerMarkup : RelationshipPicker, IDialogMarkup
+        {
+            public RelationshipPickerMarkup()
+            {
+                DialogMaster = UseMaster(this);
+            }
+
+            public DialogMasterMarkup DialogMaster { get; }
+        }
+    }
+}
