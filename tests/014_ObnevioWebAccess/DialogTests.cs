@@ -15,6 +15,7 @@ using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Dialogs;
 using Obnevio.WebAccess.Dialogs.Pickers;
 using Xunit;
+using FieldInfo = Obnevio.RepositoryAccess.FieldInfo;
 
 namespace Obnevio.Tests.Dialogs
 {
@@ -103,14 +104,15 @@ namespace Obnevio.Tests.Dialogs
         }
 
         [Fact]
-        public void TheFolderWithMetadataPageMakesTheFolderUnderThePathWithItsShortcuts()
+        public void TheFolderWithMetadataPageMakesTheFolderWithItsTemplateFieldsAndShortcutsAndNamesWhatItCouldNotSet()
         {
             using (var site = new WebAccessSite<DialogDomain>())
             {
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
                 int notes = site.Site.AddDocument("Notes");
 
-                Assert.Equal("\\Cases\\2025: Notes -> Notes | errors: '' '' '' false", site.Site.MakeFolderWithMetadata("Cases", "2025", notes));
+                Assert.Equal("\\Cases\\2025 Case Acme Corpo 12.5: Notes -> Notes | [\"999\"] | [\"Client\"] | false",
+                    site.Site.MakeFolderWithMetadata("Cases", "2025", notes, "Acme Corporation", "12.5"));
             }
         }
     }
@@ -243,24 +245,35 @@ namespace Obnevio.Tests.Dialogs
 
         /// <summary>
         /// ViewOrCreateFolderWithMetadata's page method HandleMessage, making the named folder under
-        /// the path with a shortcut to an entry: "path: shortcut -> target | errors: ...".
+        /// the path with the template Case (fields Client, text of 10, and Amount), the values given
+        /// by field name (an unknown name stands for an unknown field id) and a shortcut to an entry:
+        /// "path template field values: shortcut -> target | invalid field ids | cut values | failed".
         /// </summary>
-        public string MakeFolderWithMetadata(string path, string name, int shortcutTo)
+        public string MakeFolderWithMetadata(string path, string name, int shortcutTo, string client, string amount)
         {
+            ISession session = Repository(Repo).Session;
+            FieldInfo clientField = Field.Create(new FieldInfo { Name = "Client", FieldType = FieldType.String, Length = 10 }, false, session);
+            FieldInfo amountField = Field.Create(new FieldInfo { Name = "Amount", FieldType = FieldType.Number }, false, session);
+            var template = new Obnevio.RepositoryAccess.TemplateInfo { Name = "Case" };
+            template.AddField(clientField);
+            template.AddField(amountField);
+            int templateId = Template.Create(template, false, session).Id;
+            string fields = "{\"" + clientField.Id + "\":\"" + client + "\",\"" + amountField.Id + "\":\"" + amount + "\",\"999\":\"x\"}";
             BeginRequest();
             try
             {
-                string answer = ViewOrCreateFolderWithMetadata.HandleMessage(Repo, path, "", "{}", "[\"" + shortcutTo + "\"]", name, 0);
+                string answer = ViewOrCreateFolderWithMetadata.HandleMessage(Repo, path, templateId.ToString(), fields, "[\"" + shortcutTo + "\"]", name, 0);
                 var result = (System.Collections.Generic.Dictionary<string, object>)new System.Web.Script.Serialization.JavaScriptSerializer().DeserializeObject(answer);
                 if (!string.IsNullOrEmpty((string)result["ErrorMessage"]))
                 {
                     return answer;
                 }
-                ISession session = Repository(Repo).Session;
                 FolderInfo folder = Folder.GetFolderInfo(int.Parse((string)result["FolderId"]), session);
+                FieldValueCollection values = folder.GetFieldValues();
                 EntryInfo shortcut = Entry.GetEntryInfo(folder.Path + "\\Notes", session);
                 string target = Entry.GetEntryInfo(((ShortcutInfo)shortcut).TargetId, session).Name;
-                return folder.Path + ": " + shortcut.Name + " -> " + target + " | errors: '" + result["ErrorMessage"] + "' '" + result["InvalidTemplateId"] + "' '" + result["InvalidFieldIds"] + "' " + result["IsMetadataFailed"];
+                return folder.Path + " " + folder.TemplateName + " " + values["Client"] + " " + values["Amount"] + ": " + shortcut.Name + " -> " + target
+                    + " | " + result["InvalidFieldIds"] + " | " + ((string)result["InvalidFieldValues"]).Replace(clientField.Id.ToString(), "Client") + " | " + result["IsMetadataFailed"];
             }
             finally
             {
