@@ -25,8 +25,8 @@ namespace Obnevio.WebAccess
                 int entryId = int.Parse(Request.QueryString["id"]);
                 string repoName = RepositoryName;
 
-                // Returns to the check-out handler after login, keeping the original query.
-                string dest = $"Login.aspx?destURL={Server.UrlEncode("ElectronicFileCheckOut.ashx"+Request.Url.Query)}";
+                // Returns to this page after login, keeping the original query.
+                string dest = $"Login.aspx?destURL={Server.UrlEncode("ElectricalFileCheckOut.aspx"+Request.Url.Query)}";
                 if (!ConnectionManager.CheckConnected(Context, repoName, dest))
                     return;
 

@@ -41,6 +41,8 @@ namespace Obnevio.WebAccess.Dialogs
         /// </summary>
         private void Initialize()
         {
+            // Only a session signed in to the repository has its clipboard.
+            Common.ConnectionManager.GetRepositoryHelper(Page.Session, RepositoryName);
             Common.ClipboardManager clipboard = Common.ClipboardManager.GetManager(Page.Session);
             Common.ClipboardContents contents = clipboard.GetClipboard(RepositoryName);
             Common.ClipboardTarget target = clipboard.GetClipboardTarget(RepositoryName);
