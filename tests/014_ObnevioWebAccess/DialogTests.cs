@@ -39,6 +39,7 @@ namespace Obnevio.Tests.Dialogs
 
                 Assert.Contains("\"checkedOut\":false,\"checkOutRight\":true", site.Site.CheckOutPage(id));
                 Assert.Contains("\"canCheckIn\":false,\"checkinNotAllowedReason\":\"CHECKIN_PAGE_ERROR_CHECKED_OUT_OWNER\"", site.Site.CheckInPage(id, "checkin"));
+                Assert.Contains("\"canCheckIn\":false,\"checkinNotAllowedReason\":\"CHECKIN_PAGE_ERROR_DOCUMENT_NOT_FOUND\"", site.Site.CheckInPage(id + 100, "checkin"));
 
                 Assert.Equal("True", site.Site.CheckOut(id));
                 Assert.Contains("\"checkedOut\":true", site.Site.CheckOutPage(id));
