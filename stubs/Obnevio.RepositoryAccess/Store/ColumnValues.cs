@@ -83,6 +83,9 @@ namespace Obnevio.RepositoryAccess.Store
                 case SystemColumn.HasSignatures: return data.Signatures.Any(s => s.EntryId == e.Id);
                 case SystemColumn.HasNoSignatures: return !data.Signatures.Any(s => s.EntryId == e.Id);
                 case SystemColumn.IsRecord: return e.Type == EntryType.RecordSeries;
+                case SystemColumn.IsPulledForDisposition: return false;
+                case SystemColumn.PDFFlag: return e.Edoc != null ? e.Edoc.Extension : null;
+                case SystemColumn.RecordFolderDepth: return RecordRules.Props(data, e.Id)?.Kind == RmEntryRecord.Folder ? (object)e.Id : null;
                 default: return null;
             }
         }
