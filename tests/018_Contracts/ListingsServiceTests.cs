@@ -39,6 +39,40 @@ namespace Obnevio.Tests.SiteListings
             using (var site = Site())
             {
                 Assert.Equal("L(sort 1 asc), T, E, P, E", site.Site.DefaultColumns("Projects"));
+                Assert.Equal("3: Old, b report, a memo | columns LastModificationTime, EntryType, CreatorName, FullPath | sorted by LastModificationTime asc",
+                    site.Site.FolderListing("Projects", 1, 10, null, true));
+            }
+        }
+
+        [Fact]
+        public void FolderListingIsSortedAndPaged()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("3: Old, b report | columns LastModificationTime, EntryType, CreatorName, FullPath | sorted by Name desc",
+                    site.Site.FolderListing("Projects", 1, 2, "Name", false));
+                Assert.Equal("3: a memo | columns LastModificationTime, EntryType, CreatorName, FullPath | sorted by Name desc",
+                    site.Site.FolderListing("Projects", 3, 2, "Name", false));
+            }
+        }
+
+        [Fact]
+        public void PropertiesShowPagesAndSaveTheFolderFilter()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("pages 1-1: 1 text 17", site.Site.PageInfo("b report"));
+                Assert.Equal("[] inherits False, filter {LF:Name=\"a*\"}", site.Site.SaveFolderFilter("Old", "{LF:Name=\"a*\"}"));
+            }
+        }
+
+        [Fact]
+        public void FolderTreeListsTheKindsAskedFor()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("Old(BOOLEAN_FALSE)", site.Site.FolderTree("Projects", false));
+                Assert.Equal("Old(BOOLEAN_FALSE), a memo(BOOLEAN_FALSE), b report(BOOLEAN_FALSE)", site.Site.FolderTree("Projects", true));
             }
         }
     }
@@ -115,6 +149,50 @@ namespace Obnevio.Tests.SiteListings
                 ListingResponse listing = new EntryPickerService().GetEntryListing(WebAccessSite<ListingsDomain>.Repository, m_ids[folder], "");
                 return listing.CurrentFolder.Name + " in " + string.Join(" > ", listing.BreadCrumb.Crumbs.Select(c => c.Name)) + ": "
                     + string.Join(", ", listing.Contents.Select(e => e.Name + "[" + e.IconClass + "]"));
+            });
+        }
+
+        /// <summary>A page of a folder's listing through ListingsService.GetFolderListing: its rows' names, total, columns and sort.</summary>
+        public string FolderListing(string folder, int start, int count, string sortColumn, bool ascending)
+        {
+            return Run(() =>
+            {
+                EntryListingDatum2 listing = new ListingsService().GetFolderListing(WebAccessSite<ListingsDomain>.Repository, m_ids[folder], start, count, 0,
+                    sortColumn == null ? null : new[] { new Contracts.WebAccess.SortColumn { colName = sortColumn, sortAscending = ascending } }, null, null);
+                return listing.total + ": " + string.Join(", ", listing.result.Select(r => r["name"])) + " | columns " + string.Join(", ", listing.columns.Select(c => c.name))
+                    + " | sorted by " + string.Join(", ", listing.sortColumns.Select(c => c.colName + (c.sortAscending ? " asc" : " desc")));
+            });
+        }
+
+        /// <summary>The folder tree's entries of a folder (ListingsService.GetSimpleListing), folders and, if asked, documents.</summary>
+        public string FolderTree(string folder, bool documents)
+        {
+            return Run(() =>
+            {
+                EntryListingDatum2 listing = new ListingsService().GetSimpleListing(WebAccessSite<ListingsDomain>.Repository, m_ids[folder], documents, false, true);
+                return string.Join(", ", listing.result.Select(r => r["name"] + ("(" + r["HasChildFolders"] + ")")));
+            });
+        }
+
+        /// <summary>A document's pages as the properties dialog reads them (PropertiesService.GetPageInfo).</summary>
+        public string PageInfo(string document)
+        {
+            return Run(() =>
+            {
+                PageInfoListingDatum pages = new PropertiesService().GetPageInfo(WebAccessSite<ListingsDomain>.Repository, m_ids[document], 1, 1);
+                return "pages " + pages.StartPage + "-" + pages.EndPage + ": " + string.Join(", ", pages.Results.Select(p => p.pageID + " text " + p.textSize));
+            });
+        }
+
+        /// <summary>Turns off a folder's inherited filter and gives it its own (PropertiesService.SavePropertyChanges), then reads the folder again.</summary>
+        public string SaveFolderFilter(string folder, string filter)
+        {
+            return Run(() =>
+            {
+                string warnings = new PropertiesService().SavePropertyChanges(WebAccessSite<ListingsDomain>.Repository, m_ids[folder],
+                    new Dictionary<string, object> { { "folFilterInherit", false }, { "folFilterExp", filter } });
+                FolderInfo saved = Folder.GetFolderInfo(m_ids[folder], Repo.Session);
+                return "[" + warnings + "] inherits " + saved.InheritFilter + ", filter " + saved.FilterExpression;
             });
         }
 

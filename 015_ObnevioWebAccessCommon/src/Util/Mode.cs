@@ -15,5 +15,7 @@ namespace Obnevio.WebAccess.Common.Util
         Admin,
         /// <summary>The browse-only web client, which prints with the Print feature right (nothing sets it here).</summary>
         Browse,
+        /// <summary>The hosted service as the newer services name it (its accounts' feature flags apply).</summary>
+        Software = Cloud,
     }
 }

@@ -27,5 +27,7 @@ namespace Obnevio.WebAccess.Common.Util
         CurrentVersion = Default,
         /// <summary>Read afresh, hidden entries too.</summary>
         OpenHiddenEntry = Default,
+        /// <summary>Read afresh, its information to be changed and saved.</summary>
+        OpenEntryInfo = Default,
     }
 }

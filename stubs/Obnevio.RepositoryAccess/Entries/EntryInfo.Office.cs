@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: the entry members the Office add-in service calls (classification, owner, move with rename, copy, template and tag assignment).
+// Stand-in for the repository client SDK: the entry members the Office add-in service calls (classification, owner (set by the properties dialog), move with rename, copy, template and tag assignment).
 using System;
 using System.Linq;
 using System.Security.Principal;
@@ -23,6 +23,18 @@ namespace Obnevio.RepositoryAccess
         public SecurityIdentifier OwnerSid
         {
             get { return string.IsNullOrEmpty(Record.CreatorSid) ? null : new SecurityIdentifier(Record.CreatorSid); }
+            set
+            {
+                int id = Id;
+                string sid = value == null ? null : value.Value;
+                m_session.Store.Write(data =>
+                {
+                    EntryRecord e = Entries.Get(data, id);
+                    Entries.Demand(data, Session, e, EntryRights.COw);
+                    e.CreatorSid = sid;
+                });
+                Record.CreatorSid = sid;
+            }
         }
 
         /// <summary>Moves the entry into the folder under a new name (the same name when none is given).</summary>

@@ -59,9 +59,28 @@ namespace Obnevio.RepositoryAccess
         /// <summary>Whether documents made in the folder are put under version control (the folder's versioned flag).</summary>
         public bool AutoVersionChildren { get { return Record.IsVersioned; } }
 
-        /// <summary>The store keeps no folder filters: none, inherited.</summary>
-        public string FilterExpression { get { return ""; } }
+        /// <summary>The folder's own filter (a search that limits what the folder shows), used when it does not inherit its parent's.</summary>
+        public string FilterExpression
+        {
+            get { return Record.FilterExpression ?? ""; }
+            set { string filter = value ?? ""; SetFilter(e => e.FilterExpression = filter); Record.FilterExpression = filter; }
+        }
 
-        public bool InheritFilter { get { return true; } }
+        public bool InheritFilter
+        {
+            get { return Record.InheritFilter; }
+            set { bool inherit = value; SetFilter(e => e.InheritFilter = inherit); Record.InheritFilter = inherit; }
+        }
+
+        void SetFilter(Action<EntryRecord> change)
+        {
+            int id = Id;
+            Session.Store.Write(data =>
+            {
+                EntryRecord e = Entries.Get(data, id);
+                Entries.Demand(data, Session, e, EntryRights.WMe);
+                change(e);
+            });
+        }
     }
 }

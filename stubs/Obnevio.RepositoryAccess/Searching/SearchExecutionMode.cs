@@ -5,5 +5,7 @@ namespace Obnevio.RepositoryAccess
     {
         ConventionalMode,
         StreamingMode,
+        /// <summary>The newer SDK's name: the results are handed out while the search runs.</summary>
+        Parallel = StreamingMode,
     }
 }

@@ -7,5 +7,7 @@ namespace Obnevio.RepositoryAccess
         Running,
         Completed,
         Cancelled,
+        /// <summary>The newer SDK's name for a search still running.</summary>
+        Incomplete = Running,
     }
 }

@@ -21,6 +21,8 @@ namespace Obnevio.RepositoryAccess.Store
         public int TemplateId;
         public string VolumeName = "DEFAULT";
         public string Comment = "";
+        public string FilterExpression = "";
+        public bool InheritFilter = true;
         public bool IsVersioned;
         public string LockOwnerSid;
         public string LockToken;

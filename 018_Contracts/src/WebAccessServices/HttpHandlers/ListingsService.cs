@@ -9,6 +9,7 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using Obnevio.WebAccess.WebStorage;
 using Newtonsoft.Json;
+using Web.Util.Cloud;
 
 namespace WebAccessServices.HttpHandlers
 {
@@ -607,7 +608,7 @@ namespace WebAccessServices.HttpHandlers
                 // ignored.
                 int iSNoteID = 0; int.TryParse(SNoteID, out iSNoteID);
                 long iPageID = 0; long.TryParse(strPageId, out iPageID);
-                return Listings.GetSNHistoryListing(context.Session, repoName, documentId, iPageID, iSNoteID);
+                return Listings.GetSNHistoryListing(context.Session, repoName, documentId, (int)iPageID, iSNoteID);
             }
             catch (Exception e)
             {

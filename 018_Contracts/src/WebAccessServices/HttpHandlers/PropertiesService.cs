@@ -38,7 +38,7 @@ namespace WebAccessServices.HttpHandlers
                     entryInfo = Entry.GetEntryInfo(((ShortcutInfo)entryInfo).TargetId, repository.Session);
                 }
                 DocumentInfo documentInfo = (DocumentInfo)entryInfo;
-                return Listings.GetPageInfoListing(context.Session, repoName, documentInfo, start, end);
+                return Listings.GetPageInfoListing(context.Session, repoName, documentInfo.Id, start, end);
             }
             catch (Exception e)
             {
@@ -126,7 +126,7 @@ namespace WebAccessServices.HttpHandlers
                             // Needs an "autoVersionSubfols" value alongside; a non-empty warning
                             // means some subfolders could not be updated, and that is reported
                             // without failing the save.
-                            string warning = VersioningManager.ApplyAutoVersionSetting(entry as FolderInfo, (bool)kvp.Value, (bool)changes["autoVersionSubfols"]);
+                            int[] warning = VersioningManager.ApplyAutoVersionSetting((LFSO91Lib.ILFFolder)repository.Database.GetEntryByID(entry.Id), (bool)kvp.Value, (bool)changes["autoVersionSubfols"]);
                             if (warning.Length > 0)
                             {
                                 auditOfFailedSave.Append(StringTable.GetString("ERROR_NO_METADATA_RIGHTS_FOR_SUBFOLDERS"));
