@@ -143,7 +143,7 @@ namespace Obnevio.RepositoryAccess
         EntryLockStatus = LockType,
         IsLocked = 47,
         /// <summary>The lock of the entry as text: who holds it, empty when none.</summary>
-        EntryInfoEntryLocked = 148,
+        EntryInfoEntryLocked = 151,
         RecordContainerEntryId = 48,
         RECORDFOLDERID = RecordContainerEntryId,
         SeriesCode = 49,
