@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using System.Web;
 using Obnevio.DocumentServices;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common.UserSettings;
@@ -97,7 +98,13 @@ namespace Obnevio.WebAccess.Common
                 service.VolumeName = Volume.GetInfo(m_parameters.VolumeID, m_repo.Session).Name;
             }
 
-            Thread thread = new Thread(() => service.StartImport(session));
+            // The job applies the user's metadata in the request's session (its field tokens read it).
+            HttpContext request = HttpContext.Current;
+            Thread thread = new Thread(() =>
+            {
+                HttpContext.Current = request;
+                service.StartImport(session);
+            });
             thread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
             thread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
             thread.IsBackground = true;

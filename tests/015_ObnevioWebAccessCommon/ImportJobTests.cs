@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Web;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
@@ -29,6 +30,17 @@ namespace Obnevio.Tests.Import
                 // An electronic file is kept as the document's file; a second import of the name gets a free one.
                 Assert.Equal("COMPLETE 100 \\Report: 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
                 Assert.Equal("COMPLETE 100 \\Report (2): 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
+            }
+        }
+
+        [Fact]
+        public void AnImportGivesTheDocumentTheMetadataTheUserChose()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                Assert.Equal("COMPLETE 100 \\Inv: 1 pages, edoc  / upload gone / Invoice: Acme",
+                    site.Site.ImportWithMetadata("inv.txt", System.Text.Encoding.UTF8.GetBytes("invoice"), "Inv", "Acme"));
             }
         }
 
@@ -163,6 +175,14 @@ namespace Obnevio.Tests.Import
             return result;
         }
 
+        /// <summary>The request of the session, with the web app's configuration, as the import service runs in it.</summary>
+        private void BeginRequest()
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            HttpContext.Current = Context;
+        }
+
         /// <summary>The job's progress once it has ended (or still waits for a password, unless resumed) or 60 s have passed.</summary>
         private static ImportProgress WaitFor(Token job, WARepository repo, bool resumed = false)
         {
@@ -175,6 +195,39 @@ namespace Obnevio.Tests.Import
             }
             return progress;
         }
+
+        /// <summary>
+        /// Imports the file as Import does with the metadata the import page sends (the template
+        /// Invoice, made here, and its field Customer); returns Import's text and "template name:
+        /// Customer's values".
+        /// </summary>
+        public string ImportWithMetadata(string fileName, byte[] content, string name, string customer)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
+            FieldInfo field = Field.Create(new FieldInfo { Name = "Customer", FieldType = FieldType.String, Length = 40 }, false, repo.Session);
+            Obnevio.RepositoryAccess.TemplateInfo invoice = new Obnevio.RepositoryAccess.TemplateInfo { Name = "Invoice" };
+            invoice.AddField(field);
+            Template.Create(invoice, false, repo.Session);
+            m_metadata = new MetadataChanges
+            {
+                newTemplateId = Template.GetInfo("Invoice", repo.Session).Id,
+                fieldChanges = new[] { new FieldChangeInfo { fieldId = field.Id, value = customer, fieldIndex = 0 } },
+                tagChanges = new TagChangeInfo[0],
+                linkChanges = new LinkChangeInfo[0],
+            };
+            try
+            {
+                string result = Import(fileName, content, name);
+                EntryInfo doc = Entry.TryGetEntryInfo("\\" + name, repo.Session);
+                return doc == null ? result : result + " / " + doc.TemplateName + ": " + string.Join(",", doc.GetFieldValues()["Customer"]);
+            }
+            finally
+            {
+                m_metadata = null;
+            }
+        }
+
+        private MetadataChanges m_metadata;
 
         /// <summary>Imports the file as a new version (with the comment) of the document at the path, as Import does.</summary>
         public string ImportNewVersion(string fileName, byte[] content, string path, string comment)
@@ -192,8 +245,17 @@ namespace Obnevio.Tests.Import
         {
             WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
             WebAccessSession session = WebAccessSession.GetSessionObject(Session);
-            ImportParameters parameters = new ImportParameters { RepositoryName = repo.Name, Handle = upload.ToString(), DestName = name, DestFolder = "\\", ClassificationLevel = -1, NewVersionEntryId = newVersionOf, VersionComment = comment };
-            Token job = new ImportTask(repo, parameters).Start(session);
+            ImportParameters parameters = new ImportParameters { RepositoryName = repo.Name, Handle = upload.ToString(), DestName = name, DestFolder = "\\", ClassificationLevel = -1, NewVersionEntryId = newVersionOf, VersionComment = comment, Metadata = m_metadata };
+            Token job;
+            BeginRequest();
+            try
+            {
+                job = new ImportTask(repo, parameters).Start(session);
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
             ImportProgress progress = WaitFor(job, repo);
             string result = progress.importState + " " + progress.PercentComplete + (progress.errMessage != null ? " " + progress.errMessage : "");
             if (progress.importState == Import_State.COMPLETE)
