@@ -138,7 +138,7 @@ namespace Obnevio.WebAccess
                 // Only the key's presence matters; any value forces verbose logging.
                 if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("debuglevel"))
                 {
-                    debugLevel = (int)LogLevel.vbose;
+                    debugLevel = 1;
                 }
 
                 if (OperationMode.Mode == Mode.Cloud)
@@ -165,7 +165,7 @@ namespace Obnevio.WebAccess
                 m_outlookSettingsJson = jsSerializer.Serialize(GetOutlookSettings());
                 m_toolsetSettings = jsSerializer.Serialize(WATools.GetToolsetSettings(repo, m_userSettings));
                 // Only admin users may lock down toolsets.
-                m_allowLockdownToolsets = m_loginInfo.AdminRole;
+                m_allowLockdownToolsets = repo.AdminRole;
 
                 var configuration = WAConfigHelper.GetConfiguration();
                 m_dccEnabled = jsSerializer.Serialize(configuration.DistributedComputingClusterSettings.Enabled);

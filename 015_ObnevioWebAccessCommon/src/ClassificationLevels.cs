@@ -10,7 +10,7 @@ namespace Obnevio.WebAccess.Common
     /// Works out which classification levels a user may pick for an entry or a new child and fills
     /// a drop-down with them.
     /// </summary>
-    public class ClassificationLevels
+    public partial class ClassificationLevels
     {
         private LFSO91Lib.ILFEntry m_entry;
         private LFSO91Lib.ILFDatabase m_lfdb;

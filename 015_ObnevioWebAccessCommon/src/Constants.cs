@@ -200,6 +200,8 @@ namespace Obnevio.WebAccess.Common
         public int Cached;
         public bool CheckValue;
         public bool RefreshEntryReference;
+        /// <summary>The token of an earlier load to cancel first (empty for none).</summary>
+        public string CancelHandle;
     }
 
     #region Metadata Flags

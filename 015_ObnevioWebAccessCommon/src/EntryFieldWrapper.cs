@@ -18,7 +18,7 @@ namespace Obnevio.WebAccess.Common
 	/// seed: differing values are marked conflicted, and fields not shared by all entries are
 	/// dropped.
 	/// </summary>
-	public class EntryFieldWrapper : MetadataSectionWrapper
+	public partial class EntryFieldWrapper : MetadataSectionWrapper
 	{
 		// determines if the user can change the template for the entry(s)
 		private bool _isTemplateConflicted;

@@ -33,20 +33,7 @@ namespace Obnevio.WebAccess.Common
         {
             ISessionLocale locale = repo.SessionAdapter.GetSessionLocale();
             DateTime time = value is DateTime ? (DateTime)value : DateTime.Parse(Convert.ToString(value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
-            if (!string.IsNullOrEmpty(pattern))
-            {
-                return locale.FormatCustom(time, pattern);
-            }
-            switch (format)
-            {
-                case FieldFormat.LongDate: return locale.Format(time, LocaleFormat.Date);
-                case FieldFormat.Time:
-                case FieldFormat.LongTime: return locale.Format(time, LocaleFormat.Time);
-                case FieldFormat.ShortTime: return locale.Format(time, LocaleFormat.ShortTime);
-                case FieldFormat.ShortDateTime: return locale.Format(time, LocaleFormat.ShortDateTime);
-                case FieldFormat.LongDateTime: return locale.Format(time, LocaleFormat.LongDateTime);
-                default: return locale.Format(time, LocaleFormat.ShortDate);
-            }
+            return Obnevio.WebAccess.Common.Util.DateTimeUtil.GetFieldString(format, pattern, time, locale);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Obnevio.WebAccess.Common
         public FieldDefinition[] fields;
     }
 
-    public class TagDefinition
+    public partial class TagDefinition
     {
         public int id;
         public string name;

@@ -22,7 +22,7 @@ namespace Obnevio.WebAccess.Common
         public string path;
     }
 
-    public class LinkedGroupsWrapper : MetadataSectionWrapper
+    public partial class LinkedGroupsWrapper : MetadataSectionWrapper
     {
 
         private List<EntryLinkedGroupInfo> _versions;

@@ -33,7 +33,7 @@ namespace Obnevio.WebAccess.Common
         }
     }
 
-    public class TemplateDefinition
+    public partial class TemplateDefinition
     {
         public int id;
         public string name;

@@ -9,7 +9,7 @@ using System.Globalization;
 
 namespace Obnevio.WebAccess.Common.Util
 {
-    public class DateTimeUtil
+    public partial class DateTimeUtil
     {
         /// <summary>
         /// Resolves the locale of the repository the session is logged into. Every formatter below

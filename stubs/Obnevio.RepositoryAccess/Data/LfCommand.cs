@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: a query on the repository's tables; only the trustee table is offered.
+// Stand-in for the repository client SDK: a query on the repository's tables; the trustee table and the template tables (LfCommand.Metadata.cs) are offered.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,12 +25,12 @@ namespace Obnevio.RepositoryAccess.Data
         public LfDataReader ExecuteReader()
         {
             if (!m_connection.IsOpen)
-                throw new InvalidOperationException("The connection is not open.");
+                m_connection.Open();
             Match m = s_select.Match(m_text);
-            if (!m.Success || !m.Groups["table"].Value.Equals("trustee", StringComparison.OrdinalIgnoreCase))
+            if (!m.Success || !m.Groups["table"].Value.Equals("trustee", StringComparison.OrdinalIgnoreCase) && MetadataTableRows(m.Groups["table"].Value) == null)
                 throw new ObnevioRepositoryException("Unsupported query: " + m_text, 22);
             string[] columns = m.Groups["cols"].Value.Split(',').Select(c => c.Trim().ToLowerInvariant()).ToArray();
-            List<Dictionary<string, object>> rows = m_connection.Session.Store.Read(data => data.Accounts.Where(a => a.Id > 0).Select(a => new Dictionary<string, object>
+            List<Dictionary<string, object>> rows = MetadataTableRows(m.Groups["table"].Value) ?? m_connection.Session.Store.Read(data => data.Accounts.Where(a => a.Id > 0).Select(a => new Dictionary<string, object>
             {
                 { "trustee_name", a.Name },
                 { "sid", a.Sid },

@@ -3,7 +3,7 @@ using System;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class VersionGroup
+    public partial class VersionGroup
     {
         public VersionGroup(ISession session)
         {

@@ -3,7 +3,7 @@ using Obnevio.RepositoryAccess.Store;
 
 namespace Obnevio.RepositoryAccess
 {
-    public class UserInfo : AccountInfo, IUserInfo
+    public partial class UserInfo : AccountInfo, IUserInfo
     {
         public UserInfo()
         {

@@ -37,7 +37,7 @@ namespace WebAccessServices.HttpHandlers
                 ISessionLocale locale = repo.SessionAdapter.GetSessionLocale();
 
                 // LF-38194: Force refresh of entries to ensure metadata changes are fetched
-                List<EntryInfo> enties = EntryHelper.GetEntries(repo, entryIds, OpenOption.OpenReadWrite);
+                List<EntryInfo> enties = EntryHelper.GetEntries(repo, entryIds, OpenOption.ReadWrite);
 
                 foreach (EntryInfo ei in enties)
                 {
@@ -95,7 +95,7 @@ namespace WebAccessServices.HttpHandlers
                 ISessionLocale locale = repo.SessionAdapter.GetSessionLocale();
 
                 // LF-38194: Here we are enforcing that it can only get 1 entry meta at a time
-                List<EntryInfo> enties = EntryHelper.GetEntries(repo, entryIds, OpenOption.OpenReadWrite);
+                List<EntryInfo> enties = EntryHelper.GetEntries(repo, entryIds, OpenOption.ReadWrite);
                 // Only the first entry is used. An empty entryIds array throws here and is
                 // standardized by the catch.
                 SummarizedMetadataWrapper wrapper = new VersionMetadataWrapper(repo, enties[0], versionNum);
@@ -155,15 +155,15 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
 
-                repo.SessionAdapter.HasAllFeatureRights(FeatureRights.GetEntryProperties);
+                repo.SessionAdapter.HasAllFeatureRights(FeatureRights.Browse);
 
-                EntryInfo ei = repo.OpenEntries.GetEntry(entryId, OpenOption.OpenReadOnly, ShortcutOption.Literal);
+                EntryInfo ei = repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.ReturnShortcut);
                 EntryInfo original = ei;
                 // A shortcut is re-opened as its target. Properties describe the target, and the
                 // shortcut's own id, path and parent are restored below.
                 if (ei.EntryType == EntryType.Shortcut)
                 {
-                    ei = repo.OpenEntries.GetEntry(entryId, OpenOption.OpenReadOnly, ShortcutOption.TargetAsNull);
+                    ei = repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.FollowShortcut);
                 }
 
                 EntryProperties prop = null;
@@ -173,7 +173,7 @@ namespace WebAccessServices.HttpHandlers
                     Obnevio.RepositoryAccess.DocumentInfo di = (Obnevio.RepositoryAccess.DocumentInfo)ei;
                     if (version > 0)
                     {
-                        Obnevio.RepositoryAccess.VersionInfo vi = repo.VersionHistoryCache.GetVersion(di, version);
+                        Obnevio.RepositoryAccess.DocumentVersion vi = repo.VersionHistoryCache.GetVersion(di, version);
                         prop = new EntryProperties(vi, repo);
                     }
                     else
@@ -206,7 +206,7 @@ namespace WebAccessServices.HttpHandlers
                 if (prop.EntryId != entryId)
                 {
                     prop.EntryId = entryId;
-                    EntryInfo eiCopy = repo.OpenEntries.GetEntry(entryId, OpenOption.OpenReadOnly, ShortcutOption.Literal);
+                    EntryInfo eiCopy = repo.OpenEntries.GetEntry(entryId, OpenOption.ReadOnly, ShortcutOption.ReturnShortcut);
                     prop.Path = MetadataUtility.GetParentFolderPath(eiCopy);
                     prop.ParentId = eiCopy.ParentId;
                 }
@@ -214,7 +214,7 @@ namespace WebAccessServices.HttpHandlers
                 // LFSWA-6116 Cannot remove access retractions from shortcuts
                 if (original.EntryType == EntryType.Shortcut) {
                     EntryRights originalRights = original.GetEffectiveRights();
-                    EntryRights[] rightsToMerge = new[] { EntryRights.WriteProperties, EntryRights.DeleteEntry, EntryRights.PurgeVersion, EntryRights.PurgeDeleted, EntryRights.PurgeRevision };
+                    EntryRights[] rightsToMerge = new[] { EntryRights.ModifyMetadata, EntryRights.Delete };
                     // For each listed right, the shortcut's own effective right replaces the
                     // target's. Other rights keep the target's value.
                     foreach (EntryRights right in rightsToMerge) {
@@ -242,10 +242,10 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
 
-                string strSocialBPMId = SocialBPMAPIHelper.GetSocialBpmId(repoName);
+                ISocialBPMID strSocialBPMId = SocialBPMAPIHelper.GetSocialBpmId(repoName);
                 SocialBPMAPIHelper socialAPIHelper = new SocialBPMAPIHelper(strSocialBPMId);
 
-                EntryInfo ei = repo.OpenEntries.GetEntry(entryId, OpenOption.OpenReadWrite, ShortcutOption.TargetAsNull);
+                EntryInfo ei = repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
                 List<int> intArray = AccessRightsHelpers.GetDiscussionsEffectiveReadCreateEdit(repo, ei, repo.TrusteeInfo.Sid.ToString(), socialAPIHelper);
                 // Exactly three values are expected back, and any other count is treated as a
                 // failure.
@@ -274,7 +274,7 @@ namespace WebAccessServices.HttpHandlers
 
                 List<EntryInfo> entries = new List<EntryInfo>(entryIds.Length);
                 for (int i = 0; i < entryIds.Length; ++i)
-                    entries.Add(repo.OpenEntries.OpenEntry(entryIds[i], OpenOption.OpenReadWrite));
+                    entries.Add(repo.OpenEntries.OpenEntry(entryIds[i], OpenOption.ReadWrite));
 
                 // Bad field values from an earlier call are cleared first, so GetBadFieldValues
                 // reports only this update's failures.
@@ -733,8 +733,8 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
 
-                DocumentInfo diA = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.OpenReadWrite, ShortcutOption.TargetAsNull);
-                DocumentInfo diB = (DocumentInfo)repo.OpenEntries.GetEntry(newDocumentId, OpenOption.OpenReadWrite, ShortcutOption.TargetAsNull);
+                DocumentInfo diA = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
+                DocumentInfo diB = (DocumentInfo)repo.OpenEntries.GetEntry(newDocumentId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
 
                 Obnevio.RepositoryAccess.VersionGroup vg = diA.TryGetVersionGroup();
                 if (vg == null)
@@ -747,7 +747,7 @@ namespace WebAccessServices.HttpHandlers
                 try
                 {
                     // A failed lock is logged and the version is still added.
-                    diB.Lock(LockType.CheckedOut, null, null, LockExtent.WithAllLinks);
+                    diB.LockWithCheck(LockType.CheckedOut, null, null, LockExtent.WithAllLinks);
                 }
                 catch (Exception ex)
                 {
@@ -783,8 +783,8 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
 
-                EntryInfo ei = repo.OpenEntries.GetEntry(entryId, OpenOption.OpenReadWrite, ShortcutOption.TargetAsNull);
-                return new OtherEntryInfo(repo, ei);
+                EntryInfo ei = repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
+                return new OtherEntryInfo(repo.Database.GetEntryByID(ei.Id), null, context.Session);
             }
             catch (Exception ex)
             {
@@ -801,7 +801,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
 
-                DocumentInfo di = (DocumentInfo)repo.OpenEntries.GetEntry(docId, OpenOption.OpenReadWrite, ShortcutOption.TargetAsNull);
+                DocumentInfo di = (DocumentInfo)repo.OpenEntries.GetEntry(docId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
                 Obnevio.RepositoryAccess.VersionGroup vg = di.TryGetVersionGroup();
                 if (vg != null)
                 {
@@ -829,7 +829,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
 
-                DocumentInfo di = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.OpenReadWrite, ShortcutOption.TargetAsNull);
+                DocumentInfo di = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
                 Obnevio.RepositoryAccess.VersionGroup vg = di.TryGetVersionGroup();
                 // Rewrites the note while keeping the document's current version number. A
                 // document with no version group throws here.
@@ -853,7 +853,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
 
-                DocumentInfo di = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.OpenReadWrite, ShortcutOption.TargetAsNull);
+                DocumentInfo di = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
 
                 if (di.TryGetVersionGroup() == null)
                     return false;
@@ -985,12 +985,12 @@ namespace WebAccessServices.HttpHandlers
             Obnevio.RepositoryAccess.TemplateInfo template = repo.FieldCache.RetrieveTemplate(repo, templateId);
             List<FieldDefinition> fields = new List<FieldDefinition>(template.FieldCount);
             Dictionary<string, PropertyCollection> propColls = repo.FieldProperties;
-            bool superuser = repo.SessionAdapter.HasAnyPrivileges(Privileges.Administer);
+            bool superuser = repo.SessionAdapter.HasAnyPrivileges(Privileges.Administrator);
             foreach (Obnevio.RepositoryAccess.FieldInfo fieldInfo in template.Fields)
             {
                 // Administrators see every field. Other users see only fields they can read or
                 // create.
-                if ((repo.FieldCache.GetFieldRights(fieldInfo) & (FieldRights.Read | FieldRights.Create)) != 0 || superuser)
+                if ((repo.FieldCache.GetFieldRights(fieldInfo) & (FieldRights.Read | FieldRights.Add)) != 0 || superuser)
                 {
                     //We need to use RetrieveTemplateField instead of just fieldInfo because LFAN wasn't setting the BVC
                     Obnevio.RepositoryAccess.FieldInfo fieldData = repo.FieldCache.RetrieveTemplateField(repo, fieldInfo.Id);
@@ -1018,7 +1018,7 @@ namespace WebAccessServices.HttpHandlers
                     {
                         fieldDef = new FieldDefinition(repo, fieldData, template);
                     }
-                    else { fieldDef = new FieldDefinition(fieldData, repo); }
+                    else { fieldDef = new FieldDefinition(repo, fieldData, null); }
                     fieldDef.displayName = displayName;
                     if (propColl != null)
                     {
@@ -1289,7 +1289,7 @@ namespace WebAccessServices.HttpHandlers
             try
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
-                return Listings.GetFieldDataArrayFromEntryId(entryId, fieldName, templateId, repo);
+                return Listings.GetFieldDataArrayFromEntryObject((LFSO91Lib.ILFHasTemplate)repo.Database.GetEntryByID(entryId), fieldName);
             }
             catch (Exception ex)
             {
@@ -1347,7 +1347,7 @@ namespace WebAccessServices.HttpHandlers
             Obnevio.RepositoryAccess.FieldValueCollection fieldData = null;
             if (args.EntryId > 0)
             {
-                Obnevio.RepositoryAccess.EntryInfo ei = repo.OpenEntries.GetEntry(args.EntryId, OpenOption.OpenReadWrite, ShortcutOption.TargetAsNull);
+                Obnevio.RepositoryAccess.EntryInfo ei = repo.OpenEntries.GetEntry(args.EntryId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
                 fieldData = new Obnevio.RepositoryAccess.FieldValueCollection(ei.GetFieldValues());
             }
             else
@@ -1729,7 +1729,7 @@ namespace WebAccessServices.HttpHandlers
             Dictionary<string, OutlookSettingsField> outlookSF = new Dictionary<string, OutlookSettingsField>();
             Dictionary<string, PropertyCollection> props = repo.FieldProperties;
 
-            using (FieldInfoReader fReader = Field.EnumAll(repo.Session))
+            IEnumerable<Obnevio.RepositoryAccess.FieldInfo> fReader = Field.EnumAll(repo.Session);
             {
                 foreach (Obnevio.RepositoryAccess.FieldInfo fi in fReader)
                 {
@@ -1811,7 +1811,7 @@ namespace WebAccessServices.HttpHandlers
                 {
                     ti.Description = description;
                 }
-                ti.Save();
+                ti.Save(repo.Session);
                 repo.ClearAuthorizedTags();
                 TagDefinition td = new TagDefinition(ti);
                 td.displayName = td.name;
@@ -1852,7 +1852,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 ExportReportOptions reportOptions = new ExportReportOptions() { m_listingType = reportType, m_parentFolderId = parentId, m_ids = ids, m_searchHandle = searchHandle, m_includeSubfolders = includeSubFolders == 1, m_listingFilter = listingFilter };
 
-                if (parentId == (int)WebAccessSpecialGlobalDocId.Records)
+                if (parentId == (int)Reserved_Entry.RECORDS_SUBVIEW_FOLDER)
                     reportOptions.m_subview = Listings.ParseRecordsSubview(subview);
 
                 reportOptions.m_listingRowFormatter = "<span class=\"CHClass\">{0}:</span><span class=\"CDClass\"> {1}</span><br />\n";
@@ -1873,7 +1873,7 @@ namespace WebAccessServices.HttpHandlers
                 }
                 else if (reportOptions.m_ids[0] > 1)
                 {
-                    EntryInfo entry = repo.OpenEntries.GetEntry(reportOptions.m_ids[0], OpenOption.OpenReadWrite, ShortcutOption.Literal);
+                    EntryInfo entry = repo.OpenEntries.GetEntry(reportOptions.m_ids[0], OpenOption.ReadWrite, ShortcutOption.ReturnShortcut);
                     reportOptions.m_useSingleListing = entry.EntryType == EntryType.Document || entry.EntryType == EntryType.Shortcut;
                 }
 

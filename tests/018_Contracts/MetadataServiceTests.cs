@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Web;
+using Contracts.WebAccess;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Util;
+using WebAccessServices.HttpHandlers;
+using Xunit;
+
+namespace Obnevio.Tests.Metadata
+{
+    [Collection("Web app session")]
+    public class MetadataServiceTests
+    {
+        private static WebAccessSite<MetadataServiceDomain> Site()
+        {
+            var site = new WebAccessSite<MetadataServiceDomain>();
+            site.Site.SignInBehindLicence(WebAccessSite<MetadataServiceDomain>.Repository, "admin", WebAccessSite<MetadataServiceDomain>.Password);
+            site.Site.Seed(site.Install);
+            return site;
+        }
+
+        [Fact]
+        public void GetMetadataReadsTheTemplateFieldsAndTags()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("Invoice: Amount=125.5; Customer=Acme tags: Paid", site.Site.GetMetadata("Invoice 7"));
+            }
+        }
+
+        [Fact]
+        public void UpdateMetadataStoresTheNewFieldValue()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("modified 1, stored Amount=125.5, Customer=Globex", site.Site.UpdateField("Invoice 7", "Customer", "Globex"));
+                Assert.Equal("Invoice: Amount=125.5; Customer=Globex tags: Paid", site.Site.GetMetadata("Invoice 7"));
+            }
+        }
+
+        [Fact]
+        public void OutlookSettingsGiveTemplatesFieldsAndTheUsersImportChoices()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("templates: Invoice[Amount,Customer]; fields: Amount, Customer; template Invoice, Customer<-SenderName; parent folder template True",
+                    site.Site.OutlookSettings("Customer", "SenderName"));
+            }
+        }
+
+        [Fact]
+        public void PickersListTheReadableFieldsAndTheTags()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("fields: Amount, Customer; tags: Paid, Urgent", site.Site.PickerLists());
+            }
+        }
+    }
+
+    /// <summary>
+    /// The web app's session for the metadata service: a template Invoice (Amount, Customer), the
+    /// document \Invoice 7 using it with the tag Paid, and the tag Urgent; the service's methods
+    /// are called in the session's request as the handler calls them.
+    /// </summary>
+    public sealed class MetadataServiceDomain : WebAccessDomain
+    {
+        private readonly Dictionary<string, int> m_ids = new Dictionary<string, int>();
+        private const string Repo = WebAccessSite<MetadataServiceDomain>.Repository;
+
+        private string m_install;
+
+        /// <summary>The session's request, in an application whose folder is the site's, as the web server sets it up.</summary>
+        private void InRequest()
+        {
+            AppDomain.CurrentDomain.SetData(".appPath", m_install);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            HttpContext.Current = Context;
+        }
+
+        public void Seed(string installPath)
+        {
+            m_install = installPath;
+            MetadataSerializer.MetadataCacheDir = Path.Combine(installPath, "cache");
+            Session session = (Session)Repository(Repo).Session;
+            FieldInfo amount = Field.Create(new FieldInfo { Name = "Amount", FieldType = FieldType.Number }, false, session);
+            FieldInfo customer = Field.Create(new FieldInfo { Name = "Customer", FieldType = FieldType.String, Length = 40 }, false, session);
+            Obnevio.RepositoryAccess.TemplateInfo invoice = new Obnevio.RepositoryAccess.TemplateInfo { Name = "Invoice" };
+            invoice.AddField(amount);
+            invoice.AddField(customer);
+            Template.Create(invoice, false, session);
+            DocumentInfo invoice7 = new DocumentInfo(session);
+            invoice7.Create(Folder.GetFolderInfo(1, session), "Invoice 7", "", EntryNameOption.None);
+            invoice7.SetTemplate("Invoice");
+            FieldValueCollection values = new FieldValueCollection();
+            values.Add("Customer", "Acme");
+            values.Add("Amount", 125.5m);
+            invoice7.SetFieldValues(values);
+            invoice7.Save();
+            invoice7.AssignTag(Tag.Create(new TagInfo { Name = "Paid" }, false, session), "");
+            Tag.Create(new TagInfo { Name = "Urgent" }, false, session);
+            m_ids["Invoice 7"] = invoice7.Id;
+        }
+
+        private static string Run(Func<string> job)
+        {
+            try
+            {
+                return job();
+            }
+            catch (Exception ex)
+            {
+                if (Environment.GetEnvironmentVariable("META_TRACE") != null) File.AppendAllText(Environment.GetEnvironmentVariable("META_TRACE"), ex + "\n");
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        /// <summary>The fields and tags sections of MetadataService.GetMetadata: "template: field=value; ... tags: tag, ...".</summary>
+        public string GetMetadata(string name)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                PartialMetadataInfo info = new MetadataService().GetMetadata(Repo, new[] { m_ids[name] },
+                    (int)(MetadataSummary.MetadataInfoFlags.Fields | MetadataSummary.MetadataInfoFlags.Tags));
+                var fields = (Dictionary<string, object>)info["Fields"];
+                var tags = (EntryTagInfo[])info["Tags"];
+                WARepository repo = Repository(Repo);
+                return fields["templateName"] + ": " + string.Join("; ", ((EntryFieldValue[])fields["templateFields"]).Select(f => f.name + "=" + f.strValue))
+                    + " tags: " + string.Join(", ", tags.Select(t => repo.TagCache.GetTagInfo(t.tagId, repo).Name));
+            });
+        }
+
+        /// <summary>Changes one field through MetadataService.UpdateMetadata, then reads the entry's stored values.</summary>
+        public string UpdateField(string name, string field, string value)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                WARepository repo = Repository(Repo);
+                int modified = new MetadataService().UpdateMetadata(Repo, new[] { m_ids[name] }, new MetadataChanges
+                {
+                    fieldChanges = new[] { new FieldChangeInfo { fieldId = Field.GetInfo(field, repo.Session).Id, value = value, fieldIndex = 1 } },
+                    tagChanges = new TagChangeInfo[0],
+                    linkChanges = new LinkChangeInfo[0]
+                }, null);
+                EntryInfo stored = Entry.GetEntryInfo(m_ids[name], repo.Session);
+                return "modified " + modified + ", stored " + string.Join(", ", stored.GetFieldValues().Select(kv => kv.Key + "=" + Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture)));
+            });
+        }
+
+        /// <summary>
+        /// The Options page's Outlook settings (MetadataService.GetOutlookSettingsMetadata) after the
+        /// user chose the import template, a field's message property and the parent folder's template.
+        /// </summary>
+        public string OutlookSettings(string field, string messageProperty)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                WARepository repo = Repository(Repo);
+                new UserSettingsService().SaveUserSettings(Repo, new Dictionary<string, object> { { "MessageImportTemplate", "Invoice" }, { "MessageImportUseParentFolderTemplate", true } });
+                repo.SettingsCache.GetUserSettings(repo, true)["[MSGIMPORT]" + field] = messageProperty;
+                OutlookSettingsMetadata settings = new MetadataService().GetOutlookSettingsMetadata(Repo);
+                return "templates: " + string.Join(", ", settings.TemplateMap.Values.Select(t => t.displayName + "[" + string.Join(",", t.fields.Select(id => settings.FieldMap[id.ToString()].name)) + "]"))
+                    + "; fields: " + string.Join(", ", settings.FieldMap.Values.OrderBy(f => f.name).Select(f => f.name))
+                    + "; template " + settings.TemplateMap[settings.InitialValues.templateID.ToString()].name
+                    + ", " + string.Join(", ", settings.InitialValues.mapping.Select(kv => kv.Key + "<-" + kv.Value))
+                    + "; parent folder template " + settings.UseParentFolderTemplate;
+            });
+        }
+
+        /// <summary>What the field picker and the tag picker list (the helpers their pages call).</summary>
+        public string PickerLists()
+        {
+            return Run(() =>
+            {
+                InRequest();
+                WebAccessSession session = WebAccessSession.GetSessionObject(Session);
+                return "fields: " + string.Join(", ", MetadataService.GetAllBasicFieldDefinitionsHelper(session, Repo).Select(f => f.displayName))
+                    + "; tags: " + string.Join(", ", MetadataService.GetAllTagDefinitionsHelper(session, Repo).Select(t => t.displayName));
+            });
+        }
+    }
+}
