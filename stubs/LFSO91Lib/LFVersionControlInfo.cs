@@ -22,7 +22,13 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFVersionControlInfo.CopyRevision is not kept by the repository store stand-in.");
         }
-        public LFVersionHistory VersionHistory { get; set; }
+        LFVersionHistory m_versionHistory;
+        /// <summary>The document's kept versions.</summary>
+        public LFVersionHistory VersionHistory
+        {
+            get { return m_versionHistory ?? (m_versionHistory = new LFVersionHistory { VersionControlInfo = this }); }
+            set { m_versionHistory = value; }
+        }
         public bool IsCheckedOutByMe { get; set; }
         public ILFDocumentVersionDiffStats get_DocumentVersionDifferences(object p0, object p1)
         {

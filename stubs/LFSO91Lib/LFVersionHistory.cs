@@ -29,9 +29,25 @@ namespace LFSO91Lib
         {
             get { return Items.Count; }
         }
+        /// <summary>The kept version with that number, read from the store; an unknown number throws.</summary>
         public LFDocumentVersion get_VersionByNumber(object p0)
         {
-            throw new System.NotSupportedException("LFVersionHistory.get_VersionByNumber is not kept by the repository store stand-in.");
+            int number = System.Convert.ToInt32(p0);
+            LFDocument document = VersionControlInfo.Document;
+            Obnevio.RepositoryAccess.DocumentVersion version = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Cast<Obnevio.RepositoryAccess.DocumentVersion>(document.DocInfo.GetVersionHistory()), v => v.Version == number);
+            if (version == null)
+                throw new Obnevio.RepositoryAccess.ObjectNotFoundException("Version " + number + " of document " + document.ID + " not found.");
+            return new LFDocumentVersion
+            {
+                VersionNumber = number,
+                EntryID = document.ID,
+                Comment = version.Comment,
+                CreatorName = version.Creator,
+                CreateDate = version.CreationTime,
+                Database = document.Database,
+                VersionHistory = this,
+                FieldData = new LFFieldData(document, version.GetFieldValues()),
+            };
         }
         public LFVersionControlInfo VersionControlInfo { get; set; }
     }

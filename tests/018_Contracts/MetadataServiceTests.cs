@@ -44,6 +44,26 @@ namespace Obnevio.Tests.Metadata
         }
 
         [Fact]
+        public void ABackgroundLoadGivesTheSummaryByItsToken()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("FINISHED 100%: Invoice: Amount=125.5; Customer=Acme", site.Site.LoadInBackground("Invoice 7"));
+            }
+        }
+
+        [Fact]
+        public void AVersionShowsTheFieldValuesItWasKeptWith()
+        {
+            using (var site = Site())
+            {
+                site.Site.PutUnderVersionControl("Invoice 7");
+                Assert.Equal("modified 1, stored Amount=125.5, Customer=Globex", site.Site.UpdateField("Invoice 7", "Customer", "Globex"));
+                Assert.Equal("Invoice: Amount=125.5; Customer=Acme", site.Site.GetVersionFields("Invoice 7", 1));
+            }
+        }
+
+        [Fact]
         public void OutlookSettingsGiveTemplatesFieldsAndTheUsersImportChoices()
         {
             using (var site = Site())
@@ -134,6 +154,48 @@ namespace Obnevio.Tests.Metadata
                 return fields["templateName"] + ": " + string.Join("; ", ((EntryFieldValue[])fields["templateFields"]).Select(f => f.name + "=" + f.strValue))
                     + " tags: " + string.Join(", ", tags.Select(t => repo.TagCache.GetTagInfo(t.tagId, repo).Name));
             });
+        }
+
+        /// <summary>
+        /// Starts a load through MetadataService.StartLoad and reads its result by the token
+        /// (the progress call of background operations), waiting up to 60 seconds.
+        /// </summary>
+        public string LoadInBackground(string name)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                string token = new MetadataService().StartLoad(new MetadataLoadParameters { Repository = Repo, Entries = new[] { m_ids[name] }, Flags = (int)MetadataSummary.MetadataInfoFlags.Fields });
+                WARepository repo = Repository(Repo);
+                DateTime deadline = DateTime.UtcNow.AddSeconds(60);
+                AsynchronousBaseClassResult result = AsynchronousBaseClass.GetResult(repo, Token.Parse(token));
+                while ((result.State == AsynchronousBaseClass_State.NOT_STARTED || result.State == AsynchronousBaseClass_State.PROCESSING) && DateTime.UtcNow < deadline)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    result = AsynchronousBaseClass.GetResult(repo, Token.Parse(token));
+                }
+                var fields = (Dictionary<string, object>)((PartialMetadataInfo[])result.Result)[0]["Fields"];
+                return result.State + " " + result.PercentComplete + "%" + result.ErrorMessage + ": " + fields["templateName"] + ": "
+                    + string.Join("; ", ((EntryFieldValue[])fields["templateFields"]).Select(f => f.name + "=" + f.strValue));
+            });
+        }
+
+        /// <summary>The fields section of MetadataService.GetMetadataByVersion for a kept version.</summary>
+        public string GetVersionFields(string name, int version)
+        {
+            return Run(() =>
+            {
+                InRequest();
+                var fields = (Dictionary<string, object>)new MetadataService().GetMetadataByVersion(Repo, new[] { m_ids[name] },
+                    (int)MetadataSummary.MetadataInfoFlags.Fields, version)["Fields"];
+                return fields["templateName"] + ": " + string.Join("; ", ((EntryFieldValue[])fields["templateFields"]).Select(f => f.name + "=" + f.strValue));
+            });
+        }
+
+        /// <summary>Puts the document under version control, which keeps its first version.</summary>
+        public void PutUnderVersionControl(string name)
+        {
+            ((DocumentInfo)Repository(Repo).OpenEntries.OpenEntry(m_ids[name])).PutUnderVersionControl();
         }
 
         /// <summary>Changes one field through MetadataService.UpdateMetadata, then reads the entry's stored values.</summary>
