@@ -528,7 +528,7 @@ namespace Obnevio.WebAccess.Common.Export
         void configureBriefcaseExporter(WARepository repo, BriefcaseExporter briefcaseExporter, string[] EntryIDArray, int rmLocTransferIndex, BriefcaseExportOption overrideOpts)
         {
             WAUserSettings usrSettings = repo.SettingsCache.GetUserSettings(repo, true);
-            BasicSettings basSettings = new BasicSettings(Obnevio.WebAccess.Common.UserSettings.UserSettings.GetUserSettings(repo));
+            // (the older API's BasicSettings were read here and not used; on the job's thread there is no request whose session they could be read in)
 
             briefcaseExporter.ExcludeAnnotations = !usrSettings.ExportBriefcaseAnnotations;
             briefcaseExporter.ExcludeShortcuts = !usrSettings.ExportBriefcaseShortcuts;

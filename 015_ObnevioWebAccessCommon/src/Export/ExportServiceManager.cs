@@ -156,6 +156,8 @@ namespace Obnevio.WebAccess.Common
                 case ExportType.PdfData:
                 case ExportType.WordData:
                     return new ExportPdfEntry(repo, token);
+                case ExportType.Briefcase:
+                    return new ExportBriefcaseEntry(repo, token, Garbage, briefcaseExportOptToken) { RmLocTransIdx = rmTransIdx };
                 default:
                     throw new NotSupportedException(string.Format("Export type {0} is not supported", exportType));
             }

@@ -12,6 +12,7 @@ using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Resources;
 using LfPortable.Security.Principal;
+using UserSettings = Obnevio.WebAccess.Common.UserSettings;
 
 namespace WebAccessServices.HttpHandlers
 {

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Reflection;
+using System.Security.Principal;
+using System.Text;
+using System.Web;
+using System.Web.SessionState;
+using Newtonsoft.Json.Linq;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Export;
+using Obnevio.WebAccess.Common.Security;
+using Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Resources;
+using WebAccessServices.HttpHandlers;
+using Xunit;
+
+namespace Obnevio.Tests.Reports
+{
+    [Collection("Web app session")]
+    public class ReportTests
+    {
+        private static WebAccessSite<ReportDomain> SignedInSite()
+        {
+            var site = new WebAccessSite<ReportDomain>();
+            site.Site.SignInBehindLicence(WebAccessSite<ReportDomain>.Repository, "admin", WebAccessSite<ReportDomain>.Password);
+            return site;
+        }
+
+        [Fact]
+        public void SecurityReportServiceReportsTheTrusteesRightsOnAFolderAsCsv()
+        {
+            using (var site = SignedInSite())
+            {
+                int folder = site.Site.CreateFolder(1, "Contracts");
+                string admin = site.Site.UserSid();
+                string report = site.Site.EntryRightsReportThroughService(new[] { folder }, new[] { admin }, new[] { "Brs", "Del" });
+                string[] parts = report.Split('|');
+                Assert.True(parts.Length == 3, report);
+                Assert.Equal("text/csv", parts[1]);
+                string[] lines = parts[2].Split('\n');
+                string yes = StringTable.GetString("YES");
+                Assert.Equal(folder + " (\\Contracts)", lines[1]);
+                Assert.Equal("admin,," + yes + "," + yes, lines[3]);
+            }
+        }
+
+        [Fact]
+        public void SecurityReportOnTheDocumentsInUseViewCoversTheLockedDocuments()
+        {
+            using (var site = SignedInSite())
+            {
+                int folder = site.Site.CreateFolder(1, "Drafts");
+                int locked = site.Site.CreateDocument(folder, "Plan", "text/plain", "plan");
+                site.Site.CreateDocument(folder, "Memo", "text/plain", "memo");
+                site.Site.Lock(locked);
+                string report = site.Site.EntryRightsReportThroughService(new[] { (int)SpecialEntry.RecentlyLockedDocs }, new[] { site.Site.UserSid() }, new[] { "Rea" });
+                Assert.Contains(locked + " (\\Drafts\\Plan)", report);
+                Assert.DoesNotContain("Memo", report);
+            }
+        }
+
+        [Fact]
+        public void BriefcaseExportOfAFolderHoldsItsDocumentsAndIsDownloadedFromTheExportStore()
+        {
+            using (var site = SignedInSite())
+            {
+                int folder = site.Site.CreateFolder(1, "Projects");
+                site.Site.CreateDocument(folder, "Budget", "text/plain", "budget 2027");
+                int sub = site.Site.CreateFolder(folder, "Old");
+                site.Site.CreateDocument(sub, "Minutes", "text/plain", "minutes");
+                string result = site.Site.ExportBriefcase(folder);
+                string[] parts = result.Split('|');
+                Assert.True(parts.Length == 3, result);
+                Assert.Equal("application/briefcase", parts[0]);
+                Assert.Equal("Projects", parts[1]);
+                using (var zip = new ZipArchive(new MemoryStream(Convert.FromBase64String(parts[2]))))
+                {
+                    JObject manifest = JObject.Parse(new StreamReader(zip.GetEntry("briefcase.json").Open()).ReadToEnd());
+                    Assert.Equal("Projects", (string)manifest["name"] ?? (string)manifest["Name"]);
+                    string names = manifest.ToString();
+                    Assert.Contains("Budget", names);
+                    Assert.Contains("Minutes", names);
+                }
+            }
+        }
+    }
+
+    /// <summary>The web app's report and export jobs as its services and dialogs start them, signed in behind the licence check.</summary>
+    public sealed class ReportDomain : WebAccessDomain
+    {
+        private WARepository Repo { get { return Repository(WebAccessSite<ReportDomain>.Repository); } }
+
+        public string UserSid()
+        {
+            return Repo.Session.UserIdentity.Value;
+        }
+
+        public int CreateFolder(int parentId, string name)
+        {
+            var folder = new FolderInfo(Repo.Session);
+            folder.Create(Folder.GetFolderInfo(parentId, Repo.Session), name, EntryNameOption.None);
+            return folder.Id;
+        }
+
+        public int CreateDocument(int folderId, string name, string mimeType, string text)
+        {
+            byte[] content = Encoding.UTF8.GetBytes(text);
+            var doc = new DocumentInfo(Repo.Session);
+            doc.Create(Folder.GetFolderInfo(folderId, Repo.Session), name, "DEFAULT", EntryNameOption.AutoRename);
+            using (Stream s = doc.WriteEdoc(mimeType, content.Length))
+            {
+                s.Write(content, 0, content.Length);
+            }
+            return doc.Id;
+        }
+
+        /// <summary>Checks the document out, as the check-out dialog does: it is then in use.</summary>
+        public void Lock(int documentId)
+        {
+            DocumentInfo doc = (DocumentInfo)Entry.GetEntryInfo(documentId, Repo.Session);
+            doc.CheckOut();
+        }
+
+        /// <summary>
+        /// Runs SecurityReportService's entry rights audit report (as the report dialog calls it) on
+        /// the ids with the trustees and right columns, waits for the job and reads its file from
+        /// the export store: "file name|mime type|text", or how it ended.
+        /// </summary>
+        public string EntryRightsReportThroughService(int[] ids, string[] sids, string[] columnCodes)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                Directory.CreateDirectory(WAConfigHelper.GetTempDirectoryPath() + "\\Reports");
+                TrusteeListItem[] trustees = sids.Select(sid => (TrusteeListItem)new GroupedTrusteeListItem(new AccountReference(new SecurityIdentifier(sid), Repo.Session))).ToArray();
+                string token = new SecurityReportService().RunEntryRightsAuditReport(WebAccessSite<ReportDomain>.Repository, GenerateReportListingType.CSV, ids, null, null, trustees, columnCodes);
+                ExportEntry entry = Wait(Token.Parse(token));
+                if (entry.Status.State != ExportState.EXPORTED)
+                {
+                    return entry.Status.State + ": " + entry.Status.FailMsg;
+                }
+                return entry.Name + "|" + entry.MimeType + "|" + File.ReadAllText(ExportServiceManager.Instance.DataStore.GetLocalFile(entry));
+            });
+        }
+
+        /// <summary>
+        /// Exports the folder as a briefcase as the briefcase dialog starts it, waits for the job and
+        /// reads the file from the export store: "mime type|name|zip as base64", or how it ended.
+        /// </summary>
+        public string ExportBriefcase(int folderId)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                Token token = ExportServiceManager.Instance.StartExport(WebAccessSite<ReportDomain>.Repository, ExportType.Briefcase, new[] { folderId.ToString() },
+                    null, null, null, null, null, -1, true);
+                ExportEntry entry = Wait(token);
+                if (entry.Status.State != ExportState.EXPORTED)
+                {
+                    return entry.Status.State + ": " + entry.Status.FailMsg;
+                }
+                return entry.MimeType + "|" + entry.Name + "|" + Convert.ToBase64String(File.ReadAllBytes(ExportServiceManager.Instance.DataStore.GetLocalFile(entry)));
+            });
+        }
+
+        private ExportEntry Wait(Token token)
+        {
+            DateTime until = DateTime.Now.AddSeconds(60);
+            ExportEntry entry;
+            while ((entry = ExportServiceManager.Instance.GetExportEntry(token, Repo, true)).Status.State != ExportState.EXPORTED
+                && entry.Status.State != ExportState.FAILED && DateTime.Now < until)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            return entry;
+        }
+
+        /// <summary>Makes a request of this session the current one, as a service's or page's code sees it.</summary>
+        private void EnterRequest()
+        {
+            System.Reflection.FieldInfo field = typeof(HttpSessionState).GetField("container", BindingFlags.Instance | BindingFlags.NonPublic)
+                ?? typeof(HttpSessionState).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic);
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", Configuration.GetInstallPath());
+            var context = new HttpContext(new HttpRequest("", "http://localhost/svc/Service.ashx/Method", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(context, (IHttpSessionState)field.GetValue(Session));
+            HttpContext.Current = context;
+        }
+
+        private static string Try(Func<string> action)
+        {
+            try
+            {
+                return action();
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+    }
+}
