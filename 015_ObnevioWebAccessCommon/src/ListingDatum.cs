@@ -35,7 +35,7 @@ namespace Obnevio.WebAccess.Common
     }
 
     [Serializable]
-    public abstract class ListingDatum
+    public abstract partial class ListingDatum
     {
         public Int32 start;
         public Int32 count;

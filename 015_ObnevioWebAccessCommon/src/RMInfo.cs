@@ -60,7 +60,7 @@ namespace Obnevio.WebAccess.Common
     /// retention schedule and freezes. A record takes review, cutoff, permanence, authority and filing
     /// date from its record folder, and its retention from its own schedule when it has one.
     /// </summary>
-    public class RMInfo
+    public partial class RMInfo
     {
         public Boolean IsValid = false;
         public Boolean IsSeries = false;

@@ -15,6 +15,7 @@ using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Export;
 using Obnevio.WebAccess.Common.Security;
 using Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.UserSettings;
 using Obnevio.WebAccess.Resources;
 using WebAccessServices.HttpHandlers;
 using Xunit;
@@ -86,6 +87,47 @@ namespace Obnevio.Tests.Reports
                     Assert.Contains("Budget", names);
                     Assert.Contains("Minutes", names);
                 }
+            }
+        }
+
+        [Fact]
+        public void ListingReportOfAFolderListsItsEntriesWithSubfoldersAsCsvAndJson()
+        {
+            using (var site = SignedInSite())
+            {
+                int folder = site.Site.CreateFolder(1, "Projects");
+                int budget = site.Site.CreateDocument(folder, "Budget", "text/plain", "budget 2027");
+                int sub = site.Site.CreateFolder(folder, "Old");
+                int minutes = site.Site.CreateDocument(sub, "Minutes", "text/plain", "minutes");
+
+                // the listing's columns as the report dialog gets them: id and type
+                string csv = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.CSV, true);
+                string[] parts = csv.Split('|');
+                Assert.True(parts.Length == 3, csv);
+                Assert.Equal(StringTable.GetString("DEFAULT_PRINTABLE_LIST_FILENAME"), parts[0]);
+                string[] lines = parts[2].Split('\n');
+                string id = StringTable.Localize(SystemColumn.Id), type = StringTable.Localize(SystemColumn.EntryType);
+                Assert.Equal(id + "\t" + type + "\t", lines[0]);
+                // the folder's children (its subfolder first), then what is in the subfolder
+                Assert.Equal(new[] { sub, budget, minutes }.Select(n => n.ToString()), lines.Skip(1).Where(l => l.Length > 0).Select(l => l.Split('\t')[0]));
+
+                string json = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.JSON, false).Split('|')[2];
+                var rows = JArray.Parse(json);
+                Assert.Equal(new[] { sub, budget }.Select(n => n.ToString()), rows.Select(r => (string)r[id]));
+            }
+        }
+
+        [Fact]
+        public void FilePlanExportWritesARowPerRecordSeriesAndFolderWithItsSchedule()
+        {
+            using (var site = SignedInSite())
+            {
+                string plan = site.Site.FilePlan();
+                string[] parts = plan.Split('|');
+                Assert.True(parts.Length == 3, plan);
+                Assert.Contains("100 Contracts", parts[2]);
+                Assert.Contains("Case A", parts[2]);
+                Assert.Contains("One year", parts[2]);
             }
         }
     }
@@ -165,6 +207,71 @@ namespace Obnevio.Tests.Reports
                     return entry.Status.State + ": " + entry.Status.FailMsg;
                 }
                 return entry.MimeType + "|" + entry.Name + "|" + Convert.ToBase64String(File.ReadAllBytes(ExportServiceManager.Instance.DataStore.GetLocalFile(entry)));
+            });
+        }
+
+        /// <summary>
+        /// Starts the listing report of the folder with the listing's columns (their codes) as the
+        /// report dialog (GenerateReportDialog) fills its options for a folder without chosen entries, waits for it and reads its file from
+        /// the export store: "name|mime type|text", or how it ended.
+        /// </summary>
+        public string ListingReport(int folderId, string columnCodes, GenerateReportListingType type, bool subfolders)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                var options = new ExportReportOptions
+                {
+                    m_listingType = type,
+                    m_parentFolderId = folderId,
+                    m_ids = new[] { folderId },
+                    m_searchHandle = "",
+                    m_searchString = "",
+                    m_sortColumn = "",
+                    m_listingFilter = "",
+                    m_includeSubfolders = subfolders,
+                    m_subview = Listings.RecordsSubview.None,
+                    m_listingRowFormatter = "<span class=\"CHClass\">{0}:</span><span class=\"CDClass\"> {1}</span><br />\n",
+                    m_tableCellFormatter = "<td {1}>{0}</td>",
+                    m_sepChar = ",",
+                    m_columns = columnCodes.Split(',').Select(code => NewColumnDisplayManager.ParseColumn(Repo, code, 0)).ToList(),
+                };
+                ExportEntry entry = Wait(ExportServiceManager.Instance.StartExportReport(WebAccessSite<ReportDomain>.Repository, options));
+                if (entry.Status.State != ExportState.EXPORTED)
+                {
+                    return entry.Status.State + ": " + entry.Status.FailMsg;
+                }
+                return entry.Name + "|" + entry.MimeType + "|" + File.ReadAllText(ExportServiceManager.Instance.DataStore.GetLocalFile(entry));
+            });
+        }
+
+        /// <summary>
+        /// Makes a record series with a record folder under a retention schedule and exports the
+        /// file plan of the repository as the export file plan dialog starts it (CSV): "name|mime type|text".
+        /// </summary>
+        public string FilePlan()
+        {
+            return Try(() =>
+            {
+                ISession session = Repo.Session;
+                var schedule = new Obnevio.RepositoryAccess.Records.DispositionScheduleInfo(session) { Name = "One year", RetentionMonths = 12 };
+                schedule.SetFinalDisposition(Obnevio.RepositoryAccess.Records.DispositionType.Destroy, Obnevio.RepositoryAccess.Records.RetentionInstructions.Destroy);
+                schedule.Save();
+                int seriesId = Folder.CreateRecordSeries(Folder.GetRootFolder(session), "100 Contracts", "100", EntryNameOption.None, session);
+                var folder = new FolderInfo(session);
+                folder.Create(Folder.GetRecordSeriesInfo(seriesId, session), "Case A", EntryNameOption.None);
+                folder.SetRecordFolder();
+                var rfp = folder.GetRFProperties();
+                rfp.DispositionScheduleId = schedule.Id;
+                rfp.Save();
+
+                EnterRequest();
+                ExportEntry entry = Wait(ExportServiceManager.Instance.StartExportRmFilePlan(WebAccessSite<ReportDomain>.Repository, new[] { "1" }, "CSV", true));
+                if (entry.Status.State != ExportState.EXPORTED)
+                {
+                    return entry.Status.State + ": " + entry.Status.FailMsg;
+                }
+                return entry.Name + "|" + entry.MimeType + "|" + File.ReadAllText(ExportServiceManager.Instance.DataStore.GetLocalFile(entry));
             });
         }
 

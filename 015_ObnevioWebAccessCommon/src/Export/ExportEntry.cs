@@ -35,7 +35,7 @@ namespace Obnevio.WebAccess.Common
     /// The progress of one export job as the dialogs show it.
     /// </summary>
     [Serializable]
-    public class ExportStatus
+    public partial class ExportStatus
     {
         public int Completion = 0;
         public ExportState State = ExportState.STARTING;
@@ -208,7 +208,7 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>Stores the entry, with its status, where GetExportEntry finds it.</summary>
-        protected void SaveState()
+        protected internal void SaveState()
         {
             Save();
         }
@@ -219,7 +219,7 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>True once the job was cancelled through ExportServiceManager.CancelExport.</summary>
-        protected bool IsCanceled()
+        protected internal bool IsCanceled()
         {
             return WATaskManager.IsTaskCanceled(StorageCenterHelper.GetWebStorage(m_webStorageSessionId), Token);
         }

@@ -7,7 +7,7 @@ namespace Obnevio.WebAccess.Common
     /// <summary>
     /// What ExportServiceManager hands to an export job's worker thread.
     /// </summary>
-    public class ExportEntryArgs
+    public partial class ExportEntryArgs
     {
         public ExportType ExportType;
         public string[] Ids;

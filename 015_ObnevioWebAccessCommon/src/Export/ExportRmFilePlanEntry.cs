@@ -328,7 +328,7 @@ namespace Obnevio.WebAccess.Common.Export
 				EntryListingSettings entryListingSettings = new EntryListingSettings();
 				entryListingSettings.AddColumn(SystemColumn.EntryId);
 				entryListingSettings.AddColumn(SystemColumn.EntryType);
-				entryListingSettings.EntryFilter = EntryTypeFilter.FolderOnly;
+				entryListingSettings.EntryFilter = EntryTypeFilter.FilterFolder;
 
 				using (FolderListing folderListing = folder.OpenFolderListing(entryListingSettings))
 				{
@@ -360,7 +360,7 @@ namespace Obnevio.WebAccess.Common.Export
 				EntryListingSettings entryListingSettings = new EntryListingSettings();
 				entryListingSettings.AddColumn(SystemColumn.EntryId);
 				entryListingSettings.AddColumn(SystemColumn.EntryType);
-				entryListingSettings.EntryFilter = EntryTypeFilter.FolderOnly;
+				entryListingSettings.EntryFilter = EntryTypeFilter.FilterFolder;
 
 				using (FolderListing folderListing = folder.OpenFolderListing(entryListingSettings))
 				{

@@ -9,6 +9,7 @@ using System.Data;
 using Obnevio.RepositoryAccess;
 using Obnevio.WebAccess.Common;
 using Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Common.UserSettings;
 using OpenXmlPowerTools;
 using static Obnevio.WebAccess.Common.Listings;
 using Obnevio.WebAccess.Resources;
@@ -170,7 +171,7 @@ namespace Obnevio.WebAccess.Common.Export
         private ListingDatum GetReportRows(List<Aggregate[]> aggregates)
         {
             ListingDatum data = null;
-            Listings.Listings.FolderCrawledDelegate crawler = new Listings.Listings.FolderCrawledDelegate(UpdateFolderCrawlingProgress);
+            Listings.FolderCrawledDelegate crawler = new Listings.FolderCrawledDelegate(UpdateFolderCrawlingProgress);
             List<NewXmlColumnInstance> columns = m_reportOptions.m_columns;
 
             if (m_reportOptions.m_useSingleListing)
@@ -192,7 +193,7 @@ namespace Obnevio.WebAccess.Common.Export
                     }
                 }
 
-                data = Listings.Listings.GetSingleEntryListingForPrint(m_repo, m_reportOptions.m_ids, m_reportOptions.m_listingFilter,
+                data = Listings.GetSingleEntryListingForPrint(m_repo, m_reportOptions.m_ids, m_reportOptions.m_listingFilter,
                     columns, m_reportOptions.m_includeSubfolders, crawler, m_exportOperation);
 
             }
@@ -220,7 +221,7 @@ namespace Obnevio.WebAccess.Common.Export
                     {
                         ListingDepth depth = ((m_reportOptions.m_includeSubfolders) ? ListingDepth.ChildAndDescendants : ListingDepth.Child);
 
-                        data = Listings.Listings.GetEntryListingToPrint(m_repo, m_reportOptions.m_ids[0], m_reportOptions.m_listingFilter, ref columns, depth, crawler, m_exportOperation);
+                        data = Listings.GetEntryListingToPrint(m_repo, m_reportOptions.m_ids[0], m_reportOptions.m_listingFilter, ref columns, depth, crawler, m_exportOperation);
                     }
                     else
                     {
@@ -229,7 +230,7 @@ namespace Obnevio.WebAccess.Common.Export
                         ListingDepth depth = ((m_reportOptions.m_includeSubfolders) ? ListingDepth.LineageAndDescendants : ListingDepth.Lineage);
                         foreach (int id in m_reportOptions.m_ids)
                         {
-                            EntryListingDatum entryData = Listings.Listings.GetEntryListingToPrint(m_repo, id, m_reportOptions.m_listingFilter, ref columns, depth, crawler, m_exportOperation);
+                            EntryListingDatum entryData = Listings.GetEntryListingToPrint(m_repo, id, m_reportOptions.m_listingFilter, ref columns, depth, crawler, m_exportOperation);
 
                             if (data == null)
                                 data = entryData;
@@ -253,7 +254,7 @@ namespace Obnevio.WebAccess.Common.Export
                         else
                             settings = new SearchListingSettings();
 
-                        settings.EntryFilter = EntryTypeFilter.Folders;
+                        settings.EntryFilter = EntryTypeFilter.FilterFolder;
                         settings.AddColumn(SystemColumn.EntryId);
                         settings.AddColumn(SystemColumn.EntryType);
                         EntryListingBase listing = null;
@@ -320,37 +321,37 @@ namespace Obnevio.WebAccess.Common.Export
                     }
 
                     // Are we in child mode (note that we do not follow shortcuts)
-                    if (m_reportOptions.m_ids.Length == 1 && entryId != (int)SpecialEntries.BaseSearch && IsFolder(entryId))
+                    if (m_reportOptions.m_ids.Length == 1 && entryId != (int)SpecialEntry.SearchWindow && IsFolder(entryId))
                     {
                         ListingDepth depth = ((m_reportOptions.m_includeSubfolders) ? ListingDepth.ChildAndDescendants : ListingDepth.Child);
 
-                        data = Listings.Listings.GetEntryListingToPrint(m_repo, m_reportOptions.m_ids[0], m_reportOptions.m_listingFilter, ref columns, depth, crawler, m_exportOperation);
+                        data = Listings.GetEntryListingToPrint(m_repo, m_reportOptions.m_ids[0], m_reportOptions.m_listingFilter, ref columns, depth, crawler, m_exportOperation);
                     }
                     else
                     {
-                        data = Listings.Listings.GetSearchListingToPrint(m_repo, m_reportOptions.m_searchHandle, m_reportOptions.m_listingFilter,
+                        data = Listings.GetSearchListingToPrint(m_repo, m_reportOptions.m_searchHandle, m_reportOptions.m_listingFilter,
                             m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns, m_reportOptions.m_includeSubfolders, crawler, m_exportOperation);
                     }
                 }
-                else if (entryId == (int)SpecialEntries.Recyclebin)
+                else if (entryId == (int)SpecialEntry.RecycleBin)
                 {
-                    data = Listings.Listings.GetRecyclebinEntryListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns, crawler, m_exportOperation);
+                    data = Listings.GetRecyclebinEntryListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns, crawler, m_exportOperation);
                 }
-                else if (entryId == (int)SpecialEntries.RecentDocuments)
+                else if (entryId == (int)SpecialEntry.RecentEntries)
                 {
-                    data = Listings.Listings.GetRecentDocumentsListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns);
+                    data = Listings.GetRecentDocumentsListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns);
                 }
-                else if (entryId == (int)SpecialEntries.DocumentsInUse)
+                else if (entryId == (int)SpecialEntry.RecentlyLockedDocs)
                 {
-                    data = Listings.Listings.GetDocsInUseListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns);
+                    data = Listings.GetDocsInUseListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns);
                 }
-                else if (entryId == (int)SpecialEntries.StarredItems)
+                else if (entryId == (int)SpecialEntry.StarredEntries)
                 {
                     if (m_reportOptions.m_includeSubfolders)
                     {
                         m_totalFolderCount = 0;
                         EntryListingSettings settings = new EntryListingSettings();
-                        settings.EntryFilter = EntryTypeFilter.Folders;
+                        settings.EntryFilter = EntryTypeFilter.FilterFolder;
                         settings.AddColumn(SystemColumn.EntryId);
                         settings.AddColumn(SystemColumn.EntryType);
                         using (UserAreaEntryListing listing = m_repo.StarredEntries.GetEntryListing(settings))
@@ -372,11 +373,11 @@ namespace Obnevio.WebAccess.Common.Export
                         }
                     }
 
-                    data = Listings.Listings.GetStarredItemsListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns, m_reportOptions.m_includeSubfolders, crawler, m_exportOperation);
+                    data = Listings.GetStarredItemsListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns, m_reportOptions.m_includeSubfolders, crawler, m_exportOperation);
                 }
-                else if (entryId == (int)SpecialEntries.RecordsView)
+                else if (entryId == (int)SpecialEntry.RecordsView)
                 {
-                    String searchCommand = Listings.Listings.GetRecordsViewSearchCommand(m_reportOptions.m_subview, m_repo.SessionAdapter.GetSessionLocale());
+                    String searchCommand = Listings.GetRecordsViewSearchCommand(m_reportOptions.m_subview, m_repo.SessionAdapter.GetSessionLocale());
                     // The user filter is joined to the view's search command with " & ".
                     if (!String.IsNullOrEmpty(m_reportOptions.m_listingFilter))
                         searchCommand += " & " + m_reportOptions.m_listingFilter;
@@ -386,7 +387,7 @@ namespace Obnevio.WebAccess.Common.Export
                     search.BeginRun(true);
                     SearchStatistics stats = search.GetSummaryStats();
                     m_totalFolderCount = Math.Max(stats.FolderCount, 1);
-                    data = Listings.Listings.GetRecordsViewListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns, m_reportOptions.m_subview,
+                    data = Listings.GetRecordsViewListingToPrint(m_repo, m_reportOptions.m_sortColumn, m_reportOptions.m_sortIsAsc, ref columns, m_reportOptions.m_subview,
                         m_reportOptions.m_listingFilter, search, m_reportOptions.m_includeSubfolders, crawler, m_exportOperation);
                 }
 

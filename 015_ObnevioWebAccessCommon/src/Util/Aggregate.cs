@@ -6,8 +6,8 @@ namespace Obnevio.WebAccess.Common.Util
 {
     /// <summary>
     /// A summary of one column of a printable listing report: fed every value of the column
-    /// (Process), it gives the summary line written under the column (Result), empty when no
-    /// value could be summarized.
+    /// (Process), it gives the summary written under the column (Label: Result), Result empty
+    /// when no value could be summarized.
     /// </summary>
     [Serializable]
     public abstract class Aggregate
@@ -24,14 +24,16 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>The value of the summary, or null when there is none.</summary>
         protected abstract string Value { get; }
 
-        /// <summary>"Label: value", e.g. "AGG_SUM: 12" with the label from the string table.</summary>
+        /// <summary>The summary's value as the report writes it after its label, e.g. "12"; empty when there is none.</summary>
         public string Result
         {
-            get
-            {
-                string value = Value;
-                return value == null ? string.Empty : StringTable.GetString(m_labelKey) + ": " + value;
-            }
+            get { return Value ?? string.Empty; }
+        }
+
+        /// <summary>The summary's name from the string table (AGG_SUM, AGG_MAX, ...).</summary>
+        public string Label
+        {
+            get { return StringTable.GetString(m_labelKey); }
         }
 
         /// <summary>The value as a number, or null when it is not one (empty cells, text).</summary>
