@@ -122,13 +122,13 @@ namespace Obnevio.WebAccess.Dialogs
                         case GenerateReportListingType.ListingCSV:
                             // HTML, CSV and print preview all require export rights on every
                             // selected id; other listing types skip this check.
-                            if (!SecurityUtil.CalculateAllowExport(repo, reportOptions.m_ids))
+                            if (!SecurityUtil.CalculateAllowExport(repo, reportOptions.m_ids.Select(id => id.ToString()).ToArray()))
                             {
                                 throw new Exception(StringTable.GetString("NO_EXPORT_RIGHTS_EXCEPTION"));
                             }
                             break;
                         case GenerateReportListingType.PrintPreview:
-                            if (!SecurityUtil.CalculateAllowExport(repo, reportOptions.m_ids))
+                            if (!SecurityUtil.CalculateAllowExport(repo, reportOptions.m_ids.Select(id => id.ToString()).ToArray()))
                             {
                                 throw new Exception(StringTable.GetString("NO_EXPORT_RIGHTS_EXCEPTION"));
                             }

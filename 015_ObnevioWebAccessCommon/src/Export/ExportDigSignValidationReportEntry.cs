@@ -305,7 +305,7 @@ namespace Obnevio.WebAccess.Common.Export
                 // This counting pass validates without the manifest. The content pass below
                 // validates again, passing the manifest.
                 SignatureStatus status = WACertificateInfo.GetSignatureStatus(sig, null, this.Repository, false, compareToLatestVersion);
-                if (status.Status == SignatureValidity.Success)
+                if (status.Status == (int)VerificationStatus.Success)
                 {
                     validSigs++;
                 }
@@ -357,7 +357,7 @@ namespace Obnevio.WebAccess.Common.Export
         {
             StringBuilder sb = new StringBuilder();
             SignatureStatus status = WACertificateInfo.GetSignatureStatus(sig, docManifests, Repository, false, compareToLatestVersion);
-            bool isValid = status.Status == SignatureValidity.Success;
+            bool isValid = status.Status == (int)VerificationStatus.Success;
             string version = "";
             // Version 0 or negative means there is no signed version, and the version row is then
             // omitted below.
@@ -608,7 +608,7 @@ namespace Obnevio.WebAccess.Common.Export
             string path = doc.Path;
             string docId = doc.Id.ToString();
             SignatureStatus status = WACertificateInfo.GetSignatureStatus(sig, docManifests, Repository, false, compareToLatestVersion);
-            bool isValid = status.Status == SignatureValidity.Success;
+            bool isValid = status.Status == (int)VerificationStatus.Success;
             string validity = isValid ? Resources.StringTable.GetString("YES") : Resources.StringTable.GetString("NO");
             // Valid signatures get an empty reason cell, so the columns stay aligned.
             string invalidReason = isValid ? "" : status.ValidationMessage;

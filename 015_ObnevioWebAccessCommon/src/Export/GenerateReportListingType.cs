@@ -14,5 +14,10 @@ namespace Obnevio.WebAccess.Common.Export
         Csv = CSV,
         Json = JSON,
         Xlsx = EXCEL,
+        // the names the report dialog checks the export right for: the listing as a table or as
+        // CSV, and the print preview (the listing as a list)
+        ListingHTML = HTML_TABLE,
+        ListingCSV = CSV,
+        PrintPreview = HTML_LIST,
     }
 }

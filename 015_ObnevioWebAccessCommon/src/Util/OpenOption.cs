@@ -25,6 +25,8 @@ namespace Obnevio.WebAccess.Common.Util
         /// <summary>Read afresh, not kept for later calls.</summary>
         DO_NOT_CACHE = Default,
         CurrentVersion = Default,
+        /// <summary>Read afresh, as it is now.</summary>
+        Current = Default,
         /// <summary>Read afresh, hidden entries too.</summary>
         OpenHiddenEntry = Default,
     }

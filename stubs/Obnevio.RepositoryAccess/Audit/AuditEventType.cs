@@ -21,5 +21,7 @@ namespace Obnevio.RepositoryAccess.Audit
         PRINT_DOCUMENT_CONTENTS,
         /// <summary>Documents handed to an outside service (sent for e-signature).</summary>
         GetRelatedResources,
+        /// <summary>The validity of a document's signatures looked at (the signature validation report).</summary>
+        DocumentCertificationViewed,
     }
 }

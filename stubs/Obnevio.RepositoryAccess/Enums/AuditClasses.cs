@@ -39,5 +39,7 @@ namespace Obnevio.RepositoryAccess
         Auditing = AuditConfiguration,
         PrivilegedOperation = Privileged,
         View = ViewContentItem,
+        /// <summary>The signatures of documents checked and reported on (the signature validation report).</summary>
+        DocumentCertification = 524288,
     }
 }
