@@ -130,6 +130,31 @@ namespace Obnevio.Tests.Reports
                 Assert.Contains("One year", parts[2]);
             }
         }
+
+        [Fact]
+        public void SignatureValidationReportTellsAModifiedDocumentsSignatureFromAnIntactOne()
+        {
+            using (var site = SignedInSite())
+            {
+                int folder = site.Site.CreateFolder(1, "Signed");
+                int intact = site.Site.CreateDocument(folder, "Contract", "text/plain", "terms");
+                int changed = site.Site.CreateDocument(folder, "Offer", "text/plain", "price 10");
+                site.Site.Sign(intact);
+                site.Site.Sign(changed);
+                site.Site.CreateDocument(folder, "Notes", "text/plain", "unsigned");
+                site.Site.Rewrite(changed, "price 12");
+
+                string report = site.Site.SignatureReport(new[] { folder });
+                string[] parts = report.Split('|');
+                Assert.True(parts.Length == 3, report);
+                Assert.Equal("text/csv", parts[1]);
+                string[] rows = parts[2].Split('\n').Skip(1).Where(l => l.Length > 0).ToArray();
+                Assert.Equal(2, rows.Length);
+                string modified = StringTable.GetString("DOCUMENT_MODIFIED_MSG");
+                Assert.Contains(modified, rows.Single(r => r.Split('\t')[1] == changed.ToString()));
+                Assert.DoesNotContain(modified, rows.Single(r => r.Split('\t')[1] == intact.ToString()));
+            }
+        }
     }
 
     /// <summary>The web app's report and export jobs as its services and dialogs start them, signed in behind the licence check.</summary>
@@ -267,6 +292,60 @@ namespace Obnevio.Tests.Reports
 
                 EnterRequest();
                 ExportEntry entry = Wait(ExportServiceManager.Instance.StartExportRmFilePlan(WebAccessSite<ReportDomain>.Repository, new[] { "1" }, "CSV", true));
+                if (entry.Status.State != ExportState.EXPORTED)
+                {
+                    return entry.Status.State + ": " + entry.Status.FailMsg;
+                }
+                return entry.Name + "|" + entry.MimeType + "|" + File.ReadAllText(ExportServiceManager.Instance.DataStore.GetLocalFile(entry));
+            });
+        }
+
+        /// <summary>Replaces the document's electronic file (the document changes after it was signed).</summary>
+        public void Rewrite(int documentId, string text)
+        {
+            byte[] content = Encoding.UTF8.GetBytes(text);
+            DocumentInfo doc = (DocumentInfo)Entry.GetEntryInfo(documentId, Repo.Session);
+            using (Stream s = doc.WriteEdoc("text/plain", content.Length))
+            {
+                s.Write(content, 0, content.Length);
+            }
+        }
+
+        /// <summary>A signer's certificate with its key (password "test"), self-signed.</summary>
+        private const string SignerPfx = "MIIGMQIBAzCCBfcGCSqGSIb3DQEHAaCCBegEggXkMIIF4DCCAt8GCSqGSIb3DQEHBqCCAtAwggLMAgEAMIICxQYJKoZIhvcNAQcBMBwGCiqGSIb3DQEMAQMwDgQI210F+XMh93wCAggAgIICmOsMWyva9rEzi4FdvCW2+qDzYrY7AVjEeu8zpu9V45SKJPUIGOm0dIYPqzsUxwpxIm5dqMBmW3WK+mdbAkeiek8SvMDXkSECuQ9qIVRoT0Bhd2G+5LD6bLCGsin6yxSfrMX+yQi3ko3p+El//2PJpz1ZMzXcxi6cXYFp2fm+ZsIynOmBWU/OoTCymsuYgEpgCw7/1jVSCUp17CKkok5GC0cfr7a7L1KIBm9hqz0XYKAl9vhhKJWeJNtedSW2kqvXHxkDtiCV2XoDTtwV42vo7VY1ymWbAGPU+m78YJxgsVrTA5+uCsv89gE4eWJiQczzGxtsva46lZCmd1khg+cJ9ILtS4eVQuAmBHXCetsP2/9THAa6je7R9Pp2JF5S/W76jZ6oO3MjMFXaDXaclj/wDMWUC5VkcKU6AwH61jFfkJYzF2UVT9P25hRn8h7QmAZSmr7tjFzX1ePjwMs/azjeRJr1bzGxKJsr7pfyXnV/D4bz9OFo9bYnh/TT/0h0IlhK/mG7aaFU1PQBzZo02x+9PdUMT25Hh4H+mpyVUGM8IupWIjQRHHhJT1H7+pCeaQfqYwlXojbEAaiJ/NEEj2VQ+RaS82X6LZAP2yWutzajgD8vDQODk3IqKIQ6nlVhuyZVfCGZSXI1S2jIO6oNtlWCXXOOYn+s02Xo8xOpm4Ye9Fi1kV9eXplYdkdazbVud4XChMgghpjDV7s3UoCep7VSTixEU2w8iDIRPpiPhcdI1WjimY3Y+luRnL5B/HfPSsgPBvqVmi2LDEoSA7+c02vMSlmZn7iY6LwaMI0a6EBz7m+ZR8z4JFITXG8nLNnsaHrrnmZgw8zo6zItss4MuIXM2rQSyzg4ahUnBGXQ4gcUQ/i0Kkek+USizV4wggL5BgkqhkiG9w0BBwGgggLqBIIC5jCCAuIwggLeBgsqhkiG9w0BDAoBAqCCAqYwggKiMBwGCiqGSIb3DQEMAQMwDgQIN2ebx2UvmOgCAggABIICgDDf66I4jsZ18V856z+EKHqv+jWr2qCaMiADPselAbqFqcZ8ZlOiZNWJFVnD0yM6NZQvmyH4H7dAvLvmr8hTUd/Tu0iGb5s662aEgNn4F/l76QUQ/3tVPe53ZLB14vqfZ3grMSeWcjn9VcTSFj0A2Eeyc9iFwejGYB/XTxSez/ljbg3DQt2HYw6VPwuEyxaO4tiRN/RO7Ilqnm0GfbzD24tqwwYM+21WSrNdCLyHV6NUT7aFUIuerNchmY2kwq3KCA/sA14/UYgIH24LRtop13X8/YLydO/duoj/Suu9j+mJypqv7+9w8hSPuki6ENhMq7KxUB1u+2G89tKtE/RbGDDwP9XvHhSXUCq6ixhodeXFfyH4tqQpo7WW2b0a1B0MyFy/ZA4osrT/azhswfADJu+Ekr0yg+jyYkyh+IEuyMzApfN3WijAMMq7eCz8GZmlrPHZlOFwtpqEwDrTVA7Ropr4gD2Va7c+gndZohoSJb06XWS29Q/gRfSdLgh8n7YxXJFZdoApnDwa6zfV+dcMcx/OOeYtx55ehrtxGVSRW+LGP+CuGgMGkJNANJtpW7WEmQWtOiD7jJLeoayTpFgwS/sKXYsuynhHGSRIUpzC41NJx8/8gVzhSqiRoT5KmtP4RaQbf5o3IgFAuSjsR8VFLUFKAjuIP0V18Vx2TxDYoBCrtHp8yq6iyRHD14L+dA9nmwhOmDZXpm0/JgAVYKkxncLCZrj6WgsmR/EOagijQpKTwtetJfpbqB7T67T8IPEiFOmLLbfR+qqkl7HIm/dTkwerYIAtM6sHwploG/P9UsbbAaKuTUs6daY2u02hqLWE23PODCvjpiNslt2EqFf2oH8xJTAjBgkqhkiG9w0BCRUxFgQU7ZpubhwKogCeTIZx8FJNhXEqEqkwMTAhMAkGBSsOAwIaBQAEFN1gd1qY0UWklymUxiD8qEQAx5brBAhRPe79vnvmDwICCAA=";
+
+        /// <summary>Signs the document's manifest as the signing service saves a signature: the signer's key, RSA with SHA-1.</summary>
+        public void Sign(int documentId)
+        {
+            var certificate = new System.Security.Cryptography.X509Certificates.X509Certificate2(Convert.FromBase64String(SignerPfx), "test",
+                System.Security.Cryptography.X509Certificates.X509KeyStorageFlags.Exportable);
+            byte[] manifest = DocumentSignature.GetManifest(documentId, null, Repo.Session);
+            try
+            {
+                new LfCertificateStore(Repo.Session).AddCertificate(new System.Security.Cryptography.X509Certificates.X509Certificate2(certificate.RawData), Repo.SessionAdapter.UserIdentity, false);
+            }
+            catch (ObnevioRepositoryException ex) when (ex.ErrorCode == 9002)
+            {
+                // the certificate is in the store already
+            }
+            var signature = new DocumentSignatureInfo(documentId, Repo.Session)
+            {
+                Certificate = certificate,
+                Value = System.Security.Cryptography.X509Certificates.RSACertificateExtensions.GetRSAPrivateKey(certificate)
+                    .SignData(manifest, System.Security.Cryptography.HashAlgorithmName.SHA1, System.Security.Cryptography.RSASignaturePadding.Pkcs1),
+                Method = "RSA-SHA1",
+            };
+            signature.Save();
+        }
+
+        /// <summary>The signature validation report (CSV) of the entries, as the export dialog starts it: "name|mime type|text".</summary>
+        public string SignatureReport(int[] ids)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                ExportEntry entry = Wait(ExportServiceManager.Instance.StartExportDigSignValidationReport(WebAccessSite<ReportDomain>.Repository,
+                    ids.Select(id => id.ToString()).ToArray(), "CSV", true));
                 if (entry.Status.State != ExportState.EXPORTED)
                 {
                     return entry.Status.State + ": " + entry.Status.FailMsg;
