@@ -197,6 +197,7 @@ namespace Obnevio.WebAccess.Common
         private static void WriteLogEntry(LogLevel messageLogLevel, string finalMessage)
         {
             RememberForHealthService(messageLogLevel, finalMessage);
+            WriteSessionTrace(messageLogLevel, finalMessage);
 
             // Report the message to the event viewer based on EventLogLevel in config file.
             if (messageLogLevel <= EventLogLevel)
@@ -249,9 +250,10 @@ namespace Obnevio.WebAccess.Common
             // LogLevel.None turns a sink off even though None is numerically lower than every
             // level.
             if ((messageLogLevel > traceLogLevel || traceLogLevel == LogLevel.None) 
-            && (messageLogLevel > eventLogLevel || eventLogLevel == LogLevel.None))
+            && (messageLogLevel > eventLogLevel || eventLogLevel == LogLevel.None)
+            && TracedSessionOfRequest(messageLogLevel) == null)
             {
-                // No where to log, so just return.
+                // No where to log (nor a traced session), so just return.
                 return false;
             }
 

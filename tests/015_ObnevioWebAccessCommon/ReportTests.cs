@@ -155,6 +155,21 @@ namespace Obnevio.Tests.Reports
                 Assert.DoesNotContain(modified, rows.Single(r => r.Split('\t')[1] == intact.ToString()));
             }
         }
+
+        [Fact]
+        public void TheSessionsTraceIsDownloadedOnceWithTheMessagesLoggedWhileItWasOn()
+        {
+            using (var site = SignedInSite())
+            {
+                string[] first = site.Site.TraceSessionAndDownload().Split(new[] { '|' }, 3);
+                Assert.True(first.Length == 3, first[0]);
+                Assert.Equal("text/plain", first[0]);
+                Assert.Contains("WebAccessSessionTrace-", first[1]);
+                Assert.Contains("Enabled session logging for session", first[2]);
+                // the trace is deleted once downloaded
+                Assert.DoesNotContain("Enabled session logging", site.Site.DownloadSessionTrace());
+            }
+        }
     }
 
     /// <summary>The web app's report and export jobs as its services and dialogs start them, signed in behind the licence check.</summary>
@@ -352,6 +367,53 @@ namespace Obnevio.Tests.Reports
                 }
                 return entry.Name + "|" + entry.MimeType + "|" + File.ReadAllText(ExportServiceManager.Instance.DataStore.GetLocalFile(entry));
             });
+        }
+
+        /// <summary>
+        /// Turns on the tracing of the session as the options page does (UserSettingsService), then
+        /// downloads the trace: "content type|content disposition|text".
+        /// </summary>
+        public string TraceSessionAndDownload()
+        {
+            string traceId = Try(() =>
+            {
+                EnterRequest();
+                return new UserSettingsService().EnableSessionTracing(WebAccessSite<ReportDomain>.Repository, (int)Logger.LogLevel.Important, null);
+            });
+            return DownloadSessionTrace();
+        }
+
+        /// <summary>Requests Dialogs/Export/DownloadSessionTraceLog.aspx in this session (the page's own code): "content type|content disposition|text".</summary>
+        public string DownloadSessionTrace()
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            var worker = new CapturingWorkerRequest("/Dialogs/Export/DownloadSessionTraceLog.aspx", "");
+            HttpContext context = new HttpContext(worker);
+            var items = new SessionStateItemCollection();
+            foreach (string key in Session.Keys)
+            {
+                items[key] = Session[key];
+            }
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(Session.SessionID, items,
+                new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            HttpContext.Current = context;
+            try
+            {
+                ((IHttpHandler)new Obnevio.WebAccess.Dialogs.Export.DownloadSessionTraceLog()).ProcessRequest(context);
+                context.Response.Flush();
+                string disposition;
+                worker.Headers.TryGetValue("Content-Disposition", out disposition);
+                return context.Response.ContentType + "|" + disposition + "|" + Encoding.UTF8.GetString(worker.Body.ToArray());
+            }
+            catch (Exception ex)
+            {
+                return ex.ToString();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
         }
 
         private ExportEntry Wait(Token token)
