@@ -114,6 +114,10 @@ namespace Obnevio.Tests.Reports
                 string json = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.JSON, false).Split('|')[2];
                 var rows = JArray.Parse(json);
                 Assert.Equal(new[] { sub, budget }.Select(n => n.ToString()), rows.Select(r => (string)r[id]));
+
+                // the listing's filter (a search condition) keeps the rows it finds, below the folder too
+                string filtered = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.CSV, true, "{LF:Name=\"M*\"}").Split('|')[2];
+                Assert.Equal(new[] { minutes.ToString() }, filtered.Split('\n').Skip(1).Where(l => l.Length > 0).Select(l => l.Split('\t')[0]));
             }
         }
 
@@ -255,7 +259,7 @@ namespace Obnevio.Tests.Reports
         /// report dialog (GenerateReportDialog) fills its options for a folder without chosen entries, waits for it and reads its file from
         /// the export store: "name|mime type|text", or how it ended.
         /// </summary>
-        public string ListingReport(int folderId, string columnCodes, GenerateReportListingType type, bool subfolders)
+        public string ListingReport(int folderId, string columnCodes, GenerateReportListingType type, bool subfolders, string listingFilter = "")
         {
             return Try(() =>
             {
@@ -268,7 +272,7 @@ namespace Obnevio.Tests.Reports
                     m_searchHandle = "",
                     m_searchString = "",
                     m_sortColumn = "",
-                    m_listingFilter = "",
+                    m_listingFilter = listingFilter,
                     m_includeSubfolders = subfolders,
                     m_subview = Listings.RecordsSubview.None,
                     m_listingRowFormatter = "<span class=\"CHClass\">{0}:</span><span class=\"CDClass\"> {1}</span><br />\n",
