@@ -104,7 +104,8 @@ namespace Obnevio.Tests.Reports
                 string csv = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.CSV, true);
                 string[] parts = csv.Split('|');
                 Assert.True(parts.Length == 3, csv);
-                Assert.Equal(StringTable.GetString("DEFAULT_PRINTABLE_LIST_FILENAME"), parts[0]);
+                Assert.Equal("text/csv", parts[0]);
+                Assert.Contains(StringTable.GetString("DEFAULT_PRINTABLE_LIST_FILENAME") + ".csv", parts[1]);
                 string[] lines = parts[2].Split('\n');
                 string id = StringTable.Localize(SystemColumn.Id), type = StringTable.Localize(SystemColumn.EntryType);
                 Assert.Equal(id + "\t" + type + "\t", lines[0]);
@@ -256,8 +257,9 @@ namespace Obnevio.Tests.Reports
 
         /// <summary>
         /// Starts the listing report of the folder with the listing's columns (their codes) as the
-        /// report dialog (GenerateReportDialog) fills its options for a folder without chosen entries, waits for it and reads its file from
-        /// the export store: "name|mime type|text", or how it ended.
+        /// report dialog (GenerateReportDialog) fills its options for a folder without chosen entries,
+        /// waits for it and downloads it through PrintableListings.aspx (token, repository, format)
+        /// from the export store: "content type|content disposition|text", or how it ended.
         /// </summary>
         public string ListingReport(int folderId, string columnCodes, GenerateReportListingType type, bool subfolders, string listingFilter = "")
         {
@@ -280,12 +282,14 @@ namespace Obnevio.Tests.Reports
                     m_sepChar = ",",
                     m_columns = columnCodes.Split(',').Select(code => NewColumnDisplayManager.ParseColumn(Repo, code, 0)).ToList(),
                 };
-                ExportEntry entry = Wait(ExportServiceManager.Instance.StartExportReport(WebAccessSite<ReportDomain>.Repository, options));
+                Token token = ExportServiceManager.Instance.StartExportReport(WebAccessSite<ReportDomain>.Repository, options);
+                ExportEntry entry = Wait(token);
                 if (entry.Status.State != ExportState.EXPORTED)
                 {
                     return entry.Status.State + ": " + entry.Status.FailMsg;
                 }
-                return entry.Name + "|" + entry.MimeType + "|" + File.ReadAllText(ExportServiceManager.Instance.DataStore.GetLocalFile(entry));
+                return RequestPage(new Obnevio.WebAccess.PrintableListings(), "/PrintableListings.aspx",
+                    "token=" + token + "&r=" + WebAccessSite<ReportDomain>.Repository + "&t=" + type, Encoding.Unicode);
             });
         }
 
@@ -390,9 +394,15 @@ namespace Obnevio.Tests.Reports
         /// <summary>Requests Dialogs/Export/DownloadSessionTraceLog.aspx in this session (the page's own code): "content type|content disposition|text".</summary>
         public string DownloadSessionTrace()
         {
+            return RequestPage(new Obnevio.WebAccess.Dialogs.Export.DownloadSessionTraceLog(), "/Dialogs/Export/DownloadSessionTraceLog.aspx", "", Encoding.UTF8);
+        }
+
+        /// <summary>Runs the page's own code on a request of this session: "content type|content disposition|body as text".</summary>
+        private string RequestPage(IHttpHandler page, string path, string query, Encoding encoding)
+        {
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            var worker = new CapturingWorkerRequest("/Dialogs/Export/DownloadSessionTraceLog.aspx", "");
+            var worker = new CapturingWorkerRequest(path, query);
             HttpContext context = new HttpContext(worker);
             var items = new SessionStateItemCollection();
             foreach (string key in Session.Keys)
@@ -404,11 +414,11 @@ namespace Obnevio.Tests.Reports
             HttpContext.Current = context;
             try
             {
-                ((IHttpHandler)new Obnevio.WebAccess.Dialogs.Export.DownloadSessionTraceLog()).ProcessRequest(context);
+                page.ProcessRequest(context);
                 context.Response.Flush();
                 string disposition;
                 worker.Headers.TryGetValue("Content-Disposition", out disposition);
-                return context.Response.ContentType + "|" + disposition + "|" + Encoding.UTF8.GetString(worker.Body.ToArray());
+                return context.Response.ContentType + "|" + disposition + "|" + encoding.GetString(worker.Body.ToArray()).TrimStart('\uFEFF');
             }
             catch (Exception ex)
             {
