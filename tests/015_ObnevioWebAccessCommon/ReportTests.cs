@@ -75,11 +75,11 @@ namespace Obnevio.Tests.Reports
                 int sub = site.Site.CreateFolder(folder, "Old");
                 site.Site.CreateDocument(sub, "Minutes", "text/plain", "minutes");
                 string result = site.Site.ExportBriefcase(folder);
-                string[] parts = result.Split('|');
+                string[] parts = result.Split(new[] { '|' }, 3);
                 Assert.True(parts.Length == 3, result);
                 Assert.Equal("application/briefcase", parts[0]);
-                Assert.Equal("Projects", parts[1]);
-                using (var zip = new ZipArchive(new MemoryStream(Convert.FromBase64String(parts[2]))))
+                Assert.Contains("Projects.lfb", parts[1]);
+                using (var zip = new ZipArchive(new MemoryStream(Encoding.GetEncoding("ISO-8859-1").GetBytes(parts[2]))))
                 {
                     JObject manifest = JObject.Parse(new StreamReader(zip.GetEntry("briefcase.json").Open()).ReadToEnd());
                     Assert.Equal("Projects", (string)manifest["name"] ?? (string)manifest["Name"]);
@@ -237,7 +237,7 @@ namespace Obnevio.Tests.Reports
 
         /// <summary>
         /// Exports the folder as a briefcase as the briefcase dialog starts it, waits for the job and
-        /// reads the file from the export store: "mime type|name|zip as base64", or how it ended.
+        /// downloads it through GetExportFile.aspx: "content type|content disposition|zip (Latin-1 text)", or how it ended.
         /// </summary>
         public string ExportBriefcase(int folderId)
         {
@@ -251,7 +251,8 @@ namespace Obnevio.Tests.Reports
                 {
                     return entry.Status.State + ": " + entry.Status.FailMsg;
                 }
-                return entry.MimeType + "|" + entry.Name + "|" + Convert.ToBase64String(File.ReadAllBytes(ExportServiceManager.Instance.DataStore.GetLocalFile(entry)));
+                return RequestPage(new Obnevio.WebAccess.Dialogs.Export.GetExportFile(), "/Dialogs/Export/GetExportFile.aspx",
+                    "token=" + token + "&repo=" + WebAccessSite<ReportDomain>.Repository, Encoding.GetEncoding("ISO-8859-1"));
             });
         }
 
