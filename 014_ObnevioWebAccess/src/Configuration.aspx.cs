@@ -26,12 +26,12 @@ namespace Obnevio.WebAccess
                 var accessResult = Common.Security.AccessControl.EnforceAdminAccess(Request, Context, ref this.CurrentUser, out var errCode);
                 switch (accessResult)
                 {
-                    case Common.Security.AccessResult.LoginFailed:
+                    case Common.Security.AccessResult.Deny:
                         this.Server.Transfer($"~/Error.aspx?err={Resources.StringTable.GetString(errCode)}");
                         break;
                     // Access control has already produced the response for a denied user;
                     // returning skips all page setup.
-                    case Common.Security.AccessResult.Denied:
+                    case Common.Security.AccessResult.Inconclusive:
                         return;
                     default:
                         break;
@@ -78,7 +78,7 @@ namespace Obnevio.WebAccess
                     }
 
                     // "{1}" is left in the URL as a placeholder for client-side script to fill in.
-                    ConfigHelpUrlFormatter = WAConfigHelper.GetHelpUrl("{1}", true);
+                    ConfigHelpUrlFormatter = WAConfigHelper.GetHelpUrl("{1}");
                 }
             }
             catch (Exception ex)

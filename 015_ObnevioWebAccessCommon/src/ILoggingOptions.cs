@@ -6,7 +6,7 @@ namespace Obnevio.WebAccess.Common
 	/// <summary>
 	/// Interface for controlling Web Access logging options.
 	/// </summary>
-	public interface ILoggingOptions
+	public partial interface ILoggingOptions
 	{
 		/// <summary>
 		/// Gets or sets Web Access Cab's activity log level.

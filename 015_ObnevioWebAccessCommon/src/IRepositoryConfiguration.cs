@@ -6,7 +6,7 @@ namespace Obnevio.WebAccess.Common
 	/// <summary>
 	/// Provides access to repository configuration information.
 	/// </summary>
-	public interface IRepositoryConfiguration
+	public partial interface IRepositoryConfiguration
 	{
 		/// <summary>
 		/// Gets or sets the name of the repository
@@ -163,6 +163,6 @@ namespace Obnevio.WebAccess.Common
 		/// Whether the login page lists the repository (it can still be named in the address).
 		/// </summary>
 		bool IsVisible
-		{ get; }
+		{ get; set; }
 	}
 }

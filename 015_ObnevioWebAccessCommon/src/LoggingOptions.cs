@@ -8,7 +8,7 @@ namespace Obnevio.WebAccess.Common
     /// Wraps the logging section, where levels and the trace path are child elements and the
     /// tracing switch is an attribute.
     /// </summary>
-    public class LoggingOptions
+    public partial class LoggingOptions
         : ConfigNode, ILoggingOptions
     {
         public LoggingOptions(XPathNavigator node)

@@ -6,7 +6,7 @@ namespace Obnevio.WebAccess.Common
     /// <summary>
     /// Wraps the mail section of the configuration.
     /// </summary>
-    public class MailSettings
+    public partial class MailSettings
         : ConfigNode
     {
         public MailSettings(XPathNavigator node)

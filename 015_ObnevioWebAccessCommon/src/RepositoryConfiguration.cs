@@ -9,7 +9,7 @@ namespace Obnevio.WebAccess.Common
     /// &lt;Repository Name="…" Server="…" …&gt; of the settings file's &lt;Repositories&gt;, with its
     /// optional &lt;AutoLogon&gt;, &lt;Profile&gt; and &lt;TrusteeList&gt; children.
     /// </summary>
-    public class RepositoryConfiguration : ConfigNode, IRepositoryConfiguration
+    public partial class RepositoryConfiguration : ConfigNode, IRepositoryConfiguration
     {
         public RepositoryConfiguration(XPathNavigator node)
             : base(node)
@@ -244,6 +244,7 @@ namespace Obnevio.WebAccess.Common
         public bool IsVisible
         {
             get { return StringUtil.GetBooleanValue(GetAttribute("Visible"), true); }
+            set { SetAttribute("Visible", value ? "true" : "false"); }
         }
     }
 }

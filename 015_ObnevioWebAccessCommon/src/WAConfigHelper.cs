@@ -5,7 +5,7 @@ namespace Obnevio.WebAccess.Common
     /// with the settings file's configuration typed as WAConfiguration for the settings that only
     /// the file has.
     /// </summary>
-    public class WAConfigHelper : Configuration
+    public partial class WAConfigHelper : Configuration
     {
         public static new WAConfiguration GetConfiguration()
         {

@@ -22,7 +22,7 @@ namespace Obnevio.WebAccess.Common
         private readonly string m_installPath;
         private readonly string m_path;
         private readonly XmlDocument m_doc = new XmlDocument();
-        private readonly DateTime m_readTime;
+        private DateTime m_readTime;
 
         public WAConfiguration()
             : this(HttpRuntime.AppDomainAppPath ?? AppDomain.CurrentDomain.BaseDirectory)
@@ -120,6 +120,8 @@ namespace Obnevio.WebAccess.Common
         {
             Directory.CreateDirectory(Path.GetDirectoryName(m_path));
             m_doc.Save(m_path);
+            // its own save is no outside change to read again
+            m_readTime = File.GetLastWriteTimeUtc(m_path);
         }
 
         public override ILoggingOptions LoggingOptions { get { return new LoggingOptions(Section("LoggingOptions")); } }

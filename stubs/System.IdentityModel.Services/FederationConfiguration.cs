@@ -4,14 +4,8 @@ namespace System.IdentityModel.Services.Configuration
     /// <summary>The federation settings: none are configured here (no WS-Federation section).</summary>
     public class FederationConfiguration
     {
-        public CookieHandler CookieHandler { get; } = new CookieHandler();
+        public System.IdentityModel.Services.CookieHandler CookieHandler { get; } = new System.IdentityModel.Services.CookieHandler();
         public WsFederationConfiguration WsFederationConfiguration { get; set; }
-    }
-
-    public class CookieHandler
-    {
-        public TimeSpan? PersistentSessionLifetime { get; set; }
-        public bool RequireSsl { get; set; }
     }
 
     public class WsFederationConfiguration
@@ -19,5 +13,15 @@ namespace System.IdentityModel.Services.Configuration
         public bool RequireHttps { get; set; }
         public string Issuer { get; set; }
         public string Realm { get; set; }
+    }
+}
+
+namespace System.IdentityModel.Services
+{
+    /// <summary>The session cookie's settings (in this namespace, as code built against the framework looks it up).</summary>
+    public class CookieHandler
+    {
+        public TimeSpan? PersistentSessionLifetime { get; set; }
+        public bool RequireSsl { get; set; }
     }
 }

@@ -118,7 +118,7 @@ namespace Contracts.WebAccess
 
             foreach (TrusteeObj newItem in RepositoryTrusteeList.Where((newItem) => { return !oldTrustee.Any((oldItem) => { return newItem.TrusteeName == oldItem.TrusteeName; }); }))
             {
-                var trusteeSource = (newItem.TrusteeName.Split('\\').Length < 2) ? TrusteeSource.ObnevioUsers : TrusteeSource.WindowsUsers;
+                var trusteeSource = (newItem.TrusteeName.Split('\\').Length < 2) ? TrusteeSource.ObnevioTrustee : TrusteeSource.WindowsTrustee;
                 rep.RepositoryTrusteeList.AddTrustee(newItem.TrusteeName, trusteeSource);
             }
 
@@ -140,7 +140,7 @@ namespace Contracts.WebAccess
 
             foreach (TrusteeObj newItem in ManagementTrusteeList.Where((newItem) => { return !oldTrustee.Any((oldItem) => { return newItem.TrusteeName == oldItem.TrusteeName; }); }))
             {
-                var trusteeSource = (newItem.TrusteeName.Split('\\').Length < 2) ? TrusteeSource.ObnevioUsers : TrusteeSource.WindowsUsers;
+                var trusteeSource = (newItem.TrusteeName.Split('\\').Length < 2) ? TrusteeSource.ObnevioTrustee : TrusteeSource.WindowsTrustee;
                 rep.ManagementTrusteeList.AddTrustee(newItem.TrusteeName, trusteeSource);
             }
 

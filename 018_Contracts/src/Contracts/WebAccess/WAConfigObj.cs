@@ -25,7 +25,7 @@ namespace Contracts.WebAccess
         /// Each settings group is copied only when that group is non-null; otherwise its properties
         /// keep their type defaults (null, false, zero).
         /// </summary>
-        public static WAConfigObj GetConfigObj(IConfiguration config)
+        public static WAConfigObj GetConfigObj(WAConfiguration config)
         {
             WAConfigObj waConfigObj = new WAConfigObj()
             {
@@ -74,7 +74,7 @@ namespace Contracts.WebAccess
                 // Same rule as the SMTP password: empty stays empty, anything else becomes the
                 // placeholder.
                 waConfigObj.EWSPassword = String.IsNullOrEmpty(config.MailSettings.EWSPassword) ? string.Empty : WAConfigObj.DummyString;
-                waConfigObj.IsSMTPVerified = config.MailSettings.IsVerified;
+                waConfigObj.IsSMTPVerified = StringUtil.IsYesTrueOrOne(config.MailSettings.Verified);
                 waConfigObj.ReplyEmail = config.MailSettings.ReplyEmail;
                 waConfigObj.ReplyDisplayName = config.MailSettings.ReplyDisplayName;
                 waConfigObj.PasswordRequired = config.MailSettings.PasswordRequired;
@@ -82,7 +82,7 @@ namespace Contracts.WebAccess
             if (config.FileUploadSettings != null)
             {
                 waConfigObj.SaveDirectory = config.FileUploadSettings.SaveDirectory;
-                waConfigObj.IsDefault = config.FileUploadSettings.IsDefault;
+                waConfigObj.IsDefault = config.FileUploadSettings.IsDefault();
                 waConfigObj.CleanupTimerPeriod = config.FileUploadSettings.CleanupTimerPeriod;
                 waConfigObj.UploadTimeout = config.FileUploadSettings.UploadTimeout;
                 waConfigObj.RefreshPeriod = config.FileUploadSettings.RefreshPeriod;
@@ -185,9 +185,9 @@ namespace Contracts.WebAccess
                 waConfigObj.DocusignEnabled = config.DocuSignSettings.DocusignEnabled;
                 waConfigObj.DSAPIUrl = config.DocuSignSettings.APIUrl;
                 waConfigObj.DSUseCustomAPIUrl = config.DocuSignSettings.UseCustomAPIUrl;
-                waConfigObj.DSAPIAccountIdEncrypted = config.DocuSignSettings.APIAccountIdEncrypted;
+                waConfigObj.DSAPIAccountIdEncrypted = StringUtil.IsYesTrueOrOne(config.DocuSignSettings.APIAccountIdEncrypted);
                 waConfigObj.DSAPIUserEmail = config.DocuSignSettings.APIUserEmail;
-                waConfigObj.DSPasswordEncrypted = config.DocuSignSettings.PasswordEncrypted;
+                waConfigObj.DSPasswordEncrypted = StringUtil.IsYesTrueOrOne(config.DocuSignSettings.PasswordEncrypted);
                 waConfigObj.DSIntegratorsKey = config.DocuSignSettings.IntegratorsKey;
                 // The account id comes from WAConfigHelper, not from DocuSignSettings.
                 waConfigObj.DSAPIAccountId = Obnevio.WebAccess.Common.WAConfigHelper.getDSAPIAccountID();

@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Web;
+using System.Web.SessionState;
+using System.Xml.Linq;
+using Contracts.WebAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
+using WebAccessServices.HttpHandlers;
+using Xunit;
+
+namespace Obnevio.Tests.Config
+{
+    /// <summary>The configuration page's service, called as a local request of the web app reaches it.</summary>
+    public sealed class ConfigDomain : WebAccessDomain
+    {
+        /// <summary>
+        /// Calls the service on a local request, handed to it as ProcessRequest does (HttpContext.Current
+        /// stays unset: in this domain it would turn the settings of the app to System.Web's).
+        /// </summary>
+        private T Call<T>(Func<ConfigurationPageService, T> call)
+        {
+            var service = new ConfigurationPageService();
+            typeof(BaseWAIHttpHandler).GetField("m_context", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(service, new HttpContext(new CapturingWorkerRequest("/svc/ConfigurationPageService.ashx/Call", "")));
+            return call(service);
+        }
+
+        private static string Describe(RepoConfigObj repo)
+        {
+            return repo.RepositoryName + "@" + repo.ServerName + " visible " + repo.IsVisible + " default " + repo.Default + " " + repo.ConnOpt
+                + " users " + string.Join(",", repo.RepositoryTrusteeList.Select(t => t.TrusteeName + ":" + t.TrusteeType)) + " verified " + repo.TrusteesVerified;
+        }
+
+        /// <summary>The page's settings as it loads them: the repositories and the trace settings.</summary>
+        public string Read()
+        {
+            WAConfigObj config = WAConfigObj.GetConfigObj();
+            return string.Join("; ", config.RepoList.Select(Describe)) + "; trace " + config.WATracingEnabled + " " + config.WATracePath;
+        }
+
+        /// <summary>Hides the repository and lets two accounts sign in (UpdateRepository), and turns the web app's trace on (SaveDiagnosticsSettings).</summary>
+        public string Change(string tracePath)
+        {
+            try
+            {
+                RepoConfigObj repo = WAConfigObj.GetConfigObj().RepoList.Single();
+                RepoConfigObj changed = WAConfigObj.GetConfigObj().RepoList.Single();
+                changed.IsVisible = false;
+                changed.RepositoryTrusteeList = new[] { new TrusteeObj { TrusteeName = " jdoe" }, new TrusteeObj { TrusteeName = @"CORP\mary" } };
+                RepoOperationResult updated = Call(s => s.UpdateRepository(repo, changed));
+                WAConfigObj diagnostics = WAConfigObj.GetConfigObj();
+                diagnostics.WATracePath = tracePath;
+                diagnostics.WATracingEnabled = true;
+                OperationResult saved = Call(s => s.SaveDiagnosticsSettings(diagnostics));
+                return updated.Success + " " + Describe(updated.RepoConfig) + "; " + saved.Success + " trace " + saved.WAConfig.WATracingEnabled + " " + saved.WAConfig.WATracePath;
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        /// <summary>The page's tests of a repository's settings: a sign-in, the accounts of its list, a second registration.</summary>
+        public string Test(string password)
+        {
+            try
+            {
+                RepoConfigObj repo = WAConfigObj.GetConfigObj().RepoList.Single();
+                repo.RepositoryTrusteeList = new[] { new TrusteeObj { TrusteeName = "admin" }, new TrusteeObj { TrusteeName = "ghost" } };
+                Call(s => s.SaveTrusteeList(repo));
+                object invalid = Call(s => s.VerifyTrustees(false, "admin", password, TrusteeListType.Repository, repo));
+                bool verified = WAConfigObj.GetConfigObj().RepoList.Single().TrusteesVerified;
+                RepoOperationResult again = Call(s => s.RegisterRepository("localhost", "Repo", false, true, ConnectChoice.ObnevioLogin, "", "", ""));
+                return "sign-in " + Call(s => s.TestConnection("localhost", "Repo", "admin", password, false)) + "/" + Call(s => s.TestConnection("localhost", "Repo", "admin", "wrong", false))
+                    + "; unknown " + string.Join(",", (string[])invalid) + " verified " + verified
+                    + "; register again " + again.Success + " " + again.ResultType + " " + again.Message;
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+    }
+
+    [Collection("Web app session")]
+    public class ConfigurationTests
+    {
+        [Fact]
+        public void TheConfigurationPageSavesARepositorysSettingsAndTheTraceInTheSettingsFile()
+        {
+            using (var site = new WebAccessSite<ConfigDomain>())
+            {
+                string trace = Path.Combine(site.Install, "Trace");
+                Assert.Equal("Repo@localhost visible True default False ObnevioLogin users  verified False; trace False ", site.Site.Read());
+
+                Assert.Equal("True Repo@localhost visible False default False ObnevioLogin users jdoe:ObnevioTrustee,CORP\\mary:WindowsTrustee verified False; True trace True " + trace,
+                    site.Site.Change(trace));
+
+                XElement settings = XElement.Load(Path.Combine(site.Install, "Config", "WebAccessConfig.xml"));
+                XElement repository = settings.Element("Repositories").Element("Repository");
+                Assert.Equal("false", (string)repository.Attribute("Visible"));
+                Assert.Equal(new[] { "jdoe", "CORP\\mary" }, repository.Element("RepositoryTrusteeList").Elements("Trustee").Select(t => System.Xml.XmlConvert.DecodeName((string)t.Attribute("TrusteeName"))));
+                Assert.Equal("Yes", (string)settings.Element("LoggingOptions").Attribute("WATracingEnabled"));
+            }
+        }
+
+        [Fact]
+        public void TheConfigurationPageTestsASignInAndTheAccountsOfARepositorysList()
+        {
+            using (var site = new WebAccessSite<ConfigDomain>())
+            {
+                Assert.Equal("sign-in True/False; unknown ghost verified False; register again False Failure The repository Repo on localhost is already registered.",
+                    site.Site.Test(WebAccessSite<ConfigDomain>.Password));
+            }
+        }
+    }
+}
