@@ -74,9 +74,11 @@ namespace Obnevio.Tests.Config
                 object invalid = Call(s => s.VerifyTrustees(false, "admin", password, TrusteeListType.Repository, repo));
                 bool verified = WAConfigObj.GetConfigObj().RepoList.Single().TrusteesVerified;
                 RepoOperationResult again = Call(s => s.RegisterRepository("localhost", "Repo", false, true, ConnectChoice.ObnevioLogin, "", "", ""));
+                RepoOperationResult other = Call(s => s.RegisterRepository("localhost", "Other", false, true, ConnectChoice.ObnevioLogin, "", "", ""));
                 return "sign-in " + Call(s => s.TestConnection("localhost", "Repo", "admin", password, false)) + "/" + Call(s => s.TestConnection("localhost", "Repo", "admin", "wrong", false))
                     + "; unknown " + string.Join(",", (string[])invalid) + " verified " + verified
-                    + "; register again " + again.Success + " " + again.ResultType + " " + again.Message;
+                    + "; register again " + again.Success + " " + again.ResultType + " " + again.Message
+                    + "; registered " + string.Join(", ", WAConfigObj.GetConfigObj().RepoList.Select(r => r.RepositoryName + " " + r.ConnOpt + " default " + r.Default));
             }
             catch (Exception ex)
             {
@@ -112,7 +114,8 @@ namespace Obnevio.Tests.Config
         {
             using (var site = new WebAccessSite<ConfigDomain>())
             {
-                Assert.Equal("sign-in True/False; unknown ghost verified False; register again False Failure The repository Repo on localhost is already registered.",
+                Assert.Equal("sign-in True/False; unknown ghost verified False; register again False Failure The repository Repo on localhost is already registered."
+                    + "; registered Repo ObnevioLogin default False, Other ObnevioLogin default True",
                     site.Site.Test(WebAccessSite<ConfigDomain>.Password));
             }
         }

@@ -113,11 +113,7 @@ namespace WebAccessServices.HttpHandlers
             rep.IsVisible = isVisible;
             rep.AllowObnevioAccounts = true;
             rep.Default = !config.GetRepositories().Any(r => r.Default);
-            RepoConfigObj repoConfig = RepoConfigObj.GetRepoConfig(rep);
-            repoConfig.ConnOpt = connOpt;
-            repoConfig.LoginDomain = domain;
-            repoConfig.AutoLogon = new AutoLogonObj { UserName = lfUsername, Password = lfPassword };
-            repoConfig.UpdateRepository(rep);
+            SetLoginOption(rep, connOpt, domain, lfUsername, lfPassword);
             config.Save();
             return new RepoOperationResult { Success = true, ResultType = ResultType.Success, RepoConfig = RepoConfigObj.GetRepoConfig(rep) };
         }
@@ -196,13 +192,26 @@ namespace WebAccessServices.HttpHandlers
             {
                 return TryLogIn(serverName, repoName, username, password);
             }
-            RepoConfigObj repoConfig = RepoConfigObj.GetRepoConfig(rep);
-            repoConfig.ConnOpt = connOpt;
-            repoConfig.LoginDomain = domain;
-            repoConfig.AutoLogon = new AutoLogonObj { UserName = username, Password = password };
-            repoConfig.UpdateRepository(rep);
+            SetLoginOption(rep, connOpt, domain, username, password);
             config.Save();
             return "";
+        }
+
+        /// <summary>
+        /// The sign-in choice as the page's repository object writes it back: an auto-logon only
+        /// for a named user (and the Windows account, which adds its own); none for the other two.
+        /// </summary>
+        private static void SetLoginOption(IRepositoryConfiguration rep, ConnectChoice connOpt, string domain, string username, string password)
+        {
+            if (connOpt == ConnectChoice.ObnevioLogin || connOpt == ConnectChoice.DomainLogin)
+            {
+                rep.RemoveAutoLogon();
+            }
+            RepoConfigObj repoConfig = RepoConfigObj.GetRepoConfig(rep);
+            repoConfig.ConnOpt = connOpt;
+            repoConfig.LoginDomain = connOpt == ConnectChoice.DomainLogin ? domain : "";
+            repoConfig.AutoLogon = connOpt == ConnectChoice.User ? new AutoLogonObj { UserName = username, Password = password } : null;
+            repoConfig.UpdateRepository(rep);
         }
 
         /// <summary>Saves the sign-in choices of each repository; empty when saved, else the repositories not registered.</summary>
