@@ -13,7 +13,7 @@ namespace Obnevio.WebAccess.Common
      * Provides object-oriented interface to get to LF metadata and update
      * such metadata.
      */
-    public class MetadataWrapper : IMetadataWrapper
+    public partial class MetadataWrapper : IMetadataWrapper
     {
         /// <summary>
         /// Entries edited or summarized together; order is kept from the constructor array and

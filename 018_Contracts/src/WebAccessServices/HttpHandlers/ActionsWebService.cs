@@ -45,7 +45,7 @@ namespace WebAccessServices.HttpHandlers
                 info.NewFolderName = newFolderName;
                 info.Created = false;
                 info.Id = -1;
-                FolderInfo parentFolder = (FolderInfo)EntryHelper.GetEntryHandle(parentId, LFDocHandleType.Folder, repo);
+                FolderInfo parentFolder = (FolderInfo)EntryHelper.GetEntryHandle(parentId, LFDocHandleType.BY_ID, repo);
 
                 FolderInfo newFolder = null;
                 try
@@ -70,13 +70,13 @@ namespace WebAccessServices.HttpHandlers
                         undoEntries[0] = new UndoEntry(newFolder.Id, newFolder.Path, newFolder.Name);
                         // Pushing a DELETE lets undo remove the folder just created. It is only
                         // recorded when the recycle bin is enabled.
-                        UndoManager.PushUndoEvent(repo, new UndoContents(UndoCommand.DELETE, undoEntries, UndoItemType.Entry));
+                        UndoManager.PushUndoEvent(repo, new UndoContents(UndoCommand.DELETE, undoEntries, UndoItemType.ENTRIES));
                     }
 
                     newFolder.Dispose();
                     parentFolder.Dispose();
 
-                    FolderInfo addedFolder = (FolderInfo)repo.OpenEntries.GetEntry(info.Id, OpenOption.Write);
+                    FolderInfo addedFolder = (FolderInfo)repo.OpenEntries.GetEntry(info.Id, OpenOption.ReadWrite);
                     // The new folder takes the parent's classification level.
                     if (addedFolder.ClassificationLevel != parentFolder.ClassificationLevel)
                     {
@@ -98,7 +98,7 @@ namespace WebAccessServices.HttpHandlers
                         LfErrorEnum error = (LfErrorEnum)(exc as ObnevioRepositoryException).ErrorCode;
                         // Only the "object exists" error becomes a normal reply carrying
                         // SuggestedFolderName. Every other error propagates.
-                        if (error == LfErrorEnum.LFCR_E_OBJECTEXISTS)
+                        if (error == LfErrorEnum.LFCR_E_ALREADY_EXISTS)
                         {
                             string suggestedName = parentFolder.GetNameSuggestionForChild(newFolderName);
                             info.SuggestedFolderName = suggestedName;
@@ -175,7 +175,7 @@ namespace WebAccessServices.HttpHandlers
                     int error = lrException.ErrorCode;
                     // Connection failures are rethrown rather than reported as a missing folder.
                     // Any other repository error on this lookup counts as "folder missing".
-                    if (lrException is NoConnectionException || error == (int)LfRepositoryEnum.LFRS_E_INVALID_SERVER_CONNECTION)
+                    if (lrException is NoConnectionException || error == (int)LfErrorEnum.LFCR_E_INVALID_SESSION)
                     {
                         throw;
                     }
@@ -229,8 +229,8 @@ namespace WebAccessServices.HttpHandlers
                 catch (ObnevioRepositoryException exc)
                 {
                     Logger.LogDebugException(exc);
-                    LfRepositoryEnum error = (LfRepositoryEnum)exc.ErrorCode;
-                    if (error == LfRepositoryEnum.LFRS_E_OBJECTEXISTS)
+                    LfErrorEnum error = (LfErrorEnum)exc.ErrorCode;
+                    if (error == LfErrorEnum.LFCR_E_ALREADY_EXISTS)
                     {
                         // -9002 means the name already exists. Name then carries a non-colliding
                         // suggestion instead of a created document.
@@ -238,7 +238,7 @@ namespace WebAccessServices.HttpHandlers
                         info.Name = parentFolder.GetNameSuggestionForChild(documentName);
                         return info;
                     }
-                    else if (error == LfRepositoryEnum.LFRS_E_NO_SERIES_CHILD && parentFolder.EntryType == EntryType.SeriesDocument)
+                    else if (error == LfErrorEnum.LFCR_E_SERIES_CHILD && parentFolder.EntryType == EntryType.RecordSeries)
                     {
                         // Creating a child inside a series document is reported with its own
                         // message instead of the raw error code.
@@ -255,7 +255,7 @@ namespace WebAccessServices.HttpHandlers
                 try
                 {
                     info.GrandParentID =
-                    (newDocument.GetParentFolder() as IHierarchicalEntryInfo).ParentId;
+                    newDocument.GetParentFolder().ParentId;
                 }
                 catch (Exception exc)
                 {
@@ -287,7 +287,7 @@ namespace WebAccessServices.HttpHandlers
                     undoEntries[0] = new UndoEntry(newDocument.Id, newDocument.Path);
                     // The undo event is a DELETE, so undoing the creation removes the new
                     // document. It is only recorded when the recycle bin is enabled.
-                    UndoManager.PushUndoEvent(repo, new UndoContents(UndoCommand.DELETE, undoEntries, UndoItemType.Entry));
+                    UndoManager.PushUndoEvent(repo, new UndoContents(UndoCommand.DELETE, undoEntries, UndoItemType.ENTRIES));
                 }
 
                 if(geoLocationOptions != null)
@@ -364,7 +364,7 @@ namespace WebAccessServices.HttpHandlers
             try
             {
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
-                DocumentInfo srcDocument = (DocumentInfo)repo.OpenEntries.OpenEntry(srcDocumentId, OpenOption.Write);
+                DocumentInfo srcDocument = (DocumentInfo)repo.OpenEntries.OpenEntry(srcDocumentId, OpenOption.ReadWrite);
                 Dictionary<string, object> info = new Dictionary<string, object>();
 
                 info["GrandParentID"] = 1;
@@ -422,8 +422,8 @@ namespace WebAccessServices.HttpHandlers
                 }
                 catch (ObnevioRepositoryException exc)
                 {
-                    LfRepositoryEnum error = (LfRepositoryEnum)exc.ErrorCode;
-                    if (error == LfRepositoryEnum.LFRS_E_OBJECTEXISTS)
+                    LfErrorEnum error = (LfErrorEnum)exc.ErrorCode;
+                    if (error == LfErrorEnum.LFCR_E_ALREADY_EXISTS)
                     {
                         info["Id"] = -9002;
                         info["Name"] = parentFolder.GetNameSuggestionForChild(documentName);
@@ -435,7 +435,7 @@ namespace WebAccessServices.HttpHandlers
 
                 // Any link changes sent by the client are replaced here, so the new document gets
                 // exactly the source document's links.
-                metadata.linkChanges = GetLinkChangesFromSrcDoc(srcDocument);
+                metadata.linkChanges = GetLinkChangesFromSrcDoc(repo, srcDocument);
                 UpdateMetadataAfterCreate(repo, new List<EntryInfo>() { newDocument }, metadata);
 
                 info["Id"] = newDocument.Id;
@@ -444,7 +444,7 @@ namespace WebAccessServices.HttpHandlers
                 try
                 {
                     info["GrandParentID"] =
-                    (newDocument.GetParentFolder() as IHierarchicalEntryInfo).ParentId;
+                    newDocument.GetParentFolder().ParentId;
                 }
                 catch(Exception exc)
                 {
@@ -469,7 +469,7 @@ namespace WebAccessServices.HttpHandlers
                         info["SourceIsEmpty"] = removedAllPages;
                         // Cached pages of the source are closed before saving, so later page views
                         // are not served from what was cached before the cut.
-                        repo.PageCache.ClosePages(srcDocumentId);
+                        repo.PageCache.ClosePages();
                         srcDocument.Save();
                     }
                     else if (command.Equals("COPY", StringComparison.InvariantCultureIgnoreCase))
@@ -491,7 +491,7 @@ namespace WebAccessServices.HttpHandlers
                 {
                     UndoEntry[] undoEntries = new UndoEntry[1];
                     undoEntries[0] = new UndoEntry(newDocument.Id, newDocument.Path);
-                    UndoManager.PushUndoEvent(repo, new UndoContents(UndoCommand.DELETE, undoEntries, UndoItemType.Entry));
+                    UndoManager.PushUndoEvent(repo, new UndoContents(UndoCommand.DELETE, undoEntries, UndoItemType.ENTRIES));
                 }
 
                 if (geoLocationOptions != null)
@@ -538,7 +538,7 @@ namespace WebAccessServices.HttpHandlers
     
         private void UpdateMetadataAfterCreate(WARepository repo, List<EntryInfo> entryList, MetadataChanges metadata)
         {
-            MetadataWrapper metadataWrapper = new MetadataWrapper(repo, entryList.ToArray());
+            MetadataWrapper metadataWrapper = new MetadataWrapper(repo, entryList.ToArray(), null);
             metadataWrapper.UpdateMetadata(metadata, repo.SessionAdapter.GetSessionLocale());
         }
 
@@ -639,20 +639,20 @@ namespace WebAccessServices.HttpHandlers
         /// </summary>
         /// <param name="srcDoc">Source Document from which to retrieve Links</param>
         /// <returns>The link changes that recreate the source document's links.</returns>
-        private static LinkChangeInfo[] GetLinkChangesFromSrcDoc(DocumentInfo srcDoc)
+        private static LinkChangeInfo[] GetLinkChangesFromSrcDoc(WARepository repo, DocumentInfo srcDoc)
         {
             List<LinkChangeInfo> linkList = new List<LinkChangeInfo>();
 
             // Wrapper to retrieve Links and Labels from Source Document
             LinkWrapper documentWrapper = new LinkWrapper(null);
-            documentWrapper.Process(srcDoc);
+            documentWrapper.Process(repo.Database.GetEntryByID(srcDoc.Id));
 
             // When the source has no links, an empty array is returned, never null, so the
             // metadata update receives no link changes.
             if (documentWrapper.Links == null || documentWrapper.Links.Length == 0)
                 return linkList.ToArray(); // Return empty array if no links found at source doc
 
-            foreach (WaEntryLinkInfo existingLink in documentWrapper.Links)
+            foreach (Obnevio.WebAccess.Common.EntryLinkInfo existingLink in documentWrapper.Links)
             {
                 LinkChangeInfo change = new LinkChangeInfo();
                 change.isSource = existingLink.isSource;
@@ -784,7 +784,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 int entryId = int.Parse(strEntryId);
                 WARepository repo = WebAccessSession.GetSessionObject(context.Session).ConnectionManager.GetRepositoryByName(repoName, false);
-                DocumentInfo documentInfo = (DocumentInfo)repo.OpenEntries.GetEntry(entryId, OpenOption.Write, ShortcutOption.UseTarget);
+                DocumentInfo documentInfo = (DocumentInfo)repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
                 Token token = Token.Parse(uploadManToken);
                 bool versionedFile = false, checkedoutBeforeEdit = false;
                 // This is an assignment, not a comparison: it records versioning once, and the
@@ -799,7 +799,7 @@ namespace WebAccessServices.HttpHandlers
                 }
                 if (auditReasonID > 0)
                 {
-                    ReportAuditEvent(repo, documentInfo, auditReasonID, auditComment, AuditEventType.DeleteEdoc);
+                    ReportAuditEvent(repo, documentInfo, auditReasonID, auditComment, AuditEventType.DeleteElectronicFile);
                 }
                 // Without versioning the old edoc is removed before the new file is written. Under
                 // versioning it stays, so the check-in records the replacement as a new version.
@@ -847,13 +847,13 @@ namespace WebAccessServices.HttpHandlers
                     documentInfo.Save();
                     // An entry that was already checked out before the call is checked in with
                     // SaveChanges. An entry checked out by this call is checked in with None.
-                    documentInfo.CheckIn(checkedoutBeforeEdit ? CheckInOptions.SaveChanges : CheckInOptions.None);
+                    documentInfo.CheckIn(checkedoutBeforeEdit ? CheckInOptions.KeepCheckedOut : CheckInOptions.None);
                     repo.VersionHistoryCache.ClearDocumentCache(entryId);
                     
                     // The version history cache is cleared first, so the last history item is the
                     // version just checked in, and the labels go onto it.
-                    var versionDecorator = new VersionDetailsUpdater(documentInfo.GetVersionHistory().Last());
-                    versionDecorator.Update(labels, null, true);
+                    var versionDecorator = new VersionDetailsUpdater((DocumentVersion)documentInfo.GetVersionHistory().Last());
+                    versionDecorator.Update(labels, null);
                 }
 
                 // The uploaded file is removed only on success. If any step above throws, the
@@ -916,7 +916,7 @@ namespace WebAccessServices.HttpHandlers
                 foreach (string strEntryId in entryIds.Split(semiColon))
                 {
                     int entryId = int.Parse(strEntryId);
-                    EntryInfo entryInfo = repo.OpenEntries.GetEntry(entryId, OpenOption.Write, ShortcutOption.UseTarget);
+                    EntryInfo entryInfo = repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.FollowShortcut);
 
                     // Entries that are not documents, after resolving shortcuts to their targets,
                     // are skipped without error.
@@ -940,7 +940,7 @@ namespace WebAccessServices.HttpHandlers
                                 // DeleteAssociatedElec passes -1, so it never audits.
                                 if (auditReasonId > 0)
                                 {
-                                    ReportAuditEvent(repo, documentInfo, auditReasonId, auditComment, AuditEventType.DeleteEdoc);
+                                    ReportAuditEvent(repo, documentInfo, auditReasonId, auditComment, AuditEventType.DeleteElectronicFile);
                                 }
                                 documentInfo.DeleteEdoc();
                             }
@@ -953,8 +953,8 @@ namespace WebAccessServices.HttpHandlers
                             // Labels go onto the latest version even when deleting the edoc threw.
                             if (documentInfo.IsUnderVersionControl)
                             {
-                                var versionDecorator = new VersionDetailsUpdater(documentInfo.GetVersionHistory().Last());
-                                versionDecorator.Update(labels, null, true);
+                                var versionDecorator = new VersionDetailsUpdater((DocumentVersion)documentInfo.GetVersionHistory().Last());
+                                versionDecorator.Update(labels, null);
                             }
                         }
 
@@ -979,7 +979,7 @@ namespace WebAccessServices.HttpHandlers
         {
             AuditEvent auditEvent = new AuditEvent(eventType, repo.Session);
 
-            AuditReason[] auditReasons = repo.GetAuditReasons(eventType);
+            AuditReason[] auditReasons = repo.GetAuditReasons(eventType).ToArray();
             foreach (AuditReason auditReason in auditReasons)
             {
                 if (auditReason.Id == auditReasonId)
@@ -1089,7 +1089,7 @@ namespace WebAccessServices.HttpHandlers
                 WARepository repo = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
                 // The id is turned back into a string because the handle lookup takes the string
                 // form.
-                FolderInfo folder = (FolderInfo)EntryHelper.GetEntryHandle(id.ToString(), LFDocHandleType.Folder, repo);
+                FolderInfo folder = (FolderInfo)EntryHelper.GetEntryHandle(id.ToString(), LFDocHandleType.BY_ID, repo);
                 return folder.GetNameSuggestionForChild(name);
             }
             catch (Exception exc)
@@ -1170,7 +1170,7 @@ namespace WebAccessServices.HttpHandlers
 
             try
             {
-                var extList = Repository.GetAllExtensions(ConnectionManager.GetRepositoryHelper(context.Session, repoName).Session);
+                var extList = Obnevio.RepositoryAccess.Repository.GetAllExtensions(ConnectionManager.GetRepositoryHelper(context.Session, repoName).Session);
                 return extList.ToList<string>();
             }
             catch (Exception exc)
