@@ -9,7 +9,7 @@ namespace Obnevio.WebAccess.Common
     /// <summary>
     /// The repository's templates and fields, read once and kept until reset.
     /// </summary>
-    public class FieldCache
+    public partial class FieldCache
     {
         private ConcurrentDictionary<int, FieldInfo> m_fields;
         private ConcurrentDictionary<int, RepositoryAccess.TemplateInfo> m_templates;

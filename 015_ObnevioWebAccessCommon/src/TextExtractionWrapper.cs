@@ -7,7 +7,7 @@ namespace Obnevio.WebAccess.Common
     /// Runs text extraction on a repository document, optionally clearing its existing pages first,
     /// with a fixed line count per page.
     /// </summary>
-    public class TextExtractionWrapper
+    public partial class TextExtractionWrapper
     {
         private ITextExtractor m_extractor;
         public TextExtractionWrapper()

@@ -336,11 +336,11 @@ namespace Obnevio.WebAccess.App_Services
                 // AutoNumber lets the server rename the document when the name is already taken in
                 // the folder, so a duplicate name does not make the call fail. Because of this,
                 // the stored name can differ from the name passed in.
-                newDoc.Create(newEntryParent, name, volInfo.Name, EntryNameOption.AutoNumber);
+                newDoc.Create(newEntryParent, name, volInfo.Name, EntryNameOption.AutoRename);
             }
             else
             {
-                newDoc.Create(newEntryParent, name, EntryNameOption.AutoNumber);
+                newDoc.Create(newEntryParent, name, EntryNameOption.AutoRename);
             }
 
             // Everything after Create sits inside this try block so that the catch below can
@@ -936,7 +936,7 @@ namespace Obnevio.WebAccess.App_Services
                         string extNotSupportedNoExt = Resources.StringTable.GetString("TEXT_EXTRACT_IFILTER_NOT_INSTALLED_NO_EXT");
                         string sExtNotSupported =
                             (string.IsNullOrEmpty(doc.Extension)) ? extNotSupportedNoExt : string.Format(extNotSupportedFormat, doc.Extension);
-                        Logger.LogMessage(Logger.LogLevel.VERBOSE, sExtNotSupported);
+                        Logger.LogMessage(Logger.LogLevel.ImportantVerbose, sExtNotSupported);
                     }
                 }
             }
@@ -1150,7 +1150,7 @@ namespace Obnevio.WebAccess.App_Services
                 // newDoc is passed by ref, so the helper may replace the reference. The return
                 // value and the cleanup below both use whatever it holds afterwards.
                 PdfImporterManager.GeneratePagesHelper(null, "ImportPDFFile", ref newDoc, uploadedFilePath,
-                    parameters, delegate(Object pContext, int pagesProc, int totalPages, ref bool bCancel) { }, null, ref stopThumbnailGeneration, ref pagesProcessed);
+                    parameters, delegate { }, null, ref stopThumbnailGeneration, ref pagesProcessed);
 
                 return newDoc.Id;
             }
@@ -1492,7 +1492,7 @@ namespace Obnevio.WebAccess.App_Services
                 this.canRead = fieldDef.canRead;
 
                 // List fields carry their valid values
-                if (fieldDef.type == 76)
+                if (fieldDef.type == (int)FieldType.List)
                 {
                     // If the list values cannot be read, the definition is still returned, with
                     // listValues null and listLength 0, and the error is only logged.
@@ -1561,7 +1561,7 @@ namespace Obnevio.WebAccess.App_Services
                     // A missing ID throws KeyNotFoundException when indexed, which fails the whole
                     // call instead of leaving a gap. Repeated IDs give repeated definitions in the
                     // same positions.
-                    var fieldDefs = repo.FieldCache.GetFieldDefinitions(repo, fieldIds);
+                    var fieldDefs = repo.FieldCache.GetFieldDefinitions(repo, fieldIds.ToArray());
                     // The result is built from the request list, not from the dictionary, so the
                     // output order matches the input order.
                     return fieldIds.Select((id) =>
@@ -1598,7 +1598,7 @@ namespace Obnevio.WebAccess.App_Services
                         // Each name is looked up on its own and the output follows the input
                         // order. A name that cannot be resolved fails the whole call.
                         FieldInfo retrievedField = repo.FieldCache.RetrieveTemplateField(repo, fieldName);
-                        retFieldDefinitions.Add(new FieldDefinition(repo, new Obnevio.WebAccess.Common.FieldDefinition(retrievedField, repo)));
+                        retFieldDefinitions.Add(new FieldDefinition(repo, new Obnevio.WebAccess.Common.FieldDefinition(repo, retrievedField, null)));
                     }
                     return retFieldDefinitions;
                 }
@@ -1849,7 +1849,7 @@ namespace Obnevio.WebAccess.App_Services
                     using (Obnevio.RepositoryAccess.Search search = new Obnevio.RepositoryAccess.Search(repo.Session, searchCommand))
                     {
                         // Use fuzzy search if configured (for 4/5)
-                        search.FuzzyType = SearchCommon.ClientFuzzyTypeToFuzzyType(settings.TypeOfFuzzySearch);
+                        search.FuzzyType = SearchCommon.ClientFuzzyTypeToSearchFuzzyType(settings.TypeOfFuzzySearch);
                         if (search.FuzzyType != Obnevio.RepositoryAccess.FuzzyType.Off)
                         {
                             search.FuzzyFactor = settings.FuzzySearchErrorValue;
@@ -1859,7 +1859,7 @@ namespace Obnevio.WebAccess.App_Services
                         // search is used. On premises the property is left at the Search default.
                         if (OperationMode.Mode == Mode.Cloud)
                         {
-                            var featureFlags = FeatureFlagsManager.GetFeatureFlags(Web.Util.Cloud.ClaimsReader.GetCurrentClaims().AccountId);
+                            var featureFlags = Web.Util.Cloud.FeatureFlagsManager.GetFeatureFlags(Web.Util.Cloud.ClaimsReader.GetCurrentClaims().AccountId);
                             search.UseModernSearchOnCloud = featureFlags.EnableElasticSearch;
 
                             // Elasticsearch does not handle fuzzy search for cloud accounts using database directly.
@@ -2113,7 +2113,7 @@ namespace Obnevio.WebAccess.App_Services
                     using (Obnevio.RepositoryAccess.Search search = new Obnevio.RepositoryAccess.Search(repo.Session, searchParams.searchCommand))
                     {
                         // Use fuzzy search if configured (for 4/5)
-                        search.FuzzyType = SearchCommon.ClientFuzzyTypeToFuzzyType(settings.TypeOfFuzzySearch);
+                        search.FuzzyType = SearchCommon.ClientFuzzyTypeToSearchFuzzyType(settings.TypeOfFuzzySearch);
                         if (search.FuzzyType != Obnevio.RepositoryAccess.FuzzyType.Off)
                         {
                             search.FuzzyFactor = settings.FuzzySearchErrorValue;
@@ -2720,7 +2720,7 @@ namespace Obnevio.WebAccess.App_Services
                         HttpContext.Current.Session, repositoryName);
 
                     SecurityPolicyEvaluator evaluator = new SecurityPolicyEvaluator(
-                        new ObnevioSDK84(repo));
+                        new WebAccessServices.HttpHandlers.ObnevioSDK84((Session)repo.Session));
                     string currentUserSid = repo.SessionAdapter.UserIdentity.ToString();
                     bool isReadOnly = repo.SessionAdapter.IsReadOnly;
                     HashSet<int> favoriteIds = new HashSet<int>(
@@ -3031,7 +3031,7 @@ namespace Obnevio.WebAccess.App_Services
             /// <param name="funcParam">The first parameter for the calling function.</param>
             public ConnectorDebug(params object[] funcParam)
             {
-                if (PerformanceMonitor.MonitoringEnabled())
+                if (Obnevio.WebAccess.Common.PerformanceMonitor.MonitoringEnabled())
                 {
                     OperationContext context = new OperationContext();
                     string repoName = "";
@@ -3072,7 +3072,7 @@ namespace Obnevio.WebAccess.App_Services
                         // Both wrappers start timing here and stop in Dispose, so the using scope
                         // in each web method decides exactly what is measured.
                         m_statsWrapper = new WebStatsWrapper(WebStats.RequestHandlerType.Parser, repoName, calledMethod);
-                        m_perfWrapper = PerformanceMonitor.GetPerformanceWrapper("Integration Web Service", calledMethod, context);
+                        m_perfWrapper = Obnevio.WebAccess.Common.PerformanceMonitor.GetPerformanceWrapper("Integration Web Service", calledMethod, context);
                     }
                     catch (Exception e)
                     {

@@ -5,7 +5,7 @@ using System.Globalization;
 namespace Obnevio.RepositoryAccess.Common
 {
     [Serializable]
-    public struct TimeOfDay : IEquatable<TimeOfDay>
+    public partial struct TimeOfDay : IEquatable<TimeOfDay>
     {
         readonly TimeSpan m_time;
 

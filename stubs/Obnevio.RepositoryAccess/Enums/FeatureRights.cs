@@ -52,5 +52,8 @@ namespace Obnevio.RepositoryAccess
         PrintImage = Print,
         Processing = Process,
         MoreInfo = EditProperties,
+        // the connector service's names
+        ImportDocuments = Import,
+        QueryDatabase = Search,
     }
 }

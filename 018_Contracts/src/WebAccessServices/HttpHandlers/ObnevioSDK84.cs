@@ -10,7 +10,7 @@ namespace WebAccessServices.HttpHandlers
     /// Supplies group identifiers for workflow permission checks from the signed-in repository
     /// session passed in at construction.
     /// </summary>
-    class ObnevioSDK84 : ISecurityGroupProvider
+    public class ObnevioSDK84 : ISecurityGroupProvider
     {
         Session m_session;
         public ObnevioSDK84(Session session)
