@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Web;
+using Newtonsoft.Json.Linq;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
@@ -170,6 +171,37 @@ namespace Obnevio.Tests.Connector
             return Describe(id);
         }
 
+        /// <summary>A call's fault message, and the entries of \Inbox after it.</summary>
+        private string FaultAndInbox(Func<Svc, int> method)
+        {
+            string outcome;
+            try
+            {
+                outcome = "created " + Call(method);
+            }
+            catch (Exception e)
+            {
+                outcome = e.Message;
+            }
+            using (FolderListing listing = Folder.GetFolderInfo("\\Inbox", RepoSession).OpenFolderListing(new EntryListingSettings()))
+            {
+                return outcome + "; Inbox: " + string.Join(", ", listing.Select(r => (string)r[SystemColumn.Name]));
+            }
+        }
+
+        /// <summary>CreateDocument in \Inbox with a value that is not in the list field's items.</summary>
+        public string CreateWithValueNotInList()
+        {
+            return FaultAndInbox(s => s.CreateDocument(Repo, "Invoice 9", "\\Inbox", false, 0, TemplateId,
+                new List<Svc.WAFieldValue> { Value("Customer", "Acme"), Value("Status", "Pending") }));
+        }
+
+        /// <summary>ImportEdoc of a text file into \Inbox.</summary>
+        public string ImportEdoc()
+        {
+            return FaultAndInbox(s => s.ImportEdoc(Repo, "note.txt", "\\Inbox", false, 0, 0, null, "text/plain", Encoding.ASCII.GetBytes("note")));
+        }
+
         /// <summary>The volumes a document may be created on (GetVolumes).</summary>
         public string Volumes()
         {
@@ -243,6 +275,30 @@ namespace Obnevio.Tests.Connector
             using (var site = Site())
             {
                 Assert.Equal("\\Inbox\\Letter [Invoice] Customer=Beta; Tags=red|blue", site.Site.ApplyChanges());
+            }
+        }
+
+        [Fact]
+        public void ADocumentWhoseValuesAreRefusedIsNotLeftBehind()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("The value of field Status is not in its list.; Inbox: Letter", site.Site.CreateWithValueNotInList());
+            }
+        }
+
+        [Fact]
+        public void ImportIsRefusedWithoutTheImportRight()
+        {
+            using (var site = Site())
+            {
+                // the store's admin with the search right only
+                string path = Path.Combine(site.Store, WebAccessSite<ConnectorDomain>.Repository, "repository.json");
+                JObject data = JObject.Parse(File.ReadAllText(path));
+                ((JArray)data["Accounts"]).First(a => (string)a["Name"] == "admin")["FeatureRights"] = (int)FeatureRights.Search;
+                File.WriteAllText(path, data.ToString());
+
+                Assert.Equal("Access denied.; Inbox: Letter", site.Site.ImportEdoc());
             }
         }
 
