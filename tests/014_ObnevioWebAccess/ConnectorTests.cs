@@ -140,7 +140,7 @@ namespace Obnevio.Tests.Connector
             }
         }
 
-        /// <summary>GetConnectorSearchResultsEx with system and field columns: a row a line, "Name Path Customer".</summary>
+        /// <summary>GetConnectorSearchResultsEx with system and field columns ("Name Path Customer"), then GetConnectorSearchResults ("name [template] path").</summary>
         public string Search(string command)
         {
             Svc.ConnectorSearchResultEx result = Call(s => s.GetConnectorSearchResultsEx(Repo, new Svc.ConnectorSearchParams
@@ -150,8 +150,10 @@ namespace Obnevio.Tests.Connector
                 fieldColumns = new List<string> { "Customer" },
                 options = new List<Svc.ConnectorSearchOption> { new Svc.ConnectorSearchOption { OptionName = "SortColumn", OptionValue = "Name" } },
             }));
+            List<Svc.ConnectorSearchResult> plain = Call(s => s.GetConnectorSearchResults(Repo, command));
             return result.rowCount + ": " + string.Join("; ", result.rowData.Select(r =>
-                string.Join(" ", r.systemColumns.Concat(r.fieldColumns).Select(d => Convert.ToString(d.ColumnValue)))));
+                string.Join(" ", r.systemColumns.Concat(r.fieldColumns).Select(d => Convert.ToString(d.ColumnValue)))))
+                + " | " + string.Join("; ", plain.Select(r => r.name + " [" + r.templateName + "] " + r.path));
         }
 
         /// <summary>ApplyTemplateAndFieldChanges on \Inbox\Letter: the template set, Customer given, Tags appended twice.</summary>
@@ -265,7 +267,7 @@ namespace Obnevio.Tests.Connector
             using (var site = Site())
             {
                 site.Site.CreateDocument();
-                Assert.Equal("1: Invoice 8 \\Invoices\\2026\\Invoice 8 Acme", site.Site.Search("{[Invoice]:[Customer]=\"Acme\"}"));
+                Assert.Equal("1: Invoice 8 \\Invoices\\2026\\Invoice 8 Acme | Invoice 8 [Invoice] \\Invoices\\2026\\Invoice 8", site.Site.Search("{[Invoice]:[Customer]=\"Acme\"}"));
             }
         }
 
