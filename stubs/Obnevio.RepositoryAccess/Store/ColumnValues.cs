@@ -67,6 +67,7 @@ namespace Obnevio.RepositoryAccess.Store
                 case SystemColumn.LockOwnerSid:
                 case SystemColumn.CheckedOutBySid: return e.LockOwnerSid != null ? new LfPortable.Security.Principal.LFSecurityIdentifier(e.LockOwnerSid) : null;
                 case SystemColumn.LockType: return e.LockOwnerSid != null ? LockType.CheckedOut : LockType.None;
+                case SystemColumn.EntryInfoEntryLocked: return e.LockOwnerSid != null ? Entries.AccountName(data, e.LockOwnerSid) : "";
                 case SystemColumn.IsLocked:
                 case SystemColumn.IsCheckedOut: return e.LockOwnerSid != null;
                 case SystemColumn.Versioned: return e.IsVersioned;
@@ -83,6 +84,9 @@ namespace Obnevio.RepositoryAccess.Store
                 case SystemColumn.HasSignatures: return data.Signatures.Any(s => s.EntryId == e.Id);
                 case SystemColumn.HasNoSignatures: return !data.Signatures.Any(s => s.EntryId == e.Id);
                 case SystemColumn.IsRecord: return e.Type == EntryType.RecordSeries;
+                case SystemColumn.IsPulledForDisposition: return false;
+                case SystemColumn.PDFFlag: return e.Edoc != null ? e.Edoc.Extension : null;
+                case SystemColumn.RecordFolderDepth: return RecordRules.Props(data, e.Id)?.Kind == RmEntryRecord.Folder ? (object)e.Id : null;
                 default: return null;
             }
         }
