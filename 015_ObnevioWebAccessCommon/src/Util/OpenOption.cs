@@ -29,5 +29,7 @@ namespace Obnevio.WebAccess.Common.Util
         Current = Default,
         /// <summary>Read afresh, hidden entries too.</summary>
         OpenHiddenEntry = Default,
+        /// <summary>Read afresh, its information to be changed and saved.</summary>
+        OpenEntryInfo = Default,
     }
 }
