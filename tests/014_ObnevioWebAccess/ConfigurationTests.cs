@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -6,6 +7,7 @@ using System.Web;
 using System.Web.SessionState;
 using System.Xml.Linq;
 using Contracts.WebAccess;
+using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common;
 using WebAccessServices.HttpHandlers;
@@ -117,6 +119,77 @@ namespace Obnevio.Tests.Config
                 Assert.Equal("sign-in True/False; unknown ghost verified False; register again False Failure The repository Repo on localhost is already registered."
                     + "; registered Repo ObnevioLogin default False, Other ObnevioLogin default True",
                     site.Site.Test(WebAccessSite<ConfigDomain>.Password));
+            }
+        }
+    }
+
+    /// <summary>ActionsWebService's calls on the signed-in browser session, as a request to the JSON service makes them.</summary>
+    public sealed class ActionsDomain : WebAccessDomain
+    {
+        private T Call<T>(Func<ActionsWebService, T> call)
+        {
+            // the web app's folder, as the web server gives it: System.Web reads its settings from there once a request is current
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", Obnevio.WebAccess.Common.Configuration.GetInstallPath());
+            HttpContext.Current = Context;
+            try
+            {
+                return call(new ActionsWebService());
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        private static string Pages(DocumentInfo document)
+        {
+            return string.Join(",", document.GetPageInfos().Select(p => p.ReadTextData()));
+        }
+
+        /// <summary>
+        /// A new folder (twice the same name), then a new document in it cut from pages 2 and 3 of
+        /// a three-page document, and one asked for in a missing folder without creating it:
+        /// "folder; second folder; new document: pages; source's pages; the missing folder's reply".
+        /// </summary>
+        public string CreateFolderAndCutPages()
+        {
+            try
+            {
+                WARepository repo = Repository("Repo");
+                DocumentInfo scan = new DocumentInfo(repo.Session);
+                scan.Create(Folder.GetRootFolder(repo.Session), "Scan", "DEFAULT", EntryNameOption.None);
+                foreach (string text in new[] { "one", "two", "three" })
+                {
+                    scan.AppendPage().WriteTextData(text);
+                }
+                NewFolderInfo folder = Call(s => s.CreateNewFolder("Repo", "1", "Invoices", ""));
+                NewFolderInfo again = Call(s => s.CreateNewFolder("Repo", "1", "Invoices", ""));
+                Dictionary<string, object> made = Call(s => s.CreateNewDocumentByPages("Repo", "\\Invoices", "Invoice", -1, new MetadataChanges { fieldChanges = new FieldChangeInfo[0], tagChanges = new TagChangeInfo[0] }, false, scan.Id, "2;3", "CUT", 0, null, null));
+                DocumentInfo invoice = Document.GetDocumentInfo((int)made["Id"], repo.Session);
+                Dictionary<string, object> missing = Call(s => s.CreateNewDocumentByPages("Repo", "\\Receipts", "Receipt", -1, new MetadataChanges(), false, scan.Id, "1", "COPY", 0, null, null));
+                return folder.Created + " " + Entry.GetEntryInfo(folder.Id, repo.Session).Path + "; " + again.Created + " " + Entry.GetEntryInfo(again.Id, repo.Session).Path
+                    + "; " + invoice.Path + ": " + Pages(invoice) + " (source emptied " + made["SourceIsEmpty"] + "); " + Pages(Document.GetDocumentInfo(scan.Id, repo.Session)) + "; missing folder " + missing["Id"];
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+    }
+
+    [Collection("Web app session")]
+    public class ActionsTests
+    {
+        [Fact]
+        public void AFolderIsCreatedAndPagesCutIntoANewDocumentThere()
+        {
+            using (var site = new WebAccessSite<ActionsDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ActionsDomain>.Repository, "admin", WebAccessSite<ActionsDomain>.Password);
+
+                Assert.Equal("True \\Invoices; True \\Invoices (2); \\Invoices\\Invoice: two,three (source emptied False); one; missing folder -101",
+                    site.Site.CreateFolderAndCutPages());
             }
         }
     }
