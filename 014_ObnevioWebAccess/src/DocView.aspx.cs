@@ -55,7 +55,7 @@ namespace Obnevio.WebAccess
 
         public string AvailableOfficePluginVersion
         {
-            get { return PluginUtil.GetPluginVersion(Server, Plugin.Any); }
+            get { return PluginUtil.GetPluginVersion(Server, Plugin.OfficePlugin); }
         }
 
         protected string DocViewerToolsetJson { get; set; }
@@ -174,7 +174,7 @@ namespace Obnevio.WebAccess
             // RWS handlers are queried only in LFProcessing mode, and even there a "disablerws"
             // query key, in any letter case, turns them off.
             var rwsDisabled = true;
-            if (OperationMode.Mode == Mode.LFProcessing)
+            if (OperationMode.Mode == Mode.Cloud)
             {
                 rwsDisabled = false;
                 if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("disablerws"))
@@ -189,7 +189,7 @@ namespace Obnevio.WebAccess
             }
 
 
-            if (OperationMode.Mode == Mode.LFProcessing)
+            if (OperationMode.Mode == Mode.Cloud)
             {
                 RwsLongPoll.SendPageLoadedNotification(repo, "docview.aspx");
             }
@@ -198,7 +198,7 @@ namespace Obnevio.WebAccess
             if (string.IsNullOrEmpty(reqLang) == false)
                 ConnectionManager.SetSessionLanguage(this.RepositoryName, reqLang);
 
-            IConfiguration config = WAConfigHelper.GetConfiguration();
+            WAConfiguration config = WAConfigHelper.GetConfiguration();
 
             // These are read from the registry once per process and then kept in statics. Changing
             // the registry values takes effect only after the application restarts. Concurrent
@@ -406,7 +406,7 @@ namespace Obnevio.WebAccess
                 {
                     using (new CallTimer("OpenEntry2", logger))
                     {
-                        docInfo = (DocumentInfo)repo.OpenEntries.OpenEntry(docId, OpenOption.CheckIn);
+                        docInfo = (DocumentInfo)repo.OpenEntries.OpenEntry(docId, OpenOption.Default);
                     }
                 }
                 catch (Exception ex)
@@ -586,15 +586,15 @@ namespace Obnevio.WebAccess
                     fields = 575;
                     if (HiddenFeatures.GetHiddenFeatures().HideLinkGroups)
                     {
-                        fields &= ~(int)MetadataFields.LinkDefinitions;
+                        fields &= ~(int)MetadataSectionFlags.LinkGroup;
                     }
                     if (HiddenFeatures.GetHiddenFeatures().HideSignatures)
                     {
-                        fields &= ~(int)MetadataFields.Signatures;
+                        fields &= ~(int)MetadataSectionFlags.DigitalSignatures;
                     }
                     if (docInfo.IsUnderVersionControl && docInfo.CurrentVersion > s_maxVersionsToPreload)
                     {
-                        fields &= ~(int)MetadataFields.VersionHistoryPart;
+                        fields &= ~(int)MetadataSectionFlags.VersionControl;
                     }
                     // A metadata failure is logged and ignored, so preloadedMetadata stays null
                     // and the field key below falls back to template fields only.
@@ -613,7 +613,7 @@ namespace Obnevio.WebAccess
                     {
                         Logger.LogImportantException(ex);
                     }
-                    if ((fields & (int)MetadataFields.Metadata) != 0)
+                    if ((fields & (int)MetadataSectionFlags.Fields) != 0)
                     {
                         using (new CallTimer("GetTemplatesHelper", logger))
                         {
@@ -627,7 +627,7 @@ namespace Obnevio.WebAccess
                                 preloadedTemplateDefinitions[docInfo.TemplateName] = MetadataService.GetTemplateDefinitionHelper(WASession, this.RepositoryName, docInfo.TemplateName);
                             }
                         }
-                        TemplateInfo templateInfo = null;
+                        Obnevio.RepositoryAccess.TemplateInfo templateInfo = null;
                         if (string.IsNullOrEmpty(docInfo.TemplateName) == false)
                         {
                             using (new CallTimer("RetrieveTemplate", logger))
@@ -651,8 +651,8 @@ namespace Obnevio.WebAccess
                             for (int i = 0; i < templateInfo.FieldCount; ++i)
                             {
                                 requiredFieldsKey += ",";
-                                requiredFieldsKey += templateInfo.Fields[i].Id;
-                                requiredFieldIds.Add(templateInfo.Fields[i].Id);
+                                requiredFieldsKey += templateInfo.Fields.ElementAt(i).Id;
+                                requiredFieldIds.Add(templateInfo.Fields.ElementAt(i).Id);
                             }
                         }
                         if (preloadedMetadata != null && preloadedMetadata.ContainsKey("Fields"))
@@ -726,7 +726,7 @@ namespace Obnevio.WebAccess
             // context's preloadedBPEs receives these, while startableProcesses receives the
             // preloaded list.
             if (!(HiddenFeatures.GetHiddenFeatures().HideBusinessProcesses) &&
-                (bool)settings.DocViewerShowBusinessProcessView && repo.BusinessProcessCache.GetAllBusinessProcesses().Count > 0)
+                (bool)settings.DocViewerShowBusinessProcessView && repo.BusinessProcessCache.GetAllBusinessProcesses().Count() > 0)
             {
                 using (new CallTimer("GetBusinessProcessesByEntryHelper", logger))
                 {
@@ -743,12 +743,12 @@ namespace Obnevio.WebAccess
             }
             using (new CallTimer("CalculateSecurity2", logger))
             {
-                entrySecurities[((EntryInfo)docInfo).Id.ToString()] = SecurityUtil.CalculateSecurity2(repo, new[] { docInfo }, rawPermissions)[0];
+                entrySecurities[((EntryInfo)docInfo).Id.ToString()] = SecurityUtil.CalculateSecurity2(new[] { docInfo.Id }, RepositoryName, Session)[0];
             }
             Dictionary<string, Common.Security.VolumeSecurityObject> volumeSecurities = new Dictionary<string, Common.Security.VolumeSecurityObject>();
             using (new CallTimer("CalculateVolumeSecurity", logger))
             {
-                volumeSecurities[volumeId.ToString()] = SecurityUtil.CalculateVolumeSecurity(repo, new[] { repo.VolumeCache.GetVolumeInfo(volumeId, repo) })[0];
+                volumeSecurities[volumeId.ToString()] = SecurityUtil.CalculateVolumeSecurity(new[] { volumeId }, RepositoryName, Session)[0];
             }
 
             using (new CallTimer("GetPageInfosHelper", logger))
@@ -783,11 +783,11 @@ namespace Obnevio.WebAccess
             var volumeChecksummed = repo.VolumeCache.GetVolumeInfo(volumeId, repo).IsDataChecksummed;
             if (volumeChecksummed)
             {
-                repo.WebStorage.GetSet("InvalidChecksums", WebStorageTech.RepositoryConfiguration, WebStorageType.SessionIndependentData).Remove(((EntryInfo)docInfo).Id.ToString());
+                repo.WebStorage.GetSet("InvalidChecksums", WebStorageTech.Default, WebStorageType.Shared).Remove(((EntryInfo)docInfo).Id.ToString());
             }
 
             // Only a positive hosted limit replaces the serializer's default maximum JSON length.
-            int jsonLengthLimit = Obnevio.WebAccess.Common.Util.HostedDefaults.GetHostedDefaults().DocViewMaxJsonLength;
+            int jsonLengthLimit = Obnevio.WebAccess.Common.HostedDefaults.GetHostedDefaults().DocViewMaxJsonLength;
             if (jsonLengthLimit > 0)
             {
                 s.MaxJsonLength = jsonLengthLimit;
@@ -844,7 +844,7 @@ namespace Obnevio.WebAccess
             }
             using (new CallTimer("RecordRecentEntry", logger))
             {
-                EntryHelper.RecordRecentEntry(repo, docInfo, RecentOpenType.DocumentViewer);
+                EntryHelper.RecordRecentEntry(repo, docInfo, RecentOpenType.Pages);
             }
 
             bool allowManagementPage = repo.ManagementPageAccess;
@@ -875,7 +875,7 @@ namespace Obnevio.WebAccess
             {
                 repository = this.RepositoryName,
                 repositoryDisplayName = repo.DisplayName,
-                onPremisesMode = OperationMode.Mode != Mode.LFProcessing,
+                onPremisesMode = OperationMode.Mode != Mode.Cloud,
                 loginInfos = loginInfos,
                 browserLocaleInfo = GetBrowserLocaleInfo(),
                 openedEntry = metadata,
@@ -909,7 +909,7 @@ namespace Obnevio.WebAccess
                 isStarred = isStarred,
                 domainList = domainList,
                 performanceInfo = logger.GetSummary(),
-                hostInfo = OperationMode.Mode == Mode.LFProcessing ? System.Environment.MachineName : "",
+                hostInfo = OperationMode.Mode == Mode.Cloud ? System.Environment.MachineName : "",
                 allowManagementPage = allowManagementPage,
                 businessIntelligenceInfo = new BusinessIntelligenceInfo(),
                 cdnHostPath = cdnHostPath,

@@ -7,7 +7,7 @@ namespace Obnevio.WebAccess.Common
     /// Defaults of the hosted service: the lowest intensity (percent) of group watermarks
     /// (appSettings "WatermarkIntensity", 20 when not set).
     /// </summary>
-    public class HostedDefaults
+    public partial class HostedDefaults
     {
         public static HostedDefaults GetHostedDefaults()
         {

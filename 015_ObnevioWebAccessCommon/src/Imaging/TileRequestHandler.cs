@@ -16,7 +16,7 @@ namespace Obnevio.WebAccess.Common.Imaging
 	/// <remarks>
 	/// handle session readonly (no write access) and require concurrency
 	/// </remarks>
-	internal class TileRequestHandler : IHttpAsyncHandler, IReadOnlySessionState, IRequiresSessionState
+	public partial class TileRequestHandler : IHttpAsyncHandler, IReadOnlySessionState, IRequiresSessionState
 	{
 		#region IHttpHandler Members
 		/// <summary>

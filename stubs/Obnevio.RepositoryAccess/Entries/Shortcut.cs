@@ -1,7 +1,7 @@
 // Stand-in for the repository client SDK: making a shortcut to an entry.
 namespace Obnevio.RepositoryAccess
 {
-    public static class Shortcut
+    public static partial class Shortcut
     {
         /// <summary>Makes a shortcut named name in the folder, to the target entry; returns its id.</summary>
         public static int Create(FolderInfo parent, string name, EntryInfo target, EntryNameOption option, ISession session)

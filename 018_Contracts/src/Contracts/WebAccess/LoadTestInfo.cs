@@ -2,11 +2,13 @@ namespace Contracts.WebAccess
 {
     /// <summary>
     /// The web accelerator's load test data handed to the document viewer with its WX integration
-    /// (WXIntegrationInfo); the viewer's builder of it (DocumentService.GetLoadTestInfo) is not in
-    /// this build, so nothing fills it yet.
+    /// (WXIntegrationInfo), built by DocumentService.GetLoadTestInfo when load testing is on.
     /// </summary>
     [System.Serializable]
     public class LoadTestInfo
     {
+        public string ApiKey;
+        public string SessionId;
+        public int DocumentId;
     }
 }

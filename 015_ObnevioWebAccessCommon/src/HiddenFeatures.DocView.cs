@@ -1,0 +1,7 @@
+namespace Obnevio.WebAccess.Common
+{
+    public partial class HiddenFeatures
+    {
+        public bool HideLinkGroups { get { return Hides("LinkGroups"); } }
+    }
+}
