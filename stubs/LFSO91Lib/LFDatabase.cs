@@ -138,7 +138,15 @@ namespace LFSO91Lib
         public LFVolume GetVolumeByID(int p0)
         {
             Obnevio.RepositoryAccess.VolumeInfo info = Obnevio.RepositoryAccess.Volume.GetInfo(p0, Session);
-            return new LFVolume { ID = info.Id, Name = info.Name, IsMounted = true };
+            Obnevio.RepositoryAccess.VolumeRights rights = info.GetEffectiveRights();
+            Access_Right granted = 0;
+            if ((rights & Obnevio.RepositoryAccess.VolumeRights.Read) != 0)
+                granted |= Access_Right.ACCESS_READ_CONTENT;
+            if ((rights & Obnevio.RepositoryAccess.VolumeRights.Write) != 0)
+                granted |= Access_Right.ACCESS_WRITE_CONTENT;
+            if ((rights & Obnevio.RepositoryAccess.VolumeRights.Add) != 0)
+                granted |= Access_Right.Add_Files_To_Repository_Right;
+            return new LFVolume { ID = info.Id, Name = info.Name, IsMounted = true, EffectiveRights = new LFEffectiveRights(granted) };
         }
         /// <summary>The account or group with that SID (Everyone: S-1-1-0).</summary>
         /// <summary>The account (user or group) with this SID, as the store keeps it.</summary>

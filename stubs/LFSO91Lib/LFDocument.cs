@@ -78,12 +78,19 @@ namespace LFSO91Lib
         {
             throw new System.NotSupportedException("LFDocument.GetTagWatermarks is not kept by the repository store stand-in.");
         }
+        /// <summary>The digital signatures on the document, read from the store.</summary>
         public LFDocumentSignatureCollection GetSignatures(Document_Signature_Property p0)
         {
-            throw new System.NotSupportedException("LFDocument.GetSignatures is not kept by the repository store stand-in.");
+            var signatures = new LFDocumentSignatureCollection();
+            foreach (Obnevio.RepositoryAccess.DocumentSignatureInfo signature in DocInfo.GetSignatures())
+            {
+                signatures.Items.Add(new LFDocumentSignature { SignatureID = signature.Id, SigningCertificateThumbprint = signature.SigningCertificateThumbprint, Image = signature.Image });
+            }
+            return signatures;
         }
         public string OwnerSID { get; set; }
-        public LFVersionData VersionData { get; set; }
+        /// <summary>The store keeps no version groups: every document stands alone (version 0).</summary>
+        public LFVersionData VersionData { get; set; } = new LFVersionData();
         public object CreateDate { get; set; }
         public string CreatorName { get; set; }
         public LFProgress CreateCopyOfEx(object p0, object p1, LFFolder p2, int p3)
