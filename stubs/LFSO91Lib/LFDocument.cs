@@ -91,8 +91,12 @@ namespace LFSO91Lib
         public string OwnerSID { get; set; }
         /// <summary>The store keeps no version groups: every document stands alone (version 0).</summary>
         public LFVersionData VersionData { get; set; } = new LFVersionData();
-        public object CreateDate { get; set; }
-        public string CreatorName { get; set; }
+        private object m_createDate;
+        private string m_creatorName;
+        /// <summary>When the document was made, from the store unless set.</summary>
+        public object CreateDate { get { return m_createDate ?? DocInfo.CreationTime; } set { m_createDate = value; } }
+        /// <summary>Who made the document, from the store unless set.</summary>
+        public string CreatorName { get { return m_creatorName ?? DocInfo.Creator; } set { m_creatorName = value; } }
         public LFProgress CreateCopyOfEx(object p0, object p1, LFFolder p2, int p3)
         {
             throw new System.NotSupportedException("LFDocument.CreateCopyOfEx is not kept by the repository store stand-in.");

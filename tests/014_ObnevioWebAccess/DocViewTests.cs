@@ -31,8 +31,10 @@ namespace Obnevio.Tests.DocView
                 Assert.StartsWith("Contract | ", shown);
                 Assert.Contains("\"repository\":\"Repo\"", shown);
                 Assert.Contains("\"openedEntry\":{\"id\":" + id + ",\"name\":\"Contract\"", shown);
-                Assert.Contains("\"pageCount\":2", shown);
+                Assert.Contains("\"pageCount\":2,\"extension\":\"\",\"templateName\":\"Case\"", shown);
                 Assert.Matches("\"pageInfos\":\\[\\{\"id\":\\d+,\"pageNum\":1,\"hasImage\":false,\"hasText\":true,\"width\":0,\"height\":0\\},\\{\"id\":\\d+,\"pageNum\":2,", shown);
+                Assert.Contains("\"preloadedMetadata\":{\"Fields\":{\"templateId\":1,\"templateName\":\"Case\",\"templateFields\":[{\"name\":\"Client\"", shown);
+                Assert.Contains("\"value\":\"Acme\"", shown);
             }
         }
 
@@ -50,12 +52,18 @@ namespace Obnevio.Tests.DocView
     {
         private const string Repo = WebAccessSite<DocViewDomain>.Repository;
 
-        /// <summary>A document in the root folder with a text page of each text given; its id.</summary>
+        /// <summary>A document in the root folder, of the template Case with its field Client "Acme", with a text page of each text given; its id.</summary>
         public int AddDocument(string name, params string[] pages)
         {
             ISession session = Repository(Repo).Session;
+            var template = new TemplateInfo { Name = "Case" };
+            template.AddField(Field.Create(new FieldInfo { Name = "Client", FieldType = FieldType.String, Length = 20 }, false, session));
+            Template.Create(template, false, session);
             DocumentInfo document = new DocumentInfo(session);
             document.Create(Folder.GetRootFolder(session), name, "DEFAULT", EntryNameOption.None);
+            document.SetTemplate("Case");
+            document.SetFieldValues(new FieldValueCollection { { "Client", "Acme" } });
+            document.Save();
             foreach (string text in pages)
             {
                 document.AppendPage().WriteTextData(text);
