@@ -177,14 +177,14 @@ namespace Obnevio.WebAccess
                 returnData.messages["STATUS_QUEUE_FULL"] = StringTable.GetString("ERR_TOO_MANY_TASKS");
                 returnData.messages["STATUS_QUEUED"] = StringTable.GetString("EXPORT_STATUS_OPERATION_QUEUED");
 
-                // Printing needs the PrintDocuments right and any other export needs
-                // ExportDocuments. Server.Transfer ends the request by throwing
+                // Printing needs the Print right and any other export needs
+                // Export. Server.Transfer ends the request by throwing
                 // ThreadAbortException, which the catch below logs and rethrows.
-                if (printing && !repo.SessionAdapter.HasAnyFeatureRights(RepositoryAccess.FeatureRights.PrintDocuments))
+                if (printing && !repo.SessionAdapter.HasAnyFeatureRights(RepositoryAccess.FeatureRights.Print))
                 {
                     Server.Transfer("~/Error.aspx?err=" + StringTable.GetString("ACTION_INSUFFICIENT_RIGHTS_ERROR"));
                 }
-                else if(!printing && !repo.SessionAdapter.HasAnyFeatureRights(RepositoryAccess.FeatureRights.ExportDocuments))
+                else if(!printing && !repo.SessionAdapter.HasAnyFeatureRights(RepositoryAccess.FeatureRights.Export))
                 {
                     Server.Transfer("~/Error.aspx?err=" + StringTable.GetString("ACTION_INSUFFICIENT_RIGHTS_ERROR"));
                 }
@@ -310,7 +310,7 @@ namespace Obnevio.WebAccess
                 RepositoryAccess.Search search = null;
                 if (!string.IsNullOrEmpty(searchHandle))
                 {
-                    search = Searching.SearchCache.GetCache(Session, repoName).GetSearch(searchHandle);
+                    search = Common.Searching.SearchCache.GetCache(Session, repoName).GetSearch(searchHandle);
                 }
 
                 // The page ranges in "p" are expanded by RangeTokenizer. A missing "p" gives null.
@@ -355,7 +355,7 @@ namespace Obnevio.WebAccess
                     RepositoryAccess.EntryInfo entry = RepositoryAccess.Entry.GetEntryInfo(int.Parse(idList[0]), repo.Session);
                     // User settings are loaded into the cache before the recent entry is recorded.
                     repo.SettingsCache.GetUserSettings(repo, true);
-                    EntryHelper.RecordRecentEntry(repo, entry, RecentOpenType.Open);
+                    EntryHelper.RecordRecentEntry(repo, entry, RecentOpenType.Edoc);
                 }
 
                 List<int>[] allPageLists = new List<int>[idList.Length];
@@ -444,9 +444,9 @@ namespace Obnevio.WebAccess
                     string password = Request.QueryString["pw"];
 
                     // PDF output is chosen when "f" holds the numeric value of
-                    // ListingDocExportFormat.Pdf as text. WordData exports are left out even when
+                    // WA_Document_Format.DOCUMENT_FORMAT_PDF as text. WordData exports are left out even when
                     // "f" asks for PDF.
-                    bool pdfFormat = String.Equals(format, ((int)ListingDocExportFormat.Pdf).ToString()) &&
+                    bool pdfFormat = String.Equals(format, ((int)WA_Document_Format.DOCUMENT_FORMAT_PDF).ToString()) &&
                         // If the export type is normal export and not printing, exportTyp will be incorrectly set to 3 "Download"
                         exportType != ExportType.WordData;
 
@@ -604,12 +604,12 @@ namespace Obnevio.WebAccess
                 List<string> expIds = new List<string>();
                 for (int counter = 0; counter < idList.Length; counter++)
                 {
-                    RepositoryAccess.EntryInfo entryInfo = repo.OpenEntries.GetEntry(Int32.Parse(idList[counter]), Common.Util.OpenOption.Documents, Common.Util.ShortcutOption.Documents);
+                    RepositoryAccess.EntryInfo entryInfo = repo.OpenEntries.GetEntry(Int32.Parse(idList[counter]), Common.Util.OpenOption.Info, Common.Util.ShortcutOption.FollowShortcut);
                     int id = entryInfo.Id;
                     if (entryInfo is RepositoryAccess.DocumentInfo)
                     {
                         RepositoryAccess.DocumentInfo document = (RepositoryAccess.DocumentInfo)entryInfo;
-                        if (string.Equals(Request["f"], ((int)ListingDocExportFormat.Pdf).ToString()))
+                        if (string.Equals(Request["f"], ((int)WA_Document_Format.DOCUMENT_FORMAT_PDF).ToString()))
                         {
                             if (document.GetStatistics().PageCount > 0)
                             {
@@ -747,7 +747,7 @@ namespace Obnevio.WebAccess
             searchObject = null;
             if (!string.IsNullOrEmpty(searchHandle))
             {
-                Searching.SearchCache cache = Searching.SearchCache.GetCache(Session, repoName);
+                Common.Searching.SearchCache cache = Common.Searching.SearchCache.GetCache(Session, repoName);
                 searchObject = cache.GetSearch(searchHandle);
             }
 
@@ -944,7 +944,7 @@ namespace Obnevio.WebAccess
             RepositoryAccess.Search search = null;
             if (!string.IsNullOrEmpty(searchHandle))
             {
-                search = Searching.SearchCache.GetCache(Session, repoName).GetSearch(searchHandle);
+                search = Common.Searching.SearchCache.GetCache(Session, repoName).GetSearch(searchHandle);
             }
 
             WARepository repo = ConnectionManager.GetRepositoryHelper(System.Web.HttpContext.Current.Session, repoName);
