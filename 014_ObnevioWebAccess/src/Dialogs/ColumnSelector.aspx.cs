@@ -256,16 +256,16 @@ namespace Obnevio.WebAccess.Dialogs
         {
             List<SystemColumn> rmColumns = new List<SystemColumn>();
             rmColumns.Add(SystemColumn.RecordSeries);
-            rmColumns.Add(SystemColumn.VitalStatus);
+            rmColumns.Add(SystemColumn.IsVital);
             rmColumns.Add(SystemColumn.Retention);
             rmColumns.Add(SystemColumn.HasSecuritySettings);
-            rmColumns.Add(SystemColumn.HasVersionHistory);
-            rmColumns.Add(SystemColumn.IsUnder845DObjectHold);
+            rmColumns.Add(SystemColumn.IsUnderVersionControl);
+            rmColumns.Add(SystemColumn.IsFrozen);
             rmColumns.Add(SystemColumn.HasRelationships);
             rmColumns.Add(SystemColumn.HasAudit);
             rmColumns.Add(SystemColumn.Volume);
-            rmColumns.Add(SystemColumn.Locations);
-            rmColumns.Add(SystemColumn.ClosedDate);
+            rmColumns.Add(SystemColumn.Location);
+            rmColumns.Add(SystemColumn.DispositionCloseTime);
             rmColumns.Add(SystemColumn.CloseDocCount);
             rmColumns.Add(SystemColumn.CloseFldCount);
             rmColumns.Add(SystemColumn.ClosedBy);
@@ -275,6 +275,19 @@ namespace Obnevio.WebAccess.Dialogs
             {
                 return new Column() { Code = col.Code, Name = StringTable.Localize(col.ColType), displayName = StringTable.Localize(col.ColType), IsAggregatable = Aggregate.IsAggregatable(col.ColType) };
             }).OrderBy(col => col.Name).ToArray();
+        }
+        /// <summary>
+        /// The system columns a folder listing may show: one per code of ColumnDefs (the first type
+        /// of a shared code, as it decodes), less the records management columns, which have a group
+        /// of their own, and the current location path where the listing drops it (Elasticsearch).
+        /// </summary>
+        private Column[] GetAvailableFolderListingColumns(WARepository repo)
+        {
+            var rmCodes = GetAvailableRecordsManagementColumns().Select(col => col.Code).ToList();
+            return ColumnDefs.Codes.GroupBy(col => col.Code).Select(codes => codes.First())
+                .Where(col => !rmCodes.Contains(col.Code) && !(repo.ElasticSearchEnabled && col.ColType == SystemColumn.CurrentLocationPath))
+                .Select(col => new Column() { Code = col.Code, Name = StringTable.Localize(col.ColType), displayName = StringTable.Localize(col.ColType), IsAggregatable = Aggregate.IsAggregatable(col.ColType) })
+                .OrderBy(col => col.Name).ToArray();
         }
         private Column[] GetAvailableRecycleListingColumns()
         {
@@ -457,7 +470,7 @@ namespace Obnevio.WebAccess.Dialogs
         /// <returns></returns>
         private string GetDisplayName(WARepository repo, NewXmlColumnInstance col, bool displayName)
         {
-            if (col.m_nColumnType == NewXmlColumnType.RecycleBinColumn)
+            if (col.m_nColumnType == NewXmlColumnType.RecycleBin)
             {
                 RecycleBinColumn item;
                 if (ColumnHelper.Decode(col.m_strColCode, out item))
@@ -465,7 +478,7 @@ namespace Obnevio.WebAccess.Dialogs
                     return StringTable.Localize(item);
                 }
             }
-            else if (col.m_nColumnType == NewXmlColumnType.SystemField)
+            else if (col.m_nColumnType == NewXmlColumnType.System)
             {
                 SystemColumn item;
                 if (ColumnHelper.Decode(col.m_strColCode, out item))
@@ -473,7 +486,7 @@ namespace Obnevio.WebAccess.Dialogs
                     return StringTable.Localize(item);
                 }
             }
-            else if (col.m_nColumnType == NewXmlColumnType.ModNumsAndUserDefinedFld)
+            else if (col.m_nColumnType == NewXmlColumnType.Field)
             {
                 string displayColName = null;
 
@@ -509,7 +522,7 @@ namespace Obnevio.WebAccess.Dialogs
         /// <returns></returns>
         private bool IsAggregatable(WARepository repo, NewXmlColumnInstance col)
         {
-            if (col.m_nColumnType == NewXmlColumnType.SystemField)
+            if (col.m_nColumnType == NewXmlColumnType.System)
             {
                 SystemColumn item;
                 if (ColumnHelper.Decode(col.m_strColCode, out item))
@@ -517,7 +530,7 @@ namespace Obnevio.WebAccess.Dialogs
                     return Aggregate.IsAggregatable(item);
                 }
             }
-            else if (col.m_nColumnType == NewXmlColumnType.RecycleBinColumn)
+            else if (col.m_nColumnType == NewXmlColumnType.RecycleBin)
             {
                 RecycleBinColumn item;
                 if (ColumnHelper.Decode(col.m_strColCode, out item))
@@ -525,7 +538,7 @@ namespace Obnevio.WebAccess.Dialogs
                     return Aggregate.IsAggregatable(item);
                 }
             }
-            else if (col.m_nColumnType == NewXmlColumnType.ModNumsAndUserDefinedFld)
+            else if (col.m_nColumnType == NewXmlColumnType.Field)
             {
                 // Template fields are looked up by name through the field cache. An unknown field
                 // is treated as not aggregatable.

@@ -19,5 +19,9 @@ namespace Obnevio.WebAccess.Common.Export
         ListingHTML = HTML_TABLE,
         ListingCSV = CSV,
         PrintPreview = HTML_LIST,
+        // the list export's HTML report options: entries as links only, or links with a preview
+        // (the column selector shows a stored LinksOnly as LinksAndPreview)
+        LinksOnly = 5,
+        LinksAndPreview = 6,
     }
 }

@@ -10,7 +10,7 @@ namespace Obnevio.WebAccess.Common.Util
     /// when no value could be summarized.
     /// </summary>
     [Serializable]
-    public abstract class Aggregate
+    public abstract partial class Aggregate
     {
         private readonly string m_labelKey;
 

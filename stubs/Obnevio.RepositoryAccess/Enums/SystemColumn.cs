@@ -341,5 +341,12 @@ namespace Obnevio.RepositoryAccess
         IsPulledForDisposition = 148,
         PDFFlag = 149,
         RecordFolderDepth = 150,
+        /// <summary>Records columns the column selector offers: whether an entry has its own security, links to others and an audit trail, and a closed record folder's document and folder counts and who closed it (the store keeps none).</summary>
+        HasSecuritySettings = 152,
+        HasRelationships = 153,
+        HasAudit = 154,
+        CloseDocCount = 155,
+        CloseFldCount = 156,
+        ClosedBy = 157,
     }
 }
