@@ -279,13 +279,13 @@ namespace Obnevio.WebAccess.Dialogs
         /// <summary>
         /// The system columns a folder listing may show: one per code of ColumnDefs (the first type
         /// of a shared code, as it decodes), less the records management columns, which have a group
-        /// of their own, and the current location path where the listing drops it (Elasticsearch).
+        /// of their own.
         /// </summary>
         private Column[] GetAvailableFolderListingColumns(WARepository repo)
         {
             var rmCodes = GetAvailableRecordsManagementColumns().Select(col => col.Code).ToList();
             return ColumnDefs.Codes.GroupBy(col => col.Code).Select(codes => codes.First())
-                .Where(col => !rmCodes.Contains(col.Code) && !(repo.ElasticSearchEnabled && col.ColType == SystemColumn.CurrentLocationPath))
+                .Where(col => !rmCodes.Contains(col.Code))
                 .Select(col => new Column() { Code = col.Code, Name = StringTable.Localize(col.ColType), displayName = StringTable.Localize(col.ColType), IsAggregatable = Aggregate.IsAggregatable(col.ColType) })
                 .OrderBy(col => col.Name).ToArray();
         }
