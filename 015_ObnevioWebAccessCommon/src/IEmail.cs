@@ -47,5 +47,10 @@ namespace Obnevio.WebAccess.Common
         /// Gets attachments.
         /// </summary>
         System.Collections.Generic.List<IGenericAttachment> Attachments { get; }
+
+        /// <summary>
+        /// Gets the text of the message's body (empty when it has none).
+        /// </summary>
+        string BodyText { get; }
     }
 }

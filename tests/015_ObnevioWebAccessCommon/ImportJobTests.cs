@@ -34,6 +34,16 @@ namespace Obnevio.Tests.Import
         }
 
         [Fact]
+        public void TheImportPageStartsAnImportThroughTheImportServiceAndFollowsItToItsEnd()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                Assert.Equal("COMPLETE \\Notes: 1 pages", site.Site.ImportThroughService("notes.txt", System.Text.Encoding.UTF8.GetBytes("first line"), "Notes"));
+            }
+        }
+
+        [Fact]
         public void AnImportGivesTheDocumentTheMetadataTheUserChose()
         {
             using (var site = new WebAccessSite<ImportJobDomain>())
@@ -272,6 +282,58 @@ namespace Obnevio.Tests.Import
                 result += " no document";
             }
             return result + " / upload " + (UploadManager.GetReadOnlyFilePath(upload) != "" ? "kept" : "gone");
+        }
+
+        /// <summary>
+        /// Starts the import of an upload as the import page does (POST
+        /// /svc/ImportService.ashx/StartImport with the import's parameters, the session's XSRF
+        /// token), then polls CheckCompletionStatus (60 s at most) until the job ends; returns
+        /// "state path: pages" or "state error".
+        /// </summary>
+        public string ImportThroughService(string fileName, byte[] content, string name)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
+            Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
+            string started = Post("ImportService", "StartImport", "{\"parameters\":{\"RepositoryName\":\"" + repo.Name + "\",\"Handle\":\"" + upload
+                + "\",\"DestName\":\"" + name + "\",\"DestFolder\":\"\\\\\",\"ClassificationLevel\":-1}}");
+            string job = System.Text.RegularExpressions.Regex.Match(started, "[0-9a-f]{32}").Value;
+            if (job.Length == 0)
+            {
+                return started;
+            }
+            string status = "";
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.Elapsed < TimeSpan.FromSeconds(60))
+            {
+                status = Post("ImportService", "CheckCompletionStatus", "{\"repoName\":\"" + repo.Name + "\",\"importToken\":\"" + job + "\"}");
+                if (!status.Contains("\"importState\":" + (int)Import_State.IN_PROGRESS) && !status.Contains("\"importState\":" + (int)Import_State.UNKNOWN))
+                {
+                    break;
+                }
+                Thread.Sleep(50);
+            }
+            var state = System.Text.RegularExpressions.Regex.Match(status, "\"importState\":(\\d+)");
+            var entry = System.Text.RegularExpressions.Regex.Match(status, "\"importedEntryId\":(\\d+)");
+            if (!state.Success || (Import_State)int.Parse(state.Groups[1].Value) != Import_State.COMPLETE)
+            {
+                return status;
+            }
+            DocumentInfo doc = Document.GetDocumentInfo(int.Parse(entry.Groups[1].Value), repo.Session);
+            return "COMPLETE " + doc.Path + ": " + doc.PageCount + " pages";
+        }
+
+        private string Post(string service, string method, string json)
+        {
+            byte[] body = System.Text.Encoding.UTF8.GetBytes(json);
+            var headers = new System.Collections.Generic.Dictionary<string, string>
+            {
+                { "Content-Type", "application/json; charset=utf-8" },
+                { "Content-Length", body.Length.ToString() },
+                { "X-XSRF-TOKEN", WebAccessSession.GetSessionObject(Session).RequestVerificationToken },
+            };
+            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(Type.GetType("WebAccessServices.HttpHandlers." + service + ", Contracts", true), true);
+            var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/" + service + ".ashx/" + method, headers, body);
+            return request.Status + " " + System.Text.Encoding.UTF8.GetString(request.Body);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 
 namespace Obnevio.WebAccess.Common.OutlookImport
 {
@@ -130,5 +131,21 @@ namespace Obnevio.WebAccess.Common.OutlookImport
         }
 
         public void Dispose() { }
+
+        /// <summary>The first plain text part that is no attachment.</summary>
+        public string BodyText
+        {
+            get
+            {
+                foreach( MailPart part in Parts )
+                {
+                    if( !part.IsAttachment && part.ContentType.StartsWith( "text/plain", StringComparison.OrdinalIgnoreCase ) )
+                    {
+                        return Encoding.UTF8.GetString( part.GetContent() );
+                    }
+                }
+                return "";
+            }
+        }
     }
 }

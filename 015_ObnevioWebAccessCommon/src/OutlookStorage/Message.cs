@@ -127,6 +127,8 @@ namespace Obnevio.WebAccess.Common.OutlookStorage
             m_message.Dispose();
         }
 
+        public string BodyText { get { return m_message.BodyText ?? ""; } }
+
         private sealed class Attachment : IGenericAttachment
         {
             private readonly object m_attachment;

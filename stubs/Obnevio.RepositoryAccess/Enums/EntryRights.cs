@@ -69,5 +69,7 @@ namespace Obnevio.RepositoryAccess
         Edit = MCn,
         EditVersionControlInfo = WMe,
         CreateChildDocument = CrD,
+        // the name the import's name conflict check uses (making page text changes the pages)
+        PerformOCR = MCn,
     }
 }

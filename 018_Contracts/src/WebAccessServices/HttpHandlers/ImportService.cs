@@ -45,34 +45,36 @@ namespace WebAccessServices.HttpHandlers
                 // The PDF importer is consulted only when the job carries a PDF sub-job token and
                 // the outer state is not already Processed or Error. Once the outer state is
                 // final, it is never overwritten by the PDF state.
-                if (status != null && !string.IsNullOrEmpty(status.PdfImportToken) && status.importState != Import_State.Processed && status.importState != Import_State.Error)
+                if (status != null && !string.IsNullOrEmpty(status.PdfImportToken) && status.importState != Import_State.COMPLETE && status.importState != Import_State.FAILED)
                 {
                     // The PDF sub-job's percentage and state replace the ones from the outer job,
                     // so the client sees the progress of the PDF decryption or import step.
                     var pdfImportProgress = PdfImporterManager.GetProgress(repo, Token.TryParse(status.PdfImportToken));
                     status.PercentComplete = pdfImportProgress.PercentComplete;
-                    // Processed, PasswordRequested, Error and Unspecified map one to one. Any
-                    // other PDF state is reported as InProgress.
+                    // COMPLETE, FAILED and UNKNOWN map one to one; a PDF that needs a password
+                    // fails the import with needPassword set, as FailImport reports it. Any other
+                    // PDF state is reported as IN_PROGRESS.
                     switch ((PdfImportState)pdfImportProgress.State)
                     {
-                        case PdfImportState.Processed:
-                            status.importState = Import_State.Processed;
+                        case PdfImportState.COMPLETE:
+                            status.importState = Import_State.COMPLETE;
                             break;
-                        case PdfImportState.PasswordRequested:
-                            status.importState = Import_State.PasswordRequested;
+                        case PdfImportState.NEED_PASSWORD:
+                            status.needPassword = true;
+                            status.importState = Import_State.FAILED;
                             break;
-                        case PdfImportState.Error:
-                            status.importState = Import_State.Error;
+                        case PdfImportState.FAILED:
+                            status.importState = Import_State.FAILED;
                             // An empty PDF error message leaves the outer job's errMessage
                             // unchanged.
                             if (!string.IsNullOrEmpty(pdfImportProgress.Message))
                                 status.errMessage = pdfImportProgress.Message;
                             break;
-                        case PdfImportState.Unspecified:
-                            status.importState = Import_State.Unspecified;
+                        case PdfImportState.UNKNOWN:
+                            status.importState = Import_State.UNKNOWN;
                             break;
                         default:
-                            status.importState = Import_State.InProgress;
+                            status.importState = Import_State.IN_PROGRESS;
                             break;
                     }
                 }
@@ -230,7 +232,7 @@ namespace WebAccessServices.HttpHandlers
                     status = ImportServiceManager.GetCompletionStatus(token, repo);
                     // Processed and Error are the only states that end the wait early. Any other
                     // state keeps polling until the time limit.
-                    if (status.importState == Import_State.Processed || status.importState == Import_State.Error)
+                    if (status.importState == Import_State.COMPLETE || status.importState == Import_State.FAILED)
                         break;
 
                     // Sleep to yield CPU to drs.exe
