@@ -44,6 +44,28 @@ namespace Obnevio.Tests.Import
         }
 
         [Fact]
+        public void TheImportPageChecksTheNameAndPreviewsAnUploadedMailThroughTheImportService()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report");
+                string conflict = site.Site.CallImportService("CheckNameConflict", "{\"repoName\":\"Repo\",\"origName\":\"report\",\"folderId\":1,\"folderPath\":\"\"}");
+                Assert.Contains("\"ConflictExists\":true", conflict);
+                Assert.Contains("\"NameSuggestion\":\"report (2)\"", conflict);
+                Assert.Contains("\"ConflictExists\":false", site.Site.CallImportService("CheckNameConflict", "{\"repoName\":\"Repo\",\"origName\":\"Other\",\"folderId\":1,\"folderPath\":\"\"}"));
+                string mail = "From: \"Ann Smith\" <ann@example.org>\r\nTo: Bob Jones <bob@example.org>\r\nSubject: Figures\r\nDate: Tue, 3 Mar 2026 10:14:00 +0000\r\n"
+                    + "Content-Type: text/plain; charset=utf-8\r\n\r\nThe quarterly figures are attached.\r\n";
+                string preview = site.Site.PreviewMail("figures.eml", System.Text.Encoding.UTF8.GetBytes(mail), 15);
+                Assert.Contains("\"from\":\"Ann Smith \\u003cann@example.org\\u003e\"", preview);
+                Assert.Contains("\"to\":\"Bob Jones\"", preview);
+                Assert.Contains("\"subject\":\"Figures\"", preview);
+                Assert.Contains("\"body\":\"The quarterly f\"", preview);
+                Assert.Contains("\"error\":\"\"", preview);
+            }
+        }
+
+        [Fact]
         public void AnImportGivesTheDocumentTheMetadataTheUserChose()
         {
             using (var site = new WebAccessSite<ImportJobDomain>())
@@ -320,6 +342,19 @@ namespace Obnevio.Tests.Import
             }
             DocumentInfo doc = Document.GetDocumentInfo(int.Parse(entry.Groups[1].Value), repo.Session);
             return "COMPLETE " + doc.Path + ": " + doc.PageCount + " pages";
+        }
+
+        /// <summary>A request of the import page to the import service: "status body".</summary>
+        public string CallImportService(string method, string json)
+        {
+            return Post("ImportService", method, json);
+        }
+
+        /// <summary>Uploads the mail and asks the import service for its preview (GetEmailPreview): "status body".</summary>
+        public string PreviewMail(string fileName, byte[] content, int maxLength)
+        {
+            Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
+            return Post("ImportService", "GetEmailPreview", "{\"repoName\":\"" + WebAccessSite<ImportJobDomain>.Repository + "\",\"fileToken\":\"" + upload + "\",\"maxLength\":" + maxLength + "}");
         }
 
         private string Post(string service, string method, string json)

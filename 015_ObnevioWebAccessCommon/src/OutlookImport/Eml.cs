@@ -132,14 +132,18 @@ namespace Obnevio.WebAccess.Common.OutlookImport
 
         public void Dispose() { }
 
-        /// <summary>The first plain text part that is no attachment.</summary>
+        /// <summary>The first plain text part that is no attachment; the whole body of a mail of one part.</summary>
         public string BodyText
         {
             get
             {
+                if( Parts.Count == 1 && Parts[0].Headers.Count == 0 )
+                {
+                    return string.Join( "\r\n", Parts[0].SourceLines ).TrimEnd();
+                }
                 foreach( MailPart part in Parts )
                 {
-                    if( !part.IsAttachment && part.ContentType.StartsWith( "text/plain", StringComparison.OrdinalIgnoreCase ) )
+                    if( part.Headers.Count > 0 && !part.IsAttachment && part.ContentType.StartsWith( "text/plain", StringComparison.OrdinalIgnoreCase ) )
                     {
                         return Encoding.UTF8.GetString( part.GetContent() );
                     }
