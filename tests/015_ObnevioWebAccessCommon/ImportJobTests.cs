@@ -44,7 +44,7 @@ namespace Obnevio.Tests.Import
         }
 
         [Fact]
-        public void TheImportPageChecksTheNameAndPreviewsAnUploadedMailThroughTheImportService()
+        public void TheImportPageChecksTheNameAndPreviewsAnUploadedMailAndItsMetadataThroughTheImportService()
         {
             using (var site = new WebAccessSite<ImportJobDomain>())
             {
@@ -62,6 +62,10 @@ namespace Obnevio.Tests.Import
                 Assert.Contains("\"subject\":\"Figures\"", preview);
                 Assert.Contains("\"body\":\"The quarterly f\"", preview);
                 Assert.Contains("\"error\":\"\"", preview);
+                // The user's mail import settings give the mail's subject, cut to the field's length, to the template's field.
+                string changes = site.Site.MailMetadata("figures.eml", System.Text.Encoding.UTF8.GetBytes(mail.Replace("Subject: Figures", "Subject: Quarterly figures")));
+                Assert.Contains("\"fieldChanges\":[{\"fieldId\":", changes);
+                Assert.Contains("\"value\":\"Quarterly\"", changes);
             }
         }
 
@@ -355,6 +359,25 @@ namespace Obnevio.Tests.Import
         {
             Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
             return Post("ImportService", "GetEmailPreview", "{\"repoName\":\"" + WebAccessSite<ImportJobDomain>.Repository + "\",\"fileToken\":\"" + upload + "\",\"maxLength\":" + maxLength + "}");
+        }
+
+        /// <summary>
+        /// Sets the user's mail import settings (the template Invoice, made here, whose field Topic
+        /// of 9 characters gets the subject), uploads the mail and asks the import service for the
+        /// metadata it would give it (GetEmailMetadataChanges): "status body".
+        /// </summary>
+        public string MailMetadata(string fileName, byte[] content)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
+            FieldInfo topic = Field.Create(new FieldInfo { Name = "Topic", FieldType = FieldType.String, Length = 9 }, false, repo.Session);
+            Obnevio.RepositoryAccess.TemplateInfo invoice = new Obnevio.RepositoryAccess.TemplateInfo { Name = "Invoice" };
+            invoice.AddField(topic);
+            Template.Create(invoice, false, repo.Session);
+            var settings = repo.SettingsCache.GetUserSettings(repo, true);
+            settings["[SETTINGS]MsgImp_Template"] = "Invoice";
+            settings["[SETTINGS]MsgImp_Field_Topic"] = "7";
+            Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
+            return Post("ImportService", "GetEmailMetadataChanges", "{\"repoName\":\"" + repo.Name + "\",\"fileToken\":\"" + upload + "\",\"parentFolderId\":1}");
         }
 
         private string Post(string service, string method, string json)
