@@ -303,9 +303,15 @@ namespace Obnevio.Tests.Import
                     result += " versions " + string.Join(",", doc.GetVersionHistory().Select(v => v.Version + ":" + v.Comment));
                 }
             }
-            else if (Entry.TryGetEntryInfo("\\" + name, repo.Session) == null)
+            else
             {
-                result += " no document";
+                // The job removes the document it made after it reports the failure.
+                Stopwatch removed = Stopwatch.StartNew();
+                while (Entry.TryGetEntryInfo("\\" + name, repo.Session) != null && removed.Elapsed < TimeSpan.FromSeconds(10))
+                {
+                    Thread.Sleep(50);
+                }
+                result += Entry.TryGetEntryInfo("\\" + name, repo.Session) == null ? " no document" : " document left";
             }
             return result + " / upload " + (UploadManager.GetReadOnlyFilePath(upload) != "" ? "kept" : "gone");
         }
@@ -416,11 +422,11 @@ namespace Obnevio.Tests.Import
             }
             Stopwatch watch = Stopwatch.StartNew();
             EntryInfo entry = null;
-            while ((entry = Entry.TryGetEntryInfo(path, repo.Session)) == null && watch.Elapsed < TimeSpan.FromSeconds(60))
+            // The document is made first, then its pages are imported.
+            while (((entry = Entry.TryGetEntryInfo(path, repo.Session)) == null || Document.GetDocumentInfo(entry.Id, repo.Session).PageCount == 0) && watch.Elapsed < TimeSpan.FromSeconds(60))
             {
                 Thread.Sleep(50);
             }
-            Thread.Sleep(200);
             return "after the first part: " + afterFirst + " / " + (entry == null ? "none" : entry.Path + ": " + Document.GetDocumentInfo(entry.Id, repo.Session).PageCount + " pages");
         }
 
