@@ -43,7 +43,7 @@ namespace WebAccessServices.HttpHandlers
                 ImportProgress status = ImportServiceManager.GetCompletionStatus(Token.Parse(importToken), repo);
 
                 // The PDF importer is consulted only when the job carries a PDF sub-job token and
-                // the outer state is not already Processed or Error. Once the outer state is
+                // the outer state is not already COMPLETE or FAILED. Once the outer state is
                 // final, it is never overwritten by the PDF state.
                 if (status != null && !string.IsNullOrEmpty(status.PdfImportToken) && status.importState != Import_State.COMPLETE && status.importState != Import_State.FAILED)
                 {
@@ -230,7 +230,7 @@ namespace WebAccessServices.HttpHandlers
                 while (System.DateTime.Now.Subtract(utcStartTime).TotalMilliseconds < 500)
                 {
                     status = ImportServiceManager.GetCompletionStatus(token, repo);
-                    // Processed and Error are the only states that end the wait early. Any other
+                    // COMPLETE and FAILED are the only states that end the wait early. Any other
                     // state keeps polling until the time limit.
                     if (status.importState == Import_State.COMPLETE || status.importState == Import_State.FAILED)
                         break;
