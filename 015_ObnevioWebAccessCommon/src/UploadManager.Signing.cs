@@ -163,6 +163,7 @@ namespace Obnevio.WebAccess.Common
             {
                 if (image.RawFormat.Equals(format))
                 {
+                    given.Position = 0;
                     given.CopyTo(kept);
                 }
                 else
