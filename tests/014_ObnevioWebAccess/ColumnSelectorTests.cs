@@ -91,7 +91,7 @@ namespace Obnevio.Tests.Columns
         public string Selector(string view)
         {
             var page = new ColumnSelectorMarkup();
-            BeginRequest();
+            BeginRequest(m_install);
             HttpContext context = new HttpContext(new CapturingWorkerRequest("/Dialogs/ColumnSelector.aspx", "r=" + Repo + "&view=" + view + "&folderId=" + m_folder));
             SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
             HttpContext.Current = context;
@@ -115,7 +115,7 @@ namespace Obnevio.Tests.Columns
         /// <summary>Saves the folder's layout as the selector's OK does (ColumnListingService.UpdateFolderDisplay), then lists the folder (ListingsService.GetFolderListing).</summary>
         public string SaveLayout(params string[] codes)
         {
-            BeginRequest();
+            BeginRequest(m_install);
             try
             {
                 new ColumnListingService().UpdateFolderDisplay(Repo, m_folder, null, codes.Select(c => new SelectedColumn { Code = c, Width = 100 }).ToArray());
@@ -137,26 +137,6 @@ namespace Obnevio.Tests.Columns
         {
             return string.Join(", ", columns.Select(c => (string)c["Code"] + ((bool)c["IsAggregatable"] ? "+" : ""))
                 .Where(c => !system || c == "I" || c == "L+" || c == "T"));
-        }
-
-        private void BeginRequest()
-        {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", m_install);
-            HttpContext.Current = Context;
-        }
-
-        private IHttpSessionState SessionContainer
-        {
-            get
-            {
-                var items = new SessionStateItemCollection();
-                foreach (string key in Session.Keys)
-                {
-                    items[key] = Session[key];
-                }
-                return new HttpSessionStateContainer(Session.SessionID, items, new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
-            }
         }
 
         /// <summary>The page with the dialog master page its markup names.</summary>

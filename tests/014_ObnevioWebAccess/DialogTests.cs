@@ -326,25 +326,6 @@ namespace Obnevio.Tests.Dialogs
             }
         }
 
-        private void BeginRequest()
-        {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            HttpContext.Current = Context;
-        }
-
-        private IHttpSessionState SessionContainer
-        {
-            get
-            {
-                var items = new SessionStateItemCollection();
-                foreach (string key in Session.Keys)
-                {
-                    items[key] = Session[key];
-                }
-                return new HttpSessionStateContainer(Session.SessionID, items, new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
-            }
-        }
 
         /// <summary>The dialog master page (Dialogs/AngularMasterDialog.Master) with the controls its markup declares.</summary>
         public sealed class DialogMasterMarkup : AngularMasterDialog

@@ -121,16 +121,9 @@ namespace Obnevio.Tests.ExportDisplay
         /// <summary>The page answers a request of this browser session; null, or the exception as text.</summary>
         private string Run(IHttpHandler page, CapturingWorkerRequest worker)
         {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            BeginRequest();
             HttpContext context = new HttpContext(worker);
-            var items = new SessionStateItemCollection();
-            foreach (string key in Session.Keys)
-            {
-                items[key] = Session[key];
-            }
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(Session.SessionID, items,
-                new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
             HttpContext.Current = context;
             try
             {

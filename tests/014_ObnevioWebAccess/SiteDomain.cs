@@ -250,33 +250,9 @@ namespace Obnevio.Tests.WebAccess
 
         private const string Repo = WebAccessSite<SiteDomain>.Repository;
 
-        /// <summary>
-        /// Makes the session's request the current one, as a service sees it; System.Web then reads
-        /// the settings as a web site's, so the domain names its application folder as a web server would.
-        /// </summary>
-        private void BeginRequest()
-        {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            HttpContext.Current = Context;
-        }
-
         private static string Volumes(RepositoryService.VolumeListingData[] volumes)
         {
             return string.Join("; ", Array.ConvertAll(volumes, v => v.id + " " + v.name + " " + v.isReadOnly));
-        }
-
-        private IHttpSessionState SessionContainer
-        {
-            get
-            {
-                var items = new SessionStateItemCollection();
-                foreach (string key in Session.Keys)
-                {
-                    items[key] = Session[key];
-                }
-                return new HttpSessionStateContainer(Session.SessionID, items, new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
-            }
         }
 
         private static HttpSessionState NewSession(string id)

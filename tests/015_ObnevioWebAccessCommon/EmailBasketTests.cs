@@ -354,29 +354,7 @@ namespace Obnevio.Tests.EmailBasket
         /// </summary>
         public string Download(string token)
         {
-            BeginRequest();
-            var worker = new CapturingWorkerRequest("/Dialogs/Export/GetExportFile.aspx", "token=" + token + "&repo=" + Repo);
-            HttpContext context = new HttpContext(worker);
-            var items = new System.Web.SessionState.SessionStateItemCollection();
-            foreach (string key in Session.Keys)
-            {
-                items[key] = Session[key];
-            }
-            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(context, new System.Web.SessionState.HttpSessionStateContainer(Session.SessionID, items,
-                new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
-            HttpContext.Current = context;
-            try
-            {
-                ((IHttpHandler)new Obnevio.WebAccess.Dialogs.Export.GetExportFile()).ProcessRequest(context);
-                context.Response.Flush();
-                string disposition;
-                worker.Headers.TryGetValue("Content-Disposition", out disposition);
-                return context.Response.ContentType + "|" + disposition + "|" + Convert.ToBase64String(worker.Body.ToArray());
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
+            return DownloadExport(token, Repo);
         }
 
         /// <summary>Calls the service in this session's request, as the handler does for the dialog's request.</summary>
@@ -391,14 +369,6 @@ namespace Obnevio.Tests.EmailBasket
             {
                 HttpContext.Current = null;
             }
-        }
-
-        /// <summary>Makes the session's request the current one (the site's folder as the application's).</summary>
-        private void BeginRequest()
-        {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            HttpContext.Current = Context;
         }
     }
 }

@@ -171,18 +171,6 @@ namespace Obnevio.Tests.Io
             }
         }
 
-        /// <summary>
-        /// Makes the session's request the current one, as a page's code sees it. With a current
-        /// request System.Web reads the settings as a web site's, so the domain names its
-        /// application folder (the site's, which has no web.config) as a web server would.
-        /// </summary>
-        private void BeginRequest()
-        {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            HttpContext.Current = Context;
-        }
-
         /// <summary>Waits for the job to end; "STATE" or "FAILED: message".</summary>
         public string Wait(string token)
         {
@@ -210,33 +198,7 @@ namespace Obnevio.Tests.Io
         /// </summary>
         public string DownloadThroughPage(string token)
         {
-            BeginRequest();
-            var worker = new CapturingWorkerRequest("/Dialogs/Export/GetExportFile.aspx", "token=" + token + "&repo=" + WebAccessSite<ExportDomain>.Repository);
-            HttpContext context = new HttpContext(worker);
-            var items = new System.Web.SessionState.SessionStateItemCollection();
-            foreach (string key in Session.Keys)
-            {
-                items[key] = Session[key];
-            }
-            System.Web.SessionState.SessionStateUtility.AddHttpSessionStateToContext(context, new System.Web.SessionState.HttpSessionStateContainer(Session.SessionID, items,
-                new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, System.Web.SessionState.SessionStateMode.InProc, false));
-            HttpContext.Current = context;
-            try
-            {
-                ((IHttpHandler)new Obnevio.WebAccess.Dialogs.Export.GetExportFile()).ProcessRequest(context);
-                context.Response.Flush();
-                string disposition;
-                worker.Headers.TryGetValue("Content-Disposition", out disposition);
-                return context.Response.ContentType + "|" + disposition + "|" + Convert.ToBase64String(worker.Body.ToArray());
-            }
-            catch (Exception ex)
-            {
-                return ex.ToString();
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
+            return DownloadExport(token, WebAccessSite<ExportDomain>.Repository);
         }
     }
 }

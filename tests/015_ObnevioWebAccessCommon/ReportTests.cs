@@ -401,17 +401,10 @@ namespace Obnevio.Tests.Reports
         /// <summary>Runs the page's own code on a request of this session: "content type|content disposition|body as text".</summary>
         private string RequestPage(IHttpHandler page, string path, string query, Encoding encoding)
         {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
+            BeginRequest();
             var worker = new CapturingWorkerRequest(path, query);
             HttpContext context = new HttpContext(worker);
-            var items = new SessionStateItemCollection();
-            foreach (string key in Session.Keys)
-            {
-                items[key] = Session[key];
-            }
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(Session.SessionID, items,
-                new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
             HttpContext.Current = context;
             try
             {
@@ -443,19 +436,8 @@ namespace Obnevio.Tests.Reports
             return entry;
         }
 
-        /// <summary>Makes a request of this session the current one, as a service's or page's code sees it.</summary>
-        private void EnterRequest()
-        {
-            System.Reflection.FieldInfo field = typeof(HttpSessionState).GetField("container", BindingFlags.Instance | BindingFlags.NonPublic)
-                ?? typeof(HttpSessionState).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic);
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", Configuration.GetInstallPath());
-            var context = new HttpContext(new HttpRequest("", "http://localhost/svc/Service.ashx/Method", ""), new HttpResponse(TextWriter.Null));
-            SessionStateUtility.AddHttpSessionStateToContext(context, (IHttpSessionState)field.GetValue(Session));
-            HttpContext.Current = context;
-        }
-
-        private static string Try(Func<string> action)
+        /// <summary>The call's result, or the exception's type and message; the request ends with the call.</summary>
+        private static new string Try(Func<string> action)
         {
             try
             {

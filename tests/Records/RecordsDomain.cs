@@ -201,18 +201,6 @@ namespace Obnevio.Tests.Records
             return new JavaScriptSerializer().Serialize(value);
         }
 
-        private static string Try(Func<string> call)
-        {
-            try
-            {
-                return call();
-            }
-            catch (Exception ex)
-            {
-                return ex.GetType().Name + ": " + ex.Message;
-            }
-        }
-
         private string ShortDate(DateTime date)
         {
             return Repo.SessionAdapter.GetSessionLocale().FormatCustom(date.Date, Repo.SessionAdapter.GetSessionLocale().ShortDatePattern);

@@ -54,6 +54,83 @@ namespace Obnevio.Tests.Support
             ConnectionManager.GetConnectionManager(Session).Disconnect();
         }
 
+        /// <summary>
+        /// Makes the session's request the current one, as a page's or service's code sees it; System.Web then
+        /// reads the settings as a web site's, so the domain names its application folder (appPath, else the
+        /// test folder) as a web server would.
+        /// </summary>
+        protected void BeginRequest(string appPath = null)
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", appPath ?? AppDomain.CurrentDomain.BaseDirectory);
+            HttpContext.Current = Context;
+        }
+
+        /// <summary>Makes the current request one of the browser session, as a request to a JSON service is.</summary>
+        protected void EnterRequest()
+        {
+            System.Reflection.FieldInfo field = typeof(HttpSessionState).GetField("container", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                ?? typeof(HttpSessionState).GetField("_container", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            // the web app's folder, as the web server gives it: System.Web reads its settings from there once a request is current
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", Configuration.GetInstallPath());
+            var context = new HttpContext(new HttpRequest("", "http://localhost/svc/Service.ashx/Method", ""), new HttpResponse(TextWriter.Null));
+            SessionStateUtility.AddHttpSessionStateToContext(context, (IHttpSessionState)field.GetValue(Session));
+            HttpContext.Current = context;
+        }
+
+        /// <summary>The call's result, or the exception's type and message.</summary>
+        protected static string Try(Func<string> call)
+        {
+            try
+            {
+                return call();
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+
+        /// <summary>The session's state for a new request of this browser session (the same items).</summary>
+        protected IHttpSessionState SessionContainer
+        {
+            get
+            {
+                var items = new SessionStateItemCollection();
+                foreach (string key in Session.Keys)
+                {
+                    items[key] = Session[key];
+                }
+                return new HttpSessionStateContainer(Session.SessionID, items, new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false);
+            }
+        }
+
+        /// <summary>
+        /// Requests Dialogs/Export/GetExportFile.aspx?token=…&amp;repo=… in this session (the page's
+        /// own code): "content type|content disposition|body as base64".
+        /// </summary>
+        protected string DownloadExport(string token, string repositoryName)
+        {
+            BeginRequest();
+            var worker = new CapturingWorkerRequest("/Dialogs/Export/GetExportFile.aspx", "token=" + token + "&repo=" + repositoryName);
+            HttpContext context = new HttpContext(worker);
+            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
+            HttpContext.Current = context;
+            try
+            {
+                ((IHttpHandler)new Obnevio.WebAccess.Dialogs.Export.GetExportFile()).ProcessRequest(context);
+                context.Response.Flush();
+                string disposition;
+                worker.Headers.TryGetValue("Content-Disposition", out disposition);
+                return context.Response.ContentType + "|" + disposition + "|" + Convert.ToBase64String(worker.Body.ToArray());
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         /// <summary>The signed-in repository, as the web app's pages and services get it.</summary>
         protected WARepository Repository(string repositoryName)
         {

@@ -129,19 +129,6 @@ namespace Obnevio.Tests.Security
             });
         }
 
-        /// <summary>Makes the current request one of the browser session, as a request to a JSON service is.</summary>
-        private void EnterRequest()
-        {
-            System.Reflection.FieldInfo field = typeof(HttpSessionState).GetField("container", BindingFlags.Instance | BindingFlags.NonPublic)
-                ?? typeof(HttpSessionState).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic);
-            // the web app's folder, as the web server gives it: System.Web reads its settings from there once a request is current
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", Configuration.GetInstallPath());
-            var context = new HttpContext(new HttpRequest("", "http://localhost/svc/Service.ashx/Method", ""), new HttpResponse(TextWriter.Null));
-            SessionStateUtility.AddHttpSessionStateToContext(context, (IHttpSessionState)field.GetValue(Session));
-            HttpContext.Current = context;
-        }
-
         /// <summary>The access rights page's table of an entry (AccessRightsService.GetAccessControlTable): "trustee scope inherited-from".</summary>
         public string AccessControlTable(int entryId)
         {
@@ -323,18 +310,6 @@ namespace Obnevio.Tests.Security
         {
             return abbreviations.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
                 .Aggregate(EntryRights.None, (all, a) => all | AccessRightsHelpers.LookupEntryAccessRightAbbreviation(a));
-        }
-
-        private static string Try(Func<string> action)
-        {
-            try
-            {
-                return action();
-            }
-            catch (Exception ex)
-            {
-                return ex.GetType().Name + ": " + ex.Message;
-            }
         }
     }
 }
