@@ -34,6 +34,42 @@ namespace Obnevio.Tests.Import
         }
 
         [Fact]
+        public void TheImportPageStartsAnImportThroughTheImportServiceAndFollowsItToItsEnd()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                Assert.Equal("COMPLETE \\Notes: 1 pages", site.Site.ImportThroughService("notes.txt", System.Text.Encoding.UTF8.GetBytes("first line"), "Notes"));
+            }
+        }
+
+        [Fact]
+        public void TheImportPageChecksTheNameAndPreviewsAnUploadedMailAndItsMetadataThroughTheImportService()
+        {
+            using (var site = new WebAccessSite<ImportJobDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
+                site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report");
+                string conflict = site.Site.CallImportService("CheckNameConflict", "{\"repoName\":\"Repo\",\"origName\":\"report\",\"folderId\":1,\"folderPath\":\"\"}");
+                Assert.Contains("\"ConflictExists\":true", conflict);
+                Assert.Contains("\"NameSuggestion\":\"report (2)\"", conflict);
+                Assert.Contains("\"ConflictExists\":false", site.Site.CallImportService("CheckNameConflict", "{\"repoName\":\"Repo\",\"origName\":\"Other\",\"folderId\":1,\"folderPath\":\"\"}"));
+                string mail = "From: \"Ann Smith\" <ann@example.org>\r\nTo: Bob Jones <bob@example.org>\r\nSubject: Figures\r\nDate: Tue, 3 Mar 2026 10:14:00 +0000\r\n"
+                    + "Content-Type: text/plain; charset=utf-8\r\n\r\nThe quarterly figures are attached.\r\n";
+                string preview = site.Site.PreviewMail("figures.eml", System.Text.Encoding.UTF8.GetBytes(mail), 15);
+                Assert.Contains("\"from\":\"Ann Smith \\u003cann@example.org\\u003e\"", preview);
+                Assert.Contains("\"to\":\"Bob Jones\"", preview);
+                Assert.Contains("\"subject\":\"Figures\"", preview);
+                Assert.Contains("\"body\":\"The quarterly f\"", preview);
+                Assert.Contains("\"error\":\"\"", preview);
+                // The user's mail import settings give the mail's subject, cut to the field's length, to the template's field.
+                string changes = site.Site.MailMetadata("figures.eml", System.Text.Encoding.UTF8.GetBytes(mail.Replace("Subject: Figures", "Subject: Quarterly figures")));
+                Assert.Contains("\"fieldChanges\":[{\"fieldId\":", changes);
+                Assert.Contains("\"value\":\"Quarterly\"", changes);
+            }
+        }
+
+        [Fact]
         public void AnImportGivesTheDocumentTheMetadataTheUserChose()
         {
             using (var site = new WebAccessSite<ImportJobDomain>())
@@ -267,11 +303,101 @@ namespace Obnevio.Tests.Import
                     result += " versions " + string.Join(",", doc.GetVersionHistory().Select(v => v.Version + ":" + v.Comment));
                 }
             }
-            else if (Entry.TryGetEntryInfo("\\" + name, repo.Session) == null)
+            else
             {
-                result += " no document";
+                // The job removes the document it made after it reports the failure.
+                Stopwatch removed = Stopwatch.StartNew();
+                while (Entry.TryGetEntryInfo("\\" + name, repo.Session) != null && removed.Elapsed < TimeSpan.FromSeconds(10))
+                {
+                    Thread.Sleep(50);
+                }
+                result += Entry.TryGetEntryInfo("\\" + name, repo.Session) == null ? " no document" : " document left";
             }
             return result + " / upload " + (UploadManager.GetReadOnlyFilePath(upload) != "" ? "kept" : "gone");
+        }
+
+        /// <summary>
+        /// Starts the import of an upload as the import page does (POST
+        /// /svc/ImportService.ashx/StartImport with the import's parameters, the session's XSRF
+        /// token), then polls CheckCompletionStatus (60 s at most) until the job ends; returns
+        /// "state path: pages" or "state error".
+        /// </summary>
+        public string ImportThroughService(string fileName, byte[] content, string name)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
+            Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
+            string started = Post("ImportService", "StartImport", "{\"parameters\":{\"RepositoryName\":\"" + repo.Name + "\",\"Handle\":\"" + upload
+                + "\",\"DestName\":\"" + name + "\",\"DestFolder\":\"\\\\\",\"ClassificationLevel\":-1}}");
+            string job = System.Text.RegularExpressions.Regex.Match(started, "[0-9a-f]{32}").Value;
+            if (job.Length == 0)
+            {
+                return started;
+            }
+            string status = "";
+            Stopwatch watch = Stopwatch.StartNew();
+            while (watch.Elapsed < TimeSpan.FromSeconds(60))
+            {
+                status = Post("ImportService", "CheckCompletionStatus", "{\"repoName\":\"" + repo.Name + "\",\"importToken\":\"" + job + "\"}");
+                if (!status.Contains("\"importState\":" + (int)Import_State.IN_PROGRESS) && !status.Contains("\"importState\":" + (int)Import_State.UNKNOWN))
+                {
+                    break;
+                }
+                Thread.Sleep(50);
+            }
+            var state = System.Text.RegularExpressions.Regex.Match(status, "\"importState\":(\\d+)");
+            var entry = System.Text.RegularExpressions.Regex.Match(status, "\"importedEntryId\":(\\d+)");
+            if (!state.Success || (Import_State)int.Parse(state.Groups[1].Value) != Import_State.COMPLETE)
+            {
+                return status;
+            }
+            DocumentInfo doc = Document.GetDocumentInfo(int.Parse(entry.Groups[1].Value), repo.Session);
+            return "COMPLETE " + doc.Path + ": " + doc.PageCount + " pages";
+        }
+
+        /// <summary>A request of the import page to the import service: "status body".</summary>
+        public string CallImportService(string method, string json)
+        {
+            return Post("ImportService", method, json);
+        }
+
+        /// <summary>Uploads the mail and asks the import service for its preview (GetEmailPreview): "status body".</summary>
+        public string PreviewMail(string fileName, byte[] content, int maxLength)
+        {
+            Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
+            return Post("ImportService", "GetEmailPreview", "{\"repoName\":\"" + WebAccessSite<ImportJobDomain>.Repository + "\",\"fileToken\":\"" + upload + "\",\"maxLength\":" + maxLength + "}");
+        }
+
+        /// <summary>
+        /// Sets the user's mail import settings (the template Invoice, made here, whose field Topic
+        /// of 9 characters gets the subject), uploads the mail and asks the import service for the
+        /// metadata it would give it (GetEmailMetadataChanges): "status body".
+        /// </summary>
+        public string MailMetadata(string fileName, byte[] content)
+        {
+            WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
+            FieldInfo topic = Field.Create(new FieldInfo { Name = "Topic", FieldType = FieldType.String, Length = 9 }, false, repo.Session);
+            Obnevio.RepositoryAccess.TemplateInfo invoice = new Obnevio.RepositoryAccess.TemplateInfo { Name = "Invoice" };
+            invoice.AddField(topic);
+            Template.Create(invoice, false, repo.Session);
+            var settings = repo.SettingsCache.GetUserSettings(repo, true);
+            settings["[SETTINGS]MsgImp_Template"] = "Invoice";
+            settings["[SETTINGS]MsgImp_Field_Topic"] = "7";
+            Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
+            return Post("ImportService", "GetEmailMetadataChanges", "{\"repoName\":\"" + repo.Name + "\",\"fileToken\":\"" + upload + "\",\"parentFolderId\":1}");
+        }
+
+        private string Post(string service, string method, string json)
+        {
+            byte[] body = System.Text.Encoding.UTF8.GetBytes(json);
+            var headers = new System.Collections.Generic.Dictionary<string, string>
+            {
+                { "Content-Type", "application/json; charset=utf-8" },
+                { "Content-Length", body.Length.ToString() },
+                { "X-XSRF-TOKEN", WebAccessSession.GetSessionObject(Session).RequestVerificationToken },
+            };
+            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(Type.GetType("WebAccessServices.HttpHandlers." + service + ", Contracts", true), true);
+            var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/" + service + ".ashx/" + method, headers, body);
+            return request.Status + " " + System.Text.Encoding.UTF8.GetString(request.Body);
         }
 
         /// <summary>
@@ -296,11 +422,11 @@ namespace Obnevio.Tests.Import
             }
             Stopwatch watch = Stopwatch.StartNew();
             EntryInfo entry = null;
-            while ((entry = Entry.TryGetEntryInfo(path, repo.Session)) == null && watch.Elapsed < TimeSpan.FromSeconds(60))
+            // The document is made first, then its pages are imported.
+            while (((entry = Entry.TryGetEntryInfo(path, repo.Session)) == null || Document.GetDocumentInfo(entry.Id, repo.Session).PageCount == 0) && watch.Elapsed < TimeSpan.FromSeconds(60))
             {
                 Thread.Sleep(50);
             }
-            Thread.Sleep(200);
             return "after the first part: " + afterFirst + " / " + (entry == null ? "none" : entry.Path + ": " + Document.GetDocumentInfo(entry.Id, repo.Session).PageCount + " pages");
         }
 
