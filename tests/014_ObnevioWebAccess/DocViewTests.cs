@@ -96,16 +96,9 @@ namespace Obnevio.Tests.DocView
 
         private HttpResponse Run(System.Web.UI.Page page, string query)
         {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            var worker = new CapturingWorkerRequest("/DocView.aspx", query);
-            HttpContext context = new HttpContext(worker);
-            var items = new SessionStateItemCollection();
-            foreach (string key in Session.Keys)
-            {
-                items[key] = Session[key];
-            }
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(Session.SessionID, items, new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            BeginRequest();
+            HttpContext context = new HttpContext(new CapturingWorkerRequest("/DocView.aspx", query));
+            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
             HttpContext.Current = context;
             try
             {
