@@ -9,7 +9,7 @@ namespace Obnevio.WebAccess.Common
     /// Features of the web app that this installation hides: the appSettings key
     /// "HiddenFeatures" lists their names, comma separated (e.g. "OCR,Volumes").
     /// </summary>
-    public class HiddenFeatures
+    public partial class HiddenFeatures
     {
         private readonly HashSet<string> m_hidden;
 

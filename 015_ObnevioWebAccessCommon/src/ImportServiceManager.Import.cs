@@ -15,7 +15,7 @@ namespace Obnevio.WebAccess.Common
     /// The import service's view of the import jobs: their progress, kept by the jobs in web
     /// storage under "ImportProgress/" and the job's token, and the calls that cancel or resume them.
     /// </summary>
-    public static class ImportServiceManager
+    public static partial class ImportServiceManager
     {
         /// <summary>The job's progress; UNKNOWN (no progress yet) for a job that has not written any.</summary>
         public static ImportProgress GetCompletionStatus(Token token, WARepository repo)
@@ -102,6 +102,14 @@ namespace Obnevio.WebAccess.Common
                 return null;
             }
             using (mail)
+            {
+                return EmailMetadataChanges(repo, settings, templateName, mail);
+            }
+        }
+
+        /// <summary>The mail's metadata by the settings' mail import template and fields (see GetEmailMetadataChangeObj).</summary>
+        private static MetadataChanges EmailMetadataChanges(WARepository repo, WAUserSettings settings, string templateName, IEmail mail)
+        {
             {
                 Obnevio.RepositoryAccess.TemplateInfo template = Template.GetInfo(templateName, repo.Session);
                 List<FieldChangeInfo> changes = new List<FieldChangeInfo>();

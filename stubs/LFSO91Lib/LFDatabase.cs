@@ -199,9 +199,16 @@ namespace LFSO91Lib
                 throw new Obnevio.RepositoryAccess.ObjectNotFoundException("Trustee " + p0 + " not found.");
             return LFTrustee.Of(Session, sid);
         }
+        /// <summary>The repository's classification levels, as the store keeps them.</summary>
         public LFCollection GetAllClassificationLevels()
         {
-            throw new System.NotSupportedException("LFDatabase.GetAllClassificationLevels is not kept by the repository store stand-in.");
+            LFCollection levels = new LFCollection();
+            using (Obnevio.RepositoryAccess.ClassificationLevelInfoReader reader = Obnevio.RepositoryAccess.ClassificationLevel.Enum(Session))
+            {
+                foreach (Obnevio.RepositoryAccess.ClassificationLevelInfo level in reader)
+                    levels.Items.Add(new LFClassificationLevel { Name = level.Name, LevelNumber = level.LevelNumber });
+            }
+            return levels;
         }
         public LFCollection GetAllLinkTypes()
         {

@@ -236,12 +236,12 @@ namespace Obnevio.WebAccess.Dialogs
 				{
 					// If there's an original entry we use that to determine the upload location.
 					DocumentInfo origEntry = (DocumentInfo)Repo.OpenEntries.GetEntry(originalEntryId,
-						Obnevio.WebAccess.Common.Util.OpenOption.Metadata, Obnevio.WebAccess.Common.Util.ShortcutOption.Open);
+						Obnevio.WebAccess.Common.Util.OpenOption.Metadata, Obnevio.WebAccess.Common.Util.ShortcutOption.FollowShortcut);
 					ImportFolderId = origEntry.ParentId;
 				}
 
 				var importDialogParams = new ImportDialogParams();
-				importDialogParams.isLockedDown = userSettings.LockedProps.Contains(LockdownProp.DefaultImportDialog);
+				importDialogParams.isLockedDown = userSettings.EveryoneLockedProps.Contains(LockdownProp.AdvancedImport);
 
 				#region General Tab
 				FolderInfo selectedFolder = null;
@@ -389,7 +389,7 @@ namespace Obnevio.WebAccess.Dialogs
 					importDialogParams.generalTabParams.defaultVolume = ""; // We already showed "User default", don't show it twice
 				}
 
-				if (Repo.HasPrivilege(RepositoryAccess.Privileges.SetClassification) && !HiddenFeatures.GetHiddenFeatures().HideClassificationLevels)
+				if (Repo.HasPrivilege(RepositoryAccess.Privileges.ManageClassifications) && !HiddenFeatures.GetHiddenFeatures().HideClassificationLevels)
 				{
 					// Only levels that are both defined in the repository and applicable to this
 					// folder are listed. The folder's own level becomes the preselected name.
@@ -544,7 +544,7 @@ namespace Obnevio.WebAccess.Dialogs
 
 				// OCR Language on Import
 				importDialogParams.generalTabParams.allowPopulateOCRLanguageList = WebAccessPage.CloudMode && ((importType.Equals("Image")
-				|| (string.Equals(extension, ".pdf", StringComparison.InvariantCultureIgnoreCase) && Repo.SessionAdapter.HasAllFeatureRights(FeatureRights.RepositoryEditOcr))));
+				|| (string.Equals(extension, ".pdf", StringComparison.InvariantCultureIgnoreCase) && Repo.SessionAdapter.HasAllFeatureRights(FeatureRights.EditText))));
 				if (importDialogParams.generalTabParams.allowPopulateOCRLanguageList)
 				{
 					importDialogParams.generalTabParams.ocrLanguageList = OCRLocalizationUtil.GetShortOCRLanguageList();
