@@ -1,23 +1,57 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
+using System.Reflection;
 using System.Web;
 using System.Web.SessionState;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Dialogs;
 using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common;
+using Obnevio.WebAccess.Common.Util;
+using Obnevio.WebAccess.Dialogs;
 using Obnevio.WebAccess.Common.Controls;
 using Xunit;
 
 namespace Obnevio.Tests.Annotations
 {
     /// <summary>
-    /// The old-API web controls rendered in a page of a browser session that begins behind the
+    /// The annotation properties dialog, and the old-API web controls rendered in a page of a browser session that begins behind the
     /// licence check.
     /// </summary>
     [Collection("Web app session")]
     public class AnnotationTests
     {
         private const string Repo = WebAccessSite<AnnotationDomain>.Repository;
+
+        [Fact]
+        public void TheAnnotationDialogShowsARectanglesPropertiesAndASavedChange()
+        {
+            using (var site = new WebAccessSite<AnnotationDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<AnnotationDomain>.Password);
+                long pageId;
+                int doc = site.Site.AddDocumentWithRectangle(out pageId);
+
+                string shown = site.Site.AnnotationProperties(doc, pageId, "1");
+                Assert.StartsWith("RECTANGLE_PROPERTIES {", shown);
+                Assert.Contains("\"hasShape\":true", shown);
+                Assert.Contains("\"annLineColor\":255,", shown);
+                Assert.Contains("\"annShape\":1,", shown);
+                Assert.Contains("\"creatorName\":\"admin\"", shown);
+                Assert.Contains("\"annComment\":\"Signed copy\"", shown);
+                Assert.Contains("\"isProtectedDisabled\":false,\"restrictionDiffers\":false", shown);
+                Assert.Contains("\"reasons\":[{\"ID\":1,\"Text\":\"Privacy\"}]", shown);
+
+                site.Site.SaveAnnotationChange(doc, "1", "Comment", "Void");
+                Assert.Contains("\"annComment\":\"Void\"", site.Site.AnnotationProperties(doc, pageId, "1"));
+                Assert.Contains("\"error\":\"Page 999 not found.\"", site.Site.AnnotationProperties(doc, 999, "1"));
+            }
+        }
 
         [Fact]
         public void TheFolderTreeListsTheSignedInRepositoryAsAConnectedRoot()
@@ -51,6 +85,67 @@ namespace Obnevio.Tests.Annotations
     /// <summary>Runs a page that places the controls in the session; results come back as text.</summary>
     public sealed class AnnotationDomain : WebAccessDomain
     {
+        private const string Repo = WebAccessSite<AnnotationDomain>.Repository;
+
+        /// <summary>A one-page document with a rectangle saved on its page as the viewer saves it, and a redaction reason in the repository; its id.</summary>
+        public int AddDocumentWithRectangle(out long pageId)
+        {
+            ISession session = Repository(Repo).Session;
+            DocumentInfo doc = new DocumentInfo(session);
+            doc.Create(Folder.GetRootFolder(session), "Scan", "DEFAULT", EntryNameOption.None);
+            PageInfo page = doc.AppendPage();
+            using (var bitmap = new Bitmap(850, 1100, PixelFormat.Format24bppRgb))
+            using (var image = new MemoryStream())
+            {
+                bitmap.SetResolution(100, 100);
+                bitmap.Save(image, ImageFormat.Png);
+                using (Stream s = page.WritePagePart(PagePart.Normal, (int)image.Length))
+                    image.WriteTo(s);
+            }
+            pageId = page.Id;
+            Annotation.UpdateAnnotationReasons(new List<AnnotationReasonCommand> { new AnnotationReasonCommand { CommandType = AnnotationReasonCommandType.AddAnnotationReason, Text = "Privacy" } },
+                new AnnotationReasonCommandResult[1], session);
+            SaveAnnotationChange(doc.Id, "ann_1", "Create", ((int)LFSO91Lib.Annotation_Type.RECTANGLEANN).ToString(),
+                "Top", "100", "Left", "50", "Bottom", "300", "Right", "400", "LineColor", "255", "Comment", "Signed copy");
+            return doc.Id;
+        }
+
+        /// <summary>A change of an annotation of the document's first page registered for the session and saved, as the viewer does.</summary>
+        public void SaveAnnotationChange(int docId, string annotationId, params string[] properties)
+        {
+            HttpContext.Current = Context;
+            try
+            {
+                WebAccessSession waSession = WebAccessSession.GetSessionObject(Session);
+                for (int i = 0; i < properties.Length; i += 2)
+                    AnnotationUtil.RegisterChildChange(waSession.OpenEntries, Repo, docId, "1_" + annotationId, properties[i], properties[i + 1]);
+                AnnotationUtil.SaveAnnotationChanges(Repo, docId, 1, waSession);
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>Dialogs/AnnotationProperties.aspx?r=Repo&amp;d=&amp;pid=&amp;i=&amp;ro=false: the title and the dialog data it hands the browser.</summary>
+        public string AnnotationProperties(int docId, long pageId, string annotationId)
+        {
+            var page = new AnnotationPropertiesMarkup();
+            return Run(page, "/Dialogs/AnnotationProperties.aspx", "r=" + Repo + "&d=" + docId + "&pid=" + pageId + "&i=" + annotationId + "&ro=false&v=0",
+                () => page.DialogMaster.TitleKey + " " + page.DialogMaster.Body.Attributes["dialog-data"]);
+        }
+
+        private sealed class AnnotationPropertiesMarkup : AnnotationProperties
+        {
+            public AnnotationPropertiesMarkup()
+            {
+                DialogMaster = new DialogDomain.DialogMasterMarkup();
+                typeof(Page).GetField("masterPageFile", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, "~/Dialogs/AngularMasterDialog.Master");
+                typeof(Page).GetField("masterPage", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, DialogMaster);
+            }
+
+            public DialogDomain.DialogMasterMarkup DialogMaster { get; }
+        }
         /// <summary>The repository list the folder tree hands its client script (the roots of the tree).</summary>
         public string FolderTreeRoots()
         {
@@ -75,6 +170,13 @@ namespace Obnevio.Tests.Annotations
         /// <summary>A page with the control in its form answers a request of this session; then the result is read from it.</summary>
         private string Run(Control control, Func<Page, string> result)
         {
+            var page = new ControlPage(control);
+            return Run(page, "/Tree.aspx", "", () => result(page));
+        }
+
+        /// <summary>The page answers a request of this session; then the result is read from it, or the exception comes back as text.</summary>
+        private string Run(Page page, string path, string query, Func<string> result)
+        {
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             var items = new SessionStateItemCollection();
@@ -82,15 +184,14 @@ namespace Obnevio.Tests.Annotations
             {
                 items[key] = Session[key];
             }
-            HttpContext context = new HttpContext(new CapturingWorkerRequest("/Tree.aspx", ""));
+            HttpContext context = new HttpContext(new CapturingWorkerRequest(path, query));
             SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(Session.SessionID, items,
                 new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
             HttpContext.Current = context;
             try
             {
-                var page = new ControlPage(control);
                 ((IHttpHandler)page).ProcessRequest(context);
-                return result(page);
+                return result();
             }
             catch (Exception ex)
             {

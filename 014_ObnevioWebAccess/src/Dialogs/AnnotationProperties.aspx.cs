@@ -174,9 +174,9 @@ namespace Obnevio.WebAccess.Dialogs
                 this.dialogParams.availableLineStyles.Add(new ListObj() { name = "_._._._._._._", value = ((int)LineStyles.DashDotted).ToString() });
                 this.dialogParams.availableLineStyles.Add(new ListObj() { name = "_.._.._.._.._", value = ((int)LineStyles.DashDotDotted).ToString() });
 
-                this.dialogParams.availableShapes.Add(new ListObj() { name = StringTable.GetString("RECTANGLE"), value = ((int)BoxStyle.Rectangle).ToString() });
-                this.dialogParams.availableShapes.Add(new ListObj() { name = StringTable.GetString("ROUNDED_RECTANGLE"), value = ((int)BoxStyle.RoundRectangle).ToString() });
-                this.dialogParams.availableShapes.Add(new ListObj() { name = StringTable.GetString("ELLIPSE"), value = ((int)BoxStyle.Ellipse).ToString() });
+                this.dialogParams.availableShapes.Add(new ListObj() { name = StringTable.GetString("RECTANGLE"), value = ((int)LFSO91Lib.Box_Style.BOXSTYLE_RECTANGLE).ToString() });
+                this.dialogParams.availableShapes.Add(new ListObj() { name = StringTable.GetString("ROUNDED_RECTANGLE"), value = ((int)LFSO91Lib.Box_Style.BOXSTYLE_ROUND_RECTANGLE).ToString() });
+                this.dialogParams.availableShapes.Add(new ListObj() { name = StringTable.GetString("ELLIPSE"), value = ((int)LFSO91Lib.Box_Style.BOXSTYLE_ELLIPSE).ToString() });
 
                 try
                 {
@@ -252,19 +252,19 @@ namespace Obnevio.WebAccess.Dialogs
                     // Capability flags are only ever turned on in this switch, so a mixed
                     // selection gets every control any of its types has. Types not listed leave
                     // all flags as they are.
-                    case AnnotationType.STAMP:
+                    case LFSO91Lib.Annotation_Type.ATTACHMENTANN:
                         dialogParams.showAppearanceTab = false;
                         dialogParams.hasAppearance = false;
                         m_titleKey = "ATTACHMENT_PROPERTIES";
                         dialogParams.hasFile = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.IMAGE:
+                    case LFSO91Lib.Annotation_Type.BITMAPANN:
                         this.m_titleKey = "IMAGE_PROPERTIES";
                         this.dialogParams.hasOpacity = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.STICKY_NOTE:
+                    case LFSO91Lib.Annotation_Type.STICKYNOTEANN:
                         this.m_titleKey = "STICKY_NOTE_PROPERTIES";
                         this.dialogParams.hasFillColor = true;
                         this.dialogParams.hasText = true;
@@ -273,7 +273,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.fillPalette = "STICKYNOTE_COLORS";
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.PREDEFINED_STAMP:
+                    case LFSO91Lib.Annotation_Type.STAMPANN:
                         this.m_titleKey = "STAMP_PROPERTIES";
                         this.dialogParams.hasFillColor = true;
                         this.dialogParams.fillCustom = true;
@@ -282,14 +282,14 @@ namespace Obnevio.WebAccess.Dialogs
                         dialogParams.allRedaction = false;
                         break;
                     // This is the only case that leaves allRedaction unchanged.
-                    case AnnotationType.REDACTION:
+                    case LFSO91Lib.Annotation_Type.REDACTANN:
                         this.m_titleKey = "REDACTION_PROPERTIES";
                         this.dialogParams.hasFillColor = true;
                         this.dialogParams.hasSaveDefault = true;
                         this.dialogParams.fillPalette = "REDACTION_COLORS";
                         dialogParams.hasRedaction = true;
                         break;
-                    case AnnotationType.HIGHLIGHT:
+                    case LFSO91Lib.Annotation_Type.HIGHLIGHTANN:
                         this.m_titleKey = "HIGHLIGHT_PROPERTIES";
                         this.dialogParams.hasFillColor = true;
                         this.dialogParams.hasSaveDefault = true;
@@ -297,7 +297,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.fillCustom = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.STRIKETHROUGH:
+                    case LFSO91Lib.Annotation_Type.STRIKEANN:
                         this.m_titleKey = "STRIKETHROUGH_PROPERTIES";
                         this.dialogParams.hasLineColor = true;
                         this.dialogParams.hasSaveDefault = true;
@@ -305,7 +305,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.hasDirectionProp = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.UNDERLINE:
+                    case LFSO91Lib.Annotation_Type.UNDERLINEANN:
                         this.m_titleKey = "UNDERLINE_PROPERTIES";
                         this.dialogParams.hasLineColor = true;
                         this.dialogParams.hasSaveDefault = true;
@@ -313,7 +313,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.hasDirectionProp = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.CALLOUT:
+                    case LFSO91Lib.Annotation_Type.CALLOUTANN:
                         this.m_titleKey = "CALLOUT_TEXT_PROPERTIES";
                         this.dialogParams.hasOpacity = true;
                         this.dialogParams.hasFillColor = true;
@@ -331,7 +331,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.hasTextSize = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.LINE:
+                    case LFSO91Lib.Annotation_Type.LINEANN:
                         this.m_titleKey = "LINE_PROPERTIES";
                         this.dialogParams.hasOpacity = true;
                         this.dialogParams.hasFillColor = true;
@@ -346,7 +346,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.lineCustom = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.RECTANGLE:
+                    case LFSO91Lib.Annotation_Type.RECTANGLEANN:
                         this.m_titleKey = "RECTANGLE_PROPERTIES";
                         this.dialogParams.hasOpacity = true;
                         this.dialogParams.hasFillColor = true;
@@ -360,7 +360,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.lineCustom = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.TEXT:
+                    case LFSO91Lib.Annotation_Type.TEXTBOXANN:
                         this.m_titleKey = "TEXT_BOX_PROPERTIES";
                         this.dialogParams.hasOpacity = true;
                         this.dialogParams.hasFillColor = true;
@@ -376,7 +376,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.hasTextSize = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.FREEHAND:
+                    case LFSO91Lib.Annotation_Type.FREEHANDANN:
                         this.m_titleKey = "FREEHAND_PROPERTIES";
                         this.dialogParams.hasOpacity = true;
                         this.dialogParams.hasSaveDefault = true;
@@ -386,7 +386,7 @@ namespace Obnevio.WebAccess.Dialogs
                         this.dialogParams.lineCustom = true;
                         dialogParams.allRedaction = false;
                         break;
-                    case AnnotationType.POLYGON:
+                    case LFSO91Lib.Annotation_Type.POLYGONANN:
                         this.m_titleKey = "POLYGON_PROPERTIES";
                         this.dialogParams.hasOpacity = true;
                         this.dialogParams.hasFillColor = true;
@@ -623,7 +623,7 @@ namespace Obnevio.WebAccess.Dialogs
                 if (dialogParams.hasFile)
                 {
                     dialogParams.fileName = annInfo.FileName;
-                    dialogParams.fileType = (annInfo.MimeType == null) ? "---" : annInfo.MimeType;
+                    dialogParams.fileType = (annInfo.FileType == null) ? "---" : annInfo.FileType;
                 }
 
                 if (dialogParams.hasHistory)
@@ -748,11 +748,11 @@ namespace Obnevio.WebAccess.Dialogs
             WARepository repo = Common.Util.WebAccessSession.GetSessionObject(this.Page.Session).ConnectionManager.GetRepositoryByName(this.m_repoName, false);
             String sessionUser = repo.SessionAdapter.UserName;
             // The cast assumes m_docid names a document; any other entry type throws.
-            DocumentInfo doc = (DocumentInfo)(repo.OpenEntries.GetEntry(m_docid, OpenOption.Read, ShortcutOption.Link));
+            DocumentInfo doc = (DocumentInfo)(repo.OpenEntries.GetEntry(m_docid, OpenOption.ReadOnly, ShortcutOption.Link));
             String owner = doc.Owner;
 
             // User session is equal to annotation creator session
-            if (string.Equals(annInfo.CreatorSID, repo.SessionAdapter.UserIdentity.ToString(), StringComparison.InvariantCultureIgnoreCase) ||
+            if (string.Equals(annInfo.CreatorName, sessionUser, StringComparison.InvariantCultureIgnoreCase) ||
                 string.Equals(owner, sessionUser, StringComparison.InvariantCultureIgnoreCase))
                 return true;
 
@@ -764,10 +764,10 @@ namespace Obnevio.WebAccess.Dialogs
         {
             WARepository repo = Common.Util.WebAccessSession.GetSessionObject(this.Page.Session).ConnectionManager.GetRepositoryByName(this.m_repoName, false);
             String sessionUser = repo.SessionAdapter.UserName;
-            DocumentInfo doc = (DocumentInfo)(repo.OpenEntries.GetEntry(m_docid, OpenOption.Read, ShortcutOption.Link));
+            DocumentInfo doc = (DocumentInfo)(repo.OpenEntries.GetEntry(m_docid, OpenOption.ReadOnly, ShortcutOption.Link));
 
             // User session is equal to annotation creator session
-            if (string.Equals(annInfo.CreatorSID, repo.SessionAdapter.UserIdentity.ToString(), StringComparison.InvariantCultureIgnoreCase))
+            if (string.Equals(annInfo.CreatorName, sessionUser, StringComparison.InvariantCultureIgnoreCase))
                 return true;
 
             return false;
@@ -778,7 +778,7 @@ namespace Obnevio.WebAccess.Dialogs
         {
             WARepository repo = Common.Util.WebAccessSession.GetSessionObject(this.Page.Session).ConnectionManager.GetRepositoryByName(this.m_repoName, false);
 
-            EntryInfo info = (DocumentInfo)(repo.OpenEntries.GetEntry(m_docid, OpenOption.Read, ShortcutOption.Link));
+            EntryInfo info = (DocumentInfo)(repo.OpenEntries.GetEntry(m_docid, OpenOption.ReadOnly, ShortcutOption.Link));
 
            // True only when the SeeThroughRedaction bit is among the effective rights on the
            // document.
@@ -797,7 +797,7 @@ namespace Obnevio.WebAccess.Dialogs
             m_anninfos = new List<CachedAnnotationInfo>();
             for (int i = 0; i < m_pageids.Length; i++)
             {
-                m_anninfos.Add(AnnotationUtil.GetAnnotationInfo(repo, m_docid, m_version, m_pageids[i], m_annotids[i]));
+                m_anninfos.Add(AnnotationUtil.GetAnnotationInfo(m_repoName, m_docid, m_version, this.WASession.GetPages(m_repoName, m_docid, m_version).get_ItemByPageID(m_pageids[i].ToString()).PageNum, m_annotids[i], this.WASession));
             }
         }
 

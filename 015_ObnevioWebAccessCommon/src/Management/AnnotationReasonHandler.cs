@@ -119,6 +119,7 @@ namespace Obnevio.WebAccess.Common.Management
             // UpdateAnnotationReasons, so each result lines up with its command by position.
             AnnotationReasonCommandResult[] commandResultArray = new AnnotationReasonCommandResult[commandCount];
             RepositoryAccess.Annotation.UpdateAnnotationReasons(commandList, commandResultArray, m_repo.Session);
+            Util.CachedRedactionReasons.Clear(m_repo.Name);
 
             foreach (AnnotationReasonCommandResult commandResult in commandResultArray)
             {

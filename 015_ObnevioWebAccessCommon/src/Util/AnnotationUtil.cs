@@ -13,7 +13,7 @@ using Obnevio.WebAccess.Common;
 
 namespace Obnevio.WebAccess.Common.Util
 {
-    public class AnnotationUtil
+    public partial class AnnotationUtil
     {
         public const int TEXT_SIZE_FACTOR = 1;
         public const int TEXT_SIZE_BASE_PT = 12;

@@ -37,5 +37,7 @@ namespace Obnevio.WebAccess.Common.Util
         public int BeginArrow { get; set; }
         public int EndArrow { get; set; }
         public int TextSize { get; set; }
+        /// <summary>The redaction reason's id; 0, no reason: the repository APIs keep none on an annotation.</summary>
+        public int reasonId;
     }
 }
