@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 
 namespace Obnevio.WebAccess.Common.OutlookImport
 {
@@ -130,5 +131,25 @@ namespace Obnevio.WebAccess.Common.OutlookImport
         }
 
         public void Dispose() { }
+
+        /// <summary>The first plain text part that is no attachment; the whole body of a mail of one part.</summary>
+        public string BodyText
+        {
+            get
+            {
+                if( Parts.Count == 1 && Parts[0].Headers.Count == 0 )
+                {
+                    return string.Join( "\r\n", Parts[0].SourceLines ).TrimEnd();
+                }
+                foreach( MailPart part in Parts )
+                {
+                    if( part.Headers.Count > 0 && !part.IsAttachment && part.ContentType.StartsWith( "text/plain", StringComparison.OrdinalIgnoreCase ) )
+                    {
+                        return Encoding.UTF8.GetString( part.GetContent() );
+                    }
+                }
+                return "";
+            }
+        }
     }
 }
