@@ -174,35 +174,6 @@ namespace Obnevio.Tests.Annotations
             return Run(page, "/Tree.aspx", "", () => result(page));
         }
 
-        /// <summary>The page answers a request of this session; then the result is read from it, or the exception comes back as text.</summary>
-        private string Run(Page page, string path, string query, Func<string> result)
-        {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            var items = new SessionStateItemCollection();
-            foreach (string key in Session.Keys)
-            {
-                items[key] = Session[key];
-            }
-            HttpContext context = new HttpContext(new CapturingWorkerRequest(path, query));
-            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer(Session.SessionID, items,
-                new HttpStaticObjectsCollection(), 20, false, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
-            HttpContext.Current = context;
-            try
-            {
-                ((IHttpHandler)page).ProcessRequest(context);
-                return result();
-            }
-            catch (Exception ex)
-            {
-                return ex.ToString();
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
-        }
-
         private sealed class ControlPage : Page
         {
             private readonly Control m_control;

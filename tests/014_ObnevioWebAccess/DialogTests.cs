@@ -303,28 +303,6 @@ namespace Obnevio.Tests.Dialogs
             return Run((Page)page, path, query, () => page.DialogMaster.TitleKey + " " + page.DialogMaster.Body.Attributes["dialog-data"]);
         }
 
-        /// <summary>The page answers a request of this browser session; then the result is read from it, or the exception comes back as text.</summary>
-        private string Run(Page page, string path, string query, Func<string> result)
-        {
-            BeginRequest();
-            var worker = new CapturingWorkerRequest(path, query);
-            HttpContext context = new HttpContext(worker);
-            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
-            HttpContext.Current = context;
-            try
-            {
-                ((IHttpHandler)page).ProcessRequest(context);
-                return result();
-            }
-            catch (Exception ex)
-            {
-                return ex.ToString();
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
-        }
 
 
         /// <summary>The dialog master page (Dialogs/AngularMasterDialog.Master) with the controls its markup declares.</summary>

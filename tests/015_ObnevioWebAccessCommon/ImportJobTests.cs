@@ -211,14 +211,6 @@ namespace Obnevio.Tests.Import
             return result;
         }
 
-        /// <summary>The request of the session, with the web app's configuration, as the import service runs in it.</summary>
-        private void BeginRequest()
-        {
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
-            HttpContext.Current = Context;
-        }
-
         /// <summary>The job's progress once it has ended (or still waits for a password, unless resumed) or 60 s have passed.</summary>
         private static ImportProgress WaitFor(Token job, WARepository repo, bool resumed = false)
         {

@@ -106,6 +106,28 @@ namespace Obnevio.Tests.Support
             }
         }
 
+        /// <summary>The page answers a request of this browser session; then the result is read from it, or the exception comes back as text.</summary>
+        protected string Run(IHttpHandler page, string path, string query, Func<string> result)
+        {
+            BeginRequest();
+            HttpContext context = new HttpContext(new CapturingWorkerRequest(path, query));
+            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
+            HttpContext.Current = context;
+            try
+            {
+                page.ProcessRequest(context);
+                return result();
+            }
+            catch (Exception ex)
+            {
+                return ex.ToString();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         /// <summary>
         /// Requests Dialogs/Export/GetExportFile.aspx?token=…&amp;repo=… in this session (the page's
         /// own code): "content type|content disposition|body as base64".
