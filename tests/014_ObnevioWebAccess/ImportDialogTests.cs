@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Web;
-using System.Web.SessionState;
 using System.Web.UI;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Dialogs;
@@ -70,28 +69,15 @@ namespace Obnevio.Tests.ImportDialog
             Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
 
             var page = new ImportDialogMarkup();
-            BeginRequest();
-            var worker = new CapturingWorkerRequest("/Dialogs/ImportDialog.aspx", "r=" + repo.Name + "&e=eml&n=1&c=1&t=" + upload + "&o=" + notes.Id);
-            HttpContext context = new HttpContext(worker);
-            SessionStateUtility.AddHttpSessionStateToContext(context, SessionContainer);
-            HttpContext.Current = context;
-            try
-            {
-                return Try(() =>
-                {
-                    ((IHttpHandler)page).ProcessRequest(context);
-                    return page.DialogMaster.Body.Attributes["dialog-data"] ?? Flushed(context, worker);
-                });
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
+            return Run(page, "/Dialogs/ImportDialog.aspx", "r=" + repo.Name + "&e=eml&n=1&c=1&t=" + upload + "&o=" + notes.Id,
+                () => page.DialogMaster.Body.Attributes["dialog-data"] ?? ErrorShown());
         }
 
-        private static string Flushed(HttpContext context, CapturingWorkerRequest worker)
+        /// <summary>What the page answered instead of its dialog (its error as JSON).</summary>
+        private static string ErrorShown()
         {
-            context.Response.Flush();
+            HttpContext.Current.Response.Flush();
+            var worker = (CapturingWorkerRequest)((IServiceProvider)HttpContext.Current).GetService(typeof(HttpWorkerRequest));
             return Encoding.UTF8.GetString(worker.Body.ToArray());
         }
 
