@@ -110,31 +110,29 @@ namespace Obnevio.WebAccess.Common
         /// <summary>The mail's metadata by the settings' mail import template and fields (see GetEmailMetadataChangeObj).</summary>
         private static MetadataChanges EmailMetadataChanges(WARepository repo, WAUserSettings settings, string templateName, IEmail mail)
         {
+            Obnevio.RepositoryAccess.TemplateInfo template = Template.GetInfo(templateName, repo.Session);
+            List<FieldChangeInfo> changes = new List<FieldChangeInfo>();
+            foreach (FieldInfo field in template.Fields)
             {
-                Obnevio.RepositoryAccess.TemplateInfo template = Template.GetInfo(templateName, repo.Session);
-                List<FieldChangeInfo> changes = new List<FieldChangeInfo>();
-                foreach (FieldInfo field in template.Fields)
+                int kind;
+                int.TryParse(settings["[SETTINGS]MsgImp_Field_" + field.Name], out kind);
+                if (kind == 0)
                 {
-                    int kind;
-                    int.TryParse(settings["[SETTINGS]MsgImp_Field_" + field.Name], out kind);
-                    if (kind == 0)
-                    {
-                        continue;
-                    }
-                    string value = MailValue(mail, kind);
-                    if ((kind == 3 || kind == 4 || kind == 5) && field.IsMultiValue)
-                    {
-                        string[] recipients = (value ?? "").Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
-                        for (int i = 0; i < recipients.Length; i++)
-                        {
-                            changes.Add(new FieldChangeInfo { fieldId = field.Id, value = Cut(field, recipients[i].Trim()), fieldIndex = i });
-                        }
-                        continue;
-                    }
-                    changes.Add(new FieldChangeInfo { fieldId = field.Id, value = Cut(field, value), fieldIndex = 0 });
+                    continue;
                 }
-                return new MetadataChanges { newTemplateId = template.Id, fieldChanges = changes.ToArray(), tagChanges = new TagChangeInfo[0], linkChanges = new LinkChangeInfo[0] };
+                string value = MailValue(mail, kind);
+                if ((kind == 3 || kind == 4 || kind == 5) && field.IsMultiValue)
+                {
+                    string[] recipients = (value ?? "").Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    for (int i = 0; i < recipients.Length; i++)
+                    {
+                        changes.Add(new FieldChangeInfo { fieldId = field.Id, value = Cut(field, recipients[i].Trim()), fieldIndex = i });
+                    }
+                    continue;
+                }
+                changes.Add(new FieldChangeInfo { fieldId = field.Id, value = Cut(field, value), fieldIndex = 0 });
             }
+            return new MetadataChanges { newTemplateId = template.Id, fieldChanges = changes.ToArray(), tagChanges = new TagChangeInfo[0], linkChanges = new LinkChangeInfo[0] };
         }
 
         private static string MailValue(IEmail mail, int kind)
