@@ -399,7 +399,8 @@ namespace Obnevio.WebAccess.Common
             }
         }
 
-        private static int[] GetResultIds(Search search)
+        /// <summary>The ids of the search's results, in their order.</summary>
+        internal static int[] GetResultIds(Search search)
         {
             List<int> ids = new List<int>();
             SearchListingSettings settings = new SearchListingSettings();

@@ -55,7 +55,7 @@ namespace Obnevio.WebAccess.Common.Export
                     Status.State = ExportState.EXPORTING;
                     SaveState();
 
-                    int[] ids = arguments.SearchObj != null ? GetResultIds(arguments.SearchObj)
+                    int[] ids = arguments.SearchObj != null ? Listings.GetResultIds(arguments.SearchObj)
                         : arguments.Ids.Select(int.Parse).Where(id => id > 0).ToArray();
                     // archive name (directory ones end with "/") -> file on disk, null for a directory
                     var files = new List<KeyValuePair<string, string>>();
@@ -235,21 +235,6 @@ namespace Obnevio.WebAccess.Common.Export
                 contents.CopyTo(output);
             }
             files.Add(new KeyValuePair<string, string>(unique, path));
-        }
-
-        private static int[] GetResultIds(Search search)
-        {
-            List<int> ids = new List<int>();
-            SearchListingSettings settings = new SearchListingSettings();
-            settings.AddColumn(SystemColumn.Id);
-            using (SearchResultListing listing = search.GetResultListing(settings))
-            {
-                for (int i = 1; i <= listing.RowCount; i++)
-                {
-                    ids.Add((int)listing.GetRowData(i)[SystemColumn.Id]);
-                }
-            }
-            return ids.ToArray();
         }
     }
 }
