@@ -1,0 +1,76 @@
+using System;
+using Obnevio.RepositoryAccess;
+using Obnevio.Tests.Support;
+using Obnevio.WebAccess.Common.UtilControls;
+using Xunit;
+
+namespace Obnevio.Tests.Options
+{
+    /// <summary>The options page (Options.aspx) as a request of a browser session that begins behind the licence check.</summary>
+    [Collection("Web app session")]
+    public class OptionsTests
+    {
+        private const string Repo = WebAccessSite<OptionsDomain>.Repository;
+
+        [Fact]
+        public void TheOptionsPageHandsTheBrowserTheUsersSettingsTemplatesAndVolumes()
+        {
+            using (var site = new WebAccessSite<OptionsDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<OptionsDomain>.Password);
+                site.Site.AddTemplate("Invoice");
+                string page = site.Site.Options();
+                Assert.StartsWith("Repo | ", page);
+                Assert.Contains("\"repository\":\"Repo\"", page);
+                Assert.Contains("\"Invoice\"", page);
+                Assert.Contains("DEFAULT", page);
+                // signed out, the page sends the browser to sign in and back
+                site.Site.SignOut();
+                Assert.Equal("302 /Login.aspx?destURL=Options.aspx%3frepo%3dRepo", site.Site.Options());
+            }
+        }
+    }
+
+    public sealed class OptionsDomain : WebAccessDomain
+    {
+        private const string Repo = WebAccessSite<OptionsDomain>.Repository;
+
+        public void AddTemplate(string name)
+        {
+            Template.Create(new TemplateInfo { Name = name }, false, Repository(Repo).Session);
+        }
+
+        /// <summary>Options.aspx?repo=Repo: "display name | context | templates | volumes | user settings", or "status location" when it redirects.</summary>
+        public string Options()
+        {
+            var page = new OptionsMarkup();
+            System.Web.HttpResponse response = null;
+            string result = Run(page, "/Options.aspx", "repo=" + Repo, () =>
+            {
+                response = System.Web.HttpContext.Current.Response;
+                return page.RepositoryDisplayName + " | " + page.ContextJson + " | " + page.TemplateListJson + " | " + page.VolumeListJson + " | " + page.UserSettingsJson;
+            });
+            return response != null && response.StatusCode == 302 ? "302 " + response.RedirectLocation : result;
+        }
+
+        /// <summary>The page with the controls its markup declares.</summary>
+        private sealed class OptionsMarkup : Obnevio.WebAccess.Options
+        {
+            public OptionsMarkup()
+            {
+                CssIncluder = new CssIncluder();
+                FontCss = new FontCss();
+                ScriptIncluderPreReqs = new ScriptIncluder();
+                ScriptIncluderOptions = new ScriptIncluder();
+                ScriptIncluderDialogs = new ScriptIncluder();
+            }
+
+            /// <summary>The anonymous user that the web server's authentication gives a request.</summary>
+            protected override void OnInit(EventArgs e)
+            {
+                Context.User = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity(""), new string[0]);
+                base.OnInit(e);
+            }
+        }
+    }
+}
