@@ -103,23 +103,10 @@ namespace Obnevio.Tests.Meta
             return m_ids[name];
         }
 
-        private static string Run(Func<string> job)
-        {
-            try
-            {
-                return job();
-            }
-            catch (Exception ex)
-            {
-                if (Environment.GetEnvironmentVariable("META_TRACE") != null) File.AppendAllText(Environment.GetEnvironmentVariable("META_TRACE"), ex + "\n");
-                return ex.GetType().Name + ": " + ex.Message;
-            }
-        }
-
         /// <summary>Runs a search as ListingsService.RunSearch does and lists its results (names, by name) and the context hits of the first.</summary>
         public string Search(string syntax)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 string handle = SearchListings.RunSearch(Session, WebAccessSite<MetaDomain>.Repository, syntax, null, false, null, null);
                 WARepository repo = Repo;
@@ -139,17 +126,17 @@ namespace Obnevio.Tests.Meta
         /// <summary>Checks the document out as the check-out dialog does (CICO), with a comment.</summary>
         public string CheckOut(string name, string comment)
         {
-            return Run(() => { InRequest(); return CICO.CheckoutDocument(Repo, m_ids[name], comment) + " " + LockState(name); });
+            return Try(() => { InRequest(); return CICO.CheckoutDocument(Repo, m_ids[name], comment) + " " + LockState(name); });
         }
 
         public string CheckIn(string name)
         {
-            return Run(() => { InRequest(); return CICO.CheckinDocument(Repo, m_ids[name], 0) + " " + LockState(name); });
+            return Try(() => { InRequest(); return CICO.CheckinDocument(Repo, m_ids[name], 0) + " " + LockState(name); });
         }
 
         public string UndoCheckOut(string name)
         {
-            return Run(() => { InRequest(); return CICO.UndoCheckoutDocument(Repo, new[] { m_ids[name] }) + " " + LockState(name); });
+            return Try(() => { InRequest(); return CICO.UndoCheckoutDocument(Repo, new[] { m_ids[name] }) + " " + LockState(name); });
         }
 
         private string LockState(string name)
@@ -168,7 +155,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>The version history as the version cache gives it to the versioning pages: "number:comment" each.</summary>
         public string VersionHistory(string name)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 WARepository repo = Repo;
                 repo.VersionHistoryCache.ClearDocumentCache(m_ids[name]);
@@ -180,7 +167,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Another user of the repository checks the document out (for the refusal of a second check-out).</summary>
         public string CheckOutAs(string user, string password, string name)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 Session other = new Session();
                 other.LogIn(user, password, Repo.RepoReg);
@@ -199,7 +186,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Restores recycle bin rows as RecycleBinService.RestoreEntriesByFullPath does and waits for the job.</summary>
         public string Restore(string name, string targetPath)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 RecycleBinRow row = new RecycleBinRow { Id = m_ids[name], ObjectType = "Entry", Name = name };
                 Token token = RecycleBinServiceManager.Instance.StartRestoreEntriesByFullPath(Repo, new[] { row }, targetPath);
@@ -210,7 +197,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Purges recycle bin rows as RecycleBinService.PurgeEntries does and waits for the job.</summary>
         public string Purge(string name)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 RecycleBinRow row = new RecycleBinRow { Id = m_ids[name], ObjectType = "Entry", Name = name };
                 return Progress(RecycleBinServiceManager.Instance.StartPurgeEntries(Repo, new[] { row }, false));
@@ -249,7 +236,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>The folder's listing as the printable listing page asks for it: the user's columns, sorted by a column (by its title) either way.</summary>
         public string FolderListing(string name, string sortColumn, bool ascending)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 EntryListingDatum listing = Listings.GetEntryListingToPrint(Session, WebAccessSite<MetaDomain>.Repository, m_ids[name], sortColumn, ascending,
@@ -266,7 +253,7 @@ namespace Obnevio.Tests.Meta
         /// </summary>
         public string TemplateFields(string name)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 WARepository repo = Repo;
@@ -280,7 +267,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Sets a template field and applies a new tag as the metadata update does (MetadataWrapper.UpdateMetadata on the entry).</summary>
         public string SetField(string name, string field, string value, string tag)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 WARepository repo = Repo;
@@ -302,7 +289,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Moves an entry into a folder with the clipboard, as the clipboard dialogs do (cut, then paste onto the folder), and waits for it.</summary>
         public string Move(string name, string folder)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 ClipboardManager clipboard = WebAccessSession.GetSessionObject(Session).ClipboardManager;
@@ -321,13 +308,13 @@ namespace Obnevio.Tests.Meta
         /// <summary>Renames an entry as the listing's rename does.</summary>
         public string Rename(string name, string newName)
         {
-            return Run(() => Listings.ChangeEntryName(Session, WebAccessSite<MetaDomain>.Repository, m_ids[name], newName) + " at " + Path(name));
+            return Try(() => Listings.ChangeEntryName(Session, WebAccessSite<MetaDomain>.Repository, m_ids[name], newName) + " at " + Path(name));
         }
 
         /// <summary>Changes user settings through UserSettingsService.SaveUserSettings, the values as the browser's JSON gives them.</summary>
         public string SaveUserSetting(string property, object value)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 return new WebAccessServices.HttpHandlers.UserSettingsService().SaveUserSettings(WebAccessSite<MetaDomain>.Repository,
@@ -338,7 +325,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>A user setting as the older pages read it (the older API's settings of the signed-in user).</summary>
         public string OldApiSetting(string attribute)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 return ConnectionManager.GetConnectionManager(Session).GetUserSettings(Repo.Database)[attribute];
@@ -348,7 +335,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Undoes the session's last action as the undo button does (UndoService.ExecuteUndoCommand): "success message folders-to-refresh".</summary>
         public string Undo()
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 UndoResult result = new WebAccessServices.HttpHandlers.UndoService().ExecuteUndoCommand(WebAccessSite<MetaDomain>.Repository);
@@ -360,7 +347,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Saves a search of the user as the save search dialog does (SearchService.SaveSearchXML).</summary>
         public string SaveSearch(string name, string syntax, bool overwrite)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 return new WebAccessServices.HttpHandlers.SearchService().SaveSearchXML(WebAccessSite<MetaDomain>.Repository, name, syntax, null, overwrite,
@@ -371,7 +358,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>The saved searches of the search pane (SearchService.GetSavedSearches), then the first one opened and run (GetSavedSearch, then the search).</summary>
         public string SavedSearchesAndFirstRun()
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 var service = new WebAccessServices.HttpHandlers.SearchService();
@@ -389,7 +376,7 @@ namespace Obnevio.Tests.Meta
         /// </summary>
         public string ApplyColumnProfile(string profile, string folder, params string[] codes)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 var service = new WebAccessServices.HttpHandlers.ColumnListingService();
@@ -414,7 +401,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Applies a saved column profile to a folder by its name (ColumnListingService.SetColumnProfile).</summary>
         public string ApplyColumnProfileByName(string profile, string folder)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 new WebAccessServices.HttpHandlers.ColumnListingService().SetColumnProfile(WebAccessSite<MetaDomain>.Repository, m_ids[folder], null, profile,
@@ -431,7 +418,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Deletes entries as ActionsWebService.DeleteEntries does (DeleteServiceManager.StartDelete) and waits: "state percent errors".</summary>
         public string Delete(bool purge, params string[] names)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 WARepository repo = Repo;
@@ -446,7 +433,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Puts documents under version control with a comment and labels (VersioningService.PutUnderVersionControl).</summary>
         public string VersionControl(string name, string comment, params string[] labels)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 return new WebAccessServices.HttpHandlers.VersioningService().PutUnderVersionControl(WebAccessSite<MetaDomain>.Repository, new[] { m_ids[name] }, comment, labels).ToString();
@@ -456,7 +443,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Adds a page with that text to the document (checked out and in, as an edit makes a new version).</summary>
         public string AddPageAndCheckIn(string name, string text)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 string result = CheckOut(name, "edit");
                 Document.GetDocumentInfo(m_ids[name], Repo.Session).AppendPage().WriteTextData(text);
@@ -467,7 +454,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>Reverts the document to a version (VersioningService.RevertToVersion).</summary>
         public string Revert(string name, int version, bool overrideFieldLoss)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 return new WebAccessServices.HttpHandlers.VersioningService().RevertToVersion(WebAccessSite<MetaDomain>.Repository, m_ids[name], version, overrideFieldLoss).ToString();
@@ -477,7 +464,7 @@ namespace Obnevio.Tests.Meta
         /// <summary>The versions as the version history shows them (VersioningService.SingleVersionInfo): "number:comment[labels] text pages", then the document's page count.</summary>
         public string Versions(string name, params int[] numbers)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 VersionInformation[] infos = new WebAccessServices.HttpHandlers.VersioningService().SingleVersionInfo(WebAccessSite<MetaDomain>.Repository, m_ids[name], numbers);
@@ -488,13 +475,13 @@ namespace Obnevio.Tests.Meta
 
         public string Path(string name)
         {
-            return Run(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);
+            return Try(() => Entry.GetEntryInfo(m_ids[name], Repo.Session).Path);
         }
 
         /// <summary>The properties pane's view of a document (RMEntry's EntryProperties, extended): "checked out by, locked by, pages, latest version, edoc".</summary>
         public string Properties(string name)
         {
-            return Run(() =>
+            return Try(() =>
             {
                 InRequest();
                 WARepository repo = Repo;

@@ -119,17 +119,8 @@ namespace Obnevio.Tests.SiteListings
         /// <summary>A request of this browser session, in an application whose folder is the site's, as the web server sets it up.</summary>
         private string Run(Func<string> job)
         {
-            AppDomain.CurrentDomain.SetData(".appPath", m_install);
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            HttpContext.Current = Context;
-            try
-            {
-                return job();
-            }
-            catch (Exception ex)
-            {
-                return ex.GetType().Name + ": " + ex.Message;
-            }
+            BeginRequest(m_install);
+            return Try(job);
         }
 
         private static string Crumbs(BreadcrumbResult result)

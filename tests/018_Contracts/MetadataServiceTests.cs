@@ -95,14 +95,6 @@ namespace Obnevio.Tests.Metadata
 
         private string m_install;
 
-        /// <summary>The session's request, in an application whose folder is the site's, as the web server sets it up.</summary>
-        private void InRequest()
-        {
-            AppDomain.CurrentDomain.SetData(".appPath", m_install);
-            AppDomain.CurrentDomain.SetData(".appVPath", "/");
-            HttpContext.Current = Context;
-        }
-
         public void Seed(string installPath)
         {
             m_install = installPath;
@@ -127,25 +119,12 @@ namespace Obnevio.Tests.Metadata
             m_ids["Invoice 7"] = invoice7.Id;
         }
 
-        private static string Run(Func<string> job)
-        {
-            try
-            {
-                return job();
-            }
-            catch (Exception ex)
-            {
-                if (Environment.GetEnvironmentVariable("META_TRACE") != null) File.AppendAllText(Environment.GetEnvironmentVariable("META_TRACE"), ex + "\n");
-                return ex.GetType().Name + ": " + ex.Message;
-            }
-        }
-
         /// <summary>The fields and tags sections of MetadataService.GetMetadata: "template: field=value; ... tags: tag, ...".</summary>
         public string GetMetadata(string name)
         {
-            return Run(() =>
+            return Try(() =>
             {
-                InRequest();
+                BeginRequest(m_install);
                 PartialMetadataInfo info = new MetadataService().GetMetadata(Repo, new[] { m_ids[name] },
                     (int)(MetadataSummary.MetadataInfoFlags.Fields | MetadataSummary.MetadataInfoFlags.Tags));
                 var fields = (Dictionary<string, object>)info["Fields"];
@@ -162,9 +141,9 @@ namespace Obnevio.Tests.Metadata
         /// </summary>
         public string LoadInBackground(string name)
         {
-            return Run(() =>
+            return Try(() =>
             {
-                InRequest();
+                BeginRequest(m_install);
                 string token = new MetadataService().StartLoad(new MetadataLoadParameters { Repository = Repo, Entries = new[] { m_ids[name] }, Flags = (int)MetadataSummary.MetadataInfoFlags.Fields });
                 WARepository repo = Repository(Repo);
                 DateTime deadline = DateTime.UtcNow.AddSeconds(60);
@@ -183,9 +162,9 @@ namespace Obnevio.Tests.Metadata
         /// <summary>The fields section of MetadataService.GetMetadataByVersion for a kept version.</summary>
         public string GetVersionFields(string name, int version)
         {
-            return Run(() =>
+            return Try(() =>
             {
-                InRequest();
+                BeginRequest(m_install);
                 var fields = (Dictionary<string, object>)new MetadataService().GetMetadataByVersion(Repo, new[] { m_ids[name] },
                     (int)MetadataSummary.MetadataInfoFlags.Fields, version)["Fields"];
                 return fields["templateName"] + ": " + string.Join("; ", ((EntryFieldValue[])fields["templateFields"]).Select(f => f.name + "=" + f.strValue));
@@ -201,9 +180,9 @@ namespace Obnevio.Tests.Metadata
         /// <summary>Changes one field through MetadataService.UpdateMetadata, then reads the entry's stored values.</summary>
         public string UpdateField(string name, string field, string value)
         {
-            return Run(() =>
+            return Try(() =>
             {
-                InRequest();
+                BeginRequest(m_install);
                 WARepository repo = Repository(Repo);
                 int modified = new MetadataService().UpdateMetadata(Repo, new[] { m_ids[name] }, new MetadataChanges
                 {
@@ -222,9 +201,9 @@ namespace Obnevio.Tests.Metadata
         /// </summary>
         public string OutlookSettings(string field, string messageProperty)
         {
-            return Run(() =>
+            return Try(() =>
             {
-                InRequest();
+                BeginRequest(m_install);
                 WARepository repo = Repository(Repo);
                 new UserSettingsService().SaveUserSettings(Repo, new Dictionary<string, object> { { "MessageImportTemplate", "Invoice" }, { "MessageImportUseParentFolderTemplate", true } });
                 repo.SettingsCache.GetUserSettings(repo, true)["[MSGIMPORT]" + field] = messageProperty;
@@ -240,9 +219,9 @@ namespace Obnevio.Tests.Metadata
         /// <summary>What the field picker and the tag picker list (the helpers their pages call).</summary>
         public string PickerLists()
         {
-            return Run(() =>
+            return Try(() =>
             {
-                InRequest();
+                BeginRequest(m_install);
                 WebAccessSession session = WebAccessSession.GetSessionObject(Session);
                 return "fields: " + string.Join(", ", MetadataService.GetAllBasicFieldDefinitionsHelper(session, Repo).Select(f => f.displayName))
                     + "; tags: " + string.Join(", ", MetadataService.GetAllTagDefinitionsHelper(session, Repo).Select(t => t.displayName));
