@@ -13,13 +13,12 @@ namespace AuditRemoting
         public const double ExpressCapacityBytes = 10.0 * 1024 * 1024 * 1024;
 
         /// <summary>
-        /// Opens a connection to a database of the configured server; without a user name the
-        /// configured credential of the repository (or of all repositories) is used.
+        /// Opens a connection to a database of the configured server with the configured login
+        /// for the repository (with SQL Server, the one for all repositories).
         /// </summary>
         public static DbConnection Open(ConnectionInfo info, string database, string repository = null)
         {
-            sCredential credential = info.credentials.Find(c => string.Equals(c.repoName, repository, StringComparison.OrdinalIgnoreCase))
-                ?? (info.credentials.Count > 0 ? info.credentials[0] : new sCredential());
+            sCredential credential = info.Credential(repository) ?? new sCredential();
             return Open(info.dbType, info.server, info.authType, credential.user, credential.password, database, info.oracleODBCDriver);
         }
 

@@ -143,7 +143,10 @@ namespace AuditRemoting
             throw new ArgumentException("The server " + server + " has no repository " + repository + ".");
         }
 
-        /// <summary>A null user name and password keep the stored credential.</summary>
+        /// <summary>
+        /// A null user name and password keep the stored credential. With SQL Server the login is
+        /// the one for all repositories, whichever repository names it (the wizard names its first).
+        /// </summary>
         public void ChangeConnectionInfo(string dbType, string server, string authType, string repoName, string userName, string password, string oracleDriver)
         {
             AuditStore.Change(store =>
@@ -153,11 +156,12 @@ namespace AuditRemoting
                 info.server = server;
                 info.authType = authType;
                 info.oracleODBCDriver = oracleDriver;
-                sCredential credential = info.credentials.Find(c => string.Equals(c.repoName, repoName, StringComparison.OrdinalIgnoreCase));
+                sCredential credential = info.Credential(repoName);
                 if (credential == null)
                 {
-                    credential = new sCredential { repoName = repoName };
-                    info.credentials.Add(credential);
+                    bool oracle = info.dbType == DBMSType.ORACLE;
+                    credential = new sCredential { repoName = oracle ? repoName : "SQLALL" };
+                    info.credentials.Insert(oracle ? info.credentials.Count : 0, credential);
                 }
                 if (userName != null) credential.user = userName;
                 if (password != null) credential.password = password;

@@ -94,10 +94,11 @@ namespace Obnevio.Tests.WebAuditConfig
         }
 
         [Fact]
-        public void ConfigureDatabaseSavesTheServerAndRejectsAnEmptyOne()
+        public void ConfigureDatabaseSavesTheServerAndLoginAndRejectsAnEmptyServer()
         {
             AddThroughWizard("Main");
             m_site.Database.Sql("CREATE DATABASE audit_spare");
+            m_site.Database.Sql("CREATE ROLE auditor LOGIN");
             string server = "127.0.0.1," + m_site.Database.Port;
             string page = m_site.Get("ConfigureDatabase.aspx").Body;
             Assert.Contains("var selectedServer = '" + server + "';var selectedType = 'SQL-E';", page);
@@ -118,6 +119,10 @@ namespace Obnevio.Tests.WebAuditConfig
             Assert.Contains("<authType>dbAuth</authType>", store);
             Assert.Contains("<user>auditor</user>", store);
             Assert.Contains("<AuditDBName>audit_spare</AuditDBName>", store);
+            // The login for all repositories is shown, and the service lists the server's databases with it.
+            Assert.Contains("USERNAME: auditor", m_site.Get("Main.aspx").Body);
+            Assert.Equal("auditor", Field(m_site.Get("ConfigureDatabase.aspx").Body, "txtUserName", "value"));
+            Assert.Contains("auditor", m_site.Database.Sql("SELECT usename FROM pg_stat_activity"));
             m_site.Database.Sql("DROP DATABASE audit_spare");
         }
 
