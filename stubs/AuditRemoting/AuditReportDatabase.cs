@@ -23,7 +23,8 @@ CREATE TABLE IF NOT EXISTS audit_event (
     event_type integer NOT NULL,
     event_time timestamp NOT NULL,
     trustee varchar(255),
-    succeeded boolean,
+    -- 1 or 0, a number as SQL Server's bit, which the report site's SQL takes a yes/no column for
+    succeeded smallint,
     entry_id integer,
     name varchar(255)
 );

@@ -61,7 +61,7 @@ namespace Obnevio.Tests.WebAuditReport
             NewReport();
             Database.Sql("INSERT INTO audit_event (event_type, event_time, trustee, succeeded, entry_id, name) " +
                 $"SELECT CASE i % 3 WHEN 0 THEN {DeleteEntry} WHEN 1 THEN {CreateDocument} ELSE {Logon} END, timestamp '2026-01-01 08:00' + i * interval '1 hour', " +
-                "CASE WHEN i % 2 = 0 THEN 'alice' ELSE 'bob' END, i % 5 <> 0, i, 'doc' || i FROM generate_series(1, 60) i", "audit_main");
+                "CASE WHEN i % 2 = 0 THEN 'alice' ELSE 'bob' END, (i % 5 <> 0)::int, i, 'doc' || i FROM generate_series(1, 60) i", "audit_main");
         }
 
         private static string UserId()

@@ -144,6 +144,16 @@ namespace Obnevio.Tests.WebAuditReport
         }
 
         [Fact]
+        public void ChartDataCountsByTheYesNoColumn()
+        {
+            string report = m_site.NewReport();
+            Assert.Equal("{\"d\":{\"style\":0,\"labels\":[\"0\",\"1\"],\"datasets\":[{\"data\":[12,48],\"label\":\"EVENT_COUNT\"}]}}",
+                m_site.Ws("GetChartData", "{\"reportGuid\":\"" + report + "\",\"colName\":\"succeeded\",\"seriesCol\":\"\",\"unit\":\"Day\",\"style\":\"Rectangle\"}"));
+            Assert.Contains("\"datasets\":[{\"data\":[6,6],\"label\":\"0\"},{\"data\":[24,24],\"label\":\"1\"}]",
+                m_site.Ws("GetChartData", "{\"reportGuid\":\"" + report + "\",\"colName\":\"trustee\",\"seriesCol\":\"succeeded\",\"unit\":\"Day\",\"style\":\"Rectangle\"}"));
+        }
+
+        [Fact]
         public void PrintViewListsEveryRow()
         {
             string report = DeletionsByAlice();
