@@ -154,6 +154,28 @@ namespace Obnevio.Tests.WebAuditReport
         }
 
         [Fact]
+        public void ReportPageShowsNoRepositoryTheUserIsDenied()
+        {
+            string report = m_site.NewReport();
+            string file = Path.Combine(m_site.Store, "auditservice.xml"), store = File.ReadAllText(file);
+            File.WriteAllText(file, store.Replace("Allowed>", "Denied>"));   // root denied Main, as 019's permissions page keeps it
+            try
+            {
+                Assert.Contains("NO_PERMISSION", m_site.Get("Default.aspx").Body);
+                foreach (string link in new[] { "ReportMain.aspx?searchId=" + Guid.NewGuid() + "&repo=Main", "ReportMain.aspx?searchId=" + report })
+                {
+                    string page = m_site.Get(link).Body;
+                    Assert.Contains("NO_PERMISSION", page);
+                    Assert.DoesNotContain("ReportCtrl1_ReportGrid", page);
+                }
+            }
+            finally
+            {
+                File.WriteAllText(file, store);
+            }
+        }
+
+        [Fact]
         public void PrintViewListsEveryRow()
         {
             string report = DeletionsByAlice();

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Web;
 using System.Web.UI.WebControls;
 
@@ -29,10 +30,12 @@ namespace WebAuditReport
         /// <summary>Runs before the controls load: the report (named by the posted ReportGuidControl on a postback) is known here.</summary>
         protected void Page_Load(object sender, EventArgs e)
         {
-            // A report opened by its link alone (no report in the session yet) takes the repository from the link.
-            string repository = Request.QueryString["repo"];
-            if (string.IsNullOrEmpty(param.SelAuditRepository) && !string.IsNullOrEmpty(repository))
-                param.SelAuditRepository = repository;
+            // A report opened by its link alone (no report in the session yet) takes the repository
+            // from the link; either way only a repository the start page offers the user is shown.
+            string repository = string.IsNullOrEmpty(param.SelAuditRepository) ? Request.QueryString["repo"] : param.SelAuditRepository;
+            if (!PermissionHelper.GetRepositoriesForCurrentUser(Context).Contains(repository, StringComparer.OrdinalIgnoreCase))
+                throw new UnauthorizedAccessException(Resources.LocalizeStrings.NO_PERMISSION);
+            param.SelAuditRepository = repository;
             ReportCtrl1.RepositoryName = param.SelAuditRepository;
             RepositoryName.Text = HttpUtility.HtmlEncode(param.SelAuditRepository);
         }
