@@ -49,7 +49,8 @@ namespace Obnevio.WebAccess.Common.Security
             this.cellFormatter = reportOptions.m_tableCellFormatter;
 
             // HTML output is a single file. Its header is written here, and every later report is
-            // appended to reportFiles[0]. NORMAL sets no extension or MIME type.
+            // appended to reportFiles[0]. Any other type (JSON, the link options) sets no extension
+            // or MIME type.
             switch (reportType)
             {
                 case GenerateReportListingType.CSV:

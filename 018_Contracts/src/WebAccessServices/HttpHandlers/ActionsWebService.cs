@@ -467,8 +467,9 @@ namespace WebAccessServices.HttpHandlers
                     {
                         srcDocument.MovePagesTo(pages, newDocument);
                         info["SourceIsEmpty"] = removedAllPages;
-                        // Cached pages of the source are closed before saving, so later page views
-                        // are not served from what was cached before the cut.
+                        // The repository's whole page cache (every document's pages, not only the
+                        // source's) is cleared before saving, so later page views are not served
+                        // from what was cached before the cut.
                         repo.PageCache.ClosePages();
                         srcDocument.Save();
                     }
