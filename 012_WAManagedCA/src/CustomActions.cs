@@ -773,7 +773,11 @@ namespace WAManagedCA
                 if (iter.Count > 0)
                 {
                     iter.MoveNext();
-                    iter.Current.CreateAttribute("", "targetFramework", "", "4.7.2");
+                    // A site set up for an earlier framework has the attribute already: its value is replaced.
+                    if (iter.Current.MoveToAttribute("targetFramework", ""))
+                        iter.Current.SetValue("4.7.2");
+                    else
+                        iter.Current.CreateAttribute("", "targetFramework", "", "4.7.2");
                 }
                 doc.Save(webConfig.FilePath);
             }
