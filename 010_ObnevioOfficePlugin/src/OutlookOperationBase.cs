@@ -1355,10 +1355,10 @@ namespace Obnevio.OfficePlugin
 				taskProvider = null;
 			}
 
-			if (application != null)
+			if (application != null && Marshal.IsComObject(application))
 			{
-				// The application reference is released last, after the hook and provider that may
-				// still use it.
+				// The application reference (a runtime reference only where Outlook is a COM object)
+				// is released last, after the hook and provider that may still use it.
 				Marshal.ReleaseComObject(application);
 				application = null;
 			}
