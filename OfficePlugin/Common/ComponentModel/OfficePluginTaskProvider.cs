@@ -248,8 +248,9 @@ namespace Obnevio.OfficePlugin.Common.ComponentModel
         }
 
         /// <summary>
-        /// Makes the document as it is now a new version: the first one puts the document under
-        /// version control, later ones check it out (if it isn't) and in.
+        /// Makes the document as it is now a new version: a document not yet under version control
+        /// is put under it first (its repository contents become version 1); then it is checked out
+        /// (if it isn't), gets the document and is checked in.
         /// </summary>
         public void SaveAsNewLFVersion(DocIdentity docId)
         {
@@ -258,18 +259,14 @@ namespace Obnevio.OfficePlugin.Common.ComponentModel
             var file = GetContent(docId, null, null, out extension);
             if (!docId.IsVersioned)
             {
-                connector.ImportDocument(docId.EntryId, file, extension);
-                connector.PutUnderVersionControl(docId.EntryId, docId.VersionComment);
+                connector.PutUnderVersionControl(docId.EntryId, null);
                 docId.IsVersioned = true;
             }
-            else
-            {
-                if (!docId.IsCheckedOut)
-                    connector.CheckOut(docId.EntryId);
-                connector.ImportDocument(docId.EntryId, file, extension);
-                connector.CheckIn(docId.EntryId, docId.VersionComment);
-                docId.IsCheckedOut = false;
-            }
+            if (!docId.IsCheckedOut)
+                connector.CheckOut(docId.EntryId);
+            connector.ImportDocument(docId.EntryId, file, extension);
+            connector.CheckIn(docId.EntryId, docId.VersionComment);
+            docId.IsCheckedOut = false;
             IOUtil.DeleteFileWithFolder(file);
             docId.VersionComment = null;
             docId.HasChangesFromLastSuccessSave = false;
@@ -291,7 +288,6 @@ namespace Obnevio.OfficePlugin.Common.ComponentModel
             connector.CheckIn(docId.EntryId, docId.VersionComment);
             IOUtil.DeleteFileWithFolder(file);
             docId.IsCheckedOut = false;
-            docId.IsVersioned = true;
             docId.VersionComment = null;
             docId.HasChangesFromLastSuccessSave = false;
         }
