@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using Extensibility;
 using Obnevio.OfficePlugin;
+using Obnevio.RepositoryAccess;
 using Obnevio.Tests.OutlookAddIn;
 using Obnevio.Tests.Support;
 using Xunit;
@@ -11,26 +13,24 @@ using Excel = Microsoft.Office.Interop.Excel;
 namespace Obnevio.Tests.ExcelAddIn
 {
     /// <summary>
-    /// Excel's job against the served site, as the README's example does it: a workbook is open
-    /// and "Save as New Document" is pressed. The add-in signs in to the Office add-in service
-    /// with the settings' sharing key; no web session can be shared (a sign-in to the web app
-    /// ends at the licence refusal), so the service refuses and the add-in reports it.
+    /// Excel's jobs against the hosted site, as the README's example does them, the add-in signed
+    /// in behind the licence check: a workbook is open and the ribbon's buttons are pressed.
     /// </summary>
-    [Collection("Office add-ins on the served site")]
+    [Collection("Office add-ins on the hosted site")]
     public class ExcelAddInJobTests
     {
-        private readonly ServedWebAccessSite m_site;
+        private readonly HostedWebAccessSite m_site;
 
-        public ExcelAddInJobTests(ServedWebAccessSite site)
+        public ExcelAddInJobTests(HostedWebAccessSite site)
         {
             m_site = site;
         }
 
-        [Fact]
-        public void SavingTheWorkbookAsANewDocumentAsksTheServiceToSignIn()
+        /// <summary>Excel with the add-in started and a workbook open; presses the buttons in turn, each job's check (on the workbook and its repository path) after it.</summary>
+        private void Press(params (string Button, Action<Excel.Workbook, string> Check)[] steps)
         {
             string workbook = Path.Combine(Path.GetTempPath(), "Budget-" + Guid.NewGuid().ToString("N") + ".xlsx");
-            File.WriteAllBytes(workbook, new byte[] { 0x50, 0x4B, 0x05, 0x06, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 });
+            File.WriteAllText(workbook, "Q1 12");
             using (var host = new AddInHost(m_site))
             {
                 var excel = new Excel.Application();
@@ -38,14 +38,17 @@ namespace Obnevio.Tests.ExcelAddIn
                 Array custom = new object[0];
                 addIn.OnConnection(excel, ext_ConnectMode.ext_cm_External, null, ref custom);
                 addIn.OnStartupComplete(ref custom);
+                m_site.SignIn(addIn);
                 try
                 {
-                    excel.Workbooks.Open(workbook, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
+                    Excel.Workbook book = excel.Workbooks.Open(workbook, null, null, null, null, null, null, null, null, null, null, null, null, null, null);
                     Type control = typeof(ExcelSaveToObnevio).Assembly.GetType("Microsoft.Office.Core.IRibbonControl");
-                    addIn.Action(Microsoft.Office.Core.RibbonControl.For("saveToLFButton", control));
-
-                    string[] lines = host.Lines;
-                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: INVALID_CONNECTION") && l.Contains("HandleSaveToLF"));
+                    foreach (var step in steps)
+                    {
+                        addIn.Action(Microsoft.Office.Core.RibbonControl.For(step.Button, control));
+                        Assert.DoesNotContain(host.Lines, l => l.Contains("[Error]") && !l.Contains("Value must be a Com object"));
+                        step.Check(book, "\\" + Path.GetFileNameWithoutExtension(workbook));
+                    }
                 }
                 finally
                 {
@@ -54,6 +57,42 @@ namespace Obnevio.Tests.ExcelAddIn
                     File.Delete(workbook);
                 }
             }
+        }
+
+        private DocumentInfo Document(string path)
+        {
+            ISession session = m_site.RepositorySession();
+            return Obnevio.RepositoryAccess.Document.GetDocumentInfo(Entry.GetEntryInfo(path, session).Id, session);
+        }
+
+        private string Content(string path)
+        {
+            string mimeType;
+            using (var reader = new StreamReader(Document(path).ReadEdoc(out mimeType)))
+                return reader.ReadToEnd();
+        }
+
+        /// <summary>"Save as New Document", then "Check Out", "Check In" and "Save as New Version" on that workbook, edited between.</summary>
+        [Fact]
+        public void TheWorkbookIsSavedCheckedOutCheckedInAndSavedAsANewVersion()
+        {
+            Press(("saveToLFButton", (book, path) =>
+                {
+                    Assert.Equal("Q1 12", Content(path));
+                    book.Content = Encoding.ASCII.GetBytes("Q1 12, Q2 15");
+                }),
+                ("checkOutButton", (book, path) => Assert.True(Document(path).IsCheckedOut)),
+                ("checkInButton", (book, path) =>
+                {
+                    Assert.False(Document(path).IsCheckedOut);
+                    Assert.Equal("Q1 12, Q2 15", Content(path));
+                    book.Content = Encoding.ASCII.GetBytes("Q1 12, Q2 15, Q3 9");
+                }),
+                ("saveAsNewVerMenuButton", (book, path) =>
+                {
+                    Assert.Equal(2, Document(path).GetVersionHistory().Count());
+                    Assert.Equal("Q1 12, Q2 15, Q3 9", Content(path));
+                }));
         }
     }
 }

@@ -11,21 +11,23 @@ using Microsoft.Office.Core;
 using Obnevio.OfficePlugin;
 using Obnevio.OfficePlugin.Base.Utility;
 using Obnevio.OfficePlugin.UI;
+using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Xunit;
 using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace Obnevio.Tests.OutlookAddIn
 {
-    [CollectionDefinition("Office add-ins on the served site", DisableParallelization = true)]
-    public class AddInSiteCollection : ICollectionFixture<ServedWebAccessSite>
+    [CollectionDefinition("Office add-ins on the hosted site", DisableParallelization = true)]
+    public class AddInSiteCollection : ICollectionFixture<HostedWebAccessSite>
     {
     }
 
     /// <summary>
-    /// Office's part for an add-in job against the served web app, as the README's examples do:
+    /// Office's part for an add-in job against the hosted web app, as the README's examples do:
     /// the add-ins' settings (Obnevio.OfficePlugin.dll.config) name the site's Office add-in
-    /// service and its repository; what the add-in logs is kept; Office's UI thread pumps.
+    /// service, its repository and the key of the user's shared web session; what the add-in logs
+    /// is kept; Office's UI thread pumps.
     /// </summary>
     public sealed class AddInHost : IDisposable
     {
@@ -40,14 +42,15 @@ namespace Obnevio.Tests.OutlookAddIn
             public override void WriteLine(string message) { lock (Lines) Lines.Add(message); }
         }
 
-        public AddInHost(ServedWebAccessSite site)
+        public AddInHost(HostedWebAccessSite site)
         {
             m_original = File.ReadAllText(m_config);
             XDocument config = XDocument.Parse(m_original);
             foreach (XElement add in config.Descendants("add"))
             {
-                if ((string)add.Attribute("key") == "ServiceUrl") add.SetAttributeValue("value", site.Url + "App_Services/OfficeIntegrationService.asmx");
-                if ((string)add.Attribute("key") == "Repository") add.SetAttributeValue("value", ServedWebAccessSite.Repository);
+                if ((string)add.Attribute("key") == "ServiceUrl") add.SetAttributeValue("value", site.ServiceUrl);
+                if ((string)add.Attribute("key") == "Repository") add.SetAttributeValue("value", HostedWebAccessSite.Repository);
+                if ((string)add.Attribute("key") == "SharingKey") add.SetAttributeValue("value", site.SharedSession());
             }
             config.Save(m_config);
             Trace.Listeners.Add(m_log);
@@ -86,22 +89,23 @@ namespace Obnevio.Tests.OutlookAddIn
     }
 
     /// <summary>
-    /// Outlook's jobs against the served site: the add-in signs in to the Office add-in service
-    /// with the settings' sharing key. No web session can be shared (a sign-in to the web app ends
-    /// at the licence refusal), so the service refuses the add-in's sign-in and the add-in reports it.
+    /// Outlook's jobs against the hosted site, the add-in holding a connection signed in behind the
+    /// licence check. "Save to Obnevio" and "Save attachments" do not use it: each makes a
+    /// connection of its own, which signs in (Authenticate) on the user's shared web session, and
+    /// that sign-in ends at the licence check; the add-in reports it.
     /// </summary>
-    [Collection("Office add-ins on the served site")]
+    [Collection("Office add-ins on the hosted site")]
     public class OutlookAddInJobTests
     {
-        private readonly ServedWebAccessSite m_site;
+        private readonly HostedWebAccessSite m_site;
 
-        public OutlookAddInJobTests(ServedWebAccessSite site)
+        public OutlookAddInJobTests(HostedWebAccessSite site)
         {
             m_site = site;
         }
 
         [Fact]
-        public void SavingTheSelectedMailAsksTheServiceToSignIn()
+        public void SavingTheSelectedMailsStopsAtTheLicenceCheck()
         {
             using (var host = new AddInHost(m_site))
             {
@@ -110,10 +114,15 @@ namespace Obnevio.Tests.OutlookAddIn
                 mail.Subject = "Budget";
                 mail.Body = "Figures attached.";
                 outlook.ActiveExplorer().AddToSelection(mail);
+                var reply = (Outlook.MailItem)outlook.CreateItem(Outlook.OlItemType.olMailItem);
+                reply.Subject = "Re: Budget";
+                reply.Body = "Thanks.";
+                outlook.ActiveExplorer().AddToSelection(reply);
                 var addIn = new SaveToLFOutlook();
                 Array custom = new object[0];
                 addIn.OnConnection(outlook, ext_ConnectMode.ext_cm_External, null, ref custom);
                 addIn.OnStartupComplete(ref custom);
+                m_site.SignIn(addIn);
                 try
                 {
                     var menu = (CommandBarPopup)outlook.ActiveExplorer().CommandBars["Menu Bar"].Controls[1];
@@ -121,7 +130,7 @@ namespace Obnevio.Tests.OutlookAddIn
                     host.PumpUntilLogged("End point of saving mail items thread process.");
 
                     string[] lines = host.Lines;
-                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: INVALID_CONNECTION"));
+                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: LICENSE_READER_EXCEPTION") && l.Contains("SaveMailItemsThreadProc"));
                     Assert.Contains(lines, l => l.Contains("End point of saving mail items thread process."));
                 }
                 finally
@@ -132,7 +141,7 @@ namespace Obnevio.Tests.OutlookAddIn
             }
         }
         [Fact]
-        public void SavingTheSelectedMailsAttachmentsAsksTheServiceToSignIn()
+        public void SavingTheSelectedMailsAttachmentsStopsAtTheLicenceCheck()
         {
             string figures = Path.Combine(Path.GetTempPath(), "figures-" + Guid.NewGuid().ToString("N") + ".txt");
             File.WriteAllText(figures, "Q1 12\nQ2 15\n");
@@ -148,6 +157,7 @@ namespace Obnevio.Tests.OutlookAddIn
                 Array custom = new object[0];
                 addIn.OnConnection(outlook, ext_ConnectMode.ext_cm_External, null, ref custom);
                 addIn.OnStartupComplete(ref custom);
+                m_site.SignIn(addIn);
                 try
                 {
                     var menu = (CommandBarPopup)outlook.ActiveExplorer().CommandBars["Menu Bar"].Controls[1];
@@ -155,7 +165,7 @@ namespace Obnevio.Tests.OutlookAddIn
                     host.PumpUntilLogged("End point of saving attchment thread process.");
 
                     string[] lines = host.Lines;
-                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: INVALID_CONNECTION") && l.Contains("SaveAttachmentsToLF"));
+                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: LICENSE_READER_EXCEPTION") && l.Contains("SaveAttachmentsToLF"));
                 }
                 finally
                 {
@@ -166,12 +176,18 @@ namespace Obnevio.Tests.OutlookAddIn
             }
         }
         /// <summary>
-        /// A new mail is open and "Attach" is pressed in its ribbon: the user names the repository
-        /// document \Plan in the add-in's dialog, and the add-in asks the service for it.
+        /// A new mail is open and "Attach" is pressed in its ribbon, the add-in signed in behind the
+        /// licence check: the user names the repository document \Plan in the add-in's dialog, and
+        /// it becomes the mail's attachment.
         /// </summary>
         [Fact]
-        public void AttachingARepositoryDocumentAsksTheServiceToSignIn()
+        public void ARepositoryDocumentIsAttachedToTheOpenMail()
         {
+            var session = m_site.RepositorySession();
+            var plan = new DocumentInfo(session);
+            plan.Create(Folder.GetFolderInfo(1, session), "Plan", "", EntryNameOption.None);
+            using (Stream edoc = plan.WriteEdoc("text/plain", 7))
+                edoc.Write(System.Text.Encoding.ASCII.GetBytes("plan v1"), 0, 7);
             using (var host = new AddInHost(m_site))
             using (var user = new System.Windows.Forms.Timer { Interval = 100 })
             {
@@ -182,6 +198,7 @@ namespace Obnevio.Tests.OutlookAddIn
                 Array custom = new object[0];
                 addIn.OnConnection(outlook, ext_ConnectMode.ext_cm_External, null, ref custom);
                 addIn.OnStartupComplete(ref custom);
+                m_site.SignIn(addIn);
                 user.Tick += (s, e) =>
                 {
                     foreach (AttachDocumentDialog dialog in System.Windows.Forms.Application.OpenForms.OfType<AttachDocumentDialog>().Where(d => d.Visible).ToArray())
@@ -196,8 +213,12 @@ namespace Obnevio.Tests.OutlookAddIn
                 {
                     addIn.Action(new RibbonControl("attachButton"));
 
-                    string[] lines = host.Lines;
-                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: INVALID_CONNECTION") && l.Contains("HandleAttachLfDocument"));
+                    Assert.Equal(1, mail.Attachments.Count);
+                    Assert.Equal("Plan.txt", mail.Attachments[1].DisplayName);
+                    string attached = Path.GetTempFileName();
+                    mail.Attachments[1].SaveAsFile(attached);
+                    Assert.Equal("plan v1", File.ReadAllText(attached));
+                    File.Delete(attached);
                 }
                 finally
                 {

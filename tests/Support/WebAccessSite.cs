@@ -39,13 +39,19 @@ namespace Obnevio.Tests.Support
         /// </summary>
         public void SignInBehindLicence(string repositoryName, string userName, string password)
         {
-            ConnectionManager cm = ConnectionManager.GetConnectionManager(Session);
-            WARepository repo = cm.GetRepositoryByName(repositoryName);
+            SignInBehindLicence(WebAccessSession.GetSessionObject(Session), repositoryName, userName, password);
+        }
+
+        /// <summary>Signs the web app session in behind the licence check (see above); the signed-in repository.</summary>
+        public static WARepository SignInBehindLicence(WebAccessSession waSession, string repositoryName, string userName, string password)
+        {
+            WARepository repo = waSession.ConnectionManager.GetRepositoryByName(repositoryName);
             Session session = new Session();
             session.LogIn(userName, password, repo.RepoReg);
             typeof(WARepository).GetProperty("Session").GetSetMethod(true).Invoke(repo, new object[] { session });
-            WebAccessSession.GetSessionObject(Session).CurrentTrusteeSID = session.UserIdentity.Value;
-            WebAccessSessionInfo.GetCachedSessionInfo(WebAccessSession.GetSessionObject(Session).SessionID).LoggedInRepository = repo.Name;
+            waSession.CurrentTrusteeSID = session.UserIdentity.Value;
+            WebAccessSessionInfo.GetCachedSessionInfo(waSession.SessionID).LoggedInRepository = repo.Name;
+            return repo;
         }
 
         /// <summary>Signs the session out of every repository, as the web app does when a session ends.</summary>
