@@ -121,7 +121,7 @@ namespace Obnevio.DocumentServices
             using (var reader = new StreamReader(text, encoding, true))
                 lines = reader.ReadToEnd().Replace("\r\n", "\n").Split('\n');
             int perPage = Math.Max(1, TextLinesPerPage);
-            int count = (lines.Length + perPage - 1) / perPage;
+            int count = (lines.Length - 1) / perPage + 1;
             ImportPages(count, (page, i) => page.WriteTextData(string.Join("\r\n", lines.Skip(i * perPage).Take(perPage))));
         }
 

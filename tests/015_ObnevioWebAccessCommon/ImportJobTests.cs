@@ -39,7 +39,8 @@ namespace Obnevio.Tests.Import
             using (var site = new WebAccessSite<ImportJobDomain>())
             {
                 site.Site.SignInBehindLicence(WebAccessSite<ImportJobDomain>.Repository, "admin", WebAccessSite<ImportJobDomain>.Password);
-                Assert.Equal("COMPLETE \\Notes: 1 pages", site.Site.ImportThroughService("notes.txt", System.Text.Encoding.UTF8.GetBytes("first line"), "Notes"));
+                // The text's lines go to the document's one page.
+                Assert.Equal("COMPLETE \\Notes: 1 pages: first line|second line", site.Site.ImportThroughService("notes.txt", System.Text.Encoding.UTF8.GetBytes("first line\r\nsecond line"), "Notes"));
             }
         }
 
@@ -312,7 +313,7 @@ namespace Obnevio.Tests.Import
         /// Starts the import of an upload as the import page does (POST
         /// /svc/ImportService.ashx/StartImport with the import's parameters, the session's XSRF
         /// token), then polls CheckCompletionStatus (60 s at most) until the job ends; returns
-        /// "state path: pages" or "state error".
+        /// "state path: pages: first page's text (lines joined by |)" or "state error".
         /// </summary>
         public string ImportThroughService(string fileName, byte[] content, string name)
         {
@@ -343,7 +344,7 @@ namespace Obnevio.Tests.Import
                 return status;
             }
             DocumentInfo doc = Document.GetDocumentInfo(int.Parse(entry.Groups[1].Value), repo.Session);
-            return "COMPLETE " + doc.Path + ": " + doc.PageCount + " pages";
+            return "COMPLETE " + doc.Path + ": " + doc.PageCount + " pages" + (doc.PageCount > 0 ? ": " + doc.GetPageInfo(1).ReadTextData().Replace("\r\n", "|") : "");
         }
 
         /// <summary>A request of the import page to the import service: "status body".</summary>
