@@ -47,7 +47,7 @@ namespace ESignatureService
         {
             if (request.Name.LocalName != "Login")
                 throw new ServiceFault("Operation " + request.Name.LocalName + " is not served.");
-            string[] emails = Value(request, "Email").Split('|');
+            string[] emails = (Value(request, "Email") ?? "").Split('|');
             XElement signer = UserByEmail(emails[0]);
             XElement user = emails.Length > 1 ? UserByEmail(emails[1]) : signer;
 

@@ -66,6 +66,8 @@ namespace Obnevio.Tests.ESignature
             Assert.True(proxy.ValidateCredentials(ESignatureFixture.SenderEmail, "sender-secret"));
             Assert.Equal(ESignatureFixture.SenderName, proxy.GetDocuSignUserNameByEmail(ESignatureFixture.SenderEmail, "sender-secret"));
             Assert.False(proxy.ValidateCredentials(ESignatureFixture.SenderEmail, "wrong"));
+            // A sign-in without an e-mail fails as a wrong password does.
+            Assert.False(proxy.ValidateCredentials(null, "sender-secret"));
             // Good credentials of a user outside the API user's account don't do either.
             Assert.False(proxy.ValidateCredentials("olga.outsider@example.com", "outsider-secret"));
         }
