@@ -201,8 +201,8 @@ namespace Obnevio.WebAccess
             Directory.CreateDirectory(tempDirPath);
             Directory.CreateDirectory(tempDirPath + @"\Bitmaps");
             Directory.CreateDirectory(tempDirPath + @"\Emails");
-            Directory.CreateDirectory(tempDirPath + @"\Exports");
-            Directory.CreateDirectory(tempDirPath + @"\Reports");
+            Directory.CreateDirectory(Path.Combine(tempDirPath, "Exports"));
+            Directory.CreateDirectory(Path.Combine(tempDirPath, "Reports"));
             Directory.CreateDirectory(tempDirPath + @"\GeneratePages");
             Directory.CreateDirectory(tempDirPath + @"\Logs");
             Directory.CreateDirectory(tempDirPath + @"\TextExporter");

@@ -68,15 +68,14 @@ namespace Obnevio.WebAccess.Common
         {
             // Example: a temp directory C:\Temp, a localPrefix of abc and token T give
             // C:\Temp\abc\T.tmp. The same token always maps to the same file.
-            string prefix = WAConfigHelper.GetTempDirectoryPath()+
-                "\\" + localPrefix;
+            string prefix = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), localPrefix);
             if (!checkedPathExistance && !Directory.Exists(prefix))
             {
                 // create the directory
                 Directory.CreateDirectory(prefix);
             }
             checkedPathExistance = true;
-            return prefix + "\\" + t.ToString() + ".tmp";
+            return Path.Combine(prefix, t.ToString() + ".tmp");
         }
         public void PingLocalPath(Obnevio.WebAccess.Common.Util.Token t)
         {

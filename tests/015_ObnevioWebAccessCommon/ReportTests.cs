@@ -223,7 +223,6 @@ namespace Obnevio.Tests.Reports
             return Try(() =>
             {
                 EnterRequest();
-                Directory.CreateDirectory(WAConfigHelper.GetTempDirectoryPath() + "\\Reports");
                 TrusteeListItem[] trustees = sids.Select(sid => (TrusteeListItem)new GroupedTrusteeListItem(new AccountReference(new SecurityIdentifier(sid), Repo.Session))).ToArray();
                 string token = new SecurityReportService().RunEntryRightsAuditReport(WebAccessSite<ReportDomain>.Repository, GenerateReportListingType.CSV, ids, null, null, trustees, columnCodes);
                 ExportEntry entry = Wait(Token.Parse(token));

@@ -118,7 +118,7 @@ namespace Obnevio.WebAccess.Common.Export
                     // Combining the session id and the token keeps concurrent exports from
                     // overwriting each other's file. FileMode.Create below truncates any existing
                     // file.
-                    string filePath = Path.Combine(WAConfigHelper.GetTempDirectoryPath() + "\\Exports", "validationReport_" + this.Repository.SafeSessionID + "_" + this.Token + "." + this.Extension);
+                    string filePath = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports", "validationReport_" + this.Repository.SafeSessionID + "_" + this.Token + "." + this.Extension);
                     if (reportFormat == "HTML")
                     {
                         string content = GetHTMLReport(Ids, locale);

@@ -71,11 +71,11 @@ namespace Obnevio.WebAccess.Common.Export
 
                     // Both directory names include the session id and token so that concurrent
                     // exports never share temp folders.
-                    this.m_tempFilesDir = Path.Combine(WAConfigHelper.GetTempDirectoryPath() + "\\Exports", "edocZipContents_" + repo.SafeSessionID + "_" + Token);
+                    this.m_tempFilesDir = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports", "edocZipContents_" + repo.SafeSessionID + "_" + Token);
                     Directory.CreateDirectory(this.m_tempFilesDir);
                     TempFileManager.AddPath(this.m_tempFilesDir);
 
-                    this.m_tempZipDir = Path.Combine(WAConfigHelper.GetTempDirectoryPath() + "\\Exports", "edocZipFile_" + repo.SafeSessionID + "_" + Token);
+                    this.m_tempZipDir = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports", "edocZipFile_" + repo.SafeSessionID + "_" + Token);
                     Directory.CreateDirectory(this.m_tempZipDir);
                     TempFileManager.AddPath(this.m_tempZipDir);
                     // Saves the temp paths before any long wait so the state records them.

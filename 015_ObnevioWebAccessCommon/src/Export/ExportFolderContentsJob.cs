@@ -42,7 +42,7 @@ namespace Obnevio.WebAccess.Common.Export
                 try
                 {
                     WARepository repo = arguments.WARepository;
-                    m_tempDir = Path.Combine(WAConfigHelper.GetTempDirectoryPath() + "\\Exports", "folderContents_" + repo.SafeSessionID + "_" + Token);
+                    m_tempDir = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports", "folderContents_" + repo.SafeSessionID + "_" + Token);
                     Directory.CreateDirectory(m_tempDir);
                     TempFileManager.AddPath(m_tempDir);
 

@@ -223,7 +223,7 @@ namespace Obnevio.WebAccess.Common.Export
 
 				// The file name includes the session and token, so concurrent exports from
 				// different sessions or tasks write to separate temp files.
-				string resultTempFile = Path.Combine(WAConfigHelper.GetTempDirectoryPath() + @"\Exports", "filePlan_" + m_repo.SafeSessionID + "_" + Token + ".csv");
+				string resultTempFile = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports", "filePlan_" + m_repo.SafeSessionID + "_" + Token + ".csv");
 
 				using (Stream data = GenerateStreamFromString(csvContentToReturn))
 				using (FileStream f = System.IO.File.Open(resultTempFile, FileMode.Create))
@@ -303,7 +303,7 @@ namespace Obnevio.WebAccess.Common.Export
 						}
 				};
 
-				string resultTempFile = Path.Combine(WAConfigHelper.GetTempDirectoryPath() + @"\Exports", "filePlan_" + m_repo.SafeSessionID + "_" + Token + ".xlsx");
+				string resultTempFile = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports", "filePlan_" + m_repo.SafeSessionID + "_" + Token + ".xlsx");
 				SpreadsheetWriter.Write(resultTempFile, spreadsheetContents);
 
 				m_name = "My Exported File Plan.xlsx";

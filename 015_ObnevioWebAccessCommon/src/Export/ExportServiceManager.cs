@@ -30,7 +30,7 @@ namespace Obnevio.WebAccess.Common
         /// <summary>Called when the web app starts: makes the folder the exports are written to.</summary>
         public static void Initialize()
         {
-            System.IO.Directory.CreateDirectory(WAConfigHelper.GetTempDirectoryPath() + "\\Exports");
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports"));
         }
 
         /// <summary>Where the files of all export jobs are kept, each under its job's token.</summary>

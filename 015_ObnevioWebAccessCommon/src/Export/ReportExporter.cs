@@ -51,7 +51,7 @@ namespace Obnevio.WebAccess.Common.Export
         {
             // Example: session S, token T and ".csv" give <temp>\Exports\report_S_T.csv. The same
             // session and token always map to the same file.
-            return Path.Combine(WAConfigHelper.GetTempDirectoryPath() + @"\Exports", "report_" + repo.SafeSessionID + "_" + token + extension);
+            return Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports", "report_" + repo.SafeSessionID + "_" + token + extension);
 
         }
         #endregion

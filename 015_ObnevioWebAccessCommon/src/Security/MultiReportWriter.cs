@@ -83,7 +83,8 @@ namespace Obnevio.WebAccess.Common.Security
         /// </summary>
         private string GetReportFilePath()
         {
-            var path = WAConfigHelper.GetTempDirectoryPath() + "\\Reports";
+            var path = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Reports");
+            Directory.CreateDirectory(path);
             return Path.Combine(path, string.Format("report_{0}_{1}.{2}", repo.SafeSessionID, Guid.NewGuid().ToString(), extension));
         }
 

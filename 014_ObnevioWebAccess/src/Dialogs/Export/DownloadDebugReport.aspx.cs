@@ -40,7 +40,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
             }
             // The token becomes the file name under Reports, so only a parsed token decides which
             // report file is opened.
-            var reportTempPath = Path.Combine(WAConfigHelper.GetTempDirectoryPath() + "\\Reports", token.ToString()) + ".html";
+            var reportTempPath = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Reports", token.ToString()) + ".html";
             try
             {
                 using (FileStream fileStream = File.Open(reportTempPath, FileMode.Open))
