@@ -35,11 +35,12 @@ namespace Obnevio.Tests.ExportDisplay
                 site.Site.CreateDocument(sub, "Minutes", "minutes");
                 site.Site.CreateFolder(folder, "Empty");
 
-                string result = site.Site.ExportFolderContents(folder, "Projects");
+                // The page asked for the file's name with its extension.
+                string result = site.Site.ExportFolderContents(folder, "Projects.zip");
                 string[] parts = result.Split(new[] { '|' }, 3);
                 Assert.True(parts.Length == 3, result);
                 Assert.Equal("application/zip", parts[0]);
-                Assert.Contains("Projects.zip", parts[1]);
+                Assert.Equal("attachment; filename=\"Projects.zip\"", parts[1]);
                 using (var zip = new ZipArchive(new MemoryStream(Encoding.GetEncoding("ISO-8859-1").GetBytes(parts[2]))))
                 {
                     Assert.Equal(new[] { "Projects/Budget.txt", "Projects/Empty/", "Projects/Old/Minutes.txt" }, zip.Entries.Select(e => e.FullName).OrderBy(n => n));

@@ -105,7 +105,8 @@ namespace Obnevio.WebAccess.Common.Export
                         File.Delete(file.Value);
                     }
 
-                    m_name = (string.IsNullOrEmpty(m_parentFolderName) ? "ExportedFolderContents" : StringUtil.RemoveIllegalFileNameChar(m_parentFolderName)) + ".zip";
+                    m_name = string.IsNullOrEmpty(m_parentFolderName) ? "ExportedFolderContents" : StringUtil.RemoveIllegalFileNameChar(m_parentFolderName);
+                    m_name = m_name.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) ? m_name : m_name + ".zip";
                     Extension = "zip";
                     MimeType = "application/zip";
                     Status.EntriesExported = m_documentCount;
