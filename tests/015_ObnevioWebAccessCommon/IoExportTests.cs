@@ -37,24 +37,38 @@ namespace Obnevio.Tests.Io
         {
             using (var site = new WebAccessSite<ExportDomain>())
             {
-                // The web app finds WebAccessHelper.exe in its bin folder.
-                string helperFolder = Path.GetDirectoryName(ServerProcess.Program("016_WebAccessHelper", "WebAccessHelper.exe"));
+                // The web app finds WebAccessHelper.exe in its bin folder, as its build leaves it.
+                string helperFolder = Path.GetDirectoryName(ServerProcess.Program("014_ObnevioWebAccess", "WebAccessHelper.exe"));
                 using (var ln = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ln", "-s \"" + helperFolder + "\" \"" + Path.Combine(site.Install, "bin") + "\"") { UseShellExecute = false }))
                 {
                     ln.WaitForExit();
                 }
                 site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
                 int id = site.Site.AddPagedDocument("Report", "first page", "second page", "third page");
+                // A Word file with no pages, of one paragraph.
+                var docx = new MemoryStream();
+                using (var zip = new ZipArchive(docx, ZipArchiveMode.Create))
+                {
+                    Action<string, string> part = (name, xml) => { using (var w = new StreamWriter(zip.CreateEntry(name).Open())) w.Write(xml); };
+                    part("[Content_Types].xml", "<Types xmlns=\"http://schemas.openxmlformats.org/package/2006/content-types\"><Default Extension=\"rels\" ContentType=\"application/vnd.openxmlformats-package.relationships+xml\"/>"
+                        + "<Override PartName=\"/word/document.xml\" ContentType=\"application/vnd.openxmlformats-officedocument.wordprocessingml.document.main+xml\"/></Types>");
+                    part("_rels/.rels", "<Relationships xmlns=\"http://schemas.openxmlformats.org/package/2006/relationships\"><Relationship Id=\"r1\" Type=\"http://schemas.openxmlformats.org/officeDocument/2006/relationships/officeDocument\" Target=\"word/document.xml\"/></Relationships>");
+                    part("word/document.xml", "<w:document xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\"><w:body><w:p><w:r><w:t>Dear reader</w:t></w:r></w:p></w:body></w:document>");
+                }
+                int letter = site.Site.AddDocument("Letter", "application/vnd.openxmlformats-officedocument.wordprocessingml.document", docx.ToArray());
+                Func<string, iTextSharp.text.pdf.PdfReader> pdf = result =>
+                {
+                    try { return new iTextSharp.text.pdf.PdfReader(Convert.FromBase64String(result)); }
+                    catch (FormatException) { throw new Xunit.Sdk.XunitException(result); }
+                };
                 try
                 {
-                    string result = site.Site.ExportPdfThroughHelper(id, "1,3");
-                    byte[] pdf;
-                    try { pdf = Convert.FromBase64String(result); }
-                    catch (FormatException) { throw new Xunit.Sdk.XunitException(result); }
-                    var reader = new iTextSharp.text.pdf.PdfReader(pdf);
+                    var reader = pdf(site.Site.ExportPdfThroughHelper(id, "1,3"));
                     Assert.Equal(2, reader.NumberOfPages);
                     Assert.Contains("third page", Encoding.ASCII.GetString(reader.GetPageContent(2)));
                     reader.Close();
+                    // The helper has the Word file converted by the program it starts beside itself (LibreOffice's work).
+                    Assert.Equal(1, pdf(site.Site.ExportPdfThroughHelper(letter, "")).NumberOfPages);
                 }
                 finally
                 {
