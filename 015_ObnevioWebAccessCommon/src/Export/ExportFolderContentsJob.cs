@@ -42,7 +42,7 @@ namespace Obnevio.WebAccess.Common.Export
                 try
                 {
                     WARepository repo = arguments.WARepository;
-                    m_tempDir = Path.Combine(WAConfigHelper.GetTempDirectoryPath() + "\\Exports", "folderContents_" + repo.SafeSessionID + "_" + Token);
+                    m_tempDir = Path.Combine(WAConfigHelper.GetTempDirectoryPath(), "Exports", "folderContents_" + repo.SafeSessionID + "_" + Token);
                     Directory.CreateDirectory(m_tempDir);
                     TempFileManager.AddPath(m_tempDir);
 
@@ -105,7 +105,8 @@ namespace Obnevio.WebAccess.Common.Export
                         File.Delete(file.Value);
                     }
 
-                    m_name = (string.IsNullOrEmpty(m_parentFolderName) ? "ExportedFolderContents" : StringUtil.RemoveIllegalFileNameChar(m_parentFolderName)) + ".zip";
+                    m_name = string.IsNullOrEmpty(m_parentFolderName) ? "ExportedFolderContents" : StringUtil.RemoveIllegalFileNameChar(m_parentFolderName);
+                    m_name = m_name.EndsWith(".zip", StringComparison.OrdinalIgnoreCase) ? m_name : m_name + ".zip";
                     Extension = "zip";
                     MimeType = "application/zip";
                     Status.EntriesExported = m_documentCount;
