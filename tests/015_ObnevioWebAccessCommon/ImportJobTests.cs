@@ -318,7 +318,7 @@ namespace Obnevio.Tests.Import
         {
             WARepository repo = Repository(WebAccessSite<ImportJobDomain>.Repository);
             Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
-            string started = Post("ImportService", "StartImport", "{\"parameters\":{\"RepositoryName\":\"" + repo.Name + "\",\"Handle\":\"" + upload
+            string started = PostJson("ImportService", "StartImport", "{\"parameters\":{\"RepositoryName\":\"" + repo.Name + "\",\"Handle\":\"" + upload
                 + "\",\"DestName\":\"" + name + "\",\"DestFolder\":\"\\\\\",\"ClassificationLevel\":-1}}");
             string job = System.Text.RegularExpressions.Regex.Match(started, "[0-9a-f]{32}").Value;
             if (job.Length == 0)
@@ -329,7 +329,7 @@ namespace Obnevio.Tests.Import
             Stopwatch watch = Stopwatch.StartNew();
             while (watch.Elapsed < TimeSpan.FromSeconds(60))
             {
-                status = Post("ImportService", "CheckCompletionStatus", "{\"repoName\":\"" + repo.Name + "\",\"importToken\":\"" + job + "\"}");
+                status = PostJson("ImportService", "CheckCompletionStatus", "{\"repoName\":\"" + repo.Name + "\",\"importToken\":\"" + job + "\"}");
                 if (!status.Contains("\"importState\":" + (int)Import_State.IN_PROGRESS) && !status.Contains("\"importState\":" + (int)Import_State.UNKNOWN))
                 {
                     break;
@@ -349,14 +349,14 @@ namespace Obnevio.Tests.Import
         /// <summary>A request of the import page to the import service: "status body".</summary>
         public string CallImportService(string method, string json)
         {
-            return Post("ImportService", method, json);
+            return PostJson("ImportService", method, json);
         }
 
         /// <summary>Uploads the mail and asks the import service for its preview (GetEmailPreview): "status body".</summary>
         public string PreviewMail(string fileName, byte[] content, int maxLength)
         {
             Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
-            return Post("ImportService", "GetEmailPreview", "{\"repoName\":\"" + WebAccessSite<ImportJobDomain>.Repository + "\",\"fileToken\":\"" + upload + "\",\"maxLength\":" + maxLength + "}");
+            return PostJson("ImportService", "GetEmailPreview", "{\"repoName\":\"" + WebAccessSite<ImportJobDomain>.Repository + "\",\"fileToken\":\"" + upload + "\",\"maxLength\":" + maxLength + "}");
         }
 
         /// <summary>
@@ -375,21 +375,7 @@ namespace Obnevio.Tests.Import
             settings["[SETTINGS]MsgImp_Template"] = "Invoice";
             settings["[SETTINGS]MsgImp_Field_Topic"] = "7";
             Token upload = UploadManager.Put(new MemoryStream(content), fileName, Session.SessionID, "");
-            return Post("ImportService", "GetEmailMetadataChanges", "{\"repoName\":\"" + repo.Name + "\",\"fileToken\":\"" + upload + "\",\"parentFolderId\":1}");
-        }
-
-        private string Post(string service, string method, string json)
-        {
-            byte[] body = System.Text.Encoding.UTF8.GetBytes(json);
-            var headers = new System.Collections.Generic.Dictionary<string, string>
-            {
-                { "Content-Type", "application/json; charset=utf-8" },
-                { "Content-Length", body.Length.ToString() },
-                { "X-XSRF-TOKEN", WebAccessSession.GetSessionObject(Session).RequestVerificationToken },
-            };
-            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(Type.GetType("WebAccessServices.HttpHandlers." + service + ", Contracts", true), true);
-            var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/" + service + ".ashx/" + method, headers, body);
-            return request.Status + " " + System.Text.Encoding.UTF8.GetString(request.Body);
+            return PostJson("ImportService", "GetEmailMetadataChanges", "{\"repoName\":\"" + repo.Name + "\",\"fileToken\":\"" + upload + "\",\"parentFolderId\":1}");
         }
 
         /// <summary>

@@ -116,27 +116,13 @@ namespace Obnevio.Tests.Management
         /// </summary>
         public string CallService(string method, string jsonBody)
         {
-            return Post("MetadataManagementService", method, jsonBody, WebAccessSession.GetSessionObject(Session).RequestVerificationToken);
+            return PostJson("MetadataManagementService", method, jsonBody);
         }
 
         /// <summary>A request of the tab configuration dialogs to AdminService (/svc/AdminService.ashx): "status body".</summary>
         public string CallAdminService(string method, string jsonBody)
         {
-            return Post("AdminService", method, jsonBody, WebAccessSession.GetSessionObject(Session).RequestVerificationToken);
-        }
-
-        private string Post(string service, string method, string jsonBody, string token)
-        {
-            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(Type.GetType("WebAccessServices.HttpHandlers." + service + ", Contracts", true), true);
-            byte[] body = Encoding.UTF8.GetBytes(jsonBody);
-            var headers = new Dictionary<string, string>
-            {
-                { "Content-Type", "application/json; charset=utf-8" },
-                { "Content-Length", body.Length.ToString() },
-                { "X-XSRF-TOKEN", token },
-            };
-            var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/" + service + ".ashx/" + method, headers, body);
-            return request.Status + " " + Encoding.UTF8.GetString(request.Body);
+            return PostJson("AdminService", method, jsonBody);
         }
 
         /// <summary>Deletes a user through the users node and lists the members of a group: "members a,b".</summary>

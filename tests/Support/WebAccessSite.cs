@@ -153,6 +153,24 @@ namespace Obnevio.Tests.Support
             }
         }
 
+        /// <summary>
+        /// A request of this browser session to a JSON service (POST /svc/&lt;service&gt;.ashx/&lt;method&gt;,
+        /// the handler web.config registers there) with the session's XSRF token: "status body".
+        /// </summary>
+        protected string PostJson(string service, string method, string json)
+        {
+            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(Type.GetType("WebAccessServices.HttpHandlers." + service + ", Contracts", true), true);
+            byte[] body = System.Text.Encoding.UTF8.GetBytes(json);
+            var headers = new System.Collections.Generic.Dictionary<string, string>
+            {
+                { "Content-Type", "application/json; charset=utf-8" },
+                { "Content-Length", body.Length.ToString() },
+                { "X-XSRF-TOKEN", WebAccessSession.GetSessionObject(Session).RequestVerificationToken },
+            };
+            var request = Imaging.HandlerRequest.Run(handler, Session, "POST", "http://localhost/svc/" + service + ".ashx/" + method, headers, body);
+            return request.Status + " " + System.Text.Encoding.UTF8.GetString(request.Body);
+        }
+
         /// <summary>The signed-in repository, as the web app's pages and services get it.</summary>
         protected WARepository Repository(string repositoryName)
         {
