@@ -100,17 +100,17 @@ namespace Obnevio.Tests.Reports
                 int sub = site.Site.CreateFolder(folder, "Old");
                 int minutes = site.Site.CreateDocument(sub, "Minutes", "text/plain", "minutes");
 
-                // the listing's columns as the report dialog gets them: id and type
-                string csv = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.CSV, true);
+                // the listing's columns as the report dialog gets them: id, name and type
+                string csv = site.Site.ListingReport(folder, "I,N,T", GenerateReportListingType.CSV, true);
                 string[] parts = csv.Split('|');
                 Assert.True(parts.Length == 3, csv);
                 Assert.Equal("text/csv", parts[0]);
                 Assert.Contains(StringTable.GetString("DEFAULT_PRINTABLE_LIST_FILENAME") + ".csv", parts[1]);
                 string[] lines = parts[2].Split('\n');
                 string id = StringTable.Localize(SystemColumn.Id), type = StringTable.Localize(SystemColumn.EntryType);
-                Assert.Equal(id + "\t" + type + "\t", lines[0]);
+                Assert.Equal(id + "\t" + StringTable.Localize(SystemColumn.Name) + "\t" + type + "\t", lines[0]);
                 // the folder's children (its subfolder first), then what is in the subfolder
-                Assert.Equal(new[] { sub, budget, minutes }.Select(n => n.ToString()), lines.Skip(1).Where(l => l.Length > 0).Select(l => l.Split('\t')[0]));
+                Assert.Equal(new[] { sub + " Old", budget + " Budget", minutes + " Minutes" }, lines.Skip(1).Where(l => l.Length > 0).Select(l => l.Split('\t')[0] + " " + l.Split('\t')[1]));
 
                 string json = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.JSON, false).Split('|')[2];
                 var rows = JArray.Parse(json);

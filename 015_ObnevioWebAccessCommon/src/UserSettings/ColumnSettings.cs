@@ -39,13 +39,12 @@ namespace Obnevio.WebAccess.Common.UserSettings
     public class ColumnDefs
     {
         /// <summary>
-        /// Several entries share a code ("N" appears twice), so Decode always returns the first of
-        /// them and Encode of the second still yields "N". Codes must stay stable, since they are
-        /// stored in saved settings.
+        /// Each column has a code of its own ("N" is the name). Codes must stay stable, since they
+        /// are stored in saved settings.
         /// </summary>
         public static readonly ColumnCode[] Codes = new ColumnCode[]
         {
-            new ColumnCode((SystemColumn)38, "N"),
+            new ColumnCode((SystemColumn)38, "ES"),
             new ColumnCode((SystemColumn)2, "N"),
             new ColumnCode((SystemColumn)37, "U"),
             new ColumnCode((SystemColumn)1, "I"),
