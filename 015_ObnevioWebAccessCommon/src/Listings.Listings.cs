@@ -332,36 +332,13 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
-        /// The record folders of a records view: those eligible for cutoff (cutoff views), for
-        /// final disposition (disposition views), else every record folder; a listing filter
-        /// keeps the names holding it.
+        /// The entries of a records view, as its search finds them (GetRecordsViewSearchCommand); a
+        /// listing filter keeps the names holding it.
         /// </summary>
         public static EntryListingDatum2 GetRecordsViewListing(WARepository repo, int start, int count, SortColumn2[] sortColumns, RecordsSubview subview,
             bool forceRefresh, string listingFilter, SystemColumn[] extraSysCols)
         {
-            Search folders = new Search(repo.Session, "{LF:Type=\"F\"}");
-            folders.Run();
-            SearchListingSettings idSettings = new SearchListingSettings();
-            List<int> ids = new List<int>();
-            using (SearchResultListing listing = folders.GetResultListing(idSettings))
-            {
-                foreach (int id in Enumerable.Range(1, listing.RowCount).Select(r => (int)listing.GetDatum(r, SystemColumn.Id)))
-                {
-                    FolderInfo folder = Folder.GetFolderInfo(id, repo.Session);
-                    if (!folder.IsRecordFolder)
-                    {
-                        continue;
-                    }
-                    var props = folder.GetRFProperties();
-                    bool shown = subview == RecordsSubview.Cutoff || subview == RecordsSubview.CutoffFolders ? props.IsEligibleForCutoff && !props.IsCutoff
-                        : subview == RecordsSubview.Disposition || subview == RecordsSubview.DispositionFolders ? props.IsEligibleForFinalDisposition
-                        : true;
-                    if (shown)
-                    {
-                        ids.Add(id);
-                    }
-                }
-            }
+            int[] ids = GetRecordsViewIdsHelper(repo, GetRecordsSubviewName(subview));
             return SpecialListing2(repo, subview.ToString().ToLowerInvariant(), s => IdsListing2(repo, ids, s), start, count, 0, sortColumns, extraSysCols,
                 string.IsNullOrEmpty(listingFilter) ? null : (Func<EntryListingBase, int, bool>)((l, r) => l.GetDatumAsString(r, SystemColumn.Name).IndexOf(listingFilter, StringComparison.CurrentCultureIgnoreCase) >= 0));
         }

@@ -75,13 +75,30 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
-        /// The search that lists a records view. The views select records by their records
-        /// management state (cutoff, disposition, review, freeze), which the repository keeps no
-        /// search terms for here, so a view cannot be searched.
+        /// The search that lists a records view, by the records states the repository keeps: the
+        /// record folders eligible for cutoff (cutoff views) or for final disposition (disposition
+        /// views), the vital records due for review, the frozen entries, the records in use (checked
+        /// out), else every record.
         /// </summary>
         public static string GetRecordsViewSearchCommand(RecordsSubview subview, ISessionLocale locale)
         {
-            throw new NotSupportedException("The records view '" + GetRecordsSubviewName(subview) + "' cannot be searched: the repository has no search terms for records management states.");
+            switch (subview)
+            {
+                case RecordsSubview.Cutoff:
+                case RecordsSubview.CutoffFolders:
+                    return "{LF:RecordState=\"RecordFolder\"} & {LF:RecordState=\"EligibleForCutoff\"}";
+                case RecordsSubview.Disposition:
+                case RecordsSubview.DispositionFolders:
+                    return "{LF:RecordState=\"RecordFolder\"} & {LF:RecordState=\"EligibleForDisposition\"}";
+                case RecordsSubview.Reviewable:
+                    return "{LF:RecordState=\"ReviewDue\"}";
+                case RecordsSubview.Frozen:
+                    return "{LF:RecordState=\"Frozen\"}";
+                case RecordsSubview.RecordsInUse:
+                    return "{LF:RecordState=\"Record\"} & {LF:RecordState=\"InUse\"}";
+                default:
+                    return "{LF:RecordState=\"Record\"}";
+            }
         }
 
         /// <summary>

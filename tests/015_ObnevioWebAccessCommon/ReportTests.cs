@@ -123,6 +123,17 @@ namespace Obnevio.Tests.Reports
         }
 
         [Fact]
+        public void ListingReportOfARecordsViewListsTheRecordsInItsState()
+        {
+            using (var site = SignedInSite())
+            {
+                int record = site.Site.RecordInUse();
+                string csv = site.Site.ListingReport((int)SpecialEntry.RecordsView, "I,N", GenerateReportListingType.CSV, false, "", Listings.RecordsSubview.RecordsInUse);
+                Assert.Equal(new[] { record + "\tContract\t" }, csv.Split('|')[2].Split('\n').Skip(1).Where(l => l.Length > 0));
+            }
+        }
+
+        [Fact]
         public void FilePlanExportWritesARowPerRecordSeriesAndFolderWithItsSchedule()
         {
             using (var site = SignedInSite())
@@ -257,12 +268,14 @@ namespace Obnevio.Tests.Reports
         }
 
         /// <summary>
-        /// Starts the listing report of the folder with the listing's columns (their codes) as the
-        /// report dialog (GenerateReportDialog) fills its options for a folder without chosen entries,
+        /// Starts the listing report of the folder (or of a records view: -7 and the view) with the
+        /// listing's columns (their codes) as the report dialog (GenerateReportDialog) fills its
+        /// options for a folder without chosen entries,
         /// waits for it and downloads it through PrintableListings.aspx (token, repository, format)
         /// from the export store: "content type|content disposition|text", or how it ended.
         /// </summary>
-        public string ListingReport(int folderId, string columnCodes, GenerateReportListingType type, bool subfolders, string listingFilter = "")
+        public string ListingReport(int folderId, string columnCodes, GenerateReportListingType type, bool subfolders, string listingFilter = "",
+            Listings.RecordsSubview subview = Listings.RecordsSubview.None)
         {
             return Try(() =>
             {
@@ -277,7 +290,7 @@ namespace Obnevio.Tests.Reports
                     m_sortColumn = "",
                     m_listingFilter = listingFilter,
                     m_includeSubfolders = subfolders,
-                    m_subview = Listings.RecordsSubview.None,
+                    m_subview = subview,
                     m_listingRowFormatter = "<span class=\"CHClass\">{0}:</span><span class=\"CDClass\"> {1}</span><br />\n",
                     m_tableCellFormatter = "<td {1}>{0}</td>",
                     m_sepChar = ",",
@@ -292,6 +305,18 @@ namespace Obnevio.Tests.Reports
                 return RequestPage(new Obnevio.WebAccess.PrintableListings(), "/PrintableListings.aspx",
                     "token=" + token + "&r=" + WebAccessSite<ReportDomain>.Repository + "&t=" + type, Encoding.Unicode);
             });
+        }
+
+        /// <summary>The document "Contract" of the record folder "Case A" in the record series "100 Contracts" (a record), checked out: in use. Its id.</summary>
+        public int RecordInUse()
+        {
+            ISession session = Repo.Session;
+            var folder = new FolderInfo(session);
+            folder.Create(Folder.GetRecordSeriesInfo(Folder.CreateRecordSeries(Folder.GetRootFolder(session), "100 Contracts", "100", EntryNameOption.None, session), session), "Case A", EntryNameOption.None);
+            int record = CreateDocument(folder.Id, "Contract", "text/plain", "signed");
+            folder.SetRecordFolder();
+            Lock(record);
+            return record;
         }
 
         /// <summary>

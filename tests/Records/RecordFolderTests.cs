@@ -223,6 +223,22 @@ namespace Obnevio.Tests.Records
         }
 
         [Fact]
+        public void EachRecordsViewListsTheRecordsInItsState()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                Assert.Equal("Record: Contract | Frozen:  | Reviewable:  | RecordsInUse: ", d.RecordsViews("Record", "Frozen", "Reviewable", "RecordsInUse"));
+                // last reviewed more than the folder's six months ago
+                d.ReviewVitalRecord(new DateTime(2020, 1, 31));
+                Assert.Equal("ok", d.Do("checkout"));
+                Assert.Equal("ok", d.Do("freeze"));
+                Assert.Equal("Record: Contract | Frozen: Case A | Reviewable: Contract | RecordsInUse: Contract", d.RecordsViews("Record", "Frozen", "Reviewable", "RecordsInUse"));
+            }
+        }
+
+        [Fact]
         public void VitalRecordReviewSetsTheNextReviewByTheFolderInterval()
         {
             using (var site = new WebAccessSite<RecordsDomain>())

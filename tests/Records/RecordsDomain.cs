@@ -82,7 +82,7 @@ namespace Obnevio.Tests.Records
             }.Where(s => s != null));
         }
 
-        /// <summary>Runs an action on the folder: "ok", or the refusal's type and message.</summary>
+        /// <summary>Runs an action on the folder (checkout: on its record): "ok", or the refusal's type and message.</summary>
         public string Do(string action)
         {
             try
@@ -98,6 +98,7 @@ namespace Obnevio.Tests.Records
                     case "uncutoff": Folder.GetFolderInfo(FolderId, session).UnCutoff(); break;
                     case "freeze": Freeze.Create(FolderId, "Litigation", session); break;
                     case "unfreeze": Freeze.Unfreeze(FolderId, Freeze.GetFreezes(FolderId, session).First().FreezeId, session); break;
+                    case "checkout": ((DocumentInfo)Entry.GetEntryInfo(RecordId, session)).CheckOut(); break;
                 }
                 return "ok";
             }
@@ -401,6 +402,17 @@ namespace Obnevio.Tests.Records
             {
                 RecordManagementData pane = Call(service => service.GetRecordManagementData(WebAccessSite<RecordsDomain>.Repository, new[] { FolderId })).Single();
                 return pane.CurrentStatus + " at " + pane.CurrentLocation + (pane.ShowRetentionAccession && pane.AllowConfirmAccession ? " accession" : "") + (pane.ShowRetentionDestroy && pane.AllowDestroy ? " destroy" : "");
+            });
+        }
+
+        /// <summary>The records views named, as the records pane lists them (ListingsService.GetRecordsViewListing): "view: names" each.</summary>
+        public string RecordsViews(params string[] views)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                return string.Join(" | ", views.Select(view => view + ": " + string.Join(",",
+                    new ListingsService().GetRecordsViewListing(WebAccessSite<RecordsDomain>.Repository, 1, 50, null, view, false, "", null).result.Select(r => r["name"]))));
             });
         }
 

@@ -31,17 +31,10 @@ namespace Obnevio.RepositoryAccess
             return Session.Store.Read(data =>
             {
                 RecordRules.Require(data, Id, RmEntryRecord.Record);
-                RmEntryRecord folder = RecordRules.Above(data, Id, RmEntryRecord.Folder);
-                if (folder.ReviewCycleId > 0)
-                    return RecordRules.NextCycleDate(data, folder.ReviewCycleId, reviewDate.Date.AddDays(1));
-                switch ((ReviewIntervalUnit)folder.ReviewUnit)
-                {
-                    case ReviewIntervalUnit.Days: return reviewDate.Date.AddDays(folder.ReviewInterval);
-                    case ReviewIntervalUnit.Weeks: return reviewDate.Date.AddDays(7 * folder.ReviewInterval);
-                    case ReviewIntervalUnit.Months: return reviewDate.Date.AddMonths(folder.ReviewInterval);
-                    case ReviewIntervalUnit.Years: return reviewDate.Date.AddYears(folder.ReviewInterval);
-                    default: throw new ObnevioRepositoryException("Entry " + Id + " is not a vital record.", 9050);
-                }
+                DateTime next = RecordRules.NextReview(data, Id, reviewDate);
+                if (next == default(DateTime))
+                    throw new ObnevioRepositoryException("Entry " + Id + " is not a vital record.", 9050);
+                return next;
             });
         }
     }

@@ -285,6 +285,47 @@ namespace Obnevio.RepositoryAccess.Store
             return null;
         }
 
+        /// <summary>The next review of the vital record after a review on the date, by its record folder's review cycle or interval; the default date when the folder sets no review.</summary>
+        public static DateTime NextReview(StoreData d, int recordId, DateTime reviewDate)
+        {
+            RmEntryRecord folder = Above(d, recordId, RmEntryRecord.Folder);
+            if (folder.ReviewCycleId > 0)
+                return NextCycleDate(d, folder.ReviewCycleId, reviewDate.Date.AddDays(1));
+            switch ((Records.ReviewIntervalUnit)folder.ReviewUnit)
+            {
+                case Records.ReviewIntervalUnit.Days: return reviewDate.Date.AddDays(folder.ReviewInterval);
+                case Records.ReviewIntervalUnit.Weeks: return reviewDate.Date.AddDays(7 * folder.ReviewInterval);
+                case Records.ReviewIntervalUnit.Months: return reviewDate.Date.AddMonths(folder.ReviewInterval);
+                case Records.ReviewIntervalUnit.Years: return reviewDate.Date.AddYears(folder.ReviewInterval);
+                default: return default(DateTime);
+            }
+        }
+
+        /// <summary>
+        /// Whether the entry is in the records state a search names: RecordFolder or Record (what it
+        /// is), EligibleForCutoff, EligibleForDisposition, Frozen (a freeze is put on the entry
+        /// itself), ReviewDue (a vital record whose next review has come) or InUse (checked out).
+        /// </summary>
+        public static bool HasState(StoreData d, EntryRecord e, string state)
+        {
+            RmEntryRecord p = Props(d, e.Id);
+            switch (state.ToLowerInvariant())
+            {
+                case "recordfolder": return p != null && p.Kind == RmEntryRecord.Folder;
+                case "record": return p != null && p.Kind == RmEntryRecord.Record;
+                case "eligibleforcutoff": return p != null && p.Kind != RmEntryRecord.Series && IsEligibleForCutoff(d, p);
+                case "eligiblefordisposition": return p != null && p.Kind != RmEntryRecord.Series && IsEligibleForFinalDisposition(d, p) && FreezesOn(d, e.Id).Count == 0;
+                case "frozen": return d.RmFreezes.Any(f => f.Entries.ContainsKey(e.Id));
+                case "reviewdue":
+                    if (p == null || p.Kind != RmEntryRecord.Record)
+                        return false;
+                    DateTime next = NextReview(d, e.Id, p.LastReviewDate != default(DateTime) ? p.LastReviewDate : p.FilingDate);
+                    return next != default(DateTime) && next <= DateTime.Today;
+                case "inuse": return e.LockOwnerSid != null;
+                default: throw new ObnevioRepositoryException("Unknown records state " + state + ".", 21);
+            }
+        }
+
         /// <summary>The records in the folder that have a schedule of their own (they are disposed of on their own).</summary>
         public static IEnumerable<RmEntryRecord> IndependentRecords(StoreData d, int folderId)
         {

@@ -13,7 +13,8 @@ namespace Obnevio.RepositoryAccess.Store
     /// Supported syntax: terms in braces joined with &amp; (or juxtaposition), | and - (not), with
     /// parentheses. Terms: {LF:Name="pat*"}, {LF:id=5}, {LF:Basic~="words"} (names, field values
     /// and page text), {LF:Text~="words"} (page text), {LF:LookIn="\path"}, {LF:Template="name"},
-    /// {LF:Type="DFS"}, {LF:Creator="name"}, {[Template]} and {[Template]:[Field] op "value"} with
+    /// {LF:Type="DFS"}, {LF:Creator="name"}, {LF:RecordState="state"} (RecordRules.HasState),
+    /// {[Template]} and {[Template]:[Field] op "value"} with
     /// op one of = ~= &lt; &lt;= &gt; &gt;= &lt;&gt;. Words outside braces are a basic search.
     /// </summary>
     internal sealed class SearchQuery
@@ -172,6 +173,7 @@ namespace Obnevio.RepositoryAccess.Store
                 case "id": return e => Compare(e.Id, op == "" ? "=" : op, val) ? 1 : 0;
                 case "creator": return e => Compare(Entries.AccountName(m_data, e.CreatorSid), "=", val) ? 1 : 0;
                 case "template": return e => Compare(TemplateName(e), "=", val) ? 1 : 0;
+                case "recordstate": return e => RecordRules.HasState(m_data, e, val) ? 1 : 0;
                 case "type":
                     return e => val.ToUpperInvariant().IndexOf(e.Type == EntryType.Document ? 'D' : e.Type == EntryType.Shortcut ? 'S' : e.Type == EntryType.RecordSeries ? 'R' : 'F') >= 0 ? 1 : 0;
                 case "lookin":
