@@ -97,9 +97,11 @@ namespace LFSO91Lib
             get { return new LFIndexedProperty<Feature_Right, bool>(get_HasFeatureRight); }
         }
         public bool Secure { get; set; }
+        /// <summary>A token another program signs in with as the connection's user: its user name and password, as the session's token gives them.</summary>
         public object GetDelegatedAccessToken(System.DateTime p0, int p1, int p2, bool p3)
         {
-            throw new System.NotSupportedException("LFConnection.GetDelegatedAccessToken is not kept by the repository store stand-in.");
+            Obnevio.RepositoryAccess.DelegatedAccessToken token = Session.GetDelegatedAccessToken(p0, p1, (Obnevio.RepositoryAccess.Privileges)p2, p3);
+            return new[] { token.UserName, token.Password };
         }
         public string DatabaseName
         {

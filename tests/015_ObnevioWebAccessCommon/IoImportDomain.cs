@@ -171,6 +171,24 @@ namespace Obnevio.Tests.IoImport
             }
         }
 
+        /// <summary>Starts OCR of the document as the OCR dialog does (TextExtractService.StartOcrJob): "started", or the error the service answers.</summary>
+        public string StartOcr(int documentId)
+        {
+            BeginRequest();
+            try
+            {
+                return Try(() =>
+                {
+                    new WebAccessServices.HttpHandlers.TextExtractService().StartOcrJob(documentId.ToString(), WebAccessSite<ImportDomain>.Repository);
+                    return "started";
+                });
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         private sealed class Email2
         {
             public readonly int AttachmentCount;

@@ -77,6 +77,18 @@ namespace Obnevio.Tests.IoImport
             }
         }
 
+        [Fact]
+        public void OcrOfADocumentIsSentToTheDistributedProcessingNode()
+        {
+            using (var site = new WebAccessSite<ImportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
+                int doc = site.Site.AddDocument("Scan", "application/pdf", Pdf("Page one text"));
+                // the job gets as far as the processing client, which finds no node at the settings' scheduler
+                Assert.Equal("Exception: No distributed processing node answers at :8108.", site.Site.StartOcr(doc));
+            }
+        }
+
         private static byte[] Pdf(params string[] pages)
         {
             using (var ms = new System.IO.MemoryStream())
