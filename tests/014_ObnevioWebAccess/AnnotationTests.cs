@@ -47,7 +47,7 @@ namespace Obnevio.Tests.Annotations
                 Assert.Contains("\"isProtectedDisabled\":false,\"restrictionDiffers\":false", shown);
                 Assert.Contains("\"reasons\":[{\"ID\":1,\"Text\":\"Privacy\"}]", shown);
 
-                site.Site.SaveAnnotationChange(doc, "1", "Comment", "Void");
+                Assert.Equal("200 {\"d\":\"1\"}", site.Site.SaveAnnotationProperties(doc, pageId, "1", "{\"Comment\":\"Void\"}").TrimEnd());
                 Assert.Contains("\"annComment\":\"Void\"", site.Site.AnnotationProperties(doc, pageId, "1"));
                 Assert.Contains("\"error\":\"Page 999 not found.\"", site.Site.AnnotationProperties(doc, 999, "1"));
             }
@@ -125,6 +125,13 @@ namespace Obnevio.Tests.Annotations
             {
                 HttpContext.Current = null;
             }
+        }
+
+        /// <summary>The annotation properties dialog's save (/svc/AnnotationsService.ashx/SaveAnnotationProperties): "status body".</summary>
+        public string SaveAnnotationProperties(int docId, long pageId, string annotationIds, string changes)
+        {
+            return PostJson("AnnotationsService", "SaveAnnotationProperties", "{\"repoName\":\"" + Repo + "\",\"documentId\":" + docId + ",\"pageIds\":\"" + pageId
+                + "\",\"annotationIds\":\"" + annotationIds + "\",\"changes\":" + changes + "}");
         }
 
         /// <summary>Dialogs/AnnotationProperties.aspx?r=Repo&amp;d=&amp;pid=&amp;i=&amp;ro=false: the title and the dialog data it hands the browser.</summary>

@@ -25,6 +25,7 @@ namespace Obnevio.Tests.DocView
             {
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DocViewDomain>.Password);
                 int id = site.Site.AddDocument("Contract", "first page", "second page");
+                string pageId = site.Site.Annotate(id, "Signed");
 
                 string shown = site.Site.View(id);
 
@@ -35,6 +36,7 @@ namespace Obnevio.Tests.DocView
                 Assert.Matches("\"pageInfos\":\\[\\{\"id\":\\d+,\"pageNum\":1,\"hasImage\":false,\"hasText\":true,\"width\":0,\"height\":0\\},\\{\"id\":\\d+,\"pageNum\":2,", shown);
                 Assert.Contains("\"preloadedMetadata\":{\"Fields\":{\"templateId\":1,\"templateName\":\"Case\",\"templateFields\":[{\"name\":\"Client\"", shown);
                 Assert.Contains("\"value\":\"Acme\"", shown);
+                Assert.Contains("\"preloadedAnnotationsByPageId\":{\"" + pageId + "\":[{\"ID\":1,\"PageNum\":1,\"Type\":6,\"Comment\":\"Signed\"", shown);
             }
         }
 
@@ -69,6 +71,21 @@ namespace Obnevio.Tests.DocView
                 document.AppendPage().WriteTextData(text);
             }
             return document.Id;
+        }
+
+        /// <summary>
+        /// A rectangle with the comment made on the document's first page as the viewer saves a new
+        /// one (AnnotationsService's SaveAnnotationProperties), and the viewer's image pane shown
+        /// (the user's setting); the page's id.
+        /// </summary>
+        public string Annotate(int id, string comment)
+        {
+            Obnevio.WebAccess.Common.WARepository repo = Repository(Repo);
+            repo.SettingsCache.GetUserSettings(repo, true).DocViewerShowImagePane = true;
+            string pageId = Document.GetDocumentInfo(id, repo.Session).GetPageInfo(1).Id.ToString();
+            PostJson("AnnotationsService", "SaveAnnotationProperties", "{\"repoName\":\"" + Repo + "\",\"documentId\":" + id + ",\"pageIds\":\"" + pageId
+                + "\",\"annotationIds\":\"ann_1\",\"changes\":{\"Create\":\"9\",\"Top\":\"10\",\"Left\":\"10\",\"Bottom\":\"50\",\"Right\":\"90\",\"Comment\":\"" + comment + "\"}}");
+            return pageId;
         }
 
         /// <summary>DocView.aspx?db=Repo&amp;docid= behind the licence check: "title | the viewer's context JSON".</summary>

@@ -123,11 +123,17 @@ namespace Obnevio.Tests.WebAccess
 
             ServedWebAccessSite.Reply action = browser.PostJson("CustomActionsWebService.asmx/PerformCustomAction", "{\"actionID\":\"sample\",\"args\":{\"case\":\"42\"}}", "X-XSRF-TOKEN", browser.XsrfToken);
             ServedWebAccessSite.Reply crumbs = browser.PostJson("svc/BreadCrumbService.ashx/GetPathNodesToRoot", "{\"repoName\":\"Repo\",\"entryId\":1}", "X-XSRF-TOKEN", browser.XsrfToken);
+            // these two keep changes in the session, which they are given
+            ServedWebAccessSite.Reply ocr = browser.PostJson("svc/TextExtractService.ashx/StartOcrJob", "{\"entryIds\":\"1\",\"repoName\":\"Repo\"}", "X-XSRF-TOKEN", browser.XsrfToken);
+            ServedWebAccessSite.Reply annotation = browser.PostJson("svc/AnnotationsService.ashx/SaveAnnotationProperties",
+                "{\"repoName\":\"Repo\",\"documentId\":1,\"pageIds\":\"3\",\"annotationIds\":\"1\",\"changes\":{\"Comment\":\"Void\"}}", "X-XSRF-TOKEN", browser.XsrfToken);
 
             Assert.Equal(500, action.Status);
             Assert.Contains("INVALID_CONNECTION", action.Body);
             Assert.Equal(500, crumbs.Status);
             Assert.Contains("INVALID_CONNECTION", crumbs.Body);
+            Assert.Contains("INVALID_CONNECTION", ocr.Body);
+            Assert.Contains("INVALID_CONNECTION", annotation.Body);
         }
 
         [Fact]

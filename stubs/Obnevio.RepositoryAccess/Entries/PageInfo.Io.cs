@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 
 namespace Obnevio.RepositoryAccess
 {
@@ -22,10 +23,11 @@ namespace Obnevio.RepositoryAccess
             }
         }
 
-        /// <summary>The annotations of the page; the store keeps none.</summary>
+        /// <summary>The annotations of the page the session may see (the store's, as the older API keeps them), each of its kind.</summary>
         public IList<object> GetAnnotations()
         {
-            return new List<object>();
+            Session session = m_document.Session;
+            return session.Store.Read(data => Store.Annotations.OfPage(data, session, m_document.Id, Id)).Select(a => (object)AnnotationBase.From(a)).ToList();
         }
     }
 }

@@ -16,7 +16,7 @@ namespace WebAccessServices.HttpHandlers
     /// <summary>
     /// Summary description for TextExtractService
     /// </summary>
-    public class TextExtractService : BaseWAIHttpHandler, ITextExtractService
+    public class TextExtractService : BaseWAIHttpHandler, System.Web.SessionState.IRequiresSessionState, ITextExtractService
     {
         #region ITextExtractService Members
         /// <summary>
