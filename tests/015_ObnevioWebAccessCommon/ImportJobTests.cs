@@ -30,6 +30,8 @@ namespace Obnevio.Tests.Import
                 // An electronic file is kept as the document's file; a second import of the name gets a free one.
                 Assert.Equal("COMPLETE 100 \\Report: 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
                 Assert.Equal("COMPLETE 100 \\Report (2): 0 pages, edoc docx 5 / upload gone", site.Site.Import("report.docx", System.Text.Encoding.UTF8.GetBytes("hello"), "Report"));
+                // The file's extension stays with it, whether or not its type names one.
+                Assert.Equal("COMPLETE 100 \\Pump log: 0 pages, edoc csv 9 / upload gone", site.Site.Import("pump-log.csv", System.Text.Encoding.UTF8.GetBytes("p1,7\np2,9"), "Pump log"));
             }
         }
 

@@ -38,8 +38,12 @@ namespace Obnevio.RepositoryAccess
 
         public bool IsElectronicDocument { get { return Record.Edoc != null; } }
 
-        /// <summary>Set before WriteEdoc, names the electronic file it writes.</summary>
-        public string Extension { get { return m_newExtension ?? (Record.Edoc != null ? Record.Edoc.Extension : ""); } set { m_newExtension = value; } }
+        /// <summary>Set before WriteEdoc, names the electronic file it writes; set once the file is there, names that file at once.</summary>
+        public string Extension
+        {
+            get { return m_newExtension ?? (Record.Edoc != null ? Record.Edoc.Extension : ""); }
+            set { m_newExtension = value; if (m_record != null && Record.Edoc != null) SetExtension(value); }
+        }
 
         public string MimeType { get { return m_newMimeType ?? (Record.Edoc != null ? Record.Edoc.MimeType : ""); } set { m_newMimeType = value; } }
 
