@@ -100,17 +100,17 @@ namespace Obnevio.Tests.Reports
                 int sub = site.Site.CreateFolder(folder, "Old");
                 int minutes = site.Site.CreateDocument(sub, "Minutes", "text/plain", "minutes");
 
-                // the listing's columns as the report dialog gets them: id and type
-                string csv = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.CSV, true);
+                // the listing's columns as the report dialog gets them: id, name and type
+                string csv = site.Site.ListingReport(folder, "I,N,T", GenerateReportListingType.CSV, true);
                 string[] parts = csv.Split('|');
                 Assert.True(parts.Length == 3, csv);
                 Assert.Equal("text/csv", parts[0]);
                 Assert.Contains(StringTable.GetString("DEFAULT_PRINTABLE_LIST_FILENAME") + ".csv", parts[1]);
                 string[] lines = parts[2].Split('\n');
                 string id = StringTable.Localize(SystemColumn.Id), type = StringTable.Localize(SystemColumn.EntryType);
-                Assert.Equal(id + "\t" + type + "\t", lines[0]);
+                Assert.Equal(id + "\t" + StringTable.Localize(SystemColumn.Name) + "\t" + type + "\t", lines[0]);
                 // the folder's children (its subfolder first), then what is in the subfolder
-                Assert.Equal(new[] { sub, budget, minutes }.Select(n => n.ToString()), lines.Skip(1).Where(l => l.Length > 0).Select(l => l.Split('\t')[0]));
+                Assert.Equal(new[] { sub + " Old", budget + " Budget", minutes + " Minutes" }, lines.Skip(1).Where(l => l.Length > 0).Select(l => l.Split('\t')[0] + " " + l.Split('\t')[1]));
 
                 string json = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.JSON, false).Split('|')[2];
                 var rows = JArray.Parse(json);
@@ -119,6 +119,17 @@ namespace Obnevio.Tests.Reports
                 // the listing's filter (a search condition) keeps the rows it finds, below the folder too
                 string filtered = site.Site.ListingReport(folder, "I,T", GenerateReportListingType.CSV, true, "{LF:Name=\"M*\"}").Split('|')[2];
                 Assert.Equal(new[] { minutes.ToString() }, filtered.Split('\n').Skip(1).Where(l => l.Length > 0).Select(l => l.Split('\t')[0]));
+            }
+        }
+
+        [Fact]
+        public void ListingReportOfARecordsViewListsTheRecordsInItsState()
+        {
+            using (var site = SignedInSite())
+            {
+                int record = site.Site.RecordInUse();
+                string csv = site.Site.ListingReport((int)SpecialEntry.RecordsView, "I,N", GenerateReportListingType.CSV, false, "", Listings.RecordsSubview.RecordsInUse);
+                Assert.Equal(new[] { record + "\tContract\t" }, csv.Split('|')[2].Split('\n').Skip(1).Where(l => l.Length > 0));
             }
         }
 
@@ -256,12 +267,14 @@ namespace Obnevio.Tests.Reports
         }
 
         /// <summary>
-        /// Starts the listing report of the folder with the listing's columns (their codes) as the
-        /// report dialog (GenerateReportDialog) fills its options for a folder without chosen entries,
+        /// Starts the listing report of the folder (or of a records view: -7 and the view) with the
+        /// listing's columns (their codes) as the report dialog (GenerateReportDialog) fills its
+        /// options for a folder without chosen entries,
         /// waits for it and downloads it through PrintableListings.aspx (token, repository, format)
         /// from the export store: "content type|content disposition|text", or how it ended.
         /// </summary>
-        public string ListingReport(int folderId, string columnCodes, GenerateReportListingType type, bool subfolders, string listingFilter = "")
+        public string ListingReport(int folderId, string columnCodes, GenerateReportListingType type, bool subfolders, string listingFilter = "",
+            Listings.RecordsSubview subview = Listings.RecordsSubview.None)
         {
             return Try(() =>
             {
@@ -276,7 +289,7 @@ namespace Obnevio.Tests.Reports
                     m_sortColumn = "",
                     m_listingFilter = listingFilter,
                     m_includeSubfolders = subfolders,
-                    m_subview = Listings.RecordsSubview.None,
+                    m_subview = subview,
                     m_listingRowFormatter = "<span class=\"CHClass\">{0}:</span><span class=\"CDClass\"> {1}</span><br />\n",
                     m_tableCellFormatter = "<td {1}>{0}</td>",
                     m_sepChar = ",",
@@ -291,6 +304,18 @@ namespace Obnevio.Tests.Reports
                 return RequestPage(new Obnevio.WebAccess.PrintableListings(), "/PrintableListings.aspx",
                     "token=" + token + "&r=" + WebAccessSite<ReportDomain>.Repository + "&t=" + type, Encoding.Unicode);
             });
+        }
+
+        /// <summary>The document "Contract" of the record folder "Case A" in the record series "100 Contracts" (a record), checked out: in use. Its id.</summary>
+        public int RecordInUse()
+        {
+            ISession session = Repo.Session;
+            var folder = new FolderInfo(session);
+            folder.Create(Folder.GetRecordSeriesInfo(Folder.CreateRecordSeries(Folder.GetRootFolder(session), "100 Contracts", "100", EntryNameOption.None, session), session), "Case A", EntryNameOption.None);
+            int record = CreateDocument(folder.Id, "Contract", "text/plain", "signed");
+            folder.SetRecordFolder();
+            Lock(record);
+            return record;
         }
 
         /// <summary>
