@@ -13,7 +13,7 @@ using Obnevio.WebAccess.Common.Util;
 /// Signs the user out after a federated logout by clearing server-side session state and the
 /// session cookie, so the next visit gets a new session.
 /// </summary>
-public class WaFederatedLogoutHandler : IHttpHandler
+public class WaFederatedLogoutHandler : IHttpHandler, System.Web.SessionState.IRequiresSessionState
 {
 
     public bool IsReusable
