@@ -3,6 +3,7 @@
 <html>
 <head runat="server"><title></title></head>
 <body>
+<script>var configuration = <%= ConfigurationJson %>; var currentUser = "<%= CurrentUser %>";</script>
 <form id="form1" runat="server">
 </form>
 </body>
