@@ -35,6 +35,9 @@ namespace Obnevio.RepositoryAccess
         {
             if (repository == null)
                 throw new ArgumentNullException("repository");
+            // The store holds a repository as its folder: a name it does not hold is no repository.
+            if (!System.IO.Directory.Exists(StoreLocation.RepositoryFolder(repository.Name)))
+                throw new ObjectNotFoundException("The repository " + repository.Name + " does not exist.");
             RepositoryStore store = RepositoryStore.Open(repository.Name);
             string token = Guid.NewGuid().ToString("N");
             AccountRecord account = store.Write(data =>

@@ -46,8 +46,8 @@ namespace WebAccessServices.HttpHandlers
             return new OperationResult { Success = true, ResultType = ResultType.Success, WAConfig = WAConfigObj.GetConfigObj(config) };
         }
 
-        /// <summary>Signs in to the repository and out again: null when it worked, else the reason.</summary>
-        private static string TryLogIn(string serverName, string repoName, string username, string password)
+        /// <summary>Signs in to the repository and out again: null when it worked, else what refused it.</summary>
+        private static Exception TryLogIn(string serverName, string repoName, string username, string password)
         {
             Session session = new Session();
             try
@@ -57,7 +57,7 @@ namespace WebAccessServices.HttpHandlers
             }
             catch (Exception ex)
             {
-                return ex.Message;
+                return ex;
             }
             finally
             {
@@ -72,7 +72,7 @@ namespace WebAccessServices.HttpHandlers
             return TryLogIn(serverName, repoName, username, password) == null;
         }
 
-        /// <summary>Located when the server answers for the repository: a refused sign-in still means it is there.</summary>
+        /// <summary>Located when the server answers for the repository: a refused sign-in still means it is there, an unknown repository does not.</summary>
         [WAWebMethod]
         public TestResult ValidateRepository(string serverName, string repoName, bool usingSsl)
         {
@@ -81,7 +81,11 @@ namespace WebAccessServices.HttpHandlers
             {
                 return Fail<TestResult>("A server and a repository name are needed.");
             }
-            string reason = TryLogIn(serverName, repoName, "", "");
+            Exception refused = TryLogIn(serverName, repoName, "", "");
+            if (refused is ObjectNotFoundException)
+            {
+                return Fail<TestResult>(refused.Message);
+            }
             try
             {
                 Dns.GetHostAddresses(serverName);
@@ -90,7 +94,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 return Fail<TestResult>(ex.Message);
             }
-            return new TestResult { Success = true, ResultType = ResultType.Success, Message = reason ?? "" };
+            return new TestResult { Success = true, ResultType = ResultType.Success, Message = refused == null ? "" : refused.Message };
         }
 
         [WAWebMethod]
@@ -190,7 +194,7 @@ namespace WebAccessServices.HttpHandlers
             }
             if (connOpt == ConnectChoice.User && TryLogIn(serverName, repoName, username, password) != null)
             {
-                return TryLogIn(serverName, repoName, username, password);
+                return TryLogIn(serverName, repoName, username, password).Message;
             }
             SetLoginOption(rep, connOpt, domain, username, password);
             config.Save();
