@@ -675,7 +675,7 @@ namespace Obnevio.WebAccess
 			int green = int.Parse(m_hexcolor.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
 			int blue = int.Parse(m_hexcolor.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
 
-			Image maskedImage = GetMaskedImage(location + "\\base.bmp", red, green, blue);
+			Image maskedImage = GetMaskedImage(Path.Combine(location, "base.bmp"), red, green, blue);
 
 			try
 			{
@@ -684,7 +684,7 @@ namespace Obnevio.WebAccess
 				{
 					// Writing the cached copy is best effort; any failure is ignored and the image
 					// is still streamed.
-					maskedImage.Save(location + "\\" + m_hexcolor + ".png", System.Drawing.Imaging.ImageFormat.Png);
+					maskedImage.Save(Path.Combine(location, m_hexcolor + ".png"), System.Drawing.Imaging.ImageFormat.Png);
 				}
 			}
 			catch (Exception)
