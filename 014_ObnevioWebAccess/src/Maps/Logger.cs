@@ -5,9 +5,10 @@ namespace Obnevio.WebAccess.Maps
 	class Logger
 	{
 		/// <summary>
-		/// The log path is fixed; both writers append to it.
+		/// The log is in the machine's common application data folder (C:\ProgramData on Windows);
+		/// both writers append to it.
 		/// </summary>
-		private static string logFile = @"C:\ProgramData\Obnevio\WebAccess\ArcGISProxy.log";
+		private static string logFile = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData), "Obnevio", "WebAccess", "ArcGISProxy.log");
 		private static bool checkedDirectory = false;
 		private static object _lockobject = new object();
 
