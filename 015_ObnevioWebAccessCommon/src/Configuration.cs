@@ -292,9 +292,10 @@ namespace Obnevio.WebAccess.Common
                 //default path (WebAccess should be installed in the inetpub folder or 
                 //the tempDirectory will be created in the Obnevio Server directory which
                 //would then be sqaut upon an uninstall)
-                string tempDirectory = HttpContext.Current.Server.MapPath("~");
+                // The application's root also off a request (the helper program starts off one).
+                string tempDirectory = HttpRuntime.AppDomainAppPath;
                 // Resolves to a folder beside the application root, not inside it.
-                tempDirectory = System.IO.Path.Combine(tempDirectory, @"..\tempDirectory");
+                tempDirectory = System.IO.Path.Combine(tempDirectory, "..", "tempDirectory");
 
                 return tempDirectory;
             }
@@ -310,9 +311,9 @@ namespace Obnevio.WebAccess.Common
                 //default path (WebAccess should be installed in the inetpub folder or 
                 //the tempDirectory will be created in the Obnevio Server directory which
                 //would then be sqaut upon an uninstall)
-                string tempDirectory = HttpContext.Current.Server.MapPath("~");
+                string tempDirectory = HttpRuntime.AppDomainAppPath;
                 // Same default scheme as the temp path, beside the application root.
-                tempDirectory = System.IO.Path.Combine(tempDirectory, @"..\cacheDirectory");
+                tempDirectory = System.IO.Path.Combine(tempDirectory, "..", "cacheDirectory");
 
                 return tempDirectory;
             }

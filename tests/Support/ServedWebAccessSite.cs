@@ -18,7 +18,8 @@ namespace Obnevio.Tests.Support
         private readonly Process m_server;
 
         public string Store { get; } = Path.Combine(Path.GetTempPath(), "store014-" + Guid.NewGuid().ToString("N"));
-        public string SiteFolder { get; } = Path.Combine(Path.GetTempPath(), "site014-" + Guid.NewGuid().ToString("N"));
+        /// <summary>The site's folder, alone in a folder of its own, beside which the site keeps its temp and cache folders.</summary>
+        public string SiteFolder { get; } = Path.Combine(Path.GetTempPath(), "site014-" + Guid.NewGuid().ToString("N"), "site");
         public string Url { get; }
 
         public ServedWebAccessSite()
@@ -117,7 +118,7 @@ namespace Obnevio.Tests.Support
             if (!m_server.WaitForExit(20000)) m_server.Kill();
             m_server.Dispose();
             Directory.Delete(Store, true);
-            if (Directory.Exists(SiteFolder)) Directory.Delete(SiteFolder, true);
+            Directory.Delete(Path.GetDirectoryName(SiteFolder), true);
         }
     }
 }
