@@ -10,6 +10,9 @@ run=$(mktemp -d /tmp/site-run.XXXXXX)
 
 mkdir -p "$site/bin" "$site/App_Data"
 (cd "$part/src" && find . -type f ! -name '*.cs' -exec cp --parents {} "$site" \;)
+# The site's start page on /: the default document its web.config names, else Default.aspx.
+start=$(sed -n '/<defaultDocument>/,/<\/defaultDocument>/s/.*<add value="\([^"]*\)".*/\1/p' "$site/web.config" | head -1)
+start=${start:-Default.aspx}
 cp "$part"/bin/Debug/*.dll "$site/bin/"
 # The helper programs the site starts from its bin (WebAccessHelper.exe), whose assemblies it also loads.
 cp "$part"/bin/Debug/*.exe "$part"/bin/Debug/*.exe.config "$site/bin/" 2>/dev/null || true
@@ -30,14 +33,14 @@ http {
   server {
     listen 127.0.0.1:$http_port;
     root $site;
-    index Default.aspx;
+    index $start;
     location ~ ^/(bin|obj|App_Data|App_GlobalResources)/ { return 404; }
     location / {
       fastcgi_pass 127.0.0.1:$fcgi_port;
       include /etc/nginx/fastcgi_params;
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
       fastcgi_param PATH_INFO "";
-      fastcgi_index Default.aspx;
+      fastcgi_index $start;
     }
   }
 }
