@@ -9,7 +9,10 @@ site=${4:-$(mktemp -d /tmp/site.XXXXXX)}
 run=$(mktemp -d /tmp/site-run.XXXXXX)
 
 mkdir -p "$site/bin" "$site/App_Data"
-(cd "$part/src" && find . -type f ! -name '*.cs' -exec cp --parents {} "$site" \;)
+# The web app's settings (Config/) are the part's only where the site folder has none yet: a
+# site keeps the settings its administrator or configuration page saved.
+(cd "$part/src" && find . -type f ! -name '*.cs' ! -path './Config/*' -exec cp --parents {} "$site" \;)
+(cd "$part/src" && find . -type f -path './Config/*' -exec sh -c '[ -e "$2/$1" ] || cp --parents "$1" "$2"' _ {} "$site" \;)
 # The site's start page on /: the default document its web.config names, else Default.aspx.
 start=$(sed -n '/<defaultDocument>/,/<\/defaultDocument>/s/.*<add value="\([^"]*\)".*/\1/p' "$site/web.config" | head -1)
 start=${start:-Default.aspx}

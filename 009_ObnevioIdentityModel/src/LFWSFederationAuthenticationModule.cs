@@ -52,6 +52,9 @@ namespace Obnevio.IdentityModel
                     windsorClaimActionDueTime = token.ValidFrom.AddMinutes(lifeMinutes);
                 }
             }
+            // The new token keeps the session key of the one it replaces (Mono's SessionSecurityToken
+            // takes no null key, for which .NET would make a new one).
+            SymmetricSecurityKey key = (SymmetricSecurityKey)token.SecurityKeys[0];
             if (IsReferenceModeEnabled && CanUseReferenceMode(token, out string sessionKey))
             {
                 var contextId = new UniqueId(sessionKey);
@@ -62,7 +65,7 @@ namespace Obnevio.IdentityModel
                     cookieHandler == null ? string.Empty : cookieHandler.Path,
                     token.ValidFrom,
                     windsorClaimActionDueTime,
-                    null)
+                    key)
                 {
                     IsPersistent = token.IsPersistent,
                     IsReferenceMode = true
@@ -77,7 +80,7 @@ namespace Obnevio.IdentityModel
                     string.Empty,
                     token.ValidFrom,
                     windsorClaimActionDueTime,
-                    null)
+                    key)
                 {
                     IsPersistent = token.IsPersistent,
                     IsReferenceMode = false

@@ -1,4 +1,4 @@
-// Stand-in for the licence/directory server: answers the /lflicmgr routes that the client library calls, refusing every licence request.
+// Stand-in for the licence/directory server: answers the /lflicmgr routes that the client library calls, refusing every licence request, and a browser's sign-in at its root.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -59,7 +59,10 @@ namespace LicenseServer
                 HttpListenerContext context = m_Listener.GetContext();
                 try
                 {
-                    Write(context.Response, HttpStatusCode.OK, Handle(context.Request));
+                    if (context.Request.Url.AbsolutePath == "/" && context.Request.QueryString["wa"] == "wsignin1.0")
+                        PassiveSignIn(context.Request, context.Response);
+                    else
+                        Write(context.Response, HttpStatusCode.OK, Handle(context.Request));
                 }
                 catch (Fault fault)
                 {
@@ -172,15 +175,67 @@ namespace LicenseServer
             CheckRealm(realm ?? "");
             context.TryGetValue("Username", out username);
             context.TryGetValue("Password", out password);
+            Session session = SignIn(username, password);
+            if (context.TryGetValue("RenewalInactivityTimeout", out timeout))
+                session.InactivityMinutes = int.Parse(timeout);
+            return Sts.Response(Sts.IssueAssertion(session, request.Url.Authority, m_Store.Realm));
+        }
+
+        /// <summary>A new session of the directory's user with that password.</summary>
+        private Session SignIn(string username, string password)
+        {
             Trustee user = username == null ? null : m_Store.FindUser(username);
             if (user == null || user.Password != password)
                 throw new Fault(HttpStatusCode.Unauthorized, ErrInvalidUsernamePassword, "The user name or password is not valid.");
-
             var session = new Session { Key = Guid.NewGuid().ToString("N"), User = user, InactivityMinutes = DefaultInactivityMinutes };
-            if (context.TryGetValue("RenewalInactivityTimeout", out timeout))
-                session.InactivityMinutes = int.Parse(timeout);
             m_Store.Sessions[session.Key] = session;
-            return Sts.Response(Sts.IssueAssertion(session, request.Url.Authority, m_Store.Realm));
+            return session;
+        }
+
+        /// <summary>
+        /// The browser's (passive WS-Federation) sign-in at the server's root, asked with
+        /// wa=wsignin1.0 and the relying party's wtrealm (wreply, wctx): a form for user name and
+        /// password, which posts back here; with the right ones, a form that the browser posts to
+        /// wreply (else wtrealm) with the token response (wresult), wctx and the session key.
+        /// </summary>
+        private void PassiveSignIn(HttpListenerRequest request, HttpListenerResponse response)
+        {
+            string replyTo = request.QueryString["wreply"] ?? request.QueryString["wtrealm"];
+            if (string.IsNullOrEmpty(replyTo))
+                throw new Fault(HttpStatusCode.BadRequest, ErrUnknown, "A sign-in names its relying party (wtrealm).");
+            string html = "<form method=\"post\"><input name=\"username\" /><input name=\"password\" type=\"password\" /><input type=\"submit\" /></form>";
+            HttpStatusCode status = HttpStatusCode.OK;
+            if (request.HttpMethod == "POST")
+            {
+                var form = new Dictionary<string, string>();
+                using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+                    foreach (string pair in reader.ReadToEnd().Split('&'))
+                        form[WebUtility.UrlDecode(pair.Split('=')[0])] = WebUtility.UrlDecode(pair.Substring(pair.IndexOf('=') + 1));
+                try
+                {
+                    Session session = SignIn(form.ContainsKey("username") ? form["username"] : null, form.ContainsKey("password") ? form["password"] : null);
+                    html = "<form method=\"post\" action=\"" + WebUtility.HtmlEncode(replyTo) + "\">" +
+                        Hidden("wa", "wsignin1.0") + Hidden("wresult", Sts.Response(Sts.IssueAssertion(session, request.Url.Authority, m_Store.Realm))) +
+                        Hidden("wctx", request.QueryString["wctx"]) + Hidden("SessionKey", session.Key) +
+                        "</form><script>document.forms[0].submit();</script>";
+                }
+                catch (Fault fault)
+                {
+                    status = fault.Status;
+                    html = "<p>" + WebUtility.HtmlEncode(fault.Message) + "</p>" + html;
+                }
+            }
+            byte[] data = Encoding.UTF8.GetBytes("<!DOCTYPE html><html><body>" + html + "</body></html>");
+            response.StatusCode = (int)status;
+            response.ContentType = "text/html; charset=utf-8";
+            response.ContentLength64 = data.Length;
+            response.OutputStream.Write(data, 0, data.Length);
+            response.Close();
+        }
+
+        private static string Hidden(string name, string value)
+        {
+            return "<input type=\"hidden\" name=\"" + name + "\" value=\"" + WebUtility.HtmlEncode(value ?? "") + "\" />";
         }
 
         private string RenewToken(HttpListenerRequest request, string xmlRST)

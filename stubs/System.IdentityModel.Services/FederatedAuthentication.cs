@@ -1,4 +1,6 @@
 // Stand-in for .NET's System.IdentityModel.Services (WS-Federation sign-in), which Mono lacks: the modules of the running application.
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Web;
 using System.Web.Configuration;
 
@@ -11,6 +13,7 @@ namespace System.IdentityModel.Services
     public static class FederatedAuthentication
     {
         private static readonly Configuration.FederationConfiguration s_configuration = new Configuration.FederationConfiguration();
+        private static readonly ConditionalWeakTable<HttpApplication, List<IHttpModule>> s_modules = new ConditionalWeakTable<HttpApplication, List<IHttpModule>>();
 
         public static WSFederationAuthenticationModule WSFederationAuthenticationModule
         {
@@ -27,38 +30,43 @@ namespace System.IdentityModel.Services
             get { return s_configuration; }
         }
 
+        /// <summary>A module of an application instance, as it initializes.</summary>
+        internal static void AddModule(HttpApplication application, IHttpModule module)
+        {
+            s_modules.GetOrCreateValue(application).Add(module);
+        }
+
         /// <summary>
-        /// The application's module of that kind. Only when web.config registers one are the
-        /// application's modules looked at (on Mono, touching them while the application starts
-        /// leaves requests without session state).
+        /// The module of that kind of the request's application instance. While the application
+        /// starts (Application_Start) its instance has no modules yet, and on Mono that instance
+        /// goes on to serve requests, so its modules are not touched (touching them leaves it
+        /// without any): a module of the registered type stands for the start-up instance's
+        /// module, which serves no request.
         /// </summary>
         private static T GetModule<T>() where T : class, IHttpModule
         {
             HttpContext context = HttpContext.Current;
-            if (context == null || context.ApplicationInstance == null || !IsRegistered(typeof(T)))
+            if (context == null || context.ApplicationInstance == null)
                 return null;
-            HttpModuleCollection modules = context.ApplicationInstance.Modules;
-            for (int i = 0; i < modules.Count; i++)
-            {
-                T module = modules[i] as T;
-                if (module != null)
-                    return module;
-            }
-            return null;
+            List<IHttpModule> modules;
+            if (s_modules.TryGetValue(context.ApplicationInstance, out modules))
+                return modules.Find(m => m is T) as T;
+            Type registered = RegisteredType(typeof(T));
+            return registered == null ? null : (T)Activator.CreateInstance(registered);
         }
 
-        private static bool IsRegistered(Type moduleType)
+        private static Type RegisteredType(Type moduleType)
         {
             HttpModulesSection section = WebConfigurationManager.GetSection("system.web/httpModules") as HttpModulesSection;
             if (section == null)
-                return false;
+                return null;
             for (int i = 0; i < section.Modules.Count; i++)
             {
                 Type type = Type.GetType(section.Modules[i].Type, false);
                 if (type != null && moduleType.IsAssignableFrom(type))
-                    return true;
+                    return type;
             }
-            return false;
+            return null;
         }
     }
 }
