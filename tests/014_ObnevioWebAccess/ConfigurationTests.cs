@@ -77,9 +77,11 @@ namespace Obnevio.Tests.Config
                 bool verified = WAConfigObj.GetConfigObj().RepoList.Single().TrusteesVerified;
                 RepoOperationResult again = Call(s => s.RegisterRepository("localhost", "Repo", false, true, ConnectChoice.ObnevioLogin, "", "", ""));
                 RepoOperationResult other = Call(s => s.RegisterRepository("localhost", "Other", false, true, ConnectChoice.ObnevioLogin, "", "", ""));
+                RepoOperationResult ghost = Call(s => s.RegisterRepository("localhost", "Ghost", false, true, ConnectChoice.ObnevioLogin, "", "", ""));
                 return "sign-in " + Call(s => s.TestConnection("localhost", "Repo", "admin", password, false)) + "/" + Call(s => s.TestConnection("localhost", "Repo", "admin", "wrong", false))
                     + "; unknown " + string.Join(",", (string[])invalid) + " verified " + verified
                     + "; register again " + again.Success + " " + again.ResultType + " " + again.Message
+                    + "; register unknown " + ghost.Success + " " + ghost.Message
                     + "; registered " + string.Join(", ", WAConfigObj.GetConfigObj().RepoList.Select(r => r.RepositoryName + " " + r.ConnOpt + " default " + r.Default));
             }
             catch (Exception ex)
@@ -116,9 +118,13 @@ namespace Obnevio.Tests.Config
         {
             using (var site = new WebAccessSite<ConfigDomain>())
             {
+                Directory.CreateDirectory(Path.Combine(site.Store, "Other"));
+
                 Assert.Equal("sign-in True/False; unknown ghost verified False; register again False Failure The repository Repo on localhost is already registered."
+                    + "; register unknown False The repository Ghost does not exist."
                     + "; registered Repo ObnevioLogin default False, Other ObnevioLogin default True",
                     site.Site.Test(WebAccessSite<ConfigDomain>.Password));
+                Assert.False(Directory.Exists(Path.Combine(site.Store, "Ghost")));
             }
         }
     }

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using Obnevio.Tests.Support;
 using Xunit;
 
@@ -15,6 +17,91 @@ namespace Obnevio.Tests.WebAccess
         public SiteHttpTests(ServedWebAccessSite site)
         {
             m_site = site;
+        }
+
+        [Fact]
+        public void StartPageOnTheSitesRootIsTheWebApp()
+        {
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("");
+
+            Assert.Equal(302, reply.Status);
+            Assert.EndsWith("/Login.aspx?destURL=Index.aspx", reply.Location);
+        }
+
+        [Fact]
+        public void SiteStartsItsHelperProgramWithItsTempFolderBesideTheSite()
+        {
+            string logs = Path.Combine(Path.GetDirectoryName(m_site.SiteFolder), "tempDirectory", "Logs");
+            bool started = false;
+            for (int i = 0; i < 120 && !started; i++, System.Threading.Thread.Sleep(500))
+            {
+                started = Directory.GetDirectories("/proc").Select(p => Path.Combine(p, "cmdline")).Any(f =>
+                {
+                    try { string command = File.ReadAllText(f).Replace('\0', ' '); return command.Contains("WebAccessHelper.exe") && command.Contains("-logdir " + logs + " "); }
+                    catch (IOException) { return false; }
+                });
+            }
+
+            Assert.True(started);
+            Assert.False(Directory.Exists(Path.Combine(m_site.SiteFolder, "..\\tempDirectory")));
+        }
+
+        [Fact]
+        public void SignOutHandlerEndsTheBrowsersSession()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+            browser.Get("Index.aspx");
+
+            ServedWebAccessSite.Reply reply = browser.Get("WaFederatedLogoutHandler.ashx");
+
+            Assert.Equal(200, reply.Status);
+            Assert.Contains("ASP.NET_SessionId=;", reply.Headers["Set-Cookie"]);
+        }
+
+        [Fact]
+        public void WithoutSingleSignOnTheDirectorySignInPageRefusesABrowserNotSignedIn()
+        {
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("LFDS/Login.aspx?repo=Repo");
+
+            Assert.Equal(401, reply.Status);
+            Assert.Null(reply.Location);
+        }
+
+        [Fact]
+        public void ConfigurationPageWritesTheSettingsAndTheUserIntoItsScript()
+        {
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("Configuration.aspx");
+
+            Assert.Equal(200, reply.Status);
+            Assert.Contains("var configuration = {\"CachePath\":", reply.Body);
+            Assert.Contains("\"RepositoryName\":\"Repo\"", reply.Body);
+            Assert.Contains("var currentUser = \"\";", reply.Body);
+        }
+
+        [Fact]
+        public void TrusteeIconsAndStickyNotesAnswerWithTheirImageAlone()
+        {
+            ServedWebAccessSite.Browser browser = m_site.NewBrowser();
+
+            ServedWebAccessSite.Reply group = browser.Get("TrusteeIcon.aspx?trusteeType=2&isUser=false");
+            ServedWebAccessSite.Reply sticky = browser.Get("Helper/StickyNoteImage.aspx?color=FF0000");
+
+            Assert.Equal(200, group.Status);
+            Assert.StartsWith("GIF89a", group.Body);
+            Assert.DoesNotContain("<html", group.Body);
+            Assert.Equal(200, sticky.Status);
+            Assert.StartsWith("GIF8", sticky.Body);
+            Assert.DoesNotContain("<html", sticky.Body);
+            Assert.True(File.Exists(Path.Combine(m_site.SiteFolder, "assets", "images", "stickies", "FF0000.png")));
+        }
+
+        [Fact]
+        public void MapsProxyAnswersThatItIsDisabled()
+        {
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("Maps/proxy.ashx");
+
+            Assert.Equal(400, reply.Status);
+            Assert.Equal("{\"error\": {\"code\": 400,\"message\":\"Proxy Disabled.\"}}", reply.Body);
         }
 
         [Fact]

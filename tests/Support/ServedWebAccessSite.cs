@@ -11,7 +11,7 @@ namespace Obnevio.Tests.Support
     /// behind nginx, on free ports), on a fresh repository store with the repository "Repo" (admin
     /// password Password). Browser gives a client with its own cookies (a browser session).
     /// </summary>
-    public sealed class ServedWebAccessSite : IDisposable
+    public class ServedWebAccessSite : IDisposable
     {
         public const string Repository = "Repo";
         public const string Password = "s3cret-Pw";
@@ -22,7 +22,13 @@ namespace Obnevio.Tests.Support
         public string SiteFolder { get; } = Path.Combine(Path.GetTempPath(), "site014-" + Guid.NewGuid().ToString("N"), "site");
         public string Url { get; }
 
-        public ServedWebAccessSite()
+        public ServedWebAccessSite() : this(null)
+        {
+        }
+
+        /// <param name="settings">The web app's settings file (Config/WebAccessConfig.xml) as the
+        /// site's administrator wrote it, given the site's address; null: the part's own.</param>
+        protected ServedWebAccessSite(Func<string, string> settings)
         {
             Directory.CreateDirectory(Path.Combine(Store, Repository));
             File.WriteAllText(Path.Combine(Store, Repository, "settings.json"), "{ \"AdminUser\": \"admin\", \"AdminPassword\": \"" + Password + "\" }");
@@ -30,6 +36,11 @@ namespace Obnevio.Tests.Support
             while (!File.Exists(Path.Combine(root, "scripts", "serve-site.sh"))) root = Path.GetDirectoryName(root);
             int port = ServerProcess.FreePort(), fastCgiPort = ServerProcess.FreePort();
             Url = "http://127.0.0.1:" + port + "/";
+            if (settings != null)
+            {
+                Directory.CreateDirectory(Path.Combine(SiteFolder, "Config"));
+                File.WriteAllText(Path.Combine(SiteFolder, "Config", "WebAccessConfig.xml"), settings(Url));
+            }
             var start = new ProcessStartInfo("bash", $"scripts/serve-site.sh 014_ObnevioWebAccess {port} {fastCgiPort} {SiteFolder}")
             {
                 WorkingDirectory = root, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true,
@@ -89,9 +100,10 @@ namespace Obnevio.Tests.Support
                 return Send(path, "application/json; charset=utf-8", json, headers);
             }
 
+            /// <summary>Sends a request to the site (a path) or to another server (an address).</summary>
             public Reply Send(string path, string contentType, string body, params string[] headers)
             {
-                var request = (HttpWebRequest)WebRequest.Create(m_site.Url + path);
+                var request = (HttpWebRequest)WebRequest.Create(path.StartsWith("http") ? path : m_site.Url + path);
                 request.AllowAutoRedirect = false;
                 request.Timeout = 120000;
                 request.CookieContainer = Cookies;
@@ -112,7 +124,7 @@ namespace Obnevio.Tests.Support
             }
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             using (var kill = Process.Start("kill", "-TERM " + m_server.Id)) kill.WaitForExit();
             if (!m_server.WaitForExit(20000)) m_server.Kill();
