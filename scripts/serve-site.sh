@@ -9,7 +9,13 @@ site=${4:-$(mktemp -d /tmp/site.XXXXXX)}
 run=$(mktemp -d /tmp/site-run.XXXXXX)
 
 mkdir -p "$site/bin" "$site/App_Data"
-(cd "$part/src" && find . -type f ! -name '*.cs' -exec cp --parents {} "$site" \;)
+# The web app's settings (Config/) are the part's only where the site folder has none yet: a
+# site keeps the settings its administrator or configuration page saved.
+(cd "$part/src" && find . -type f ! -name '*.cs' ! -path './Config/*' -exec cp --parents {} "$site" \;)
+(cd "$part/src" && find . -type f -path './Config/*' -exec sh -c '[ -e "$2/$1" ] || cp --parents "$1" "$2"' _ {} "$site" \;)
+# The site's start page on /: the default document its web.config names, else Default.aspx.
+start=$(sed -n '/<defaultDocument>/,/<\/defaultDocument>/s/.*<add value="\([^"]*\)".*/\1/p' "$site/web.config" | head -1)
+start=${start:-Default.aspx}
 cp "$part"/bin/Debug/*.dll "$site/bin/"
 # The helper programs the site starts from its bin (WebAccessHelper.exe), whose assemblies it also loads.
 cp "$part"/bin/Debug/*.exe "$part"/bin/Debug/*.exe.config "$site/bin/" 2>/dev/null || true
@@ -30,14 +36,14 @@ http {
   server {
     listen 127.0.0.1:$http_port;
     root $site;
-    index Default.aspx;
+    index $start;
     location ~ ^/(bin|obj|App_Data|App_GlobalResources)/ { return 404; }
     location / {
       fastcgi_pass 127.0.0.1:$fcgi_port;
       include /etc/nginx/fastcgi_params;
       fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
       fastcgi_param PATH_INFO "";
-      fastcgi_index Default.aspx;
+      fastcgi_index $start;
     }
   }
 }
