@@ -1,9 +1,1 @@
 <%@ Page Language="C#" Inherits="Obnevio.WebAccess.StampImage" %>
-<!DOCTYPE html>
-<html>
-<head runat="server"><title></title></head>
-<body>
-<form id="form1" runat="server">
-</form>
-</body>
-</html>
