@@ -37,7 +37,7 @@ namespace Obnevio.RepositoryAccess
             get { return IsPersistentlyLocked ? Record.LockComment ?? "" : null; }
         }
 
-        /// <summary>Changes the comment of the session user's check-out of the document.</summary>
+        /// <summary>Changes the comment of the session user's check-out of the document; with a comment the check-out is a persistent lock (as an editor's lock is).</summary>
         public void ChangeCheckOutComment(string comment)
         {
             int id = Id;
@@ -47,6 +47,7 @@ namespace Obnevio.RepositoryAccess
                 if (e.LockOwnerSid != Session.GetAccount(data).Sid)
                     throw new ObnevioRepositoryException("The document is not checked out by " + Session.UserName + ".", 14);
                 e.LockComment = comment;
+                e.LockPersistent = true;
             });
             Refresh();
         }

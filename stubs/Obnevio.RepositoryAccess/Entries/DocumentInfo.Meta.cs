@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: a document's persistent lock (its check-out), who holds it, and check-in with options.
+// Stand-in for the repository client SDK: a document's persistent lock (taken apart from a check-out), who holds it, and check-in with options.
 using System.Security.Principal;
 using Obnevio.RepositoryAccess.Store;
 
@@ -11,7 +11,7 @@ namespace Obnevio.RepositoryAccess
             get
             {
                 int id = Id;
-                return Session.Store.Read(data => Entries.Get(data, id).LockOwnerSid != null);
+                return Session.Store.Read(data => Entries.Get(data, id).LockOwnerSid != null && Entries.Get(data, id).LockPersistent);
             }
         }
 
@@ -30,7 +30,7 @@ namespace Obnevio.RepositoryAccess
         /// <summary>The account that checked the document out, or null.</summary>
         public SecurityIdentifier CheckedOutBy
         {
-            get { return Record.LockOwnerSid == null ? null : new SecurityIdentifier(Record.LockOwnerSid); }
+            get { return IsCheckedOut ? new SecurityIdentifier(Record.LockOwnerSid) : null; }
         }
 
         /// <summary>Checks the document in; its comment (Comment, saved before) goes with the new version.</summary>

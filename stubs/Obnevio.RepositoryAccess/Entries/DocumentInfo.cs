@@ -52,7 +52,7 @@ namespace Obnevio.RepositoryAccess
 
         public bool IsUnderVersionControl { get { return Record.IsVersioned; } }
 
-        public bool IsCheckedOut { get { return Record.LockOwnerSid != null; } }
+        public bool IsCheckedOut { get { return Record.LockOwnerSid != null && Record.LockCheckedOut; } }
 
         public string LockToken { get { return Record.LockToken; } }
 
@@ -219,6 +219,9 @@ namespace Obnevio.RepositoryAccess
                 Entries.Demand(data, Session, e, EntryRights.MCn);
                 if (e.LockOwnerSid != null && e.LockOwnerSid != Session.GetAccount(data).Sid)
                     throw new ObnevioRepositoryException("The document is checked out by " + Entries.AccountName(data, e.LockOwnerSid) + ".", 14);
+                // a persistent lock of the user's own stays with the check-out
+                e.LockPersistent &= e.LockOwnerSid != null;
+                e.LockCheckedOut = true;
                 e.LockOwnerSid = Session.GetAccount(data).Sid;
                 e.LockToken = Guid.NewGuid().ToString("N");
                 e.LockTime = DateTime.UtcNow;

@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: the repository's locked entries (here every lock is a check-out, so persistent).
+// Stand-in for the repository client SDK: the repository's locked entries (check-outs and persistent locks: the store keeps no other locks).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -24,16 +24,16 @@ namespace Obnevio.RepositoryAccess
             return GetListing(0, new EntryLockListingSettings(), session);
         }
 
-        /// <summary>The locks of the repository (folderId 0) or of the entries under one folder.</summary>
+        /// <summary>The locks of the repository (folderId 0) or of the entries under one folder; listing another account's locks needs the database privilege.</summary>
         public static EntryLockListing GetListing(int folderId, EntryLockListingSettings settings, ISession session)
         {
             Session s = Entries.Of(session);
             List<EntryLockListingRow> rows = s.Store.Read(data =>
             {
-                if ((Security.PrivilegesOf(data, s.GetSids(data)) & (int)Privileges.ManageDatabase) == 0)
+                if ((Security.PrivilegesOf(data, s.GetSids(data)) & (int)Privileges.ManageDatabase) == 0 && (settings.IdentityReference == null || settings.IdentityReference.Value != s.GetAccount(data).Sid))
                     throw new AccessDeniedException("Listing the locked entries needs the database privilege.");
                 return data.Entries.Values
-                    .Where(e => e.LockOwnerSid != null && (folderId == 0 || Entries.PathOf(data, e).StartsWith(Entries.PathOf(data, Entries.Get(data, folderId)) + "\\", StringComparison.OrdinalIgnoreCase)))
+                    .Where(e => e.LockOwnerSid != null && (e.LockPersistent || !settings.PersistentLocksOnly) && (folderId == 0 || Entries.PathOf(data, e).StartsWith(Entries.PathOf(data, Entries.Get(data, folderId)) + "\\", StringComparison.OrdinalIgnoreCase)))
                     .Select(e => new EntryLockListingRow
                     {
                         LockLifeTime = 2,

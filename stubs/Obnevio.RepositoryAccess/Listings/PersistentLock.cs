@@ -1,4 +1,4 @@
-// Stand-in for the repository client SDK: the persistent lock (check-out) of an entry: its owner takes and ends it, an administrator may end it.
+// Stand-in for the repository client SDK: the persistent lock of an entry (a lock apart from a check-out, which it may join): its owner takes and ends it, an administrator may end it.
 using System;
 using System.Security.Principal;
 using Obnevio.RepositoryAccess.Store;
@@ -45,7 +45,8 @@ namespace Obnevio.RepositoryAccess
 
         /// <summary>
         /// Takes a new lock, writes the comment, or ends the lock when Delete was called; only the
-        /// owner may change the lock, and ending another account's lock needs the database privilege.
+        /// owner may change the lock, and ending another account's lock needs the database privilege
+        /// (a lock already ended, as a check-in ends it, needs none).
         /// </summary>
         public void Save()
         {
@@ -60,11 +61,14 @@ namespace Obnevio.RepositoryAccess
                 {
                     if (e.LockOwnerSid != null && e.LockOwnerSid != me)
                         throw new ObnevioRepositoryException("The entry is locked by " + Entries.AccountName(data, e.LockOwnerSid) + ".", 14);
+                    // a check-out of the user's own stays with the lock
+                    e.LockCheckedOut &= e.LockOwnerSid != null;
+                    e.LockPersistent = true;
                     e.LockOwnerSid = me;
                     e.LockToken = token;
                     e.LockTime = DateTime.UtcNow;
                 }
-                else if (e.LockOwnerSid != me && (Security.PrivilegesOf(data, m_session.GetSids(data)) & (int)Privileges.ManageDatabase) == 0)
+                else if (e.LockOwnerSid != null && e.LockOwnerSid != me && (Security.PrivilegesOf(data, m_session.GetSids(data)) & (int)Privileges.ManageDatabase) == 0)
                     throw new AccessDeniedException("Ending a check-out needs the database privilege.");
                 if (deleted)
                 {

@@ -28,6 +28,10 @@ namespace Obnevio.RepositoryAccess.Store
         public string LockToken;
         public DateTime LockTime;
         public string LockComment;
+        /// <summary>The lock (LockOwnerSid) is a persistent lock: PersistentLock, or a check-out with a comment (an editor's lock).</summary>
+        public bool LockPersistent;
+        /// <summary>The lock checks the document out (CheckOut); a persistent lock alone does not.</summary>
+        public bool LockCheckedOut;
         /// <summary>Field values by field name; a multi-value field holds several values.</summary>
         public Dictionary<string, List<object>> Fields = new Dictionary<string, List<object>>();
         public List<int> Tags = new List<int>();
