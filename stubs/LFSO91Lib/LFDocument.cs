@@ -65,13 +65,13 @@ namespace LFSO91Lib
         {
             get { return new LFElectFile(DocInfo); }
         }
-        /// <summary>The document's persistent lock (its check-out), read from the store.</summary>
+        /// <summary>The document's persistent lock, read from the store.</summary>
         public LFPLockData PLockData
         {
             get
             {
-                Obnevio.RepositoryAccess.DocumentInfo info = DocInfo;
-                return new LFPLockData { IsLocked = info.IsPersistentlyLocked, IsOwnedByMe = info.CheckedOutBy != null && info.CheckedOutBy.Equals(m_database.Session.UserSid) };
+                Obnevio.RepositoryAccess.PersistentLock held = DocInfo.PersistentLock;
+                return new LFPLockData { IsLocked = held != null, IsOwnedByMe = held != null && held.Owner.Equals(m_database.Session.UserSid) };
             }
         }
         public LFTagWatermarkListing GetTagWatermarks()
@@ -97,9 +97,10 @@ namespace LFSO91Lib
         public object CreateDate { get { return m_createDate ?? DocInfo.CreationTime; } set { m_createDate = value; } }
         /// <summary>Who made the document, from the store unless set.</summary>
         public string CreatorName { get { return m_creatorName ?? DocInfo.Creator; } set { m_creatorName = value; } }
+        /// <summary>Makes this object a copy of the entry p0 named p1 in the folder p2 (CopyOf).</summary>
         public LFProgress CreateCopyOfEx(object p0, object p1, LFFolder p2, int p3)
         {
-            throw new System.NotSupportedException("LFDocument.CreateCopyOfEx is not kept by the repository store stand-in.");
+            return CopyOf(p0, p1, p2, p3);
         }
         /// <summary>Ends this connection's lock (LockObject).</summary>
         public void UnlockObject()

@@ -38,6 +38,70 @@ namespace LFSO91Lib
             m_id = id;
         }
 
+        /// <summary>
+        /// Makes this object a copy of the entry p0, named p1 (renamed when the name is taken), in
+        /// the folder p2, on the store: a document with its pages, electronic file, template, field
+        /// values and tags; a shortcut to the same entry; a folder with the entries it holds (only
+        /// its folders with flag 32). Flag 0x10 copies the access rights as well. The copy is done
+        /// when this returns, so its progress is complete.
+        /// </summary>
+        internal LFProgress CopyOf(object p0, object p1, LFFolder p2, int p3)
+        {
+            Obnevio.RepositoryAccess.Session session = p2.m_database.Session;
+            int source = ((LFEntry)p0).m_id;
+            int copy = session.Store.Write(data => CopyRecord(data, session, Obnevio.RepositoryAccess.Store.Entries.GetVisible(data, session, source), p2.ID, System.Convert.ToString(p1), p3, new System.Collections.Generic.HashSet<int>()));
+            Attach(p2.m_database, copy);
+            session.Store.Audit(session.UserName, "CopyEntry", copy, FullPath);
+            return new LFProgress { IsComplete = true, Percentage = 100 };
+        }
+
+        static int CopyRecord(Obnevio.RepositoryAccess.Store.StoreData data, Obnevio.RepositoryAccess.Session session, Obnevio.RepositoryAccess.Store.EntryRecord source, int parentId, string name, int flags, System.Collections.Generic.HashSet<int> made)
+        {
+            // what a folder holds is taken before the copy is made, and copies are never copied again (a folder copied into itself)
+            var children = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(Obnevio.RepositoryAccess.Store.Entries.Children(data, source.Id),
+                c => !made.Contains(c.Id) && ((flags & 32) == 0 || c.Type == Obnevio.RepositoryAccess.EntryType.Folder) && Obnevio.RepositoryAccess.Store.Entries.Has(data, session, c, Obnevio.RepositoryAccess.EntryRights.Browse)));
+            Obnevio.RepositoryAccess.Store.EntryRecord e = Obnevio.RepositoryAccess.Store.Entries.Create(data, session, parentId, name, source.Type, Obnevio.RepositoryAccess.EntryNameOption.AutoRename);
+            made.Add(e.Id);
+            e.TargetId = source.TargetId;
+            e.TemplateId = source.TemplateId;
+            e.VolumeName = source.VolumeName;
+            e.FilterExpression = source.FilterExpression;
+            e.InheritFilter = source.InheritFilter;
+            foreach (var field in source.Fields)
+                e.Fields[field.Key] = new System.Collections.Generic.List<object>(field.Value);
+            e.Tags.AddRange(source.Tags);
+            if ((flags & 0x10) != 0)
+            {
+                e.InheritAcl = source.InheritAcl;
+                foreach (Obnevio.RepositoryAccess.Store.AceRecord ace in source.Acl)
+                    e.Acl.Add(new Obnevio.RepositoryAccess.Store.AceRecord { Sid = ace.Sid, Allow = ace.Allow, Deny = ace.Deny, Inheritable = ace.Inheritable, Scope = ace.Scope });
+            }
+            foreach (Obnevio.RepositoryAccess.Store.PageRecord p in source.Pages)
+            {
+                int pageId = data.NextId++;
+                e.Pages.Add(new Obnevio.RepositoryAccess.Store.PageRecord { PageId = pageId, PageNumber = p.PageNumber, HasImage = p.HasImage, HasText = p.HasText, ImageSize = p.ImageSize, ImageExtension = p.ImageExtension, Width = p.Width, Height = p.Height });
+                CopyContent(session, source.Id, "p" + p.PageId, e.Id, "p" + pageId);
+            }
+            if (source.Edoc != null)
+            {
+                e.Edoc = new Obnevio.RepositoryAccess.Store.EdocRecord { MimeType = source.Edoc.MimeType, Extension = source.Edoc.Extension, Size = source.Edoc.Size, Modified = source.Edoc.Modified };
+                CopyContent(session, source.Id, "edoc", e.Id, "edoc");
+            }
+            foreach (Obnevio.RepositoryAccess.Store.EntryRecord child in children)
+                CopyRecord(data, session, child, e.Id, child.Name, flags, made);
+            return e.Id;
+        }
+
+        static void CopyContent(Obnevio.RepositoryAccess.Session session, int from, string fromName, int to, string toName)
+        {
+            foreach (string kind in new[] { ".img", ".txt", ".bin" })
+            {
+                string file = System.IO.Path.Combine(session.Store.ContentFolder(from), fromName + kind);
+                if (System.IO.File.Exists(file))
+                    System.IO.File.Copy(file, session.Store.ContentPath(to, toName + kind), true);
+            }
+        }
+
         internal static LFDatabase DatabaseOf(object folder)
         {
             var entry = folder as LFEntry;
@@ -146,14 +210,12 @@ namespace LFSO91Lib
             get { return Info.Path; }
         }
         /// <summary>
-        /// Locks the entry for this connection's changes (IsLocked); an entry checked out by
-        /// another account cannot be locked.
+        /// Locks the entry for this connection's changes (IsLocked); an entry checked out or locked
+        /// by another account cannot be locked.
         /// </summary>
         public void LockObject(Lock_Type p0)
         {
-            Obnevio.RepositoryAccess.EntryInfo info = Info;
-            var doc = info as Obnevio.RepositoryAccess.DocumentInfo;
-            if (doc != null && doc.CheckedOutBy != null && !doc.CheckedOutBy.Equals(m_database.Session.UserSid))
+            if (Info.IsLocked)
                 throw new Obnevio.RepositoryAccess.ObnevioRepositoryException("The entry is locked by another user.", 9014);
             IsLocked = true;
         }

@@ -13,9 +13,9 @@ namespace LFSO91Lib
             throw new System.NotSupportedException("LFProgress.Refresh is not kept by the repository store stand-in.");
         }
         public int Percentage { get; set; }
+        /// <summary>The store's work is done when it answers: nothing is left to release.</summary>
         public void Dispose()
         {
-            throw new System.NotSupportedException("LFProgress.Dispose is not kept by the repository store stand-in.");
         }
         public ILFCollection Errors { get; set; }
         public void ThrowLastError()
