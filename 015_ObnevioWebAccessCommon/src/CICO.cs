@@ -107,6 +107,73 @@ namespace Obnevio.WebAccess.Common
       return DoCheckinDocument(repo, documentId, newDocumentId, "", "");
     }
 
+    /// <summary>Checks the document in with a comment, which goes with its new version.</summary>
+    public static bool CheckinDocNewVersion(WARepository repo, int documentId, int newDocumentId, string newVersionComment)
+    {
+      return DoCheckinDocument(repo, documentId, newDocumentId, newVersionComment, "");
+    }
+
+    /// <summary>
+    /// Checks the document in with a comment and labels; an uploaded file (uploadToken) becomes its
+    /// electronic file first, and enableVersionTracking puts a document that is not under version
+    /// control under it (checked out), so the check-in keeps the new contents as a version.
+    /// </summary>
+    public static bool CheckinDocumentEx(WARepository repo, int documentId, int newDocumentId, string comment, string labels, string uploadToken, bool enableVersionTracking)
+    {
+      DocumentInfo doc = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.UseCached, ShortcutOption.FollowShortcut);
+      if (enableVersionTracking && !doc.IsUnderVersionControl)
+      {
+        doc.PutUnderVersionControl();
+        doc.CheckOut();
+      }
+      if (!string.IsNullOrEmpty(uploadToken))
+      {
+        Token token = Token.Parse(uploadToken);
+        doc.Extension = UploadManager.GetFileExt(token);
+        using (System.IO.Stream file = System.IO.File.OpenRead(UploadManager.GetReadOnlyFilePath(token)))
+        using (System.IO.Stream edoc = doc.WriteEdoc(UploadManager.GetMimeType(token), file.Length))
+        {
+          file.CopyTo(edoc);
+        }
+        doc.Save();
+        UploadManager.RemoveFile(token);
+      }
+      return DoCheckinDocument(repo, documentId, newDocumentId, comment, labels);
+    }
+
+    /// <summary>Makes the uploaded file the document's electronic file and checks the document in.</summary>
+    public static bool CheckinReplaceEdoc(WARepository repo, int documentId, string uploadManToken)
+    {
+      return CheckinDocumentEx(repo, documentId, 0, "", "", uploadManToken, false);
+    }
+
+    /// <summary>
+    /// The document's name, who holds it, since when and with what comment, as the check-out
+    /// details dialog shows them: its persistent lock, else its check-out (whose time is not kept);
+    /// the name alone when it is neither.
+    /// </summary>
+    public static string[] GetCheckedOutDetails(WARepository repo, int documentId, string docName)
+    {
+      DocumentInfo doc = (DocumentInfo)repo.OpenEntries.GetEntry(documentId, OpenOption.UseCached, ShortcutOption.FollowShortcut);
+      doc.Refresh(true);
+      PersistentLock pl = doc.PersistentLock;
+      if (pl != null)
+      {
+        return new[] { docName, AccountNameCache.Lookup(pl.Owner, repo), DateTimeUtil.GetString(pl.CreationTimestamp, null, repo.SessionAdapter.GetSessionLocale()), pl.Comment };
+      }
+      return doc.IsCheckedOut ? new[] { docName, AccountNameCache.Lookup(doc.CheckedOutBy, repo), "", doc.Comment } : new[] { docName };
+    }
+
+    /// <summary>How many documents the session's user holds persistently locked (checked out).</summary>
+    public static int GetNumLockedDocuments(WARepository repo)
+    {
+      EntryLockListingSettings settings = new EntryLockListingSettings { IdentityReference = repo.SessionAdapter.UserIdentity, PersistentLocksOnly = true };
+      using (EntryLockListing listing = EntryLockListing.GetListing(0, settings, repo.Session))
+      {
+        return listing.RowCount;
+      }
+    }
+
     /// <summary>
     /// Keeps processing the remaining ids when a lock cannot be found and reports false at the end;
     /// repository exceptions still abort the loop.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Web;
@@ -14,15 +15,17 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Dialogs;
 using Obnevio.WebAccess.Dialogs.Pickers;
+using WebAccessServices.HttpHandlers;
 using Xunit;
 using FieldInfo = Obnevio.RepositoryAccess.FieldInfo;
 
 namespace Obnevio.Tests.Dialogs
 {
     /// <summary>
-    /// The web app's dialogs (check-out and check-in of electronic files, the check-in dialog, the
-    /// clipboard's confirm and wait pages, the relationship picker, the folder-with-metadata page)
-    /// run as requests of a browser session that begins behind the licence check.
+    /// The web app's dialogs (check-out and check-in of electronic files, the check-in and
+    /// check-out details dialogs, the clipboard's confirm and wait pages, the rename dialog, the
+    /// relationship picker, the folder-with-metadata page) and the services they call (clipboard,
+    /// check-out, rename) run as requests of a browser session that begins behind the licence check.
     /// </summary>
     [Collection("Web app session")]
     public class DialogTests
@@ -41,13 +44,13 @@ namespace Obnevio.Tests.Dialogs
                 Assert.Contains("\"canCheckIn\":false,\"checkinNotAllowedReason\":\"CHECKIN_PAGE_ERROR_CHECKED_OUT_OWNER\"", site.Site.CheckInPage(id, "checkin"));
                 Assert.Contains("\"canCheckIn\":false,\"checkinNotAllowedReason\":\"CHECKIN_PAGE_ERROR_DOCUMENT_NOT_FOUND\"", site.Site.CheckInPage(id + 100, "checkin"));
 
-                Assert.Equal("True", site.Site.CheckOut(id));
+                Assert.Equal("true", site.Site.CheckOut(id));
                 Assert.Contains("\"checkedOut\":true", site.Site.CheckOutPage(id));
                 string checkIn = site.Site.CheckInPage(id, "checkin-overwrite");
                 Assert.Contains("\"canCheckIn\":true", checkIn);
                 Assert.Contains("\"checkinTypes\":[{\"name\":\"SAVE_AS_NEW_VERSION\",\"value\":0,\"enabled\":true},{\"name\":\"SAVE_AS_NEW_DOCUMENT\",\"value\":1,\"enabled\":true},{\"name\":\"OVERWRITE_EXISTING_DOCUMENT\",\"value\":2,\"enabled\":true}],\"selectedType\":\"2\"", checkIn);
 
-                Assert.Equal("True", site.Site.CheckIn(id));
+                Assert.Equal("true", site.Site.CheckIn(id));
                 Assert.Contains("\"checkedOut\":false,\"checkOutRight\":true", site.Site.CheckOutPage(id));
             }
         }
@@ -70,14 +73,64 @@ namespace Obnevio.Tests.Dialogs
         }
 
         [Fact]
-        public void TheClipboardConfirmsAMoveIntoAFolderAndItsWaitPageCountsWhatIsMoved()
+        public void TheClipboardServiceMovesTwoDocumentsIntoAFolderAfterTheConfirmAndWaitPagesShowTheMove()
         {
             using (var site = new WebAccessSite<DialogDomain>())
             {
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
 
-                Assert.Equal("CONFIRM {\"mode\":\"Message\",\"pageCount\":0,\"messageText\":\"MOVE_ENTRY_CONFIRM_FORMATTER\",\"selectedPage\":-1,\"copyACLs\":true,\"hiddenDialogConfirmType\":\"CONFIRM_MOVE_COPY\"} | source 0 target 0 count 2 MOVING_ENTRIES_FORMATTER",
+                Assert.Equal("true {\"success\":true,\"confirmDialog\":true} | CONFIRM {\"mode\":\"Message\",\"pageCount\":0,\"messageText\":\"MOVE_ENTRY_CONFIRM_FORMATTER\",\"selectedPage\":-1,\"copyACLs\":true,\"hiddenDialogConfirmType\":\"CONFIRM_MOVE_COPY\"} | source 0 target 0 count 2 MOVING_ENTRIES_FORMATTER"
+                    + " | FINISHED : \\Archive\\First, \\Archive\\Second",
                     site.Site.ConfirmAndWaitForMove());
+            }
+        }
+
+        [Fact]
+        public void TheClipboardServiceCopiesADocumentAShortcutAndAFolderRenamingACopyWhoseNameIsTaken()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                Assert.Equal("COPY_ENTRY_CONFIRM_FORMATTER | FINISHED  | Notes (2): some text, Notes link -> Notes, \\Archive\\Cases\\Minutes",
+                    site.Site.CopyIntoAFolderWithANameTaken());
+            }
+        }
+
+        [Fact]
+        public void ACheckOutAndACheckInThroughTheCICOServiceCarryTheirCommentsToTheDetailsDialogAndTheNewVersion()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                string result = site.Site.CheckOutAndInWithComments("editing", "typo fixed");
+                Assert.Matches("^true \\| CHECK_OUT_DETAILS_TITLE \\{\"documentName\":\"Plan\",\"path\":\"\\\\\\\\Plan\",\"checkoutOwner\":\"admin\",\"checkoutDate\":\"[^\"]+\",\"versionComment\":\"editing\",\"readOnly\":false\\} \\| ", result);
+                Assert.EndsWith(" | true | CHECK_OUT_DETAILS_TITLE {\"documentName\":\"Plan\",\"path\":\"\\\\Plan\",\"checkoutOwner\":null,\"checkoutDate\":null,\"versionComment\":null,\"readOnly\":true} | 1:, 2:typo fixed", result);
+            }
+        }
+
+        [Fact]
+        public void TheRenameDialogShowsTheNameAndTheDocumentServiceRenames()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+                int id = site.Site.AddDocument("Notes");
+
+                Assert.Equal("RENAME_FORMATTER {\"oldName\":\"Notes\",\"newName\":\"Notes\"} | {\"id\":ID,\"name\":\"Minutes\"} | \\Minutes", site.Site.Rename(id, "Minutes"));
+            }
+        }
+
+        [Fact]
+        public void AnEmptyNameAndAMissingIdAreRefusedAndNothingChanges()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                Assert.Equal("RENAME_FORMATTER {\"oldName\":\"Notes\",\"newName\":\"Notes\"} | Exception: Invalid entry name:  | \\Notes | Exception: Entry 999 not found."
+                    + " | FINISHED COPY_ERROR_FORMATTER_SINGLE<br/><br/>Entry 999 not found.", site.Site.Mistakes());
             }
         }
 
@@ -142,31 +195,67 @@ namespace Obnevio.Tests.Dialogs
             return document.Id;
         }
 
-        /// <summary>CICO.CheckoutDocument, as the check-out handler calls it.</summary>
+        /// <summary>/svc/CICOService.ashx/CheckoutDocument, as the check-out dialog calls it.</summary>
         public string CheckOut(int id)
         {
-            BeginRequest();
-            try
-            {
-                return CICO.CheckoutDocument(Repository(Repo), id, "editing").ToString();
-            }
-            finally
-            {
-                HttpContext.Current = null;
-            }
+            return Call(() => new CICOService().CheckoutDocument(Repo, id, "editing"));
         }
 
-        /// <summary>CICO.CheckinDocument, as the check-in handler calls it.</summary>
+        /// <summary>/svc/CICOService.ashx/CheckinDocument, as the check-in dialog calls it.</summary>
         public string CheckIn(int id)
         {
-            BeginRequest();
+            return Call(() => new CICOService().CheckinDocument(Repo, id, 0));
+        }
+
+        /// <summary>
+        /// A document under version control is checked out with a comment and checked in with
+        /// another through CICOService; Dialogs/CheckoutDetails.aspx is asked after each:
+        /// "check-out | details | check-in | details | versions".
+        /// </summary>
+        public string CheckOutAndInWithComments(string outComment, string inComment)
+        {
+            int id = AddDocument("Plan");
+            Document.GetDocumentInfo(id, Repository(Repo).Session).PutUnderVersionControl();
+            var service = new CICOService();
+            string checkOut = Call(() => service.CheckoutDocument(Repo, id, outComment));
+            string details = RunDialog(new CheckoutDetailsMarkup(), "/Dialogs/CheckoutDetails.aspx", "r=" + Repo + "&i=" + id);
+            string checkIn = Call(() => service.CheckinDocNewVersion(Repo, id, 0, inComment));
+            string after = RunDialog(new CheckoutDetailsMarkup(), "/Dialogs/CheckoutDetails.aspx", "r=" + Repo + "&i=" + id);
+            return checkOut + " | " + details + " | " + checkIn + " | " + after + " | "
+                + string.Join(", ", Document.GetDocumentInfo(id, Repository(Repo).Session).GetVersionHistory().Select(v => v.Version + ":" + v.Comment));
+        }
+
+        /// <summary>Dialogs/RenameDialog.aspx, then /svc/DocumentService.ashx/RenameEntry, then the entry's path: "dialog | answer | path".</summary>
+        public string Rename(int id, string newName)
+        {
+            string dialog = RunDialog(new RenameDialogMarkup(), "/Dialogs/RenameDialog.aspx", "r=" + Repo + "&i=" + id);
+            string answer = Call(() => new DocumentService().RenameEntry(Repo, id, newName));
+            return dialog + " | " + answer.Replace(id.ToString(), "ID") + " | " + Entry.GetEntryInfo(id, Repository(Repo).Session).Path;
+        }
+
+        /// <summary>
+        /// Harmless mistakes through the services: a rename to an empty name, then a check-out and
+        /// a copy of an id that is not there: "rename | check-out | paste".
+        /// </summary>
+        public string Mistakes()
+        {
+            int id = AddDocument("Notes");
+            FolderInfo archive = new FolderInfo(Repository(Repo).Session);
+            archive.Create(Folder.GetRootFolder(Repository(Repo).Session), "Archive", EntryNameOption.None);
+            SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":999}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + archive.Id + "}}", ClipboardCommand.COPY);
+            return Rename(id, "") + " | " + Call(() => new CICOService().CheckoutDocument(Repo, 999, "editing")) + " | " + Paste();
+        }
+
+        /// <summary>A call of the browser to a JSON service, in a request of this session: its answer as the service serializes it, or the error.</summary>
+        private string Call(Func<object> call)
+        {
             try
             {
-                return CICO.CheckinDocument(Repository(Repo), id, 0).ToString();
+                return new System.Web.Script.Serialization.JavaScriptSerializer().Serialize(Imaging.HandlerRequest.InRequest(Session, call));
             }
-            finally
+            catch (InvalidOperationException ex)
             {
-                HttpContext.Current = null;
+                return ex.Message;
             }
         }
 
@@ -197,9 +286,9 @@ namespace Obnevio.Tests.Dialogs
         }
 
         /// <summary>
-        /// Two documents are cut and pasted onto a folder (as the clipboard service sets it up),
-        /// then Dialogs/ClipboardConfirm.aspx and Dialogs/ClipboardWaitPage.aspx are asked:
-        /// "title dialog-data | source target count formatter".
+        /// Two documents are cut and pasted onto a folder through the clipboard service, asking
+        /// Dialogs/ClipboardConfirm.aspx and Dialogs/ClipboardWaitPage.aspx on the way: "target's
+        /// answer | title dialog-data | source target count formatter | paste: the documents' paths".
         /// </summary>
         public string ConfirmAndWaitForMove()
         {
@@ -207,12 +296,45 @@ namespace Obnevio.Tests.Dialogs
             int second = AddDocument("Second");
             FolderInfo folder = new FolderInfo(Repository(Repo).Session);
             folder.Create(Folder.GetRootFolder(Repository(Repo).Session), "Archive", EntryNameOption.None);
-            SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + first + "},{\"id\":" + second + "}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + folder.Id + "}}");
+            string target = SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + first + "},{\"id\":" + second + "}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + folder.Id + "}}");
 
             string confirm = RunDialog(new ClipboardConfirmMarkup(), "/Dialogs/ClipboardConfirm.aspx", "r=" + Repo);
             var wait = new ClipboardWaitPageMarkup();
             Run(wait, "/Dialogs/ClipboardWaitPage.aspx", "r=" + Repo, () => "");
-            return confirm + " | source " + wait.SourceType + " target " + wait.TargetType + " count " + wait.Count + " " + wait.Formatter;
+            return target + " | " + confirm + " | source " + wait.SourceType + " target " + wait.TargetType + " count " + wait.Count + " " + wait.Formatter
+                + " | " + Paste() + ": " + Entry.GetEntryInfo(first, Repository(Repo).Session).Path + ", " + Entry.GetEntryInfo(second, Repository(Repo).Session).Path;
+        }
+
+        /// <summary>
+        /// A document, a shortcut to it and a folder holding a document are copied through the
+        /// clipboard service into \Archive, which holds a document of the first one's name:
+        /// "confirm dialog's text | paste | the copies (an electronic file's text, a shortcut's target)".
+        /// </summary>
+        public string CopyIntoAFolderWithANameTaken()
+        {
+            ISession session = Repository(Repo).Session;
+            int notes = AddDocument("Notes");
+            int link = Shortcut.Create(Folder.GetRootFolder(session), "Notes link", Entry.GetEntryInfo(notes, session), EntryNameOption.None, session);
+            FolderInfo cases = new FolderInfo(session);
+            cases.Create(Folder.GetRootFolder(session), "Cases", EntryNameOption.None);
+            new DocumentInfo(session).Create(cases, "Minutes", "DEFAULT", EntryNameOption.None);
+            FolderInfo archive = new FolderInfo(session);
+            archive.Create(Folder.GetRootFolder(session), "Archive", EntryNameOption.None);
+            new DocumentInfo(session).Create(archive, "Notes", "DEFAULT", EntryNameOption.None);
+            SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + notes + "},{\"id\":" + link + "},{\"id\":" + cases.Id + "}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + archive.Id + "}}", ClipboardCommand.COPY);
+
+            var confirm = new ClipboardConfirmMarkup();
+            Run(confirm, "/Dialogs/ClipboardConfirm.aspx", "r=" + Repo, () => "");
+            string paste = Paste();
+            DocumentInfo copy = (DocumentInfo)Entry.GetEntryInfo("\\Archive\\Notes (2)", session);
+            string text;
+            using (var reader = new StreamReader(copy.ReadEdoc(out text)))
+            {
+                text = reader.ReadToEnd();
+            }
+            var shortcut = (ShortcutInfo)Entry.GetEntryInfo("\\Archive\\Notes link", session);
+            return ((ClipboardConfirm.DialogData)confirm.DialogMaster.DialogData).messageText + " | " + paste + " | " + copy.Name + ": " + text
+                + ", " + shortcut.Name + " -> " + Entry.GetEntryInfo(shortcut.TargetId, session).Name + ", " + Entry.GetEntryInfo("\\Archive\\Cases\\Minutes", session).Path;
         }
 
         /// <summary>
@@ -282,20 +404,28 @@ namespace Obnevio.Tests.Dialogs
             }
         }
 
-        private void SetClipboard(string source, string target)
+        /// <summary>What is cut or copied and where it goes, through /svc/ClipboardService.ashx (the objects as the browser's JSON gives them): the target's answer.</summary>
+        private string SetClipboard(string source, string target, ClipboardCommand command = ClipboardCommand.CUT)
         {
-            BeginRequest();
-            try
+            var json = new System.Web.Script.Serialization.JavaScriptSerializer();
+            var service = new ClipboardService();
+            return Call(() => service.SetClipboard(Repo, command, json.DeserializeObject(source))) + " "
+                + Call(() => service.SetClipboardTarget(Repo, ClipboardCommand.PASTE, json.DeserializeObject(target)));
+        }
+
+        /// <summary>The paste through /svc/ClipboardService.ashx/ExecuteClipboardCommand, its status polled until it ends: "state error".</summary>
+        private string Paste()
+        {
+            var service = new ClipboardService();
+            Call(() => service.ExecuteClipboardCommand(Repo, new System.Collections.Generic.Dictionary<string, object>()));
+            ClipboardStatus status = null;
+            for (DateTime until = DateTime.Now.AddSeconds(60); DateTime.Now < until; System.Threading.Thread.Sleep(50))
             {
-                var json = new System.Web.Script.Serialization.JavaScriptSerializer();
-                ClipboardManager clipboard = WebAccessSession.GetSessionObject(Session).ClipboardManager;
-                clipboard.SetClipboard(Repo, "CUT", json.DeserializeObject(source));
-                clipboard.SetClipboardTarget(Repo, "PASTE", json.DeserializeObject(target));
+                Call(() => status = service.GetClipboardStatus(Repo));
+                if (status.State != (int)ClipboardState.IN_PROGRESS && status.State != (int)ClipboardState.NOT_STARTED)
+                    break;
             }
-            finally
-            {
-                HttpContext.Current = null;
-            }
+            return (ClipboardState)status.State + " " + status.errorMessage;
         }
 
         private string RunDialog(IDialogMarkup page, string path, string query)
@@ -381,6 +511,26 @@ namespace Obnevio.Tests.Dialogs
         private sealed class ClipboardConfirmMarkup : ClipboardConfirm, IDialogMarkup
         {
             public ClipboardConfirmMarkup()
+            {
+                DialogMaster = UseMaster(this);
+            }
+
+            public DialogMasterMarkup DialogMaster { get; }
+        }
+
+        private sealed class CheckoutDetailsMarkup : CheckoutDetails, IDialogMarkup
+        {
+            public CheckoutDetailsMarkup()
+            {
+                DialogMaster = UseMaster(this);
+            }
+
+            public DialogMasterMarkup DialogMaster { get; }
+        }
+
+        private sealed class RenameDialogMarkup : RenameDialog, IDialogMarkup
+        {
+            public RenameDialogMarkup()
             {
                 DialogMaster = UseMaster(this);
             }

@@ -128,6 +128,11 @@ namespace Obnevio.Tests.WebAccess
             Assert.Contains("INVALID_CONNECTION", action.Body);
             Assert.Equal(500, crumbs.Status);
             Assert.Contains("INVALID_CONNECTION", crumbs.Body);
+            // the clipboard, check-out and rename services read the session as well, and answer alike
+            foreach (string call in new[] { "ClipboardService.ashx/GetClipboardStatus", "CICOService.ashx/CheckoutDocument", "DocumentService.ashx/RenameEntry" })
+            {
+                Assert.Contains("INVALID_CONNECTION", browser.PostJson("svc/" + call, "{\"repoName\":\"Repo\",\"documentId\":1,\"comment\":\"\",\"entryId\":1,\"newname\":\"x\"}", "X-XSRF-TOKEN", browser.XsrfToken).Body);
+            }
         }
 
         [Fact]

@@ -123,20 +123,38 @@ namespace Obnevio.Tests.Meta
             });
         }
 
-        /// <summary>Checks the document out as the check-out dialog does (CICO), with a comment.</summary>
+        /// <summary>Checks the document out as the check-out dialog does (CICOService), with a comment.</summary>
         public string CheckOut(string name, string comment)
         {
-            return Try(() => { InRequest(); return CICO.CheckoutDocument(Repo, m_ids[name], comment) + " " + LockState(name); });
+            return Try(() => { InRequest(); return new WebAccessServices.HttpHandlers.CICOService().CheckoutDocument(WebAccessSite<MetaDomain>.Repository, m_ids[name], comment) + " " + LockState(name); });
         }
 
         public string CheckIn(string name)
         {
-            return Try(() => { InRequest(); return CICO.CheckinDocument(Repo, m_ids[name], 0) + " " + LockState(name); });
+            return Try(() => { InRequest(); return new WebAccessServices.HttpHandlers.CICOService().CheckinDocument(WebAccessSite<MetaDomain>.Repository, m_ids[name], 0) + " " + LockState(name); });
         }
 
         public string UndoCheckOut(string name)
         {
-            return Try(() => { InRequest(); return CICO.UndoCheckoutDocument(Repo, new[] { m_ids[name] }) + " " + LockState(name); });
+            return Try(() => { InRequest(); return new WebAccessServices.HttpHandlers.CICOService().UndoCheckoutDocument(WebAccessSite<MetaDomain>.Repository, new[] { m_ids[name] }) + " " + LockState(name); });
+        }
+
+        /// <summary>
+        /// Checks the document out, then in with a comment, through VersioningService (the
+        /// versioning menu's check out and check in): the ids each answers, then whether the
+        /// document is still checked out.
+        /// </summary>
+        public string VersioningCheckOutAndIn(string name, string comment)
+        {
+            return Try(() =>
+            {
+                InRequest();
+                var service = new WebAccessServices.HttpHandlers.VersioningService();
+                var args = new VersioningCheckInOutParameters { Repository = WebAccessSite<MetaDomain>.Repository, EntryIds = new[] { m_ids[name] } };
+                string checkedOut = string.Join(",", service.VersioningCheckOut(args));
+                args.Comment = comment;
+                return "[" + checkedOut + "] [" + string.Join(",", service.VersioningCheckIn(args)) + "] out " + Document.GetDocumentInfo(m_ids[name], Repo.Session).IsCheckedOut;
+            });
         }
 
         private string LockState(string name)
@@ -286,29 +304,29 @@ namespace Obnevio.Tests.Meta
             });
         }
 
-        /// <summary>Moves an entry into a folder with the clipboard, as the clipboard dialogs do (cut, then paste onto the folder), and waits for it.</summary>
+        /// <summary>Moves an entry into a folder with the clipboard service, as the clipboard dialogs do (cut, then paste onto the folder), and waits for it.</summary>
         public string Move(string name, string folder)
         {
             return Try(() =>
             {
                 InRequest();
-                ClipboardManager clipboard = WebAccessSession.GetSessionObject(Session).ClipboardManager;
+                var clipboard = new WebAccessServices.HttpHandlers.ClipboardService();
                 string repository = WebAccessSite<MetaDomain>.Repository;
                 // The objects as the service gets them from the browser's JSON.
                 var json = new System.Web.Script.Serialization.JavaScriptSerializer();
-                clipboard.SetClipboard(repository, "CUT", json.DeserializeObject("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + m_ids[name] + "}]}"));
-                clipboard.SetClipboardTarget(repository, "PASTE", json.DeserializeObject("{\"type\":\"ENTRIES\",\"item\":{\"id\":" + m_ids[folder] + "}}"));
-                clipboard.StartClipboardOperation(repository, new Dictionary<string, object>(), Session);
+                clipboard.SetClipboard(repository, ClipboardCommand.CUT, json.DeserializeObject("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + m_ids[name] + "}]}"));
+                clipboard.SetClipboardTarget(repository, ClipboardCommand.PASTE, json.DeserializeObject("{\"type\":\"ENTRIES\",\"item\":{\"id\":" + m_ids[folder] + "}}"));
+                clipboard.ExecuteClipboardCommand(repository, new Dictionary<string, object>());
                 ClipboardStatus status = null;
                 WaitUntil(() => (status = clipboard.GetClipboardStatus(repository)).State != (int)ClipboardState.IN_PROGRESS && status.State != (int)ClipboardState.NOT_STARTED);
                 return (ClipboardState)status.State + (string.IsNullOrEmpty(status.errorMessage) ? "" : " " + status.errorMessage) + " at " + Path(name);
             });
         }
 
-        /// <summary>Renames an entry as the listing's rename does.</summary>
+        /// <summary>Renames an entry as the rename dialog does (DocumentService.RenameEntry).</summary>
         public string Rename(string name, string newName)
         {
-            return Try(() => Listings.ChangeEntryName(Session, WebAccessSite<MetaDomain>.Repository, m_ids[name], newName) + " at " + Path(name));
+            return Try(() => { InRequest(); return new WebAccessServices.HttpHandlers.DocumentService().RenameEntry(WebAccessSite<MetaDomain>.Repository, m_ids[name], newName)["name"] + " at " + Path(name); });
         }
 
         /// <summary>Changes user settings through UserSettingsService.SaveUserSettings, the values as the browser's JSON gives them.</summary>

@@ -79,6 +79,18 @@ namespace Obnevio.Tests.Meta
         }
 
         [Fact]
+        public void TheVersioningServiceChecksADocumentOutAndInWithAComment()
+        {
+            using (var site = Site())
+            {
+                site.Site.PutUnderVersionControl("a memo");
+                string id = site.Site.Id("a memo").ToString();
+                Assert.Equal("[" + id + "] [" + id + "] out False", site.Site.VersioningCheckOutAndIn("a memo", "second draft"));
+                Assert.Equal("1:, 2:second draft", site.Site.VersionHistory("a memo"));
+            }
+        }
+
+        [Fact]
         public void RestoreFromTheRecycleBinPutsTheEntryBackAndRemembersIt()
         {
             using (var site = Site())

@@ -179,6 +179,23 @@ namespace WebAccessServices.HttpHandlers
         }
 
         /// <summary>
+        /// Runs a service method's job on the repository the session is signed in to; what fails
+        /// (a session not signed in included) reaches the browser in the standard error form.
+        /// </summary>
+        protected T OnRepository<T>(string repoName, Func<WARepository, T> job, [System.Runtime.CompilerServices.CallerMemberName] string method = "")
+        {
+            CallTracer.GetCallTracer().TraceMethod(null, method);
+            try
+            {
+                return job(ConnectionManager.GetRepositoryHelper(context.Session, repoName));
+            }
+            catch (Exception ex)
+            {
+                throw ErrorHandler.Standardize(ex);
+            }
+        }
+
+        /// <summary>
         /// Builds "ClassName.MethodName" for metrics and logging, e.g.
         /// "WebAccessServices.HttpHandlers.BreadCrumbService" with URL ".../GetPathNodesToRoot?x"
         /// gives "BreadCrumbService.GetPathNodesToRoot". Any failure yields "(unknown)" rather than

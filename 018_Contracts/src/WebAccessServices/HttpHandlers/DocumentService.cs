@@ -13,10 +13,18 @@ namespace WebAccessServices.HttpHandlers
 {
     /// <summary>
     /// The document helpers the document viewer page (DocView) builds its data with: the opened
-    /// document's information, its pages, and what the web accelerator (WX) is handed.
+    /// document's information, its pages, and what the web accelerator (WX) is handed; served,
+    /// the rename dialog's (RenameDialog) rename.
     /// </summary>
-    public class DocumentService
+    public class DocumentService : BaseWAIHttpHandler, IReadOnlySessionState, IRequiresSessionState
     {
+        /// <summary>Renames the entry; the answer holds its id and the name it is stored under ("id", "name").</summary>
+        [WAWebMethod]
+        public Dictionary<string, object> RenameEntry(string repoName, int entryId, string newname)
+        {
+            return OnRepository(repoName, repo => new Dictionary<string, object> { { "id", entryId }, { "name", Listings.ChangeEntryName(context.Session, repoName, entryId, newname) } });
+        }
+
         /// <summary>
         /// The document's information as the viewer's openedEntry: id, name, etag, volumeId,
         /// pageCount, extension, templateName, isLocked, path, parentId, version (0 is the
