@@ -13,8 +13,8 @@ namespace Obnevio.Tests.WebAccess
     /// in here, in the site's store (the process's store setting), so the class runs in a
     /// collection without parallel runs.
     /// </summary>
-    [Collection("Office add-ins on the served site")]
-    public class FolderNotificationHttpTests
+    [Collection("Web app session")]
+    public class FolderNotificationHttpTests : IClassFixture<ServedWebAccessSite>
     {
         private readonly ServedWebAccessSite m_site;
 
