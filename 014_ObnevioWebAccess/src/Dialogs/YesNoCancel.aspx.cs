@@ -76,7 +76,7 @@ namespace Obnevio.WebAccess.Dialogs
                         EntryInfo entry = EntryHelper.GetRealEntry(Entry.GetEntryInfo(int.Parse(Request.QueryString["resolveIdForMessage"]), repo.Session));
                         description = string.Format(format, entry.Name);
                     }
-                    else if (format == "MOVE_ENTRY_CONFIRM_FORMATTER")
+                    else if (Request.QueryString["fm"] == "MOVE_ENTRY_CONFIRM_FORMATTER")
                     {
                         var repo = ConnectionManager.GetRepositoryHelper(WebAccessSession.GetSessionObject(this.Page.Session), m_repository);
 
