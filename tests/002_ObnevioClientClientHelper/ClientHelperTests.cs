@@ -210,6 +210,8 @@ namespace Obnevio.Tests.ClientHelper
                 {
                     Assert.Equal(2, zip.Count);
                     var invoice = zip.Single(e => e.FileName.EndsWith("_Invoice_7.csv"));
+                    // The report's name carries the time of the report, in a form a file name can hold.
+                    Assert.Matches(@"^Entry_Effective_Rights_ReportSECURITY_REPORT_NAME_TIMESTAMP_FORMATTER \d{8}_\d{6}_Invoice_7\.csv$", invoice.FileName);
                     var stream = new MemoryStream();
                     invoice.Extract(stream);
                     var lines = System.Text.Encoding.Unicode.GetString(stream.ToArray()).TrimStart('\uFEFF').Split('\n');

@@ -229,7 +229,7 @@ namespace Obnevio.Tests.Connector
         {
             using (var site = Site())
             {
-                Assert.Equal("LICENSE_READER_EXCEPTION", site.Site.Login());
+                Assert.StartsWith("LICENSE_READER_EXCEPTION The licence file ", site.Site.Login());
             }
         }
 

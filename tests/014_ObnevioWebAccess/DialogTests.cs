@@ -38,7 +38,7 @@ namespace Obnevio.Tests.Dialogs
                 int id = site.Site.AddDocument("Notes");
 
                 Assert.Contains("\"checkedOut\":false,\"checkOutRight\":true", site.Site.CheckOutPage(id));
-                Assert.Contains("\"canCheckIn\":false,\"checkinNotAllowedReason\":\"CHECKIN_PAGE_ERROR_CHECKED_OUT_OWNER\"", site.Site.CheckInPage(id, "checkin"));
+                Assert.Contains("\"canCheckIn\":false,\"checkinNotAllowedReason\":\"CHECKIN_PAGE_ERROR_CHECKED_OUT_OWNER Notes\"", site.Site.CheckInPage(id, "checkin"));
                 Assert.Contains("\"canCheckIn\":false,\"checkinNotAllowedReason\":\"CHECKIN_PAGE_ERROR_DOCUMENT_NOT_FOUND\"", site.Site.CheckInPage(id + 100, "checkin"));
 
                 Assert.Equal("True", site.Site.CheckOut(id));
@@ -76,7 +76,7 @@ namespace Obnevio.Tests.Dialogs
             {
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
 
-                Assert.Equal("CONFIRM {\"mode\":\"Message\",\"pageCount\":0,\"messageText\":\"MOVE_ENTRY_CONFIRM_FORMATTER\",\"selectedPage\":-1,\"copyACLs\":true,\"hiddenDialogConfirmType\":\"CONFIRM_MOVE_COPY\"} | source 0 target 0 count 2 MOVING_ENTRIES_FORMATTER",
+                Assert.Equal("CONFIRM {\"mode\":\"Message\",\"pageCount\":0,\"messageText\":\"MOVE_ENTRY_CONFIRM_FORMATTER X_ENTRIES_FORMATTER 2  Archive\",\"selectedPage\":-1,\"copyACLs\":true,\"hiddenDialogConfirmType\":\"CONFIRM_MOVE_COPY\"} | source 0 target 0 count 2 MOVING_ENTRIES_FORMATTER",
                     site.Site.ConfirmAndWaitForMove());
             }
         }

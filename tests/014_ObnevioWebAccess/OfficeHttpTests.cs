@@ -49,7 +49,7 @@ namespace Obnevio.Tests.Office
             ServedWebAccessSite.Reply reply = m_site.NewBrowser().PostJson("App_Services/HealthService.asmx/CheckHealth", "{}");
 
             Assert.Equal(200, reply.Status);
-            Assert.Contains("\\\"License\\\":{\\\"LicenseError\\\":\\\"LICENSE_READER_EXCEPTION\\\"}", reply.Body);
+            Assert.Contains("\\\"License\\\":{\\\"LicenseError\\\":\\\"LICENSE_READER_EXCEPTION The licence file ", reply.Body);
             Assert.Contains("CriticalErrors", reply.Body);
         }
     }

@@ -67,7 +67,7 @@ namespace Obnevio.Tests.Office
         {
             using (var site = Site("AllowConnectionSharing=\"true\""))
             {
-                Assert.Equal("failed: LICENSE_READER_EXCEPTION", site.Site.AuthenticateOnSharedSession());
+                Assert.StartsWith("failed: LICENSE_READER_EXCEPTION The licence file ", site.Site.AuthenticateOnSharedSession());
             }
         }
     }

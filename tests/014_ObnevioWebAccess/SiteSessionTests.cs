@@ -53,7 +53,7 @@ namespace Obnevio.Tests.WebAccess
             {
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<SiteDomain>.Password);
 
-                Assert.Equal("LicenseException: LICENSE_READER_EXCEPTION", site.Site.ShareConnectionWithAnotherSession());
+                Assert.StartsWith("LicenseException: LICENSE_READER_EXCEPTION The licence file ", site.Site.ShareConnectionWithAnotherSession());
             }
         }
 

@@ -28,7 +28,7 @@ namespace Obnevio.Tests.Io
 
                 // The PDF options name the demonstration watermark, which asks the licence.
                 string token = site.Site.StartBatchPdf(new[] { first.ToString(), second.ToString() });
-                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+                Assert.StartsWith("FAILED: LICENSE_READER_EXCEPTION The licence file ", site.Site.Wait(token));
             }
         }
 
@@ -74,7 +74,7 @@ namespace Obnevio.Tests.Io
                 site.Site.SetUserSetting("[WebAccess]UseWebAccessHelperForPdfExport", "No");
                 int id = site.Site.AddPagedDocument("Letter", "page one", "page two");
                 string token = site.Site.Start(Pdf, new[] { id.ToString() });
-                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+                Assert.StartsWith("FAILED: LICENSE_READER_EXCEPTION The licence file ", site.Site.Wait(token));
             }
         }
 
@@ -102,7 +102,7 @@ namespace Obnevio.Tests.Io
 
                 SetAdminFeatureRights(site, -1);
                 string token = site.Site.Start(Pdf, new[] { id.ToString() }, printing: true);
-                Assert.Equal("FAILED: LICENSE_READER_EXCEPTION", site.Site.Wait(token));
+                Assert.StartsWith("FAILED: LICENSE_READER_EXCEPTION The licence file ", site.Site.Wait(token));
             }
         }
 

@@ -145,7 +145,7 @@ namespace Obnevio.Tests.Meta
             using (var site = Site())
             {
                 Assert.Equal("FINISHED at \\Projects\\Old\\a memo", site.Site.Move("a memo", "Old"));
-                Assert.Equal("True [MOVE_ENTRY] Projects nothing left", site.Site.Undo());
+                Assert.Equal("True [MOVE_ENTRY a memo Old Projects] Projects nothing left", site.Site.Undo());
                 Assert.Equal("\\Projects\\a memo", site.Site.Path("a memo"));
             }
         }
@@ -156,7 +156,7 @@ namespace Obnevio.Tests.Meta
             using (var site = Site())
             {
                 Assert.Equal("True", site.Site.SaveSearch("Board", "{LF:Basic~=\"quarterly\"}", false));
-                Assert.Equal("Exception: SEARCH_NAME_ALREADY_EXISTS", site.Site.SaveSearch("board", "{LF:Name=\"a memo\"}", false));
+                Assert.Equal("Exception: SEARCH_NAME_ALREADY_EXISTS board", site.Site.SaveSearch("board", "{LF:Name=\"a memo\"}", false));
                 Assert.Equal("Board | {LF:Basic~=\"quarterly\"} -> 1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> figures for the board", site.Site.SavedSearchesAndFirstRun());
                 Assert.Equal("True", site.Site.SaveSearch("board", "{LF:Name=\"a memo\"}", true));
                 Assert.Equal("board | {LF:Name=\"a memo\"} -> 1 [a memo] ", site.Site.SavedSearchesAndFirstRun());
@@ -203,7 +203,7 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("True", site.Site.VersionControl("b report", "first", "draft"));
                 Assert.Equal("True locked(edit) by me, True unlocked", site.Site.AddPageAndCheckIn("b report", "appendix"));
                 Assert.Equal("True", site.Site.Revert("b report", 1, false));
-                Assert.Equal("1:first[draft] 1, 2:[] 2, 3:REVERTED_TO_VERSION_X_FORMATTER[] 1 | now 1 pages", site.Site.Versions("b report", 1, 2, 3));
+                Assert.Equal("1:first[draft] 1, 2:[] 2, 3:REVERTED_TO_VERSION_X_FORMATTER 1[] 1 | now 1 pages", site.Site.Versions("b report", 1, 2, 3));
             }
         }
 

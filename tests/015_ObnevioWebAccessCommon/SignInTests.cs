@@ -17,8 +17,8 @@ namespace Obnevio.Tests.WebAccessCommon
                 string result = site.Site.LogIn(WebAccessSite<SignInDomain>.Repository, "admin", WebAccessSite<SignInDomain>.Password);
 
                 // The licence reader's refusal (resource LICENSE_READER_EXCEPTION, whose text in this
-                // build is its name).
-                Assert.Equal("LicenseException: LICENSE_READER_EXCEPTION", result);
+                // build is its name and the reader's message).
+                Assert.StartsWith("LicenseException: LICENSE_READER_EXCEPTION The licence file ", result);
                 Assert.False(site.Site.IsLoggedIn(WebAccessSite<SignInDomain>.Repository));
                 Assert.Equal(new[] { "LogIn", "LogOut" }, site.AuditEvents());
                 // The licence error page shows the same reason: the refusal is not cached as a licence.

@@ -91,8 +91,9 @@ namespace Obnevio.Tests.Records
             {
                 RecordsDomain d = site.Site;
                 d.Setup();
-                // The string table's texts are absent (017 has keys only), so the types show their keys.
-                Assert.Equal("True 200 GRS 1.1 | True True | On case close RM_EVENT_TYPE_FORMATTER | Five years ACCESSION Archive YES", d.CreateSeriesAndRecordFolder());
+                // The string table's texts are absent (017 has keys only), so the types show their keys
+                // and the event type's formatter its values.
+                Assert.Equal("True 200 GRS 1.1 | True True | On case close RM_EVENT_TYPE_FORMATTER EVENT ALL | Five years ACCESSION Archive YES", d.CreateSeriesAndRecordFolder());
             }
         }
 

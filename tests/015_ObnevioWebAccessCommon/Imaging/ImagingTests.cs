@@ -120,7 +120,7 @@ namespace Obnevio.Tests.Imaging
                 // Signed by another key: refused at the proof, before the access token is looked at.
                 Assert.Equal("500 ", site.Site.WopiClientRequest(wopiUrl, client.ProofHeaders(wopiUrl, query["access_token"], false)));
                 // Signed by the client: the access token joins the shared connection, which the licence refuses.
-                Assert.Equal("500 LICENSE_READER_EXCEPTION", site.Site.WopiClientRequest(wopiUrl, client.ProofHeaders(wopiUrl, query["access_token"], true)));
+                Assert.StartsWith("500 LICENSE_READER_EXCEPTION The licence file ", site.Site.WopiClientRequest(wopiUrl, client.ProofHeaders(wopiUrl, query["access_token"], true)));
             }
         }
 
