@@ -92,7 +92,7 @@ namespace Obnevio.Tests.Dialogs
             {
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
 
-                Assert.Equal("COPY_ENTRY_CONFIRM_FORMATTER | FINISHED  | Notes (2): some text, Notes link -> Notes, \\Archive\\Cases\\Minutes",
+                Assert.Equal("COPY_ENTRY_CONFIRM_FORMATTER X_ENTRIES_FORMATTER 3 Archive | FINISHED  | Notes (2): some text, Notes link -> Notes, \\Archive\\Cases\\Minutes",
                     site.Site.CopyIntoAFolderWithANameTaken());
             }
         }
@@ -118,7 +118,7 @@ namespace Obnevio.Tests.Dialogs
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
                 int id = site.Site.AddDocument("Notes");
 
-                Assert.Equal("RENAME_FORMATTER {\"oldName\":\"Notes\",\"newName\":\"Notes\"} | {\"id\":ID,\"name\":\"Minutes\"} | \\Minutes", site.Site.Rename(id, "Minutes"));
+                Assert.Equal("RENAME_FORMATTER Notes {\"oldName\":\"Notes\",\"newName\":\"Notes\"} | {\"id\":ID,\"name\":\"Minutes\"} | \\Minutes", site.Site.Rename(id, "Minutes"));
             }
         }
 
@@ -129,8 +129,8 @@ namespace Obnevio.Tests.Dialogs
             {
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
 
-                Assert.Equal("RENAME_FORMATTER {\"oldName\":\"Notes\",\"newName\":\"Notes\"} | Exception: Invalid entry name:  | \\Notes | Exception: Entry 999 not found."
-                    + " | FINISHED COPY_ERROR_FORMATTER_SINGLE<br/><br/>Entry 999 not found.", site.Site.Mistakes());
+                Assert.Equal("RENAME_FORMATTER Notes {\"oldName\":\"Notes\",\"newName\":\"Notes\"} | Exception: Invalid entry name:  | \\Notes | Exception: Entry 999 not found."
+                    + " | FINISHED COPY_ERROR_FORMATTER_SINGLE <br/><br/>Entry 999 not found.", site.Site.Mistakes());
             }
         }
 
