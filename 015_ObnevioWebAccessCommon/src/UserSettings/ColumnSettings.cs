@@ -100,7 +100,12 @@ namespace Obnevio.WebAccess.Common.UserSettings
             new ColumnCode((SystemColumn)11, "HP"),
             new ColumnCode((SystemColumn)35, "PI"),
             new ColumnCode((SystemColumn)100, "XC"),
-            new ColumnCode((SystemColumn)123, "GT")
+            new ColumnCode((SystemColumn)123, "GT"),
+            new ColumnCode(SystemColumn.RsIsEligibleForCutoff, "CE"),
+            new ColumnCode(SystemColumn.RsCutoffAfter, "CA"),
+            new ColumnCode(SystemColumn.RsIsVital, "VI"),
+            new ColumnCode(SystemColumn.StBlDispositionCategoryName, "DC"),
+            new ColumnCode(SystemColumn.StDispositionDue, "DU")
         };
         /// <summary>
         /// Codes here overlap those in Codes; the two tables are separate namespaces chosen by the

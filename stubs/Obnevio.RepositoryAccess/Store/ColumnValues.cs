@@ -12,6 +12,9 @@ namespace Obnevio.RepositoryAccess.Store
             if (e.Type == EntryType.Shortcut)
                 data.Entries.TryGetValue(e.TargetId, out target);
             TemplateRecord template = data.Templates.FirstOrDefault(t => t.Id == e.TemplateId);
+            RmEntryRecord rm = RecordRules.Props(data, e.Id);
+            if (rm != null && rm.Kind == RmEntryRecord.Series)
+                rm = null;
             switch (column)
             {
                 case SystemColumn.Id: return e.Id;
@@ -87,8 +90,21 @@ namespace Obnevio.RepositoryAccess.Store
                 case SystemColumn.IsPulledForDisposition: return false;
                 case SystemColumn.PDFFlag: return e.Edoc != null ? e.Edoc.Extension : null;
                 case SystemColumn.RecordFolderDepth: return RecordRules.Props(data, e.Id)?.Kind == RmEntryRecord.Folder ? (object)e.Id : null;
+                case SystemColumn.RsIsEligibleForCutoff: return rm != null ? (object)RecordRules.IsEligibleForCutoff(data, rm) : null;
+                case SystemColumn.RsCutoffAfter: return Date(rm != null ? RecordRules.CutoffEligibility(data, rm) : default(DateTime));
+                case SystemColumn.RsIsVital:
+                    RmEntryRecord reviewed = rm != null && rm.Kind == RmEntryRecord.Record ? RecordRules.Above(data, e.Id, RmEntryRecord.Folder) : rm;
+                    return reviewed != null ? (object)(reviewed.ReviewCycleId != 0 || reviewed.ReviewInterval != 0) : null;
+                case SystemColumn.StBlDispositionCategoryName: return rm != null ? RecordRules.Schedule(data, RecordRules.ActiveScheduleId(data, rm))?.Name : null;
+                case SystemColumn.StDispositionDue: return Date(rm != null ? RecordRules.FinalDispositionEligibility(data, rm) : default(DateTime));
                 default: return null;
             }
+        }
+
+        /// <summary>A records date (kept in local time) as listings hand dates, in UTC; null when it is not known.</summary>
+        static object Date(DateTime date)
+        {
+            return date == default(DateTime) ? null : (object)date.ToUniversalTime();
         }
     }
 }
