@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Obnevio.Tests.Support;
 using Xunit;
 
@@ -230,7 +231,14 @@ namespace Obnevio.Tests.Records
             {
                 RecordsDomain d = site.Site;
                 d.Setup();
-                Assert.Equal("Record: Contract | Frozen:  | Reviewable:  | RecordsInUse: ", d.RecordsViews("Record", "Frozen", "Reviewable", "RecordsInUse"));
+                Assert.Equal("Record: Contract | Frozen:  | Reviewable:  | RecordsInUse:  | Cutoff:  | Disposition: ", d.RecordsViews("Record", "Frozen", "Reviewable", "RecordsInUse", "Cutoff", "Disposition"));
+                // the event makes the folder eligible for cutoff; cut off under a schedule that ends at once, it is due for destruction
+                Assert.Equal("ok", d.Do("event"));
+                Assert.Equal("Case A RsIsEligibleForCutoff=True RsCutoffAfter=" + DateTime.Today.AddDays(-1).ToString("M/d/yyyy h:mm tt", CultureInfo.InvariantCulture), d.RecordsViewColumns("Cutoff"));
+                d.ScheduleFolderToEndAtOnce(false);
+                Assert.Equal("ok", d.Do("cutoff"));
+                Assert.Equal("Case A StBlDispositionCategoryName=At once StDispositionDue=" + DateTime.Today.ToString("M/d/yyyy h:mm tt", CultureInfo.InvariantCulture), d.RecordsViewColumns("Disposition"));
+                Assert.Equal("Cutoff:  | Disposition: Case A", d.RecordsViews("Cutoff", "Disposition"));
                 // last reviewed more than the folder's six months ago
                 d.ReviewVitalRecord(new DateTime(2020, 1, 31));
                 Assert.Equal("ok", d.Do("checkout"));

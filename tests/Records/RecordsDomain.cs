@@ -408,12 +408,23 @@ namespace Obnevio.Tests.Records
         /// <summary>The records views named, as the records pane lists them (ListingsService.GetRecordsViewListing): "view: names" each.</summary>
         public string RecordsViews(params string[] views)
         {
+            return Try(() => string.Join(" | ", views.Select(view => view + ": " + string.Join(",", RecordsView(view).result.Select(r => r["name"])))));
+        }
+
+        /// <summary>A records view's rows in its layout (the user's default): each "name column=value ..." with the columns after the first (the modification date).</summary>
+        public string RecordsViewColumns(string view)
+        {
             return Try(() =>
             {
-                EnterRequest();
-                return string.Join(" | ", views.Select(view => view + ": " + string.Join(",",
-                    new ListingsService().GetRecordsViewListing(WebAccessSite<RecordsDomain>.Repository, 1, 50, null, view, false, "", null).result.Select(r => r["name"]))));
+                EntryListingDatum2 listing = RecordsView(view);
+                return string.Join(" | ", listing.result.Select(r => r["name"] + string.Concat(listing.columns.Skip(1).Select(c => " " + c.name + "=" + r[c.name]))));
             });
+        }
+
+        private EntryListingDatum2 RecordsView(string view)
+        {
+            EnterRequest();
+            return new ListingsService().GetRecordsViewListing(WebAccessSite<RecordsDomain>.Repository, 1, 50, null, view, false, "", null);
         }
 
         /// <summary>The print file plan page's plan of the whole repository (PrintFilePlan, as for ids=1): each section in short.</summary>
