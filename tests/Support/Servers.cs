@@ -44,13 +44,22 @@ namespace Obnevio.Tests.Support
             return System.IO.Path.Combine(root, projectFolder, "bin", "Debug", fileName);
         }
 
+        private static readonly System.Collections.Generic.HashSet<int> s_given = new System.Collections.Generic.HashSet<int>();
+
+        /// <summary>A port free now and not given before in this run: servers started side by side must not get the same one.</summary>
         public static int FreePort()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            lock (s_given)
+            {
+                while (true)
+                {
+                    var listener = new TcpListener(IPAddress.Loopback, 0);
+                    listener.Start();
+                    int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                    listener.Stop();
+                    if (s_given.Add(port)) return port;
+                }
+            }
         }
 
         public static void WaitForPort(int port)
