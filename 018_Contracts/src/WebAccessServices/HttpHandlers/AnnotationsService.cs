@@ -25,13 +25,14 @@ namespace WebAccessServices.HttpHandlers
         [WAWebMethod]
         public string SaveAnnotationProperties(string repoName, int documentId, string pageIds, string annotationIds, Dictionary<string, object> changes)
         {
-            try
+            return OnRepository(repoName, repo =>
             {
                 string[] pages = pageIds.Split(','), annotations = annotationIds.Split(',');
+                var documentPages = WASession.GetPages(repoName, documentId, 0);
                 var pageNums = new HashSet<int>();
                 for (int i = 0; i < pages.Length; i++)
                 {
-                    int pageNum = WASession.GetPages(repoName, documentId, 0).get_ItemByPageID(pages[i]).PageNum;
+                    int pageNum = documentPages.get_ItemByPageID(pages[i]).PageNum;
                     foreach (KeyValuePair<string, object> change in changes)
                     {
                         AnnotationUtil.RegisterChildChange(WASession.OpenEntries, repoName, documentId, pageNum + "_" + annotations[i], change.Key, Convert.ToString(change.Value, CultureInfo.InvariantCulture));
@@ -43,11 +44,7 @@ namespace WebAccessServices.HttpHandlers
                     AnnotationUtil.SaveAnnotationChanges(repoName, documentId, pageNum, WASession);
                 }
                 return annotationIds;
-            }
-            catch (Exception e)
-            {
-                throw ErrorHandler.Standardize(e);
-            }
+            });
         }
 
         /// <summary>

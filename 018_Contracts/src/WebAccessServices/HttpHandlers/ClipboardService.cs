@@ -35,7 +35,11 @@ namespace WebAccessServices.HttpHandlers
         [WAWebMethod]
         public ClipBoardContentWrapper GetClipboard(string repoName)
         {
-            return OnRepository(repoName, repo => WASession.ClipboardManager.GetClipboard(repoName) == null ? null : new ClipBoardContentWrapper(WASession.ClipboardManager.GetClipboard(repoName)));
+            return OnRepository(repoName, repo =>
+            {
+                var clipboard = WASession.ClipboardManager.GetClipboard(repoName);
+                return clipboard == null ? null : new ClipBoardContentWrapper(clipboard);
+            });
         }
 
         [WAWebMethod]
