@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using System.Xml.Linq;
@@ -10,6 +13,8 @@ using Extensibility;
 using Microsoft.Office.Core;
 using Obnevio.OfficePlugin;
 using Obnevio.OfficePlugin.Base.Utility;
+using Obnevio.OfficePlugin.Connector;
+using Obnevio.OfficePlugin.Operation.ComponentModel.Outlook;
 using Obnevio.OfficePlugin.UI;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
@@ -92,7 +97,8 @@ namespace Obnevio.Tests.OutlookAddIn
     /// Outlook's jobs against the hosted site, the add-in holding a connection signed in behind the
     /// licence check. "Save to Obnevio" and "Save attachments" do not use it: each makes a
     /// connection of its own, which signs in (Authenticate) on the user's shared web session, and
-    /// that sign-in ends at the licence check; the add-in reports it.
+    /// that sign-in ends at the licence check; the add-in reports it. Their saves are tried behind
+    /// the sign-in with the site's signed-in connector.
     /// </summary>
     [Collection("Office add-ins on the hosted site")]
     public class OutlookAddInJobTests
@@ -140,41 +146,112 @@ namespace Obnevio.Tests.OutlookAddIn
                 }
             }
         }
-        [Fact]
-        public void SavingTheSelectedMailsAttachmentsStopsAtTheLicenceCheck()
+
+        /// <summary>
+        /// Runs the job's own save (save: SaveMailItemsToLF or SaveAttachmentsToLF) past the
+        /// connection it makes, on an import thread as the job does: the mails cached as the button
+        /// handlers cache them, the site's connector signed in behind the licence check, and
+        /// Office's UI thread pumping until the save logs its end.
+        /// </summary>
+        private void SaveBehindTheSignIn(string save, string finished, params Outlook.MailItem[] mails)
         {
-            string figures = Path.Combine(Path.GetTempPath(), "figures-" + Guid.NewGuid().ToString("N") + ".txt");
-            File.WriteAllText(figures, "Q1 12\nQ2 15\n");
             using (var host = new AddInHost(m_site))
             {
-                var outlook = new Outlook.Application();
-                var mail = (Outlook.MailItem)outlook.CreateItem(Outlook.OlItemType.olMailItem);
-                mail.Subject = "Budget";
-                mail.Body = "Figures attached.";
-                mail.Attachments.Add(figures);
-                outlook.ActiveExplorer().AddToSelection(mail);
                 var addIn = new SaveToLFOutlook();
                 Array custom = new object[0];
-                addIn.OnConnection(outlook, ext_ConnectMode.ext_cm_External, null, ref custom);
+                addIn.OnConnection(mails[0].Application, ext_ConnectMode.ext_cm_External, null, ref custom);
                 addIn.OnStartupComplete(ref custom);
-                m_site.SignIn(addIn);
-                try
+                const BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
+                object saver = typeof(SaveToLFOutlook).GetField("docSaver", own).GetValue(addIn);
+                Type job = saver.GetType().BaseType;
+                var cache = (ConcurrentDictionary<Guid, object>)job.GetField("_allEmailItems", own).GetValue(saver);
+                List<Guid> ids = mails.Select(mail => { Guid id = Guid.NewGuid(); cache[id] = mail; return id; }).ToList();
+                MethodInfo method = job.GetMethods(own).Single(m => m.Name == save && m.GetParameters()[3].ParameterType == typeof(List<Guid>));
+                string sharingKey;
+                Exception error = null;
+                using (OPWebServiceConnector connector = m_site.SignedInConnector(out sharingKey))
+                using (var progress = new OutlookImportProgress(IntPtr.Zero))
                 {
-                    var menu = (CommandBarPopup)outlook.ActiveExplorer().CommandBars["Menu Bar"].Controls[1];
-                    menu.Controls.OfType<CommandBarButton>().Single(b => b.Tag == "LfOutlook2007lugin_SaveAttachToLF").Execute();
-                    host.PumpUntilLogged("End point of saving attchment thread process.");
-
-                    string[] lines = host.Lines;
-                    Assert.Contains(lines, l => l.Contains("[Error]") && l.Contains("OPServiceException: LICENSE_READER_EXCEPTION") && l.Contains("SaveAttachmentsToLF"));
+                    var thread = new Thread(() =>
+                    {
+                        try { method.Invoke(saver, new object[] { progress, connector, "", ids, EmailImportFlags.None, null }); }
+                        catch (TargetInvocationException e) { error = e.InnerException; }
+                    });
+                    thread.SetApartmentState(ApartmentState.STA);
+                    thread.Start();
+                    host.PumpUntilLogged(finished);
+                    thread.Join();
                 }
-                finally
-                {
-                    addIn.OnBeginShutdown(ref custom);
-                    addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
-                    File.Delete(figures);
-                }
+                addIn.OnBeginShutdown(ref custom);
+                addIn.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom);
+                Assert.Null(error);
             }
         }
+
+        private static Outlook.MailItem Mail(Outlook.Application outlook, string subject, string body, params string[] attachments)
+        {
+            var mail = (Outlook.MailItem)outlook.CreateItem(Outlook.OlItemType.olMailItem);
+            mail.Subject = subject;
+            mail.Body = body;
+            foreach (string attachment in attachments)
+            {
+                string file = Path.GetTempFileName();
+                File.WriteAllText(file, attachment + " v1");
+                mail.Attachments.Add(file, DisplayName: attachment);
+                File.Delete(file);
+            }
+            return mail;
+        }
+
+        private byte[] Document(string path, string extension)
+        {
+            var document = (DocumentInfo)Entry.GetEntryInfo(path, m_site.RepositorySession());
+            Assert.Equal(extension, document.Extension);
+            string mimeType;
+            using (Stream edoc = document.ReadEdoc(out mimeType))
+            using (var content = new MemoryStream())
+            {
+                edoc.CopyTo(content);
+                return content.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// "Save to Obnevio" with two mails, behind the sign-in: both arrive in the repository's
+        /// root as message documents named by their subjects, holding their body and attachments.
+        /// </summary>
+        [Fact]
+        public void TheSelectedMailsArriveAsMessageDocuments()
+        {
+            var outlook = new Outlook.Application();
+            SaveBehindTheSignIn("SaveMailItemsToLF", "Finish to save mail items.",
+                Mail(outlook, "Minutes", "Agreed.", "minutes.txt"), Mail(outlook, "Agenda", "Items below."));
+
+            using (var minutes = new MsgReader.Outlook.Storage.Message(new MemoryStream(Document("\\Minutes", "msg"))))
+            using (var agenda = new MsgReader.Outlook.Storage.Message(new MemoryStream(Document("\\Agenda", "msg"))))
+            {
+                Assert.Equal(new[] { "Minutes", "Agreed." }, new[] { minutes.Subject, minutes.BodyText.Trim() });
+                var attachment = (MsgReader.Outlook.Storage.Attachment)minutes.Attachments.Single();
+                Assert.Equal(new[] { "minutes.txt", "minutes.txt v1" }, new[] { attachment.FileName, System.Text.Encoding.ASCII.GetString(attachment.Data) });
+                Assert.Equal(new[] { "Agenda", "Items below." }, new[] { agenda.Subject, agenda.BodyText.Trim() });
+                Assert.Empty(agenda.Attachments);
+            }
+        }
+
+        /// <summary>
+        /// "Save attachments" on a mail with two, behind the sign-in: each arrives in the
+        /// repository's root as a document of its own with its contents.
+        /// </summary>
+        [Fact]
+        public void TheMailsAttachmentsArriveAsDocuments()
+        {
+            SaveBehindTheSignIn("SaveAttachmentsToLF", "Finish to save attachment.",
+                Mail(new Outlook.Application(), "Budget", "Figures attached.", "figures.txt", "forecast.csv"));
+
+            Assert.Equal("figures.txt v1", System.Text.Encoding.ASCII.GetString(Document("\\figures", "txt")));
+            Assert.Equal("forecast.csv v1", System.Text.Encoding.ASCII.GetString(Document("\\forecast", "csv")));
+        }
+
         /// <summary>
         /// A new mail is open and "Attach" is pressed in its ribbon, the add-in signed in behind the
         /// licence check: the user names the repository document \Plan in the add-in's dialog, and

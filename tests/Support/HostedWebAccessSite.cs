@@ -117,7 +117,7 @@ namespace Obnevio.Tests.Support
         /// app shares the signed-in session under sharingKey, as it shares a user's web session
         /// with the add-ins.
         /// </summary>
-        private OPWebServiceConnector SignedInConnector(out string sharingKey)
+        public OPWebServiceConnector SignedInConnector(out string sharingKey)
         {
             var connector = new OPWebServiceConnector(ServiceUrl, Repository);
             try
