@@ -248,6 +248,19 @@ namespace Obnevio.Tests.Records
         }
 
         [Fact]
+        public void DocumentsFiledIntoTheRecordFolderAfterItBecameOneAreRecords()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                // Setup made "Contract" in the folder once it was a record folder; "Late entry" is moved in
+                string today = DateTime.Today.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture);
+                Assert.Equal("Record: Contract,Late entry | True " + today + " | True " + today, d.MoveADocumentIntoTheFolder());
+            }
+        }
+
+        [Fact]
         public void VitalRecordReviewSetsTheNextReviewByTheFolderInterval()
         {
             using (var site = new WebAccessSite<RecordsDomain>())

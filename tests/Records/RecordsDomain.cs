@@ -49,15 +49,40 @@ namespace Obnevio.Tests.Records
             SeriesId = Folder.CreateRecordSeries(Folder.GetRootFolder(session), "100 Contracts", "100", EntryNameOption.None, session);
             FolderInfo folder = new FolderInfo(session);
             folder.Create(Folder.GetRecordSeriesInfo(SeriesId, session), "Case A", EntryNameOption.None);
+            folder.SetRecordFolder();
+            FolderId = folder.Id;
+            // filed after the folder became a record folder
             DocumentInfo contract = new DocumentInfo(session);
             contract.Create(folder, "Contract", "DEFAULT", EntryNameOption.None);
             RecordId = contract.Id;
-            folder.SetRecordFolder();
-            FolderId = folder.Id;
             RecordFolderProperties rfp = folder.GetRFProperties();
             rfp.CutoffCriterionId = cutoff.Id;
             rfp.DispositionScheduleId = schedule.Id;
             rfp.Save();
+        }
+
+        /// <summary>
+        /// A document "Late entry" made in the root folder, then moved into the record folder as the clipboard dialogs
+        /// move it (cut, then paste onto the folder); then the Record view, and what the record properties dialog
+        /// reads (GetRecordPropertiesData) of the record made in the folder and of it: under a record folder, filing day.
+        /// </summary>
+        public string MoveADocumentIntoTheFolder()
+        {
+            return Try(() =>
+            {
+                string repo = WebAccessSite<RecordsDomain>.Repository;
+                DocumentInfo late = new DocumentInfo(Repo.Session);
+                late.Create(Folder.GetRootFolder(Repo.Session), "Late entry", "DEFAULT", EntryNameOption.None);
+                EnterRequest();
+                var clipboard = new ClipboardService();
+                clipboard.SetClipboard(repo, ClipboardCommand.CUT, new JavaScriptSerializer().DeserializeObject("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + late.Id + "}]}"));
+                clipboard.SetClipboardTarget(repo, ClipboardCommand.PASTE, new JavaScriptSerializer().DeserializeObject("{\"type\":\"ENTRIES\",\"item\":{\"id\":" + FolderId + "}}"));
+                clipboard.ExecuteClipboardCommand(repo, new Dictionary<string, object>());
+                for (DateTime until = DateTime.Now.AddSeconds(60); clipboard.GetClipboardStatus(repo).State <= (int)ClipboardState.IN_PROGRESS && DateTime.Now < until; )
+                    System.Threading.Thread.Sleep(50);
+                return RecordsViews("Record") + string.Concat(new[] { RecordId, late.Id }.Select(id => Call(service => service.GetRecordPropertiesData(repo, id)))
+                    .Select(p => " | " + p.UnderRecordFolder + " " + p.FilingDate.Split(' ')[0]));
+            });
         }
 
         private RecordFolderProperties Props()

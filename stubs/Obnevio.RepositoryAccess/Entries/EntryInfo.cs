@@ -163,6 +163,7 @@ namespace Obnevio.RepositoryAccess
                         throw new ObnevioRepositoryException("A folder cannot be moved into itself.", 13);
                     e.Name = Entries.FreeName(data, target.Id, e.Name, EntryNameOption.None, e.Id);
                     e.ParentId = target.Id;
+                    RecordRules.FileRecords(data, e.Id);
                 }
                 if (m_newTemplate.HasValue || m_newFields != null)
                 {

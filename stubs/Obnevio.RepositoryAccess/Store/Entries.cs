@@ -110,6 +110,7 @@ namespace Obnevio.RepositoryAccess.Store
                 Uuid = Guid.NewGuid().ToString(),
             };
             data.Entries[e.Id] = e;
+            RecordRules.FileRecords(data, e.Id);
             return e;
         }
 

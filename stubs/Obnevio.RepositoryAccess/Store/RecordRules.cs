@@ -407,11 +407,22 @@ namespace Obnevio.RepositoryAccess.Store
                 p.CutoffCriterionId = parent.CutoffCriterionId;
                 p.DispositionScheduleId = parent.DispositionScheduleId;
             }
-            if (kind == RmEntryRecord.Folder)
-                foreach (EntryRecord doc in Entries.Descendants(d, entryId).Where(x => x.Type == EntryType.Document && Props(d, x.Id) == null).ToList())
-                    d.RmEntries[doc.Id] = new RmEntryRecord { EntryId = doc.Id, Kind = RmEntryRecord.Record, FilingDate = DateTime.Now };
             d.RmEntries[entryId] = p;
+            if (kind == RmEntryRecord.Folder)
+                FileRecords(d, entryId);
             return p;
+        }
+
+        /// <summary>
+        /// Files the documents that are not records yet, the entry and those under it, as records when a record
+        /// folder is above them, filed now: when a folder becomes a record folder, and when an entry is created,
+        /// imported, copied or moved into a folder.
+        /// </summary>
+        public static void FileRecords(StoreData d, int entryId)
+        {
+            foreach (EntryRecord doc in new[] { Entries.Get(d, entryId) }.Concat(Entries.Descendants(d, entryId))
+                .Where(x => x.Type == EntryType.Document && Props(d, x.Id) == null && Above(d, x.Id, RmEntryRecord.Folder) != null).ToList())
+                d.RmEntries[doc.Id] = new RmEntryRecord { EntryId = doc.Id, Kind = RmEntryRecord.Record, FilingDate = DateTime.Now };
         }
 
         public static void Unset(StoreData d, Session session, int entryId, int kind)
