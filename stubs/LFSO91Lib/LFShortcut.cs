@@ -9,9 +9,13 @@ namespace LFSO91Lib
         {
             return CopyOf(p0, p1, p2, p3);
         }
+        /// <summary>Creates this shortcut, named p0, in the folder p1 to the entry p2; p3 renames it to a free name when the name is taken.</summary>
         public void CreateEx(object p0, LFFolder p1, object p2, object p3, int p4 = default)
         {
-            throw new System.NotSupportedException("LFShortcut.CreateEx is not kept by the repository store stand-in.");
+            LFDatabase database = DatabaseOf(p1);
+            Attach(database, Obnevio.RepositoryAccess.Shortcut.Create(Obnevio.RepositoryAccess.Folder.GetFolderInfo(p1.ID, database.Session), System.Convert.ToString(p0),
+                Obnevio.RepositoryAccess.Entry.GetEntryInfo(((LFEntry)p2).ID, database.Session),
+                System.Convert.ToBoolean(p3) ? Obnevio.RepositoryAccess.EntryNameOption.AutoRename : Obnevio.RepositoryAccess.EntryNameOption.None, database.Session));
         }
         public Entry_Type EntryReferencedType { get; set; }
     }

@@ -15,6 +15,7 @@ using Obnevio.WebAccess.Common.Util;
 using Obnevio.WebAccess.Common.UtilControls;
 using Obnevio.WebAccess.Dialogs;
 using Obnevio.WebAccess.Dialogs.Pickers;
+using Contracts.WebAccess;
 using WebAccessServices.HttpHandlers;
 using Xunit;
 using FieldInfo = Obnevio.RepositoryAccess.FieldInfo;
@@ -24,7 +25,7 @@ namespace Obnevio.Tests.Dialogs
     /// <summary>
     /// The web app's dialogs (check-out and check-in of electronic files, the check-in and
     /// check-out details dialogs, the clipboard's confirm and wait pages, the rename dialog, the
-    /// relationship picker, the folder-with-metadata page) and the services they call (clipboard,
+    /// relationship picker, the folder-with-metadata page) and the services they call (clipboard and its undo,
     /// check-out, rename) run as requests of a browser session that begins behind the licence check.
     /// </summary>
     [Collection("Web app session")]
@@ -94,6 +95,29 @@ namespace Obnevio.Tests.Dialogs
 
                 Assert.Equal("COPY_ENTRY_CONFIRM_FORMATTER X_ENTRIES_FORMATTER 3 Archive | FINISHED  | Notes (2): some text, Notes link -> Notes, \\Archive\\Cases\\Minutes",
                     site.Site.CopyIntoAFolderWithANameTaken());
+            }
+        }
+
+        [Fact]
+        public void ADocumentPastedAsAShortcutGivesTheShortcutItsName()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                Assert.Equal("FINISHED  | SHORTCUT_TO_X_FORMATTER Notes -> Notes", site.Site.PasteAsShortcut());
+            }
+        }
+
+        [Fact]
+        public void UndoingACopyOfADocumentAndAFolderAsksToConfirmTheirRemovalAndRemovesThem()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                Assert.Equal("MOVE_TO_RECYCLE_BIN_FORMATTER FOLDERS_FORMATTER 1AND_DOCUMENTS_FORMATTER 1 | true REMOVED_MULTIPLE_ENTRIES | Archive holds: ",
+                    site.Site.UndoCopyOfADocumentAndAFolder());
             }
         }
 
@@ -338,6 +362,53 @@ namespace Obnevio.Tests.Dialogs
         }
 
         /// <summary>
+        /// A document is copied through the clipboard service and pasted into \Archive as a shortcut:
+        /// "paste | what \Archive holds: name -> target".
+        /// </summary>
+        public string PasteAsShortcut()
+        {
+            ISession session = Repository(Repo).Session;
+            int notes = AddDocument("Notes");
+            FolderInfo archive = new FolderInfo(session);
+            archive.Create(Folder.GetRootFolder(session), "Archive", EntryNameOption.None);
+            SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + notes + "}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + archive.Id + "}}", ClipboardCommand.COPY, ClipboardCommand.PASTE_SHORTCUT);
+            string paste = Paste();
+            return paste + " | " + string.Join(", ", Children(archive.Id).Select(e => e.Name + " -> " + Entry.GetEntryInfo(((ShortcutInfo)e).TargetId, session).Name));
+        }
+
+        /// <summary>
+        /// A document and a folder are copied through the clipboard service into \Archive; the
+        /// session's undo list asked for the confirmation of undoing it (UndoManager.GetDisplayWarning),
+        /// then the undo through /svc/UndoService.ashx/ExecuteUndoCommand:
+        /// "confirmation | success message | what \Archive still holds".
+        /// </summary>
+        public string UndoCopyOfADocumentAndAFolder()
+        {
+            ISession session = Repository(Repo).Session;
+            int notes = AddDocument("Notes");
+            FolderInfo cases = new FolderInfo(session);
+            cases.Create(Folder.GetRootFolder(session), "Cases", EntryNameOption.None);
+            FolderInfo archive = new FolderInfo(session);
+            archive.Create(Folder.GetRootFolder(session), "Archive", EntryNameOption.None);
+            SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + notes + "},{\"id\":" + cases.Id + "}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + archive.Id + "}}", ClipboardCommand.COPY);
+            Paste();
+            string confirmation = Imaging.HandlerRequest.InRequest(Session, () => WebAccessSession.GetSessionObject(Session).UndoManager.GetDisplayWarning(Repo, true));
+            UndoResult undo = Imaging.HandlerRequest.InRequest(Session, () => new UndoService().ExecuteUndoCommand(Repo));
+            return confirmation + " | " + undo.success.ToString().ToLowerInvariant() + " " + undo.message + " | Archive holds: " + string.Join(", ", Children(archive.Id).Select(e => e.Name));
+        }
+
+        /// <summary>The entries in the folder, as its listing gives them.</summary>
+        private EntryInfo[] Children(int folderId)
+        {
+            ISession session = Repository(Repo).Session;
+            FolderInfo folder = Folder.GetFolderInfo(folderId, session);
+            using (FolderListing listing = folder.OpenFolderListing(new EntryListingSettings()))
+            {
+                return listing.Select(r => Entry.GetEntryInfo(folder.Path + "\\" + (string)r[SystemColumn.Name], session)).ToArray();
+            }
+        }
+
+        /// <summary>
         /// A document is cut and pasted onto a document of two pages: Dialogs/ClipboardConfirm.aspx
         /// shows the page picker: "title mode page-to-insert-before confirm-type".
         /// </summary>
@@ -405,12 +476,12 @@ namespace Obnevio.Tests.Dialogs
         }
 
         /// <summary>What is cut or copied and where it goes, through /svc/ClipboardService.ashx (the objects as the browser's JSON gives them): the target's answer.</summary>
-        private string SetClipboard(string source, string target, ClipboardCommand command = ClipboardCommand.CUT)
+        private string SetClipboard(string source, string target, ClipboardCommand command = ClipboardCommand.CUT, ClipboardCommand targetCommand = ClipboardCommand.PASTE)
         {
             var json = new System.Web.Script.Serialization.JavaScriptSerializer();
             var service = new ClipboardService();
             return Call(() => service.SetClipboard(Repo, command, json.DeserializeObject(source))) + " "
-                + Call(() => service.SetClipboardTarget(Repo, ClipboardCommand.PASTE, json.DeserializeObject(target)));
+                + Call(() => service.SetClipboardTarget(Repo, targetCommand, json.DeserializeObject(target)));
         }
 
         /// <summary>The paste through /svc/ClipboardService.ashx/ExecuteClipboardCommand, its status polled until it ends: "state error".</summary>

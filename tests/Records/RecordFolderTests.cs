@@ -258,5 +258,22 @@ namespace Obnevio.Tests.Records
                 Assert.Equal("2/28/2037 | {\"hasError\":false,\"successes\":[\"" + d.RecordId + "\"]} | 8/31/2036 2/28/2037 False", d.ReviewVitalRecord(new DateTime(2036, 8, 31)));
             }
         }
+
+        [Fact]
+        public void RecordPropertiesShowTheTimelineOfAFolderCutOffAndAccessionedWithTheDatesItWasEligibleOn()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                d.ScheduleFolderToEndAtOnce(true);
+                Assert.Equal("ok", d.Do("event"));
+                Assert.Equal("ok", d.Do("cutoff"));
+                d.ConfirmFinalDisposition();
+                string yesterday = DateTime.Today.AddDays(-1).ToString("M/d/yyyy", CultureInfo.InvariantCulture), today = DateTime.Today.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
+                Assert.Equal("Case closed:  " + yesterday + " | Filing Date:  " + today + " | CUTOFF: Eligible for Cutoff " + yesterday + " " + today
+                    + " | ACCESSIONED_TO_FORMATTER Archive: Eligible for Accession " + today + " " + today, d.Timeline());
+            }
+        }
     }
 }

@@ -451,5 +451,12 @@ namespace Obnevio.Tests.Records
                     + " final " + get(get(get(section, "disposition"), "method"), "Value")));
             });
         }
+
+        /// <summary>The record properties dialog's life cycle of the folder (GetRecordPropertiesData): each timeline entry "name: description date".</summary>
+        public string Timeline()
+        {
+            return Try(() => string.Join(" | ", Call(service => service.GetRecordPropertiesData(WebAccessSite<RecordsDomain>.Repository, FolderId)).LifeCycleInfo.Timeline
+                .Select(t => t.Name + ": " + t.Description + " " + t.DateString)));
+        }
     }
 }
