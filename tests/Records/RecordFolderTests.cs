@@ -148,7 +148,7 @@ namespace Obnevio.Tests.Records
         }
 
         [Fact]
-        public void ConfirmingFinalDispositionDestroysOrAccessionsTheCutOffFolder()
+        public void ConfirmingFinalDispositionDestroysOrAccessionsTheCutOffFolderWhosePropertiesShowItsTimeline()
         {
             using (var site = new WebAccessSite<RecordsDomain>())
             {
@@ -170,6 +170,9 @@ namespace Obnevio.Tests.Records
                 Assert.Equal("ok", d.Do("cutoff"));
                 Assert.Equal("Eligible for Accession: at Unassigned accession", d.Pane());
                 Assert.Equal("{\"parentID\":" + d.SeriesId + ",\"entryId\":" + d.FolderId + ",\"entryDestroyed\":false} | ACCESSIONED at Archive", d.ConfirmFinalDisposition());
+                string yesterday = DateTime.Today.AddDays(-1).ToString("M/d/yyyy", CultureInfo.InvariantCulture), today = DateTime.Today.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
+                Assert.Equal("Case closed:  " + yesterday + " | Filing Date:  " + today + " | CUTOFF: Eligible for Cutoff " + yesterday + " " + today
+                    + " | ACCESSIONED_TO_FORMATTER Archive: Eligible for Accession " + today + " " + today, d.Timeline());
             }
         }
 
@@ -269,23 +272,6 @@ namespace Obnevio.Tests.Records
                 d.Setup();
                 // six months after the last day of August is the last day of February
                 Assert.Equal("2/28/2037 | {\"hasError\":false,\"successes\":[\"" + d.RecordId + "\"]} | 8/31/2036 2/28/2037 False", d.ReviewVitalRecord(new DateTime(2036, 8, 31)));
-            }
-        }
-
-        [Fact]
-        public void RecordPropertiesShowTheTimelineOfAFolderCutOffAndAccessionedWithTheDatesItWasEligibleOn()
-        {
-            using (var site = new WebAccessSite<RecordsDomain>())
-            {
-                RecordsDomain d = site.Site;
-                d.Setup();
-                d.ScheduleFolderToEndAtOnce(true);
-                Assert.Equal("ok", d.Do("event"));
-                Assert.Equal("ok", d.Do("cutoff"));
-                d.ConfirmFinalDisposition();
-                string yesterday = DateTime.Today.AddDays(-1).ToString("M/d/yyyy", CultureInfo.InvariantCulture), today = DateTime.Today.ToString("M/d/yyyy", CultureInfo.InvariantCulture);
-                Assert.Equal("Case closed:  " + yesterday + " | Filing Date:  " + today + " | CUTOFF: Eligible for Cutoff " + yesterday + " " + today
-                    + " | ACCESSIONED_TO_FORMATTER Archive: Eligible for Accession " + today + " " + today, d.Timeline());
             }
         }
     }
