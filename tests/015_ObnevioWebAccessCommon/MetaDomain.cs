@@ -310,16 +310,7 @@ namespace Obnevio.Tests.Meta
             return Try(() =>
             {
                 InRequest();
-                var clipboard = new WebAccessServices.HttpHandlers.ClipboardService();
-                string repository = WebAccessSite<MetaDomain>.Repository;
-                // The objects as the service gets them from the browser's JSON.
-                var json = new System.Web.Script.Serialization.JavaScriptSerializer();
-                clipboard.SetClipboard(repository, ClipboardCommand.CUT, json.DeserializeObject("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + m_ids[name] + "}]}"));
-                clipboard.SetClipboardTarget(repository, ClipboardCommand.PASTE, json.DeserializeObject("{\"type\":\"ENTRIES\",\"item\":{\"id\":" + m_ids[folder] + "}}"));
-                clipboard.ExecuteClipboardCommand(repository, new Dictionary<string, object>());
-                ClipboardStatus status = null;
-                WaitUntil(() => (status = clipboard.GetClipboardStatus(repository)).State != (int)ClipboardState.IN_PROGRESS && status.State != (int)ClipboardState.NOT_STARTED);
-                return (ClipboardState)status.State + (string.IsNullOrEmpty(status.errorMessage) ? "" : " " + status.errorMessage) + " at " + Path(name);
+                return MoveWithClipboard(WebAccessSite<MetaDomain>.Repository, m_ids[name], m_ids[folder]) + " at " + Path(name);
             });
         }
 

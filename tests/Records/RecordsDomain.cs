@@ -74,12 +74,7 @@ namespace Obnevio.Tests.Records
                 DocumentInfo late = new DocumentInfo(Repo.Session);
                 late.Create(Folder.GetRootFolder(Repo.Session), "Late entry", "DEFAULT", EntryNameOption.None);
                 EnterRequest();
-                var clipboard = new ClipboardService();
-                clipboard.SetClipboard(repo, ClipboardCommand.CUT, new JavaScriptSerializer().DeserializeObject("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + late.Id + "}]}"));
-                clipboard.SetClipboardTarget(repo, ClipboardCommand.PASTE, new JavaScriptSerializer().DeserializeObject("{\"type\":\"ENTRIES\",\"item\":{\"id\":" + FolderId + "}}"));
-                clipboard.ExecuteClipboardCommand(repo, new Dictionary<string, object>());
-                for (DateTime until = DateTime.Now.AddSeconds(60); clipboard.GetClipboardStatus(repo).State <= (int)ClipboardState.IN_PROGRESS && DateTime.Now < until; )
-                    System.Threading.Thread.Sleep(50);
+                MoveWithClipboard(repo, late.Id, FolderId);
                 return RecordsViews("Record") + string.Concat(new[] { RecordId, late.Id }.Select(id => Call(service => service.GetRecordPropertiesData(repo, id)))
                     .Select(p => " | " + p.UnderRecordFolder + " " + p.FilingDate.Split(' ')[0]));
             });

@@ -85,6 +85,26 @@ namespace Obnevio.Tests.Support
             HttpContext.Current = context;
         }
 
+        /// <summary>
+        /// Moves an entry into a folder with the clipboard service, as the clipboard dialogs do (cut, then paste onto
+        /// the folder, the objects as the service gets them from the browser's JSON), in the current request, and
+        /// waits for it: "state" or "state error".
+        /// </summary>
+        protected static string MoveWithClipboard(string repository, int entryId, int folderId)
+        {
+            var clipboard = new WebAccessServices.HttpHandlers.ClipboardService();
+            var json = new System.Web.Script.Serialization.JavaScriptSerializer();
+            clipboard.SetClipboard(repository, ClipboardCommand.CUT, json.DeserializeObject("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + entryId + "}]}"));
+            clipboard.SetClipboardTarget(repository, ClipboardCommand.PASTE, json.DeserializeObject("{\"type\":\"ENTRIES\",\"item\":{\"id\":" + folderId + "}}"));
+            clipboard.ExecuteClipboardCommand(repository, new System.Collections.Generic.Dictionary<string, object>());
+            ClipboardStatus status = clipboard.GetClipboardStatus(repository);
+            for (DateTime until = DateTime.Now.AddSeconds(60); (status.State == (int)ClipboardState.IN_PROGRESS || status.State == (int)ClipboardState.NOT_STARTED) && DateTime.Now < until; status = clipboard.GetClipboardStatus(repository))
+            {
+                System.Threading.Thread.Sleep(50);
+            }
+            return (ClipboardState)status.State + (string.IsNullOrEmpty(status.errorMessage) ? "" : " " + status.errorMessage);
+        }
+
         /// <summary>The call's result, or the exception's type and message.</summary>
         protected static string Try(Func<string> call)
         {
