@@ -70,7 +70,7 @@ namespace Obnevio.Client.ClientHelper
                 webRequest.Method = WebRequestMethods.Http.Get;
                 HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse();
                 string responseBody = ReadResponseBody(response);
-                Logger.Log(string.Format("Response: {0}", responseBody), Logger.LogLevel.Informational);
+                Logger.Log(string.Format("Response: ({0} characters)", responseBody.Length), Logger.LogLevel.Informational);
                 m_statusObj["ResponseBody"] = responseBody;
                 UpdateStatus(m_statusObj);
                 // Any non-OK status that GetResponse does not throw for ends the sign-in here.
