@@ -165,7 +165,8 @@ namespace Obnevio.Client.ClientHelper
             EntryInfo entry = Entry.GetEntryInfo(entryId, session);
             if (entry.EntryType == EntryType.Shortcut)
             {
-                entry = Entry.GetEntryInfo((entry as ShortcutInfo).TargetId, session);
+                entryId = (entry as ShortcutInfo).TargetId;
+                entry = Entry.GetEntryInfo(entryId, session);
             }
 
             bool cancel = false;
