@@ -402,7 +402,7 @@ namespace Obnevio.Client.ClientHelper
 
                         EntryType entryType = (EntryType)linfo[SystemColumn.EntryType];
                         int id = (int)linfo[SystemColumn.Id];
-                        if (entryType == EntryType.Folder || entryType == EntryType.Record)
+                        if ((entryType == EntryType.Folder || entryType == EntryType.Record) && !(id == lw.entryId && allListings.Count > 1))
                         {
                             folders.Add(linfo);
                         }
@@ -426,6 +426,7 @@ namespace Obnevio.Client.ClientHelper
                                 break;
                             }
                         }
+                        folders.Clear();
                     }
 
                     if (m_parentOperation.IsCanceled())
@@ -1144,7 +1145,7 @@ namespace Obnevio.Client.ClientHelper
                 }
 
                 string columnName = m_columns[j].DisplayName;
-                reportWriter.Write(EscapeCsvString(columnName));
+                reportWriter.Write(EscapeCsvString(columnName, m_parentOperation.GetDelimiter()));
             }
             reportWriter.Write("\n");
 
@@ -1170,7 +1171,7 @@ namespace Obnevio.Client.ClientHelper
                         // file.
                         columnStr = columnStr.Replace("\r", "");
                         columnStr = columnStr.Replace("\n", "");
-                        reportWriter.Write(EscapeCsvString(columnStr));
+                        reportWriter.Write(EscapeCsvString(columnStr, m_parentOperation.GetDelimiter()));
                     }
                 }
 
@@ -1243,7 +1244,7 @@ namespace Obnevio.Client.ClientHelper
                             }
                             else
                             {
-                                val = sl.ToLocalTime(sdt);
+                                val = IsRMDateColumn(m_columns[j].ColumnSpec.ColumnType) ? (object)sdt.Date : sl.ToLocalTime(sdt);
                             }
                         }
                         else if (rawVal is int || rawVal is Int32 || rawVal is double || rawVal is decimal)
@@ -1291,15 +1292,15 @@ namespace Obnevio.Client.ClientHelper
             }
         }
 
-        private static string EscapeCsvString(string columnString)
+        private static string EscapeCsvString(string columnString, string delimiter)
         {
             if (string.IsNullOrEmpty(columnString))
             {
                 return "";
             }
-            // Quoting only looks for commas and quotes, whatever delimiter GetDelimiter returns.
-            // For example, a"b becomes "a""b".
-            if (columnString.Contains(",") || columnString.Contains("\""))
+            // A value holding a comma, a quote or the delimiter is quoted. For example, a"b
+            // becomes "a""b".
+            if (columnString.Contains(",") || columnString.Contains("\"") || (!string.IsNullOrEmpty(delimiter) && columnString.Contains(delimiter)))
             {
                 columnString = "\"" + columnString.Replace("\"", "\"\"") + "\"";
             }
