@@ -36,6 +36,7 @@ namespace Obnevio.Client.ClientHelper
         string m_cellFormatter;
         string m_reportFormat;
         string m_tempFolder;
+        XLWorkbook m_xlWorkbook;
         /// <summary>
         /// One case-insensitive set for worksheet names in excel mode and for file names in text
         /// mode, so "Rights" and "rights" count as duplicates. It is never cleared, so the names
@@ -126,7 +127,7 @@ namespace Obnevio.Client.ClientHelper
 
         /// <summary>
         /// In excel mode all reports go into one workbook saved to a single file, and a cancel
-        /// means the file is never written. The other modes render each report on its own and never
+        /// means this call does not write the file. The other modes render each report on its own and never
         /// call checkCanceled.
         /// </summary>
         public void RenderReport(IEnumerable<EntryRightsReport> reports, IsCanceled checkCanceled)
@@ -134,16 +135,19 @@ namespace Obnevio.Client.ClientHelper
 
             if (this.m_reportFormat == "excel")
             {
-                string reportFile = GetReportFilePath();
-
-                this.m_reportFiles.Add(reportFile);
-                XLWorkbook xlWorkbook = new XLWorkbook();
+                if (this.m_xlWorkbook == null)
+                {
+                    this.m_reportFiles.Add(GetReportFilePath());
+                    this.m_xlWorkbook = new XLWorkbook();
+                }
+                string reportFile = this.m_reportFiles[0];
+                XLWorkbook xlWorkbook = this.m_xlWorkbook;
 
                 foreach (EntryRightsReport data in reports)
                 {
                     // Cancellation is checked before each sheet, after each sheet's rows, and once
-                    // more before saving. A cancel at any point skips SaveAs, so the path added to
-                    // m_reportFiles has no file behind it.
+                    // more before saving. A cancel at any point skips SaveAs, so this call's sheets
+                    // are not written to the file.
                     if (checkCanceled.Invoke())
                     {
                         break;
@@ -193,7 +197,7 @@ namespace Obnevio.Client.ClientHelper
                     // sheet's columns.
                     xlWorksheet.Columns().AdjustToContents(10,100);
                 }
-                if (!checkCanceled.Invoke())
+                if (!checkCanceled.Invoke() && xlWorkbook.Worksheets.Count > 0)
                 {
                     xlWorkbook.SaveAs(reportFile);
                 }
