@@ -290,13 +290,13 @@ namespace Obnevio.Client.ClientHelper
                     if ((trusteeSid != null) && (!trusteeDictionary.ContainsKey(trusteeSid)))
                     {
                         trusteeDictionary.Add(trusteeSid, new GroupedTrusteeListItem(trustee));
+                    }
 
-                        if (trustee.IsUser == false)
-                        {
-                            // Each group gets an empty member set before expansion, so the Add
-                            // calls below always find one.
-                            membershipDictionary[trusteeSid] = new HashSet<SecurityIdentifier>();
-                        }
+                    if ((trusteeSid != null) && (trustee.IsUser == false) && (!membershipDictionary.ContainsKey(trusteeSid)))
+                    {
+                        // Each group gets an empty member set before expansion, so the Add
+                        // calls below always find one.
+                        membershipDictionary[trusteeSid] = new HashSet<SecurityIdentifier>();
                     }
 
                     if (!trustee.IsUser)
