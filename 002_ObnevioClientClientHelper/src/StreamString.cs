@@ -102,9 +102,18 @@ namespace Obnevio.Client.ClientHelper
                 throw new Exception("Invalid string size");
             }
             byte[] inBuffer = new byte[nBytesOut];
-            // The whole payload must come back from one Read, and any shorter count rejects the
+            // The payload may arrive over several reads, and a stream that ends early rejects the
             // message.
-            int nBytesReadIn = ioStream.Read(inBuffer, 0, nBytesOut);
+            int nBytesReadIn = 0;
+            while (nBytesReadIn < nBytesOut)
+            {
+                int nChunk = ioStream.Read(inBuffer, nBytesReadIn, nBytesOut - nBytesReadIn);
+                if (nChunk <= 0)
+                {
+                    break;
+                }
+                nBytesReadIn += nChunk;
+            }
             if (nBytesReadIn != nBytesOut)
             {
                 throw new Exception("Invalid stream state");
