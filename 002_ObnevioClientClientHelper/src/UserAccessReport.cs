@@ -59,8 +59,8 @@ namespace Obnevio.Client.ClientHelper
             {
                 StringBuilder rowString = new StringBuilder();
                 if (!string.IsNullOrEmpty(rowData[0]))
-                    rowString.AppendFormat(@"<span class=""CHClass"">{0}</span><br />", rowData[0]);
-                rowString.AppendFormat(@"<span class=""CDClass"">{0}</span><br />", rowData[1]);
+                    rowString.AppendFormat(@"<span class=""CHClass"">{0}</span><br />", System.Net.WebUtility.HtmlEncode(rowData[0]));
+                rowString.AppendFormat(@"<span class=""CDClass"">{0}</span><br />", System.Net.WebUtility.HtmlEncode(rowData[1]));
                 rowString.AppendFormat("\n");
                 return rowString.ToString();
             };
