@@ -54,8 +54,8 @@ namespace VellaRel
 
                 if (!string.IsNullOrEmpty(logonDomain) && !string.IsNullOrEmpty(logonUser))
                 {
-                    // Translate throws when the account cannot be resolved. The catch then leaves
-                    // SET_PERMS_SID untouched, because the throw comes before either assignment.
+                    // Translate throws when the account cannot be resolved. The catch then clears
+                    // SET_PERMS_SID, because the throw comes before either assignment.
                     var sid = new NTAccount(String.Format(@"{0}\{1}", logonDomain, logonUser)).Translate(typeof(SecurityIdentifier));
 
                     session["SET_PERMS_SID"] = sid.ToString();
@@ -72,6 +72,7 @@ namespace VellaRel
             {
                 session.Log(String.Format("SetUserDomain_Perms failed: {0}", ex.Message));
                 session.Log(ex.StackTrace);
+                session["SET_PERMS_SID"] = "";
             }
             session.Log("Exit SetUserDomain_Perms");
         }
@@ -106,8 +107,9 @@ namespace VellaRel
                     // Container and object inherit with no propagation flags make the rule apply
                     // to this folder, its subfolders and its files. The rights grant read, write
                     // and delete but no right to change permissions or take ownership.
+                    FileSystemAccessRule rule;
                     directorySecurity.AddAccessRule(
-                        new FileSystemAccessRule(
+                        rule = new FileSystemAccessRule(
                             sid,
                             FileSystemRights.ReadData |
                             FileSystemRights.WriteData |
@@ -132,11 +134,12 @@ namespace VellaRel
                     DirectoryInfo dInfo = new DirectoryInfo(directory);
                     foreach (DirectoryInfo dirChild in dInfo.GetDirectories())
                     {
-                        // Each subfolder receives the parent's whole security descriptor, owner
-                        // and every rule included, not only the new rule, so rules already set on
-                        // a subfolder are replaced. Only direct children are touched; deeper
-                        // folders rely on inheritance.
-                        System.IO.Directory.SetAccessControl(dirChild.FullName, directorySecurity);
+                        // Each subfolder keeps its own security descriptor and receives only the
+                        // new rule, so rules already set on a subfolder stay. Only direct children
+                        // are touched; deeper folders rely on inheritance.
+                        var childSecurity = System.IO.Directory.GetAccessControl(dirChild.FullName);
+                        childSecurity.AddAccessRule(rule);
+                        System.IO.Directory.SetAccessControl(dirChild.FullName, childSecurity);
                     }
                 }
                 else
