@@ -176,7 +176,15 @@ namespace DocusignIntegration
         {
             var credentialProxy = new CredentialSoapClient();
 
-            m_loginResultAsAPIUser = credentialProxy.Login(m_apiEmail, m_apiPassword, false);
+            try
+            {
+                m_loginResultAsAPIUser = credentialProxy.Login(m_apiEmail, m_apiPassword, false);
+            }
+            finally
+            {
+                if (credentialProxy.State == CommunicationState.Faulted) credentialProxy.Abort();
+                else credentialProxy.Close();
+            }
 
             if (m_loginResultAsAPIUser.Success)
             {
