@@ -34,7 +34,7 @@ namespace DocusignIntegration
 
         public static void ClearDSProxyCache(string repo)
         {
-            dsProxyInfoDict.TryRemove(repo, out _);
+            dsProxyInfoDict.TryRemove(repo ?? "", out _);
         }
 
         /// <summary>
