@@ -69,15 +69,21 @@ namespace Obnevio.OfficePlugin
                 // save as another office file to check in
                 object saveAsName = saveAsPath;
                 // Alerts are switched off so overwrite and compatibility prompts do not block
-                // SaveAs; if SaveAs throws, they are never switched back on.
+                // SaveAs; they are switched back on even if SaveAs throws.
                 application.DisplayAlerts = false;
-                workBook.SaveAs(saveAsName, saveAsFormat, missed, missed, missed, missed, XlSaveAsAccessMode.xlExclusive, missed, missed, missed, missed, missed);
-                // The extension is matched case-sensitively here, unlike the pdf check above, so
-                // ".XLSX" finds no save type and the Saved flag is left as is.
-                var saveType = GetSupportedSaveTypes().Find((r) => string.Compare(r.Extension, saveAsExtension) == 0);
-                if (saveType != null && saveType.MakeCopy == false)
-                    workBook.Saved = true;
-                application.DisplayAlerts = true;
+                try
+                {
+                    workBook.SaveAs(saveAsName, saveAsFormat, missed, missed, missed, missed, XlSaveAsAccessMode.xlExclusive, missed, missed, missed, missed, missed);
+                    // The extension is matched case-sensitively here, unlike the pdf check above, so
+                    // ".XLSX" finds no save type and the Saved flag is left as is.
+                    var saveType = GetSupportedSaveTypes().Find((r) => string.Compare(r.Extension, saveAsExtension) == 0);
+                    if (saveType != null && saveType.MakeCopy == false)
+                        workBook.Saved = true;
+                }
+                finally
+                {
+                    application.DisplayAlerts = true;
+                }
             }
             else
             {
