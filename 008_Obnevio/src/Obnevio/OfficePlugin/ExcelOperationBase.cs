@@ -1150,7 +1150,7 @@ namespace Obnevio.OfficePlugin
             var updateLinks = true;
             var readOnly = false;
 
-            var doc = this.application.Workbooks.Open(shortPath, missing, missing, missing, missing, missing, missing, missing, missing, updateLinks, missing, missing, missing, missing, missing);
+            var doc = this.application.Workbooks.Open(shortPath, updateLinks, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
             if (activate)
             {
                 doc.Activate();
