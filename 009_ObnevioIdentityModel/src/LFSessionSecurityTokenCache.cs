@@ -128,7 +128,12 @@ namespace Obnevio.IdentityModel
         public override IEnumerable<SessionSecurityToken> GetAll(string endpointId, UniqueId contextId)
         {
             List<SessionSecurityToken> tokens = new List<SessionSecurityToken>();
-            foreach (LFSessionSecurityTokenCacheEntry entry in m_Cache.Values)
+            if (endpointId != GetEndpointId())
+            {
+                return tokens;
+            }
+            LFSessionSecurityTokenCacheEntry entry;
+            if (m_Cache.TryGetValue(contextId.ToString(), out entry))
             {
                 tokens.Add(entry.Token);
             }
