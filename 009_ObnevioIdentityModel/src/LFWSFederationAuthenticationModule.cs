@@ -189,7 +189,7 @@ namespace Obnevio.IdentityModel
                 var webApiPrefixesNode = FederationConfiguration.CustomElement["webApiPrefixes"];
                 if (webApiPrefixesNode != null)
                 {
-                    foreach (XmlElement prefixElement in webApiPrefixesNode.ChildNodes)
+                    foreach (XmlElement prefixElement in webApiPrefixesNode.ChildNodes.OfType<XmlElement>())
                     {
                         if (prefixElement.Name == "add" && prefixElement.HasAttribute("value") && !string.IsNullOrEmpty(prefixElement.Attributes["value"].Value))
                         {
@@ -306,7 +306,8 @@ namespace Obnevio.IdentityModel
 
             FederationConfiguration.WsFederationConfiguration.Issuer = FederationConfiguration.WsFederationConfiguration.Issuer.Replace("%(localhost)", Environment.MachineName);
             FederationConfiguration.WsFederationConfiguration.Realm = FederationConfiguration.WsFederationConfiguration.Realm.Replace("%(localhost)", Environment.MachineName);
-            FederationConfiguration.WsFederationConfiguration.Reply = FederationConfiguration.WsFederationConfiguration.Reply.Replace("%(localhost)", Environment.MachineName);
+            if (FederationConfiguration.WsFederationConfiguration.Reply != null)
+                FederationConfiguration.WsFederationConfiguration.Reply = FederationConfiguration.WsFederationConfiguration.Reply.Replace("%(localhost)", Environment.MachineName);
         }
 
         #endregion
