@@ -31,9 +31,9 @@ namespace Obnevio.LicenseManager.LMO
           return false;
         }
 
-        // A password containing ':' makes more than two parts and is rejected; "user:pa:ss" fails.
+        // Only the first ':' separates the username from the password; "user:pa:ss" yields password "pa:ss".
         // Bad Base64 or a null header is caught below.
-        string[] authParts = Encoding.UTF8.GetString(Convert.FromBase64String(headerParts[1])).Split(':');
+        string[] authParts = Encoding.UTF8.GetString(Convert.FromBase64String(headerParts[1])).Split(new[] { ':' }, 2);
         if(authParts.Length != 2)
         {
           return false;
