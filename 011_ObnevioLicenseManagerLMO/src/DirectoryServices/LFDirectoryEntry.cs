@@ -78,7 +78,7 @@ namespace Obnevio.LicenseManager.LMO.DirectoryServices {
                         this.m_Children.Add(new LFDirectoryEntryDirectoryEntryWrapper(de));
                     }
                 }
-                return m_DirectoryEntry.Children;
+                return this.m_Children;
             }
         }
 
