@@ -305,8 +305,8 @@ namespace Obnevio.LicenseManager.LMO.DirectoryServices
         
         /// <summary>
         /// Copies only settings that were given: empty strings and a page size of zero or less
-        /// leave the DirectorySearcher defaults in place. Referral chasing, scope and sort are
-        /// always copied.
+        /// leave the DirectorySearcher defaults in place. Referral chasing and scope are always
+        /// copied; sort only when set.
         /// </summary>
         private void SetDirectorySearcherParameters(DirectorySearcher s)
         {
@@ -350,7 +350,10 @@ namespace Obnevio.LicenseManager.LMO.DirectoryServices
             // SizeLimit is never copied to the DirectorySearcher.
             s.ReferralChasing = ReferralChasing;
             s.SearchScope = SearchScope;
-            s.Sort = Sort;
+            if (Sort != null)
+            {
+                s.Sort = Sort;
+            }
         }
     }
 }
