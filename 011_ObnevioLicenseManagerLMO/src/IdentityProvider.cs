@@ -652,7 +652,7 @@ namespace Obnevio.LicenseManager.LMO
 
         /// <summary>
         /// Only exceptions report a failed connection test. Nothing is read from the response, and
-        /// the response is not disposed.
+        /// the response is disposed at once.
         /// </summary>
         public void TestLdapConnection()
         {
@@ -662,7 +662,9 @@ namespace Obnevio.LicenseManager.LMO
                 query["providerid"] = m_IdentityProvider.ID.ToString();
                 UriBuilder uriBuilder = m_Database.GetUriBuilder("/lflicmgr/identityprovider/testldapconnection", query, useAccessToken: true);
 
-                WebUtils.SendRequest("PUT", uriBuilder.Uri);
+                using (System.Net.HttpWebResponse response = WebUtils.SendRequest("PUT", uriBuilder.Uri))
+                {
+                }
             }
             catch (Exception e)
             {
@@ -672,7 +674,7 @@ namespace Obnevio.LicenseManager.LMO
 
         /// <summary>
         /// Each dictionary entry becomes one SID/name pair, with the key as the SID and the value
-        /// as the name. An empty dictionary sends an empty array. The response is not disposed.
+        /// as the name. An empty dictionary sends an empty array. The response is disposed at once.
         /// </summary>
         public void CacheDirectoryGroups(Dictionary<string, string> groupsSidName)
         {
@@ -687,7 +689,9 @@ namespace Obnevio.LicenseManager.LMO
                 query["providerid"] = m_IdentityProvider.ID.ToString();
                 UriBuilder uriBuilder = m_Database.GetUriBuilder("/lflicmgr/identityprovider/cacheidpdirgroups", query, useAccessToken: true);
 
-                WebUtils.SendRequest("PUT", uriBuilder.Uri, lmsSidAndNames);
+                using (System.Net.HttpWebResponse response = WebUtils.SendRequest("PUT", uriBuilder.Uri, lmsSidAndNames))
+                {
+                }
             }
             catch (Exception e)
             {
