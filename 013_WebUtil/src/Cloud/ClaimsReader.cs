@@ -122,8 +122,8 @@ namespace Web.Util.Cloud
                 analyticsReportRoleClaims = claims.Where(claim => claim.Type == LfRoleType && claim.Value.EndsWith(CreateAnalyticsReportSuffix));
             }
 
-            // Prefix test, so "12" also matches a role that starts with "123".
-            return analyticsReportRoleClaims.Any(claim => claim.Value.StartsWith(customerId));
+            // The role must be the customer ID followed directly by the suffix.
+            return analyticsReportRoleClaims.Any(claim => claim.Value.StartsWith(customerId) && claim.Value.Length == customerId.Length + CreateAnalyticsReportSuffix.Length);
         }
     }
 }
