@@ -2744,15 +2744,31 @@ namespace Obnevio.WebAccess.App_Services
 
                         // Load start instructions (filter out bad start instructions)
                         StartingInstructionsDocument startInstructions = new StartingInstructionsDocument();
-                        // A start instructions document that cannot be parsed throws out of the
-                        // loop and fails the whole call. It does not drop just that one process.
-                        startInstructions.LoadXml(bpInfo.StartInstructions);
+                        // A start instructions document that cannot be parsed is logged and only
+                        // that one process is dropped.
+                        try
+                        {
+                            startInstructions.LoadXml(bpInfo.StartInstructions);
+                        }
+                        catch (Exception e)
+                        {
+                            Logger.LogInformationalException(e);
+                            continue;
+                        }
                         
                         // Filter out bad security policies
                         SecurityPolicyDocument securityPolicy = new SecurityPolicyDocument();
                         // The policy is only parsed here, not used after parsing. A malformed
-                        // policy fails the whole call, like malformed start instructions.
-                        securityPolicy.LoadXml(bpInfo.SecurityPolicy);
+                        // policy drops that process, like malformed start instructions.
+                        try
+                        {
+                            securityPolicy.LoadXml(bpInfo.SecurityPolicy);
+                        }
+                        catch (Exception e)
+                        {
+                            Logger.LogInformationalException(e);
+                            continue;
+                        }
 
                         // Filter out business processes that cannot be started
                         SecurityPolicyToken resultToken;
@@ -2879,6 +2895,20 @@ namespace Obnevio.WebAccess.App_Services
                     // Connect to the business process
                     BusinessProcessInfo bpInfo = RepositoryAccess.BusinessProcess.GetInfo(
                         businessProcessId, repo.Session);
+
+                    // Read-only users and users without start rights cannot start the process
+                    if (repo.SessionAdapter.IsReadOnly)
+                    {
+                        throw new Exception("Access denied.");
+                    }
+                    SecurityPolicyEvaluator evaluator = new SecurityPolicyEvaluator(
+                        new WebAccessServices.HttpHandlers.ObnevioSDK84((Session)repo.Session));
+                    SecurityPolicyToken resultToken;
+                    if (!repo.BusinessProcessPermissionCache.HasStartRights(
+                        businessProcessId, evaluator, repo.SessionAdapter.UserIdentity.ToString(), repo, out resultToken))
+                    {
+                        throw new Exception("Access denied.");
+                    }
 
                     // Deserialize & validate the starting instructions for parameters
                     StartingInstructionsDocument startInstructions = new StartingInstructionsDocument();
