@@ -51,8 +51,9 @@ namespace Obnevio.WebAccess.App_Services
                 var bf = new BinaryFormatter();
                 if (deserializationBinder == null)
                 {
-                    deserializationBinder = new ValidSerializationBinder();
-                    deserializationBinder.Initialize();
+                    var binder = new ValidSerializationBinder();
+                    binder.Initialize();
+                    System.Threading.Volatile.Write(ref deserializationBinder, binder);
                 }
                 bf.Binder = deserializationBinder;
                 return (DataType)bf.Deserialize(ms);
