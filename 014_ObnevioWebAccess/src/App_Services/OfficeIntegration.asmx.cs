@@ -469,6 +469,7 @@ namespace Obnevio.WebAccess.App_Services
         listingSettings.AddColumn((SystemColumn) 1);
         listingSettings.AddColumn((SystemColumn) 36);
         listingSettings.AddColumn((SystemColumn) 38);
+        listingSettings.AddColumn((SystemColumn) 39);
         listingSettings.AddColumn((SystemColumn) 7);
         listingSettings.AddColumn((SystemColumn) 15);
         listingSettings.AddColumn((SystemColumn) 27);
