@@ -553,9 +553,13 @@ namespace Obnevio.WebAccess.App_Services
             /// <returns>The metadata template by template name.</returns>
             public static OPTemplate GetTemplateByName(WARepository repo, string templateName)
             {
-                // Unlike GetFullTemplate, this method does not check for null, so an unknown name
-                // fails when Id is read.
+                // Like GetFullTemplate, an unknown name returns an empty OPTemplate with id -1.
                 TemplateInfo repoTemplate = repo.FieldCache.RetrieveTemplate(repo, templateName);
+
+                if (repoTemplate == null)
+                {
+                    return new OPTemplate();
+                }
 
                 return new OPTemplate(repoTemplate.Id, repoTemplate.Name);
             }
