@@ -359,52 +359,58 @@ namespace Obnevio.WebAccess.App_Services
             bool isTiff = false;
             // The file is decoded before any size check, so an unreadable image throws here and
             // not in ReadAllBytes.
-            Image sourceImage = new Bitmap(fileName);
-            if (sourceImage.RawFormat.Equals(ImageFormat.Tiff))
+            using (Image sourceImage = new Bitmap(fileName))
             {
-                isTiff = true;
-            }
+                if (sourceImage.RawFormat.Equals(ImageFormat.Tiff))
+                {
+                    isTiff = true;
+                }
 
-            // The limits are compared with a strict greater-than, so an image exactly at the
-            // maximum is not resized on dimensions alone.
-            if ((sourceImage.Height > MAX_HEIGHT) || (sourceImage.Width > MAX_WIDTH))
-            {
-                resizeNeeded = true;
-            }
+                // The limits are compared with a strict greater-than, so an image exactly at the
+                // maximum is not resized on dimensions alone.
+                if ((sourceImage.Height > MAX_HEIGHT) || (sourceImage.Width > MAX_WIDTH))
+                {
+                    resizeNeeded = true;
+                }
 
-            if (!resizeNeeded)
-            {
-                FileInfo fileInfo = new FileInfo(fileName);
-                //if fileSize is over 128KB, image is of arbitrary size and aspect ratio, image dimensions needs to be
-                //changed. File size is not an exact indicator of image dimensions.
-                resizeNeeded = fileInfo.Length > 128 * 1024;
-            }
+                if (!resizeNeeded)
+                {
+                    FileInfo fileInfo = new FileInfo(fileName);
+                    //if fileSize is over 128KB, image is of arbitrary size and aspect ratio, image dimensions needs to be
+                    //changed. File size is not an exact indicator of image dimensions.
+                    resizeNeeded = fileInfo.Length > 128 * 1024;
+                }
 
-            // A TIFF is always re-encoded as PNG, even when it is small. In that case
-            // GetResizedWidthHeight keeps its dimensions and only the format changes.
-            if (isTiff || resizeNeeded)
-            {
-                //calculate new dimensions.
-                KeyValuePair<int, int> widthHeightPair = GetResizedWidthHeight(sourceImage.Width, sourceImage.Height);
+                // A TIFF is always re-encoded as PNG, even when it is small. In that case
+                // GetResizedWidthHeight keeps its dimensions and only the format changes.
+                if (isTiff || resizeNeeded)
+                {
+                    //calculate new dimensions.
+                    KeyValuePair<int, int> widthHeightPair = GetResizedWidthHeight(sourceImage.Width, sourceImage.Height);
 
-                //create bitmap to draw.
-                Bitmap bitmapToResize = new Bitmap(widthHeightPair.Key, widthHeightPair.Value);
+                    //create bitmap to draw.
+                    using (Bitmap bitmapToResize = new Bitmap(widthHeightPair.Key, widthHeightPair.Value))
+                    {
+                        //draw the image in the bitmap.
+                        using (Graphics graphics = Graphics.FromImage(bitmapToResize))
+                        {
+                            graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                            graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
+                            graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
+                            graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
+                            graphics.DrawImage(sourceImage, 0, 0, widthHeightPair.Key, widthHeightPair.Value);
+                        }
 
-                //draw the image in the bitmap.
-                Graphics graphics = Graphics.FromImage(bitmapToResize);
-                graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-                graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
-                graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
-                graphics.CompositingQuality = System.Drawing.Drawing2D.CompositingQuality.HighQuality;
-                graphics.DrawImage(sourceImage, 0, 0, widthHeightPair.Key, widthHeightPair.Value);
 
-
-                MemoryStream stream = new MemoryStream();
-
-                //The assumption with PNG because it supports transparency. The aspect ratio is persisted so these are the
-                //dimensions that will be used when the signature will be displayed.
-                bitmapToResize.Save(stream, ImageFormat.Png);
-                return stream.ToArray();
+                        using (MemoryStream stream = new MemoryStream())
+                        {
+                            //The assumption with PNG because it supports transparency. The aspect ratio is persisted so these are the
+                            //dimensions that will be used when the signature will be displayed.
+                            bitmapToResize.Save(stream, ImageFormat.Png);
+                            return stream.ToArray();
+                        }
+                    }
+                }
             }
             // This path returns the file bytes unchanged, in their original format.
             return File.ReadAllBytes(fileName);
