@@ -364,6 +364,7 @@ namespace Obnevio.WebAccess.App_Services
                                         else
                                         {
                                             FieldRights rights = field.GetEffectiveRights();
+                                            fieldCanBeAssigned = true;
 
                                             // A new entry (FromExistEntry false) requires
                                             // AssignPermanent rights, and an existing entry
@@ -395,6 +396,10 @@ namespace Obnevio.WebAccess.App_Services
                             if (requestedAssignable
                                 || (assignability.TryGetValue(pair.Key, out assignable) == false))
                             {
+                                if (!requestedAssignable)
+                                {
+                                    assignable = true;
+                                }
                                 FieldInfo field = repo.FieldCache.RetrieveTemplateField(repo, pair.Key);
                                 if (field.FieldType == FieldType.Unknown)
                                 {
