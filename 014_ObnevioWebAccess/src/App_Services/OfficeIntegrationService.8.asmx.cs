@@ -449,10 +449,11 @@ namespace Obnevio.WebAccess.App_Services
 
                         FolderInfo folder = new FolderInfo(repo.Session);
                         folder.Create(parentFolder, folderName, EntryNameOption.None);
-                        // The created folder object is disposed before it is returned, and the
-                        // caller receives that disposed object.
+                        // The created folder object is disposed, and the caller receives a
+                        // freshly loaded folder for the same id.
+                        int folderId = ((EntryInfo)folder).Id;
                         folder.Dispose();
-                        return folder;
+                        return Folder.GetFolderInfo(folderId, repo.Session);
                     }
                     else
                     {
