@@ -182,7 +182,7 @@ namespace Obnevio.WebAccess.App_Services
 
                 public void CopyTo(KeyValuePair<int, FormLogicRuleInfo>[] array, int arrayIndex)
                 {
-                    throw new NotSupportedException();
+                    ((ICollection<KeyValuePair<int, FormLogicRuleInfo>>)fieldRuleMap).CopyTo(array, arrayIndex);
                 }
 
                 public int Count
