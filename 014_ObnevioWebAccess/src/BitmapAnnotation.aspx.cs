@@ -106,14 +106,14 @@ namespace Obnevio.WebAccess
                             {
                                 if (uncroppedImage.Height > 30.0 || uncroppedImage.Width > 30.0)
                                 {
-                                    if (uncroppedImage.Height >= uncroppedImage.Width)
+                                    if (croppedImage.Height >= croppedImage.Width)
                                     {
-                                        double scaleWidth = Math.Max(1, uncroppedImage.Width * 30.0 / uncroppedImage.Height);
+                                        double scaleWidth = Math.Max(1, croppedImage.Width * 30.0 / croppedImage.Height);
                                         resizedImage = new LfResizedBitmap(croppedImage, scaleWidth, 30.0);
                                     }
                                     else
                                     {
-                                        double scaleHeight = Math.Max(1, uncroppedImage.Height * 30.0 / uncroppedImage.Width);
+                                        double scaleHeight = Math.Max(1, croppedImage.Height * 30.0 / croppedImage.Width);
                                         resizedImage = new LfResizedBitmap(croppedImage, 30.0, scaleHeight);
                                     }
                                 }
@@ -162,6 +162,7 @@ namespace Obnevio.WebAccess
                     using (LfBitmapSource unCroppedImage = new LfWriteableBitmap(data))
                     {
                         LfBitmapSource croppedImage = null;
+                        LfBitmapSource resizedImage = null;
                         try
                         {
                             if (m_rotation % 90 == 0)
@@ -172,26 +173,29 @@ namespace Obnevio.WebAccess
 
                             if (m_inListView && m_inAllListView)
                             {
-                                if (unCroppedImage.Height > 30.0 || unCroppedImage.Width > 30.0)
+                                LfBitmapSource sourceImage = croppedImage ?? unCroppedImage;
+                                if (sourceImage.Height > 30.0 || sourceImage.Width > 30.0)
                                 {
-                                    if (unCroppedImage.Height >= unCroppedImage.Width)
+                                    if (sourceImage.Height >= sourceImage.Width)
                                     {
-                                        double scaleWidth = Math.Max(1, unCroppedImage.Width * 30.0 / unCroppedImage.Height);
-                                        croppedImage = new LfResizedBitmap(unCroppedImage, scaleWidth, 30.0);
+                                        double scaleWidth = Math.Max(1, sourceImage.Width * 30.0 / sourceImage.Height);
+                                        resizedImage = new LfResizedBitmap(sourceImage, scaleWidth, 30.0);
                                     }
                                     else
                                     {
-                                        double scaleHeight = Math.Max(1, unCroppedImage.Height * 30.0 / unCroppedImage.Width);
-                                        croppedImage = new LfResizedBitmap(unCroppedImage, 30.0, scaleHeight);
+                                        double scaleHeight = Math.Max(1, sourceImage.Height * 30.0 / sourceImage.Width);
+                                        resizedImage = new LfResizedBitmap(sourceImage, 30.0, scaleHeight);
                                     }
                                 }
                             }
 
-                            this.WriteAsPng(croppedImage ?? unCroppedImage, output);
+                            this.WriteAsPng(resizedImage ?? croppedImage ?? unCroppedImage, output);
                             return;
                         }
                         finally
                         {
+                            if (resizedImage != null)
+                                resizedImage.Dispose();
                             if (croppedImage != null)
                                 croppedImage.Dispose();
                         }
