@@ -110,7 +110,7 @@ namespace Obnevio.WebAccess.Dialogs
                 // option even when there is no version group.
                 if (versionGroup != null && versionGroup.VersionCount > 0 || string.Equals(edocCheckinOption, "newlink", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    isLinkNeeded = true;
+                    isLinkNeeded = canWrite;
                     allowCheckin = false;
                     // The link option replaces the new-version option rather than adding to it.
                     radioOptions.Clear();
