@@ -37,7 +37,7 @@ namespace Obnevio.WebAccess.Dialogs
                 string pluginASPath = this.Server.MapPath($"~/{pluginPath}");
                 string versionASPath = this.Server.MapPath(versionPath);
 
-                UpgradeDownloadButton.HRef = pluginPath;
+                UpgradeDownloadButton.HRef = this.ResolveUrl($"~/{pluginPath}");
 
                 FileInfo downloadFileInfo = new FileInfo(pluginASPath);
 
