@@ -81,7 +81,7 @@ namespace Obnevio.WebAccess.Dialogs.Export
                     StringUtil.RemoveIllegalFileNameChar(entry.Name),
                     StringUtil.RemoveIllegalFileNameChar(entry.Extension));
 
-                using (FileStream stream = File.Open(eManager.DataStore.GetLocalFile(entry), FileMode.Open))
+                using (FileStream stream = File.Open(eManager.DataStore.GetLocalFile(entry), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
 
                     long totalBytes = stream.Length;
