@@ -15,8 +15,9 @@ namespace Obnevio.WebAccess.Dialogs
         {
             try
             {
-                // Only the title is set. base.OnLoad is never called in this method.
+                // Only the title is set here; the base load handles the rest.
                 Master.TitleKey = "FIELD_TOKEN";
+                base.OnLoad(e);
             }
             catch (Exception exception)
             {
