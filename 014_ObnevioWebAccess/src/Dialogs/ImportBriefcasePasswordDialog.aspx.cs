@@ -18,12 +18,12 @@ namespace Obnevio.WebAccess.Dialogs
         /// <param name="e">The argument for the OnLoad event.</param>
         protected override void OnLoad(EventArgs e)
         {
-            // base.OnLoad is never called in this override, so base page initialisation does not
-            // run here.
             try
             {
-                // This passes an already-resolved string as the title key, unlike the dialogs that
-                // pass a raw key.
+                base.OnLoad(e);
+
+                // This passes an already-resolved string as the title key; the master finds no
+                // resource of that name and shows the text as it is.
                 Master.TitleKey = StringTable.GetString("INPUT_PASSWORD_TITLE");
 
 
