@@ -424,7 +424,7 @@ namespace Obnevio.WebAccess.Dialogs
 						}
 						// Shown only when there is a real choice or a non-zero level. A lone
 						// "None" entry hides the drop-down.
-						if ((nums.Count > 1) || (nums[0] != 0))
+						if ((nums.Count > 1) || (nums.Count == 1 && nums[0] != 0))
 						{
 							importDialogParams.generalTabParams.showClassificationLevel = true;
 						}
