@@ -28,7 +28,7 @@ namespace Obnevio.WebAccess.Dialogs
                     string sLogFile = LogDataStore.GetLogDataStore().DownloadLog(Obnevio.WebAccess.Common.Util.Token.Parse(Request["token"]));
                     if (File.Exists(sLogFile))
                     {
-                        LogData.InnerHtml = File.ReadAllText(sLogFile);
+                        LogData.InnerText = File.ReadAllText(sLogFile);
                         File.Delete(sLogFile);
                     }
                     else
