@@ -9,6 +9,7 @@ namespace Obnevio.WebAccess.Dialogs.OfficePlugin
         {
             // The title is a resource key looked up for localization, not literal display text.
             Master.TitleKey = "CHOOSE_HOW_TO_OPEN_OFFICE_DOCUMENT";
+            base.OnLoad(e);
         }
 
         public new AngularMasterDialog Master
