@@ -23,9 +23,11 @@ namespace Obnevio.WebAccess.Dialogs.Pickers
         var dialogData = new Dictionary<string, object>();
         // All cutoff instructions in the logged-in repository are listed, reduced to id and name
         // for the client.
-        CutoffCriterionInfoReader cir = CutoffCriterion.EnumAll(WASession.ConnectionManager.GetLoggedInRepository().Session);
-        // The projection is lazy and is only run when the dialog data is serialized.
-        dialogData["instructions"] = cir.Select((ICutoffCriterionInfo ci) => new InstructionStruct { id = ci.Id, name = ci.Name });
+        using (CutoffCriterionInfoReader cir = CutoffCriterion.EnumAll(WASession.ConnectionManager.GetLoggedInRepository().Session))
+        {
+          // The projection is materialized before the reader is closed.
+          dialogData["instructions"] = cir.Select((ICutoffCriterionInfo ci) => new InstructionStruct { id = ci.Id, name = ci.Name }).ToList();
+        }
         this.Master.TitleKey = "SELECT_CUTOFF_INSTRUCTIONS";
         this.Master.DialogData = dialogData;
 
