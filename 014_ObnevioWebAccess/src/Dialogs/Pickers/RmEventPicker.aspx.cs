@@ -22,9 +22,11 @@ namespace Obnevio.WebAccess.Dialogs.Pickers
       {
         var dialogData = new Dictionary<string, object>();
         // All events in the logged-in repository are listed as id and name pairs.
-        EventInfoReader eir = Event.EnumAll(WASession.ConnectionManager.GetLoggedInRepository().Session);
-        // The projection is lazy and is only run when the dialog data is serialized.
-        dialogData["events"] = eir.Select((IEventInfo ei) => new EventStruct { id = ei.Id, name = ei.Name });
+        using (EventInfoReader eir = Event.EnumAll(WASession.ConnectionManager.GetLoggedInRepository().Session))
+        {
+          // The projection is materialized before the reader is disposed.
+          dialogData["events"] = eir.Select((IEventInfo ei) => new EventStruct { id = ei.Id, name = ei.Name }).ToList();
+        }
         this.Master.TitleKey = "SELECT_EVENTS";
         this.Master.DialogData = dialogData;
 
