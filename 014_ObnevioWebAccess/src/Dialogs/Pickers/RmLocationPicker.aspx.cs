@@ -25,9 +25,12 @@ namespace Obnevio.WebAccess.Dialogs.Pickers
         var repoName = Request["r"];
         // The repository is chosen by the "r" query value rather than the logged-in repository.
         var locationReader = Location.EnumAll(WASession.ConnectionManager.GetRepositoryByName(repoName, false).Session);
-        // Locations are sent as id and name pairs; the projection runs when the data is
-        // serialized.
-        dialogData["locations"] = locationReader.Select((ILocationInfo li) => { return new LocationStruct { id = li.Id, name = li.Name }; });
+        // Locations are sent as id and name pairs; the projection runs before the reader
+        // is closed.
+        using (locationReader as IDisposable)
+        {
+          dialogData["locations"] = locationReader.Select((ILocationInfo li) => { return new LocationStruct { id = li.Id, name = li.Name }; }).ToList();
+        }
         this.Master.TitleKey = Resources.StringTable.GetString("CURRENT_LOCATION");
         this.Master.DialogData = dialogData;
 
