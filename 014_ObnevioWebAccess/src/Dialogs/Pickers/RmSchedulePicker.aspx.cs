@@ -23,13 +23,14 @@ namespace Obnevio.WebAccess.Dialogs.Pickers
         var dialogData = new Dictionary<string, object>();
         var repoName = Request["r"];
         // Schedules come from the repository named in the "r" query value.
-        var dispositionScheduleReader = DispositionSchedule.EnumAll(
+        using (var dispositionScheduleReader = DispositionSchedule.EnumAll(
           (
             WASession.ConnectionManager.GetRepositoryByName(repoName, false)
-          ).Session);
-
-        // Each disposition schedule is sent as an id and name pair under the key "schedules".
-        dialogData["schedules"] = dispositionScheduleReader.Select((IDispositionScheduleInfo dsi) => { return new RetentionScheduleStruct { id = dsi.Id, name = dsi.Name }; });
+          ).Session))
+        {
+          // Each disposition schedule is sent as an id and name pair under the key "schedules".
+          dialogData["schedules"] = dispositionScheduleReader.Select((IDispositionScheduleInfo dsi) => { return new RetentionScheduleStruct { id = dsi.Id, name = dsi.Name }; }).ToList();
+        }
         this.Master.TitleKey = Resources.StringTable.GetString("RETENTION_SCHEDULE");
         this.Master.DialogData = dialogData;
 
