@@ -93,14 +93,17 @@ namespace Obnevio.WebAccess.Dialogs
                     }
                 }
             }
-            else if (folder.EntryType == EntryType.RecordSeries)
+            else if (folder.EntryType == EntryType.RecordSeries || !folder.IsRecordFolder)
             {
 
                 // Here false is passed to GetRMInfo, where the record-folder branch passes true.
                 // The series is added to the plan before its children, so each series is listed
                 // ahead of the folders filed under it.
-                RMInfo rmInfo = RMHelper.GetRMInfo(folder, false, repo);
-                data.recordFolderInfo.Add(GetRecordFolderInfo(rmInfo, repo));
+                if (folder.EntryType == EntryType.RecordSeries)
+                {
+                    RMInfo rmInfo = RMHelper.GetRMInfo(folder, false, repo);
+                    data.recordFolderInfo.Add(GetRecordFolderInfo(rmInfo, repo));
+                }
                 // If this is not a record folder, scan the entire folder
                 EntryListingSettings listingSettings = new EntryListingSettings();
                 listingSettings.AddColumn(SystemColumn.Id);
