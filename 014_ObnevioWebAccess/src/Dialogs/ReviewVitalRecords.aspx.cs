@@ -144,8 +144,8 @@ namespace Obnevio.WebAccess.Dialogs
                             multipleReviewLastDate = true;
                         }
                         // Two dated items with different dates count as conflicted, but
-                        // multipleReviewLastDate stays false. This only matters for display; it is
-                        // not what gets sent.
+                        // multipleReviewLastDate stays false. This hides the date and is sent as a
+                        // conflict.
                         if (!isReviewedConflicted && lastReviewDate != tmpLastReviewDate)
                         {
                             isReviewedConflicted = true;
@@ -196,9 +196,8 @@ namespace Obnevio.WebAccess.Dialogs
 
                     dialogData.lastReviewDate = tmp[0];
                 }
-                // Only the has-date/no-date mismatch is sent as a conflict; differing dates just
-                // leave lastReviewDate unset.
-                dialogData.isReviewedConflicted = multipleReviewLastDate;
+                // Both the has-date/no-date mismatch and differing dates are sent as a conflict.
+                dialogData.isReviewedConflicted = multipleReviewLastDate || (lastReviewDateExists && isReviewedConflicted);
                 
                 Master.DialogData = dialogData;
             }
