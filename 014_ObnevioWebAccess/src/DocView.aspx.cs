@@ -177,7 +177,7 @@ namespace Obnevio.WebAccess
             if (OperationMode.Mode == Mode.Cloud)
             {
                 rwsDisabled = false;
-                if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("disablerws"))
+                if (Request.QueryString.AllKeys.Where(key => key != null).Select(key => key.ToLowerInvariant()).ToList().Contains("disablerws"))
                 {
                     rwsDisabled = true;
                 }
@@ -820,7 +820,7 @@ namespace Obnevio.WebAccess
 
             var domainList = repo.Domains;
             var debugLevel = WebServerUtil.GetDebugLevel();
-            if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("debuglevel"))
+            if (Request.QueryString.AllKeys.Where(key => key != null).Select(key => key.ToLowerInvariant()).ToList().Contains("debuglevel"))
             {
                 debugLevel = 1;
             }
