@@ -113,6 +113,8 @@ namespace Obnevio.WebAccess
                         while (bytesSent < fileSizeToTransmit)
                         {
                             int read = instream.Read(buffer, 0, CHUNK_SIZE);
+                            if (read <= 0)
+                                break;
 
                             Response.OutputStream.Write(buffer, 0, read);
                             Response.OutputStream.Flush();
