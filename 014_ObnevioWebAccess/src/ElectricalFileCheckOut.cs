@@ -38,8 +38,8 @@ namespace Obnevio.WebAccess
                 using (var documentInfo = Document.GetDocumentInfo(entryId, repo.Session)) {
                     //check rights 0000 0110
                     var effectiveRights = documentInfo.GetEffectiveRights();
-                    // True if either Read or Write is granted, not both.
-                    var checkOutRights = (effectiveRights & (AccessRequest.Read | AccessRequest.Write)) > 0;
+                    // True only if both Read and Write are granted.
+                    var checkOutRights = (effectiveRights & (AccessRequest.Read | AccessRequest.Write)) == (AccessRequest.Read | AccessRequest.Write);
                     var els = new EntryListingSettings();
                     els.AddColumn(SystemColumn.Name);
                     els.AddColumn(SystemColumn.EntryInfoEntryLocked);
