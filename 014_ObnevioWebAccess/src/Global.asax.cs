@@ -1095,7 +1095,7 @@ namespace Obnevio.WebAccess
                     // Only the forms auth cookie and the ASP.NET session cookie are marked Secure.
                     // Other cookies keep their own setting.
                     if (key == FormsAuthentication.FormsCookieName ||
-                        key.ToLower() == Obnevio.WebAccess.Common.Util.HttpCookieFactory.AspNetSessionCookieName.ToLowerInvariant() 
+                        key.ToLowerInvariant() == Obnevio.WebAccess.Common.Util.HttpCookieFactory.AspNetSessionCookieName.ToLowerInvariant() 
                         )
                     {
                         Response.Cookies[key].Secure = true;
