@@ -17,14 +17,14 @@ namespace Obnevio.WebAccess
     public class JavascriptStrings : IHttpHandler
     {
         /// <summary>
-        /// IsReusable is true, so one instance can serve many requests; this field is shared state
-        /// between them.
+        /// IsReusable is false, so each request gets its own instance; this field holds that
+        /// request's culture.
         /// </summary>
         private string cultureName = string.Empty;
 
         public bool IsReusable
         {
-            get { return true; }
+            get { return false; }
         }
 
         public void ProcessRequest(HttpContext context)
