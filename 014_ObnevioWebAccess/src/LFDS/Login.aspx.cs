@@ -54,12 +54,12 @@ namespace Obnevio.WebAccess.LFDS
                     
                     if (String.IsNullOrEmpty(destPage))
                     {
-                        redirectUrl = redirectUrl + "/Browse.aspx?" + urlParameters.ToString();
+                        redirectUrl = redirectUrl.TrimEnd('/') + "/Browse.aspx?" + urlParameters.ToString();
                     }
                     else
                     {
                         urlParameters.Remove("destPage");
-                        redirectUrl = redirectUrl + destPage + "?" + urlParameters.ToString();
+                        redirectUrl = (destPage[0] == '/' ? redirectUrl.TrimEnd('/') : redirectUrl) + destPage + "?" + urlParameters.ToString();
                     }
 
                     //validate repositoryname
