@@ -238,9 +238,8 @@ namespace Obnevio.WebAccess
                         }
                     }
 
-                    // Unlike the block above, this reads LFDSSettings.Enabled without a null
-                    // check.
-                    idata.allowWindows = configuration.ShowWindowsAuthenticationOption && !configuration.LFDSSettings.Enabled;
+                    // Like the block above, this uses the null-checked LFDSSettings.Enabled value.
+                    idata.allowWindows = configuration.ShowWindowsAuthenticationOption && !lfds;
 
                     JavaScriptSerializer jsSerializer = new JavaScriptSerializer();
                     LoginContext context = new LoginContext
