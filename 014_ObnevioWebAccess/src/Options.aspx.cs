@@ -128,7 +128,7 @@ namespace Obnevio.WebAccess
                     disableRWS = false;
                     // Keys are compared lowercased, so "disableRWS" in any case switches RWS off;
                     // outside cloud mode RWS is always off.
-                    if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("disablerws"))
+                    if (Request.QueryString.AllKeys.Select(key => key?.ToLowerInvariant()).ToList().Contains("disablerws"))
                     {
                         disableRWS = true;
                     }
@@ -136,7 +136,7 @@ namespace Obnevio.WebAccess
 
                 debugLevel = WebServerUtil.GetDebugLevel();
                 // Only the key's presence matters; any value forces verbose logging.
-                if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("debuglevel"))
+                if (Request.QueryString.AllKeys.Select(key => key?.ToLowerInvariant()).ToList().Contains("debuglevel"))
                 {
                     debugLevel = 1;
                 }
