@@ -97,6 +97,8 @@ namespace Obnevio.WebAccess
             {
                 WARepository repo = null;
                 String commonQueryString = String.Empty;
+                String requestQuery = Request.Url.Query;
+                int queryKeyCount = Request.QueryString.Keys.Count;
 
                 // A missing origin, or "*", ends the request with 401 before any repository work
                 // is done.
@@ -128,19 +130,22 @@ namespace Obnevio.WebAccess
 
                         // remove db from query strings as we are going to append repo=RepoName to all
                         // query strings
-                        Request.QueryString.Remove("db");
+                        System.Collections.Specialized.NameValueCollection remainingQuery = HttpUtility.ParseQueryString(Request.Url.Query);
+                        remainingQuery.Remove("db");
+                        queryKeyCount = remainingQuery.Count;
+                        requestQuery = queryKeyCount > 0 ? "?" + remainingQuery.ToString() : String.Empty;
                     }
 
                     // Add repo id to query strings
-                    if (Request.QueryString.Keys.Count > 0)
+                    if (queryKeyCount > 0)
                     {
                         commonQueryString = Server.UrlEncode("ViewOrCreateFolderWithMetadata.aspx" +
-                            Request.Url.Query + "&repo=" + this.RepositoryName);
+                            requestQuery + "&repo=" + this.RepositoryName);
                     }
                     else
                     {
                         commonQueryString = Server.UrlEncode("ViewOrCreateFolderWithMetadata.aspx" +
-                            Request.Url.Query + "?repo=" + this.RepositoryName);
+                            requestQuery + "?repo=" + this.RepositoryName);
                     }
                 }
                 // Repository id supplied as query string parameter
@@ -185,7 +190,7 @@ namespace Obnevio.WebAccess
                 // HandleMessage creates the folder.
                 String folderId = Request.QueryString["id"];
                 // No subfolder sent by query; create folder at root level
-                if (folderId.Equals("0"))
+                if (string.IsNullOrEmpty(folderId) || folderId.Equals("0"))
                 {
                     NeedGetMetadata = true;
                     NeedPath = true;
@@ -208,7 +213,7 @@ namespace Obnevio.WebAccess
                     if (entryInfo != null)
                     {
                         // We are supposed to update metadata
-                        if (Request.QueryString["needUpdate"].Equals("true"))
+                        if ("true".Equals(Request.QueryString["needUpdate"]))
                         {
                             NeedGetMetadata = true;
                         }
@@ -451,7 +456,7 @@ namespace Obnevio.WebAccess
                     foreach (string host in iFrameHosts)
                     {
                         string hostTrimmed = "." + host.ToLower().Trim();
-                        if (inputHost.EndsWith(hostTrimmed))
+                        if ((hostTrimmed.Length > 1 && inputHost.Equals(hostTrimmed.Substring(1))) || inputHost.EndsWith(hostTrimmed))
                         {
                             return true;
                         }
