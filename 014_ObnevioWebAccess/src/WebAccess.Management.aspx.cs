@@ -157,7 +157,7 @@ namespace Obnevio.WebAccess
                 // check for debug level
                 debugLevel = WebServerUtil.GetDebugLevel();
                 // Any "debuglevel" key, in any letter case and with any value, forces level 1.
-                if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("debuglevel"))
+                if (Request.QueryString.AllKeys.Where(key => key != null).Select(key => key.ToLowerInvariant()).ToList().Contains("debuglevel"))
                     debugLevel = 1;
 
                 PerformanceLogger logger = new PerformanceLogger(repo);
@@ -168,7 +168,7 @@ namespace Obnevio.WebAccess
                 if (OperationMode.Mode == Mode.Cloud)
                 {
                     skipRwsAvailableHandlersCheck = false;
-                    if (Request.QueryString.AllKeys.Select(key => key.ToLowerInvariant()).ToList().Contains("disablerws"))
+                    if (Request.QueryString.AllKeys.Where(key => key != null).Select(key => key.ToLowerInvariant()).ToList().Contains("disablerws"))
                         skipRwsAvailableHandlersCheck = true;
                 }
 
