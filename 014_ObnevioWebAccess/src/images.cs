@@ -325,6 +325,7 @@ namespace Obnevio.WebAccess
 			// Round-tripping through GIF reduces the image to an 8-bit palette, which the palette
 			// rewrite below depends on.
 			finalImage.Save(stream, ImageFormat.Gif);
+			finalImage.Dispose();
 
 			// the image we are going to build
 			Image gifImage = null;
@@ -341,12 +342,15 @@ namespace Obnevio.WebAccess
 			if(gifImage == null)
 			{
 				Logger.LogMessage(Logger.LogLevel.Critical, "StampImage.aspx gifImage is empty/null {0}/{1}/{2}", m_docid, m_pageNum, m_stampid);
+				stream.Dispose();
 				return;
 			}
 
             if (gifImage.Width == 0 || gifImage.Height == 0)
             {
                 Logger.LogMessage(Logger.LogLevel.Critical, "StampImage.aspx gifImage has zero height or width {0}/{1}/{2}", m_docid, m_pageNum, m_stampid);
+                gifImage.Dispose();
+                stream.Dispose();
                 return;
             }
 
@@ -422,6 +426,8 @@ namespace Obnevio.WebAccess
 				}
 			}
 			((Bitmap)gifImage).UnlockBits(oldData);
+			gifImage.Dispose();
+			stream.Dispose();
 			newImage.UnlockBits(newData);
 			
 
@@ -474,7 +480,9 @@ namespace Obnevio.WebAccess
                 newImage.Save(tempStream, ImageFormat.Gif);
                 Byte[] tempData = tempStream.ToArray();
                 output.Write(tempData, 0, tempData.Length);
+                tempStream.Dispose();
             }
+            newImage.Dispose();
 		}
 
         private static Bitmap DecodeBitmap(Byte[] data)
@@ -696,7 +704,7 @@ namespace Obnevio.WebAccess
 
 		Image GetMaskedImage(string location, int red, int green, int blue)
 		{
-			FileStream fs = new FileStream(location, FileMode.Open);
+			FileStream fs = new FileStream(location, FileMode.Open, FileAccess.Read, FileShare.Read);
 			Byte[] buffer = new Byte[fs.Length];
 			fs.Read(buffer, 0, (int)fs.Length);
 			fs.Close();
