@@ -404,6 +404,7 @@ namespace Obnevio.WebAccess.Common
             {
                 // Replaces any earlier record for the same trustee and scope with this one, so the
                 // last edit wins.
+                target.IsNew = ModifiedTrustees.Exists(t => t.Equals(target) && t.IsNew);
                 ModifiedTrustees.Remove(target);
                 ModifiedTrustees.Add(target);
             }
