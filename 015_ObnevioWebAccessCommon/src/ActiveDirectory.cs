@@ -123,7 +123,7 @@ namespace Obnevio.WebAccess.Common
                 return null;
             }
 
-            SearchResultCollection results = searcher.FindAll();
+            using (SearchResultCollection results = searcher.FindAll())
             foreach (SearchResult r in results)
             {
                 DirectoryEntry d = r.GetDirectoryEntry();
@@ -162,7 +162,7 @@ namespace Obnevio.WebAccess.Common
                 else
                 {
                     //If the account-disabled flag (2) is set in the userAccountControl attribute then the user object is disabled
-                    int attr = (int)d.Properties["userAccountControl"].Value;
+                    int attr = (d.Properties["userAccountControl"].Value as int?) ?? 0;
                     // Bit 2 of userAccountControl marks a disabled account; for example 514 (512 +
                     // 2) is disabled and 512 is not.
                     entryItem.isDisabled = (attr & 2) == 2;
