@@ -857,8 +857,8 @@ namespace Obnevio.WebAccess.Common
                     // The domain column is nocase, so the lowercased value still matches rows
                     // stored with any case.
                     cmd.Parameters.AddWithValue("$domain", domain.ToLower());
-                    cmd.Parameters.AddWithValue("$display_name", string.Format(startsWith ? "%{0}" : "%{0}%", searchString.ToLower()));
-                    cmd.Parameters.AddWithValue("$login_name", string.Format(startsWith ? "%{0}" : "%{0}%", searchString.ToLower()));
+                    cmd.Parameters.AddWithValue("$display_name", string.Format(startsWith ? "{0}%" : "%{0}%", searchString.ToLower()));
+                    cmd.Parameters.AddWithValue("$login_name", string.Format(startsWith ? "{0}%" : "%{0}%", searchString.ToLower()));
                     using (var reader = cmd.ExecuteReader())
                     {
                         while (reader.Read())
@@ -1062,9 +1062,9 @@ namespace Obnevio.WebAccess.Common
             }
             else
             {
-                // Example for "smi": startsWith gives "*smi*", otherwise "smi*". With exactMatch,
+                // Example for "smi": startsWith gives "smi*", otherwise "*smi*". With exactMatch,
                 // the text is used as it is.
-                bumper = string.Format("{0}{1}{2}", startsWith ? "*" : "", searchString, "*");
+                bumper = string.Format("{0}{1}{2}", startsWith ? "" : "*", searchString, "*");
             }
 
             // build the first part of our query based on if we want to search both users and groups, or just one
@@ -1075,6 +1075,11 @@ namespace Obnevio.WebAccess.Common
                 // only add on the objectCategory for user, to get all users and groups
                 string activeDirectoryGroupsLDAP = "(&(groupType:1.2.840.113556.1.4.803:= 2147483648)(!(groupType:1.2.840.113556.1.4.803:=1)))";
                 objectCategoryLDAP = string.Format("(objectCategory={0}){1}", ObjectClass.User.ToString(), activeDirectoryGroupsLDAP);
+            }
+            else if (searchGroups)
+            {
+                // only the security groups
+                objectCategoryLDAP = "(&(groupType:1.2.840.113556.1.4.803:= 2147483648)(!(groupType:1.2.840.113556.1.4.803:=1)))";
             }
             else
             {
