@@ -92,7 +92,8 @@ namespace Obnevio.WebAccess.Common
 		{
 			set
 			{
-				DisposeListingObject(m_RecordsListingObject);
+				if (!ReferenceEquals(m_RecordsListingObject, value))
+					DisposeListingObject(m_RecordsListingObject);
 				m_RecordsListingObject = value;
 			}
 		}
@@ -103,7 +104,8 @@ namespace Obnevio.WebAccess.Common
 			{
 				// The previous search is disposed before it is replaced; Clear does not touch the
 				// search object.
-				DisposeObject(m_RecordsListingSearchObject);
+				if (!ReferenceEquals(m_RecordsListingSearchObject, value))
+					DisposeObject(m_RecordsListingSearchObject);
 				m_RecordsListingSearchObject = value;
 			}
 		}
