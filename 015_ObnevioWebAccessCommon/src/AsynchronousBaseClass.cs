@@ -167,6 +167,10 @@ namespace Obnevio.WebAccess.Common
             {
                 // Errors are kept as the message and a FAILED state for pollers, and are not
                 // rethrown from the worker thread.
+                if (e is ThreadAbortException && m_state == AsynchronousBaseClass_State.CANCELLED)
+                {
+                    return;
+                }
                 m_errorMessage = e.Message;
                 m_state = AsynchronousBaseClass_State.FAILED;
                 //output the error through the standard error handler
@@ -181,8 +185,8 @@ namespace Obnevio.WebAccess.Common
         {
             if (m_thread != null)
             {
-                // Thread.Abort throws ThreadAbortException in the worker; Run's catch then sets
-                // FAILED, which can replace the CANCELLED set by Cancel.
+                // Thread.Abort throws ThreadAbortException in the worker; Run's catch then keeps
+                // the CANCELLED set by Cancel.
                 m_thread.Abort();
                 m_thread = null;
             }
