@@ -195,12 +195,17 @@ namespace Obnevio.WebAccess.Common
         // Only the file listener is closed before replacement.
         if (GlobalFileListener != null)
         {
+          Trace.Listeners.Remove(GlobalFileListener);
           GlobalFileListener.Close();
         }
         GlobalFileListener = fileListener;
         if (GlobalFileListener != null)
         {
           Trace.Listeners.Add(GlobalFileListener);
+        }
+        if (GlobalConsoleListener != null)
+        {
+          Trace.Listeners.Remove(GlobalConsoleListener);
         }
         GlobalConsoleListener = consoleListener;
         if (GlobalConsoleListener != null)
