@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security;
 using System.Text;
 using System.Threading.Tasks;
 using System.Web;
@@ -312,7 +313,7 @@ namespace Obnevio.WebAccess.Common
 				sb.Append("\n\t<" + cst.Name + ">");
 				foreach (var cs in cst.CaseStates)
 				{
-					sb.Append(string.Format("\n\t\t<CaseState Id=\"{0}\" Name=\"{1}\"/>", cs.Id, cs.Name));
+					sb.Append(string.Format("\n\t\t<CaseState Id=\"{0}\" Name=\"{1}\"/>", cs.Id, SecurityElement.Escape(cs.Name)));
 				}
 				sb.Append("\n\t</" + cst.Name + ">");
 			}
@@ -321,7 +322,7 @@ namespace Obnevio.WebAccess.Common
 			sb.Append("\n<CaseRoles>");
 			foreach (var role in waCaseType.AssignableRoles)
 			{
-				sb.Append(string.Format("\n\t<CaseRole Id=\"{0}\" Name=\"{1}\"/>", role.Id, role.Name));
+				sb.Append(string.Format("\n\t<CaseRole Id=\"{0}\" Name=\"{1}\"/>", role.Id, SecurityElement.Escape(role.Name)));
 			}
 			sb.Append("\n</CaseRoles>");
 
@@ -329,7 +330,7 @@ namespace Obnevio.WebAccess.Common
 			sb.Append(string.Format("\n\t<TagContent AllowMultiple=\"{0}\">", waCaseType.AllowMultipleTags));
 			foreach (var tag in waCaseType.CaseTags)
 			{
-				sb.Append(string.Format("\n\t\t<CaseTag Id=\"{0}\" Name=\"{1}\"/>", tag.Id, tag.Name));
+				sb.Append(string.Format("\n\t\t<CaseTag Id=\"{0}\" Name=\"{1}\"/>", tag.Id, SecurityElement.Escape(tag.Name)));
 			}
 			sb.Append("\n\t</TagContent>");
 			sb.Append("\n</CaseTags>");
@@ -341,10 +342,10 @@ namespace Obnevio.WebAccess.Common
 				var models = waCaseType.BusinessEntityModels[bizPropType];
 				foreach (var modelKvp in models)
 				{
-					sb.Append(string.Format("\n\t\t<BusinessEntity EntityModelId=\"{0}\" EntityName=\"{1}\">", modelKvp.Value.ModelId, modelKvp.Key));
+					sb.Append(string.Format("\n\t\t<BusinessEntity EntityModelId=\"{0}\" EntityName=\"{1}\">", modelKvp.Value.ModelId, SecurityElement.Escape(modelKvp.Key)));
 					foreach (var member in modelKvp.Value.Members)
 					{
-						sb.Append(string.Format("\n\t\t\t<Member MemberId=\"{0}\" MemberName=\"{1}\">", member.Id, member.Name));
+						sb.Append(string.Format("\n\t\t\t<Member MemberId=\"{0}\" MemberName=\"{1}\">", member.Id, SecurityElement.Escape(member.Name)));
 						sb.Append(member.Type.ToString());
 						sb.Append("</Member>");
 					}
@@ -930,19 +931,21 @@ namespace Obnevio.WebAccess.Common
 			}
 			else if (filter.CompareType == CompareType.GreaterThan)
 			{
-				return ((int)filter.Operand1.Val).CompareTo((int)filter.Operand2.Val) < 0;
+				return ((int)filter.Operand1.Val).CompareTo((int)filter.Operand2.Val) > 0;
 			}
 			else if (filter.CompareType == CompareType.LessThan)
 			{
-				return ((int)filter.Operand1.Val).CompareTo((int)filter.Operand2.Val) > 0;
+				return ((int)filter.Operand1.Val).CompareTo((int)filter.Operand2.Val) < 0;
 			}
 			else if (filter.CompareType == CompareType.Before)
 			{
-				return ((int)filter.Operand1.Val).CompareTo((int)filter.Operand2.Val) < 0;
+				DateTime d1, d2;
+				return DateTime.TryParse(Convert.ToString(filter.Operand1.Val), out d1) && DateTime.TryParse(Convert.ToString(filter.Operand2.Val), out d2) && d1 < d2;
 			}
 			else if (filter.CompareType == CompareType.After)
 			{
-				return ((int)filter.Operand1.Val).CompareTo((int)filter.Operand2.Val) > 0;
+				DateTime d1, d2;
+				return DateTime.TryParse(Convert.ToString(filter.Operand1.Val), out d1) && DateTime.TryParse(Convert.ToString(filter.Operand2.Val), out d2) && d1 > d2;
 			}
 			else
 			{
