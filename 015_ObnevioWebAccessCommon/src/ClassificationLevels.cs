@@ -89,8 +89,8 @@ namespace Obnevio.WebAccess.Common
             LFFolder pFolder = entry.ParentFolder;
             // A missing parent counts as level 0, which leaves the maximum unlimited.
             m_pLevel = pFolder != null ? pFolder.ClassificationLevel : 0;
-            // Anything that is not a document record counts as a folder.
-            m_isFolder = (entry.EntryType != Entry_Type.LFENTRY_RECORD);
+            // Only an entry that is a folder counts as a folder.
+            m_isFolder = (entry is ILFFolder);
 
             GetMinClassLevel();
             GetMaxClassLevel();
