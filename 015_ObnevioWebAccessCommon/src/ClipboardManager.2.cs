@@ -85,9 +85,9 @@ namespace Obnevio.WebAccess.Common
             ClipboardContents cbContents = GetClipboard(repository);
             ClipboardTarget cbTarget = GetClipboardTarget(repository);
 
-            // This is computed before the null check on cbTarget; GetTargetIndex reads target.type
-            // only when there is no "tgtPage" parameter.
-            int tgtPage = GetTargetIndex(cmdParams, cbTarget);
+            // Without a target there is no index; GetTargetIndex reads target.type only when there
+            // is no "tgtPage" parameter.
+            int tgtPage = cbTarget != null ? GetTargetIndex(cmdParams, cbTarget) : 0;
 
             //If there is nothing in the clipboard then bail.
             if (cbContents == null || cbTarget == null)
@@ -274,7 +274,7 @@ namespace Obnevio.WebAccess.Common
                     bool cut = (cbContents.command == ClipboardCommand.CUT);
                     if (cbTarget.command == ClipboardCommand.PASTE)
                     {
-                        CopyDocsToPageEx(repository, srcIds, tgtDoc, tgtBookmark.pageid, cut);
+                        CopyDocsToPageEx(repository, srcIds, tgtDoc, tgtPage, cut);
                     }
                 }
                 else if (sourceType == ClipboardItemType.PAGES && targetType == ClipboardItemType.PAGES)
@@ -792,7 +792,7 @@ namespace Obnevio.WebAccess.Common
                 // during a move.
                 if (m_state == ClipboardState.ABORTED)
                 {
-                    AbortOperation(repository, UndoCommand.MOVE, undoentries, UndoItemType.ENTRIES, failedCount);
+                    AbortOperation(repository, UndoCommand.MOVE, null, UndoItemType.ENTRIES, failedCount);
                     break;
                 }
 
@@ -889,7 +889,7 @@ namespace Obnevio.WebAccess.Common
                 tempEntry = null;
                 if (m_state == ClipboardState.ABORTED)
                 {
-                    AbortOperation(repository, UndoCommand.MOVE, undoentries, UndoItemType.ENTRIES, failedCount);
+                    AbortOperation(repository, UndoCommand.COPY, null, UndoItemType.ENTRIES, failedCount);
                     break;
                 }
 
