@@ -102,13 +102,13 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
-        /// The notifier is disposed but left in the dictionary; the cleanup timer removes it later
-        /// if IsActive then reports false.
+        /// The notifier is removed from the dictionary and disposed, so a later subscription for
+        /// the same session creates a new notifier.
         /// </summary>
         public static void RemoveNotifier(string sessionId)
         {
             FolderChangeNotifier notifier;
-            if (notifiers.TryGetValue(sessionId, out notifier))
+            if (notifiers.TryRemove(sessionId, out notifier))
             {
                 try
                 {
