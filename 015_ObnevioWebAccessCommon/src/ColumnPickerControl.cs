@@ -647,7 +647,7 @@ namespace Obnevio.WebAccess.Common
             BttnDown = CreateServerControl("<lf:ImageButton ID=\"BttnDown\" runat=\"server\" Width=\"20px\" Height=\"22px\" AlternateText=\"" + StringTable.GetString("DOWN")+ "\" ImageUrl=\"" + m_resourceProv.GetResourceURL("images/arrows/column/DownArrow.gif") + "\" />");
             BttnRemove = CreateServerControl("<lf:ImageButton ID=\"BttnRemove\" runat=\"server\" ImageUrl=\"" + m_resourceProv.GetResourceURL("images/arrows/column/LeftArrow.gif") + "\" AlternateText=\"" + StringTable.GetString("REMOVE") + "\" />");
             
-            SubmitButton = (HtmlButton)CreateServerControl("<input type=\"button\" id=\"SubmitButton\" runat=\"server\" style=\"display:none;\" />");
+            SubmitButton = (HtmlButton)CreateServerControl("<button type=\"button\" id=\"SubmitButton\" runat=\"server\" style=\"display:none;\"></button>");
             // Wires the server handler in code, because the button is created from markup at run
             // time.
             SubmitButton.ServerClick += SubmitButton_ServerClick;
