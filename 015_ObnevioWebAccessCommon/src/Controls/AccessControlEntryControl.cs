@@ -128,7 +128,7 @@ namespace Obnevio.WebAccess.Common.Controls
         [Category("Data"),
         Bindable(true),
         Localizable(true),
-        DefaultValue("js-src")]
+        DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
@@ -137,7 +137,7 @@ namespace Obnevio.WebAccess.Common.Controls
                 // trailing slash when not empty.
                 string val = (string)ViewState["JavascriptSource"];
                 if (val == null)
-                    return "js-src";
+                    return "js-src/";
                 else
                     return val;
             }
@@ -235,7 +235,7 @@ namespace Obnevio.WebAccess.Common.Controls
             m_bttnAllowAll.CssClass = "AccessRightsBttnClass";
             buttonsContainer.Controls.Add(m_bttnAllowAll);
             // This runs in the constructor, before ViewState can hold a SetDisabled value, so the
-            // buttons start out enabled here.
+            // buttons start out enabled here; RenderContents applies SetDisabled.
             m_bttnAllowAll.Enabled = !SetDisabled;
 
             m_bttnDenyAll = new Button();
@@ -286,9 +286,9 @@ namespace Obnevio.WebAccess.Common.Controls
                 this.ClientID, m_containerDiv.ClientID);
             initializeOutput.AppendLine("");
             // EntryID is written unquoted, so it must be a numeric literal; the repository name is
-            // placed inside single quotes without escaping.
+            // placed inside single quotes, so its backslashes and quotes are escaped.
             initializeOutput.AppendFormat("waWindow.{0}.initialize({1}, '{2}', {3});",
-                this.ClientID, this.EntryID, this.RepositoryName, (!SetDisabled).ToString().ToLower());
+                this.ClientID, this.EntryID, this.RepositoryName.Replace(@"\", @"\\").Replace("'", "\\'"), (!SetDisabled).ToString().ToLower());
             initializeOutput.AppendLine("");
             if (ClientOnInitialize.Length > 0)
                 initializeOutput.Append(ClientOnInitialize);
@@ -410,6 +410,9 @@ namespace Obnevio.WebAccess.Common.Controls
             // Copies the control's size onto the grid container at render time.
             this.m_containerDiv.Height = Height;
             this.m_containerDiv.Width = Width;
+            m_bttnAllowAll.Enabled = !SetDisabled;
+            m_bttnDenyAll.Enabled = !SetDisabled;
+            m_bttnClearAll.Enabled = !SetDisabled;
             foreach (Control child in Controls)
             {
                 child.RenderControl(output);
