@@ -158,7 +158,7 @@ namespace Obnevio.WebAccess.Common.Controls
         [System.ComponentModel.Localizable(true)]
         [System.ComponentModel.Bindable(true)]
         [System.ComponentModel.Category("Data")]
-        [System.ComponentModel.DefaultValue("js-src")]
+        [System.ComponentModel.DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
@@ -173,7 +173,7 @@ namespace Obnevio.WebAccess.Common.Controls
                 }
                 else
                 {
-                    return "js-src";
+                    return "js-src/";
                 }
             }
             set { this.ViewState["JavascriptSource"] = value; }
@@ -254,6 +254,8 @@ namespace Obnevio.WebAccess.Common.Controls
             // Each condition pairs a prerequisite right with a dependent right; for example Browse
             // must hold before ReadMetadata. The list is sent to the browser as
             // RIGHTS_PRECONDITIONS.
+            lock (rightsPreconditions)
+            {
             rightsPreconditions.Clear();
             rightsPreconditions.Add(new AccessRightCondition(Shared.EntryAccessRightBrowse, Shared.EntryAccessRightReadMetadata));
             rightsPreconditions.Add(new AccessRightCondition(Shared.EntryAccessRightBrowse, Shared.EntryAccessRightReadPage));
@@ -265,6 +267,7 @@ namespace Obnevio.WebAccess.Common.Controls
             rightsPreconditions.Add(new AccessRightCondition(Shared.EntryAccessRightEditDocument, Shared.EntryAccessRightEditMetadata));
             rightsPreconditions.Add(new AccessRightCondition(Shared.EntryAccessRightEditDocument, Shared.EntryAccessRightEditPage));
             rightsPreconditions.Add(new AccessRightCondition(Shared.EntryAccessRightCopyable, Shared.EntryAccessRightDelete));
+            }
         }
 
         #endregion
@@ -287,7 +290,7 @@ namespace Obnevio.WebAccess.Common.Controls
             // EntryID is written without quotes, so it must be a valid script literal (a number);
             // an empty EntryID yields a syntax error. The third argument is "true" when editing is
             // allowed.
-            script.AppendFormat("waWindow.{0}.initialize({1}, '{2}', {3});", this.ClientID, EntryID, RepositoryName, (!SetDisabled).ToString().ToLower());
+            script.AppendFormat("waWindow.{0}.initialize({1}, '{2}', {3});", this.ClientID, EntryID, RepositoryName.Replace(@"\", @"\\").Replace("'", "\\'"), (!SetDisabled).ToString().ToLower());
             if (ClientOnInitialize.Length > 0)
             {
                 script.Append(ClientOnInitialize);
@@ -352,9 +355,12 @@ namespace Obnevio.WebAccess.Common.Controls
 
             // RIGHTS_PRECONDITIONS
             list.Clear();
-            foreach (AccessRightCondition cond in rightsPreconditions)
+            lock (rightsPreconditions)
             {
-                list.Add(cond.ToString());
+                foreach (AccessRightCondition cond in rightsPreconditions)
+                {
+                    list.Add(cond.ToString());
+                }
             }
             localizedScript.AppendFormat("RIGHTS_PRECONDITIONS=[{0}];", string.Join(",", list.ToArray()));
 
