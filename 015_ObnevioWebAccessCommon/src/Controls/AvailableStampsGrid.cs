@@ -63,7 +63,7 @@ namespace Obnevio.WebAccess.Common.Controls
         [System.ComponentModel.Localizable(true)]
         [System.ComponentModel.Bindable(true)]
         [System.ComponentModel.Category("Data")]
-        [System.ComponentModel.DefaultValue("js-src")]
+        [System.ComponentModel.DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
@@ -75,7 +75,7 @@ namespace Obnevio.WebAccess.Common.Controls
                 }
                 else
                 {
-                    return "js-src";
+                    return "js-src/";
                 }
             }
             set { this.ViewState["JavascriptSource"] = value; }
@@ -132,9 +132,9 @@ namespace Obnevio.WebAccess.Common.Controls
             // The third argument is an empty string here, where the access grid passes the icon
             // path.
             script.AppendFormat("waWindow.{0} = new LF.AvailableStampsGrid('{0}_grid', dojo.byId('{1}'), '', {0}_callbackFunc);\n", this.ClientID, m_containerDiv.ClientID);
-            // RepositoryName is placed inside single quotes without escaping, so a name with a
-            // quote breaks the script.
-            script.AppendFormat("waWindow.{0}.initialize('{1}');\n", this.ClientID, RepositoryName);
+            // RepositoryName is placed inside single quotes, so its backslashes and quotes are
+            // escaped.
+            script.AppendFormat("waWindow.{0}.initialize('{1}');\n", this.ClientID, RepositoryName.Replace(@"\", @"\\").Replace("'", "\\'"));
             // The instance is also published under window[ClientID], so page script can reach it
             // without going through waWindow.
             script.AppendFormat("window['{0}'] = waWindow.{0};\n", this.ClientID);
