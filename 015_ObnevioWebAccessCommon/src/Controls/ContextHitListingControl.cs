@@ -93,15 +93,15 @@ namespace Obnevio.WebAccess.Common.Controls
 			}
 		}
 
-		[Bindable(true), Category("Data"), DefaultValue("js-src"), Localizable(true)]
+		[Bindable(true), Category("Data"), DefaultValue("js-src/"), Localizable(true)]
 		public string JavascriptSource
 		{
 			get
 			{
 				string s = (string)ViewState["JavascriptSource"];
-				// Used as a raw prefix, so it needs its own trailing slash: "js-src" yields
-				// "js-srcdojo/dojo.js".
-				return s == null ? "js-src" : s;
+				// Used as a raw prefix, so it needs its own trailing slash: "js-src/" yields
+				// "js-src/dojo/dojo.js".
+				return s == null ? "js-src/" : s;
 			}
 			set
 			{
