@@ -157,7 +157,7 @@ namespace Obnevio.WebAccess.Common.Controls
         [Localizable(true),
         Bindable(true),
         Category("Data"),
-        DefaultValue("js-src")]
+        DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
@@ -168,7 +168,7 @@ namespace Obnevio.WebAccess.Common.Controls
                     return s;
                 }
                 else
-                    return "js-src";
+                    return "js-src/";
             }
             set
             {
@@ -302,8 +302,8 @@ namespace Obnevio.WebAccess.Common.Controls
             sb.AppendFormat("waWindow.{0}.preinitialize('{0}', dojo.byId('{1}'), {2}, {0}_callbackFunc, {3});",
                 this.ClientID, this.m_containerDiv.ClientID,this.ImageCallback,this.AllowRename.ToString().ToLower());
             // StartingFolderID is inserted unquoted, so it must be a JavaScript literal;
-            // RepositoryName is inside single quotes and must not contain one.
-            sb.AppendFormat("waWindow.{0}.initialize({1}, '{2}', document.body);",this.ClientID,StartingFolderID,RepositoryName);
+            // RepositoryName is inside single quotes, so its quotes and backslashes are escaped.
+            sb.AppendFormat("waWindow.{0}.initialize({1}, '{2}', document.body);",this.ClientID,StartingFolderID,EscapeSingleQuoted(RepositoryName));
             sb.AppendFormat("waWindow.{0}.allowMultiselect({1});",this.ClientID,this.AllowMultiSelect?"true":"false");
 
             if (ClientOnInitialize.Length > 0)
@@ -313,6 +313,11 @@ namespace Obnevio.WebAccess.Common.Controls
             sb.Append("}");
             sb.Append("dojo.addOnLoad(Initialize_" + this.ClientID + ");");
             return sb.ToString();
+        }
+
+        private static string EscapeSingleQuoted(string value)
+        {
+            return value.Replace("\\", "\\\\").Replace("'", "\\'");
         }
 
         protected void LoadCallbackFunc()
