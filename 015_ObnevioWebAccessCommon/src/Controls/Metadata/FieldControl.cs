@@ -148,8 +148,8 @@ namespace Obnevio.WebAccess.Common.Controls.Metadata{
 			// The handler is emitted as raw script, so it must be a function expression or name.
 			if( (AddRemoveClickHandler != null) && AddRemoveClickHandler != "" ){
 				// Holds a "{0}" placeholder that the later string.Format replaces with ClientID;
-				// any braces in the handler text would also be read as format items.
-				extraStuff= ("{0}.onSupplementalFieldLinkClick = " + AddRemoveClickHandler + ";");
+				// braces in the handler text are doubled so they stay literal.
+				extraStuff= ("{0}.onSupplementalFieldLinkClick = " + AddRemoveClickHandler.Replace("{", "{{").Replace("}", "}}") + ";");
 			}
 
 			// Doubled braces are literal braces for string.Format. The constructor takes the
