@@ -154,8 +154,9 @@ namespace Obnevio.WebAccess.Common.Controls.Metadata
             if (AutoLoadJavascript)
             {
                 StringBuilder scriptSrcToLoad = new StringBuilder();
-                scriptSrcToLoad.AppendFormat("<script type='text/javascript' src='{0}dojo/dojo.js' djConfig='parseOnLoad: true'></script>", JavascriptSource);                
-				scriptSrcToLoad.AppendFormat("<script type='text/javascript' src='{0}comp/wa90.js'></script>", JavascriptSource);
+                string scriptFolder = (JavascriptSource.Length == 0 || JavascriptSource.EndsWith("/")) ? JavascriptSource : JavascriptSource + "/";
+                scriptSrcToLoad.AppendFormat("<script type='text/javascript' src='{0}dojo/dojo.js' djConfig='parseOnLoad: true'></script>", scriptFolder);                
+				scriptSrcToLoad.AppendFormat("<script type='text/javascript' src='{0}comp/wa90.js'></script>", scriptFolder);
                 m_scriptLoader.Text = scriptSrcToLoad.ToString();
             }
             else
