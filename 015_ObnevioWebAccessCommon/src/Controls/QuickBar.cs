@@ -54,16 +54,16 @@ namespace Obnevio.WebAccess.Common.Controls
             }
         }
 
-        [Category("Data"), Localizable(true), Bindable(true), DefaultValue("js-src")]
+        [Category("Data"), Localizable(true), Bindable(true), DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
             {
-                // A null in ViewState falls back to "js-src", which is used as a prefix, so a
+                // A null in ViewState falls back to "js-src/", which is used as a prefix, so a
                 // non-empty value should end with a path separator.
                 String s = (String)ViewState["JavascriptSource"];
                 if (s == null)
-                    return "js-src";
+                    return "js-src/";
                 return s;
             }
             set
@@ -373,12 +373,13 @@ namespace Obnevio.WebAccess.Common.Controls
             if (QuickBar.IsBpAction(itemDictionary))
             {
                 // The cache is created once and shared through the ref parameter for the items
-                // that follow. If repo is null, it stays null, and the GetInfo call below then
-                // throws.
+                // that follow. If repo is null, it stays null, and the item is dropped.
                 if (repo != null && bpcache == null)
                 {
                     bpcache = BusinessProcessCache.GetCache(HttpContext.Current.Application, repo.DB);
                 }
+                if (bpcache == null)
+                    return null;
 
                 // BP Title (name)
                 int bpId = int.Parse(((String)itemDictionary["Action"]).Substring(6));
