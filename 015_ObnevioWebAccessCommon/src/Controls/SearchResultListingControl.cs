@@ -56,7 +56,7 @@ namespace Obnevio.WebAccess.Common.Controls{
 			set{ ViewState["SelfLoadJavascript"] = value; }
 		}
 
-		[Category("Data"),Bindable(true),DefaultValue("js-src"),Localizable(true)]
+		[Category("Data"),Bindable(true),DefaultValue("js-src/"),Localizable(true)]
 		public string JavascriptSource{
 			get{
 				string retval = (string)ViewState["JavascriptSource"];
@@ -64,7 +64,7 @@ namespace Obnevio.WebAccess.Common.Controls{
 					return retval;
 				// Used as a raw prefix before "dojo/..." with no separator added, so a directory
 				// value must end in '/'.
-				return "js-src";
+				return "js-src/";
 			}
 			set{ ViewState["JavascriptSource"] = value; }
 		}
@@ -147,7 +147,7 @@ namespace Obnevio.WebAccess.Common.Controls{
 			{
 				// Backslashes are escaped before quotes so the added backslashes are not escaped
 				// twice; a value "a\"b" becomes "a\\\"b" inside the double-quoted literal.
-				initScript.AppendFormat("{0}.set_search(\"{1}\", \"{2}\");", new object[] { this.ClientID, this.SearchString.Replace(@"\", @"\\").Replace(@"""", @"\"""), this.RepositoryName.Replace(@"\", @"\\").Replace("\"", "\\\"") });
+				initScript.AppendFormat("{0}.set_search(\"{1}\", \"{2}\");", new object[] { this.ClientID, this.SearchString.Replace(@"\", @"\\").Replace(@"""", @"\""").Replace("\r", @"\r").Replace("\n", @"\n").Replace("\u2028", @"\u2028").Replace("\u2029", @"\u2029").Replace("<", @"\u003c"), this.RepositoryName.Replace(@"\", @"\\").Replace("\"", "\\\"").Replace("\r", @"\r").Replace("\n", @"\n").Replace("\u2028", @"\u2028").Replace("\u2029", @"\u2029").Replace("<", @"\u003c") });
 			}
 
 			if(this.ClientOnInitialize.Length > 0)
