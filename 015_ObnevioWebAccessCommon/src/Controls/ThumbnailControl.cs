@@ -48,7 +48,7 @@ namespace Obnevio.WebAccess.Common.Controls
         [Localizable(true),
         Bindable(true),
         Category("Data"),
-        DefaultValue("js-src")]
+        DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
@@ -59,7 +59,7 @@ namespace Obnevio.WebAccess.Common.Controls
                     return s;
                 }
                 else
-                    return "js-src";
+                    return "js-src/";
             }
             set
             {
