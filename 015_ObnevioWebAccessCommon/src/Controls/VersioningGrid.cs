@@ -307,10 +307,13 @@ namespace Obnevio.WebAccess.Common.Controls
             if (AutoLoadJavascript)
             {
                 StringBuilder scriptSrcToLoad = new StringBuilder();
-				scriptSrcToLoad.AppendFormat("<script type='text/javascript' src='{0}dojo/{1}' djConfig='parseOnLoad: true'></script>", JavascriptSource, DOJO_SCRIPT);
+				string scriptFolder = JavascriptSource;
+				if (scriptFolder.Length > 0 && !scriptFolder.EndsWith("/"))
+					scriptFolder += "/";
+				scriptSrcToLoad.AppendFormat("<script type='text/javascript' src='{0}dojo/{1}' djConfig='parseOnLoad: true'></script>", scriptFolder, DOJO_SCRIPT);
 
 				
-				scriptSrcToLoad.AppendFormat("<script type='text/javascript' src='{0}comp/VersioningGrid{1}'></script>", JavascriptSource, COMP_EXT);
+				scriptSrcToLoad.AppendFormat("<script type='text/javascript' src='{0}comp/VersioningGrid{1}'></script>", scriptFolder, COMP_EXT);
 				
 
                 m_scriptLoader.Text = scriptSrcToLoad.ToString();
@@ -337,7 +340,7 @@ namespace Obnevio.WebAccess.Common.Controls
 
         private string LoadVerioningData()
         {
-            if (string.IsNullOrEmpty(this.RepositoryName) || this.EntryID == "-1")
+            if (string.IsNullOrEmpty(this.RepositoryName) || string.IsNullOrEmpty(this.EntryID) || this.EntryID == "-1")
             {
                 return "[]";
             }
