@@ -124,13 +124,13 @@ namespace Obnevio.WebAccess.Common.Controls
         [Localizable(true)]
         [Bindable(true)]
         [Category("Data")]
-        [DefaultValue("js-src")]
+        [DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
             {
                 string s = (string)this.ViewState["JavascriptSource"];
-                return s == null ? "js-src" : s;
+                return s == null ? "js-src/" : s;
             }
             set
             {
@@ -224,6 +224,10 @@ namespace Obnevio.WebAccess.Common.Controls
 
         public string GetInitializeScript()
         {
+            if (this.table == null)
+            {
+                return m_invisibleScript;
+            }
             StringBuilder sb = new StringBuilder();
             sb.Append("function Initialize_" + this.ClientID + "() {");
             // EntryID, m_docData and m_tagData are inserted as raw JavaScript, not as quoted
@@ -548,9 +552,12 @@ namespace Obnevio.WebAccess.Common.Controls
                                         tagIDs[tagWatermarkIndex - 1] = coordID;
                                     }
                                     // If an ID appears twice in the preload list, the later pass
-                                    // writes over this entry with identical data, so duplicates
+                                    // keeps the entry the first pass wrote, so duplicates
                                     // add no rows.
-                                    entryData["doc_" + docItem.ID] = (new Doc() { name = docItem.Name, tagIds = tagIDs, selectedTagWatermark = initialSelection.ToArray() });
+                                    if (!entryData.ContainsKey("doc_" + docItem.ID))
+                                    {
+                                        entryData["doc_" + docItem.ID] = (new Doc() { name = docItem.Name, tagIds = tagIDs, selectedTagWatermark = initialSelection.ToArray() });
+                                    }
                                 }
                                 else
                                 {
