@@ -118,7 +118,7 @@ namespace Obnevio.WebAccess.Common.Controls
         }
 
         /// <summary>this is used to specify the versioning param for the src href in the template</summary>
-        [DefaultValue("js-src")]
+        [DefaultValue("js-src/")]
         [LocalizableAttribute(true), BindableAttribute(true),                
         CategoryAttribute("Data")]
         public string JavascriptSource
@@ -132,7 +132,7 @@ namespace Obnevio.WebAccess.Common.Controls
                 }
                 else
                 {
-                    return "js-src";
+                    return "js-src/";
                 }
             }
             set
@@ -345,10 +345,13 @@ namespace Obnevio.WebAccess.Common.Controls
                 if (tagListings == null)
                     tagListings = thisDoc.GetTagWatermarks();
 
-                for (int i = 1; i <= groupWatermarks.Count; i++)
+                if (m_groupWatermarkDropDown.Items.Count == 0)
                 {
-                    string Watermark = groupWatermarks[i];
-                    m_groupWatermarkDropDown.Items.Add(new ListItem(Watermark, Watermark));
+                    for (int i = 1; i <= groupWatermarks.Count; i++)
+                    {
+                        string Watermark = groupWatermarks[i];
+                        m_groupWatermarkDropDown.Items.Add(new ListItem(Watermark, Watermark));
+                    }
                 }
 
                 // A single listed watermark counts as the blank choice, so the drop-down is hidden
