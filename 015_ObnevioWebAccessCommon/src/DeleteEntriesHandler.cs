@@ -208,7 +208,10 @@ namespace Obnevio.WebAccess.Common
                             System.Threading.Thread.Sleep(250);
                         }
 
+                        bool folderFailed = progress.Errors.Count > 0;
                         progress.Dispose();
+                        if (folderFailed)
+                            throw new Exception();
 
                         m_entries.RemoveAt(i);
                         m_entryId = (m_entryCount == 0) ? temp.ToString() : m_entryId + DELIMITER + temp.ToString();
@@ -352,10 +355,10 @@ namespace Obnevio.WebAccess.Common
             }
             catch (Exception e)
             {
+                m_errorMessage = ErrorHandler.Standardize(e).Message;
                 m_state = DeleteState.FAILED;
-                // Thrown on the worker thread with no handler above it, so this exception is not
-                // caught by any request code.
-                throw ErrorHandler.Standardize(e);
+                // Not rethrown: on the worker thread there is no handler above it, so the
+                // failure is reported through the status instead.
             }
             finally
             {
@@ -466,8 +469,8 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
-        /// Static and shared by all sessions. A plain Dictionary is used without locking while
-        /// requests and timer callbacks touch it at the same time.
+        /// Static and shared by all sessions. A plain Dictionary guarded by locking on itself,
+        /// since requests and timer callbacks touch it at the same time.
         /// </summary>
         private static Dictionary<int, DeleteEntriesManager> m_deleteMap = new Dictionary<int, DeleteEntriesManager>();
 
@@ -504,19 +507,22 @@ namespace Obnevio.WebAccess.Common
             
             // Removes the manager from the map and stops the timer when the map becomes empty.
             // Removal does not stop a running thread.
-            if (m_deleteMap.ContainsKey(token))
+            lock (m_deleteMap)
             {
-                try
+                if (m_deleteMap.ContainsKey(token))
                 {
-                    m_deleteMap.Remove(token);
-                    if (m_deleteMap.Count < 1 && m_permanentGarbage_timer != null)
+                    try
                     {
-                        m_permanentGarbage_timer.Dispose();
-                        m_permanentGarbage_timer = null;
+                        m_deleteMap.Remove(token);
+                        if (m_deleteMap.Count < 1 && m_permanentGarbage_timer != null)
+                        {
+                            m_permanentGarbage_timer.Dispose();
+                            m_permanentGarbage_timer = null;
+                        }
                     }
+                    catch (Exception) // Do nothing; this is harmless
+                    { }
                 }
-                catch (Exception) // Do nothing; this is harmless
-                { }
             }
         }
 
@@ -528,21 +534,24 @@ namespace Obnevio.WebAccess.Common
         {
             List<int> tokens = new List<int>();
             DateTime now = System.DateTime.Now;
-            foreach (KeyValuePair<int, DeleteEntriesManager> kvp in m_deleteMap)
+            lock (m_deleteMap)
             {
-                TimeSpan t = now - kvp.Value.DateTime;
-                // A request still DELETING is never dropped, however old it is.
-                if (t.TotalMilliseconds >= PERMANENT_TIMER_INTERVAL && kvp.Value.State != DeleteState.DELETING)
+                foreach (KeyValuePair<int, DeleteEntriesManager> kvp in m_deleteMap)
                 {
-                    tokens.Add(kvp.Key);
+                    TimeSpan t = now - kvp.Value.DateTime;
+                    // A request still DELETING is never dropped, however old it is.
+                    if (t.TotalMilliseconds >= PERMANENT_TIMER_INTERVAL && kvp.Value.State != DeleteState.DELETING)
+                    {
+                        tokens.Add(kvp.Key);
+                    }
                 }
-            }
-            for (int i = 0; i < tokens.Count; i++)
-                m_deleteMap.Remove(tokens[i]);
-            if (m_deleteMap.Count < 1 && m_permanentGarbage_timer != null)
-            {
-                m_permanentGarbage_timer.Dispose();
-                m_permanentGarbage_timer = null;
+                for (int i = 0; i < tokens.Count; i++)
+                    m_deleteMap.Remove(tokens[i]);
+                if (m_deleteMap.Count < 1 && m_permanentGarbage_timer != null)
+                {
+                    m_permanentGarbage_timer.Dispose();
+                    m_permanentGarbage_timer = null;
+                }
             }
         }
 
@@ -561,10 +570,13 @@ namespace Obnevio.WebAccess.Common
             //Now launch the delete thread...
             DeleteEntriesManager dem = new DeleteEntriesManager(repository, entries, -1, "");
             // Registered before starting, so a status poll can find it at once.
-            m_deleteMap.Add(token, dem);
-            dem.StartDeletion();
-            if (m_permanentGarbage_timer == null) m_permanentGarbage_timer =
-                    new System.Threading.Timer(PermanentGarbageTimerCallBack, null, PERMANENT_TIMER_INTERVAL, PERMANENT_TIMER_INTERVAL);
+            lock (m_deleteMap)
+            {
+                m_deleteMap.Add(token, dem);
+                dem.StartDeletion();
+                if (m_permanentGarbage_timer == null) m_permanentGarbage_timer =
+                        new System.Threading.Timer(PermanentGarbageTimerCallBack, null, PERMANENT_TIMER_INTERVAL, PERMANENT_TIMER_INTERVAL);
+            }
             return token;
         }
 
@@ -579,37 +591,50 @@ namespace Obnevio.WebAccess.Common
 
             //Now launch the delete thread...
             DeleteEntriesManager dem = new DeleteEntriesManager(repository, entries, reasonID, comment);
-            m_deleteMap.Add(token, dem);
-            dem.StartDeletion();
-            if (m_permanentGarbage_timer == null) m_permanentGarbage_timer =
-                    new System.Threading.Timer(PermanentGarbageTimerCallBack, null, PERMANENT_TIMER_INTERVAL, PERMANENT_TIMER_INTERVAL);
+            lock (m_deleteMap)
+            {
+                m_deleteMap.Add(token, dem);
+                dem.StartDeletion();
+                if (m_permanentGarbage_timer == null) m_permanentGarbage_timer =
+                        new System.Threading.Timer(PermanentGarbageTimerCallBack, null, PERMANENT_TIMER_INTERVAL, PERMANENT_TIMER_INTERVAL);
+            }
             return token;
         }
 
         public DeleteStatus GetDeleteProgress(int token)
         {
-            if (m_deleteMap.ContainsKey(token))
+            lock (m_deleteMap)
             {
-                DeleteStatus ds = GetReturnValue(token);
-                // Once FINISHED, the status is returned one last time and the entry is removed;
-                // later polls get null.
-                if(m_deleteMap[token].State == DeleteState.FINISHED)
+                if (m_deleteMap.ContainsKey(token))
                 {
-                    AddGarbage(token);
+                    DeleteStatus ds = GetReturnValue(token);
+                    // Once FINISHED, the status is returned one last time and the entry is removed;
+                    // later polls get null.
+                    if(m_deleteMap[token].State == DeleteState.FINISHED)
+                    {
+                        AddGarbage(token);
+                    }
+                    return ds;
                 }
-                return ds;
             }
             return null;
         }
 
         public DeleteStatus CancelDelete(int token)
         {
-            if (m_deleteMap.ContainsKey(token))
+            DeleteEntriesManager dem = null;
+            lock (m_deleteMap)
             {
-                DeleteEntriesManager dem = m_deleteMap[token];
-                // The manager is removed before it is told to abort, so the client cannot poll
-                // further progress; the returned status is read at once.
-                AddGarbage(token);
+                if (m_deleteMap.ContainsKey(token))
+                {
+                    dem = m_deleteMap[token];
+                    // The manager is removed before it is told to abort, so the client cannot poll
+                    // further progress; the returned status is read at once.
+                    AddGarbage(token);
+                }
+            }
+            if (dem != null)
+            {
                 dem.CancelDelete();
                 return dem.Status;
             }
@@ -618,10 +643,13 @@ namespace Obnevio.WebAccess.Common
 
         public DeleteStatus GetReturnValue(int token)
         {
-            if (m_deleteMap.ContainsKey(token))
+            lock (m_deleteMap)
             {
-                DeleteEntriesManager dem = m_deleteMap[token];
-                return dem.Status;
+                if (m_deleteMap.ContainsKey(token))
+                {
+                    DeleteEntriesManager dem = m_deleteMap[token];
+                    return dem.Status;
+                }
             }
             return null;
         }
