@@ -108,6 +108,7 @@ namespace Obnevio.WebAccess.Common
 							if (IsCancelled)
 							{
 								AbortOperation(m_repo, undoList.ToArray());
+								syncPosition = true;
 								return;
 							}
 							var entryId = m_entriestoDelete[j];
@@ -194,6 +195,7 @@ namespace Obnevio.WebAccess.Common
 										op.Cancel();
 										AbortOperation(m_repo, undoList.ToArray());
 										op.Close();
+										syncPosition = true;
 										return;
 									}
 									op.Refresh();
