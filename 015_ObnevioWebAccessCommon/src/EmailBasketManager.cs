@@ -731,7 +731,7 @@ namespace Obnevio.WebAccess.Common
             {
                 throw ErrorHandler.Standardize(e);
             }
-            message.SubjectEncoding = Encoding.UTF7;
+            message.SubjectEncoding = Encoding.UTF8;
             message.Subject = manager.m_subject;
 
             string messageBody = manager.m_message;
