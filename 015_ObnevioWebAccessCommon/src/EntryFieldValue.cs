@@ -328,11 +328,9 @@ namespace Obnevio.WebAccess.Common
                             {
                                 if (field.Format != Field_Format.Loc_Custom)
                                 {
-                                    // Any non-custom format other than Julian date, 24-hour time
-                                    // or ISO date falls back to Loc_MMDDYYYY, so number and
-                                    // currency formats are not picked out here, unlike in
-                                    // GetFieldDisplayValue.
-                                    Locale_Format flf = (field.Format == Field_Format.Loc_JulianDate) ? Locale_Format.Loc_JulianDate : (field.Format == Field_Format.Loc_Time24) ? Locale_Format.Loc_Time24 : (field.Format == Field_Format.Loc_ISODate) ? Locale_Format.Loc_ISODate : Locale_Format.Loc_MMDDYYYY;
+                                    // Any non-custom format other than Julian date, 24-hour time,
+                                    // ISO date, number or currency falls back to Loc_MMDDYYYY.
+                                    Locale_Format flf = (field.Format == Field_Format.Loc_JulianDate) ? Locale_Format.Loc_JulianDate : (field.Format == Field_Format.Loc_Time24) ? Locale_Format.Loc_Time24 : (field.Format == Field_Format.Loc_ISODate) ? Locale_Format.Loc_ISODate : (field.Format == Field_Format.Loc_Number) ? Locale_Format.Loc_Number : (field.Format == Field_Format.Loc_Currency) ? Locale_Format.Loc_Currency : Locale_Format.Loc_MMDDYYYY;
                                     for (int j = 0; j < objValues2.Length; j++)
                                     {
                                         if (objValues2[j] != null)
