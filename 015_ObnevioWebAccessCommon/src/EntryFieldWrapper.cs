@@ -125,9 +125,9 @@ namespace Obnevio.WebAccess.Common
 				// Any mismatch between the current template and this entry's template, including
 				// one side having none, clears the shared template. From then on it stays
 				// conflicted for the rest of the selection.
-				if ((_currentTemplate == null && string.IsNullOrEmpty(mdo.templateName)) ||
+				if ((_currentTemplate == null && !string.IsNullOrEmpty(mdo.templateName)) ||
 					(_currentTemplate != null && string.IsNullOrEmpty(mdo.templateName)) ||
-					_currentTemplate.Name != mdo.templateName)
+					(_currentTemplate != null && _currentTemplate.Name != mdo.templateName))
 				{
 					_isTemplateConflicted = true;
 					_currentTemplate = null;
@@ -220,14 +220,16 @@ namespace Obnevio.WebAccess.Common
 			var skipDynamicCheck = entryTemplate == null || !WASession.RetreiveTemplateHasDynamicRule(db, entryTemplate.ID);
 
 			// Before a later entry is merged, every collected field is marked as not applied. Only
-			// fields this entry also has are set back to true, so fields missing from any entry
-			// are hidden by GetFieldInfoArray.
+			// fields this entry also has, and that no earlier entry lacked, are set back to true,
+			// so fields missing from any entry are hidden by GetFieldInfoArray.
 			if (!isFirstLoop)
 			{
 				foreach (KeyValuePair<int, EntryFieldValue> field in _templateFields)
 				{
 					try
 					{
+						if (!field.Value.appliedToAllEntries)
+							m_conflictedFieldIds.Add(field.Key);
 						field.Value.appliedToAllEntries = false;
 					}
 					catch (Exception) { }
@@ -237,6 +239,8 @@ namespace Obnevio.WebAccess.Common
 				{
 					try
 					{
+						if (!field.Value.appliedToAllEntries)
+							m_conflictedFieldIds.Add(field.Key);
 						field.Value.appliedToAllEntries = false;
 					}
 					catch (Exception) { }
@@ -403,10 +407,10 @@ namespace Obnevio.WebAccess.Common
 			else if (templateIdStrings.Length == 1 && templateIds[0] <= 0) // only a no template entry
 				return;
 			string templateFieldsQuery;
-			var templateFieldsQueryFormat = @"SELECT a.prop_id, a.prop_name, a.prop_type, b.prop_pos, count(*) FROM LF.Prop_def AS a, LF.Pset_props AS b
+			var templateFieldsQueryFormat = @"SELECT a.prop_id, a.prop_name, a.prop_type, MIN(b.prop_pos), count(*) FROM LF.Prop_def AS a, LF.Pset_props AS b
                                          WHERE b.pset_id IN ({0}) AND a.prop_id = b.prop_id
-                                         GROUP BY a.prop_id, a.prop_name, a.prop_type, b.prop_pos
-                                         ORDER BY b.prop_pos ASC";
+                                         GROUP BY a.prop_id, a.prop_name, a.prop_type
+                                         ORDER BY MIN(b.prop_pos) ASC";
 			templateFieldsQuery = string.Format(templateFieldsQueryFormat, string.Join(",", templateIdStrings));
 			LFQuery tempQuery = _database.CreateQuery();
 			tempQuery.Command = templateFieldsQuery;
@@ -758,7 +762,7 @@ namespace Obnevio.WebAccess.Common
 
 				if (type.TryGetValue(fieldID, out isConflicted))
 				{
-					isConflicted.appliedToAllEntries = true;
+					isConflicted.appliedToAllEntries = !m_conflictedFieldIds.Contains(fieldID);
 
 					#region query db for availability list
 					// create available list if field is dynamic
