@@ -563,7 +563,7 @@ var myController = null;
 function Initialize_" + this.ClientID + @"()
 {
     myController = top.myAppController = new LF.WebPartController(ObnevioRepository, '" + controlRef + @"');
-    top.myAppController._context.user = '" + Context.User.Identity.Name.Replace("\\", "\\\\") + @"';
+    top.myAppController._context.user = '" + HttpUtility.JavaScriptStringEncode(Context.User.Identity.Name) + @"';
     function f(){
         if (typeof(" + m_entryListingControl.ClientID + @") != 'undefined'){
             " + m_entryListingControl.ClientID + @".disableDnD = true;
