@@ -336,9 +336,8 @@ namespace Obnevio.WebAccess.Common
                 LFSO91Lib.LFDatabase db = session.ConnectionManager.GetRepositoryByName(dbname);
                 LFSO91Lib.LFSingleEntryListing cbl = (LFSO91Lib.LFSingleEntryListing)db.GetSingleEntryListingByID(entryID, SingleListingParams);
                 object data = cbl.get_Datum(1, 1);
-                // Column 1 replaces the id when the listing has a value there, and the given id is
-                // used when it is null.
-                EntryID = (data == null || data is DBNull) ? entryID : (int)data; //invalid folder will have null entry data
+                // Column 1 holds the modify time, not an id, so the given id is always used.
+                EntryID = entryID; //invalid folder will have null entry data
                 return true;
             }
             catch (System.Exception ex)
