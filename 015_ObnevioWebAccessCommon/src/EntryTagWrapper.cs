@@ -105,8 +105,7 @@ namespace Obnevio.WebAccess.Common
                     // later entry is already absent from an earlier one.
                     info.appliedToAllEntries = isFirstLoop;
                     info.areNotesConflicted = !isFirstLoop;
-                    // Notes from the entry are HTML encoded, while notes from the cache are kept
-                    // raw, so one entry read each way can report a false conflict.
+                    // Notes are kept HTML encoded, whether read from the entry or from the cache.
                     info.notes = isFirstLoop ? HttpUtility.HtmlEncode(tags.get_Notes(curTag)) : null;
                     _appliedTags.Add(curTag.ID, info);
                     Logger.LogMessage(Logger.LogLevel.Debug, "Tag found. Entry ID {0}, tag ID {1}, conflicted: {2}.", curEntry.ID, curTag.ID, !isFirstLoop);
@@ -114,7 +113,7 @@ namespace Obnevio.WebAccess.Common
                 }
                 else if (!info.areNotesConflicted)
                 {
-                    String notes = tags.get_Notes(curTag);
+                    String notes = HttpUtility.HtmlEncode(tags.get_Notes(curTag));
                     if (notes != info.notes)
                     {
                         // Once conflicted, the notes stay null and are never compared again.
@@ -173,14 +172,14 @@ namespace Obnevio.WebAccess.Common
                     info.tagId = curTag.ID;
                     info.appliedToAllEntries = isFirstLoop;
                     info.areNotesConflicted = !isFirstLoop;
-                    info.notes = isFirstLoop ? metadataObject.tagValues[tagName] : null;
+                    info.notes = isFirstLoop ? HttpUtility.HtmlEncode(metadataObject.tagValues[tagName]) : null;
                     _appliedTags.Add(curTag.ID, info);
                     Logger.LogMessage(Logger.LogLevel.Debug, "Tag found. Entry ID {0}, tag ID {1}, conflicted: {2}.", curEntry.ID, curTag.ID, !isFirstLoop);
                     _appliedTagDefinitions.Add(new TagDefinition(curTag));
                 }
                 else if (!info.areNotesConflicted)
                 {
-                    String notes = metadataObject.tagValues[tagName];
+                    String notes = HttpUtility.HtmlEncode(metadataObject.tagValues[tagName]);
                     if (notes != info.notes)
                     {
                         info.notes = null;
