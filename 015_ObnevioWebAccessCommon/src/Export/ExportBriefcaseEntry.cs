@@ -232,6 +232,7 @@ namespace Obnevio.WebAccess.Common.Export
                 // gathered or the export starts.
                 if (IsCanceled())
                 {
+                    state = ExportState.FAILED;
                     Status.State = ExportState.FAILED;
                     SaveState();
                     return;
@@ -392,6 +393,7 @@ namespace Obnevio.WebAccess.Common.Export
 
                         if (IsCanceled())
                         {
+                            state = ExportState.FAILED;
                             Status.State = ExportState.FAILED;
                             SaveState();
 
@@ -662,9 +664,10 @@ namespace Obnevio.WebAccess.Common.Export
                     });
                 }
 
-                // The base cancel runs only when an exporter exists.
-                base.CancelExport();
             }
+
+            // The base cancel runs whether or not an exporter exists.
+            base.CancelExport();
         }
     }
 }
