@@ -183,7 +183,7 @@ namespace Obnevio.WebAccess.Common.Export
                                         Name = "Digital Signature Report",
                                         ColumnHeadings = headers.Select(header => new OpenXmlPowerTools.CellDfn
                                         {
-                                            Value = Resources.StringTable.GetString(header),
+                                            Value = header,
                                             Bold = true
                                         }),
                                         Rows = rowData.Select(row => new OpenXmlPowerTools.RowDfn
