@@ -56,25 +56,26 @@ namespace Obnevio.WebAccess.Common.Export
 					{
 						this.Status.State = ExportState.FAILED;
 						SaveState();
-						return;
 					}
-
-					workerTask.PingTask();
-					if (!outlookWriter.Created)
+					else
 					{
-						// A writer that has already created its file is reused as it is.
-						outlookWriter.CreateMsgFile();
+						workerTask.PingTask();
+						if (!outlookWriter.Created)
+						{
+							// A writer that has already created its file is reused as it is.
+							outlookWriter.CreateMsgFile();
+						}
+
+						// Save file with name without extension.
+						m_name = StringTable.GetString("MSG_FILENAME");
+						this.Extension = outlookWriter.Extension;
+						this.MimeType = outlookWriter.MimeType;
+						outlookWriter.SetContents(this, this.DataStore);
+
+						this.Status.State = ExportState.EXPORTED;
+						this.Status.Completion = 100;
+						SaveState();
 					}
-
-					// Save file with name without extension.
-					m_name = StringTable.GetString("MSG_FILENAME");
-					this.Extension = outlookWriter.Extension;
-					this.MimeType = outlookWriter.MimeType;
-					outlookWriter.SetContents(this, this.DataStore);
-
-					this.Status.State = ExportState.EXPORTED;
-					this.Status.Completion = 100;
-					SaveState();
 				}
 				catch (Exception e)
 				{
