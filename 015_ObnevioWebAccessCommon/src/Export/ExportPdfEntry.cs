@@ -339,6 +339,7 @@ namespace Obnevio.WebAccess.Common.Export
 
 			var pageCount = (version == null ? doc.GetStatistics() : version.GetStatistics()).PageCount;
 			var useSecurity = false;
+			var forceTextOnly = false;
 			var userPassword = string.Empty;
 			var ownerPassword = string.Empty;
 			string watermarkText = null;
@@ -358,7 +359,7 @@ namespace Obnevio.WebAccess.Common.Export
 					for (int i = 1; i <= pageCount; ++i) { lPageRange.Add(i); }
 				}
 
-				var forceTextOnly = CollectionUtil.IsValueSet(options as IDictionary<string, object>, "ForceTextOnly");
+				forceTextOnly = CollectionUtil.IsValueSet(options as IDictionary<string, object>, "ForceTextOnly");
 
 				useSecurity = CollectionUtil.IsValueSet(options as IDictionary<string, object>, "UseSecurity");
 				if (useSecurity)
@@ -384,12 +385,17 @@ namespace Obnevio.WebAccess.Common.Export
 
 			var settings = repo.SettingsCache.GetUserSettings(repo, true);
 
-			var resolveAnnotations = settings.ExportImageConvertPdfAnnotations;
+			var resolveAnnotations = !settings.ExportImageConvertPdfAnnotations;
 			var processIfRedacted = settings.ExportIncludeRedacts;
 			var includeAnnotations = settings.ExportImageIncludeAnnotations;
 			int maxBitDepth = 0; // maximum bit depth to export. (0 = all bit depths). 
 
-			Obnevio.DocumentServices.PdfExportOptions exportOptions = Obnevio.DocumentServices.PdfExportOptions.ExportTextOnly;
+			// The page text goes with the page images, as the helper path's IncludeText does.
+			Obnevio.DocumentServices.PdfExportOptions exportOptions = Obnevio.DocumentServices.PdfExportOptions.IncludeText;
+			if (forceTextOnly)
+			{
+				exportOptions = exportOptions | Obnevio.DocumentServices.PdfExportOptions.ExportTextOnly;
+			}
 
 
 			docExp.IncludeAnnotations = includeAnnotations;
