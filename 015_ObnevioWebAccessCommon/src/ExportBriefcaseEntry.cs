@@ -191,10 +191,10 @@ namespace Obnevio.WebAccess.Common
 
                 #region add audit reason
                 // -1 means no reason was chosen. The reason list is looked up under the
-                // file-exported event, not the briefcase event used when waiting above.
+                // briefcase event, the same event used when waiting above.
                 if (ExportReasonID != -1)
                 {
-                    LFSO91Lib.ILFCollection reasons = GetExportAuditReasons(db, LFSO91Lib.Audit_Event.LFAUDIT_EVENT_FILE_EXPORTED_TO_DISK);
+                    LFSO91Lib.ILFCollection reasons = GetExportAuditReasons(db, LFSO91Lib.Audit_Event.LFAUDIT_EVENT_BRIEFCASE_EXPORTED);
  
                     foreach (LFAuditReason reason in reasons)
                     {
