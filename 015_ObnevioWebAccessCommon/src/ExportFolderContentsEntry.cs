@@ -160,7 +160,8 @@ namespace Obnevio.WebAccess.Common
                 }
 
                 // Set export status as complete
-                m_status.State = ExportState.EXPORTED;
+                if (m_status.State != ExportState.FAILED)
+                    m_status.State = ExportState.EXPORTED;
                 #endregion
             }
             #endregion
@@ -415,6 +416,7 @@ namespace Obnevio.WebAccess.Common
                 {
                     Status.State = ExportState.FAILED;
                     Status.FailMsg = Util.ErrorHandler.Standardize(ex).Message;
+                    return resultPathList;
                 }
                 finally
                 {
@@ -591,10 +593,10 @@ namespace Obnevio.WebAccess.Common
                                         // Annotations with colour 0 are filled with the redaction
                                         // character; any other colour is blanked with spaces.
                                         char cToUse = a.Color == 0 ? redChar : nonRedChar;
-                                        // An end past the text is clamped to len - 1. For example,
-                                        // with len 10 and end 12, characters up to index 8 are
+                                        // An end past the text is clamped to len. For example,
+                                        // with len 10 and end 12, characters up to index 9 are
                                         // replaced.
-                                        int annoEndTrunc = annoEnd < len ? annoEnd : len - 1;
+                                        int annoEndTrunc = annoEnd < len ? annoEnd : len;
                                         for (int j = annoStart; j < annoEndTrunc; j++)
                                         {
                                             modText[j] = cToUse;
