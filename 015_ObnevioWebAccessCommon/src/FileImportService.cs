@@ -768,7 +768,10 @@ namespace Obnevio.WebAccess.Common
             catch (Exception ex)
             {
                 // Populate badFieldData so page is aware of bad values.
-                m_repo.SetBadFieldValues(m_newDoc);
+                if (m_newDoc != null)
+                {
+                    m_repo.SetBadFieldValues(m_newDoc);
+                }
 
                 // Exact type match only; subclasses of the imaging exception fall through and show
                 // their own message.
@@ -787,7 +790,7 @@ namespace Obnevio.WebAccess.Common
                 Logger.LogImportantException(ex);
                 // A password failure keeps the created document for the retry, and a new version
                 // must never delete the existing document it was imported into.
-                if (!m_progress.needPassword && !IsNewVersion)
+                if (m_newDoc != null && !m_progress.needPassword && !IsNewVersion)
                 {
                     try
                     {
@@ -815,7 +818,7 @@ namespace Obnevio.WebAccess.Common
             {
                 // Skipped while a password is pending so the document stays locked for the resumed
                 // import; a persistent lock belongs to a check-out and is left alone.
-                if (!m_progress.needPassword && !m_newDoc.IsPersistentlyLocked)
+                if (m_newDoc != null && !m_progress.needPassword && !m_newDoc.IsPersistentlyLocked)
                 {
                     m_newDoc.Unlock();
                 }
@@ -1241,7 +1244,7 @@ namespace Obnevio.WebAccess.Common
                 {
                     // Attachments with the same name get " (2)", " (3)" and so on rather than
                     // overwriting each other.
-                    string tempFilePath = GetUniqueFilePath(Path.Combine(directory, attach.Filename));
+                    string tempFilePath = GetUniqueFilePath(Path.Combine(directory, Path.GetFileName(attach.Filename)));
                     attach.Save(tempFilePath);
                     attachments.Add(new WaAttachment()
                     {
