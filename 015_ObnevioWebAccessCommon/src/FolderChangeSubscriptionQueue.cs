@@ -197,6 +197,7 @@ namespace Obnevio.WebAccess.Common
                             {
                                 // A job with no subscription unsubscribes id 0.
                                 subscriptionId = job.subscription != null ? job.subscription.SubscriptionId : 0;
+                                folderId = job.folderId;
                                 Stopwatch sw2 = Stopwatch.StartNew();
                                 job.notManager.Unsubscribe(subscriptionId);
                                 int subcriptionCount = 0;
