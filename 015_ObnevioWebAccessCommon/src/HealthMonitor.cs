@@ -32,8 +32,8 @@ namespace Obnevio.WebAccess.Common
     /// </summary>
     private static Dictionary<int, long> waHelperTicksDict = new Dictionary<int, long>();
     /// <summary>
-    /// One shared timestamp for all helpers. It is reset after each helper is read, so every
-    /// helper's interval is measured from the helper read just before it.
+    /// One shared timestamp for all helpers. It is reset once after all helpers are read, so every
+    /// helper's interval is measured from the previous pass.
     /// </summary>
     private static DateTime waHelperLastMonitorTime = DateTime.MinValue;
     private static ConcurrentDictionary<string, object> healthProps = new ConcurrentDictionary<string, object>();
@@ -295,6 +295,7 @@ namespace Obnevio.WebAccess.Common
         {
           cpu["WebAccessHelper"] = new Dictionary<string, object>();
           Dictionary<string, object> waHelpers = (Dictionary<string, object>)cpu["WebAccessHelper"];
+          TimeSpan waHelperInterval = DateTime.UtcNow.Subtract(waHelperLastMonitorTime);
           foreach (WebAccessHelperClient.WebAccessHelperInstanceInfo info in instances)
           {
             waHelpers[info.PID.ToString()] = new Dictionary<string, object>();
@@ -313,14 +314,13 @@ namespace Obnevio.WebAccess.Common
                 {
                   double j = (waHelperCPUTicks - oldwaHelperCPUTimeTicks);
                   long k = Environment.ProcessorCount;
-                  TimeSpan z = DateTime.UtcNow.Subtract(waHelperLastMonitorTime);
+                  TimeSpan z = waHelperInterval;
 
                   double totalProcesorTimeDiff = j / (k * z.Ticks);
                   waHelper["WebAccessHelperCpuUsage"] = (int)(totalProcesorTimeDiff * 100);
                 }
                 waHelper["WebAccessHelperCpuTicks"] = waHelperCPUTicks;
                 waHelper["WebAccessHelperUptime"] = (int)(DateTime.Now.Subtract(proc.StartTime)).TotalSeconds;
-                waHelperLastMonitorTime = DateTime.UtcNow;
                 // Only PIDs that are read successfully carry into the next baseline.
                 newWaHelperTicksDict[info.PID] = waHelperCPUTicks;
               }
@@ -334,6 +334,7 @@ namespace Obnevio.WebAccess.Common
               waHelper["WebAccessHelperCpuError"] = ex.Message;
             }
           }
+          waHelperLastMonitorTime = DateTime.UtcNow;
         }
         // Replaces the baseline even when there are no instances, which clears it.
         waHelperTicksDict = newWaHelperTicksDict;
