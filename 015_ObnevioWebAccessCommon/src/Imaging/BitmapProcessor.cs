@@ -98,7 +98,7 @@ namespace Obnevio.WebAccess.Common.Imaging
 			enc.Frames = new List<LfiBitmapFrame>() { frame };
 			enc.Save(ms);
 
-			return ms.GetBuffer();
+			return ms.ToArray();
 		}
 
 		public void SetCropPadding(int padding)
