@@ -52,13 +52,16 @@ namespace Obnevio.WebAccess.Common.Imaging
 				docexp.ExportToFile(path);
 			}
 
-			// The cache step runs outside the lock so the next export is not held up.
+			// The cache step is queued so this call returns at once; it takes the same lock as the export.
 			ThreadPool.QueueUserWorkItem(
 				new WaitCallback
 				(
 				delegate(object unused)
 				{
-					BitmapCache.CacheDocView(waSession,path, docID);
+					lock (pages)
+					{
+						BitmapCache.CacheDocView(waSession,path, docID);
+					}
 				}
 				));
 
