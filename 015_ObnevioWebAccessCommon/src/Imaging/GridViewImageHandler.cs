@@ -67,9 +67,12 @@ namespace Obnevio.WebAccess.Common.Imaging
                             {
                                 Obnevio.Imaging.LfiImageConverter converter = new Obnevio.Imaging.LfiImageConverter() { Append = true, Quality = 100 };
                                 var pageInfo = doc.GetPageInfos(pages).FirstOrDefault(pg => pg.PageId == thumbnail.PageId);
-                                // On a matching ETag the status is set to 304, yet the thumbnail
-                                // is still written below.
+                                // On a matching ETag the status is set to 304 and nothing is written.
                                 CheckIfResponseIsCached(pageInfo.ImageETag, context);
+                                if (context.Response.StatusCode == 304)
+                                {
+                                    return;
+                                }
                                 int rotation = 0;
                                 if (pageInfo != null)
                                 {
@@ -92,6 +95,10 @@ namespace Obnevio.WebAccess.Common.Imaging
                 if (doc != null && IsSupportedImageType(doc.Extension))
                 {
                     CheckIfResponseIsCached(doc.ETag, context);
+                    if (context.Response.StatusCode == 304)
+                    {
+                        return;
+                    }
                     using (var stream = doc.ReadEdoc(out var _))
                     using (ImageProcessor processor = new ImageProcessor())
                     {
