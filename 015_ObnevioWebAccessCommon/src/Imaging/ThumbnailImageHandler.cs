@@ -168,7 +168,7 @@ namespace Obnevio.WebAccess.Common.Imaging
                                          {
                                              return;
                                          }
-                                         LFPage page = RetrievePage(pageNum, ref pages, WASession);
+                                         LFPage page = RetrievePage(pageNum, ref pages, WASession, version);
                                          ILFImage image = page.Image;
 
                                          // Turn this on so that someone won't accidentally retrieve a gigantic thumbnail and crash the server
@@ -404,9 +404,7 @@ namespace Obnevio.WebAccess.Common.Imaging
                                                          using (MemoryStream fs = new MemoryStream())
                                                          {
                                                              encoder.Save(fs);
-                                                             // GetBuffer may include unused trailing capacity
-                                                             // after the PNG data.
-                                                             data = fs.GetBuffer();
+                                                             data = fs.ToArray();
                                                          }
                                                      }
                                                  }
@@ -514,8 +512,9 @@ namespace Obnevio.WebAccess.Common.Imaging
         /// </summary>
         /// <param name="pageNum">page number</param>
         /// <param name="lfpages">document pages</param>
+        /// <param name="version">document version</param>
         /// <returns>the result page</returns>
-        private static LFPage RetrievePage(string pageNum, ref LFDocumentPages lfpages, WebAccessSession WASession)
+        private static LFPage RetrievePage(string pageNum, ref LFDocumentPages lfpages, WebAccessSession WASession, int version)
         {
             // Gives two attempts in total: the first with the cached pages, and after a failure
             // one more with pages fetched again after the session's active pages are cleared.
@@ -530,8 +529,8 @@ namespace Obnevio.WebAccess.Common.Imaging
                 catch (Exception e)
                 {
                     WASession.ClearActivePages();
-                    // Reloads by database name and document ID without the requested version.
-                    lfpages = WASession.GetPages(lfpages.Database.Name, ((LFDocument)lfpages.Document).ID);
+                    // Reloads by database name, document ID and the requested version.
+                    lfpages = WASession.GetPages(lfpages.Database.Name, ((LFDocument)lfpages.Document).ID, version);
 
                     numTimeToRetry--;
                     if (numTimeToRetry < 0)
