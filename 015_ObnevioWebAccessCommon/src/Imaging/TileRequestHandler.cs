@@ -238,7 +238,7 @@ namespace Obnevio.WebAccess.Common.Imaging
 				if (dpiRatioXY != 1)
 				{
 					// if the image contains varying DPI, convert it to a square image proportional to dpiratio
-					int smallDim = (int)Math.Floor(TILEDIM * dpiRatioYX);
+					int smallDim = (int)Math.Floor(TILEDIM / dpiRatioYX);
 					// the larger dim is the original TILEDIM, the smaller one is
 					// the ratio
 					int width = (dpiRatioXY > 1) ? smallDim : TILEDIM;
