@@ -119,9 +119,8 @@ namespace Obnevio.WebAccess.Common.Imaging
 			LfiBitmapFrame frame = new LfiBitmapFrame(bitmapSource, GetLfiBitmapcodec(this.m_Format));
 			encoder.Frames = new System.Collections.Generic.List<LfiBitmapFrame>() { frame };
 			encoder.Save(resultStream);
-			// GetBuffer returns the whole internal buffer, which can be longer than the encoded
-			// data.
-			return resultStream.GetBuffer();
+			// ToArray returns only the encoded data, not the whole internal buffer.
+			return resultStream.ToArray();
 		}
 
 		protected byte[] GetRawPageImage()
