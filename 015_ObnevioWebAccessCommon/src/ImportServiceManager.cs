@@ -28,9 +28,8 @@ namespace Obnevio.WebAccess.Common
     public partial class ImportServiceManager
     {//singleton
         /// <summary>
-        /// Both maps are static and shared by every request and import thread. They are read and
-        /// written with no locking, so callers and worker threads must not touch one token at the
-        /// same time.
+        /// Both maps are static and shared by every request and import thread; each is accessed
+        /// under a lock on itself.
         /// </summary>
         private static Dictionary<string, IImportServiceEntry> m_importMap = new Dictionary<string, IImportServiceEntry>();
         private static Dictionary<string, object> m_briefcaseDataMap = new Dictionary<string, object>();
@@ -55,6 +54,7 @@ namespace Obnevio.WebAccess.Common
 
         public object getBriefcaseItem(string token)
         {
+            lock (m_briefcaseDataMap)
             if (m_briefcaseDataMap.ContainsKey(token))
                 return m_briefcaseDataMap[token];
             else
@@ -63,16 +63,19 @@ namespace Obnevio.WebAccess.Common
 
         public void setBriefcaseItem(string token, object value)
         {
-            m_briefcaseDataMap[token] = value;
+            lock (m_briefcaseDataMap)
+                m_briefcaseDataMap[token] = value;
         }
 
         public bool removeBriefcaseItem(string token)
         {
-            return m_briefcaseDataMap.Remove(token);
+            lock (m_briefcaseDataMap)
+                return m_briefcaseDataMap.Remove(token);
         }
 
         public BriefcaseTemplateConfigureInfoList TemplateMatchRequested(string token)
         {
+            lock (m_importMap)
             if (m_importMap.ContainsKey(token))
             {
                 IImportServiceEntry entry = m_importMap[token];
@@ -85,6 +88,7 @@ namespace Obnevio.WebAccess.Common
         public int GetProcessID(string token)
         {
             int processID = 0;
+            lock (m_importMap)
             if (m_importMap.ContainsKey(token))
             {
                 processID = m_importMap[token].ProcessID;
@@ -97,6 +101,7 @@ namespace Obnevio.WebAccess.Common
         public ImportProgress GetCompletionStatus(string token)
         {
             ImportProgress report = new ImportProgress();
+            lock (m_importMap)
             if (m_importMap.ContainsKey(token))
             {
                 IImportServiceEntry entry = m_importMap[token];
@@ -520,7 +525,8 @@ namespace Obnevio.WebAccess.Common
                 BriefcaseImportServiceEntry entry = new BriefcaseImportServiceEntry(entryToken);
                 // The entry is registered before its thread starts, so a caller can poll the token
                 // as soon as it is returned.
-                m_importMap.Add(entry.Token, entry);
+                lock (m_importMap)
+                    m_importMap.Add(entry.Token, entry);
 
                 Thread thread = new Thread(new ParameterizedThreadStart(entry.startImport));
                 // The worker thread copies the request's culture so that messages from the
@@ -551,7 +557,9 @@ namespace Obnevio.WebAccess.Common
         {
             try
             {
-                BriefcaseImportServiceEntry entry = (BriefcaseImportServiceEntry)m_importMap[token];
+                BriefcaseImportServiceEntry entry;
+                lock (m_importMap)
+                    entry = (BriefcaseImportServiceEntry)m_importMap[token];
                 Thread thread = new Thread(new ParameterizedThreadStart(entry.resumeImportWithPassword));
                 thread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
                 thread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
@@ -570,7 +578,9 @@ namespace Obnevio.WebAccess.Common
         {
             try
             {
-                BriefcaseImportServiceEntry entry = (BriefcaseImportServiceEntry)m_importMap[token];
+                BriefcaseImportServiceEntry entry;
+                lock (m_importMap)
+                    entry = (BriefcaseImportServiceEntry)m_importMap[token];
                 Thread thread = new Thread(new ParameterizedThreadStart(entry.resumeImport));
                 thread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
                 thread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
@@ -589,7 +599,9 @@ namespace Obnevio.WebAccess.Common
         {
             try
             {
-                FileImportServiceEntry entry = (FileImportServiceEntry)m_importMap[token];
+                FileImportServiceEntry entry;
+                lock (m_importMap)
+                    entry = (FileImportServiceEntry)m_importMap[token];
                 Thread thread = new Thread(new ParameterizedThreadStart(entry.ResumePdfImport));
                 thread.CurrentCulture = Thread.CurrentThread.CurrentCulture;
                 thread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
@@ -607,6 +619,7 @@ namespace Obnevio.WebAccess.Common
         public void CancelImport(string token)
         {
 
+            lock (m_importMap)
             if (m_importMap.ContainsKey(token))
             {
                 m_importMap[token].cancelImport();
@@ -615,6 +628,7 @@ namespace Obnevio.WebAccess.Common
 
         public void FailImport(string token, string message)
         {
+            lock (m_importMap)
             if (m_importMap.ContainsKey(token))
             {
                 m_importMap[token].failImport(message);
