@@ -66,9 +66,10 @@ namespace Obnevio.WebAccess.Common
         {
             // the asp:ImageButton control produces erroneous results, so we write our own.
             writer.WriteBeginTag("input");
-            // Only id, type, style, alt and src are written, because base rendering is never
+            // Only id, name, type, style, alt and src are written, because base rendering is never
             // called; CssClass and other attributes are not output.
             writer.WriteAttribute("id", this.ClientID);
+            writer.WriteAttribute("name", this.UniqueID);
             writer.WriteAttribute("type", "image");
 
             // the built in asp:ImageButton only accepts a height and width if no Style properties are present.
