@@ -181,7 +181,8 @@ namespace Obnevio.WebAccess.Common.LfWopi
         private static string GetWAServerBaseUrl(System.Web.HttpRequest request, string repositoryName)
         {
             // An empty CloudUrlPattern setting means on-premises: the base URL is then taken from
-            // the browser's referrer, or from the request URL when there is no referrer.
+            // the browser's referrer, or from the request URL when there is no referrer or the
+            // referrer names another host.
             string cloudUrlPattern = ConfigurationManager.AppSettings["CloudUrlPattern"];
             // When WA is running on-premises
             if (String.IsNullOrEmpty(cloudUrlPattern))
@@ -196,7 +197,7 @@ namespace Obnevio.WebAccess.Common.LfWopi
                 catch
                 {
                 }
-                if (referrer == null)
+                if (referrer == null || !string.Equals(referrer.Host, request.Url.Host, StringComparison.OrdinalIgnoreCase))
                 {
                     referrer = request.Url;
                 }
