@@ -122,7 +122,8 @@ namespace Obnevio.WebAccess.Common
             {
                 if (existing.linkTypeId == changeInfo.linkTypeId
                  && existing.isSource == changeInfo.isSource
-                 && existing.otherEntryId == changeInfo.otherEntryId)
+                 && (existing.otherEntryId == changeInfo.otherEntryId
+                  || existing.otherEntryId == GetRealEntry(existing.entryLink.Source.Database, changeInfo.otherEntryId).ID))
                 {
                     return existing;
                 }
