@@ -627,7 +627,7 @@ namespace Obnevio.WebAccess.Common
                         WAFieldInfo field = rkvp.Value[name];
                         if (ret == null)
                         {
-                            ret = field;
+                            ret = field.Clone();
                         }
                         retRows.Add(rkvp.Key);
                         retValue.Add(field.Value);
