@@ -284,9 +284,11 @@ namespace Obnevio.WebAccess.Common
             {
                 end = listingRowCount;
                 // When start is past the last row, count_size goes to zero or below. The row-fill
-                // block is then skipped, but a negative value would make the array allocation on
-                // the next lines throw.
+                // block is then skipped, and a negative value is raised to zero so the array
+                // allocation on the next lines gets a valid size.
                 count_size = end - start + 1;
+                if (count_size < 0)
+                    count_size = 0;
             }
             // Setup Resulting return data
             EntryListingDatum ret = new EntryListingDatum();
@@ -1516,7 +1518,7 @@ namespace Obnevio.WebAccess.Common
                     {
                         FolderDatum row = new FolderDatum();
                         //OK if we are the recycle bin node, we need to set it differently.
-                        if (recycleBinNeeded && index == end)
+                        if (recycleBinNeeded && index == listingRowCount)
                         {
                             row.name = StringTable.GetString("RECYCLE_BIN");
                             row.id = RECYCLEBINID.ToString();
