@@ -39,9 +39,9 @@ namespace Obnevio.WebAccess.Common
         {
             get
             {
-                // An empty element has no int value, so ValueAsInt may throw on a freshly created
-                // child.
-                int intValue = ChildNode("LogLevel").ValueAsInt;
+                // An empty element has no int value, so a freshly created child reads as 0.
+                XPathNavigator child = ChildNode("LogLevel");
+                int intValue = string.IsNullOrEmpty(child.Value) ? 0 : child.ValueAsInt;
                 return CalculateLogLevel(intValue);
             }
             set
@@ -54,7 +54,8 @@ namespace Obnevio.WebAccess.Common
         {
             get
             {
-                int intValue = ChildNode("TraceLogLevel").ValueAsInt;
+                XPathNavigator child = ChildNode("TraceLogLevel");
+                int intValue = string.IsNullOrEmpty(child.Value) ? 0 : child.ValueAsInt;
                 return CalculateLogLevel(intValue);
             }
             set
@@ -67,7 +68,8 @@ namespace Obnevio.WebAccess.Common
         {
             get
             {
-                int intValue = ChildNode("EventLogLevel").ValueAsInt;
+                XPathNavigator child = ChildNode("EventLogLevel");
+                int intValue = string.IsNullOrEmpty(child.Value) ? 0 : child.ValueAsInt;
                 return CalculateLogLevel(intValue);
             }
             set
