@@ -1052,7 +1052,7 @@ namespace Obnevio.WebAccess.Common.Management
                                     if (webRetentionType == RetentionType.Time || webRetentionType == RetentionType.TimeAndEvent)
                                     {
                                         CalendarCycleInfo webCycle = CalendarCycle.GetInfo(webCutoff.CalendarCycleId, m_repo.Session);
-                                        if (inputedCycles[cycleId] != null)
+                                        if (inputedCycles.ContainsKey(cycleId) && inputedCycles[cycleId] != null)
                                         {
                                             CalendarCycleInfo currentCycle = (CalendarCycleInfo)inputedCycles[cycleId];
                                             if (webCycle.Id != currentCycle.Id)
@@ -1171,7 +1171,7 @@ namespace Obnevio.WebAccess.Common.Management
                         {
                             // The cycle id is set only when the cycle was imported. Otherwise a
                             // new cutoff keeps its default and an updated one keeps its old cycle.
-                            if (inputedCycles[cycleId] != null)
+                            if (inputedCycles.ContainsKey(cycleId) && inputedCycles[cycleId] != null)
                             {
                                 webCutoff.CalendarCycleId = ((CalendarCycleInfo)inputedCycles[cycleId]).Id;
                             }
