@@ -121,7 +121,10 @@ namespace Obnevio.WebAccess.Common.Management
             settings.PersistentLocksOnly = true;
             // With PersistentLocksOnly set, only persistent locks are counted; this method treats
             // those as checked-out documents.
-            return EntryLockListing.GetListing(0, settings, m_repo.Session).Count();
+            using (EntryLockListing listing = EntryLockListing.GetListing(0, settings, m_repo.Session))
+            {
+                return listing.Count();
+            }
         }
 
         /// <summary>
@@ -134,13 +137,16 @@ namespace Obnevio.WebAccess.Common.Management
             // are then subtracted.
             EntryLockListingSettings settings = new EntryLockListingSettings();
             settings.PersistentLocksOnly = false;
-            EntryLockListing allLocks = EntryLockListing.GetListing(0, settings, m_repo.Session);
-
-            settings.PersistentLocksOnly = true;
-            EntryLockListing persistentLocks = EntryLockListing.GetListing(0, settings, m_repo.Session);
-            // The count is all locks minus persistent locks. For example, 10 locks of which 3 are
-            // persistent gives 7.
-            return allLocks.Count() - persistentLocks.Count();
+            using (EntryLockListing allLocks = EntryLockListing.GetListing(0, settings, m_repo.Session))
+            {
+                settings.PersistentLocksOnly = true;
+                using (EntryLockListing persistentLocks = EntryLockListing.GetListing(0, settings, m_repo.Session))
+                {
+                    // The count is all locks minus persistent locks. For example, 10 locks of which 3 are
+                    // persistent gives 7.
+                    return allLocks.Count() - persistentLocks.Count();
+                }
+            }
         }
 
         /// <summary>
@@ -150,17 +156,19 @@ namespace Obnevio.WebAccess.Common.Management
         public void ReleaseLocks(int[] entryID)
         {
             EntryLockListingSettings settings = GetDocsInUseListingSettings();
-            EntryLockListing listing = EntryLockListing.GetListing(0, settings, m_repo.Session);
-            for (int i = 1; i <= listing.RowCount; i++)
+            using (EntryLockListing listing = EntryLockListing.GetListing(0, settings, m_repo.Session))
             {
-                EntryLockListingRow row = listing.GetRow(i);
-                // Only rows whose LockLifeTime equals 1 are unlocked, so other lock kinds in this
-                // listing are left alone. Ids with no matching row are ignored.
-                if (entryID.Contains(row.EntryId) && row.LockLifeTime == 1)
+                for (int i = 1; i <= listing.RowCount; i++)
                 {
-                    // The unlock call passes the row's own lock token, which ties it to that
-                    // specific lock.
-                    Entry.Unlock(row.EntryId, row.LockToken, m_repo.Session);
+                    EntryLockListingRow row = listing.GetRow(i);
+                    // Only rows whose LockLifeTime equals 1 are unlocked, so other lock kinds in this
+                    // listing are left alone. Ids with no matching row are ignored.
+                    if (entryID.Contains(row.EntryId) && row.LockLifeTime == 1)
+                    {
+                        // The unlock call passes the row's own lock token, which ties it to that
+                        // specific lock.
+                        Entry.Unlock(row.EntryId, row.LockToken, m_repo.Session);
+                    }
                 }
             }
         }
@@ -171,17 +179,19 @@ namespace Obnevio.WebAccess.Common.Management
         /// <param name="entryID">The entryIDs of the files to undo check out</param>
         public void UndoCheckout(int[] entryID)
         {
-            EntryLockListing listing = EntryLockListing.GetListing(m_repo.Session);
-            PersistentLock persistenLock = null;
-            for (int i = 1; i <= listing.RowCount; i++)
+            using (EntryLockListing listing = EntryLockListing.GetListing(m_repo.Session))
             {
-                // Checked-out documents are released by removing their persistent lock. The
-                // deletion takes effect on Save.
-                persistenLock = listing.GetPersistentLockFromRow(i);
-                if (entryID.Contains(persistenLock.EntryId))
+                PersistentLock persistenLock = null;
+                for (int i = 1; i <= listing.RowCount; i++)
                 {
-                    persistenLock.Delete();
-                    persistenLock.Save();
+                    // Checked-out documents are released by removing their persistent lock. The
+                    // deletion takes effect on Save.
+                    persistenLock = listing.GetPersistentLockFromRow(i);
+                    if (entryID.Contains(persistenLock.EntryId))
+                    {
+                        persistenLock.Delete();
+                        persistenLock.Save();
+                    }
                 }
             }
         }
