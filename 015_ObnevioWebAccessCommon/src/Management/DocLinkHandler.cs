@@ -196,8 +196,9 @@ namespace Obnevio.WebAccess.Common.Management
                     if (startIndex > -1) // found '(' for our ')'
                     {
                         // This parses the text between the last "(" and the final ")". If that
-                        // text is not an integer, for example "(abc)", int.Parse throws.
-                        int num = int.Parse(strSourceName.Substring(startIndex + 1, strSourceName.Length - startIndex - 2));
+                        // text is not an integer, for example "(abc)", num is 0 and a new suffix is appended.
+                        int num;
+                        int.TryParse(strSourceName.Substring(startIndex + 1, strSourceName.Length - startIndex - 2), out num);
                         // A "(1)" suffix is not incremented. Only numbers above 1 go up, for
                         // example "Link (2)" becomes "Link (3)".
                         if (num > 1)
