@@ -48,9 +48,10 @@ namespace Obnevio.WebAccess.Common.Management
                     }
                     else
                     {
-                        // Throws KeyNotFoundException if the operation's session ended after the
+                        // The account name is left empty if the operation's session ended after the
                         // session snapshot above was taken.
-                        webLO.AccountName = sessions[lo.Session.SessionId].UserName;
+                        SessionInfo sessionInfo;
+                        webLO.AccountName = sessions.TryGetValue(lo.Session.SessionId, out sessionInfo) ? sessionInfo.UserName : string.Empty;
                     }
 
                     webLO.OperationType = (WebOperationType)lo.Type;
