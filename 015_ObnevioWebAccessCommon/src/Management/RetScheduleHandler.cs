@@ -192,8 +192,9 @@ namespace Obnevio.WebAccess.Common.Management
 
             webRetSchedule.Transfers = webTransfers.ToArray();
             webRetSchedule.Locations = GetLocations();
-            // This fills Schedules with every schedule, because no schedule has the id -1.
-            webRetSchedule.Schedules = GetAltSchedules(-1);
+            // This fills Schedules with every schedule except this one. For -1 that is every
+            // schedule, because no schedule has the id -1.
+            webRetSchedule.Schedules = GetAltSchedules(id);
             webRetSchedule.Events = GetEvents();
 
             return webRetSchedule;
