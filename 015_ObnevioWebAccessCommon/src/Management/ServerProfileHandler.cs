@@ -182,13 +182,14 @@ namespace Obnevio.WebAccess.Common.Management
             foreach (int id in idList)
             {
                 LdapServerProfileInfo sInfo = LdapServerProfile.GetInfo(id, m_repo.Session);
-                // Duplicates are counted against the list read before the loop, so deleting two
-                // profiles with the same base in one call removes both.
+                // Duplicates are counted against the list read before the loop, less the
+                // profiles already deleted in this call.
                 int count = profileList.Count(l => l.DistinguishedNameBase == sInfo.DistinguishedNameBase);
                 // compare the members of ldapPathList to the entry to see if the profile is still being used.
                 if (count > 1 || (count == 1 && !ldapPathList.Exists(ldap => ldap.IndexOf(sInfo.DistinguishedNameBase, StringComparison.Ordinal) != -1)))
                 {
                     LdapServerProfile.Delete(id, m_repo.Session);
+                    profileList.RemoveAll(l => l.ID == id);
                 }
                 else
                 {
