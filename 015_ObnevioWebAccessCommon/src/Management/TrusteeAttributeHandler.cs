@@ -176,7 +176,7 @@ namespace Obnevio.WebAccess.Common.Management
                         }
                         continue;
                     }
-                    else if (conflict != AttrConflictReolution.Retain)
+                    else if (conflict != AttrConflictReolution.Retain || !attribCollect.Keys.Contains(nameNode.InnerText))
                     {
                         attribCollect[nameNode.InnerText] = valueNode.InnerText;
                     }
@@ -248,10 +248,8 @@ namespace Obnevio.WebAccess.Common.Management
                 {
                     XmlElement att = xmldoc.CreateElement("attribute");
                     att.SetAttribute("name", pair.Key);
-                    // The value is escaped here and then escaped again by the XML writer when
-                    // serialised, so data holding markup characters appears double-encoded in the
-                    // output.
-                    att.SetAttribute("data", System.Security.SecurityElement.Escape(pair.Value));
+                    // The value is escaped by the XML writer when serialised.
+                    att.SetAttribute("data", pair.Value);
                     properties.AppendChild(att);
                 }
                 ele.AppendChild(properties);
