@@ -28,9 +28,10 @@ namespace Obnevio.WebAccess.Common.Management
     }
 
     /// <summary>
-    /// A named item and the trustees it applies to; unlike its neighbours it is not marked
+    /// A named item and the trustees it applies to; like its neighbours it is marked
     /// serializable.
     /// </summary>
+    [Serializable()]
     public class EffectiveInfo
     {
         public string Name;
