@@ -115,12 +115,13 @@ namespace Obnevio.WebAccess.Common.Management
     }
 
     /// <summary>
-    /// This reader is never disposed, unlike the readers in GetList.
+    /// This reader is disposed once the list is built, like the readers in GetList.
     /// </summary>
     public override WebTypeTrustee[] GetTypeList()
     {
       List<WebTypeTrustee> webTypeTrusteeList = new List<WebTypeTrustee>();
-      foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
+      using (WindowsAccountReader windowsAccounts = Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
+      foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
       {
         AccountReference accountReference = this.m_repo.GetAccountReference(trusteeInfo.Sid);
         WebTrusteeType trusteeType = accountReference.GetTrusteeType();
@@ -253,6 +254,8 @@ namespace Obnevio.WebAccess.Common.Management
           // name.
           searcher.Filter = string.Format("(distinguishedName={0})", EscapeLdapFilterValue(str));
           SearchResult searchResult = searcher.FindOne();
+          if (searchResult == null)
+            continue;
           SecurityIdentifier key = new SecurityIdentifier(searchResult.Properties["objectSid"][0] as byte[], 0);
           WebTypeTrustee webTypeTrustee = null;
           // Add returns false for a SID already seen. This stops cycles between nested groups and
