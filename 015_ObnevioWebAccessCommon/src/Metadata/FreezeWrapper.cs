@@ -112,9 +112,9 @@ namespace Obnevio.WebAccess.Common.Metadata
 					if ( m_freezes[freezeId].firstFreezeDate != earliestFrozenEntry.FrozenDate )
 					{
 						// Figure out if this is the user's first freeze (for this reason), to decide what needs to change.
-						if ( freezeInfo.FreezeDate < m_freezes[freezeId].firstFreezeDate ) // Then this one has the new first freeze date.
+						if ( earliestFrozenEntry.FrozenDate < m_freezes[freezeId].firstFreezeDate ) // Then this one has the new first freeze date.
 						{
-							m_freezes[freezeId].firstFreezeDate = freezeInfo.FreezeDate;
+							m_freezes[freezeId].firstFreezeDate = earliestFrozenEntry.FrozenDate;
 							// The inherited path follows whichever entry holds the new earliest
 							// date, unless the freeze is already direct.
 							m_freezes[freezeId].inheritedFrom = m_freezes[freezeId].isDirect ? null : frozenFolderPath;
