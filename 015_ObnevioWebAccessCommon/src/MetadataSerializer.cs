@@ -328,7 +328,7 @@ namespace Obnevio.WebAccess.Common
             // Get the template field values
             foreach (string fieldName in outMeta.templateFields)
             {
-                string valueXpath = string.Format("/ObnevioMetadata/template/field[@name=\"{0}\"]/value", HttpUtility.HtmlAttributeEncode(fieldName));
+                string valueXpath = string.Format("/ObnevioMetadata/template/field[@name={0}]/value", getXPathLiteral(fieldName));
                 List<string> metaValueStrings = new List<string>();
                 // Value elements are taken in document order, so the order of a multi-value field
                 // is kept.
@@ -344,7 +344,7 @@ namespace Obnevio.WebAccess.Common
             // Get the supplemental field values
             foreach (string fieldName in outMeta.supplementalFields)
             {
-                string valueXpath = string.Format("/ObnevioMetadata/SupplementalFields/field[@name=\"{0}\"]/value", HttpUtility.HtmlAttributeEncode(fieldName));
+                string valueXpath = string.Format("/ObnevioMetadata/SupplementalFields/field[@name={0}]/value", getXPathLiteral(fieldName));
                 List<string> metaValueStrings = new List<string>();
                 outIter = outNav.Select(valueXpath);
                 while (outIter.MoveNext())
@@ -567,6 +567,18 @@ namespace Obnevio.WebAccess.Common
             }
             td.Update();
             return true;
+        }
+
+        /// <summary>
+        /// Returns an XPath string literal that matches the given text exactly.
+        /// </summary>
+        private static string getXPathLiteral(string s)
+        {
+            if (!s.Contains("\""))
+                return "\"" + s + "\"";
+            if (!s.Contains("'"))
+                return "'" + s + "'";
+            return "concat(\"" + s.Replace("\"", "\", '\"', \"") + "\")";
         }
 
         /// <summary>
