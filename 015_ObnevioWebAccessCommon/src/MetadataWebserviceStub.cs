@@ -73,7 +73,7 @@ Obnevio.WebAccess.MetadataService.GetAllTagDefinitions = function(repoName,onSuc
     setTimeout(callback);
 }
 
-Type.registerNamespace(""LFSO83Lib"");
+Type.registerNamespace(""LFSO91Lib"");
 
 LFSO91Lib.Field_Type = {
         FIELD_TYPE_UNKNOWN: 0,
