@@ -69,6 +69,10 @@ namespace Obnevio.WebAccess.Common.Metrics
         /// <param name="outputStream"></param>
         public Task WriteUsage(Stream outputStream)
         {
+            if (OperationMode.Mode != Mode.OnPremise)
+            {
+                return Task.CompletedTask;
+            }
             MetricsDataValueSource snapshot = metricsRoot.Snapshot.Get();
             // First throws if no Prometheus text formatter was set up.
             return metricsRoot.OutputMetricsFormatters.OfType<MetricsPrometheusTextOutputFormatter>().First().WriteAsync(outputStream, snapshot, default(System.Threading.CancellationToken));
