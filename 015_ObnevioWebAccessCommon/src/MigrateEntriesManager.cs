@@ -241,9 +241,9 @@ namespace Obnevio.WebAccess.Common
 			}
 			catch (Exception ex)
 			{
-				m_state = MigrateState.FAILED;
+				m_errorMessage = ErrorHandler.Standardize(ex).Message;
 
-				throw ErrorHandler.Standardize(ex);
+				m_state = MigrateState.FAILED;
 			}
 		}
 
