@@ -13,10 +13,12 @@ namespace Obnevio.WebAccess.Common
 		private static readonly MigrateServiceManager instance = new MigrateServiceManager();
 
 		/// <summary>
-		/// Maps client tokens to running or finished migrations. This static map is not
-		/// synchronized.
+		/// Maps client tokens to running or finished migrations. Access to this static map is
+		/// guarded by m_migrateLock.
 		/// </summary>
 		private static Dictionary<int, MigrateEntriesManager> m_migrateMap = new Dictionary<int, MigrateEntriesManager>();
+
+		private static readonly object m_migrateLock = new object();
 
 		private static readonly RNGCryptoServiceProvider m_tokenRandom = new RNGCryptoServiceProvider();
 
@@ -66,27 +68,30 @@ namespace Obnevio.WebAccess.Common
 
 		private static void PermanentGarbageTimerCallBack(Object o)
 		{
-			List<int> toRemove = new List<int>();
-			DateTime current = DateTime.Now;
-			foreach (KeyValuePair<int, MigrateEntriesManager> item in m_migrateMap)
+			lock (m_migrateLock)
 			{
-				TimeSpan timeDifference = current - item.Value.DateTime;
-				// Migrations that are still running are never swept, however old they are.
-				if (timeDifference.TotalMilliseconds >= PERMANENT_TIMER_INTERVAL && item.Value.State != MigrateState.MIGRATING)
+				List<int> toRemove = new List<int>();
+				DateTime current = DateTime.Now;
+				foreach (KeyValuePair<int, MigrateEntriesManager> item in m_migrateMap)
 				{
-					toRemove.Add(item.Key);
+					TimeSpan timeDifference = current - item.Value.DateTime;
+					// Migrations that are still running are never swept, however old they are.
+					if (timeDifference.TotalMilliseconds >= PERMANENT_TIMER_INTERVAL && item.Value.State != MigrateState.MIGRATING)
+					{
+						toRemove.Add(item.Key);
+					}
 				}
-			}
 
-			for (int i = 0; i < toRemove.Count; i++)
-			{
-				m_migrateMap.Remove(toRemove[i]);
-			}
+				for (int i = 0; i < toRemove.Count; i++)
+				{
+					m_migrateMap.Remove(toRemove[i]);
+				}
 
-			if (m_migrateMap.Count < 1 && m_permanentGarbage_timer != null)
-			{
-				m_permanentGarbage_timer.Dispose();
-				m_permanentGarbage_timer = null;
+				if (m_migrateMap.Count < 1 && m_permanentGarbage_timer != null)
+				{
+					m_permanentGarbage_timer.Dispose();
+					m_permanentGarbage_timer = null;
+				}
 			}
 		}
 
@@ -108,64 +113,76 @@ namespace Obnevio.WebAccess.Common
 			ConnectionManager manager = ConnectionManager.GetConnectionManager(HttpContext.Current.Session);
 			LFSO91Lib.LFDatabase datasource = manager.GetRepositoryByName(repository);
 
-			// the token is a random number not already in use in the map
-			int token = NewToken();
-
-			// create a new MigrateEntriesManager instance then put it into the map
-			MigrateEntriesManager mgr = new MigrateEntriesManager(repository, entries, entryCount, volID);
-			m_migrateMap.Add(token, mgr);
-
-			mgr.StartMigration();
-
-			// The sweep timer starts lazily and is stopped again when the map empties.
-			if (m_permanentGarbage_timer == null)
+			lock (m_migrateLock)
 			{
-				m_permanentGarbage_timer = new Timer(PermanentGarbageTimerCallBack, null, PERMANENT_TIMER_INTERVAL, PERMANENT_TIMER_INTERVAL);
-			}
+				// the token is a random number not already in use in the map
+				int token = NewToken();
 
-			return token;
+				// create a new MigrateEntriesManager instance then put it into the map
+				MigrateEntriesManager mgr = new MigrateEntriesManager(repository, entries, entryCount, volID);
+				m_migrateMap.Add(token, mgr);
+
+				mgr.StartMigration();
+
+				// The sweep timer starts lazily and is stopped again when the map empties.
+				if (m_permanentGarbage_timer == null)
+				{
+					m_permanentGarbage_timer = new Timer(PermanentGarbageTimerCallBack, null, PERMANENT_TIMER_INTERVAL, PERMANENT_TIMER_INTERVAL);
+				}
+
+				return token;
+			}
 		}
 
 		public MigrateReturnInfo GetMigrateProgress(int token)
 		{
-			if (m_migrateMap.ContainsKey(token))
+			lock (m_migrateLock)
 			{
-				MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
-				if (manager.State == MigrateState.FINISHED)
+				if (m_migrateMap.ContainsKey(token))
 				{
-					// A finished migration is removed on the first progress read after it
-					// finishes, so later calls with this token return null.
-					AddGarbage(token);
+					MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
+					if (manager.State == MigrateState.FINISHED)
+					{
+						// A finished migration is removed on the first progress read after it
+						// finishes, so later calls with this token return null.
+						AddGarbage(token);
+					}
+					return manager.MigrateReturnInfo;
 				}
-				return manager.MigrateReturnInfo;
+				return null;
 			}
-			return null;
 		}
 
 		public MigrateReturnInfo CancelMigrate(int token)
 		{
-			if (m_migrateMap.ContainsKey(token))
+			lock (m_migrateLock)
 			{
-				MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
+				if (m_migrateMap.ContainsKey(token))
+				{
+					MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
 
-				// The token is removed before the abort flag is set, so the thread stops without
-				// being tracked any longer.
-				AddGarbage(token);
+					// The token is removed before the abort flag is set, so the thread stops without
+					// being tracked any longer.
+					AddGarbage(token);
 
-				manager.CancelMigrate();
-				return manager.MigrateReturnInfo;
+					manager.CancelMigrate();
+					return manager.MigrateReturnInfo;
+				}
+				return null;
 			}
-			return null;
 		}
 
 		public MigrateReturnInfo GetReturnValue(int token)
 		{
-			if (m_migrateMap.ContainsKey(token))
+			lock (m_migrateLock)
 			{
-				MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
-				return manager.MigrateReturnInfo;
+				if (m_migrateMap.ContainsKey(token))
+				{
+					MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
+					return manager.MigrateReturnInfo;
+				}
+				return null;
 			}
-			return null;
 		}
 
 		/// <summary>The jobs' tokens as the web services give them out, by the job's number.</summary>
