@@ -228,10 +228,10 @@ namespace Obnevio.Integration.Wopi
             lock (s_wopiInfosLock)
             {
                 Dictionary<string, WopiInfo> wopiInfos = new Dictionary<string, WopiInfo>();
-                // Keys are cleared first so a failed discovery leaves no keys from an earlier
-                // response.
-                s_currentKey = null;
-                s_oldKey = null;
+                // Keys are gathered locally and published together with the map, so a failed
+                // discovery keeps the earlier keys alongside the earlier map.
+                KeyInfo currentKey = null;
+                KeyInfo oldKey = null;
                 // When disabled or without an address the cache becomes an empty map, not null, so
                 // lookups find nothing rather than "not discovered".
                 if (Enabled && !String.IsNullOrEmpty(url))
@@ -314,8 +314,8 @@ namespace Obnevio.Integration.Wopi
                             if (keyInfoNodes.MoveNext())
                             {
                                 var keyInfoNode = keyInfoNodes.Current;
-                                s_currentKey = new KeyInfo(keyInfoNode.GetAttribute("value", string.Empty), keyInfoNode.GetAttribute("modulus", string.Empty), keyInfoNode.GetAttribute("exponent", string.Empty));
-                                s_oldKey = new KeyInfo(keyInfoNode.GetAttribute("oldvalue", string.Empty), keyInfoNode.GetAttribute("oldmodulus", string.Empty), keyInfoNode.GetAttribute("oldexponent", string.Empty));
+                                currentKey = new KeyInfo(keyInfoNode.GetAttribute("value", string.Empty), keyInfoNode.GetAttribute("modulus", string.Empty), keyInfoNode.GetAttribute("exponent", string.Empty));
+                                oldKey = new KeyInfo(keyInfoNode.GetAttribute("oldvalue", string.Empty), keyInfoNode.GetAttribute("oldmodulus", string.Empty), keyInfoNode.GetAttribute("oldexponent", string.Empty));
                             }
                         }
                     }
@@ -324,6 +324,8 @@ namespace Obnevio.Integration.Wopi
                 }
                 // The new map is published only after the whole response is processed, so readers
                 // never see a partly filled map.
+                s_currentKey = currentKey;
+                s_oldKey = oldKey;
                 s_wopiInfos = wopiInfos;
             }
         }
