@@ -209,7 +209,7 @@ namespace Obnevio.Integration.Wopi
                 // First throws when the version is not in the history, so an unknown version fails
                 // the request.
                 var docVersion = (DocumentVersion)document.GetVersionHistory().Where(v => v.Version == version).First();
-                fileName = string.Format(wopiUtil.EntryOperation.GetDocumentVersionName(fileName, version));
+                fileName = wopiUtil.EntryOperation.GetDocumentVersionName(fileName, version);
                 wopiVersion = GetWopiItemVersion(wopiUtil, docVersion);
                 fileSize = docVersion.ElecDocumentSize;
                 fileExtension = docVersion.Extension;
