@@ -196,6 +196,10 @@ namespace Obnevio.Integration.Wopi
               WopiFileOperation op = HasContents ? WopiFileOperation.GetFile : WopiFileOperation.CheckFileInfo;
               WopiFileApi.Process(context, wopiUtil, fileToken, op);
             }
+            else
+            {
+              response.StatusCode = 501;
+            }
           }
           else
           {
