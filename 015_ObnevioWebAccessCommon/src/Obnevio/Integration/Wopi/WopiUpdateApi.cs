@@ -73,6 +73,10 @@ namespace Obnevio.Integration.Wopi
             wopiUtil.LogMessage(request, "WopiHandler: PutFile, lock released");
           }
         }
+        else
+        {
+          WopiResponseHandler.GenerateLockMismatchedResponse(context, currentLockToken);
+        }
       }
       else
       {
@@ -99,9 +103,9 @@ namespace Obnevio.Integration.Wopi
 
       try
       {
-        // The suggested and relative targets are mutually exclusive; both present is answered with
-        // 501.
-        if (!string.IsNullOrEmpty(suggestedTarget) && !string.IsNullOrEmpty(relativeTarget))
+        // Only the relative target is handled; a missing relative target, or a suggested target
+        // alongside it, is answered with 501.
+        if (!string.IsNullOrEmpty(suggestedTarget) || string.IsNullOrEmpty(relativeTarget))
         {
           WopiResponseHandler.GenerateNotImplementedResponse(context);
           return;
