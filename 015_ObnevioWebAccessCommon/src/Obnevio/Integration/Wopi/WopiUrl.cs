@@ -17,11 +17,11 @@ namespace Obnevio.Integration.Wopi
         try
         {
           // Reading UrlReferrer can throw on a malformed header, so any failure falls back to the
-          // request URL.
+          // request URL, as does a referrer that names another host.
           uri = request.UrlReferrer;
         }
         catch { }
-        if (uri == null)
+        if (uri == null || !string.Equals(uri.Host, request.Url.Host, StringComparison.OrdinalIgnoreCase))
         {
           uri = request.Url;
         }
