@@ -67,10 +67,10 @@ namespace Obnevio.WebAccess.Common.OutlookImport
         }
 
         /// <summary>
-        /// Each repetition captures one name and address pair; group 1 also takes commas, so bare
-        /// addresses in a comma list run together into one capture.
+        /// Each repetition captures one name and address pair; a comma outside quotes ends an
+        /// entry, so bare addresses in a comma list are captured separately.
         /// </summary>
-        static Regex emailListRegex = new Regex( @"(?:\s*([^<>]+)\s*<?([^<>]*)>?,?)+",
+        static Regex emailListRegex = new Regex( @"(?:\s*((?:""[^""]*""|[^<>,""])+)\s*<?([^<>,]*)>?,?)+",
                 RegexOptions.Compiled );
 
         /// <summary>
