@@ -187,10 +187,10 @@ namespace Obnevio.WebAccess.Common
         {
             try
             {
-                // The key holds only the repository name, so all users of that repository on any
-                // server share this buffer. The second visit to the same id overwrites the first,
-                // keeping one row per entry with the latest time.
-                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentDocumentBuffer_Shared/" + m_repo.Name, true, WebStorageTech.Redis, WebStorageType.Shared);
+                // The key holds the repository name and the session id, so only this session's
+                // visits share this buffer on any server. The second visit to the same id
+                // overwrites the first, keeping one row per entry with the latest time.
+                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentDocumentBuffer_Shared/" + m_repo.Name + "/" + m_repo.ASPSessionID, true, WebStorageTech.Redis, WebStorageType.Shared);
 
                 RecentEntryInfo info = new RecentEntryInfo();
                 info.entryId = docId;
@@ -216,7 +216,7 @@ namespace Obnevio.WebAccess.Common
 
             try
             {
-                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentDocumentBuffer_Shared/" + m_repo.Name, true, WebStorageTech.Redis, WebStorageType.Shared);
+                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentDocumentBuffer_Shared/" + m_repo.Name + "/" + m_repo.ASPSessionID, true, WebStorageTech.Redis, WebStorageType.Shared);
 
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 foreach (string jsonString in recentEntryBuffer.Values.ToList<string>())
@@ -243,7 +243,7 @@ namespace Obnevio.WebAccess.Common
         {
             try
             {
-                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentFolderBuffer_Shared/" + m_repo.Name, true, WebStorageTech.Redis, WebStorageType.Shared);
+                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentFolderBuffer_Shared/" + m_repo.Name + "/" + m_repo.ASPSessionID, true, WebStorageTech.Redis, WebStorageType.Shared);
 
                 RecentEntryInfo info = new RecentEntryInfo();
                 info.entryId = folderId;
@@ -267,7 +267,7 @@ namespace Obnevio.WebAccess.Common
 
             try
             {
-                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentFolderBuffer_Shared/" + m_repo.Name, true, WebStorageTech.Redis, WebStorageType.Shared);
+                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentFolderBuffer_Shared/" + m_repo.Name + "/" + m_repo.ASPSessionID, true, WebStorageTech.Redis, WebStorageType.Shared);
 
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 foreach (string jsonString in recentEntryBuffer.Values.ToList<string>())
@@ -312,7 +312,7 @@ namespace Obnevio.WebAccess.Common
                 if (recentEntryInfoList.Count == 0)
                     return;
 
-                IDictionary<string, string> recentEntryBuffer = webStorage.GetDictionary<string>("RecentFolderBuffer_Shared/" + m_repo.Name, true, WebStorageTech.Redis, WebStorageType.Shared);
+                IDictionary<string, string> recentEntryBuffer = webStorage.GetDictionary<string>("RecentFolderBuffer_Shared/" + m_repo.Name + "/" + m_repo.ASPSessionID, true, WebStorageTech.Redis, WebStorageType.Shared);
 
                 FlushedRecentFolders = true;
 
@@ -363,7 +363,7 @@ namespace Obnevio.WebAccess.Common
         {
             try
             {
-                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentDocumentBuffer_Shared/" + m_repo.Name, true, WebStorageTech.Redis, WebStorageType.Shared);
+                IDictionary<string, string> recentEntryBuffer = m_repo.WebStorage.GetDictionary<string>("RecentDocumentBuffer_Shared/" + m_repo.Name + "/" + m_repo.ASPSessionID, true, WebStorageTech.Redis, WebStorageType.Shared);
                 List<RecentEntryInfo> recentEntryInfoList = GetRecentDocumentBuffer();
                 if (recentEntryInfoList.Count == 0)
                     return;
