@@ -573,13 +573,12 @@ namespace Obnevio.WebAccess.Common
         private static bool AllowDestroy(ILFRecordFolderProperties prop)
         {
             bool hasManageRetentionPriv = GetHasRMPriv(prop);
-            // Destroy is offered when the user has the privilege and the folder itself is eligible
-            // and not frozen. Because of the || it is also offered whenever some contained records
-            // are eligible, and that second branch ignores both the privilege and the freeze.
+            // As for accession, the privilege check wraps both branches, and the freeze check
+            // applies only to the folder's own eligibility.
             return (hasManageRetentionPriv && 
-                prop.IsEligibleForFinalDisposition &&
-                prop.FreezeData.Count == 0) ||
-                prop.AreRecordsEligibleForDisp();
+                (prop.IsEligibleForFinalDisposition &&
+                 prop.FreezeData.Count == 0 ||
+                 prop.AreRecordsEligibleForDisp()));
         }
 
         private static bool AllowExportForAccession(ILFRecordFolderProperties prop)
@@ -856,12 +855,12 @@ namespace Obnevio.WebAccess.Common
             LFCutoffCriterion criteria = prop.CutoffCriterion;
             if (criteria != null)
             {
-                // This returns true only when the criterion type is not event, compound-event or
+                // This returns true only when the criterion type is event, compound-event or
                 // compound, a critical event date exists, and the folder is not yet eligible for
                 // cutoff. It is the condition for the "event date set, not eligible" status.
-                if (prop.CutoffCriterion.Type != Disposition_Type.Event &&
-                    prop.CutoffCriterion.Type != Disposition_Type.CompoundEvent &&
-                    prop.CutoffCriterion.Type != Disposition_Type.Compound)
+                if (prop.CutoffCriterion.Type == Disposition_Type.Event ||
+                    prop.CutoffCriterion.Type == Disposition_Type.CompoundEvent ||
+                    prop.CutoffCriterion.Type == Disposition_Type.Compound)
                 {
                     if (prop.CriticalEventDate is DateTime)
                     {
