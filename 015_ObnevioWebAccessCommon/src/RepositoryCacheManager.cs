@@ -201,6 +201,7 @@ namespace Obnevio.WebAccess.Common
                 if (disposing)
                 {
                     m_server = null;
+                    m_serverHasSession = false;
                 }
                 m_privilege = null;
                 m_dbo = null;
@@ -890,13 +891,15 @@ namespace Obnevio.WebAccess.Common
                 {
                     if (m_linkDefinitions == null)
                     {
-                        m_linkDefinitions = new List<LinkDefinition>();
-                        m_linkTypes = new List<EntryLinkTypeInfo>();
+                        List<LinkDefinition> linkDefinitions = new List<LinkDefinition>();
+                        List<EntryLinkTypeInfo> linkTypes = new List<EntryLinkTypeInfo>();
                         foreach (EntryLinkTypeInfo linkType in EntryLinkType.EnumAll(repo.Session))
                         {
-                            m_linkDefinitions.Add(new LinkDefinition(linkType));
-                            m_linkTypes.Add(linkType);
+                            linkDefinitions.Add(new LinkDefinition(linkType));
+                            linkTypes.Add(linkType);
                         }
+                        m_linkTypes = linkTypes;
+                        m_linkDefinitions = linkDefinitions;
                     }
                 }
             }
@@ -1305,8 +1308,13 @@ namespace Obnevio.WebAccess.Common
 
                 using (LockWrapper l = new LockWrapper(m_classificationLevelLock))
                 {
+                    List<ClassificationLevelInfo> existingLevels = m_classificationLevels;
+                    if (existingLevels != null)
+                    {
+                        return existingLevels;
+                    }
                     //create the classification levels dictionary
-                    m_classificationLevels = new List<ClassificationLevelInfo>();
+                    List<ClassificationLevelInfo> classificationLevels = new List<ClassificationLevelInfo>();
 
                     bool hideClassificationLevels = HiddenFeatures.GetHiddenFeatures().HideClassificationLevels;
                     if (!hideClassificationLevels)
@@ -1317,11 +1325,13 @@ namespace Obnevio.WebAccess.Common
                             foreach (ClassificationLevelInfo classificationLevelInfo in reader)
                             {
                                 //Add the info to the classification levels list.
-                                m_classificationLevels.Add(classificationLevelInfo);
+                                classificationLevels.Add(classificationLevelInfo);
                             }
                         }
 
                     }
+                    m_classificationLevels = classificationLevels;
+                    return classificationLevels;
 
                 }
             }
