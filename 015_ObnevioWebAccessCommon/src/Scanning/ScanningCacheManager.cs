@@ -187,6 +187,10 @@ namespace Obnevio.WebAccess.Common.Scanning
                     if (detached)
                         ScanningPerformance.NotifyScanSessionTimeout();
                 }
+                else
+                {
+                    return;
+                }
             }
 
             session[DocumentCacheKey] = null;
@@ -326,7 +330,10 @@ namespace Obnevio.WebAccess.Common.Scanning
             var asmName = new System.Reflection.AssemblyName(asm.FullName);
 
             // Cache the version of the assembly under the specified key
-            VersionCache[key] = asmName.Version.ToString();
+            lock (VersionCache)
+            {
+                VersionCache[key] = asmName.Version.ToString();
+            }
         }
 
         public static string WebAccessVersion
@@ -335,7 +342,10 @@ namespace Obnevio.WebAccess.Common.Scanning
             {
                 // Throws KeyNotFoundException until CacheVersion has been called with an empty
                 // key.
-                return VersionCache[string.Empty];
+                lock (VersionCache)
+                {
+                    return VersionCache[string.Empty];
+                }
             }
         }
 
@@ -352,9 +362,12 @@ namespace Obnevio.WebAccess.Common.Scanning
                 string repos = repository.ToUpper();
                 // Versions are cached per repository name, case-insensitively through ToUpper, so
                 // a later server version change is not seen while the app domain lives.
-                if (VersionCache.ContainsKey(repos))
+                lock (VersionCache)
                 {
-                    return VersionCache[repos];
+                    if (VersionCache.ContainsKey(repos))
+                    {
+                        return VersionCache[repos];
+                    }
                 }
 
                 // No cached version, get it from the server
@@ -366,9 +379,12 @@ namespace Obnevio.WebAccess.Common.Scanning
                 }
                 var server = r.Server;
 
-                VersionCache[repos] = server.Version;
+                lock (VersionCache)
+                {
+                    VersionCache[repos] = server.Version;
 
-                return VersionCache[repos];
+                    return VersionCache[repos];
+                }
             }
             catch
             {
