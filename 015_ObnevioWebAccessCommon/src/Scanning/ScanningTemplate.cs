@@ -212,13 +212,13 @@ namespace Obnevio.WebAccess.Common.Scanning
         }
 
         /// <summary>
-        /// The fields argument is ignored; Fields starts as a new empty list.
+        /// Fields is set to the given list.
         /// </summary>
         public ScanningTemplate(int templateId, string templateName, List<ScanningField> fields)
         {
             id = templateId;
             name = templateName;
-            this.fields = new List<ScanningField>();
+            this.fields = fields;
         }
 
         public int Id
