@@ -269,7 +269,7 @@ namespace Obnevio.WebAccess.Common.Scanning
 
         /// <summary>
         /// Chunks of an earlier split value are cleared first so no leftovers remain when the new
-        /// value is shorter or not split. Failures are ignored silently, including a null value.
+        /// value is shorter or not split. Failures, including a null value, are passed to the caller.
         /// </summary>
         private static void InternalSetAttribute(ILFSecurableTrustee trustee, string attribute, string value)
         {
@@ -316,7 +316,9 @@ namespace Obnevio.WebAccess.Common.Scanning
                 }
             }
             catch
-            {}
+            {
+                throw;
+            }
         }
 
         public IEnumerator<string> GetEnumerator()
