@@ -111,7 +111,7 @@ namespace Obnevio.WebAccess.Common
                 UpgradeDownloadButton.HRef = WebAccessPath + relativePath;
                 // If the build number file is absent, ScanningVersion stays as held in view state,
                 // possibly null, and the text shows no version.
-                string buildNumPath = System.IO.Path.Combine(WebAccessPath, @"Scanning\WebScanBuildNum.txt");
+                string buildNumPath = System.IO.Path.Combine(Server.MapPath("./"), @"Scanning\WebScanBuildNum.txt");
                 if (System.IO.File.Exists(buildNumPath))
                 {
                     ScanningVersion = System.IO.File.ReadAllText(buildNumPath).Trim();
@@ -334,7 +334,6 @@ namespace Obnevio.WebAccess.Common
     function " + this.ClientID + @"_onShow()
     {
 	    scanningVersion = GetScanningVersion();
-    }
 
 	var availableVersion = '" + this.ScanningVersion + @"';
 	availableVersion = availableVersion.substring(0, availableVersion.lastIndexOf('.')).replace(/\D/g,'');
@@ -346,6 +345,7 @@ namespace Obnevio.WebAccess.Common
 	{
 	    document.getElementById('" + LanguagePackDownload.ClientID + @"').style.display = 'none';
 	}
+    }
 
     </script>");
         }
