@@ -93,6 +93,8 @@ namespace Obnevio.WebAccess.Common
             int index = 0;
             EntryAce_Scope assignedException = EntryAce_Scope.WithinMyColumn;
 
+            string postedValue = (Page != null && Page.IsPostBack) ? Page.Request.Form[m_scopeDropDown.UniqueID] : null;
+
             m_scopeDropDown.Items.Clear();
 
             if (EntryType == "DOCUMENT" || EntryType == "SHORTCUT")
@@ -149,6 +151,15 @@ namespace Obnevio.WebAccess.Common
             }
 
             m_scopeDropDown.SelectedIndex = index;
+
+            if (postedValue != null)
+            {
+                ListItem postedItem = m_scopeDropDown.Items.FindByValue(postedValue);
+                if (postedItem != null)
+                {
+                    m_scopeDropDown.SelectedIndex = m_scopeDropDown.Items.IndexOf(postedItem);
+                }
+            }
 
             return index;
         }
