@@ -290,11 +290,23 @@ namespace Obnevio.WebAccess.Common.Searches
                         }
 
                         // The refined search replaces the old entry under the same handle and
-                        // keeps its SearchInfo; the old search object is not disposed here.
+                        // keeps its SearchInfo.
                         this.m_activeSearchDict[handle] = new DictValue(s, v.info);
+                        this.m_hibernatedSearchDict.Remove(handle);
                     }
 
                     s.BeginSearch(waitUntilFinished);
+
+                    // The old search is released once the refined search, which runs within its
+                    // results, has begun, unless hibernating already released it.
+                    try
+                    {
+                        if (v.search != null)
+                            v.ReleaseSearch();
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
         }
