@@ -243,7 +243,7 @@ namespace Obnevio.WebAccess.Common.Searches
                 switch (exception)
                 {
                     // These error codes are rethrown as standardized errors; any other COM error
-                    // is swallowed and the code then reads RowCount on a null listing.
+                    // becomes a single HTML-encoded error row.
                     case 771:
                     case 772:
                     case 790:
@@ -251,6 +251,12 @@ namespace Obnevio.WebAccess.Common.Searches
                         {
                             throw ErrorHandler.Standardize(ex);
                         }
+                    default:
+                        ret.searchhandle = searchhandle;
+                        ret.result = new ContextHitDatum[1];
+                        ret.result[0] = new ContextHitDatum();
+                        ret.result[0].context = "<span class=\"ContextErrorText\">" + System.Web.HttpUtility.HtmlEncode(ErrorHandler.Standardize(ex).Message) + "</span>";
+                        return ret;
                 }
             }
             catch (System.Exception ex)
@@ -268,12 +274,14 @@ namespace Obnevio.WebAccess.Common.Searches
             int actualCount = count;
 
             // With start 1, count 100 and 30 hits, end is clipped to 30 and 30 rows are returned;
-            // a start past the total makes actualCount zero or negative.
+            // a start past the total makes actualCount zero.
             int end = start + actualCount - 1;
             if (end > totalCount)
             {
                 end = totalCount;
                 actualCount = end - start + 1;
+                if (actualCount < 0)
+                    actualCount = 0;
             }
 
             ret.start = start;
