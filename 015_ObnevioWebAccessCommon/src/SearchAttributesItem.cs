@@ -122,11 +122,14 @@ namespace Obnevio.WebAccess.Common
                     List<AttributeInfo> list = (List<AttributeInfo>)m_attributeLists[FIELD_ATTRIBUTE_LIST];
                     // Count is taken once so the copy and the RemoveRange cover the same rows even
                     // if more are added between them.
-                    int count = list.Count;
-                    AttributeInfo[] attrs = new AttributeInfo[count];
-                    list.CopyTo(0, attrs, 0, count);
-                    writeables[FIELD_ATTRIBUTE_LIST] = attrs;
-                    list.RemoveRange(0, count);
+                    lock (list)
+                    {
+                        int count = list.Count;
+                        AttributeInfo[] attrs = new AttributeInfo[count];
+                        list.CopyTo(0, attrs, 0, count);
+                        writeables[FIELD_ATTRIBUTE_LIST] = attrs;
+                        list.RemoveRange(0, count);
+                    }
                 }
 
                 m_mainRoutineResult.Result = writeables;
@@ -243,7 +246,10 @@ namespace Obnevio.WebAccess.Common
                         // Create a string id in the specified format
                         info.ID = MakeID(fieldType, fieldId);
 
-                        list.Add(info);
+                        lock (list)
+                        {
+                            list.Add(info);
+                        }
                     }
                 }
             }
