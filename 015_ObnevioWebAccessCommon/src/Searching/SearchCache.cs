@@ -269,6 +269,7 @@ namespace Obnevio.WebAccess.Common.Searching
             if (this.activeSearchDict.ContainsKey(searchGuid))
             {
                 DictValue oldValue = this.activeSearchDict[searchGuid];
+                Search replaced = null;
 
                 using (new DistributedLockWrapper(this.webStorage, this.distributedLockKey, DistributedLockWrapper.LockMode.Distributed))
                 {
@@ -278,13 +279,28 @@ namespace Obnevio.WebAccess.Common.Searching
                         this.HibernateOldest();
                     }
 
+                    // The search being replaced is released once the refined search, which runs
+                    // within its results, has begun, unless hibernating already released it.
+                    if (this.activeSearchDict.ContainsKey(searchGuid))
+                    {
+                        replaced = this.LoadPersistentSearchObject(searchGuid).Value;
+                    }
+                    this.hibernatedSearchDict.Remove(searchGuid);
+
                     // Add the newly accessed search to the dictionary
                     this.activeSearchDict[searchGuid] = new DictValue(search, oldValue.info);
 
                     // Add the persistent search object
                     this.LoadPersistentSearchObject(searchGuid).Value = search;
                 }
-                search.BeginRun(waitUntilFinished);
+                try
+                {
+                    search.BeginRun(waitUntilFinished);
+                }
+                finally
+                {
+                    this.ReleaseSearch(replaced);
+                }
             }
         }
 
@@ -384,8 +400,12 @@ namespace Obnevio.WebAccess.Common.Searching
         /// <param name="searchGuid">The search handle to release.</param>
         private void ReleaseSearch(string searchGuid)
         {
+            this.ReleaseSearch(this.LoadPersistentSearchObject(searchGuid).Value);
+        }
+
+        private void ReleaseSearch(Search load)
+        {
             // A missing stored object means there is nothing to cancel or close.
-            Search load = this.LoadPersistentSearchObject(searchGuid).Value;
             if (load != null)
             {
                 // for GWAV-26258, release the cursor when hibernating a search
@@ -574,6 +594,7 @@ namespace Obnevio.WebAccess.Common.Searching
                     FuzzyFactor = this.FuzzyFactor,
                     UseModernSearchOnCloud = this.UseModernSearchOnCloud,
                     ComparisonCollationRule = this.ComparisonCollation,
+                    IsStemmingEnabled = this.EnableStemming,
                 };
                 search.ExecutionMode = (this.StreamingMode ? SearchExecutionMode.StreamingMode : SearchExecutionMode.ConventionalMode);
                 // A rerun search always blocks until finished, whatever the original call asked
