@@ -443,12 +443,12 @@ namespace Obnevio.WebAccess.Common.Searching
 
                 int count0 = count;
                 // Example: start 1, count 100 and total 40 give stop 40 and count 40. A start past
-                // the total gives a zero or negative count.
+                // the total gives a count of zero.
                 int stop = start + count0 - 1;
                 if (stop > total)
                 {
                     stop = total;
-                    count0 = stop - start + 1;
+                    count0 = Math.Max(0, stop - start + 1);
                 }
                 listing.start = start;
                 listing.count = count0;
