@@ -477,9 +477,9 @@ namespace Obnevio.WebAccess.Common.Security
                 }
                 GetGroups(effectiveAccess.Groups.Select(sid => LFSecurityIdentifier.ToLFSid(sid)).ToList(), winAccts, repo, token);
                 GetPrivileges(effectiveAccess.FeatureRights, effectiveAccess.Privileges, token);
-                // The list is used as it comes back, so it may be null if the effective access
-                // info has none.
-                token.Watermarks = effectiveAccess.Watermarks;
+                // The list is copied in when present; otherwise the token keeps its empty list.
+                if (effectiveAccess.Watermarks != null)
+                    token.Watermarks.AddRange(effectiveAccess.Watermarks);
 
                 GetAuditMask(token, effectiveAccess.SuccessAuditMasks, effectiveAccess.FailureAuditMasks);
             }
