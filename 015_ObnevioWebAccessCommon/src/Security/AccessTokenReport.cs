@@ -108,6 +108,10 @@ namespace Obnevio.WebAccess.Common.Security
           int reportId = 0;
           var reportStream = System.Linq.Enumerable.Where(System.Linq.Enumerable.Select<GroupedTrusteeListItem, EntryRightsInfo>(m_reportOptions.m_trustees, delegate(GroupedTrusteeListItem trustee)
             {
+              if (IsCanceled())
+              {
+                return null;
+              }
               m_currentProgress = 2 * reportId;
               AccountReference acctRef = null;
               EntryRightsAuditDatum data = null;
@@ -127,8 +131,7 @@ namespace Obnevio.WebAccess.Common.Security
 
               SetReportTitlesFromAccountRef(data, acctRef);
 
-              // Cancellation is checked only after the token has been fetched, so one more user is
-              // always processed before the job stops.
+              // Cancellation is checked again after the token has been fetched.
               if (IsCanceled())
               {
                 return null;
@@ -142,6 +145,12 @@ namespace Obnevio.WebAccess.Common.Security
               return new EntryRightsInfo() { data = data, reportName = RAExtension.GetDisplayName(acctRef) };
             }), item => item != null);
           reportWriter.RenderReport(reportStream);
+          if (IsCanceled())
+          {
+            Status.State = ExportState.FAILED;
+            SaveState();
+            return;
+          }
 
           //  Write file to store
           Status.CompletionMessage = StringTable.GetString("WRITING_FILE");
