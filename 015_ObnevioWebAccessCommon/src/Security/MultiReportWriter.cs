@@ -323,7 +323,7 @@ namespace Obnevio.WebAccess.Common.Security
                     reportWriter.Write(separator);
 
                 string value = data.columnNames[ii];
-                reportWriter.Write(EscapeString(value));
+                reportWriter.Write(EscapeString(value, separator));
             }
             // Rows end with a bare "\n", unlike the title lines, which end with the writer's own
             // line terminator.
@@ -346,7 +346,7 @@ namespace Obnevio.WebAccess.Common.Security
                         // the file.
                         value = value.Replace("\r", "");
                         value = value.Replace("\n", "");
-                        reportWriter.Write(EscapeString(value));
+                        reportWriter.Write(EscapeString(value, separator));
                     }
                 }
                 reportWriter.Write("\n");
@@ -607,6 +607,17 @@ namespace Obnevio.WebAccess.Common.Security
                 columnString = "\"" + columnString.Replace("\"", "\"\"") + "\"";
 
             return columnString;
+        }
+
+        /// <summary>
+        /// Same as EscapeString, but also quotes a value that contains the given separator.
+        /// </summary>
+        private static string EscapeString(string columnString, string separator)
+        {
+            if (!String.IsNullOrEmpty(columnString) && !String.IsNullOrEmpty(separator) && columnString.Contains(separator))
+                return "\"" + columnString.Replace("\"", "\"\"") + "\"";
+
+            return EscapeString(columnString);
         }
     }
 }
