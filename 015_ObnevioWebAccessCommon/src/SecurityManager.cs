@@ -225,11 +225,11 @@ namespace Obnevio.WebAccess.Common
             lock (m_volumeRightsLock)
             {
                 vd = m_volumeRights;
-                // Same swap for volume rights. The old dictionary object itself is placed in the
+                // Same swap for volume rights. A copy of the old dictionary is placed in the
                 // result.
                 m_volumeRights = new Dictionary<string, VolumeSecurityObject>();
             }
-            ret.Add("volumeRights", vd);
+            ret.Add("volumeRights", new Dictionary<string, VolumeSecurityObject>(vd));
             vd.Clear();
 
             // put work left in queue
