@@ -89,7 +89,7 @@ namespace WAManagedCA
                     NTAccount account = new NTAccount(username);
                     // The account name is turned into a SID string that SetFolderPermissionsEx
                     // reads later through the SET_PERMS_SID property. If translation fails, the
-                    // exception is logged and the property keeps its earlier value.
+                    // exception is logged and the property is cleared.
                     string sid = account.Translate(typeof(SecurityIdentifier)).ToString();
                     session["SET_PERMS_SID"] = sid;
                     session.Log(string.Format("SET_PERMS_SID:{0}", sid));
@@ -106,6 +106,7 @@ namespace WAManagedCA
             {
                 session.Log(string.Format("SetUserDomain_Perms failed") + (string.IsNullOrEmpty(ex.Message) ? "" : (": " + ex.Message)));
                 session.Log(ex.StackTrace);
+                session["SET_PERMS_SID"] = "";
             }
             session.Log("Exit SetUserDomain_Perms");
         }
@@ -132,13 +133,14 @@ namespace WAManagedCA
                     // This grants read, write, delete and execute rights but no rights to change
                     // permissions or take ownership. The container and object inherit flags pass
                     // the rule on to new files and subfolders.
-                    dirSecurity.AddAccessRule(new FileSystemAccessRule(user,
+                    FileSystemAccessRule rule = new FileSystemAccessRule(user,
                         FileSystemRights.ReadData | FileSystemRights.WriteData | FileSystemRights.AppendData | FileSystemRights.ReadExtendedAttributes |
                         FileSystemRights.WriteExtendedAttributes | FileSystemRights.ExecuteFile | FileSystemRights.DeleteSubdirectoriesAndFiles | FileSystemRights.ReadAttributes |
                         FileSystemRights.WriteAttributes | FileSystemRights.Delete | FileSystemRights.ReadPermissions,
                         InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
                         PropagationFlags.None,
-                        AccessControlType.Allow));
+                        AccessControlType.Allow);
+                    dirSecurity.AddAccessRule(rule);
                     session.Log(string.Format("Added Access Rule"));
                     Directory.SetAccessControl(dirPath, dirSecurity);
                     session.Log(string.Format("Set Access Control"));
@@ -146,7 +148,10 @@ namespace WAManagedCA
                     DirectoryInfo[] subFolders = dInfo.GetDirectories();
                     foreach (DirectoryInfo folder in subFolders)
                     {
-                        Directory.SetAccessControl(folder.FullName, dirSecurity);
+                        // Each subfolder keeps its own rules and gets only the new one.
+                        DirectorySecurity folderSecurity = Directory.GetAccessControl(folder.FullName);
+                        folderSecurity.AddAccessRule(rule);
+                        Directory.SetAccessControl(folder.FullName, folderSecurity);
                     }
                 }
                 else
