@@ -28,7 +28,7 @@ namespace Obnevio.Tests.Installer
         }
 
         [Fact]
-        public void SetDUOnAnUnknownAccountLogsWhyAndKeepsTheEarlierSid()
+        public void SetDUOnAnUnknownAccountLogsWhyAndClearsTheEarlierSid()
         {
             var log = new StringWriter();
             var session = new Session(log);
@@ -37,7 +37,7 @@ namespace Obnevio.Tests.Installer
             session["SET_PERMS_SID"] = "S-1-5-18";
 
             Assert.Equal(ActionResult.Success, CustomActions.SetDU(session));
-            Assert.Equal("S-1-5-18", session["SET_PERMS_SID"]);
+            Assert.Equal("", session["SET_PERMS_SID"]);
             Assert.Contains(@"SetUserDomain_Perms failed: ", log.ToString());
         }
     }

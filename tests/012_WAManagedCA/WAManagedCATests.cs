@@ -69,6 +69,16 @@ namespace Obnevio.Tests.Installer
         }
 
         [Fact]
+        public void SetDUOnAnUnknownAccountClearsTheEarlierSid()
+        {
+            var session = new Session(new StringWriter());
+            session["LOGIN_USERNAME"] = @"NOSUCHDOMAIN\nosuchuser";
+            session["SET_PERMS_SID"] = "S-1-5-18";
+            CustomActions.SetDU(session);
+            Assert.Equal("", session["SET_PERMS_SID"]);
+        }
+
+        [Fact]
         public void CreateAdministratorGroupLogsWhyItCannot()
         {
             var log = new StringWriter();
