@@ -46,6 +46,13 @@ namespace Obnevio.Tests.ClientHelper
                 File.Copy(page, Path.Combine(m_temp, "store", "Repo", "content", "4", Path.GetFileName(page)));
         }
 
+        /// <summary>Changes this test's copy of the repository as its users would have left it.</summary>
+        void EditRepository(string oldText, string newText)
+        {
+            string file = Path.Combine(m_temp, "store", "Repo", "repository.json");
+            File.WriteAllText(file, File.ReadAllText(file).Replace(oldText, newText));
+        }
+
         static string DataFolder([CallerFilePath] string thisFile = "")
         {
             return Path.GetDirectoryName(thisFile);
@@ -180,6 +187,19 @@ namespace Obnevio.Tests.ClientHelper
         }
 
         [Fact]
+        public void MetadataReportOfAChosenFolderWithSubfoldersListsEachEntryOnceAndQuotesTheDelimiter()
+        {
+            EditRepository("Lease 2024", "Lease; 2024");
+            using (var helper = StartHelper())
+            {
+                string file = Done(Run(helper, Report("Metadata", "text", "ReportSource", "Entries", "Entries", "2", "IncludeSubfolders", "1", "Delimiter", ";",
+                    "ColumnCount", "1", "Column0", "2", "ColumnDisplayName0", "Name", "ColumnIsNumeric0", "0", "ColumnType0", "System")));
+
+                Assert.Equal(new[] { "\"Lease; 2024\"", "Contracts", "Invoice 7", "Name" }, File.ReadAllLines(file).OrderBy(l => l, StringComparer.Ordinal));
+            }
+        }
+
+        [Fact]
         public void EntryRightsReportAsHtmlShowsEachUserOfTheGroupsAndTheDirectory()
         {
             using (var helper = StartHelper())
@@ -219,6 +239,22 @@ namespace Obnevio.Tests.ClientHelper
                     Assert.Equal("bob\tREPOSITORY_USER\tYES\tYES\tYES", lines[3]);
                     Assert.Contains(zip, e => e.FileName.EndsWith("_Lease_2024.csv"));
                 }
+            }
+        }
+
+        [Fact]
+        public void EntryRightsReportOfAShortcutShowsTheRightsOnItsTarget()
+        {
+            EditRepository("\"NextId\": 7,", "\"NextId\": 8,");
+            EditRepository("\"Entries\": {", "\"Entries\": {\n    \"7\": { \"Id\": 7, \"Name\": \"Invoice link\", \"ParentId\": 1, \"Type\": 2, \"TargetId\": 4, \"CreatorSid\": \"S-1-9-1-1000\" },");
+            using (var helper = StartHelper())
+            {
+                string file = Done(Run(helper, Report("EntryEffectiveRights", "table", With(Trustees("S-1-9-1-1002", "1", "bob", "LF"),
+                    "SelectedRights", "1,2,4", "Entries", "7"))));
+
+                string html = File.ReadAllText(file);
+                Assert.Contains("<h3>Effective rights for &#39;Invoice 7&#39;", html);
+                Assert.Contains("<td >bob</td><td >REPOSITORY_USER</td><td >YES</td><td >YES</td><td >YES</td>", html);
             }
         }
 
