@@ -57,11 +57,19 @@ namespace WebAccessServices.HttpHandlers
                     if (BpHelper.IsRetired(bpFlags) && !(includeRetiredFavorites && favIds.Contains(bp.Id)))
                         continue;
 
+                    // A process whose start instructions or policy cannot be parsed is dropped.
                     StartingInstructionsDocument startingInstr = new StartingInstructionsDocument();
-                    startingInstr.LoadXml(bp.StartInstructions);
-
                     var secPolicy = new SecurityPolicyDocument();
-                    secPolicy.LoadXml(bp.SecurityPolicy);
+                    try
+                    {
+                        startingInstr.LoadXml(bp.StartInstructions);
+                        secPolicy.LoadXml(bp.SecurityPolicy);
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.LogInformationalException(e);
+                        continue;
+                    }
 
                     SecurityPolicyToken permsToken;
                     bool hasStartRights = permCache.HasStartRights(bp.Id, secEval, userSid, repo, out permsToken);
@@ -171,6 +179,13 @@ namespace WebAccessServices.HttpHandlers
                     throw new Exception(StringTable.GetString("ACCESS_IS_DENIED"));
                 }
                 BusinessProcessInfo info = BusinessProcess.GetInfo(processId, repo.Session);
+                // Nor can a user without start rights.
+                SecurityPolicyToken permsToken;
+                if (!repo.BusinessProcessPermissionCache.HasStartRights(processId, new SecurityPolicyEvaluator(new ObnevioSDK84((Session)repo.Session)),
+                    repo.SessionAdapter.UserIdentity.ToString(), repo, out permsToken))
+                {
+                    throw new Exception(StringTable.GetString("ACCESS_IS_DENIED"));
+                }
                 StartingInstructionsDocument doc = new StartingInstructionsDocument();
                 doc.LoadXml(info.StartInstructions);
                 // A process with a starting parameter form is not started here. The form URL goes
