@@ -124,7 +124,7 @@ namespace Obnevio.WebAccess
                 {
                     Response.Clear();
 
-                    using (FileStream fs = File.Open(filePath, FileMode.Open))
+                    using (FileStream fs = File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         long fileSizeToTransmit = fs.Length;
 
