@@ -91,8 +91,9 @@ namespace WebAccessHelper
                     // Register a deserialization binder to ensure we only deserialize the allowed types
                     if (m_deserializationBinder == null)
                     {
-                        m_deserializationBinder = new ValidSerializationBinder();
-                        m_deserializationBinder.Initialize();
+                        var binder = new ValidSerializationBinder();
+                        binder.Initialize();
+                        System.Threading.Volatile.Write(ref m_deserializationBinder, binder);
                     }
 
                     formatter.Binder = m_deserializationBinder;
