@@ -64,8 +64,17 @@ namespace Obnevio.WebAccess.Common.Util
             {
                 if (!((BpFlags)process.Flags).IsRetired())
                 {
+                    // A process whose start instructions cannot be parsed is left out.
                     var startInfo = new StartingInstructionsDocument();
-                    startInfo.LoadXml(process.StartInstructions);
+                    try
+                    {
+                        startInfo.LoadXml(process.StartInstructions);
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.LogInformationalException(e);
+                        continue;
+                    }
                     m_dict[process.Id] = new CacheEntry()
                     {
                         IconClass = startInfo.IconIndex == -1 ? "StartBPIcon" : "StartBPIcon StartBPIcon" + startInfo.IconIndex,
@@ -88,7 +97,15 @@ namespace Obnevio.WebAccess.Common.Util
                 if (!bpFlags.IsRetired())
                 {
                     var startInfo = new StartingInstructionsDocument();
-                    startInfo.LoadXml(process.StartInstructions);
+                    try
+                    {
+                        startInfo.LoadXml(process.StartInstructions);
+                    }
+                    catch (Exception e)
+                    {
+                        Logger.LogInformationalException(e);
+                        continue;
+                    }
 
                     m_dict[process.ID] = new CacheEntry()
                     {
