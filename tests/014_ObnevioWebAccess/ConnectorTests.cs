@@ -204,6 +204,33 @@ namespace Obnevio.Tests.Connector
             return FaultAndInbox(s => s.ImportEdoc(Repo, "note.txt", "\\Inbox", false, 0, 0, null, "text/plain", Encoding.ASCII.GetBytes("note")));
         }
 
+        /// <summary>The business processes the user may start (GetAllBusinessProcesses): "name: instructions; ...", or the fault's message.</summary>
+        public string BusinessProcesses()
+        {
+            try
+            {
+                return string.Join("; ", Call(s => s.GetAllBusinessProcesses(Repo)).Select(p => p.Name + ": " + p.Instructions));
+            }
+            catch (Exception e)
+            {
+                return e.Message;
+            }
+        }
+
+        /// <summary>StartBusinessProcess on \Inbox\Letter: the workflow's answer, or the fault's message.</summary>
+        public string StartBusinessProcess(int processId)
+        {
+            int id = Entry.GetEntryInfo("\\Inbox\\Letter", RepoSession).Id;
+            try
+            {
+                return Call(s => s.StartBusinessProcess(Repo, new[] { id }, processId)).Single().DetailedErrorMessage;
+            }
+            catch (Exception e)
+            {
+                return e.Message;
+            }
+        }
+
         /// <summary>The volumes a document may be created on (GetVolumes).</summary>
         public string Volumes()
         {
@@ -301,6 +328,31 @@ namespace Obnevio.Tests.Connector
                 File.WriteAllText(path, data.ToString());
 
                 Assert.Equal("Access denied.; Inbox: Letter", site.Site.ImportEdoc());
+            }
+        }
+
+        /// <summary>Adds a business process as the workflow designer publishes one; its policy gives Everyone the access named.</summary>
+        private static void AddBusinessProcess(WebAccessSite<ConnectorDomain> site, int id, string name, string instructions, string access)
+        {
+            string path = Path.Combine(site.Store, WebAccessSite<ConnectorDomain>.Repository, "repository.json");
+            JObject data = JObject.Parse(File.ReadAllText(path));
+            ((JArray)data["BusinessProcesses"]).Add(new JObject { ["Id"] = id, ["Name"] = name, ["Flags"] = 0, ["StartInstructions"] = instructions,
+                ["SecurityPolicy"] = "<SecurityPolicy><Rule Trustee=\"S-1-1-0\" Access=\"" + access + "\" /></SecurityPolicy>" });
+            File.WriteAllText(path, data.ToString());
+        }
+
+        [Fact]
+        public void TheStartableBusinessProcessesAreListedPastOneThatCannotBeReadAndOnlyTheyStart()
+        {
+            using (var site = Site())
+            {
+                AddBusinessProcess(site, 7, "Review", "<StartingInstructions><Instructions>Check it</Instructions></StartingInstructions>", "View,Start");
+                AddBusinessProcess(site, 8, "Broken", "<StartingInstructions>", "View,Start");
+                AddBusinessProcess(site, 9, "Approve", "<StartingInstructions />", "View");
+
+                Assert.Equal("Review: Check it", site.Site.BusinessProcesses());
+                Assert.Equal("No workflow server is available to start business process 7.", site.Site.StartBusinessProcess(7));
+                Assert.Equal("Access denied.", site.Site.StartBusinessProcess(9));
             }
         }
 
