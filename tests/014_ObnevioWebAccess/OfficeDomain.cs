@@ -164,6 +164,32 @@ namespace Obnevio.Tests.Office
             return string.Join(", ", plan.GetVersionHistory().Select(v => v.Version + ":" + v.Comment)) + " " + Edoc(plan);
         }
 
+        /// <summary>
+        /// The add-in's metadata pane saves \Office\Plan's field Customer (SetEntryMetadata), as it
+        /// sends it without FieldCanBeAssigned: with the template Invoice and "Acme", then empty;
+        /// "template Customer=value" after each.
+        /// </summary>
+        public string SetAndClearFieldValue()
+        {
+            FieldInfo customer = Field.Create(new FieldInfo { Name = "Customer", FieldType = FieldType.String, Length = 40 }, false, RepoSession);
+            Obnevio.RepositoryAccess.TemplateInfo invoice = new Obnevio.RepositoryAccess.TemplateInfo { Name = "Invoice" };
+            invoice.AddField(customer);
+            Template.Create(invoice, false, RepoSession);
+            int id = Plan;
+            return string.Join(", ", new[] { "Acme", "" }.Select(value =>
+            {
+                string failure = Failure(Call(s => s.SetEntryMetadata(Repo, id, new Svc.OPMetadataValue
+                {
+                    Options = Svc.OPMetadataOptions.Template | Svc.OPMetadataOptions.Fields,
+                    TemplateName = "Invoice",
+                    FromExistEntry = true,
+                    FieldValues = new[] { new Svc.OPFieldValue { FieldName = "Customer", FieldType = Svc.OPFieldType.String, FieldValue = new object[] { value } } },
+                })));
+                DocumentInfo plan = Document.GetDocumentInfo(id, RepoSession);
+                return failure ?? plan.TemplateName + " Customer=" + plan.GetFieldValues()["Customer"];
+            }));
+        }
+
         /// <summary>"Attach a repository document": the entry by path (GetEntryByPath), then its file by ranges (ExportDocument).</summary>
         public string ExportByPath(string path)
         {

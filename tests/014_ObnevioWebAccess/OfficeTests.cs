@@ -54,6 +54,15 @@ namespace Obnevio.Tests.Office
         }
 
         [Fact]
+        public void AFieldValueIsSavedAndClearedAsTheAddInSendsIt()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("Invoice Customer=Acme, Invoice Customer=", site.Site.SetAndClearFieldValue());
+            }
+        }
+
+        [Fact]
         public void ARepositoryDocumentIsExportedByPath()
         {
             using (var site = Site())
