@@ -175,6 +175,11 @@ namespace Obnevio.Tests.Security
                 Assert.Equal("Exception: Entry 1 not found.", site.Site.StartProcess(7, 1));
                 // a start the workflow did not take is not audited
                 Assert.DoesNotContain("StartBusinessProcess", site.AuditEvents());
+
+                // a process the policy lets jo view only is not started; one that cannot be read is left out
+                Assert.Equal("Exception: " + StringTable.GetString("ACCESS_IS_DENIED"), site.Site.StartProcess(9, shared));
+                AddBusinessProcess(site, 10, "Broken", "<StartingInstructions>", "<SecurityPolicy><Rule Trustee=\"" + jo.Item1 + "\" Access=\"View,Start\" /></SecurityPolicy>");
+                Assert.Equal("Review: Check the folder", site.Site.StartableProcesses());
             }
         }
 
