@@ -193,6 +193,20 @@ namespace Obnevio.Tests.Dialogs
                     site.Site.MakeFolderWithMetadata("Cases", "2025", notes, "Acme Corporation", "12.5"));
             }
         }
+
+        [Fact]
+        public void TheFolderWithMetadataPageOpenedWithoutAFolderAsksForOneAtTheRootAndWithAFolderGoesBackToIt()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                // the repository named by db, no id: a new folder at the root
+                Assert.Equal("None True True ", site.Site.FolderWithMetadataPage("db=" + Repo + "&origin=https%3a%2f%2fhost.example"));
+                // an existing folder without needUpdate: back to it
+                Assert.StartsWith("None False False Browse.aspx", site.Site.FolderWithMetadataPage("repo=" + Repo + "&origin=https%3a%2f%2fhost.example&id=1"));
+            }
+        }
     }
 
     /// <summary>
@@ -437,6 +451,13 @@ namespace Obnevio.Tests.Dialogs
             return RunDialog(new RelationshipPickerMarkup(), "/Dialogs/Pickers/RelationshipPicker.aspx", "r=" + Repo);
         }
 
+        /// <summary>ViewOrCreateFolderWithMetadata.aspx with the query: what its start leaves for the page's script, "error metadata-asked path-asked redirect".</summary>
+        public string FolderWithMetadataPage(string query)
+        {
+            var page = new FolderWithMetadataMarkup();
+            return Run(page, "/ViewOrCreateFolderWithMetadata.aspx", query, () => page.Start);
+        }
+
         /// <summary>
         /// ViewOrCreateFolderWithMetadata's page method HandleMessage, making the named folder under
         /// the path with the template Case (fields Client, text of 10, and Amount), the values given
@@ -617,6 +638,11 @@ namespace Obnevio.Tests.Dialogs
             }
 
             public DialogMasterMarkup DialogMaster { get; }
+        }
+
+        private sealed class FolderWithMetadataMarkup : ViewOrCreateFolderWithMetadata
+        {
+            public string Start { get { return InitError + " " + NeedGetMetadata + " " + NeedPath + " " + RedirectTo; } }
         }
 
         private sealed class RelationshipPickerMarkup : RelationshipPicker, IDialogMarkup
