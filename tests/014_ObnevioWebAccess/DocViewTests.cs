@@ -41,6 +41,18 @@ namespace Obnevio.Tests.DocView
         }
 
         [Fact]
+        public void ALinkEndingInAParameterWithoutAValueOpensTheDocument()
+        {
+            using (var site = new WebAccessSite<DocViewDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DocViewDomain>.Password);
+                int id = site.Site.AddDocument("Contract", "first page");
+
+                Assert.StartsWith("Contract | ", site.Site.View(id, "&print"));
+            }
+        }
+
+        [Fact]
         public void WithoutASignedInSessionTheViewerSendsTheBrowserToTheLoginPage()
         {
             using (var site = new WebAccessSite<DocViewDomain>())
@@ -88,13 +100,13 @@ namespace Obnevio.Tests.DocView
             return pageId;
         }
 
-        /// <summary>DocView.aspx?db=Repo&amp;docid= behind the licence check: "title | the viewer's context JSON".</summary>
-        public string View(int id)
+        /// <summary>DocView.aspx?db=Repo&amp;docid= (then the rest of the query given) behind the licence check: "title | the viewer's context JSON".</summary>
+        public string View(int id, string more = "")
         {
             var page = new DocViewMarkup(id);
             try
             {
-                Run(page, "db=" + Repo + "&docid=" + id);
+                Run(page, "db=" + Repo + "&docid=" + id + more);
             }
             catch (Exception ex)
             {
