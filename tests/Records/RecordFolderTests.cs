@@ -191,6 +191,19 @@ namespace Obnevio.Tests.Records
         }
 
         [Fact]
+        public void PrintFilePlanListsARecordFolderFiledInAPlainFolderOfTheSeries()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                d.AddRecordFolderInAPlainFolder("Boxes", "Case B");
+
+                Assert.Contains(@" | Case B (PATH=Repo\100 Contracts\Boxes\Case B, Filing Date=", d.PrintFilePlan());
+            }
+        }
+
+        [Fact]
         public void WithoutTheRecordsManagementPrivilegeTheServiceChangesNothing()
         {
             using (var site = new WebAccessSite<RecordsDomain>())

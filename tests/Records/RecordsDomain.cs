@@ -447,6 +447,16 @@ namespace Obnevio.Tests.Records
             return new ListingsService().GetRecordsViewListing(WebAccessSite<RecordsDomain>.Repository, 1, 50, null, view, false, "", null);
         }
 
+        /// <summary>A plain folder made in the series, and a record folder made in it.</summary>
+        public void AddRecordFolderInAPlainFolder(string folderName, string recordFolderName)
+        {
+            FolderInfo plain = new FolderInfo(Repo.Session);
+            plain.Create(Folder.GetRecordSeriesInfo(SeriesId, Repo.Session), folderName, EntryNameOption.None);
+            FolderInfo folder = new FolderInfo(Repo.Session);
+            folder.Create(plain, recordFolderName, EntryNameOption.None);
+            folder.SetRecordFolder();
+        }
+
         /// <summary>The print file plan page's plan of the whole repository (PrintFilePlan, as for ids=1): each section in short.</summary>
         public string PrintFilePlan()
         {
