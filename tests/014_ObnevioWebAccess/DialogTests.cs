@@ -57,6 +57,19 @@ namespace Obnevio.Tests.Dialogs
         }
 
         [Fact]
+        public void TheCheckOutDialogRefusesAUserWhoMayOnlyReadTheDocument()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+                int id = site.Site.AddDocument("Notes");
+                site.Site.SignInAsReader();
+
+                Assert.Contains("\"checkedOut\":false,\"checkOutRight\":false", site.Site.CheckOutPage(id));
+            }
+        }
+
+        [Fact]
         public void TheCheckInDialogOffersTheOptionsTheRightsAllowAndLocksARequestedOne()
         {
             using (var site = new WebAccessSite<DialogDomain>())
@@ -295,6 +308,23 @@ namespace Obnevio.Tests.Dialogs
             {
                 return ex.Message;
             }
+        }
+
+        /// <summary>
+        /// Adds the user "reader" as the management page does, lets it browse and read every entry,
+        /// and signs the session in as that user behind the licence check.
+        /// </summary>
+        public void SignInAsReader()
+        {
+            WARepository repo = Repository(Repo);
+            string sid = Obnevio.WebAccess.Common.Management.MetadataManagementHelper.GetUser(repo).AddAccount(new Obnevio.WebAccess.Common.Management.WebLfUser { Name = "reader", Password = "Reader-Pw1" });
+            EntryInfo root = Entry.GetEntryInfo(1, repo.Session);
+            EntrySecurity security = root.GetAccessControl();
+            new AccessControlEntry(security, new AccountReference(new System.Security.Principal.SecurityIdentifier(sid), repo.Session), EntryAccessScope.ThisEntryAndSubEntries).SetAllowedRights(EntryRights.Browse | EntryRights.Rea);
+            root.SetAccessControl(security);
+            root.Save();
+            SignOut();
+            SignInBehindLicence(Repo, "reader", "Reader-Pw1");
         }
 
         /// <summary>ElectricalFileCheckOut.aspx?db=Repo&amp;id=: the dialog data it hands the browser.</summary>
