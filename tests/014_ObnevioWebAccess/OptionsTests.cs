@@ -29,6 +29,16 @@ namespace Obnevio.Tests.Options
                 Assert.Equal("302 /Login.aspx?destURL=Options.aspx%3frepo%3dRepo", site.Site.Options());
             }
         }
+
+        [Fact]
+        public void ALinkEndingInAParameterWithoutAValueOpensTheOptionsPage()
+        {
+            using (var site = new WebAccessSite<OptionsDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<OptionsDomain>.Password);
+                Assert.StartsWith("Repo | ", site.Site.Options("&general"));
+            }
+        }
     }
 
     public sealed class OptionsDomain : WebAccessDomain
@@ -40,12 +50,12 @@ namespace Obnevio.Tests.Options
             Template.Create(new TemplateInfo { Name = name }, false, Repository(Repo).Session);
         }
 
-        /// <summary>Options.aspx?repo=Repo: "display name | context | templates | volumes | user settings", or "status location" when it redirects.</summary>
-        public string Options()
+        /// <summary>Options.aspx?repo=Repo (then the rest of the query given): "display name | context | templates | volumes | user settings", or "status location" when it redirects.</summary>
+        public string Options(string more = "")
         {
             var page = new OptionsMarkup();
             System.Web.HttpResponse response = null;
-            string result = Run(page, "/Options.aspx", "repo=" + Repo, () =>
+            string result = Run(page, "/Options.aspx", "repo=" + Repo + more, () =>
             {
                 response = System.Web.HttpContext.Current.Response;
                 return page.RepositoryDisplayName + " | " + page.ContextJson + " | " + page.TemplateListJson + " | " + page.VolumeListJson + " | " + page.UserSettingsJson;
