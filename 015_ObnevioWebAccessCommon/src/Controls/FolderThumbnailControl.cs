@@ -115,13 +115,13 @@ namespace Obnevio.WebAccess.Common.Controls
             }
         }
 
-        [Bindable(true), Category("Data"), DefaultValue("js-src"), Localizable(true)]
+        [Bindable(true), Category("Data"), DefaultValue("js-src/"), Localizable(true)]
         public string JavascriptSource
         {
             get
             {
                 string s = (string)ViewState["JavascriptSource"];
-                return s == null ? "js-src" : s;
+                return s == null ? "js-src/" : s;
             }
             set
             {
