@@ -64,13 +64,13 @@ namespace Obnevio.WebAccess.Common.Controls{
 		/// Relative or absolute path to folder for javascript load. 
 		/// If changed, must be js-src, or end with eleminating '/' if is directory
 		/// </summary>
-		[Category("Data"),Bindable(true),DefaultValue("js-src"),Localizable(true)]
+		[Category("Data"),Bindable(true),DefaultValue("js-src/"),Localizable(true)]
 		public string JavascriptSource{
 			get{
 				string retval = (string)ViewState["JavascriptSource"];
 				if( retval != null )
 					return retval;
-				return "js-src";
+				return "js-src/";
 			}
 			set{ ViewState["JavascriptSource"] = value; }
 		}
