@@ -79,14 +79,14 @@ namespace Obnevio.WebAccess.Common.Controls
             }
         }
 
-        [Category("Data"), Localizable(true), Bindable(true), DefaultValue("js-src")]
+        [Category("Data"), Localizable(true), Bindable(true), DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
             {
                 String s = (String)ViewState["JavascriptSource"];
                 if (s == null)
-                    return "js-src";
+                    return "js-src/";
                 return s;
             }
             set
