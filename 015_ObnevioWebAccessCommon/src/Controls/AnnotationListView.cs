@@ -42,7 +42,7 @@ namespace Obnevio.WebAccess.Common.Controls
         [System.ComponentModel.Localizable(true)]
         [System.ComponentModel.Bindable(true)]
         [System.ComponentModel.Category("Data")]
-        [System.ComponentModel.DefaultValue("js-src")]
+        [System.ComponentModel.DefaultValue("js-src/")]
         public string JavascriptSource
         {
             get
@@ -54,7 +54,7 @@ namespace Obnevio.WebAccess.Common.Controls
                 }
                 else
                 {
-                    return "js-src";
+                    return "js-src/";
                 }
             }
             set { this.ViewState["JavascriptSource"] = value; }
