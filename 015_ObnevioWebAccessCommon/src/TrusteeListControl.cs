@@ -83,15 +83,15 @@ namespace Obnevio.WebAccess.Common
 		/// <summary>
 		/// Javacript source directory path.
 		/// </summary>
-        [Bindable(true), Category("Data"), DefaultValue("js-src"), Localizable(true)]
+        [Bindable(true), Category("Data"), DefaultValue("js-src/"), Localizable(true)]
 		public string JavascriptSource
 		{
 			get
 			{
 				string s = (string)ViewState["JavascriptSource"];
-				// Defaults to the relative "js-src" path; a custom value must end with a
+				// Defaults to the relative "js-src/" path; a custom value must end with a
 				// separator, because file names are appended directly.
-				return ((s == null) ? "js-src" : s);	
+				return ((s == null) ? "js-src/" : s);	
 			}
 			set
 			{
@@ -161,14 +161,14 @@ namespace Obnevio.WebAccess.Common
             // Build callback/event handler function.
             sb.Append("var " + this.ClientID + "_callbackFunc = function(args, callbackReturn, context, callbackError) { " + m_callbackFunc + " };");
 
-            // Creates a global waWindow.<ClientID> grid; IconPath and RepositoryName are inserted
-            // into single-quoted JavaScript literals without escaping, so a quote in either value
-            // breaks the generated script.
+            // Creates a global waWindow.<ClientID> grid; IconPath is inserted into a single-quoted
+            // JavaScript literal without escaping, so a quote in it breaks the generated script.
+            // RepositoryName has its backslashes and quotes escaped.
             sb.AppendFormat("waWindow.{0} = new LF.TrusteeListGrid('{0}_grid', dojo.byId('{1}'), '{2}', {0}_callbackFunc, {3});",
                 this.ClientID, m_containerDiv.ClientID, this.IconPath, this.AllowMultiSelect ? "true" : "false");
 
             sb.AppendFormat("waWindow.{0}.initialize('{1}');",
-                this.ClientID, this.RepositoryName);
+                this.ClientID, this.RepositoryName.Replace(@"\", @"\\").Replace("'", "\\'"));
 
             // Empty by default to avoid unneeded function calls.
             if (this.ClientOnInitialize.Length > 0)
