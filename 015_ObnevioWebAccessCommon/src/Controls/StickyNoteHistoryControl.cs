@@ -187,7 +187,7 @@ namespace Obnevio.WebAccess.Common.Controls
             sb.AppendFormat("waWindow.{0} = new LF.SNHistoryGrid('{0}_grid', dojo.byId('{1}'), '', {0}_callbackFunc);\n",
                             this.ClientID, this.m_containerDiv.ClientID);
             sb.AppendFormat("waWindow.{0}.initialize('{1}', {2}, {3}, {4});\n",
-                            this.ClientID, RepositoryName, this.DocID, this.PageID, this.SNoteID);
+                            this.ClientID, RepositoryName.Replace(@"\", @"\\").Replace("'", "\\'"), this.DocID, this.PageID, this.SNoteID);
             // The grid is also exposed as a global window property named by ClientID, so page
             // script can find it without waWindow.
             sb.AppendFormat("window['{0}'] = waWindow.{0};\n", this.ClientID);
