@@ -134,7 +134,7 @@ namespace Obnevio.WebAccess.Common.Controls
             // Doubled braces are literal braces for string.Format. OnLoaded ({4}) runs after the
             // object is built and before initialize is called with the repository.
             string template = @"waWindow.dojo.withGlobal(window,function() {{ waWindow.dojo.addOnLoad( function() {{ waWindow.{0} = new Obnevio.CheckedOutTableCtrl('{1}','{2}'); {4}; waWindow.{0}.initialize('{3}');}} ); }} );";
-            string scriptText = string.Format(template, this.ClientID, containerPanelId, tableId, RepositoryName, OnLoaded);
+            string scriptText = string.Format(template, this.ClientID, containerPanelId, tableId, RepositoryName.Replace(@"\", @"\\").Replace("'", "\\'"), OnLoaded);
             // The key includes ClientID, so separate instances do not overwrite each other's
             // script.
             cs.RegisterStartupScript(this.GetType(), "checkedOutDocsInit" + this.ClientID, scriptText, true);
