@@ -64,6 +64,15 @@ namespace Obnevio.Tests.Metadata
         }
 
         [Fact]
+        public void ADocumentOffersTheClassificationLevelsItMayTake()
+        {
+            using (var site = Site())
+            {
+                Assert.Equal("0", site.Site.ClassificationLevels("Invoice 7"));
+            }
+        }
+
+        [Fact]
         public void OutlookSettingsGiveTemplatesFieldsAndTheUsersImportChoices()
         {
             using (var site = Site())
@@ -168,6 +177,16 @@ namespace Obnevio.Tests.Metadata
                 var fields = (Dictionary<string, object>)new MetadataService().GetMetadataByVersion(Repo, new[] { m_ids[name] },
                     (int)MetadataSummary.MetadataInfoFlags.Fields, version)["Fields"];
                 return fields["templateName"] + ": " + string.Join("; ", ((EntryFieldValue[])fields["templateFields"]).Select(f => f.name + "=" + f.strValue));
+            });
+        }
+
+        /// <summary>The levels MetadataService.GetApplicableClassificationLevels offers for the entry.</summary>
+        public string ClassificationLevels(string name)
+        {
+            return Try(() =>
+            {
+                BeginRequest(m_install);
+                return string.Join(", ", MetadataService.GetApplicableClassificationLevelsHelper(Repository(Repo), m_ids[name]));
             });
         }
 
