@@ -52,7 +52,7 @@ namespace Obnevio.WebAccess.Common.Imaging
       encoder.Frames = new List<LfiBitmapFrame>() { vlfiBitmapFrame };
       encoder.Save(ms);
 
-      return ms.GetBuffer();
+      return ms.ToArray();
     }
 
     /// <summary>
