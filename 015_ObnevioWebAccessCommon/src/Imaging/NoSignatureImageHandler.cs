@@ -178,9 +178,7 @@ namespace Obnevio.WebAccess.Common.Imaging
             Bitmap b = GetNoImageBitmap(renderedText, isPreview);
             MemoryStream bitmapBytes = new MemoryStream();
             b.Save(bitmapBytes, ImageFormat.Png);
-            // GetBuffer returns the whole internal buffer, which can be longer than the PNG data,
-            // so trailing zero bytes may follow the image.
-            return bitmapBytes.GetBuffer();
+            return bitmapBytes.ToArray();
         }
 
         private static Bitmap GetNoImageBitmap(string renderedText, bool isPreview)
