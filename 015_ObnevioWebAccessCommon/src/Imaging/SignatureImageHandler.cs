@@ -197,7 +197,7 @@ namespace Obnevio.WebAccess.Common.Imaging
       Bitmap noImageBmp = GetNoImageBitmap(renderedText, isPreview);
       MemoryStream stream = new MemoryStream();
       noImageBmp.Save(stream, ImageFormat.Png);
-      return stream.GetBuffer(); ;
+      return stream.ToArray(); ;
     }
 
     private static Bitmap GetNoImageBitmap(string renderedText, bool isPreview)
