@@ -170,6 +170,16 @@ namespace Obnevio.Tests.Imaging
             return response.Status + " " + contentType + " " + Describe(response.Body);
         }
 
+        /// <summary>Get, then the request again with the ETag of that answer as If-None-Match, as a browser checks its copy: "status, body bytes" of the second.</summary>
+        public string GetAgainWithETag(string handlerClass, string query)
+        {
+            IHttpHandler handler = (IHttpHandler)Activator.CreateInstance(typeof(Obnevio.WebAccess.Common.ConnectionManager).Assembly.GetType(handlerClass, true), true);
+            string eTag;
+            HandlerRequest.Run(handler, Session, "GET", "http://localhost/" + query).ResponseHeaders.TryGetValue("ETag", out eTag);
+            HandlerRequest response = HandlerRequest.Run(handler, Session, "GET", "http://localhost/" + query, new Dictionary<string, string> { { "If-None-Match", eTag } });
+            return response.Status + ", " + response.Body.Length + " bytes";
+        }
+
         /// <summary>
         /// Adds an annotation to a page as the viewer does: its properties registered as pending
         /// changes of the session ("page_ann_n" for a new one), then the page's changes saved.

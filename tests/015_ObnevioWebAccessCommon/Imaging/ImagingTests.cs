@@ -54,6 +54,16 @@ namespace Obnevio.Tests.Imaging
             }
         }
         [Fact]
+        public void GridImageTheBrowserHoldsByItsETagIsAnsweredNotModifiedWithNoBody()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.AddDocument("Scan", 1, 850, 1100, 100);
+                Assert.Equal("304, 0 bytes", site.Site.GetAgainWithETag("Obnevio.WebAccess.Common.Imaging.GridViewImageHandler", "GridView.aspx?repo=" + Repo + "&id=" + doc));
+            }
+        }
+
+        [Fact]
         public void AnnotationAddedToAPageIsReadBackWithItsValues()
         {
             using (var site = SignedInSite())
