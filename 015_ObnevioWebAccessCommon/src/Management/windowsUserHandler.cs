@@ -125,7 +125,8 @@ namespace Obnevio.WebAccess.Common.Management
     public override WebTypeTrustee[] GetTypeList()
     {
       List<WebTypeTrustee> webTypeTrusteeList = new List<WebTypeTrustee>();
-      foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
+      using (WindowsAccountReader windowsAccounts = Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
+      foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
       {
         AccountReference accountReference = this.m_repo.GetAccountReference(trusteeInfo.Sid);
         WebTrusteeType trusteeType = accountReference.GetTrusteeType();
