@@ -142,5 +142,27 @@ namespace Obnevio.Tests.Management
                 return ex.GetType().Name + ": " + ex.Message;
             }
         }
+
+        /// <summary>
+        /// Gives the user's account the attribute Color=red, then uploads an attributes file with
+        /// Color and Size in the given conflict mode as the management page does: "Color=..., Size=...".
+        /// </summary>
+        public string ImportAttributes(string user, AttrConflictReolution conflict)
+        {
+            try
+            {
+                WARepository repo = Repository("Repo");
+                string sid = MetadataManagementHelper.GetUser(repo).GetList().Single(u => u.Name == user).ID;
+                MetadataManagementHelper.GetUser(repo).ModifyAccountAttributes(sid, new WebAttributes { Name = "Color", Data = "red" });
+                MetadataManagementHelper.GetUser(repo).AddAttributeXMLItems("<Attributes><Attribute><Name>Color</Name><Data>blue</Data></Attribute>"
+                    + "<Attribute><Name>Size</Name><Data>L</Data></Attribute></Attributes>", sid, conflict);
+                TrusteeAttributeCollection stored = Obnevio.RepositoryAccess.Trustee.GetInfo(new System.Security.Principal.SecurityIdentifier(sid), repo.Session).GetAttributes();
+                return "Color=" + stored["Color"] + ", Size=" + stored["Size"];
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
     }
 }

@@ -55,6 +55,17 @@ namespace Obnevio.Tests.Management
         }
 
         [Fact]
+        public void AttributesImportedInRetainModeKeepTheAccountsValuesAndAddTheNewNames()
+        {
+            using (var site = new WebAccessSite<ManagementDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ManagementDomain>.Repository, "admin", WebAccessSite<ManagementDomain>.Password);
+
+                Assert.Equal("Color=red, Size=L", site.Site.ImportAttributes("admin", Obnevio.WebAccess.Common.Management.AttrConflictReolution.Retain));
+            }
+        }
+
+        [Fact]
         public void AUserWithoutTheTrusteePrivilegeCannotAddAccountsOrTags()
         {
             using (var site = new WebAccessSite<ManagementDomain>())
