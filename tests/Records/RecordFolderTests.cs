@@ -99,6 +99,17 @@ namespace Obnevio.Tests.Records
         }
 
         [Fact]
+        public void AScheduleOpenedForEditingIsNotOfferedAsItsOwnAlternate()
+        {
+            using (var site = new WebAccessSite<RecordsDomain>())
+            {
+                RecordsDomain d = site.Site;
+                d.Setup();
+                Assert.Equal("Two years", d.AlternatesOfferedForTheSchedule());
+            }
+        }
+
+        [Fact]
         public void ServiceClosesReopensSetsTheEventDateAndCutsOff()
         {
             using (var site = new WebAccessSite<RecordsDomain>())

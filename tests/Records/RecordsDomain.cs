@@ -266,6 +266,20 @@ namespace Obnevio.Tests.Records
             });
         }
 
+        /// <summary>
+        /// The alternates the management page's schedule form offers when it opens "One year"
+        /// (IRetSchedule.GetRetScheduleById), with "Two years" made beside it.
+        /// </summary>
+        public string AlternatesOfferedForTheSchedule()
+        {
+            return Try(() =>
+            {
+                var schedules = Obnevio.WebAccess.Common.Management.MetadataManagementHelper.GetRetSchedule(Repo);
+                schedules.CreateRetSchedule(new Obnevio.WebAccess.Common.Management.WebRetSchedule { Name = "Two years", RetentionMonths = 24, FinalDisposition = Obnevio.WebAccess.Common.Management.WebDispositionType.Destroy });
+                return string.Join(", ", schedules.GetRetScheduleById(ScheduleId).Schedules.Select(s => s.Name));
+            });
+        }
+
         /// <summary>Sets the folder's event date as the set event date dialog does (UpdateEventDates), as the client sends it: a short date.</summary>
         public string SetEventDateThroughService(DateTime date)
         {
