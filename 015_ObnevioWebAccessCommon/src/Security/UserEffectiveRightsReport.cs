@@ -95,6 +95,10 @@ namespace Obnevio.WebAccess.Common.Security
           // crawled one at a time while the writer consumes them.
           var reportStream = System.Linq.Enumerable.Where(System.Linq.Enumerable.Select<GroupedTrusteeListItem, EntryRightsInfo>(m_reportOptions.m_trustees, delegate(GroupedTrusteeListItem trustee)
             {
+              if (IsCanceled())
+              {
+                return null;
+              }
               // Progress is worked out from reportId, not from the loop position, so a cancelled
               // item that does not increment reportId leaves the counter where it was.
               m_currentProgress = 2 * reportId;
@@ -121,6 +125,12 @@ namespace Obnevio.WebAccess.Common.Security
           // Any exception here, including cancellation side effects inside the crawl, goes to the
           // catch below and marks the export FAILED.
           reportWriter.RenderReport(reportStream);
+          if (IsCanceled())
+          {
+            Status.State = ExportState.FAILED;
+            SaveState();
+            return;
+          }
 
           //  Write file to store
           Status.CompletionMessage = StringTable.GetString("WRITING_FILE");
