@@ -122,6 +122,9 @@ namespace Obnevio.WebAccess.Common.Security
                     // enumerating reportData twice would repeat all of it.
                     var reportData = m_reportOptions.m_ids.Select(entryId =>
                     {
+                        if (IsCanceled())
+                            return null;
+
                         // Fetch the entry to determine the name/path of the folder report.
                         EntryInfo entry = m_repo.OpenEntries.GetEntry(entryId, OpenOption.UseCached, ShortcutOption.FollowShortcut);
 
@@ -152,9 +155,8 @@ namespace Obnevio.WebAccess.Common.Security
                         Status.Completion = completionPercentage;
                         SaveState();
 
-                        // Once cancelled, every remaining entry is still fetched and queried, but
-                        // null is returned and filtered out by the Where below, so no further
-                        // blocks are written.
+                        // Once cancelled, null is returned and filtered out by the Where below,
+                        // so no further blocks are written.
                         if (IsCanceled())
                             return null;
 
@@ -175,6 +177,12 @@ namespace Obnevio.WebAccess.Common.Security
                     }).Where(item => item != null);
 
                     writeToReport.RenderReport(reportData);
+                    if (IsCanceled())
+                    {
+                        this.Status.State = ExportState.FAILED;
+                        this.SaveState();
+                        return;
+                    }
 
                     writeToReport.FinishReport();
 
