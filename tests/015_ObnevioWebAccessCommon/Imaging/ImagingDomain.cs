@@ -48,6 +48,12 @@ namespace Obnevio.Tests.Imaging
             return doc.Id;
         }
 
+        /// <summary>Keeps versions of a document from now on, as the versioning pane does; its contents become version 1.</summary>
+        public void PutUnderVersionControl(int docId)
+        {
+            Document.GetDocumentInfo(docId, Repository(WebAccessSite<ImagingDomain>.Repository).Session).PutUnderVersionControl();
+        }
+
         /// <summary>
         /// A WOPI file operation (CheckFileInfo, GetFile) on a document, as the WOPI host runs it
         /// for a request whose access token and proof it accepted: "status", the X-WOPI-ItemVersion

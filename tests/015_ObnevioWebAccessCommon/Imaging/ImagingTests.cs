@@ -114,6 +114,20 @@ namespace Obnevio.Tests.Imaging
         }
 
         [Fact]
+        public void WopiClientGetsTheFileInfoOfAnEarlierVersionOfADocumentWhoseNameHasBraces()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.AddElectronicDocument("Figures {Q1}", new byte[] { 1, 2, 3 }, "application/vnd.openxmlformats-officedocument.wordprocessingml.document");
+                site.Site.PutUnderVersionControl(doc);
+                string info = site.Site.Wopi(doc, 1, "CheckFileInfo");
+                Assert.StartsWith("200 {", info);
+                Assert.Equal(string.Format(Obnevio.WebAccess.Resources.StringTable.GetString("DOC_NAME_AND_REV_FORMATTER"), "Figures {Q1}", 1) + ".docx",
+                    (string)Newtonsoft.Json.Linq.JObject.Parse(info.Substring(4))["BaseFileName"]);
+            }
+        }
+
+        [Fact]
         public void WopiClientRequestSignedWithItsProofKeyReachesTheAccessTokenWhereTheLicenceRefuses()
         {
             using (var client = new WopiClient())
