@@ -118,6 +118,10 @@ namespace Obnevio.Tests.IoImport
                     "Subject: Quarterly report\nFrom: Ann Smith <ann@example.org>\nTo: Bob Jones <bob@example.org>,  <carol@example.org>\n" +
                     "CC: dave@example.org\nSent: 2026-03-03 10:14:00Z\nPriority: 1\nAttachment: figures.csv (text/csv) q1,10\nq2,20\nWithout attachments: 0",
                     read);
+
+                // bare addresses in a comma list are each a recipient
+                read = site.Site.ReadEmail("report2.eml", Encoding.UTF8.GetBytes(Mail.Replace("Bob Jones <bob@example.org>,", "bob@example.org,")));
+                Assert.Equal("To:  <bob@example.org>,  <carol@example.org>", read.Split('\n')[2]);
             }
         }
     }
