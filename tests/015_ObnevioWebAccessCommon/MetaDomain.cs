@@ -103,8 +103,8 @@ namespace Obnevio.Tests.Meta
             return m_ids[name];
         }
 
-        /// <summary>Runs a search as ListingsService.RunSearch does and lists its results (names, by name) and the context hits of the first.</summary>
-        public string Search(string syntax)
+        /// <summary>Runs a search as ListingsService.RunSearch does and lists its results (names, by name) and the context hits of the first, from the hit given.</summary>
+        public string Search(string syntax, int hitStart = 1)
         {
             return Try(() =>
             {
@@ -116,7 +116,7 @@ namespace Obnevio.Tests.Meta
                 if (page.result.Length > 0)
                 {
                     int first = int.Parse(page.result[0][page.requiredColumnIndices.idIndex]);
-                    ContextHitListingDatum context = SearchListings.GetContextHitListing(repo, first, syntax, 10, 1, handle);
+                    ContextHitListingDatum context = SearchListings.GetContextHitListing(repo, first, syntax, 10, hitStart, handle);
                     hits = string.Join(" | ", context.result.Select(h => h.pagenum + ":" + h.context));
                 }
                 return page.total + " [" + string.Join(", ", names) + "] " + hits;

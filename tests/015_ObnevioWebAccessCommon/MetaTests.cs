@@ -21,6 +21,8 @@ namespace Obnevio.Tests.Meta
             using (var site = Site())
             {
                 Assert.Equal("1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> figures for the board", site.Site.Search("{LF:Basic~=\"quarterly\"}"));
+                // a page of hits that starts past the last one is empty
+                Assert.Equal("1 [b report] ", site.Site.Search("{LF:Basic~=\"quarterly\"}", 3));
             }
         }
 
