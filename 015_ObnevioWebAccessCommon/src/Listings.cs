@@ -2197,6 +2197,10 @@ namespace Obnevio.WebAccess.Common
                 end = listingRowCount;
                 count_size = end - start + 1;
             }
+
+            if (count_size < 0)
+                count_size = 0;
+
             // Setup Resulting return data
             EntryListingDatum ret = new EntryListingDatum();
             ret.start = start;
@@ -2410,6 +2414,10 @@ namespace Obnevio.WebAccess.Common
                     end = sListingRowCount;
                     count_size = end - start + 1;
                 }
+
+                if (count_size < 0)
+                    count_size = 0;
+
                 // Setup Resulting return data
                 SearchListingDatum ret = new SearchListingDatum();
                 ret.start = start;
