@@ -400,12 +400,14 @@ namespace Obnevio.WebAccess.Common
                 {
                     curStream.Open();
                     // The loop runs until DataLength bytes have been counted, reading up to 64 KB
-                    // per call.
+                    // per call, or until a read returns nothing.
                     while (dataReadCount < dataLength)
                     {
                         byte[] curData = (byte[])curStream.ReadData(bufferSize);
 
                         curBufferSize = curData.Length;
+                        if (curBufferSize == 0)
+                            break;
 
                         writer.Write(curData);
                         writer.Flush();
