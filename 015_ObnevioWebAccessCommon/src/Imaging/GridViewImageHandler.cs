@@ -68,8 +68,7 @@ namespace Obnevio.WebAccess.Common.Imaging
                                 Obnevio.Imaging.LfiImageConverter converter = new Obnevio.Imaging.LfiImageConverter() { Append = true, Quality = 100 };
                                 var pageInfo = doc.GetPageInfos(pages).FirstOrDefault(pg => pg.PageId == thumbnail.PageId);
                                 // On a matching ETag the status is set to 304 and nothing is written.
-                                CheckIfResponseIsCached(pageInfo.ImageETag, context);
-                                if (context.Response.StatusCode == 304)
+                                if (CheckIfResponseIsCached(pageInfo.ImageETag, context))
                                 {
                                     return;
                                 }
@@ -94,8 +93,7 @@ namespace Obnevio.WebAccess.Common.Imaging
                 // Images with no thumbnail are read whole and scaled to fit the grid cell.
                 if (doc != null && IsSupportedImageType(doc.Extension))
                 {
-                    CheckIfResponseIsCached(doc.ETag, context);
-                    if (context.Response.StatusCode == 304)
+                    if (CheckIfResponseIsCached(doc.ETag, context))
                     {
                         return;
                     }
@@ -175,18 +173,18 @@ namespace Obnevio.WebAccess.Common.Imaging
         /// </summary>
         /// <param name="eTag">ETag of the document or document page, depending on the thumbnail</param>
         /// <param name="context">The HttpContext of the current request</param>
-        private static void CheckIfResponseIsCached(string eTag, System.Web.HttpContext context)
+        /// <returns>true when the response is Not Modified and nothing more is to be written</returns>
+        private static bool CheckIfResponseIsCached(string eTag, System.Web.HttpContext context)
         {
             // The comparison is exact, so a weak or quoted-differently ETag never matches.
             if (context.Request.Headers["If-None-Match"] == eTag)
             {
                 context.Response.StatusCode = 304;
                 context.Response.StatusDescription = "Not Modified";
+                return true;
             }
-            else
-            {
-                context.Response.Headers["ETag"] = eTag;
-            }
+            context.Response.Headers["ETag"] = eTag;
+            return false;
         }
     }
 }
