@@ -2744,24 +2744,14 @@ namespace Obnevio.WebAccess.App_Services
 
                         // Load start instructions (filter out bad start instructions)
                         StartingInstructionsDocument startInstructions = new StartingInstructionsDocument();
-                        // A start instructions document that cannot be parsed is logged and only
-                        // that one process is dropped.
+                        // Filter out bad security policies
+                        SecurityPolicyDocument securityPolicy = new SecurityPolicyDocument();
+                        // A start instructions document or a policy that cannot be parsed is
+                        // logged and only that one process is dropped. The policy is only parsed
+                        // here, not used after parsing.
                         try
                         {
                             startInstructions.LoadXml(bpInfo.StartInstructions);
-                        }
-                        catch (Exception e)
-                        {
-                            Logger.LogInformationalException(e);
-                            continue;
-                        }
-                        
-                        // Filter out bad security policies
-                        SecurityPolicyDocument securityPolicy = new SecurityPolicyDocument();
-                        // The policy is only parsed here, not used after parsing. A malformed
-                        // policy drops that process, like malformed start instructions.
-                        try
-                        {
                             securityPolicy.LoadXml(bpInfo.SecurityPolicy);
                         }
                         catch (Exception e)
