@@ -188,6 +188,7 @@ namespace Obnevio.WebAccess.Common
                                 if (annotation.AnnotationType == RepositoryAccess.AnnotationType.Attachment)
                                 {
                                     long attachmentSize = ((RepositoryAccess.AttachmentAnnotation)annotation).AttachmentLength;
+                                    m_totals.AttachmentCount += 1;
                                     m_totals.AttachmentSize += attachmentSize;
                                     m_totals.TotalSize += attachmentSize;
                                 }
