@@ -34,7 +34,7 @@ namespace Obnevio.WebAccess.Common.Streaming
         // remove all expired entries
         private void RemoveExpiredItems()
         {
-            var removalList = cache.Where(entry => entry.Value.Expired()).Select((entry) => new KeyValuePair<Key, Value>(entry.Key, entry.Value.LFObj)).ToList();
+            var removalList = cache.Where(entry => entry.Value.Expired()).ToList();
 
             if (removalList.Count > 0)
             {
@@ -42,17 +42,19 @@ namespace Obnevio.WebAccess.Common.Streaming
                 {
                     foreach (var removeEntry in removalList)
                     {
-                        cache.Remove(removeEntry.Key);
+                        cache.Remove(removeEntry);
                     }
                 }
                 else
                 {
                     foreach (var removeEntry in removalList)
                     {
-                        try {
-                            m_removeAction(removeEntry.Value);
-                        } catch {}
-                        cache.Remove(removeEntry.Key);
+                        if (cache.Remove(removeEntry))
+                        {
+                            try {
+                                m_removeAction(removeEntry.Value.LFObj);
+                            } catch {}
+                        }
                     }
                 }
             }
