@@ -128,6 +128,11 @@ namespace Obnevio.WebAccess.Common.Streaming
                 {
                     newStreamingFile.Init();
                 }
+                else if (!this.IsStreamingCached(repo, docId, version, pageId, annotId, false))
+                {
+                    m_streamingFiles[key] = newStreamingFile;
+                    newStreamingFile.Init();
+                }
                 else
                 {
                     newStreamingFile.Dispose();
