@@ -300,8 +300,8 @@ namespace Obnevio.WebAccess.Common.Streaming
 
         /// <summary>
         /// The stored length is checked by reading its last byte. Exactly one byte back means the
-        /// length is right. No bytes back means it overstates, so counting restarts from the stored
-        /// length, or from 1 when that is 0. More than one byte means it understates, so the rest
+        /// length is right. No bytes back means it overstates, so the stream is counted from its
+        /// start. More than one byte means it understates, so the rest
         /// of the stream is read to its end.
         /// </summary>
         private long CalculateStreamLength(WARepository repo, int docid, int version, long pageId, int annId, object lockObject)
@@ -314,9 +314,9 @@ namespace Obnevio.WebAccess.Common.Streaming
                 return stream.DataLength;
             else if (data.Length == 0)
             {
-                // Example: a stored length of 0 starts counting from 1, not 0.
-                startPosition = Math.Max(stream.DataLength, 1);
-                long streamLength = startPosition;
+                // The readable bytes are counted from the start of the stream.
+                startPosition = 0;
+                long streamLength = 0;
                 StreamWrapperHelper.ReadStreamInChunks(stream, startPosition, Int64.MaxValue, (dataRead, bufferOffset, amountRead) =>
                 {
                     streamLength += amountRead;
