@@ -115,7 +115,7 @@ namespace Obnevio.WebAccess.Common
                 string retStr = string.Copy(fileName);
 
                 // File names also get document-related tokens. The context is built with no entry
-                // or folder, so those tokens resolve without one.
+                // and with the given parent folder, so the parent tokens describe that folder.
                 string[] tokenArray = { "UserName", "DateTime", "Date", "Time", "%%", "GCount", "ParentName", "ParentId" };
                 List<TokenSubstitutionPattern> tspArray = new List<TokenSubstitutionPattern>();
                 foreach (string tok in tokenArray)
@@ -133,7 +133,8 @@ namespace Obnevio.WebAccess.Common
                     //Here we want to delegate the parameter types to 'object' so COM will marshal everything
                     //We're doing this so we don't need an overload per permutation of parameters
 
-                    LFTokenSubstitutionContext tsc = sub.GetDefaultContext(conn, null, null);
+                    LFFolder parentFolder = (LFFolder)repo.GetEntryByID(parentFolID);
+                    LFTokenSubstitutionContext tsc = sub.GetDefaultContext(conn, null, parentFolder);
                     foreach (TokenSubstitutionPattern tsp in tspArray)
                     {
                         try
