@@ -56,7 +56,7 @@ namespace Obnevio.WebAccess.Common
                 else
                 {
                     //update notes for the tag
-                    entryTag = _database.GetTagByID(change.tagId);
+                    entryTag = change.create ? _database.GetTagByName(change.createName) : _database.GetTagByID(change.tagId);
 
                     //update the tag in the xml tag collection
                     metadataObject.tagValues[entryTag.Name] = change.notes;
@@ -106,6 +106,25 @@ namespace Obnevio.WebAccess.Common
                 // controlled, go to the cache file, and the entry's tag data is left untouched.
                 if (doc.VersionControlInfo != null && !doc.VersionControlInfo.IsVersionControlled && pLockInfo.IsLocked && pLockInfo.IsOwnedByMe)
                 {
+                    if (isFirst)
+                    {
+                        foreach (TagChangeInfo change in this._tagChanges)
+                        {
+                            if (change.create)
+                            {
+                                //create the new tag
+                                LFTag newTag = new LFTag();
+                                newTag.Create(_database, change.createName);
+                                LFTag createdTag = _database.GetTagByName(change.createName);
+                                if (!String.IsNullOrEmpty(change.createDescription))
+                                {
+                                    createdTag.Description = change.createDescription;
+                                }
+                                createdTag.Update();
+                            }
+                        }
+                    }
+
                     //update the tags in serialized cache instead of Tagdata
                     UpdateTagsCache(doc);
                     // The cache path never reports a watermark change, even if a watermarked tag
