@@ -8,7 +8,7 @@ namespace Obnevio.WebAccess.Common
     public class TemplateColorUtil
     {
         private static TemplateColorUtil m_instance;
-        private bool m_hasReadPalette;
+        private volatile bool m_hasReadPalette;
         /// <summary>
         /// Items in this dictionary are loaded from colormap.def (Index : Color), keyed by the color
         /// </summary>
@@ -42,36 +42,42 @@ namespace Obnevio.WebAccess.Common
             {
                 lock (m_colorToIndexMap)
                 {
-                    // The flag is set before the file is read, so a failed or partial read is
-                    // never retried. Whatever entries were loaded before an error stay in the map.
+                    // The flag is set once the read ends, even on error, so a failed or partial read
+                    // is never retried. Whatever entries were loaded before an error stay in the map.
                     if (m_hasReadPalette)
                     {  return; }
-                    m_hasReadPalette = true;
-                    string colorMapFilePath = server.MapPath("~/ColorMap.def");
-                    // A missing file leaves the map empty, so every lookup returns index 0.
-                    if (File.Exists(colorMapFilePath))
+                    try
                     {
-                        // Read each line of the file into a string array. Each element
-                        // of the array is one line of the file.
-                        string[] lines = File.ReadAllLines(colorMapFilePath);
-                        foreach (string line in lines)
+                        string colorMapFilePath = server.MapPath("~/ColorMap.def");
+                        // A missing file leaves the map empty, so every lookup returns index 0.
+                        if (File.Exists(colorMapFilePath))
                         {
-                            // Each line is expected as "index:red,green,blue". A malformed line
-                            // throws, which ends the whole read at that line.
-                            string[] parts = line.Split(":".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);                            
-                            // Store ARGB color value into a hash map of string ARGB color value-index
-                            int index = int.Parse(parts[0]);
-                            string[] tempColorObjs = parts[1].Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                            // Read each line of the file into a string array. Each element
+                            // of the array is one line of the file.
+                            string[] lines = File.ReadAllLines(colorMapFilePath);
+                            foreach (string line in lines)
+                            {
+                                // Each line is expected as "index:red,green,blue". A malformed line
+                                // throws, which ends the whole read at that line.
+                                string[] parts = line.Split(":".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);                            
+                                // Store ARGB color value into a hash map of string ARGB color value-index
+                                int index = int.Parse(parts[0]);
+                                string[] tempColorObjs = parts[1].Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
-                            byte Red = byte.Parse(tempColorObjs[0]), Green = byte.Parse(tempColorObjs[1]), Blue = byte.Parse(tempColorObjs[2]);
-                            // Packed in OLE order, with blue in the high byte: red 255, green 128,
-                            // blue 0 gives 128*256 + 255 = 33023.
-                            int OleColorRGB = (Blue << 16) | (Green << 8) | Red;
-                            // Keys are the decimal string of the packed value. If a color repeats,
-                            // the later line's index wins.
-                            m_colorToIndexMap[OleColorRGB.ToString()] = index;
+                                byte Red = byte.Parse(tempColorObjs[0]), Green = byte.Parse(tempColorObjs[1]), Blue = byte.Parse(tempColorObjs[2]);
+                                // Packed in OLE order, with blue in the high byte: red 255, green 128,
+                                // blue 0 gives 128*256 + 255 = 33023.
+                                int OleColorRGB = (Blue << 16) | (Green << 8) | Red;
+                                // Keys are the decimal string of the packed value. If a color repeats,
+                                // the later line's index wins.
+                                m_colorToIndexMap[OleColorRGB.ToString()] = index;
+                            }
                         }
-                    }    
+                    }
+                    finally
+                    {
+                        m_hasReadPalette = true;
+                    }
                 }
                 
             }
