@@ -177,10 +177,9 @@ namespace Obnevio.WebAccess.Common
                 bool isSingleTextFile = !string.Equals(userSettings["[SETTINGS]ExportTextSingleFile"], "0") && !forceMultiPageMode;
                 bool singleFilePageBreaks = !string.Equals(userSettings["[SETTINGS]ExportTextLineBreaks"], "0");
                 string redactionCharUserInput = userSettings["[SETTINGS]ExportTextRedactChar"];
-                // Only a missing setting falls back to "X". The first character of the setting is
-                // used later, so an empty string stored here would fail on indexing and end in the
-                // general catch.
-                if (null == redactionCharUserInput)
+                // A missing or empty setting falls back to "X". The first character of the setting
+                // is used later.
+                if (string.IsNullOrEmpty(redactionCharUserInput))
                 {
                     redactionCharUserInput = "X";
                 }
@@ -200,9 +199,9 @@ namespace Obnevio.WebAccess.Common
                     int.TryParse(pageNumberLengthSetting, out fileNumberLength);
                 }
 
-                // The text-page count here comes from the current document's stats even when a
-                // version's pages are being exported.
-                if (doc.PageStats.TextCount < 2 && !forceMultiPageMode)
+                // The text-page count here comes from the stats of the pages being exported, so a
+                // version's own stats are used when a version is exported.
+                if (pageStats.TextCount < 2 && !forceMultiPageMode)
                 {
                     isSingleTextFile = true;
                 }
@@ -259,7 +258,7 @@ namespace Obnevio.WebAccess.Common
 
                                 if (exportUnicode)
                                 {
-                                    stream = new MemoryStream(Encoding.Default.GetBytes(curPageText));
+                                    stream = new MemoryStream(Encoding.Unicode.GetBytes(curPageText));
                                 }
                                 else
                                 {
@@ -275,7 +274,7 @@ namespace Obnevio.WebAccess.Common
                 {
                     if (exportUnicode)
                     {
-                        stream = new MemoryStream(Encoding.Default.GetBytes(pageText.ToString()));
+                        stream = new MemoryStream(Encoding.Unicode.GetBytes(pageText.ToString()));
                     }
                     else
                     {
@@ -364,7 +363,7 @@ namespace Obnevio.WebAccess.Common
                 bool isSingleTextFile = !string.Equals(userSettings["[SETTINGS]ExportTextSingleFile"], "0");
                 bool singleFilePageBreaks = !string.Equals(userSettings["[SETTINGS]ExportTextLineBreaks"], "0");
                 string redactionCharUserInput = userSettings["[SETTINGS]ExportTextRedactChar"];
-                if (null == redactionCharUserInput)
+                if (string.IsNullOrEmpty(redactionCharUserInput))
                 {
                     redactionCharUserInput = "X";
                 }
@@ -502,7 +501,7 @@ namespace Obnevio.WebAccess.Common
                 {
                     if (exportUnicode)
                     {
-                        stream = new MemoryStream(Encoding.Default.GetBytes(pageText.ToString()));
+                        stream = new MemoryStream(Encoding.Unicode.GetBytes(pageText.ToString()));
                     }
                     else
                     {
@@ -584,7 +583,7 @@ namespace Obnevio.WebAccess.Common
                 bool redact = !string.Equals(userSettings["[SETTINGS]ExportTextRedactText"], "0");
                 bool singleFilePageBreaks = !string.Equals(userSettings["[SETTINGS]ExportTextLineBreaks"], "0");
                 string redactionCharUserInput = userSettings["[SETTINGS]ExportTextRedactChar"];
-                if (null == redactionCharUserInput)
+                if (string.IsNullOrEmpty(redactionCharUserInput))
                 {
                     redactionCharUserInput = "X";
                 }
@@ -615,7 +614,7 @@ namespace Obnevio.WebAccess.Common
 
                 if (exportUnicode)
                 {
-                    streamLength = Encoding.Default.GetBytes(pageText.ToString()).Length;
+                    streamLength = Encoding.Unicode.GetBytes(pageText.ToString()).Length;
                 }
                 else
                 {
