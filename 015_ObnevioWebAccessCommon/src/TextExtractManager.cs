@@ -33,11 +33,12 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
-        /// Both maps are static and shared by every request but are not locked, so concurrent
-        /// starts, polls and cancels touch them without synchronization.
+        /// Both maps are static and shared by every request, so every access to them is made
+        /// while holding m_mapLock.
         /// </summary>
         private static Dictionary<string, ITextExtractEntry> m_extractMap = new Dictionary<string, ITextExtractEntry>();
         private static Dictionary<string, Thread> m_threadMap = new Dictionary<string, Thread>();
+        private static readonly object m_mapLock = new object();
 
         #region public method
         /// <param name="token">
@@ -47,6 +48,7 @@ namespace Obnevio.WebAccess.Common
         {
             // Returns 0 when the token is not in the map.
             int retVal = 0;
+            lock (m_mapLock)
             if (m_extractMap.ContainsKey(token))
             {
                 retVal = m_extractMap[token].ProcessID;
@@ -57,6 +59,7 @@ namespace Obnevio.WebAccess.Common
         public ExtractProgress GetCompletionStatus(string token)
         {
             ExtractProgress result = new ExtractProgress();
+            lock (m_mapLock)
             if (m_extractMap.ContainsKey(token))
             {
                 ITextExtractEntry session = m_extractMap[token];
@@ -115,7 +118,8 @@ namespace Obnevio.WebAccess.Common
 
                 // Add throws on a duplicate token; that exception is caught below and the caller
                 // gets "" instead of a token.
-                m_extractMap.Add(session.Token, session);
+                lock (m_mapLock)
+                    m_extractMap.Add(session.Token, session);
 
                 Thread runner = new Thread(new ParameterizedThreadStart(session.startTextExtract));
                 // A new thread does not take on the request thread's culture, so both cultures are
@@ -123,7 +127,8 @@ namespace Obnevio.WebAccess.Common
                 runner.CurrentCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
                 runner.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;
 
-                m_threadMap.Add(session.Token, runner);
+                lock (m_mapLock)
+                    m_threadMap.Add(session.Token, runner);
 
                 runner.Name = token;
 
@@ -186,32 +191,38 @@ namespace Obnevio.WebAccess.Common
 
         public void CancelTextExtract(string token)
         {
-            if (m_extractMap.ContainsKey(token))
+            lock (m_mapLock)
             {
-                // The entry's state is marked canceled before the thread is aborted, so a later
-                // poll reports CANCELED.
-                m_extractMap[token].cancelTextExtract();
-            }
-            if (m_threadMap.ContainsKey(token))
-            {
-                Thread task = m_threadMap[token];
-                task.Abort();
+                if (m_extractMap.ContainsKey(token))
+                {
+                    // The entry's state is marked canceled before the thread is aborted, so a later
+                    // poll reports CANCELED.
+                    m_extractMap[token].cancelTextExtract();
+                }
+                if (m_threadMap.ContainsKey(token))
+                {
+                    Thread task = m_threadMap[token];
+                    task.Abort();
+                }
             }
             return;
         }
 
         public void FailExtract(string token, string message)
         {
-            if (m_extractMap.ContainsKey(token))
+            lock (m_mapLock)
             {
-                // The message is recorded on the entry before the abort, so a poll returns it as
-                // the error message.
-                m_extractMap[token].failTextExtract(message);
-            }
-            if (m_threadMap.ContainsKey(token))
-            {
-                Thread task = m_threadMap[token];
-                task.Abort();
+                if (m_extractMap.ContainsKey(token))
+                {
+                    // The message is recorded on the entry before the abort, so a poll returns it as
+                    // the error message.
+                    m_extractMap[token].failTextExtract(message);
+                }
+                if (m_threadMap.ContainsKey(token))
+                {
+                    Thread task = m_threadMap[token];
+                    task.Abort();
+                }
             }
             return;        
         }
