@@ -75,7 +75,7 @@ namespace Obnevio.WebAccess.Common
                     && checkTrusteeNode.TrusteeType == type)
                 {
                     foundDuplicate = true;
-                    retTrustee = new Trustee(checkNode);
+                    retTrustee = new Trustee(checkNode.Clone());
                 }
 
             } while (checkNode.MoveToNext());
