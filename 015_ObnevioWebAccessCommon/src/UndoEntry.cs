@@ -10,6 +10,7 @@ namespace Obnevio.WebAccess.Common
         public int m_id;
         public string m_data1;
         public string m_data2;
+        public UndoEntry() {}
         public UndoEntry(int id, string data) : this(id, data, null) {}
 
         public UndoEntry(int id, string data, string data2)
