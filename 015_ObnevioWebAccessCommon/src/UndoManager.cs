@@ -9,13 +9,14 @@ namespace Obnevio.WebAccess.Common
 {
 	/// <summary>
 	/// Holds per-repository undo stacks with index 0 as the most recent action, plus one slot for
-	/// the last undone action that can be redone. The redo slot and the changed-folder list are
-	/// shared across all repositories.
+	/// the last undone action that can be redone. The redo slot applies only to the repository it
+	/// was undone in. The changed-folder list is shared across all repositories.
 	/// </summary>
 	public class UndoManager : System.IDisposable
 	{
 		private IDictionary<string, List<UndoContents>> _undoContents;
 		private UndoContents m_LastUndoPerformed;
+		private string m_LastUndoRepository;
 		private string m_DescriptionLastAction = "";
 		private List<int> m_folders = new List<int>();
 
@@ -687,16 +688,15 @@ namespace Obnevio.WebAccess.Common
                     // because the delete is never reversed for them. Removing index i is safe
                     // because the loop runs from the end. If the record becomes empty, nothing is
                     // left to redo.
-                    if (copied_entry.IsShortcut)
+                    if (copied_entry.IsShortcut && null != m_LastUndoPerformed)
                     {
                         var arrlist = new List<object>(m_LastUndoPerformed.m_items);
                         arrlist.RemoveAt(i);
                         m_LastUndoPerformed.m_items = arrlist.ToArray();
                         if (0 == m_LastUndoPerformed.m_items.Length)
                         {
-                            // Once this is null, later iterations that reach another shortcut
-                            // would fail on m_items. That can only happen if an earlier iteration
-                            // emptied the list.
+                            // Once this is null, later shortcuts have no record to be dropped
+                            // from.
                             m_LastUndoPerformed = null;
                         }
                     }
@@ -754,7 +754,7 @@ namespace Obnevio.WebAccess.Common
             // The folder list and description are reset before every action, so they always
             // describe the latest one.
             ClearData();
-            if (null == m_LastUndoPerformed)
+            if (null == m_LastUndoPerformed || repository != m_LastUndoRepository)
             {
                 // no event to redo
                 m_DescriptionLastAction = Obnevio.WebAccess.Resources.StringTable.GetString("NO_ITEMS_TO_REDO");
@@ -854,6 +854,11 @@ namespace Obnevio.WebAccess.Common
                 // it's easy to reverse not only move, rename and delete
                 // but also copy when the recycle bin is turned on
                 m_LastUndoPerformed = contents;
+                m_LastUndoRepository = repository;
+            }
+            else
+            {
+                m_LastUndoPerformed = null;
             }
 
             switch (contents.m_type)
