@@ -67,7 +67,7 @@ namespace Obnevio.WebAccess.Common.Upload
                             size = file.ContentLength,
                             token = fileToken.ToString(),
                             mime = file.ContentType,
-                            url = "./Helper/AttachmentFile.aspx?token=" + fileToken + "&filename=" + fileName + "&mime=" + file.ContentType
+                            url = "./Helper/AttachmentFile.aspx?token=" + fileToken + "&filename=" + HttpUtility.UrlEncode(fileName) + "&mime=" + HttpUtility.UrlEncode(file.ContentType)
                         });
 
                         resultDictionary["files"] = uploadedFiles;
