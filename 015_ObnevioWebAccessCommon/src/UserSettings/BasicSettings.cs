@@ -24,9 +24,9 @@ namespace Obnevio.WebAccess.Common.UserSettings
         {
             try
             {
-                // This overload reads the bare enum name, while the string overloads add the
-                // "[SETTINGS]" prefix.
-                return m_userSettings[key.ToString()];
+                // This overload reads the enum name with the same "[SETTINGS]" prefix that the
+                // string overloads add.
+                return m_userSettings["[SETTINGS]" + key.ToString()];
             }
             catch (Exception e)
             {
