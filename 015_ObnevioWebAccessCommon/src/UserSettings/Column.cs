@@ -243,9 +243,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
         };
 
         /// <summary>
-        /// Recycle bin codes, matched in the same first-match way. "I" is listed for Col_Icon and
-        /// Col_Volume, and "Y" for Col_Original_M and Col_RestoredTime, so "I" decodes as Col_Icon
-        /// and "Y" as Col_Original_M. This table has more entries than the one in SortColumn, so
+        /// Recycle bin codes, matched in the same first-match way. Each column has its own code,
+        /// so every code decodes back to the column that wrote it. This table has more entries than the one in SortColumn, so
         /// some recycle bin columns encode here but not there.
         /// </summary>
         private static readonly RBColumnCode[] s_RBCodes = new RBColumnCode[]
@@ -264,9 +263,9 @@ namespace Obnevio.WebAccess.Common.UserSettings
             new RBColumnCode(Recycle_Bin_Column.Col_PurgedTime, "Z"),
             new RBColumnCode(Recycle_Bin_Column.Col_Remote, "M"),
             new RBColumnCode(Recycle_Bin_Column.Col_Restored, "X"),
-            new RBColumnCode(Recycle_Bin_Column.Col_RestoredTime, "Y"),
+            new RBColumnCode(Recycle_Bin_Column.Col_RestoredTime, "T"),
             new RBColumnCode(Recycle_Bin_Column.Col_RestoreStatus, "PC"),
-            new RBColumnCode(Recycle_Bin_Column.Col_Volume, "I"),
+            new RBColumnCode(Recycle_Bin_Column.Col_Volume, "V"),
         };
 
         /// <summary>
