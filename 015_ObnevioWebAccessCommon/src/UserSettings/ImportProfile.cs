@@ -128,6 +128,11 @@ namespace Obnevio.WebAccess.Common.UserSettings
             // The default must be captured before removal, since removing the profile may reset it
             // to the hosted default.
             var status = userSettingsObj.DefaultImportProfile;
+            if ((!string.Equals(profile.name, newProfile.name, StringComparison.OrdinalIgnoreCase) || profile.type != newProfile.type)
+                && ProfileNameTaken(repo, userSettingsObj, newProfile))
+            {
+                throw new Exception(StringTable.GetString("PROFILE_NAME_ALREADY_EXISTS"));
+            }
             RemoveImportProfileHelper(repo, waSession, profile.name, profile.type, profile.importProfileGroupSids);
             SaveImportProfileHelper(repo, waSession, newProfile);
             if (!string.IsNullOrEmpty(status) && profile.importProfileGroupSids != null)
@@ -146,8 +151,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
                         {
                             if (!string.IsNullOrEmpty(groupSid))
                             {
-                                // This appends the array object itself, not its SID strings.
-                                newDefaultProfile += ";" + newProfile.importProfileGroupSids;
+                                newDefaultProfile += ";" + groupSid;
                             }
                         }
 
@@ -158,6 +162,28 @@ namespace Obnevio.WebAccess.Common.UserSettings
                 }
             }
         }
+        private static bool ProfileNameTaken(WARepository repo, WAUserSettings userSettingsObj, ImportProfileItem profile)
+        {
+            if (profile.type == ObjectOwnerType.GROUP)
+            {
+                foreach (string groupSid in (profile.importProfileGroupSids).Distinct())
+                {
+                    string xmlStr = GroupSettings.ReadFromGroupAttribute(repo, userSettingsObj, groupSid);
+                    if (!string.IsNullOrEmpty(xmlStr))
+                    {
+                        var xmlDoc = new XmlDocument();
+                        xmlDoc.LoadXml(xmlStr);
+                        if (RetrieveProfileFromGroup(xmlDoc, profile.name) != null)
+                        {
+                            return true;
+                        }
+                    }
+                }
+                return false;
+            }
+            return !string.IsNullOrEmpty(ReadProfileString(repo, userSettingsObj, profile.name, profile.type));
+        }
+
         public static void RemoveImportProfileHelper(WARepository repo, WebAccessSession waSession, string profileName, ObjectOwnerType type, string[] groupSids)
         {
             if (type == ObjectOwnerType.GROUP)
