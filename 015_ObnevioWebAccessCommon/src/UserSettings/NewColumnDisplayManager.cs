@@ -63,6 +63,10 @@ namespace Obnevio.WebAccess.Common.UserSettings
                         {
                             value = userSettings.GetEveryoneAttribute(key);
                         }
+                        if (value == null)
+                        {
+                            continue;
+                        }
 
                         bool isRecycleBin = string.Equals(setting, "ColumnDisplayRecycleBin");
                         List<NewXmlColumnInstance> columns = ParseLegacyFormat(value, isRecycleBin);
