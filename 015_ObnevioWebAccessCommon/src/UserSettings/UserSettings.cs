@@ -384,8 +384,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
             String attr = GetAttributeFromEveryoneUser(LFDatabase.Name, attribute);
 
             // Same chunk joining as RetrieveAttribute, but the header comes from Everyone. Chunk
-            // reads go through GetRawAttribute, so a chunk the current user has overrides the
-            // Everyone chunk of the same name.
+            // reads also come from Everyone, so chunks the current user has under the same name
+            // are not used.
             if ((attr != null) && (attr.StartsWith(MULTIATTRIBUTE)))
             {
                 String strN = attr.Substring(MULTIATTRIBUTE.Length);
@@ -394,14 +394,14 @@ namespace Obnevio.WebAccess.Common.UserSettings
                 for (int i = 0; i < n; i++)
                 {
                     String subattr = string.Format(MULTIFORMAT, attribute, i);
-                    String subattribute = GetRawAttribute(subattr);
+                    String subattribute = GetAttributeFromEveryoneUser(LFDatabase.Name, subattr);
 
                     if (string.IsNullOrEmpty(subattribute))
                     {
                         // WebAccess 8.0.X used a different split algorithm that resulted in the
                         // subattr being legacy formatted.  Look for the subattr in legacy format before giving up.
                         subattr = string.Format(OLD_MULTIFORMAT, attribute, i);
-                        subattribute = GetRawAttribute(subattr);
+                        subattribute = GetAttributeFromEveryoneUser(LFDatabase.Name, subattr);
                     }
                     sb.Append(subattribute);
                 }
@@ -731,8 +731,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
         }
 
         /// <summary>
-        /// Despite preloading the current user's section, the header is read from Everyone; only
-        /// chunk lookups may come from the current user.
+        /// Despite preloading the current user's section, the header and its chunks are read from
+        /// Everyone.
         /// </summary>
         public string GetAttributeEveryone(String name)
         {
