@@ -125,9 +125,9 @@ namespace Obnevio.WebAccess.Common.Util
                     {
                         string responseBody = new System.IO.StreamReader(testResponse.GetResponseStream()).ReadToEnd();
                         string contentType = "text/css";
-                        // The check requires an exact text/css content type, so a value such as
-                        // "text/css; charset=utf-8" counts as a failure and turns the CDN off.
-                        if (testResponse.ContentType != contentType)
+                        // The check compares only the media type, so a value such as
+                        // "text/css; charset=utf-8" is accepted.
+                        if (!String.Equals((testResponse.ContentType ?? "").Split(';')[0].Trim(), contentType, StringComparison.OrdinalIgnoreCase))
                         {
                             throw new Exception(String.Format(
                                 "Invalid response when validating CDN url at {0}, expected '{1}' but got '{2}'",
