@@ -98,7 +98,7 @@ namespace Obnevio.WebAccess.Common.Util
                     throw new Exception("Error removing distributed lock");
                 // The owner entry is removed only after the shared key is gone, so another thread
                 // on this server cannot skip the wait while the key is still held.
-                s_threadLockOwners.TryRemove(m_lockKey, out _);
+                ((ICollection<KeyValuePair<string, int>>)s_threadLockOwners).Remove(new KeyValuePair<string, int>(m_lockKey, Thread.CurrentThread.ManagedThreadId));
                 // Clearing the key makes a second release fail the empty-key check if m_ownsLock
                 // were still set.
                 m_lockKey = ""; //sets this object to an invalid state
