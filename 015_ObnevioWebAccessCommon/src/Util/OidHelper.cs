@@ -25,11 +25,11 @@ namespace Obnevio.WebAccess.Common.Util
                 case "2.16.840.1.101.3.4.2.1":
                 case "1.2.840.113549.1.1.11":
                     return "RSA-SHA256";
-                // This group and the next both return "RSA-SHA512".
+                // This group returns "RSA-SHA384" and the next returns "RSA-SHA512".
                 case "1.2.840.10045.4.3.3":
                 case "2.16.840.1.101.3.4.2.2":
                 case "1.2.840.113549.1.1.12":
-                    return "RSA-SHA512";
+                    return "RSA-SHA384";
                 case "1.2.840.10045.4.3.4":
                 case "2.16.840.1.101.3.4.2.3":
                 case "1.2.840.113549.1.1.13":
