@@ -294,10 +294,12 @@ namespace Obnevio.WebAccess.Common.Util
                     // AddRange(-99) requests a suffix byte range, so only the tail of the
                     // installer is downloaded. Either 200 or 206 counts as present.
                     request.AddRange(-99); // Get the last 100 bytes of the file
-                    // The response is not disposed here.
-                    HttpWebResponse response = (HttpWebResponse) request.GetResponse();
-                    if (response.StatusCode == HttpStatusCode.OK || response.StatusCode == HttpStatusCode.PartialContent)
-                        return true;
+                    // The response is disposed once its status has been read.
+                    using (HttpWebResponse response = (HttpWebResponse) request.GetResponse())
+                    {
+                        if (response.StatusCode == HttpStatusCode.OK || response.StatusCode == HttpStatusCode.PartialContent)
+                            return true;
+                    }
                 }
                 catch (Exception ex)
                 {
