@@ -45,6 +45,7 @@ namespace Obnevio.WebAccess.Common.Util
     {
       // Only the first slot whose document ID matches is cleared, and the method returns true. It
       // returns false when no slot matches.
+      using (Lock.GetWriterLock(this.m_lock))
       for (int i = 0; i < imageInfos.Length; i++)
       {
         if (imageInfos[i].m_docmentIDs == docID)
@@ -98,10 +99,8 @@ namespace Obnevio.WebAccess.Common.Util
             }
             if (null != imageInfos[0].m_lfiBitmaps)
             {
-              // Slot 1 gets a copy of the slot 0 bitmap, because the slot 0 bitmap is disposed on
-              // the next line.
-              imageInfos[1].m_lfiBitmaps = new LfiWriteableBitmap(imageInfos[0].m_lfiBitmaps);
-              imageInfos[0].m_lfiBitmaps.Dispose();
+              // Slot 1 takes over the slot 0 bitmap, so it stays alive until it leaves slot 1.
+              imageInfos[1].m_lfiBitmaps = imageInfos[0].m_lfiBitmaps;
               imageInfos[0].m_lfiBitmaps = null;
             }
             imageInfos[0].m_lfiBitmaps = newBitmap;
@@ -111,16 +110,33 @@ namespace Obnevio.WebAccess.Common.Util
             imageInfos[0].m_imagePaths = filepath;
             imageInfos[1].m_docmentIDs = imageInfos[0].m_docmentIDs;
             imageInfos[0].m_docmentIDs = documentID;
+            return imageInfos[0].m_lfiBitmaps;
           }
+          if (!from0)
+            return imageInfos[1].m_lfiBitmaps;
+          return imageInfos[0].m_lfiBitmaps;
         }
-        return imageInfos[0].m_lfiBitmaps;
       }
       else
       {
-        if (!from0)
-          return imageInfos[1].m_lfiBitmaps;
-        else
-          return imageInfos[0].m_lfiBitmaps;
+        m_lock.EnterReadLock();
+        try
+        {
+          from0 = String.Equals(imageInfos[0].m_imagePaths, filepath, StringComparison.InvariantCultureIgnoreCase);
+          from1 = String.Equals(imageInfos[1].m_imagePaths, filepath, StringComparison.InvariantCultureIgnoreCase);
+          if ((from0 || from1) && null != imageInfos[0].m_lfiBitmaps)
+          {
+            if (!from0)
+              return imageInfos[1].m_lfiBitmaps;
+            else
+              return imageInfos[0].m_lfiBitmaps;
+          }
+        }
+        finally
+        {
+          m_lock.ExitReadLock();
+        }
+        return GetLfiBitmapSource(filepath, documentID);
       }
     }
 
