@@ -658,12 +658,11 @@ namespace Obnevio.WebAccess.Common.Util
                         }
                         else
                         {
-                            // This clears a flag that is only set when ignoreKeyValidity is true,
-                            // so newFlag is left unchanged when it is false. When it is true, the
-                            // key validity check is restored.
+                            // Unless key validity was ignored already, the signature is checked
+                            // again with integrity and with key validity ignored.
                             if (!ignoreKeyValidity)
                             {
-                                newFlag = verifyFlag & ~((int)Signature_Verification_Flag.SVF_Ignore_Key_Validity);
+                                newFlag = verifyFlag | (int)Signature_Verification_Flag.SVF_Ignore_Key_Validity;
                             }
                             Signature_Verification_Status vCertChainStatus = Signature_Verification_Status.VS_Unknown;
                             try
