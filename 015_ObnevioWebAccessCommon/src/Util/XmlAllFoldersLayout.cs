@@ -76,5 +76,22 @@ namespace Obnevio.WebAccess.Common.Util
             // Both have not set column info or the sets are the same
             return (this.Columns == other.Columns) || (this.Columns != null && this.Columns.SequenceEqual(other.Columns));
         }
+
+        /// <summary>
+        /// Determines whether the specified object is equal to this instance.
+        /// </summary>
+        /// <param name="other">The other.</param>
+        /// <returns>Whether the specified object is equal to this instance.</returns>
+        public bool Equals(XmlAllFoldersLayout other)
+        {
+            // A null argument never counts as equal.
+            if (other == null)
+            {
+                return false;
+            }
+
+            // Both have not set column info or the sets are the same
+            return (this.Columns == other.Columns) || (this.Columns != null && other.Columns != null && this.Columns.SequenceEqual(other.Columns));
+        }
     }
 }
