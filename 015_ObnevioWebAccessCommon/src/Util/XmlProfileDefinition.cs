@@ -83,7 +83,7 @@ namespace Obnevio.WebAccess.Common.Util
             return this.Name == other.Name &&
 
                   // Either both have not set the same collection or have the same sequence
-                  ((this.Columns == other.Columns) || (this.Columns != null && this.Columns.SequenceEqual(other.Columns)));
+                  ((this.Columns == other.Columns) || (this.Columns != null && other.Columns != null && this.Columns.SequenceEqual(other.Columns)));
         }
 
         /// <summary>
