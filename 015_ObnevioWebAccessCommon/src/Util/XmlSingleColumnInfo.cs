@@ -61,15 +61,14 @@ namespace Obnevio.WebAccess.Common.Util
         /// <param name="sortOrder">The sorting order, ascending or descending.</param>
         public XmlSingleColumnInfo(ColumnDisplayStateTypeEnum columnDisplayStateType, string fieldName, string systemColumnCode, int width, int sortPriority = 0, ColumnDisplaySortOrderEnum sortOrder = ColumnDisplaySortOrderEnum.Unspecified)
         {
-            // In this constructor SortPriority is never null: the default 0 is stored as 0, unlike
-            // the InternalColumnState constructor, which maps 0 to null.
+            // As in the InternalColumnState constructor, a SortPriority of 0 is mapped to null.
             this.ColumnDisplayStateType = columnDisplayStateType;
             this.FieldName = fieldName;
             this.SystemColumnCode = systemColumnCode;
             this.Width = width;
-            // The default sortPriority of 0 is stored as the value 0, not null, so the column is
-            // kept by the ColumnsSortedByPriority filter.
-            this.SortPriority = sortPriority;
+            // The default sortPriority of 0 means unsorted and is stored as null, which drops the
+            // column from the priority lists.
+            this.SortPriority = sortPriority != 0 ? (int?)sortPriority : null;
             // Unspecified is stored as a value rather than null, so ToLegacyMultiSortFormat still
             // writes it out.
             this.SortOrder = sortOrder;
