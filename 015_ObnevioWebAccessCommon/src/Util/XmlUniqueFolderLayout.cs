@@ -91,7 +91,7 @@ namespace Obnevio.WebAccess.Common.Util
 
                   // And either both have not set column info or the sets are the same
                   // Using Sequence equal ensures that the sorting is the same.
-                  ((this.Columns == other.Columns) || (this.Columns != null && this.Columns.SequenceEqual(other.Columns)));
+                  ((this.Columns == other.Columns) || (this.Columns != null && other.Columns != null && this.Columns.SequenceEqual(other.Columns)));
         } 
     }
 }
