@@ -139,7 +139,7 @@ namespace Obnevio.WebAccess.Common
                         //version the document
                         vcInfo.PutUnderVersionControl();
 
-                        if (!string.IsNullOrEmpty(m_comment) && m_labels != null && m_labels.Length > 0)
+                        if (m_labels != null && m_labels.Length > 0)
                         {
                             LFVersionHistory versionHistory = vcInfo.VersionHistory;
                             
@@ -147,7 +147,7 @@ namespace Obnevio.WebAccess.Common
                             // created.
                             VersionDetailsUpdater detailsUpdater = new VersionDetailsUpdater((LFVersionDoc)versionHistory[1]);
 
-                            if (!detailsUpdater.Update(m_labels, m_comment, true))
+                            if (!detailsUpdater.Update(m_labels, string.IsNullOrEmpty(m_comment) ? null : m_comment, true))
                             {
                                 // A label error takes precedence over a comment error when both
                                 // are reported.
