@@ -271,12 +271,13 @@ namespace Obnevio.WebAccess.Common
     private List<string> FilterLabels(string[] labels, string[] currentLabels)
     {
       List<string> labelsToRemove = new List<string>();
+      string[] sortedLabels = (string[])labels.Clone();
       int j;
       foreach (string label in currentLabels)
       {
         // Relies on labels being sorted with the same default comparer; a match is set to null so
         // it is not added again.
-        j = Array.BinarySearch(labels, label);
+        j = Array.BinarySearch(sortedLabels, label);
         // If we dint find the label, it means we have to remove it
         // Otherwise, we put it to a list and the rest will be added
         if (j < 0)
