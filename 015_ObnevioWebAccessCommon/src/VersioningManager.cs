@@ -179,6 +179,7 @@ namespace Obnevio.WebAccess.Common
 
             VersionDiffReport versionDiffReport = null;
 
+            lock (this.m_deleteMap)
             {
                 string key = GetVersionDiffReportKey(doc.ID, previousVersionIndex, currentVersionIndex);
 
@@ -203,12 +204,15 @@ namespace Obnevio.WebAccess.Common
             versionDiffReport = new VersionDiffReport(diffStats, previousVersion, currentVersion);
             // The key uses version indexes, not version numbers, so the same pair reached through
             // different indexes gets separate entries.
-            this.m_deleteMap[GetVersionDiffReportKey(doc.ID, previousVersionIndex, currentVersionIndex)] = versionDiffReport;
+            lock (this.m_deleteMap)
+            {
+                this.m_deleteMap[GetVersionDiffReportKey(doc.ID, previousVersionIndex, currentVersionIndex)] = versionDiffReport;
 
-            // The timer starts only on first insert and the callback disposes it once the cache
-            // empties, so it does not run while there is nothing to expire.
-            if (m_timer == null)
-                m_timer = new Timer(new TimerCallback(this.TimerCallBack), null, TIMER_INTERVAL, TIMER_INTERVAL);
+                // The timer starts only on first insert and the callback disposes it once the cache
+                // empties, so it does not run while there is nothing to expire.
+                if (m_timer == null)
+                    m_timer = new Timer(new TimerCallback(this.TimerCallBack), null, TIMER_INTERVAL, TIMER_INTERVAL);
+            }
 
             return versionDiffReport;
         }
@@ -311,6 +315,7 @@ namespace Obnevio.WebAccess.Common
                 if (record.pageIndex <= 0)
                     return null;
 
+                lock (this.m_deleteMap)
                 {
                     string key = GetVersionPageDiffKey(doc.ID, record.pageIndex, previousVersionNumber, currentVersionNumber);
 
@@ -350,9 +355,12 @@ namespace Obnevio.WebAccess.Common
                 {
                     String currText = currPage.Text.Text;
                     String prevText = prevPage.Text.Text;
-                    this.m_deleteMap[GetVersionPageDiffKey(doc.ID, record.pageIndex, previousVersionNumber, currentVersionNumber)] =
-                        new VersionPageDiff(SimpleDiff.GetDiffObjects(prevText, currText));
-                    return (VersionPageDiff)this.m_deleteMap[GetVersionPageDiffKey(doc.ID, record.pageIndex, previousVersionNumber, currentVersionNumber)];
+                    lock (this.m_deleteMap)
+                    {
+                        this.m_deleteMap[GetVersionPageDiffKey(doc.ID, record.pageIndex, previousVersionNumber, currentVersionNumber)] =
+                            new VersionPageDiff(SimpleDiff.GetDiffObjects(prevText, currText));
+                        return (VersionPageDiff)this.m_deleteMap[GetVersionPageDiffKey(doc.ID, record.pageIndex, previousVersionNumber, currentVersionNumber)];
+                    }
                 }
             }
 
@@ -393,6 +401,7 @@ namespace Obnevio.WebAccess.Common
             try
             {
                 folder.AutoVersionChildren = autoVersion;
+                folder.Update();
             }
             catch
             {
@@ -496,30 +505,33 @@ namespace Obnevio.WebAccess.Common
         /// </summary>
         private void TimerCallBack(Object o)
         {
-            List<String> list = new List<string>();
-
-            DateTime now = DateTime.Now;
-            foreach (KeyValuePair<String, VersionCachedItem> kvp in this.m_deleteMap)
+            lock (this.m_deleteMap)
             {
-                TimeSpan span = now - kvp.Value.DateTime;
-                if (span.TotalMilliseconds >= EXPIRE_INTERVAL)
+                List<String> list = new List<string>();
+
+                DateTime now = DateTime.Now;
+                foreach (KeyValuePair<String, VersionCachedItem> kvp in this.m_deleteMap)
                 {
-                    list.Add(kvp.Key);
+                    TimeSpan span = now - kvp.Value.DateTime;
+                    if (span.TotalMilliseconds >= EXPIRE_INTERVAL)
+                    {
+                        list.Add(kvp.Key);
+                    }
                 }
-            }
 
-            for (int i = 0; i < list.Count; i++)
-            {
-                this.m_deleteMap.Remove(list[i]);
-            }
-
-            // Stops the timer once the cache is empty; the next insert starts it again.
-            if (this.m_deleteMap.Count < 1)
-            {
-                if (m_timer != null)
+                for (int i = 0; i < list.Count; i++)
                 {
-                    m_timer.Dispose();
-                    m_timer = null;
+                    this.m_deleteMap.Remove(list[i]);
+                }
+
+                // Stops the timer once the cache is empty; the next insert starts it again.
+                if (this.m_deleteMap.Count < 1)
+                {
+                    if (m_timer != null)
+                    {
+                        m_timer.Dispose();
+                        m_timer = null;
+                    }
                 }
             }
         }
