@@ -296,9 +296,12 @@ namespace Obnevio.WebAccess.Common
             System.Guid tabGuid = new System.Guid(guid);
             XmlDocument tabsFile = tabSource.ReadCustomTabsFile(repo);
             XPathNodeIterator nodes = tabsFile.CreateNavigator().Select(string.Format("/CustomTabs/CustomTab[@Guid=\"{0}\"]", guid));
-            // If no tab has this Guid, nodes.Current is not a CustomTab element, and the edit
-            // would write onto whatever node the navigator is on.
-            nodes.MoveNext();
+            // If no tab has this Guid, the edit is refused instead of writing onto whatever node
+            // the navigator is on.
+            if (!nodes.MoveNext())
+            {
+                throw new System.ArgumentException();
+            }
             CreateCustomTabNode(repo.Session, customTab, nodes.Current, tabGuid);
             tabSource.WriteCustomTabsFile(repo, tabsFile);
             return GetCustomTabs(repo);
@@ -379,8 +382,9 @@ namespace Obnevio.WebAccess.Common
                         }
                         else // put it at the end
                         {
-                            // mainWebAccess is still at the document root here, not at CustomTabs,
-                            // so the append is made relative to the root.
+                            // mainWebAccess is still at the document root here, so it moves to
+                            // CustomTabs before the append.
+                            mainWebAccess.MoveToChild("CustomTabs", "");
                             mainWebAccess.AppendChild(removedTab);
                         }
                     }
