@@ -424,8 +424,9 @@ namespace Obnevio.WebAccess.Common
             if (process == null)
             {
                 process = LaunchHelperProcess();
-                // LaunchHelperProcess returns null when launching fails, and that null is
-                // dereferenced here.
+                // LaunchHelperProcess returns null when launching fails.
+                if (process == null)
+                    throw new Exception("Error initializing WebAccessHelper.exe");
                 proxy = GetHelperProxy(process.EndpointAddress, false);
             }
 
