@@ -102,22 +102,21 @@ namespace Obnevio.WebAccess.Resources
         /// <returns>The localized string, or the resource ID if the resource is undefined.</returns>
         public static string GetString(string resourceId, CultureInfo cultureInfo)
         {
-            ResourceSet resourceSet;
+            ResourceManager resourceManager;
 
             // Check for resource ID preceded by underscore. If so, don't translate.
             if (resourceId.Length > 0 && resourceId[0] == '_')
             {
-                resourceSet = WAStringsResourceManagerNoTranslate.GetResourceSet(cultureInfo, true, true);
+                resourceManager = WAStringsResourceManagerNoTranslate;
             }
             else
             {
-                // With createIfNotExists and tryParents both true, a culture without its own
-                // resources falls back through parent cultures to the neutral set. For example,
-                // "fr-CA" falls back to "fr" and then to the neutral set.
-                resourceSet = WAStringsResourceManager.GetResourceSet(cultureInfo, true, true);
+                // The lookup falls back per key through parent cultures to the neutral set. For
+                // example, "fr-CA" falls back to "fr" and then to the neutral set.
+                resourceManager = WAStringsResourceManager;
             }
 
-            string s = resourceSet.GetString(resourceId);
+            string s = resourceManager.GetString(resourceId, cultureInfo);
             // An empty resource value is treated the same as a missing one, so a key can never map
             // to an empty display string.
             if (string.IsNullOrEmpty(s))
