@@ -171,6 +171,8 @@ namespace Contracts.WebAccess
                     rep.AddAutoLogon();
                     break;
                 case ConnectChoice.ObnevioLogin:
+                    rep.RemoveAutoLogon();
+                    break;
                 default:
                     break;
 
