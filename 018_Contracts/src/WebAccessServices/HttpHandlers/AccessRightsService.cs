@@ -1327,7 +1327,7 @@ namespace WebAccessServices.HttpHandlers
 				}
 
 				// process changes
-				ProcessRightsChanges(repo, enInfo, enInfo.GetAccessControl(), discussionsHelper, changes);
+				ProcessRightsChanges(repo, enInfo, accessRights, discussionsHelper, changes);
 
 				// Inheritance is applied after the rule changes, so both the repository protection
 				// flag and the discussions inherit setting reflect InheritRights on every call,
