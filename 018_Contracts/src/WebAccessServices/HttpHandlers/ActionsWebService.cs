@@ -74,7 +74,6 @@ namespace WebAccessServices.HttpHandlers
                     }
 
                     newFolder.Dispose();
-                    parentFolder.Dispose();
 
                     FolderInfo addedFolder = (FolderInfo)repo.OpenEntries.GetEntry(info.Id, OpenOption.ReadWrite);
                     // The new folder takes the parent's classification level.
@@ -89,6 +88,7 @@ namespace WebAccessServices.HttpHandlers
                         addedFolder.SetTemplate(templateName);            
                     }
                     addedFolder.Save();
+                    parentFolder.Dispose();
                     info.Created = true;
                 }
                 catch (Exception exc)
@@ -466,6 +466,7 @@ namespace WebAccessServices.HttpHandlers
                     if (command.Equals("CUT", StringComparison.InvariantCultureIgnoreCase))
                     {
                         srcDocument.MovePagesTo(pages, newDocument);
+                        removedAllPages = (0 == srcDocument.PageCount);
                         info["SourceIsEmpty"] = removedAllPages;
                         // The repository's whole page cache (every document's pages, not only the
                         // source's) is cleared before saving, so later page views are not served
