@@ -230,8 +230,8 @@ namespace WebAccessServices.HttpHandlers
         {
             // We don't really care what we return here, just that we want to set up for a web transaction
             OperationContext opData = new OperationContext();
-            // Read before m_context is set for this request, so the property falls back to
-            // HttpContext.Current here.
+            // m_context is set for this request first, so the property reads this request's URL.
+            this.m_context = context;
             string friendlyMethodName = GetMethodFriendlyName();
 
             string repo = "";
