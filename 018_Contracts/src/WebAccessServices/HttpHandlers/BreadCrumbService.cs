@@ -85,7 +85,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 WARepository repository = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
                 // The cache is per repository object and lives as long as
-                // BreadcrumbCache.CrumbCache.Value does. Entries are keyed by "repoName_entryId"
+                // BreadcrumbCache.CrumbCache.Value does. Entries are keyed by "repoName_entryId_enforced"
                 // and hold the path from the root down to that entry.
                 Dictionary<string, Dictionary<string, object>[]> crumbCache = repository.BreadcrumbCache.CrumbCache.Value;
                 if (crumbCache == null)
@@ -94,9 +94,9 @@ namespace WebAccessServices.HttpHandlers
                     // install a dictionary and one of them is lost; that only costs cache hits.
                     repository.BreadcrumbCache.CrumbCache.Value = crumbCache = new Dictionary<string, Dictionary<string, object>[]>();
                 }
-                // The key ignores "enforced", so a path built without enforcement can be returned
-                // to an enforced call and the reverse.
-                string cacheKey = string.Format("{0}_{1}", repoName, entryId);
+                // The key includes "enforced", so paths built with and without enforcement are
+                // kept apart.
+                string cacheKey = string.Format("{0}_{1}_{2}", repoName, entryId, enforced);
 
                 using (var lockObj = Lock.GetReaderLock(repository.BreadcrumbCache.CrumbCacheLock))
                 {
@@ -179,7 +179,7 @@ namespace WebAccessServices.HttpHandlers
                             entryObject.Add("iconPath", iconPath);
                             retVal.Add(entryObject);
 
-                            cacheKey = string.Format("{0}_{1}", repoName, parentEntryId);
+                            cacheKey = string.Format("{0}_{1}_{2}", repoName, parentEntryId, enforced);
 
                             using (var lockObj = Lock.GetReaderLock(repository.BreadcrumbCache.CrumbCacheLock))
                             {
@@ -224,17 +224,17 @@ namespace WebAccessServices.HttpHandlers
                 }
 
                 // Every prefix is cached under its last entry, e.g. path [1, 5, 9] stores
-                // "r_1"→[1], "r_5"→[1,5] and "r_9"→[1,5,9]. A truncated path is cached as well,
+                // "r_1_e"→[1], "r_5_e"→[1,5] and "r_9_e"→[1,5,9]. A truncated path is cached as well,
                 // under each of its ids.
                 for (int i = 0; i < retVal.Count; i++)
                 {
                     int id = (int)retVal[i]["id"];
-                    cacheKey = string.Format("{0}_{1}", repoName, id);
-                    // ContainsKey runs without the lock, so writers may race to store the same
-                    // prefix; the last write wins with equal content.
-                    if (!crumbCache.ContainsKey(cacheKey))
+                    cacheKey = string.Format("{0}_{1}_{2}", repoName, id, enforced);
+                    // ContainsKey runs under the writer lock, so only the first writer stores
+                    // the prefix.
+                    using (var lockObj = Lock.GetWriterLock(repository.BreadcrumbCache.CrumbCacheLock))
                     {
-                        using (var lockObj = Lock.GetWriterLock(repository.BreadcrumbCache.CrumbCacheLock))
+                        if (!crumbCache.ContainsKey(cacheKey))
                         {
                             crumbCache[cacheKey] = retVal.GetRange(0, i + 1).ToArray();
                         }
