@@ -298,12 +298,12 @@ namespace WebAccessServices.HttpHandlers
 
             // If an old order exists, remove it.
             XmlDocument xmlDoc = userSettingsObj.GetXmlAttribute("WebAccess", "ColumnOrder");
-            // Any existing order stored through this accessor is emptied and written back before
-            // the new order is built. This prevents entries from the earlier save from lingering.
+            // This repository's existing order is removed and written back before the new order
+            // is built. This prevents entries from the earlier save from lingering.
             if (xmlDoc != null)
             {
-                XmlNode oldNode = xmlDoc.SelectSingleNode("/ColumnOrder");
-                oldNode.RemoveAll();
+                XmlNode oldNode = RetrieveColumnOrderNode(repoName, xmlDoc);
+                if (oldNode != null) oldNode.ParentNode.RemoveChild(oldNode);
                 userSettingsObj.SetXmlAttribute("WebAccess", "ColumnOrder", xmlDoc.OuterXml);
                 userSettingsObj.Update();
             }
@@ -340,7 +340,8 @@ namespace WebAccessServices.HttpHandlers
                 // Type is stored as its numeric value ("D" format), which RetrieveColumnOrderItems
                 // parses back with GetIntValue.
                 AddAttribute(xmlDoc, node3, "Type", orderItem.Type.ToString("D"));
-                AddAttribute(xmlDoc, node3, "ColumnProfileGuid", orderItem.ColumnProfileGuid.ToString());
+                if (orderItem.ColumnProfileGuid != null)
+                    AddAttribute(xmlDoc, node3, "ColumnProfileGuid", orderItem.ColumnProfileGuid.ToString());
             }
 
 
@@ -355,9 +356,10 @@ namespace WebAccessServices.HttpHandlers
         private static List<ColumnOrderItem> RetrieveColumnOrderItems(string repoName, XmlDocument xmlDoc)
         {
             var orderItems = new List<ColumnOrderItem>();
-            if (xmlDoc != null)
+            XmlNode repoNode = RetrieveColumnOrderNode(repoName, xmlDoc);
+            if (repoNode != null)
             {
-                XmlNodeList nodeList = xmlDoc.SelectNodes("/ColumnOrder/RepositoryColumns/Column");
+                XmlNodeList nodeList = repoNode.SelectNodes("Column");
                 for (int i = 0; i < nodeList.Count; ++i)
                 {
                     XmlNode node = nodeList[i];
