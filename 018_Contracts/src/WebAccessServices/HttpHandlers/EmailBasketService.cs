@@ -288,7 +288,9 @@ namespace WebAccessServices.HttpHandlers
                     if (collection1.TryGetValue(attachmentId, out emailAttachmentInfo))
                     {
                         var repo = emailAttachmentInfo.repo;
-                        var emailEntry = Entry.GetEntryInfo(emailAttachmentInfo.emailEntryID, repo.Session);
+                        var emailEntry = Entry.TryGetEntryInfo(emailAttachmentInfo.emailEntryID, repo.Session);
+                        if (emailEntry == null)
+                            continue;
                         // Shortcuts are followed to their target so that the link and the path
                         // refer to the actual document rather than to the shortcut.
                         if (emailEntry.EntryType == Obnevio.RepositoryAccess.Constants.Entry.Type.SHORTCUT)
