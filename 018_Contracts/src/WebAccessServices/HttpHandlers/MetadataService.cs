@@ -1470,11 +1470,13 @@ namespace WebAccessServices.HttpHandlers
                     // LF-57406 Catch any exceptions that attempt to display custom stacktrace in message body
                     try
                     { 
-                        // Skipping here still reaches results.Add below via continue? No: continue
-                        // skips the Add, so fields without rules produce no entry and the results
-                        // no longer line up index-for-index with DependentFields.
+                        // Fields without rules still add their one-element array before skipping,
+                        // so the results line up index-for-index with DependentFields.
                         if (!ruleDict.TryGetValue(fieldId, out FormLogicRuleInfo[] rules))
+                        {
+                            results.Add(vals.ToArray());
                             continue;
+                        }
 
                         string[] strARVals = rules.SelectMany(rule => EntryFieldWrapper.GetFieldFormAvailList(rule, fieldData, args.MaxResults)).ToArray();
 
