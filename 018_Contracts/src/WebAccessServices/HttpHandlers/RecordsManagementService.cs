@@ -645,7 +645,7 @@ namespace WebAccessServices.HttpHandlers
                         DispositionDate finalDisp = RecordManagementHelper.GetFinalDispositionDate(rmRecordInfo, repo);
                         if (finalDisp == null ||
                             (finalDisp.DispositionState == DispositionState.BeingTested
-                            && (rmRecordInfo as RecordFolderProperties).AreRecordsEligibleForDisposition()))
+                            && (rmRecordInfo as RecordFolderProperties)?.AreRecordsEligibleForDisposition() == true))
                         {
                             var dispType = RecordManagementHelper.GetFinalDispositionType(rmRecordInfo, repo);
                             timeline.Add(new TimelineDate
@@ -1553,6 +1553,7 @@ namespace WebAccessServices.HttpHandlers
                                 success["parentID"] = entry.Id;
                                 success["rfDestroyed"] = false;
                                 successes.Add(success);
+                                continue;
                             }
                             else
                             {
