@@ -232,7 +232,7 @@ namespace WebAccessServices.HttpHandlers
                 WebAccessSession waSession = WebAccessSession.GetSessionObject(context.Session);
 
                 // WebAccess doesn't allow sharing at the user level but the option to share at the user level still appears in the Edit Custom Quick Search dialog.
-                if (groupSids == null) {
+                if (groupSids == null || groupSids.Length == 0) {
                     groupSids = new string[] { "" };
                 }
                 // remove for each shared group
