@@ -1485,7 +1485,7 @@ namespace WebAccessServices.HttpHandlers {
                                                 // name.
                                                 curName = Document.GetDocumentInfo(effectiveId, repo.Session).Name;
                                             }
-                                            docInfoList.Add(new Contracts.WebAccess.SignedDocumentInfo { Id = effectiveId, DisplayName = curName, HasNoSignature = !(bool)curEntry[SystemColumn.HasNoSignatures] });
+                                            docInfoList.Add(new Contracts.WebAccess.SignedDocumentInfo { Id = effectiveId, DisplayName = curName, HasNoSignature = (bool)curEntry[SystemColumn.HasNoSignatures] });
                                             documentsFound.Add(effectiveId);
                                         }
                                     }
