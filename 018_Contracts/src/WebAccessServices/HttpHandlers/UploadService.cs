@@ -67,9 +67,9 @@ namespace WebAccessServices.HttpHandlers
                 // The file info is registered under the new token before the cloud upload starts.
                 // BeginCloudUpload and the URL lookup are then keyed by that token.
                 Token fileToken = TokenFactory.NextToken();
-                // The DateTime constructor counts ticks from its own origin, 0001-01-01. So 1500
-                // ms becomes 15,000,000 ticks, 1.5 s after that origin.
-                UploadManager.AddFileInfo(filename, null, mimeType, new DateTime(lastModifiedTime * TimeSpan.TicksPerMillisecond), fileSize, fileToken);
+                // The client time is in milliseconds since the Unix epoch, 1970-01-01 UTC. So 1500
+                // ms becomes 1.5 s after that origin.
+                UploadManager.AddFileInfo(filename, null, mimeType, new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(lastModifiedTime), fileSize, fileToken);
                 String uploadId = UploadManager.BeginCloudUpload(fileToken, mimeType);
                 return new MultipartUploadInfo()
                 {
@@ -134,9 +134,9 @@ namespace WebAccessServices.HttpHandlers
             try
             {
                 Token fileToken = TokenFactory.NextToken();
-                // The same millisecond-to-tick conversion as BeginCloudUpload is used here. Both
+                // The same Unix-epoch millisecond conversion as BeginCloudUpload is used here. Both
                 // upload paths must stay consistent.
-                UploadManager.AddFileInfo(filename, null, mimeType, new DateTime(lastModifiedTime * TimeSpan.TicksPerMillisecond), fileSize, fileToken);
+                UploadManager.AddFileInfo(filename, null, mimeType, new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddMilliseconds(lastModifiedTime), fileSize, fileToken);
                 return new CloudTargetResponse()
                 {
                     url = UploadManager.GetSignedUploadUrl(fileToken, mimeType),
