@@ -52,6 +52,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 WAUserSettings userSettings = ConnectionManager.GetSettingsHelper(WASession, repoName);
                 userSettings["[Settings]FolderListStyle"] = value;
+                userSettings.Update();
                 return true;
             }
             catch (Exception ex)
