@@ -66,6 +66,7 @@ namespace WebAccessServices.HttpHandlers
                             catch (ObnevioRepositoryException obnevioRepositoryException)
                             {
                                 _ = obnevioRepositoryException.ErrorCode;
+                                throw;
                             }
                         }
                     }
