@@ -24,6 +24,8 @@ namespace WebAuditConfig
         protected ComponentArt.Web.UI.GridServerTemplate DisplayPathEditTemplate;
         protected ComponentArt.Web.UI.GridServerTemplate ServerPasswordTemplate1;
 
+        private const string PasswordPlaceholder = "******";
+
         public enum GridEntryType
         {
             Repository,
@@ -75,22 +77,22 @@ namespace WebAuditConfig
 
         /// <summary>
         /// Percent-encodes every character that is not an ASCII letter or digit, using two
-        /// lowercase hex digits, so "a\b" becomes "a%5cb". Characters above 0xFF produce more
-        /// digits, and UrlDecode will not reverse them.
+        /// lowercase hex digits, so "a\b" becomes "a%5cb". Characters above 0xFF are written as
+        /// "%u" followed by four lowercase hex digits, which UrlDecode reverses.
         /// </summary>
         public static string UrlEncode(string s)
         {
             return Regex.Replace(s, @"[^0-9a-zA-Z]", 
-                delegate(Match m) { return string.Format("%{0:x2}", (int)m.Value[0]); });
+                delegate(Match m) { int c = m.Value[0]; return c > 0xFF ? string.Format("%u{0:x4}", c) : string.Format("%{0:x2}", c); });
         }
 
         /// <summary>
-        /// Reverses UrlEncode for lowercase two-digit escapes only; uppercase hex is left as it is.
+        /// Reverses UrlEncode for lowercase escapes only; uppercase hex is left as it is.
         /// </summary>
         public static string UrlDecode(string s)
         {
-            return Regex.Replace(s, @"%[0-9a-f][0-9a-f]",
-                delegate(Match m) { return ((char)int.Parse(m.Value.Substring(1),
+            return Regex.Replace(s, @"%u[0-9a-f]{4}|%[0-9a-f][0-9a-f]",
+                delegate(Match m) { return ((char)int.Parse(m.Value.Substring(m.Value[1] == 'u' ? 2 : 1),
                     System.Globalization.NumberStyles.AllowHexSpecifier)).ToString(); });
         }
 
@@ -430,7 +432,7 @@ namespace WebAuditConfig
                 nRow["ServerName"] = lfInfo.ServerName;
                 nRow["RepositoryName"] = lfInfo.RepositoryName;
                 nRow["UserName"] = lfInfo.UserName;
-                nRow["Password"] = lfInfo.Password;
+                nRow["Password"] = PasswordPlaceholder;
                 // Always stored as false, whatever the repository's actual setting.
                 nRow["WindowsAuth"] = false; // we always store FALSE, even if true: not read from DB
                 nRow["UseSSL"] = lfInfo.UseSSL;
@@ -534,6 +536,10 @@ namespace WebAuditConfig
 
                         if (repositoryInfo != null)
                         {
+                            if (password == PasswordPlaceholder)
+                            {
+                                password = repositoryInfo.Password;
+                            }
                             config.ChangeRepository(repository, serverName, userName, password, repositoryInfo.Guid, repositoryInfo.AuditDBName, useSSL, createAuditDB);
                         }
                     }
