@@ -72,7 +72,7 @@ namespace WebAuditConfig
             // Backslashes in the server name, for example in SQL named instances, are doubled so
             // they survive inside the JavaScript string literal.
             this.ScriptPlaceHolder.Text = "<script type='text/javascript'>"
-            + string.Format("var selectedServer = '{0}';", info.server.Replace("\\", "\\\\"))
+            + string.Format("var selectedServer = '{0}';", HttpUtility.JavaScriptStringEncode(info.server))
             + string.Format("var selectedType = '{0}';", GetDBString(info.dbType))
             + "</script>";
         }
