@@ -64,6 +64,10 @@ namespace WebAuditConfig
                 }
             }
 
+            // Failed only marks that every loaded item so far was at 100%, so the range is complete.
+            if (status.State == ImportStatus.Failed)
+                status.State = ImportStatus.Finished;
+
             return status;
         }
     }
