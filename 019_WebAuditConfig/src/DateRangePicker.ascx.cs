@@ -29,16 +29,19 @@ namespace WebAuditConfig
             CalendarTo.PopUp = ComponentArt.Web.UI.CalendarPopUpType.Custom;
             CalendarTo.PopUpExpandControlId = calendar_to_button.ClientID;
 
-            DateTime now = DateTime.Now;
-            // Despite the variable name, the default start date is one month before now.
-            DateTime yesterday = now.AddMonths(-1);
+            if (!IsPostBack)
+            {
+                DateTime now = DateTime.Now;
+                // Despite the variable name, the default start date is one month before now.
+                DateTime yesterday = now.AddMonths(-1);
 
-            PickerFrom.SelectedDate = yesterday;
-            CalendarFrom.SelectedDate = yesterday;
-            CalendarFrom.VisibleDate = yesterday;
-            PickerTo.SelectedDate = now;
-            CalendarTo.SelectedDate = now;
-            CalendarTo.VisibleDate = now;
+                PickerFrom.SelectedDate = yesterday;
+                CalendarFrom.SelectedDate = yesterday;
+                CalendarFrom.VisibleDate = yesterday;
+                PickerTo.SelectedDate = now;
+                CalendarTo.SelectedDate = now;
+                CalendarTo.VisibleDate = now;
+            }
         }
 
         protected override void OnInit(EventArgs e)
