@@ -57,6 +57,7 @@ namespace Obnevio
                     ApplySkin(Skin);
                 }
             }
+            base.OnLoad(e);
         }
 
         /// <summary>
@@ -183,7 +184,8 @@ namespace Obnevio
             temp.Text = dlg.ResolveVariables(temp.Text);
             InitPreludeCoda();
             this.KernelContent = dlg.Content; // this should still be null but just in case we back up the existing content
-            this.Controls.Add(KernelContent); // attach the original content as is to this container
+            if (KernelContent != null)
+                this.Controls.Add(KernelContent); // attach the original content as is to this container
         }
 
         /// <summary>
