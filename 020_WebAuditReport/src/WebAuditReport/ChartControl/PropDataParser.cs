@@ -32,11 +32,10 @@ namespace WebAuditReport.ChartControl {
                     }
                 }
                 // Skip over the semicolon
-                if (i < s.Length - 1 && s[i] == ';')
+                if (i < s.Length && s[i] == ';')
                     i++;
-                // Skips one more char, i.e. the ';' that follows a length-prefixed entry. Example:
+                // Example:
                 // "4:name;2:en;" gives "name" then "en".
-                i++;
             }
         }
         /// <summary>
@@ -47,11 +46,11 @@ namespace WebAuditReport.ChartControl {
             const char colon = ':';
             stringLength = 0;
             int i = 0;
-            while (char.IsDigit(s[offset + i])) {
+            while (offset + i < s.Length && char.IsDigit(s[offset + i])) {
                 stringLength = stringLength * 10 + (s[offset + i] - '0');
                 i++;
             }
-            if (stringLength > 0 && s[offset + i] == colon) {
+            if (stringLength > 0 && offset + i < s.Length && s[offset + i] == colon) {
                 i++;
                 offset = offset + i;
                 return true;
