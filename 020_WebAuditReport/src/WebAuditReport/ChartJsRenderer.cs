@@ -199,7 +199,7 @@ namespace WebAuditReport
                 {
                     // Oracle truncates by formatting to day-and-hour text, then appends minutes
                     // and seconds before parsing it back.
-                    dateAxis = String.Format(@"to_timestamp(to_nchar({0} + INTERVAL '{1}' MINUTE, 'DD-MON-YYYY HH24') || ':00:00')",
+                    dateAxis = String.Format(@"to_timestamp(to_nchar({0} + NUMTODSINTERVAL({1}, 'MINUTE'), 'DD-MON-YYYY HH24') || ':00:00', 'DD-MON-YYYY HH24:MI:SS')",
                     xAxisCol.FieldID, (int)(60.0 * param.TimezoneSettings.BrowserTimezoneOffset));
                 }
             }
@@ -212,7 +212,7 @@ namespace WebAuditReport
                 }
                 else
                 {
-                    dateAxis = String.Format(@"to_timestamp(to_nchar({0} + INTERVAL '{1}' MINUTE, 'DD-MON-YYYY'), 'DD-MON-YYYY')",
+                    dateAxis = String.Format(@"to_timestamp(to_nchar({0} + NUMTODSINTERVAL({1}, 'MINUTE'), 'DD-MON-YYYY'), 'DD-MON-YYYY')",
                             xAxisCol.FieldID, (int)(60.0 * param.TimezoneSettings.BrowserTimezoneOffset));
                 }
             }
