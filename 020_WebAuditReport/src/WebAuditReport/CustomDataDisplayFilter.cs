@@ -28,7 +28,7 @@ namespace WebAuditReport
                         ret.Append("<a href='#' onclick=\"return ShowCustomDataDlg('");
                         foreach (KeyValuePair<String, String> pair in extractor.Dictionary)
                         {
-                            String newPair = (pair.Key + " = " + pair.Value + "\\n");
+                            String newPair = (pair.Key + " = " + pair.Value).Replace("\\", "\\\\").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\u2028", "\\u2028").Replace("\u2029", "\\u2029") + "\\n";
                             newPair = newPair.Replace("&", "&amp;");
                             newPair = newPair.Replace("<", "&lt;");
                             newPair = newPair.Replace(">", "&gt;");
