@@ -329,9 +329,12 @@ namespace WebAuditReport {
 
         public List<User> SelectedUsers {
             // Only valid for trustee definitions; for any other type this cast throws
-            // InvalidCastException. The definition object is shared through the static table, so
-            // the setting applies to every criterion of that type.
-            set { ((CriterionDefTrustees)definition).SelectedUsers = value; }
+            // InvalidCastException. The definition is copied first, so the setting applies only
+            // to this criterion.
+            set {
+                definition = definition.Copy();
+                ((CriterionDefTrustees)definition).SelectedUsers = value;
+            }
         }
 
         public void AddOperand(Operand op) {
@@ -411,6 +414,13 @@ namespace WebAuditReport {
 
         [DllImport("advapi32.dll", EntryPoint = "ConvertStringSidToSid", SetLastError = true)]
         private static extern bool ConvertStringSidToSid(string StringSid, out IntPtr ptrSid);
+
+        /// <summary>
+        /// A shallow copy, so a criterion can change its own copy of a shared definition.
+        /// </summary>
+        public CriterionDef Copy() {
+            return (CriterionDef)MemberwiseClone();
+        }
 
         public CriterionDef(CriterionType type, string name, string op, bool negate) {
             this.type = type;
@@ -705,8 +715,8 @@ namespace WebAuditReport {
 
         private string RenderSIDSQLString(string field, List<string> operands, Dictionary<string, object> queryStringParameters) {
             // Each SID string is turned into its binary form. Strings that ConvertStringSidToSid
-            // rejects get no parameter but still get a "?" below, so the count of marks and
-            // parameters can differ.
+            // rejects are bound as an empty byte array, so each "?" below still has a
+            // parameter.
             for (int i = 0; i < operands.Count; i++) {
                 StringBuilder hexResult = new StringBuilder();
                 hexResult.Append("0x");    
@@ -741,6 +751,9 @@ namespace WebAuditReport {
                     
                     // Delete the unmanaged pointer that was modified. 	    
                     Marshal.FreeHGlobal(ptrSid);
+                }
+                else {
+                    queryStringParameters.Add("param" + (queryStringParameters.Count + 1), new byte[0]);
                 }
             }
 
@@ -955,9 +968,16 @@ namespace WebAuditReport {
         }
 
         public override string RenderSQLString(string field, List<string> operands, Dictionary<string, object> queryStringParameters) {
+            return JoinUserList(field, base.RenderSQLString(field, operands, queryStringParameters));
+        }
+
+        public override string RenderSQLString(string field, List<Operand> operands, Dictionary<string, object> queryStringParameters) {
+            return JoinUserList(field, base.RenderSQLString(field, operands, queryStringParameters));
+        }
+
+        private string JoinUserList(string field, string clause) {
             // The operand clause and the user list are joined with OR, so a row matches if it
             // satisfies either one.
-            string clause = base.RenderSQLString(field, operands, queryStringParameters);
             string userList = RenderUserList(field);
             StringBuilder result = new StringBuilder(userList);
             if (clause.Length != 0) {
