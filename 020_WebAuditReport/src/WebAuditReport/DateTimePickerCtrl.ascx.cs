@@ -85,13 +85,16 @@ namespace WebAuditReport
 
             // Both calendars start on the same date and show its month, so the selected day is
             // visible without paging.
-            DateTime theStartDate = InitialDate;
+            if (!IsPostBack)
+            {
+                DateTime theStartDate = InitialDate;
 
-            PickerCalendar.SelectedDate = theStartDate;
-            PickerCalendar.VisibleDate = theStartDate;
+                PickerCalendar.SelectedDate = theStartDate;
+                PickerCalendar.VisibleDate = theStartDate;
 
-            DisplayCalendar.SelectedDate = theStartDate;
-            DisplayCalendar.VisibleDate = theStartDate;
+                DisplayCalendar.SelectedDate = theStartDate;
+                DisplayCalendar.VisibleDate = theStartDate;
+            }
         }
     }
 }
