@@ -62,7 +62,7 @@ namespace WebAuditReport
             // any name in m_binFlagColumns.
             if (m_dict == null)
             {
-                m_dict = new Dictionary<string, List<BitMaskDes>>();
+                Dictionary<string, List<BitMaskDes>> dict = new Dictionary<string, List<BitMaskDes>>();
                 foreach (string flagColumn in m_binFlagColumns)
                 {
                     List<BitMaskDes> masks = new List<BitMaskDes>();
@@ -210,8 +210,9 @@ namespace WebAuditReport
 
                     // Add throws on a duplicate column name, so each name may appear only once in
                     // m_binFlagColumns.
-                    m_dict.Add(flagColumn, masks);
+                    dict.Add(flagColumn, masks);
                 }
+                m_dict = dict;
             }
         }
         #endregion
