@@ -31,6 +31,7 @@ namespace WebAuditReport
         private string m_columnName;
         public String ColumnName { // when no column is specified, we still want a out of box value support for older log format
             get { return m_columnName; }
+            set { m_columnName = value; }
         }
 
         private int m_uid;
@@ -43,7 +44,7 @@ namespace WebAuditReport
         public Interval()
         {
             dro = new ClientDateRangeObj();
-            m_uid = new Random().Next();
+            m_uid = Guid.NewGuid().GetHashCode();
             m_columnName = "event_time";
         }
 
