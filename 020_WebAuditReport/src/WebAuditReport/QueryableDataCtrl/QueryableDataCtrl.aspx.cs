@@ -87,7 +87,7 @@ namespace WebAuditReport.QueryableDataCtrl
             if (cult.Calendar is HijriCalendar || cult.Calendar is UmAlQuraCalendar)
             {
                 cult = CultureInfo.GetCultureInfoByIetfLanguageTag("ar-EG");
-                return value.ToString(cult.DateTimeFormat.ShortDatePattern);
+                return value.ToString(cult.DateTimeFormat.ShortDatePattern, cult);
             }
             return value.ToShortDateString();
         }
