@@ -111,13 +111,12 @@ namespace WebAuditReport.ReportCtrl
         private GridLoadType m_loadType;
 
         /// <summary>
-        /// onPageLoadGrid runs before m_loadType is set in this method, so the grid is bound with
-        /// the type the field holds at that moment.
+        /// onPageLoadGrid runs after m_loadType is set in this method, so the grid is bound with
+        /// the type of the current request.
         /// </summary>
         protected void Page_Load(object sender, System.EventArgs e)
         {
             page = this.Page as AuditPage;
-            onPageLoadGrid();
             if (!IsPostBack && !ReportGrid.IsCallback && string.IsNullOrEmpty(PostBackEvent.Value))
             {
                 m_loadType = GridLoadType.INIT;
@@ -134,6 +133,7 @@ namespace WebAuditReport.ReportCtrl
             {
                 m_loadType = GridLoadType.CALLBACK;
             }
+            onPageLoadGrid();
             // Events are registered after the first bind, so handlers for paging, sorting and
             // rebinding only act on grid activity later in this request.
             lString.alignGrid(ReportGrid);
@@ -462,6 +462,7 @@ namespace WebAuditReport.ReportCtrl
                 }
                 else if (page.param.DataDescriptor.dfm.FindFromID(colName) != null &&
                          page.param.DataDescriptor.dfm.FindFromID(colName).type == AuditRemoting.DataFieldType.DATETIME &&
+                         page.param.DataDescriptor.dfm.FindFromID(colName).DisplayFilter != null &&
                          page.param.DataDescriptor.dfm.FindFromID(colName).DisplayFilter.type == DisplayFilterType.DATE)
                 {
                     ComponentArt.Web.UI.ClientTemplate template = new ComponentArt.Web.UI.ClientTemplate();
@@ -706,7 +707,7 @@ namespace WebAuditReport.ReportCtrl
                         }
                         else if (needDisplayFilter[i] && row[i].ToString() != "")
                         {
-                            DataField df = page.param.DataDescriptor.dfm.FindFromID(colName);
+                            DataField df = page.param.DataDescriptor.dfm.FindFromID(ExtractColName(dtReport.Columns[i].ColumnName));
                             sb.AppendFormat("\"{0}\"", df.DisplayFilter.FormatForCSV(page.param,row[i]).Replace("\"", "\"\""));
                         }
                         else if (colName == "auth_type")
