@@ -150,9 +150,13 @@ namespace WebAuditReport
             {
                 // The index is read before the moved column is taken out. When the moved column
                 // sits earlier in the list, the target shifts down by one after removal, so the
-                // column lands just after beforeColumn rather than before it; for example, moving
-                // A before C in [A,B,C] gives [B,C,A].
+                // index is reduced by one to keep the column just before beforeColumn; for
+                // example, moving A before C in [A,B,C] gives [B,A,C].
                 int index = columnList.IndexOf(insertBeforeCol);
+                if (columnList.IndexOf(moveCol) < index)
+                {
+                    index--;
+                }
                 return MoveColumn(colName, index);
             }
 
