@@ -20,6 +20,9 @@ namespace WebAuditReport
 
         private string imagePath = "images/";
 
+        private int baseRowCount = -1;
+        private int buildCount;
+
         public string ImagePath
         {
             get
@@ -42,8 +45,7 @@ namespace WebAuditReport
         }
 
         /// <summary>
-        /// Calling this after the table is already built adds rows again rather than replacing
-        /// them.
+        /// Calling this after the table is already built replaces the rows it added earlier.
         /// </summary>
         public void Reload()
         {
@@ -54,6 +56,10 @@ namespace WebAuditReport
 
         private void BuildTable()
         {
+            if (baseRowCount < 0)
+                baseRowCount = reportTable.Rows.Count;
+            while (reportTable.Rows.Count > baseRowCount)
+                reportTable.Rows.RemoveAt(reportTable.Rows.Count - 1);
             var reports = GetReportList();
             foreach (DataRow report in reports.Rows)
             {
@@ -72,8 +78,10 @@ namespace WebAuditReport
             }
            
             // Add list of reports to client
+            string scriptKey = buildCount == 0 ? "reportList" : "reportList" + buildCount;
+            buildCount++;
             Page.ClientScript.RegisterClientScriptBlock(this.GetType(),
-                "reportList",
+                scriptKey,
                 "var reportList = " + SerializeReportList(reports) + ";\r\n",
                  true);
         }
