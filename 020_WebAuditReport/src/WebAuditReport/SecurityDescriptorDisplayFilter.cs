@@ -257,7 +257,7 @@ namespace WebAuditReport
             Boolean aclProtected = (((Int32)secdesc.ControlFlags) & (Int32)AuditAclFlags.SEP_PROTECTED) > 0;
 
             return String.Format(m_aclFormat, m_forReport ? EncodeForReport(secdesc.Name) : secdesc.Name,
-                aclProtected ? LocalizeStrings.DISPLAYFILTER_TRUE : LocalizeStrings.DISPLAYFILTER_FALSE,
+                aclProtected ? LocalizeStrings.DISPLAYFILTER_FALSE : LocalizeStrings.DISPLAYFILTER_TRUE,
                 aceCount, m_aceSb.ToString());
         }
 
@@ -285,7 +285,7 @@ namespace WebAuditReport
             Boolean aclProtected = (((Int32)secdesc.ControlFlags) & (Int32)ControlFlags.DiscretionaryAclProtected) > 0;
 
             return String.Format(m_aclFormat, secdesc.Owner.ToString(),
-                aclProtected ? LocalizeStrings.DISPLAYFILTER_TRUE : LocalizeStrings.DISPLAYFILTER_FALSE,
+                aclProtected ? LocalizeStrings.DISPLAYFILTER_FALSE : LocalizeStrings.DISPLAYFILTER_TRUE,
                 aceCount, m_aceSb.ToString());
         }
 
