@@ -141,10 +141,9 @@ namespace WebAuditReport
             foreach (char c in s)
             {
 
-                if (c == '%' || c == '_')
+                if (c == '%' || c == '_' || c == escapeChar)
                 {
-                    // Only '%' and '_' are escaped; an escapeChar already present in the input is
-                    // not doubled.
+                    // '%', '_' and escapeChar itself are escaped by prefixing escapeChar.
                     sb.Append(escapeChar.ToString() + c);
                 }
                 else
