@@ -107,14 +107,13 @@ namespace WebAuditReport.TimezoneConverter
                     convDateTime = UTCDateTime.ToLocalTime();
                     break;
                 case TimezoneSettings.TIMEZONE_BROWSER_DISPLAY_MODE:
+                case TimezoneSettings.TIMEZONE_CUSTOM_DISPLAY_MODE:
                     // The browser offset is in hours, so fractional offsets such as 5.5 give
                     // half-hour shifts. Here the offset is added; ConvertDisplayToUTC subtracts
-                    // the same offset only in custom mode.
+                    // the same offset in browser and custom modes.
                     convDateTime = UTCDateTime.AddHours(tzSettings.BrowserTimezoneOffset);
                     break;
-                // Custom mode reaches the default branch. Unless its value is at or above
-                // TIMEZONE_SYSTEM_BASE, the time stays UTC.
-                case TimezoneSettings.TIMEZONE_CUSTOM_DISPLAY_MODE:
+                // Unless the mode is at or above TIMEZONE_SYSTEM_BASE, the time stays UTC.
                 default:
                     if (tzSettings.TimezoneDisplayMode >= TimezoneSettings.TIMEZONE_SYSTEM_BASE)
                     {
@@ -158,12 +157,8 @@ namespace WebAuditReport.TimezoneConverter
                     convDateTime = DateTime.SpecifyKind(curDateTime, DateTimeKind.Local).ToUniversalTime();
                     break;
                 case TimezoneSettings.TIMEZONE_BROWSER_DISPLAY_MODE:
-                    // Browser mode here subtracts the server's UTC offset, not
-                    // BrowserTimezoneOffset, which ConvertUTCToDisplay uses.
-                    TimeSpan utcOffsetSpan = TimeZone.CurrentTimeZone.GetUtcOffset(UTCDateTime.ToLocalTime());
-                    convDateTime = UTCDateTime.AddHours(-(utcOffsetSpan.TotalHours));
-                    break;
                 case TimezoneSettings.TIMEZONE_CUSTOM_DISPLAY_MODE:
+                    // Both modes subtract BrowserTimezoneOffset, which ConvertUTCToDisplay adds.
                     convDateTime = UTCDateTime.AddHours(-(tzSettings.BrowserTimezoneOffset));
                     break;
                 default:
