@@ -177,10 +177,10 @@ namespace WebAuditReport.TrusteePickerCtrl
 
         private string sanitizeSearchString(string input)
         {
-            // Angle brackets and single quotes are stripped before URL decoding. Encoded forms of
-            // those characters therefore survive into the search string.
-            string filterString = input.Replace("<", "").Replace(">", "").Replace("'", "");
-            filterString = System.Web.HttpUtility.UrlDecode(filterString);
+            // Angle brackets and single quotes are stripped after URL decoding, so encoded forms of
+            // those characters are removed as well.
+            string filterString = System.Web.HttpUtility.UrlDecode(input);
+            filterString = filterString.Replace("<", "").Replace(">", "").Replace("'", "");
             return filterString;
         }
 
