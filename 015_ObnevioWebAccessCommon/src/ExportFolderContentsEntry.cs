@@ -481,7 +481,7 @@ namespace Obnevio.WebAccess.Common
             bool singleTextFile = !string.Equals(userSettings["[SETTINGS]ExportTextSingleFile"], "0");
             bool lineBreaks = !string.Equals(userSettings["[SETTINGS]ExportTextLineBreaks"], "0");
             string redactChar = userSettings["[SETTINGS]ExportTextRedactChar"];
-            if (redactChar == null) { redactChar = "X"; }
+            if (string.IsNullOrEmpty(redactChar)) { redactChar = "X"; }
             string pagePrefix = userSettings["[SETTINGS]ExportImagePagePrefix"];
             if (pagePrefix == null) { pagePrefix = StringTable.GetString("ExportImagePagePrefix_DEFAULT"); }
             int pageLen = 4; // default
@@ -496,8 +496,7 @@ namespace Obnevio.WebAccess.Common
             string docName = StringUtil.RemoveIllegalFileNameChar(doc.Name);
             foreach (LFPage page in pages)
             {
-                // Only the first character of the redaction setting is used, so the setting must
-                // not be empty.
+                // Only the first character of the redaction setting is used.
                 string pageText = GetPageText(page, redactText, redactChar[0]);
                 if (pageText.Length > 0)
                 {
