@@ -135,6 +135,17 @@ namespace Obnevio.Tests.Dialogs
         }
 
         [Fact]
+        public void UndoingACopyOfADocumentAndAShortcutWithTheRecycleBinOffRemovesThem()
+        {
+            using (var site = new WebAccessSite<DialogDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<DialogDomain>.Password);
+
+                Assert.Equal("true REMOVED_MULTIPLE_ENTRIES | Archive holds: ", site.Site.UndoCopyOfADocumentAndAShortcutWithTheRecycleBinOff());
+            }
+        }
+
+        [Fact]
         public void ACheckOutAndACheckInThroughTheCICOServiceCarryTheirCommentsToTheDetailsDialogAndTheNewVersion()
         {
             using (var site = new WebAccessSite<DialogDomain>())
@@ -439,6 +450,27 @@ namespace Obnevio.Tests.Dialogs
             string confirmation = Imaging.HandlerRequest.InRequest(Session, () => WebAccessSession.GetSessionObject(Session).UndoManager.GetDisplayWarning(Repo, true));
             UndoResult undo = Imaging.HandlerRequest.InRequest(Session, () => new UndoService().ExecuteUndoCommand(Repo));
             return confirmation + " | " + undo.success.ToString().ToLowerInvariant() + " " + undo.message + " | Archive holds: " + string.Join(", ", Children(archive.Id).Select(e => e.Name));
+        }
+
+        /// <summary>
+        /// The recycle bin is turned off in the repository options; a document and a shortcut to
+        /// it are copied through the clipboard service into \Archive, then the copy is undone
+        /// through /svc/UndoService.ashx/ExecuteUndoCommand: "success message | what \Archive still holds".
+        /// </summary>
+        public string UndoCopyOfADocumentAndAShortcutWithTheRecycleBinOff()
+        {
+            ISession session = Repository(Repo).Session;
+            RepositoryOptions options = Obnevio.RepositoryAccess.Repository.GetOptions(session);
+            options.UseRecycleBin = false;
+            options.Save();
+            int notes = AddDocument("Notes");
+            int link = Shortcut.Create(Folder.GetRootFolder(session), "Notes link", Entry.GetEntryInfo(notes, session), EntryNameOption.None, session);
+            FolderInfo archive = new FolderInfo(session);
+            archive.Create(Folder.GetRootFolder(session), "Archive", EntryNameOption.None);
+            SetClipboard("{\"type\":\"ENTRIES\",\"items\":[{\"id\":" + notes + "},{\"id\":" + link + "}]}", "{\"type\":\"ENTRIES\",\"item\":{\"id\":" + archive.Id + "}}", ClipboardCommand.COPY);
+            Paste();
+            UndoResult undo = Imaging.HandlerRequest.InRequest(Session, () => new UndoService().ExecuteUndoCommand(Repo));
+            return undo.success.ToString().ToLowerInvariant() + " " + undo.message + " | Archive holds: " + string.Join(", ", Children(archive.Id).Select(e => e.Name));
         }
 
         /// <summary>The entries in the folder, as its listing gives them.</summary>
