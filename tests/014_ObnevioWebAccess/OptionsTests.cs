@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Obnevio.RepositoryAccess;
 using Obnevio.Tests.Support;
 using Obnevio.WebAccess.Common.UtilControls;
@@ -39,6 +40,16 @@ namespace Obnevio.Tests.Options
                 Assert.StartsWith("Repo | ", site.Site.Options("&general"));
             }
         }
+
+        [Fact]
+        public void AnImportProfileRenamedToAnotherProfilesNameIsRefusedAndKept()
+        {
+            using (var site = new WebAccessSite<OptionsDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<OptionsDomain>.Password);
+                Assert.Equal("500 PROFILE_NAME_ALREADY_EXISTS | Invoices, Letters", site.Site.RenameImportProfile("Letters", "Invoices"));
+            }
+        }
     }
 
     public sealed class OptionsDomain : WebAccessDomain
@@ -48,6 +59,22 @@ namespace Obnevio.Tests.Options
         public void AddTemplate(string name)
         {
             Template.Create(new TemplateInfo { Name = name }, false, Repository(Repo).Session);
+        }
+
+        /// <summary>
+        /// The user's import profiles Letters and Invoices are saved through
+        /// /svc/UserSettingsService.ashx/SaveImportProfile, then the first is renamed to the given
+        /// name (EditImportProfile): "edit's status and error | the profiles' names (GetImportProfiles)".
+        /// </summary>
+        public string RenameImportProfile(string name, string newName)
+        {
+            Func<string, string> profile = n => "{\"name\":\"" + n + "\",\"templateId\":0,\"volumeId\":1,\"docName\":\"\",\"docPath\":\"\\\\\",\"type\":1,\"filenameTokens\":[],\"filenameDelimiter\":\"\"}";
+            PostJson("UserSettingsService", "SaveImportProfile", "{\"repoName\":\"" + Repo + "\",\"profile\":" + profile("Letters") + "}");
+            PostJson("UserSettingsService", "SaveImportProfile", "{\"repoName\":\"" + Repo + "\",\"profile\":" + profile("Invoices") + "}");
+            string edit = PostJson("UserSettingsService", "EditImportProfile", "{\"repoName\":\"" + Repo + "\",\"profile\":" + profile(name) + ",\"newProfile\":" + profile(newName) + "}");
+            string list = PostJson("UserSettingsService", "GetImportProfiles", "{\"repoName\":\"" + Repo + "\"}");
+            return edit.Split(' ')[0] + " " + System.Text.RegularExpressions.Regex.Match(edit, "\"Message\":\"([^\"]*)\"").Groups[1].Value
+                + " | " + string.Join(", ", System.Text.RegularExpressions.Regex.Matches(list, "\"name\":\"([^\"]*)\"").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value));
         }
 
         /// <summary>Options.aspx?repo=Repo (then the rest of the query given): "display name | context | templates | volumes | user settings", or "status location" when it redirects.</summary>
