@@ -82,7 +82,7 @@ namespace Obnevio.WebAccess.Common.Util
             }
 
             // Both have not set column info or the sets are the same
-            return (this.Columns == other.Columns) || (this.Columns != null && this.Columns.SequenceEqual(other.Columns));
+            return (this.Columns == other.Columns) || (this.Columns != null && other.Columns != null && this.Columns.SequenceEqual(other.Columns));
         }
     }
 }
