@@ -140,7 +140,7 @@ namespace Obnevio.WebAccess.Resources
         {          
             // Uses the same fallback as GetString: a missing or empty entry returns the key
             // itself. The culture comes from the current thread.
-            string errorString = WALfErrorStringsResourceManager.GetResourceSet(Thread.CurrentThread.CurrentUICulture, true, true).GetString(resourceId);
+            string errorString = WALfErrorStringsResourceManager.GetString(resourceId, Thread.CurrentThread.CurrentUICulture);
             if(string.IsNullOrEmpty(errorString))
             {
                 return resourceId;
@@ -157,7 +157,7 @@ namespace Obnevio.WebAccess.Resources
         public static string GetErrorString(string resourceId, string language)
         {
             // Throws for an unknown culture name before any lookup happens.
-            string errorString = WALfErrorStringsResourceManager.GetResourceSet(CultureInfo.GetCultureInfo(language), true, true).GetString(resourceId);
+            string errorString = WALfErrorStringsResourceManager.GetString(resourceId, CultureInfo.GetCultureInfo(language));
             if (string.IsNullOrEmpty(errorString))
             {
                 return resourceId;
