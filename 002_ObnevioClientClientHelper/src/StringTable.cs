@@ -40,9 +40,8 @@ namespace Obnevio.Client.ClientHelper
         public static string GetString(string resourceId)
         {
             Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo(Program.g_language);
-            // The two true arguments load the resource set if needed and fall back to parent
-            // cultures.
-            string value = StringsResourceManager.GetResourceSet(Thread.CurrentThread.CurrentUICulture, true, true).GetString(resourceId);
+            // The lookup falls back per key through parent cultures to the neutral set.
+            string value = StringsResourceManager.GetString(resourceId, Thread.CurrentThread.CurrentUICulture);
             
             // if we can't find the string resource then we just default back to the resource ID
             if (value == null || value == "")
