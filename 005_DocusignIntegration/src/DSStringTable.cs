@@ -14,11 +14,7 @@ namespace DocusignIntegration
         internal static string GetString(string resourceId)
         {
             var myResources = new ResourceManager("DocuSignIntegration.DSProxyStrings", Assembly.GetExecutingAssembly());
-            var rs = myResources.GetResourceSet(Thread.CurrentThread.CurrentUICulture, true, true);
-
-            string result = null;
-            if (rs != null)
-                result = rs.GetString(resourceId);
+            string result = myResources.GetString(resourceId, Thread.CurrentThread.CurrentUICulture);
 
             // Return a string indicating that the resource isn't available.
             if (string.IsNullOrEmpty(result))
