@@ -175,15 +175,33 @@ namespace Obnevio.Tests.WebAccess
             }
         }
 
-        /// <summary>BreadCrumbService.GetPathNodesToRoot of the folder at the path: "id label folder iconPath" of each node, root first.</summary>
-        public string Breadcrumbs(string path)
+        /// <summary>
+        /// BreadCrumbService.GetPathNodesToRoot (GetPathNodesToRootEnforce when enforced) of the folder
+        /// at the path: "id label folder iconPath" of each node, root first.
+        /// </summary>
+        public string Breadcrumbs(string path, bool enforced = false)
         {
             int id = ViewOrCreateFolder.getPathIdHelper(path, Repository(Repo));
             BeginRequest();
             try
             {
-                var nodes = new BreadCrumbService().GetPathNodesToRoot(Repo, id);
+                var nodes = enforced ? new BreadCrumbService().GetPathNodesToRootEnforce(Repo, id, true) : new BreadCrumbService().GetPathNodesToRoot(Repo, id);
                 return string.Join("; ", Array.ConvertAll(nodes, n => n["id"] + " " + n["label"] + " " + n["folder"] + " " + n["iconPath"]));
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        /// <summary>DocumentService.RenameEntry (the rename dialog) of the folder at the path.</summary>
+        public void RenameFolder(string path, string newName)
+        {
+            int id = ViewOrCreateFolder.getPathIdHelper(path, Repository(Repo));
+            BeginRequest();
+            try
+            {
+                new DocumentService().RenameEntry(Repo, id, newName);
             }
             finally
             {

@@ -115,6 +115,10 @@ namespace Obnevio.Tests.WebAccess
                 string crumbs = site.Site.Breadcrumbs(@"Cases\2024");
 
                 Assert.Matches(@"^1 Repo True Assets/images/icons/\S+; \d+ \\Cases True Assets/images/icons/\S+; \d+ \\Cases\\2024 True Assets/images/icons/\S+$", crumbs);
+
+                // an enforced call reads the entries again instead of taking the path cached above
+                site.Site.RenameFolder("Cases", "Files");
+                Assert.Matches(@"^1 Repo True \S+; \d+ \\Files True \S+; \d+ \\Files\\2024 True \S+$", site.Site.Breadcrumbs(@"Files\2024", true));
             }
         }
 
