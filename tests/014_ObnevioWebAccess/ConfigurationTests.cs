@@ -65,6 +65,21 @@ namespace Obnevio.Tests.Config
             }
         }
 
+        /// <summary>
+        /// Signs visitors on with the Windows account (SaveLoginOption), then back to the default
+        /// sign-in (UpdateRepository): "choice before; choice answered; choice read again".
+        /// </summary>
+        public string SwitchBackToTheDefaultSignIn()
+        {
+            RepoConfigObj repo = WAConfigObj.GetConfigObj().RepoList.Single();
+            Call(s => s.SaveLoginOption(repo.ServerName, repo.RepositoryName, ConnectChoice.WindowsAccount, "", "", ""));
+            RepoConfigObj changed = WAConfigObj.GetConfigObj().RepoList.Single();
+            string before = changed.ConnOpt.ToString();
+            changed.ConnOpt = ConnectChoice.ObnevioLogin;
+            RepoOperationResult updated = Call(s => s.UpdateRepository(repo, changed));
+            return before + "; " + updated.RepoConfig.ConnOpt + "; " + WAConfigObj.GetConfigObj().RepoList.Single().ConnOpt;
+        }
+
         /// <summary>The page's tests of a repository's settings: a sign-in, the accounts of its list, a second registration.</summary>
         public string Test(string password)
         {
@@ -110,6 +125,8 @@ namespace Obnevio.Tests.Config
                 Assert.Equal("false", (string)repository.Attribute("Visible"));
                 Assert.Equal(new[] { "jdoe", "CORP\\mary" }, repository.Element("RepositoryTrusteeList").Elements("Trustee").Select(t => System.Xml.XmlConvert.DecodeName((string)t.Attribute("TrusteeName"))));
                 Assert.Equal("Yes", (string)settings.Element("LoggingOptions").Attribute("WATracingEnabled"));
+
+                Assert.Equal("WindowsAccount; ObnevioLogin; ObnevioLogin", site.Site.SwitchBackToTheDefaultSignIn());
             }
         }
 
