@@ -260,7 +260,7 @@ namespace WebAuditReport.ChartControl {
                 }
                 else {
                     //Convert to String with new datae, then to date again
-                    xAxisLiteralCol = string.Format("to_timestamp(to_nchar({0} + INTERVAL '{1}' MINUTE, 'DD-MON-YYYY HH24') || ':00:00')",
+                    xAxisLiteralCol = string.Format("to_timestamp(to_nchar({0} + NUMTODSINTERVAL({1}, 'MINUTE'), 'DD-MON-YYYY HH24') || ':00:00', 'DD-MON-YYYY HH24:MI:SS')",
                        xAxisCol.FieldID, (int)(60 * param.TimezoneSettings.BrowserTimezoneOffset));
                 }
             }
@@ -271,7 +271,7 @@ namespace WebAuditReport.ChartControl {
                 }
                 else {
                     // Add the minute offset, then convert to string with default date format, then convert back to date import (truncates date and time)
-                    xAxisLiteralCol = string.Format("to_timestamp(to_nchar({0} + INTERVAL '{1}' MINUTE, 'DD-MON-YYYY'), 'DD-MON-YYYY')",
+                    xAxisLiteralCol = string.Format("to_timestamp(to_nchar({0} + NUMTODSINTERVAL({1}, 'MINUTE'), 'DD-MON-YYYY'), 'DD-MON-YYYY')",
                         xAxisCol.FieldID, (int)(60 * param.TimezoneSettings.BrowserTimezoneOffset));
                 }
             }
