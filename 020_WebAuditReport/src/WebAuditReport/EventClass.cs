@@ -751,8 +751,9 @@ namespace WebAuditReport
 
         private static void InitDS()
         {
-            _ds = new WebAuditDataSet();
-            LoadDSFromXml();
+            WebAuditDataSet dataSet = new WebAuditDataSet();
+            LoadDSFromXml(dataSet);
+            _ds = dataSet;
         }
 
         /// <summary>
@@ -774,9 +775,9 @@ namespace WebAuditReport
         }
 
         //init ds from xml file
-        private static void LoadDSFromXml()
+        private static void LoadDSFromXml(WebAuditDataSet dataSet)
         {
-            _ds.ReadXml(DatasetXmlPath);
+            dataSet.ReadXml(DatasetXmlPath);
         }
  
 
