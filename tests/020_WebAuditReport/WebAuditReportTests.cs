@@ -186,6 +186,23 @@ namespace Obnevio.Tests.WebAuditReport
         }
 
         [Fact]
+        public void PrintViewKeepsTheGridsColumnsTheirOrderAndTheChosenTimeOffset()
+        {
+            string report = m_site.NewReport();
+            Func<string[][]> print = () => Regex.Matches(Regex.Match(m_site.Get("PrintReport.aspx?searchId=" + report).Body, "<table cellpadding=2.*?</table>", RegexOptions.Singleline).Value, "<tr>(.*?)</tr>")
+                .Cast<Match>().Select(r => Regex.Matches(r.Groups[1].Value, "<td>(.*?)</td>").Cast<Match>().Select(c => WebUtility.HtmlDecode(c.Groups[1].Value)).ToArray()).ToArray();
+            m_site.Get("ReportMain.aspx?searchId=" + report);   // the grid's columns become the report's
+            Assert.Equal(new[] { "event_type", "event_time", "trustee", "succeeded", "name" }.Select(c => "column_property_" + c + "_name"), print()[0]);
+            Assert.Equal("{\"d\":true}", m_site.Ws("MoveColumn", "{\"reportGuid\":\"" + report + "\",\"colName\":\"event_type\",\"tgtColName\":\"trustee\"}"));
+            Assert.Equal(new[] { "event_time", "event_type", "trustee", "succeeded", "name" }.Select(c => "column_property_" + c + "_name"), print()[0]);
+
+            // a browser at UTC+2:30, a zone the server does not know, and the custom time chosen: event 6 (14:00 UTC) at 16:30
+            m_site.Ws("SetBrowserTimezoneOffset", "{\"reportGuid\":\"" + report + "\",\"offset\":{\"summerOffset\":150,\"winterOffset\":150},\"currentOffset\":2.5}");
+            m_site.Ws("SetSelectedTimeChoice", "{\"reportGuid\":\"" + report + "\",\"choice\":3}");
+            Assert.Equal(new DateTime(2026, 1, 1, 16, 30, 0), DateTime.Parse(print().Single(r => r.Last() == "doc6")[0], System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
         public void ReportLinkAndGeneratedQueryDescribeTheReport()
         {
             string report = DeletionsByAlice();
