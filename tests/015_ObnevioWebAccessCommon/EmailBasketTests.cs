@@ -56,6 +56,20 @@ namespace Obnevio.Tests.EmailBasket
         }
 
         [Fact]
+        public void ADocumentDeletedAfterItWasPutIntoTheBasketLeavesTheOthersPreview()
+        {
+            using (var site = new WebAccessSite<EmailDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<EmailDomain>.Password);
+                int first = site.Site.AddDocument("Letter", "txt", "text/plain", Encoding.ASCII.GetBytes("dear all"));
+                int second = site.Site.AddDocument("Plan", "txt", "text/plain", Encoding.ASCII.GetBytes("the plan"));
+                site.Site.Add(first, second);
+                site.Site.Delete(first);
+                Assert.Equal(new[] { "Plan: " + Repo + "\\Plan" }, site.Site.PathPreviews());
+            }
+        }
+
+        [Fact]
         public void TheMessageFileForTheMailProgramCarriesTheDocumentsFile()
         {
             using (var site = new WebAccessSite<EmailDomain>())
@@ -280,6 +294,18 @@ namespace Obnevio.Tests.EmailBasket
         public void Add(params int[] ids)
         {
             Call(service => service.UpdateEmailBasket(Repo, ids.Select(id => new BasketUpdateAttachmentInfo(id, "", true, 0, Repo)).ToArray(), true, false));
+        }
+
+        /// <summary>Deletes the document from the repository, as another user may.</summary>
+        public void Delete(int id)
+        {
+            Entry.Delete(id, Repository(Repo).Session);
+        }
+
+        /// <summary>The previews the send dialog shows for the basket sent as paths ("send as" 3).</summary>
+        public string[] PathPreviews()
+        {
+            return Call(service => service.GetPreviewLinkUrls(3)).Select(preview => preview.PreviewLinkURL).ToArray();
         }
 
         /// <summary>The basket's listing: "entry id, name, icon class" per item.</summary>
