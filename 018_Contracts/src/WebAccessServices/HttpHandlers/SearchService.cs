@@ -257,11 +257,11 @@ namespace WebAccessServices.HttpHandlers
             try
             {
                 // WebAccess doesn't allow sharing at the user level but the option to share at the user level still appears in the Edit Custom Quick Search dialog.
-                if (groupSids == null)
+                if (groupSids == null || groupSids.Length == 0)
                 {
                     groupSids = new string[]{""};
                 }
-                if (newGroupSids == null)
+                if (newGroupSids == null || newGroupSids.Length == 0)
                 {
                     newGroupSids = new string[] { "" };
                 }
