@@ -82,6 +82,8 @@ namespace Obnevio.Tests.Records
 
                 d.ScheduleRecordOnItsOwn();
                 Assert.Equal("EligibleForFinalDisposition destroy | folder: CUTOFF - SOME_RECORDS_ELIGIBLE_FOR_DESTRUCTION destroy", d.RecordState());
+                // Confirmed from the pane (the call for several entries), the folder answers once, for itself, not destroyed.
+                Assert.Equal("{\"hasError\":false,\"successes\":[{\"parentID\":" + d.FolderId + ",\"rfDestroyed\":false}]}", d.FolderAction("confirm"));
             }
         }
 

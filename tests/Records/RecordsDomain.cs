@@ -303,6 +303,7 @@ namespace Obnevio.Tests.Records
                         case "close": return service.CloseFolders(repo, new[] { FolderId });
                         case "reopen": return service.ReopenFolders(repo, new[] { FolderId });
                         case "cutoff": return service.PerformCutoffMultiple(repo, new[] { FolderId });
+                        case "confirm": return service.ConfirmMultipleFinalDispositions(repo, new[] { FolderId.ToString() });
                         default: return service.PerformUncutoffMultiple(repo, new[] { FolderId });
                     }
                 }));
