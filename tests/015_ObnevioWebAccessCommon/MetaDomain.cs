@@ -364,6 +364,30 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>
+        /// A custom quick search of the user saved, renamed and removed as the quick search dialogs
+        /// do (SearchService: SaveCustomQuickSearch, EditCustomQuickSearch, RemoveCustomQuickSearch,
+        /// no groups); the quick search menu's names (GetCustomQuickSearchItems) after each.
+        /// </summary>
+        public string SaveRenameAndRemoveQuickSearch(string name, string newName)
+        {
+            return Try(() =>
+            {
+                InRequest();
+                var service = new WebAccessServices.HttpHandlers.SearchService();
+                string repository = WebAccessSite<MetaDomain>.Repository;
+                var user = Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.CURRENT_USER;
+                Func<string> names = () => string.Join(", ", service.GetCustomQuickSearchItems(repository).Select(i => i.Name));
+                service.SaveCustomQuickSearch(repository, name, "{LF:Name=\"*\"}", user, new string[0]);
+                string saved = names();
+                string guid = service.GetCustomQuickSearchItems(repository).Single().Guid;
+                service.EditCustomQuickSearch(repository, guid, user, new string[0], newName, "{LF:Name=\"*\"}", user, new string[0]);
+                string renamed = names();
+                service.RemoveCustomQuickSearch(repository, guid, user, new string[0]);
+                return saved + " | " + renamed + " | " + names();
+            });
+        }
+
         /// <summary>The saved searches of the search pane (SearchService.GetSavedSearches), then the first one opened and run (GetSavedSearch, then the search).</summary>
         public string SavedSearchesAndFirstRun()
         {

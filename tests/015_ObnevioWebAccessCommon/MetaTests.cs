@@ -165,6 +165,16 @@ namespace Obnevio.Tests.Meta
         }
 
         [Fact]
+        public void TheUsersCustomQuickSearchIsSavedRenamedAndRemoved()
+        {
+            using (var site = Site())
+            {
+                // The edit dialog sends no groups for a search of the user's own.
+                Assert.Equal("Invoices | Bills | ", site.Site.SaveRenameAndRemoveQuickSearch("Invoices", "Bills"));
+            }
+        }
+
+        [Fact]
         public void SavedSearchIsListedAndRunsAgainAndItsNameIsNotTakenTwice()
         {
             using (var site = Site())
