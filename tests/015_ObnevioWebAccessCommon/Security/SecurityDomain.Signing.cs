@@ -51,6 +51,29 @@ namespace Obnevio.Tests.Security
         }
 
         /// <summary>
+        /// The signed document search of the signatures dialog on a folder (BeginSignedDocumentSearch,
+        /// then GetSignedDocumentSearchResults until it ends): "name signed|unsigned" each.
+        /// </summary>
+        public string SignedDocumentSearch(int folderId)
+        {
+            return Try(() =>
+            {
+                EnterRequest();
+                var service = new SigningService();
+                string token = service.BeginSignedDocumentSearch(WebAccessSite<SecurityDomain>.Repository, new[] { folderId });
+                DateTime until = DateTime.Now.AddSeconds(30);
+                FindSignedDocumentsProgress result;
+                while ((result = service.GetSignedDocumentSearchResults(WebAccessSite<SecurityDomain>.Repository, token)) == null || result.documentList == null)
+                {
+                    if (DateTime.Now > until)
+                        return "no result";
+                    System.Threading.Thread.Sleep(100);
+                }
+                return string.Join(", ", result.documentList.Select(d => d.DisplayName + (d.HasNoSignature ? " unsigned" : " signed")));
+            });
+        }
+
+        /// <summary>
         /// A document's signatures as the signatures pane lists (GetSignaturesById) and validates
         /// (VerifySignaturesById) them: "signer comment valid certificate status: message" each.
         /// </summary>

@@ -18,6 +18,8 @@ namespace Obnevio.Tests.Security
 
                 // the certificate is in the repository's store now: signing another document with it keeps it there
                 int other = site.Site.CreatePagedDocument("Annex", "Schedule A.");
+                // the signed document search of the root folder tells the signed document from the unsigned one
+                Assert.Equal("Annex unsigned, Contract signed", site.Site.SignedDocumentSearch(1));
                 Assert.Equal("False", site.Site.SignDocument(other, SignerPfx, "test", "seen"));
                 Assert.Equal("Signer Test seen valid=True certificate=False 3: " + StringTable.GetString("UNTRUSTED_CERT_CHAIN_MSG"), site.Site.Signatures(other));
 
