@@ -269,6 +269,25 @@ namespace Obnevio.Tests.Security
             return doc.Id;
         }
 
+        /// <summary>Makes a document under the root folder and puts it under version control (its first version); returns its id.</summary>
+        public int CreateVersionedDocument(string name)
+        {
+            int id = CreateDocument(name);
+            Document.GetDocumentInfo(id, Repo.Session).PutUnderVersionControl();
+            return id;
+        }
+
+        /// <summary>Deletes a version as the version history dialog does (VersioningService.DeleteVersion): the answer or the error, then the versions left.</summary>
+        public string DeleteVersionThroughService(int docId, int version)
+        {
+            string answer = Try(() =>
+            {
+                EnterRequest();
+                return new VersioningService().DeleteVersion(WebAccessSite<SecurityDomain>.Repository, docId, new[] { version }, "", 0, null).ToString();
+            });
+            return answer + " | versions " + string.Join(",", Document.GetDocumentInfo(docId, Repo.Session).GetVersionHistory().Select(v => v.Version));
+        }
+
         /// <summary>Sets the user's settings by attribute name ("[Settings]…"), as the options page saves them.</summary>
         public void SetUserSettings(params string[] namesAndValues)
         {

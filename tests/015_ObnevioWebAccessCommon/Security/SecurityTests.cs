@@ -89,6 +89,20 @@ namespace Obnevio.Tests.Security
         }
 
         [Fact]
+        public void DeletingAVersionWithoutTheRightToChangeTheDocumentIsRefusedAndTheVersionKept()
+        {
+            using (var site = SignedInSite())
+            {
+                int doc = site.Site.CreateVersionedDocument("Policy");
+                var jo = AddUserWithSession(site, "jo");
+                site.Site.ChangeRights(doc, jo.Item1, EntryAccessScope.ThisEntryOnly, "Brs,Rea", "");
+
+                site.Site.SwitchUser(jo.Item2);
+                Assert.Equal("Exception: Access denied to entry " + doc + ". | versions 1", site.Site.DeleteVersionThroughService(doc, 1));
+            }
+        }
+
+        [Fact]
         public void TheScopeOfARuleDecidesWhichEntriesItReachesAndAnEntryCanStopInheriting()
         {
             using (var site = SignedInSite())
