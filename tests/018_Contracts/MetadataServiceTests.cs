@@ -83,6 +83,16 @@ namespace Obnevio.Tests.Metadata
         }
 
         [Fact]
+        public void EachDependentFieldGetsItsChoicesEvenWithoutRules()
+        {
+            using (var site = Site())
+            {
+                // The template's fields have no dynamic rules: each keeps the empty choice alone.
+                Assert.Equal("2 lists: [], []", site.Site.DependentFieldChoices("Invoice", "Amount", "Customer"));
+            }
+        }
+
+        [Fact]
         public void PickersListTheReadableFieldsAndTheTags()
         {
             using (var site = Site())
@@ -232,6 +242,21 @@ namespace Obnevio.Tests.Metadata
                     + "; template " + settings.TemplateMap[settings.InitialValues.templateID.ToString()].name
                     + ", " + string.Join(", ", settings.InitialValues.mapping.Select(kv => kv.Key + "<-" + kv.Value))
                     + "; parent folder template " + settings.UseParentFolderTemplate;
+            });
+        }
+
+        /// <summary>The choices the metadata form gets for dependent fields of a template (MetadataService.GetUpdatedFieldFormVals2): "n lists: [choice|…], …".</summary>
+        public string DependentFieldChoices(string template, params string[] fields)
+        {
+            return Try(() =>
+            {
+                BeginRequest(m_install);
+                WARepository repo = Repository(Repo);
+                FieldFormValues choices = new MetadataService().GetUpdatedFieldFormVals2(new GetUpdateFieldFormValsParams
+                {
+                    Repository = Repo, TemplateId = Template.GetInfo(template, repo.Session).Id, DependentFields = fields.Select(f => Field.GetInfo(f, repo.Session).Id).ToArray()
+                });
+                return choices.values.Length + " lists: " + string.Join(", ", choices.values.Select(v => "[" + string.Join("|", v) + "]"));
             });
         }
 
