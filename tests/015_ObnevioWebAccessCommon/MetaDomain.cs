@@ -422,6 +422,19 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>Saves the order of the user's column profiles (ColumnListingService.SaveColumnOrder, by name and type), then the profiles the user can pick.</summary>
+        public string SaveColumnOrder(params string[] profiles)
+        {
+            return Try(() =>
+            {
+                InRequest();
+                var service = new WebAccessServices.HttpHandlers.ColumnListingService();
+                string repository = WebAccessSite<MetaDomain>.Repository;
+                bool saved = service.SaveColumnOrder(repository, profiles.Select(p => new ColumnOrderItem { Name = p, Type = Obnevio.WebAccess.Common.UserSettings.ObjectOwnerType.CURRENT_USER }).ToArray());
+                return saved + ": " + string.Join(", ", service.GetAvailableColumnProfileNames(repository, false).Select(p => p.name));
+            });
+        }
+
         /// <summary>The columns of a folder's listing as the column selector reads them: the folder's own, or those of all folders.</summary>
         private List<Obnevio.WebAccess.Common.UserSettings.NewXmlColumnInstance> FolderColumns(string folder)
         {

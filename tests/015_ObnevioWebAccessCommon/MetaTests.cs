@@ -194,6 +194,9 @@ namespace Obnevio.Tests.Meta
             {
                 Assert.Equal("Invoices | System:N, Field:Customer, Field:Amount", site.Site.ApplyColumnProfile("Invoices", "Projects", "N", "F\"Customer\"", "FIELDID_" + site.Site.FieldId("Amount")));
                 Assert.StartsWith("Exception: Column profile not found.", site.Site.ApplyColumnProfileByName("Other", "Projects"));
+                // The profile list's order as the user drags it, sent by name and type alone.
+                Assert.StartsWith("Drafts, Invoices | ", site.Site.ApplyColumnProfile("Drafts", "Projects", "N"));
+                Assert.Equal("True: Invoices, Drafts", site.Site.SaveColumnOrder("Invoices", "Drafts"));
             }
         }
 
