@@ -331,6 +331,16 @@ namespace Obnevio.Tests.Meta
             });
         }
 
+        /// <summary>Switches the folder list's view as its toolbar does (UserSettingsService.SetFolderListStyle).</summary>
+        public string SetFolderListStyle(string style)
+        {
+            return Try(() =>
+            {
+                InRequest();
+                return new WebAccessServices.HttpHandlers.UserSettingsService().SetFolderListStyle(WebAccessSite<MetaDomain>.Repository, style).ToString();
+            });
+        }
+
         /// <summary>A user setting as the older pages read it (the older API's settings of the signed-in user).</summary>
         public string OldApiSetting(string attribute)
         {

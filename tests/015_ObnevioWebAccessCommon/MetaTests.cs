@@ -65,6 +65,9 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("saved", site.Site.SaveUserSetting("LengthOfContextHitLine", "12"));
                 Assert.Equal("12", site.Site.OldApiSetting("[SETTINGS]LengthOfContextHitLine"));
                 Assert.Equal("1 [b report] 1:<span class=\"ContextHit\">Quarterly</span> fi", site.Site.Search("{LF:Basic~=\"quarterly\"}"));
+                // the folder list's view, switched from its toolbar
+                Assert.Equal("True", site.Site.SetFolderListStyle("4"));
+                Assert.Equal("4", site.Site.OldApiSetting("[SETTINGS]FolderListStyle"));
             }
         }
 
