@@ -91,6 +91,17 @@ namespace Obnevio.Tests.WebAuditConfig
             Assert.Contains("localhost::Main", reply.Body);
             Assert.DoesNotContain(folder + "</td>", reply.Body);
             Assert.DoesNotContain(folder, File.ReadAllText(m_site.StoreFile));
+
+            // A folder whose name has letters past Latin-1 is removed by the key its row shows.
+            string named = Path.Combine(m_site.SiteFolder, "Łęg");
+            Directory.CreateDirectory(named);
+            string row = Regex.Match(m_site.PostBack("Configuration.aspx", "", callback, "yes", callback + "_Param", "addFolder", callback + "_Param", "", callback + "_Param", named).Body,
+                "<tr><td>[^<]*</td><td>[^<]*</td><td>" + Regex.Escape(named) + "</td>").Value;
+            string namedKey = Regex.Match(row, "<tr><td>([^<]*)</td>").Groups[1].Value;
+            Assert.NotEqual("", namedKey);
+            reply = m_site.PostBack("Configuration.aspx", "", callback, "yes", callback + "_Param", "removeFolder", callback + "_Param", "1 " + namedKey);
+            Assert.DoesNotContain(named + "</td>", reply.Body);
+            Assert.DoesNotContain(named, File.ReadAllText(m_site.StoreFile));
         }
 
         [Fact]
