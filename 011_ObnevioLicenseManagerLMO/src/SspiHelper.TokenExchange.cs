@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 namespace Obnevio.LicenseManager.LMO
 {
 	/// <summary>
-	/// The secur32 structures and the token exchange used by the logins above.
+	/// The secur32 structures and the token exchange used by the logins in SspiHelper.cs.
 	/// </summary>
 	internal partial class SspiHelper
 	{
