@@ -32,16 +32,16 @@ namespace Obnevio.IdentityModel
         {
             CookieHandler cookieHandler = FederatedAuthentication.FederationConfiguration.CookieHandler;
             SessionSecurityToken token = args.SessionToken;
-            DateTime windsorClaimActionDueTime = token.ValidTo;
+            DateTime validTo = token.ValidTo;
             int? renewalInactivityLimit = GetRenewalInactivityLimit(token.ClaimsPrincipal);
             if (renewalInactivityLimit != null)
             {
                 // If the claim exists then use the Value from it and do not check the other ones. 
-                windsorClaimActionDueTime = windsorClaimActionDueTime.AddMinutes(renewalInactivityLimit.Value);
+                validTo = validTo.AddMinutes(renewalInactivityLimit.Value);
             }
             else if (cookieHandler != null && cookieHandler.PersistentSessionLifetime != null)
             {
-                windsorClaimActionDueTime = token.ValidFrom.Add((TimeSpan)cookieHandler.PersistentSessionLifetime);
+                validTo = token.ValidFrom.Add((TimeSpan)cookieHandler.PersistentSessionLifetime);
             }
             else
             {
@@ -49,7 +49,7 @@ namespace Obnevio.IdentityModel
                 int lifeMinutes;
                 if (int.TryParse(cookieLifeTime, out lifeMinutes))
                 {
-                    windsorClaimActionDueTime = token.ValidFrom.AddMinutes(lifeMinutes);
+                    validTo = token.ValidFrom.AddMinutes(lifeMinutes);
                 }
             }
             // The new token keeps the session key of the one it replaces (Mono's SessionSecurityToken
@@ -64,7 +64,7 @@ namespace Obnevio.IdentityModel
                     GetSessionTokenContext(),
                     cookieHandler == null ? string.Empty : cookieHandler.Path,
                     token.ValidFrom,
-                    windsorClaimActionDueTime,
+                    validTo,
                     key)
                 {
                     IsPersistent = token.IsPersistent,
@@ -79,7 +79,7 @@ namespace Obnevio.IdentityModel
                     token.Context,
                     string.Empty,
                     token.ValidFrom,
-                    windsorClaimActionDueTime,
+                    validTo,
                     key)
                 {
                     IsPersistent = token.IsPersistent,

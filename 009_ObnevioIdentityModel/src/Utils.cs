@@ -99,10 +99,10 @@ namespace Obnevio.IdentityModel
                 var issuerElement = (XmlElement)issuerNode;
                 if (issuerElement.HasAttribute("Format") && issuerElement.Attributes["Format"].Value == "urn:obnevio:names:tc:SAML:2.0:nameid-format:GarmevioLicenseServerAndRealm")
                 {
-                    // Issuer text is "server;realm"; text without a semicolon makes temp[1] throw.
-                    var temp = issuerElement.InnerText.Split(';');
-                    server = Utils.ParseServerAddress(temp[0], licenseServerPort, useSsl);
-                    realm = temp[1];
+                    // Issuer text is "server;realm"; text without a semicolon makes serverAndRealm[1] throw.
+                    var serverAndRealm = issuerElement.InnerText.Split(';');
+                    server = Utils.ParseServerAddress(serverAndRealm[0], licenseServerPort, useSsl);
+                    realm = serverAndRealm[1];
                     return true;
                 }
             }

@@ -1679,9 +1679,9 @@ namespace Obnevio.LicenseManager.LMO
                 NameValueCollection parameters = new NameValueCollection();
                 parameters["sid"] = sid;
                 UriBuilder uriBuilder = GetUriBuilder("/lflicmgr/trustee/lookupBySID", parameters);
-                using (HttpWebResponse webRseponse = WebUtils.SendRequest(WebUtils.HTTP_GET, uriBuilder.Uri))
+                using (HttpWebResponse webResponse = WebUtils.SendRequest(WebUtils.HTTP_GET, uriBuilder.Uri))
                 {
-                    LicenseManagerService.Group result = WebUtils.DeserializeFromStream<LicenseManagerService.Group>(webRseponse.GetResponseStream());
+                    LicenseManagerService.Group result = WebUtils.DeserializeFromStream<LicenseManagerService.Group>(webResponse.GetResponseStream());
                     return new Group(this, result);
                 }
             }

@@ -90,7 +90,7 @@ namespace Obnevio.LicenseManager.LMO
 		/// the token exchange with it. Throws without detail if the handle cannot be acquired,
 		/// which lets the callers above fall back.
 		/// </summary>
-		public static string SspiLoginAuthAPIAware(Server server, bool bUseKerberos, bool bUSeAuthAPI)
+		public static string SspiLoginAuthAPIAware(Server server, bool bUseKerberos, bool bUseAuthAPI)
 		{
 			SECURITY_HANDLE hCred = new SECURITY_HANDLE();
             SECURITY_INTEGER ptsExpiry = new SECURITY_INTEGER();
@@ -113,7 +113,7 @@ namespace Obnevio.LicenseManager.LMO
 			// throws; it must not be freed before Negotiate finishes using it.
 			try
 			{
-				return Negotiate(server, bUseKerberos, ref hCred, bUSeAuthAPI);
+				return Negotiate(server, bUseKerberos, ref hCred, bUseAuthAPI);
 			}
 			finally
 			{

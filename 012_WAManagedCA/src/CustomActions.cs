@@ -622,10 +622,10 @@ namespace WAManagedCA
 
                 // The file is read again from disk here so that the splice includes whatever the
                 // helpers that ran earlier have already saved.
-                XmlDocument doc2 = new XmlDocument();
-                doc2.XmlResolver = null;
-                doc2.Load(webConfig.FilePath);
-                nav = doc2.CreateNavigator();
+                XmlDocument webConfigDoc = new XmlDocument();
+                webConfigDoc.XmlResolver = null;
+                webConfigDoc.Load(webConfig.FilePath);
+                nav = webConfigDoc.CreateNavigator();
                 nav.MoveToRoot();
                 nav.MoveToFirstChild();//configuration
                 iter = nav.Select("system.identityModel");
@@ -638,7 +638,7 @@ namespace WAManagedCA
                     // without any change.
                     iter.Current.ReplaceSelf(doc.InnerXml);
                 }
-                doc2.Save(webConfig.FilePath);
+                webConfigDoc.Save(webConfig.FilePath);
             }
             catch (Exception ex)
             {
@@ -833,39 +833,39 @@ namespace WAManagedCA
                 session.Log("Enter  CopyConfigEndpointSettingsHelper");
                 ConfigurationSection clientConfigSection = webConfig.GetSection("system.serviceModel/client");
                 string clientSettingsXml = clientConfigSection.SectionInformation.GetRawXml();
-                XmlDocument xdoc0 = new XmlDocument();
-                xdoc0.InnerXml = clientSettingsXml;
-                XPathNavigator nav0 = xdoc0.CreateNavigator();
-                nav0.MoveToRoot();
-                nav0.MoveToFirstChild();
+                XmlDocument clientDoc = new XmlDocument();
+                clientDoc.InnerXml = clientSettingsXml;
+                XPathNavigator clientNav = clientDoc.CreateNavigator();
+                clientNav.MoveToRoot();
+                clientNav.MoveToFirstChild();
                 // The raw section XML is stored in a session property only when the section has at
                 // least one child element. An empty section leaves the property unset, and the
                 // later action then skips that file.
-                if (nav0.SelectSingleNode("*") != null)
+                if (clientNav.SelectSingleNode("*") != null)
                 {
                     session["ConfigClientEndpoints"] = clientSettingsXml;
                 }
 
                 ConfigurationSection wsBindingsSection = webConfig.GetSection("system.serviceModel/bindings");
                 string wsBindingsXml = wsBindingsSection.SectionInformation.GetRawXml();
-                XmlDocument xdoc1 = new XmlDocument();
-                xdoc1.InnerXml = wsBindingsXml;
-                XPathNavigator nav1 = xdoc1.CreateNavigator();
-                nav1.MoveToRoot();
-                nav1.MoveToFirstChild();
-                if (nav1.SelectSingleNode("*") != null)
+                XmlDocument bindingsDoc = new XmlDocument();
+                bindingsDoc.InnerXml = wsBindingsXml;
+                XPathNavigator bindingsNav = bindingsDoc.CreateNavigator();
+                bindingsNav.MoveToRoot();
+                bindingsNav.MoveToFirstChild();
+                if (bindingsNav.SelectSingleNode("*") != null)
                 {
                     session["ConfigWsBindings"] = wsBindingsXml;
                 }
 
                 ConfigurationSection behaviorsSection = webConfig.GetSection("system.serviceModel/behaviors");
                 string behaviorsXml = behaviorsSection.SectionInformation.GetRawXml();
-                XmlDocument xdoc2 = new XmlDocument();
-                xdoc2.InnerXml = behaviorsXml;
-                XPathNavigator nav2 = xdoc2.CreateNavigator();
-                nav2.MoveToRoot();
-                nav2.MoveToFirstChild();
-                if (nav2.SelectSingleNode("*") != null)
+                XmlDocument behaviorsDoc = new XmlDocument();
+                behaviorsDoc.InnerXml = behaviorsXml;
+                XPathNavigator behaviorsNav = behaviorsDoc.CreateNavigator();
+                behaviorsNav.MoveToRoot();
+                behaviorsNav.MoveToFirstChild();
+                if (behaviorsNav.SelectSingleNode("*") != null)
                 {
                     session["ConfigEndpointBehaviors"] = behaviorsXml;
                 }
@@ -979,11 +979,11 @@ namespace WAManagedCA
                     XmlDocument doc = new XmlDocument();
                     doc.XmlResolver = null;
                     doc.Load(webAccessConfigPath);
-                    var nodes = doc.SelectSingleNode(xpathString);
+                    var existingSettingsNode = doc.SelectSingleNode(xpathString);
                     // LicenseManagerSettings is built only when the element is missing. An
                     // existing element is never changed or merged, even if it lacks some of the
                     // settings.
-                    if(nodes == null)
+                    if(existingSettingsNode == null)
                     {
                         XmlElement licenseManagerSettingsNode = doc.CreateElement("LicenseManagerSettings");
                         string licenseManagerServerAddress = session["LicenseManagerServerAddress"];
