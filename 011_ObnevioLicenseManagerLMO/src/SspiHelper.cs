@@ -106,7 +106,7 @@ namespace Obnevio.LicenseManager.LMO
 				IntPtr.Zero,
 				ref hCred,
 				ref ptsExpiry
-				)!= (int)SEC_E_OK )
+				)!= SEC_E_OK )
 				throw new System.Exception();
 
 			// The handle is freed in finally so it is released whether Negotiate returns or
