@@ -254,8 +254,7 @@ namespace Obnevio.LicenseManager.LMO {
         using (HttpWebResponse response = WebUtils.SendRequest("PUT", uriBld.Uri, serviceAces))
         {
           // The integer the server returns is passed back to the caller unchanged.
-          int ret = WebUtils.DeserializeFromStream<int>(response.GetResponseStream());          
-          return ret;
+          return WebUtils.DeserializeFromStream<int>(response.GetResponseStream());
         }
       }
       catch (Exception e) {

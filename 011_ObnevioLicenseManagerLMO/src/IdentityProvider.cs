@@ -593,9 +593,7 @@ namespace Obnevio.LicenseManager.LMO
 
                 using (System.Net.HttpWebResponse response = WebUtils.SendRequest("GET", uriBuilder.Uri))
                 {
-                    ScimSettings settings = WebUtils.DeserializeFromStream<ScimSettings>(response.GetResponseStream());
-
-                    return settings;
+                    return WebUtils.DeserializeFromStream<ScimSettings>(response.GetResponseStream());
                 }
             }
             catch (Exception e)
@@ -640,8 +638,7 @@ namespace Obnevio.LicenseManager.LMO
 
                 using (System.Net.HttpWebResponse response = WebUtils.SendRequest("PUT", uriBuilder.Uri, param))
                 {
-                    string metadata = WebUtils.DeserializeFromStream<string>(response.GetResponseStream());
-                    return metadata;
+                    return WebUtils.DeserializeFromStream<string>(response.GetResponseStream());
                 }
             }
             catch (Exception e)

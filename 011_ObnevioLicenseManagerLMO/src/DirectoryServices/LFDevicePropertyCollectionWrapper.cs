@@ -62,9 +62,7 @@ namespace Obnevio.LicenseManager.LMO.DirectoryServices
 
         private Dictionary<String, LFPropertyValueCollection> GetProperties()
         {
-            Dictionary<String, LFPropertyValueCollection> dictionary = new Dictionary<string, LFPropertyValueCollection>();
-            
-            return dictionary;
+            return new Dictionary<string, LFPropertyValueCollection>();
         }
     }
 }
