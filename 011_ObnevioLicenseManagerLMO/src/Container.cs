@@ -60,7 +60,7 @@ namespace Obnevio.LicenseManager.LMO
             m_Container = new LicenseManagerService.Container();
             // New containers default to parent 1. The other constructor treats ID 1 as the root,
             // so unless ParentID is assigned, Register sends the root as the parent.
-            m_Container.ParentID = 1;
+            m_Container.ParentID = Database.kRootContainerID;
         }
 
         /// <summary>Create a container object from an existing container</summary>
@@ -73,7 +73,7 @@ namespace Obnevio.LicenseManager.LMO
             m_Container = container;
             // ID 1 is taken as the root. Its Name is overwritten with the localized resource
             // string, so Name on the root never shows the value the server sent.
-            if (m_Container.ID == 1)
+            if (m_Container.ID == Database.kRootContainerID)
             {
                 //server doesn't know how to localize root container name
                 m_Container.Name = Resource.ROOT_CONTAINER;

@@ -145,7 +145,7 @@ namespace Obnevio.LicenseManager.LMO
             m_Device = new LicenseManagerService.Device();
             // New devices default to container 1. This is not marked dirty, because Register posts
             // the whole object anyway.
-            m_Device.ContainerID = 1;
+            m_Device.ContainerID = Database.kRootContainerID;
         }
 
         /// <summary>

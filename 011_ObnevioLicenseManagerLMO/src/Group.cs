@@ -135,7 +135,7 @@ namespace Obnevio.LicenseManager.LMO
             m_Database = database;
             m_Group = new LicenseManagerService.Group();
             // New groups default to container 1, the same as devices.
-            m_Group.ContainerID = 1;
+            m_Group.ContainerID = Database.kRootContainerID;
         }
 
         /// <summary>

@@ -122,7 +122,7 @@ namespace Obnevio.LicenseManager.LMO {
       m_Database = database;
       m_Host = new Service.Host();
       // New hosts start in container 1 unless ContainerID is set before Register.
-      m_Host.ContainerID = 1; // Default is 1
+      m_Host.ContainerID = Database.kRootContainerID; // Default is 1
     }
 
     internal Host(Database database, Service.Host host) {

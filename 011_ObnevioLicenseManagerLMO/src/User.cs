@@ -171,7 +171,7 @@ namespace Obnevio.LicenseManager.LMO {
             m_Database = database;
             m_User = new LicenseManagerService.User();
             // New accounts start in the root container until ContainerID is set.
-            m_User.ContainerID = 1;
+            m_User.ContainerID = Database.kRootContainerID;
         }
 
         protected User(Database database, LicenseManagerService.User user) {
