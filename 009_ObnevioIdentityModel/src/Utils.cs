@@ -114,8 +114,8 @@ namespace Obnevio.IdentityModel
         /// </summary>
         public static bool GetUseSslFromToken(string samlAssertion)
         {
-            string isUseSslStr = Utils.GetAttributeFromAssertion(samlAssertion, "http://obnevio.com/identity/claims/licensemanagerusessl")?.InnerText;
-            if (!Boolean.TryParse(isUseSslStr, out bool useSsl))
+            string useSslText = Utils.GetAttributeFromAssertion(samlAssertion, "http://obnevio.com/identity/claims/licensemanagerusessl")?.InnerText;
+            if (!Boolean.TryParse(useSslText, out bool useSsl))
             {
                 useSsl = false;
             }

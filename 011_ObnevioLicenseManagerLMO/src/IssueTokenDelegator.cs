@@ -8,10 +8,10 @@ namespace Obnevio.LicenseManager.LMO
         /// <summary>
         /// Creates a delegator that issues tokens through the given generator.
         /// </summary>
-        public IssueTokenDelegator(IIssueTokenGenerator issuetokenGenerator, IRegistryHelper registryHelper)
+        public IssueTokenDelegator(IIssueTokenGenerator issueTokenGenerator, IRegistryHelper registryHelper)
         {
             RegistryHelper = registryHelper;
-            IssueTokenGenerator = issuetokenGenerator;
+            IssueTokenGenerator = issueTokenGenerator;
         }
 
         private readonly IRegistryHelper RegistryHelper;

@@ -57,17 +57,17 @@ namespace Obnevio.LicenseManager.LMO
         {
             m_Database = database;
         }
-        internal SecurityTokenService(Database databse, LicenseManagerService.STSSettings s)
+        internal SecurityTokenService(Database database, LicenseManagerService.STSSettings settings)
         {
-            m_Database = databse;
-            this.ID = s.ID;
-            this.DisplayName = s.DisplayName;
-            this.SamlEndpoint = s.SamlEndpoint;
-            this.SamlIdpDiscoveryEndpoint = s.SamlIdpDiscoveryEndpoint;
-            this.SamlSingleLogoutEndpoint = s.SamlSingleLogoutEndpoint;
-            if (s.HostAliases != null)
+            m_Database = database;
+            this.ID = settings.ID;
+            this.DisplayName = settings.DisplayName;
+            this.SamlEndpoint = settings.SamlEndpoint;
+            this.SamlIdpDiscoveryEndpoint = settings.SamlIdpDiscoveryEndpoint;
+            this.SamlSingleLogoutEndpoint = settings.SamlSingleLogoutEndpoint;
+            if (settings.HostAliases != null)
             {
-                this.HostAliases = s.HostAliases.ToList();
+                this.HostAliases = settings.HostAliases.ToList();
             }
         }
 
