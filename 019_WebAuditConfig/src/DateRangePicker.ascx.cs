@@ -32,12 +32,12 @@ namespace WebAuditConfig
             if (!IsPostBack)
             {
                 DateTime now = DateTime.Now;
-                // Despite the variable name, the default start date is one month before now.
-                DateTime yesterday = now.AddMonths(-1);
+                // The default start date is one month before now.
+                DateTime monthAgo = now.AddMonths(-1);
 
-                PickerFrom.SelectedDate = yesterday;
-                CalendarFrom.SelectedDate = yesterday;
-                CalendarFrom.VisibleDate = yesterday;
+                PickerFrom.SelectedDate = monthAgo;
+                CalendarFrom.SelectedDate = monthAgo;
+                CalendarFrom.VisibleDate = monthAgo;
                 PickerTo.SelectedDate = now;
                 CalendarTo.SelectedDate = now;
                 CalendarTo.VisibleDate = now;
@@ -52,11 +52,11 @@ namespace WebAuditConfig
             {
                 // The next and previous arrow images are swapped for right-to-left layouts, taking
                 // both from CalendarFrom.
-                string s = CalendarFrom.NextImageUrl;
-                string t = CalendarFrom.PrevImageUrl;
+                string nextImageUrl = CalendarFrom.NextImageUrl;
+                string prevImageUrl = CalendarFrom.PrevImageUrl;
 
-                CalendarFrom.NextImageUrl = CalendarTo.NextImageUrl = t;
-                CalendarFrom.PrevImageUrl = CalendarTo.PrevImageUrl = s;
+                CalendarFrom.NextImageUrl = CalendarTo.NextImageUrl = prevImageUrl;
+                CalendarFrom.PrevImageUrl = CalendarTo.PrevImageUrl = nextImageUrl;
             }
         }
     }

@@ -53,29 +53,29 @@ namespace WebAuditConfig
         public static void Log(Exception e)
         {
             StringBuilder sb = new StringBuilder("");
-            bool t = true;
+            bool isFirst = true;
 
             // The loop walks the inner-exception chain and puts a localized separator between
             // entries.
             for (Exception sourceException = e; sourceException != null; sourceException = sourceException.InnerException)
             {
-                if (!t)
+                if (!isFirst)
                 {
                     sb.AppendFormat("{0}:\r\n", lString.localize("ERROR_GENERAL_MSG"));
                 }
-                t = false;
+                isFirst = false;
 
                 sb.AppendFormat("{0} {1}\r\n", sourceException.Message, sourceException.StackTrace);
             }
 
-            string queryString = sb.ToString();
-            Console.WriteLine(queryString);
+            string logText = sb.ToString();
+            Console.WriteLine(logText);
             try
             {
                 // Writing to the event log can fail, for example when the source is not registered
                 // or the process lacks rights; such failures are swallowed so that error reporting
                 // never throws.
-                EventLog.WriteEntry(EV_APP_NAME, queryString, EventLogEntryType.Error);
+                EventLog.WriteEntry(EV_APP_NAME, logText, EventLogEntryType.Error);
             }
             catch (Exception)
             {

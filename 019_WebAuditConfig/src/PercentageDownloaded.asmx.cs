@@ -29,10 +29,10 @@ namespace WebAuditConfig
         {
             if (LogFileID == "")
                 throw new Exception(lString.localize("ERROR_DONT_EXIST_ANYMORE"));
-            AuditRemoting.IConfig temp = AuditRemoting.Client.GetConfiguration();
+            AuditRemoting.IConfig config = AuditRemoting.Client.GetConfiguration();
             AuditRemoting.IImportStatus status = AuditRemoting.Client.GetImportStatus();
 
-            AuditRemoting.ConfigInfo[] repoList = temp.GetRepositories();
+            AuditRemoting.ConfigInfo[] repoList = config.GetRepositories();
             foreach (AuditRemoting.ConfigInfo info in repoList)
             {
                 AuditRemoting.ObnevioInfo lfInfo = info.LfInfo;

@@ -88,20 +88,20 @@ namespace Obnevio
             if (HeaderClientTemplateId != null && HeaderClientTemplateId.Length > 0 && this.FindTemplate(HeaderClientTemplateId) == -1)
             {
                 string path = m_TemplatePath + "/" + Skin + "/" + HeaderClientTemplateId + ".ascx";
-                DynClientTemplate temp = new DynClientTemplate();
-                temp.Template = Page.LoadTemplate(path);
-                temp.ID = HeaderClientTemplateId;
-                temp.AttachToDialog(this);
+                DynClientTemplate headerTemplate = new DynClientTemplate();
+                headerTemplate.Template = Page.LoadTemplate(path);
+                headerTemplate.ID = HeaderClientTemplateId;
+                headerTemplate.AttachToDialog(this);
             }
 
             // only attempt setting the FooterTemplate if it has been defined, AND hasn't already been set
             if (FooterClientTemplateId != null && FooterClientTemplateId.Length > 0 && this.FindTemplate(FooterClientTemplateId) == -1)
             {
                 string path = m_TemplatePath + "/" + Skin + "/" + FooterClientTemplateId + ".ascx";
-                DynClientTemplate temp = new DynClientTemplate();
-                temp.Template = Page.LoadTemplate(path);
-                temp.ID = FooterClientTemplateId;
-                temp.AttachToDialog(this);
+                DynClientTemplate footerTemplate = new DynClientTemplate();
+                footerTemplate.Template = Page.LoadTemplate(path);
+                footerTemplate.ID = FooterClientTemplateId;
+                footerTemplate.AttachToDialog(this);
             }
 
             return true;
@@ -117,8 +117,8 @@ namespace Obnevio
         {
             for (int i = 0; i < this.ClientTemplates.Count; i++)
             {
-                ClientTemplate temp = this.ClientTemplates[i];
-                if (temp.ID.Equals(id))
+                ClientTemplate template = this.ClientTemplates[i];
+                if (template.ID.Equals(id))
                     return i;
             }
             return -1;
@@ -179,9 +179,9 @@ namespace Obnevio
         /// </summary>
         public void AttachDialog(DialogEx dlg, ITemplate t)
         {
-            temp.Template = t;
-            temp.ID = dlg.ContentTemplateId;
-            temp.Text = dlg.ResolveVariables(temp.Text);
+            contentTemplate.Template = t;
+            contentTemplate.ID = dlg.ContentTemplateId;
+            contentTemplate.Text = dlg.ResolveVariables(contentTemplate.Text);
             InitPreludeCoda();
             this.KernelContent = dlg.Content; // this should still be null but just in case we back up the existing content
             if (KernelContent != null)
@@ -194,11 +194,11 @@ namespace Obnevio
         private void InitPreludeCoda()
         {
             string ContentTag = "#CONTENT#";
-            int i = temp.Text.IndexOf(ContentTag);
+            int i = contentTemplate.Text.IndexOf(ContentTag);
             if (i != -1)
             {
-                this.Prelude = temp.Text.Substring(0, i);
-                this.Coda = temp.Text.Substring(i + ContentTag.Length);
+                this.Prelude = contentTemplate.Text.Substring(0, i);
+                this.Coda = contentTemplate.Text.Substring(i + ContentTag.Length);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Obnevio
             writer.Write(Coda);
         }
 
-        private DynClientTemplate temp = new DynClientTemplate();
+        private DynClientTemplate contentTemplate = new DynClientTemplate();
 
     }
 }

@@ -68,16 +68,16 @@ namespace WebAuditConfig
         /// </summary>
         private static string DeDuplicate(string msg)
         {
-            var instr = new List<string>();
-            string[] temp = msg.Split(new char[] { '\r', '\n' });
-            foreach (var s in temp)
+            var distinctLines = new List<string>();
+            string[] lines = msg.Split(new char[] { '\r', '\n' });
+            foreach (var s in lines)
             {
-                if (!instr.Contains(s))
+                if (!distinctLines.Contains(s))
                 {
-                    instr.Add(s);
+                    distinctLines.Add(s);
                 }
             }
-            return String.Join("\r\n", instr.ToArray());
+            return String.Join("\r\n", distinctLines.ToArray());
         }
 
         /// <summary>

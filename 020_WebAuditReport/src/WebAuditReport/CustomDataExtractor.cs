@@ -171,13 +171,13 @@ namespace WebAuditReport
                 }
                 else if (type.Equals(DEC_VAL))
                 {
-                    Decimal bigval = Convert.ToDecimal(data.Substring(0, index));
-                    aVal = bigval.ToString();
+                    Decimal decimalVal = Convert.ToDecimal(data.Substring(0, index));
+                    aVal = decimalVal.ToString();
                 }
                 else if (type.Equals(INT_VAL))
                 {
-                    Int32 bigval = Convert.ToInt32(data.Substring(0, index));
-                    aVal = bigval.ToString();
+                    Int32 intVal = Convert.ToInt32(data.Substring(0, index));
+                    aVal = intVal.ToString();
                 }
                 else if (type.Equals(STR_VAL))
                 {

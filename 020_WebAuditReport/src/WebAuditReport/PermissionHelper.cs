@@ -53,7 +53,7 @@ namespace WebAuditReport
             foreach (var oneConfig in config.GetAllRepositories())
             {
                 var foundAllowed = false;
-                var foundDeny = false;
+                var foundAllowedUser = false;
                 var onerepo = oneConfig.LfInfo.RepositoryName;
                 foreach (var trustee in config.GetAllowedTrustees(onerepo))
                 {
@@ -63,13 +63,13 @@ namespace WebAuditReport
                         foundAllowed = true;
                         if (trustee.IsUser)
                         {
-                            // Despite its name, this flag records that an allowed match was on a
+                            // This flag records that an allowed match was on a
                             // user. That match skips the deny check below.
-                            foundDeny = true;
+                            foundAllowedUser = true;
                         }
                     }
                 }
-                if (foundAllowed && !foundDeny)
+                if (foundAllowed && !foundAllowedUser)
                 {
                     foreach (var trustee in config.GetDeniedTrustees(onerepo))
                     {

@@ -110,35 +110,35 @@ namespace WebAuditReport
             // Each criterion set in use adds cr_FieldID=type@value@type@value..., with sets joined
             // by ampersands.
             string criteria = "";
-            bool critBoolean = false;
-            bool critval = true;
-            bool valval = true;
+            bool bHasCriteria = false;
+            bool bFirstSet = true;
+            bool bFirstOperand = true;
             foreach (CriterionSet cset in param.criteria.csets)
             {
                 if (cset.isInUse())
                 {
-                    if (critval)
+                    if (bFirstSet)
                     {
                         criteria = criteria + Server.UrlEncode("cr_") + cset.FieldID + "=";
-                        critval = false;
+                        bFirstSet = false;
                     }
                     else
                         criteria = criteria + "&" + Server.UrlEncode("cr_") + cset.FieldID + "=";
 
                     // Reset per set so the first operand of every set starts without a leading @.
-                    valval = true;
+                    bFirstOperand = true;
                     foreach (Criterion crit in cset)
                     {
                         if (crit.InUse)
                         {
                             foreach (Operand op in crit.Operands)
                             {
-                                if (valval)
+                                if (bFirstOperand)
                                 {
                                     // Operand values have @ escaped by urlReplace, so an @ inside
                                     // a value is not taken as a separator.
                                     criteria = criteria + Server.UrlEncode(crit.CriterionType + "@" + urlReplace(op.val));
-                                    valval = false;
+                                    bFirstOperand = false;
                                 }
                                 else
                                 {
@@ -148,11 +148,11 @@ namespace WebAuditReport
                         }
                     }
 
-                    critBoolean = true;
+                    bHasCriteria = true;
                 }
             }
 
-            if (critBoolean)
+            if (bHasCriteria)
                 criteria = "&" + criteria;
                        
             // Only the part before the query string is kept; the old query is replaced wholesale.

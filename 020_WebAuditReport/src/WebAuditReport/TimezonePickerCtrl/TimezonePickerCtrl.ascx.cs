@@ -46,24 +46,24 @@ namespace WebAuditReport.TimezonePickerCtrl
         /// <param name="choice">The choice.</param>
         public bool selectItem(int choice)
         {
-            bool flag = false;
+            bool found = false;
 
             // Format "D" gives plain decimal digits with no grouping, so it compares equal to the
             // values written in Page_Load.
-            string song = choice.ToString("D");
+            string choiceValue = choice.ToString("D");
             for (int i = 0; i < TimezoneList.Items.Count; i++)
             {
                 ListItem curItem = TimezoneList.Items[i];
 
-                if (curItem.Value == song)
+                if (curItem.Value == choiceValue)
                 {
                     TimezoneList.SelectedIndex = i;
-                    flag = true;
+                    found = true;
                     break;
                 }
             }
 
-            return flag;
+            return found;
         }
     }
 }
