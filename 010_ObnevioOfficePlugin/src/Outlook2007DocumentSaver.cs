@@ -52,7 +52,7 @@ namespace Obnevio.OfficePlugin
 
         #endregion
 
-        internal Outlook2007DocumentSaver(Microsoft.Office.Interop.Outlook.Application applicaon) : base(applicaon)
+        internal Outlook2007DocumentSaver(Microsoft.Office.Interop.Outlook.Application application) : base(application)
         {
             // Turns on visual styles for the Windows Forms dialogs the add-in shows.
             Application.EnableVisualStyles();

@@ -44,12 +44,12 @@ namespace Obnevio.OfficePlugin
 			{
 				// A result of -1 means the command bar was not found, and then no menu entries are
 				// added.
-				int num = MenuUtil.FindCommandBar(commandBars, 37);
-				if (num == -1)
+				int menuBarIndex = MenuUtil.FindCommandBar(commandBars, 37);
+				if (menuBarIndex == -1)
 				{
 					return;
 				}
-				CommandBar commandBar = commandBars[num];
+				CommandBar commandBar = commandBars[menuBarIndex];
 				explorerMenuObnevio = new NewCmdBarBtnWrapper(this, "LfOutlook2007lugin_Obnevio");
 				CommandBarControls commandBarControls = explorerMenuObnevio.AttachPopup(commandBar.Controls, 1, Type.Missing, Type.Missing);
 				// A null result from AttachPopup means the popup could not be created, so none of
@@ -69,18 +69,18 @@ namespace Obnevio.OfficePlugin
 					explorerMenuConfigureArchive = new NewCmdBarBtnWrapper(this, "LfOutlook2007lugin_ConfigureArchive");
 					explorerMenuConfigureArchive.Attach(commandBarControls, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonCaption);
 					explorerMenuHelp = new NewCmdBarBtnWrapper(this, "LfOutlook2007lugin_Help");
-					CommandBarControls commandBarControls2 = explorerMenuHelp.AttachPopupBeginGroup(commandBarControls, 1, Type.Missing, Type.Missing);
+					CommandBarControls helpControls = explorerMenuHelp.AttachPopupBeginGroup(commandBarControls, 1, Type.Missing, Type.Missing);
 					// The help entries are attached only when the help sub-popup was created.
-					if (commandBarControls2 != null)
+					if (helpControls != null)
 					{
 						explorerMenuHelpContent = new NewCmdBarBtnWrapper(this, "LfOutlook2007lugin_HelpContent");
-						explorerMenuHelpContent.Attach(commandBarControls2, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonIconAndCaption);
+						explorerMenuHelpContent.Attach(helpControls, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonIconAndCaption);
 						explorerMenuHelpLFSite = new NewCmdBarBtnWrapper(this, "LfOutlook2007lugin_HelpLFSite");
-						explorerMenuHelpLFSite.Attach(commandBarControls2, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonIconAndCaption);
+						explorerMenuHelpLFSite.Attach(helpControls, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonIconAndCaption);
 						explorerMenuHelpSupportSite = new NewCmdBarBtnWrapper(this, "LfOutlook2007lugin_HelpSupportSite");
-						explorerMenuHelpSupportSite.Attach(commandBarControls2, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonIconAndCaption);
+						explorerMenuHelpSupportSite.Attach(helpControls, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonIconAndCaption);
 						explorerMenuHelpAbout = new NewCmdBarBtnWrapper(this, "LfOutlook2007lugin_HelpAbout");
-						explorerMenuHelpAbout.AttachBeginGroup(commandBarControls2, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonIconAndCaption);
+						explorerMenuHelpAbout.AttachBeginGroup(helpControls, 1, Type.Missing, Type.Missing, MsoButtonStyle.msoButtonIconAndCaption);
 					}
 				}
 			}
@@ -94,13 +94,13 @@ namespace Obnevio.OfficePlugin
 				CommandBars commandBars = activeExplorer.CommandBars;
 				if (commandBars != null)
 				{
-					int num = MenuUtil.FindCommandBar(commandBars, 37);
-					if (num == -1)
+					int menuBarIndex = MenuUtil.FindCommandBar(commandBars, 37);
+					if (menuBarIndex == -1)
 					{
 						return;
 					}
-					CommandBar commandBar = commandBars[num];
-					int num2 = -1;
+					CommandBar commandBar = commandBars[menuBarIndex];
+					int popupIndex = -1;
 					CommandBarControls controls = commandBar.Controls;
 					foreach (object obj in controls)
 					{
@@ -110,11 +110,11 @@ namespace Obnevio.OfficePlugin
 						// never added to this explorer, and there is nothing to refresh.
 						if (string.Equals("LfOutlook2007lugin_Obnevio", (string)commandBarControl.Tag))
 						{
-							num2 = commandBarControl.Index;
+							popupIndex = commandBarControl.Index;
 							break;
 						}
 					}
-					if (num2 == -1)
+					if (popupIndex == -1)
 					{
 						return;
 					}
@@ -122,9 +122,9 @@ namespace Obnevio.OfficePlugin
 					// The control at that index is cast to a popup only when its type is
 					// msoControlPopup. Any other type leaves commandBarPopup null, and the refresh
 					// is skipped.
-					if ((MsoControlType)commandBar.Controls[num2].Type == MsoControlType.msoControlPopup)
+					if ((MsoControlType)commandBar.Controls[popupIndex].Type == MsoControlType.msoControlPopup)
 					{
-						commandBarPopup = (CommandBarPopup)commandBar.Controls[num2];
+						commandBarPopup = (CommandBarPopup)commandBar.Controls[popupIndex];
 					}
 					if (commandBarPopup != null)
 					{
@@ -134,41 +134,41 @@ namespace Obnevio.OfficePlugin
 						// refreshed.
 						for (int i = commandBarPopup.Controls.Count; i > 0; i--)
 						{
-							CommandBarControl commandBarControl2 = commandBarPopup.Controls[i];
+							CommandBarControl popupControl = commandBarPopup.Controls[i];
 							// Children without a tag are skipped, so they are never compared with
 							// the wrapper ids.
-							if (!string.IsNullOrEmpty(commandBarControl2.Tag))
+							if (!string.IsNullOrEmpty(popupControl.Tag))
 							{
-								if (string.Equals(commandBarControl2.Tag, explorerMenuSaveToLF.ControlId))
+								if (string.Equals(popupControl.Tag, explorerMenuSaveToLF.ControlId))
 								{
-									commandBarControl2.Enabled = explorerMenuSaveToLF.Enable;
+									popupControl.Enabled = explorerMenuSaveToLF.Enable;
 								}
-								else if (string.Equals(commandBarControl2.Tag, explorerMenuSaveToLFOpenFolder.ControlId))
+								else if (string.Equals(popupControl.Tag, explorerMenuSaveToLFOpenFolder.ControlId))
 								{
 									// Enabled and Caption are pushed only while the entry is
 									// visible. The two folder entries are the only ones whose
 									// caption is refreshed here.
-									if (commandBarControl2.Visible)
+									if (popupControl.Visible)
 									{
-										commandBarControl2.Enabled = explorerMenuSaveToLFOpenFolder.Enable;
-										commandBarControl2.Caption = explorerMenuSaveToLFOpenFolder.Caption;
+										popupControl.Enabled = explorerMenuSaveToLFOpenFolder.Enable;
+										popupControl.Caption = explorerMenuSaveToLFOpenFolder.Caption;
 									}
 								}
-								else if (string.Equals(commandBarControl2.Tag, explorerMenuSaveToDefaultFolder.ControlId))
+								else if (string.Equals(popupControl.Tag, explorerMenuSaveToDefaultFolder.ControlId))
 								{
-									if (commandBarControl2.Visible)
+									if (popupControl.Visible)
 									{
-										commandBarControl2.Enabled = explorerMenuSaveToDefaultFolder.Enable;
-										commandBarControl2.Caption = explorerMenuSaveToDefaultFolder.Caption;
+										popupControl.Enabled = explorerMenuSaveToDefaultFolder.Enable;
+										popupControl.Caption = explorerMenuSaveToDefaultFolder.Caption;
 									}
 								}
-								else if (string.Equals(commandBarControl2.Tag, explorerMenuSaveAttachmentsToLF.ControlId))
+								else if (string.Equals(popupControl.Tag, explorerMenuSaveAttachmentsToLF.ControlId))
 								{
-									commandBarControl2.Enabled = explorerMenuSaveAttachmentsToLF.Enable;
+									popupControl.Enabled = explorerMenuSaveAttachmentsToLF.Enable;
 								}
-								else if (string.Equals(commandBarControl2.Tag, explorerMenuSaveAttachmentsToDefault.ControlId))
+								else if (string.Equals(popupControl.Tag, explorerMenuSaveAttachmentsToDefault.ControlId))
 								{
-									commandBarControl2.Enabled = explorerMenuSaveAttachmentsToDefault.Enable;
+									popupControl.Enabled = explorerMenuSaveAttachmentsToDefault.Enable;
 								}
 							}
 						}

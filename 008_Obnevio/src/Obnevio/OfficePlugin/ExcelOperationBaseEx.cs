@@ -548,8 +548,8 @@ namespace Obnevio.OfficePlugin
                 menuContent.Append("<menu xmlns=\"http://schemas.microsoft.com/office/2006/01/customui\">");
                 foreach (var customProperty in allCustomProperties)
                 {
-                    var buton = string.Format(@"<button id=""{0}"" label=""{1}"" description=""{2}"" onAction=""Action"" supertip=""{2}"" />", GetControlIdOfCustomProperty(customProperty.Id), System.Security.SecurityElement.Escape(customProperty.Name), System.Security.SecurityElement.Escape(customProperty.Description));
-                    menuContent.Append(buton);
+                    var button = string.Format(@"<button id=""{0}"" label=""{1}"" description=""{2}"" onAction=""Action"" supertip=""{2}"" />", GetControlIdOfCustomProperty(customProperty.Id), System.Security.SecurityElement.Escape(customProperty.Name), System.Security.SecurityElement.Escape(customProperty.Description));
+                    menuContent.Append(button);
                 }
                 // The "..." entry is always added last and calls HandleCustomProperty with null.
                 menuContent.Append(string.Format(@"<button id=""{0}"" label=""{1}"" description=""{2}"" onAction=""Action"" supertip=""{2}"" />", "allTokensButton", "...", Resources.CustomProperty_Captain));
