@@ -108,7 +108,7 @@ namespace Obnevio.OfficePlugin
 						// The top-level popup is found by the tag it was given in
 						// AddExplorerMenuBarControls. If no control carries that tag, the menu was
 						// never added to this explorer, and there is nothing to refresh.
-						if (string.Equals("LfOutlook2007lugin_Obnevio", (string)commandBarControl.Tag))
+						if (string.Equals("LfOutlook2007lugin_Obnevio", commandBarControl.Tag))
 						{
 							popupIndex = commandBarControl.Index;
 							break;

@@ -297,7 +297,7 @@ namespace WebAuditReport
                     {
                         // Without event info the enum member name is shown; an undefined value
                         // prints as its number.
-                        return ((EventType)type).ToString();
+                        return type.ToString();
                     }
                 }
             }
@@ -358,7 +358,7 @@ namespace WebAuditReport
             }
             // Only the first character of the stored value is used as the type code; an empty
             // string throws.
-            return FieldTypeUtil.FieldTypeToString((FieldTypeUtil.PropType)((string)data.ToString())[0]);
+            return FieldTypeUtil.FieldTypeToString((FieldTypeUtil.PropType)data.ToString()[0]);
         }
 
         public override string FormatForCSV(OverallReportParams param, object data)

@@ -59,7 +59,7 @@ namespace Obnevio.OfficePlugin
             var missed = Type.Missing;
             // An extension with no matching format passes Type.Missing, which leaves the format to
             // Excel.
-            var saveAsFormat = (object)GetFileFormatByExtension(saveAsExtension);
+            var saveAsFormat = GetFileFormatByExtension(saveAsExtension);
             if (saveAsFormat == null)
                 saveAsFormat = missed;
             // save as another office file to local, it would throw exception when got file local dir which user may not have access to.
