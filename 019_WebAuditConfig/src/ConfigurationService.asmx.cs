@@ -303,27 +303,21 @@ namespace WebAuditConfig
         public bool RemoveTrusteePerm(string reposName, TrusteeInfo trustee)
         {
             IReportConfig config = Client.GetReportConfiguration();
-            bool remove = config.RemoveTrustee(reposName, trustee);
-
-            return remove;
+            return config.RemoveTrustee(reposName, trustee);
         }
 
         [WebMethod]
         public bool AllowTrusteePerm(string reposName, TrusteeInfo trustee)
         {
             IReportConfig config = Client.GetReportConfiguration();
-            bool allow = config.AllowTrustee(reposName, trustee);
-
-            return allow;
+            return config.AllowTrustee(reposName, trustee);
         }
 
         [WebMethod]
         public bool DenyTrusteePerm(string reposName, TrusteeInfo trustee)
         {
             IReportConfig config = Client.GetReportConfiguration();
-            bool deny = config.DenyTrustee(reposName, trustee);
-
-            return deny;
+            return config.DenyTrustee(reposName, trustee);
         }
 
 

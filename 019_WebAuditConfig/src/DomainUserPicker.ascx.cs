@@ -248,9 +248,7 @@ namespace WebAuditConfig
 
         private List<string> DomainsDataSource()
         {
-            List<string> dirList = Client.GetActiveDirectory().GetDomainList();
-            
-            return dirList;
+            return Client.GetActiveDirectory().GetDomainList();
         }
     }
 }

@@ -138,16 +138,14 @@ namespace WebAuditReport
             // prop_data cells hold several values, so each row is split into one datum per parsed
             // value.
             bool split = xAxisCol == "prop_data";
-            List<Datum> ret = RemotableDatumListToDatumList(data, split);
-            return ret;
+            return RemotableDatumListToDatumList(data, split);
         }
 
         private List<Datum> QueryData(DataField xAxisCol, DataField seriesCol, bool isOracle, OverallReportParams param)
         {
             List<RemotableDatum> data = AuditRemoting.Client.GetChartControlObject().QueryData(param.getRemotableOverallReportParams(), xAxisCol == null ? null : xAxisCol.getRemotableDataField(), seriesCol == null ? null : seriesCol.getRemotableDataField(), xAxisCol == null ? "" : GetDefaultSqlLiteral(xAxisCol, isOracle), seriesCol == null ? "" : GetDefaultSqlLiteral(seriesCol, isOracle));
             bool split = xAxisCol.FieldID == "prop_data";
-            List<Datum> ret = RemotableDatumListToDatumList(data, split);
-            return ret;
+            return RemotableDatumListToDatumList(data, split);
         }
 
         /// <summary>

@@ -503,8 +503,7 @@ namespace WebAuditReport
         }
         public int FindOptionIndex(string id)
         {
-            int r = options.FindIndex(delegate(ColumnOption c) { return c.FieldID == id; });
-            return r;
+            return options.FindIndex(delegate(ColumnOption c) { return c.FieldID == id; });
         }
         public ColumnOption FindOption(string id)
         {

@@ -80,8 +80,7 @@ namespace WebAuditReport
         public string Serialize()
         {
             JavaScriptSerializer jss = new JavaScriptSerializer();
-            String s = jss.Serialize(this);
-            return s;
+            return jss.Serialize(this);
         }
 
         public static Interval Deserialize(String s)
@@ -90,8 +89,7 @@ namespace WebAuditReport
             try
             {
                 JavaScriptSerializer jss = new JavaScriptSerializer();
-                Interval i = jss.Deserialize<Interval>(s);
-                return i;
+                return jss.Deserialize<Interval>(s);
             }
             catch (Exception)
             {

@@ -246,8 +246,7 @@ namespace WebAuditReport
             MemoryStream _memoryStream = new MemoryStream();
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter _bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             _bf.Serialize(_memoryStream, this);
-            string encoding = Convert.ToBase64String(_memoryStream.ToArray());
-            return encoding;
+            return Convert.ToBase64String(_memoryStream.ToArray());
         }
 
         public static OverallReportParams DeserializeString(string encoding)
@@ -255,8 +254,7 @@ namespace WebAuditReport
             byte[] a_bStruct = Convert.FromBase64String(encoding); 
             MemoryStream serializationStream = new MemoryStream(a_bStruct);
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter _bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            OverallReportParams q = (OverallReportParams)_bf.Deserialize(serializationStream);
-            return q;
+            return (OverallReportParams)_bf.Deserialize(serializationStream);
 
         }
 
