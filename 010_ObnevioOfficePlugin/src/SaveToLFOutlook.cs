@@ -44,7 +44,7 @@ namespace Obnevio.OfficePlugin
 			{
 				// A result of -1 means the command bar was not found, and then no menu entries are
 				// added.
-				int menuBarIndex = MenuUtil.FindCommandBar(commandBars, 37);
+				int menuBarIndex = MenuUtil.FindCommandBar(commandBars, MenuUtil.OUTLOOK_MENU_BAR_ID);
 				if (menuBarIndex == -1)
 				{
 					return;
@@ -94,7 +94,7 @@ namespace Obnevio.OfficePlugin
 				CommandBars commandBars = activeExplorer.CommandBars;
 				if (commandBars != null)
 				{
-					int menuBarIndex = MenuUtil.FindCommandBar(commandBars, 37);
+					int menuBarIndex = MenuUtil.FindCommandBar(commandBars, MenuUtil.OUTLOOK_MENU_BAR_ID);
 					if (menuBarIndex == -1)
 					{
 						return;

@@ -17,9 +17,9 @@ namespace WebAuditReport
         public TimezoneSettings()
         {
             m_browserTimezoneOffset= System.TimeZone.CurrentTimeZone.GetUtcOffset(System.DateTime.Now ).TotalHours;
-            m_timezoneDisplayMode = 2; //local to selected timezone
+            m_timezoneDisplayMode = TIMEZONE_BROWSER_DISPLAY_MODE; //local to selected timezone
             System.TimeZone localZone = System.TimeZone.CurrentTimeZone;
-            int code = 100;
+            int code = TIMEZONE_SYSTEM_BASE;
             foreach (Crankedup.Support.TimeZoneMgnt.TimeZoneInfo tz in TimezoneConverter.TimeZoneHelper.SystemTimeZones)
             {
                 if (AreEqual(localZone,tz))

@@ -682,8 +682,8 @@ namespace WebAuditReport
 						&& vszi.tziStruct.DaylightBias == offset.winterOffset - offset.summerOffset) //-10h, -9h
 					{
 						//Update time offset data
-						bChanged = (param.TimezoneSettings.TimezoneDisplayMode != i + 100);
-						param.TimezoneSettings.TimezoneDisplayMode = i + 100;
+						bChanged = (param.TimezoneSettings.TimezoneDisplayMode != i + TimezoneSettings.TIMEZONE_SYSTEM_BASE);
+						param.TimezoneSettings.TimezoneDisplayMode = i + TimezoneSettings.TIMEZONE_SYSTEM_BASE;
 						return bChanged;
 					}
 				}

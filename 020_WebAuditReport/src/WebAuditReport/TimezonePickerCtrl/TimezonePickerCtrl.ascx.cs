@@ -26,7 +26,7 @@ namespace WebAuditReport.TimezonePickerCtrl
             {
                 Crankedup.Support.TimeZoneMgnt.TimeZoneInfo tz = TimeZoneHelper.SystemTimeZones[i];
 
-                ListItem newItem = new ListItem(tz.Name, Convert.ToString((100+i)));
+                ListItem newItem = new ListItem(tz.Name, Convert.ToString((TimezoneSettings.TIMEZONE_SYSTEM_BASE+i)));
                 TimezoneList.Items.Add(newItem);
             }
             
