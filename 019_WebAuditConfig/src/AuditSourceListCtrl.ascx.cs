@@ -366,7 +366,7 @@ namespace WebAuditConfig
                 }
 
                 catch (DataException)
-                // Bug 77063 fix goes here, won't happen (since path verified before adding) 
+                // A duplicate key won't happen (since path verified before adding)
                 // but just in case, we'll handle this
                 {
                     // A folder whose key duplicates an existing row is removed from the
