@@ -61,9 +61,9 @@ namespace Obnevio.WebAccess.App_Services
       public DocumentInfo GetDocument(string repository, int id)
       {
         string docIdentifier = this.GetDocIdentifier(repository, id);
-        DocumentInfo documentInfo = (DocumentInfo) null;
+        DocumentInfo documentInfo = null;
         // Returns null when the document is not cached.
-        return this.m_caches.TryGetValue(docIdentifier, out documentInfo) ? documentInfo : (DocumentInfo) null;
+        return this.m_caches.TryGetValue(docIdentifier, out documentInfo) ? documentInfo : null;
       }
 
       public int Count => this.m_caches.Count;
@@ -71,7 +71,7 @@ namespace Obnevio.WebAccess.App_Services
       public void AddDocument(WARepository repo, DocumentInfo document)
       {
         string docIdentifier = this.GetDocIdentifier(repo.Name, document.Id);
-        DocumentInfo entry = (DocumentInfo) null;
+        DocumentInfo entry = null;
         // Replacing an entry that is already cached unlocks the old one first, so its lock is
         // released before the new object takes its place.
         if (this.m_caches.TryGetValue(docIdentifier, out entry) && entry != null)
@@ -89,7 +89,7 @@ namespace Obnevio.WebAccess.App_Services
       public void ClearDocument(string repository, int entryId)
       {
         string docIdentifier = this.GetDocIdentifier(repository, entryId);
-        DocumentInfo entry = (DocumentInfo) null;
+        DocumentInfo entry = null;
         // Nothing is unlocked or removed unless the key is present.
         if (!this.m_caches.TryGetValue(docIdentifier, out entry))
           return;
@@ -133,7 +133,7 @@ namespace Obnevio.WebAccess.App_Services
         return documentIds;
       }
 
-      private void Unlock(DocumentInfo entry) => EntryHelper.UnlockEntryHelper((EntryInfo) entry);
+      private void Unlock(DocumentInfo entry) => EntryHelper.UnlockEntryHelper(entry);
 
       /// <summary>
       /// Upper-casing with the invariant culture makes lookups ignore the case of the repository
@@ -159,7 +159,7 @@ namespace Obnevio.WebAccess.App_Services
           if (throwException)
             throw;
           else
-            return (DocumentInfo) null;
+            return null;
         }
         this.AddDocument(repo, document);
         return document;
@@ -206,7 +206,7 @@ namespace Obnevio.WebAccess.App_Services
           {
             // Each rule is cast to FormLogicRuleInfo, and any other implementation throws
             // InvalidCastException here.
-            FormLogicRuleInfo[] array = template.GetFormLogicRules().Select<IFormLogicRuleInfo, FormLogicRuleInfo>((Func<IFormLogicRuleInfo, FormLogicRuleInfo>) (r => (FormLogicRuleInfo) r)).ToArray<FormLogicRuleInfo>();
+            FormLogicRuleInfo[] array = template.GetFormLogicRules().Select<IFormLogicRuleInfo, FormLogicRuleInfo>(r => (FormLogicRuleInfo) r).ToArray<FormLogicRuleInfo>();
             this.templateRulesMap[template.Id] = new OfficeIntegrationService.OfficeIntegrationManager.OfficeIntegrationTemplateFormLogicRule(array);
           }
           return this.templateRulesMap[template.Id];
@@ -654,7 +654,7 @@ namespace Obnevio.WebAccess.App_Services
       public static List<OfficeIntegrationService.OPVolume> CreateVolumeCollection(
         WARepository repo)
       {
-        return Volume.EnumAll((VolumeReaderOptions) 8, repo.Session).Select<VolumeInfo, OfficeIntegrationService.OPVolume>((Func<VolumeInfo, OfficeIntegrationService.OPVolume>) (volume => OfficeIntegrationService.OPVolume.CreateVolume(volume, repo))).ToList<OfficeIntegrationService.OPVolume>();
+        return Volume.EnumAll((VolumeReaderOptions) 8, repo.Session).Select<VolumeInfo, OfficeIntegrationService.OPVolume>(volume => OfficeIntegrationService.OPVolume.CreateVolume(volume, repo)).ToList<OfficeIntegrationService.OPVolume>();
       }
 
       public static OfficeIntegrationService.OPVolume CreateVolume(
@@ -736,7 +736,7 @@ namespace Obnevio.WebAccess.App_Services
       public static List<OfficeIntegrationService.OPAuditReason> CreateExportReasons(
         WARepository repo)
       {
-        return repo.GetAuditReasons((AuditEventType) 32).Select<AuditReason, OfficeIntegrationService.OPAuditReason>((Func<AuditReason, OfficeIntegrationService.OPAuditReason>) (r => OfficeIntegrationService.OPAuditReason.CreateAuditReason(r))).ToList<OfficeIntegrationService.OPAuditReason>();
+        return repo.GetAuditReasons((AuditEventType) 32).Select<AuditReason, OfficeIntegrationService.OPAuditReason>(r => OfficeIntegrationService.OPAuditReason.CreateAuditReason(r)).ToList<OfficeIntegrationService.OPAuditReason>();
       }
 
       /// <summary>
@@ -758,7 +758,7 @@ namespace Obnevio.WebAccess.App_Services
       public static List<OfficeIntegrationService.OPClassificationLevel> CreateClassificationCollection(
         WARepository repo)
       {
-        return ClassificationLevel.Enum(repo.Session).Select<ClassificationLevelInfo, OfficeIntegrationService.OPClassificationLevel>((Func<ClassificationLevelInfo, OfficeIntegrationService.OPClassificationLevel>) (level => OfficeIntegrationService.OPClassificationLevel.CreateClassification(level))).ToList<OfficeIntegrationService.OPClassificationLevel>();
+        return ClassificationLevel.Enum(repo.Session).Select<ClassificationLevelInfo, OfficeIntegrationService.OPClassificationLevel>(level => OfficeIntegrationService.OPClassificationLevel.CreateClassification(level)).ToList<OfficeIntegrationService.OPClassificationLevel>();
       }
 
       public static OfficeIntegrationService.OPClassificationLevel CreateClassification(

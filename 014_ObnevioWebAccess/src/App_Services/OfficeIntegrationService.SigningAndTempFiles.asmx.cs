@@ -486,7 +486,7 @@ namespace Obnevio.WebAccess.App_Services
                 if (reason != null && reason.Id > 0)
                 {
                     var auditEvent = new AuditEvent(AuditEventType.ExportCheckout, repository.Session);
-                    auditEvent.AuditReasonId = (int)reason.Id;
+                    auditEvent.AuditReasonId = reason.Id;
                     auditEvent.Format = document.Extension;
                     if (reason.Comment != null)
                     {
@@ -558,7 +558,7 @@ namespace Obnevio.WebAccess.App_Services
                 if (reason != null && reason.Id > 0)
                 {
                     var auditEvent = new AuditEvent(AuditEventType.ExportCheckout, repository.Session);
-                    auditEvent.AuditReasonId = (int)reason.Id;
+                    auditEvent.AuditReasonId = reason.Id;
                     auditEvent.Format = "pdf";
                     // A page range is recorded only when the document has pages, so an empty
                     // document gets no 1-to-0 range.
@@ -701,7 +701,7 @@ namespace Obnevio.WebAccess.App_Services
                 if (reason != null && reason.Id > 0)
                 {
                     var auditEvent = new AuditEvent(AuditEventType.ExportCheckout, repository.Session);
-                    auditEvent.AuditReasonId = (int)reason.Id;
+                    auditEvent.AuditReasonId = reason.Id;
                     // The audit format is the current document's extension, not the exported
                     // version's.
                     auditEvent.Format = document.Extension;
@@ -770,7 +770,7 @@ namespace Obnevio.WebAccess.App_Services
                 if (reason != null && reason.Id > 0)
                 {
                     var auditEvent = new AuditEvent(AuditEventType.ExportCheckout, repository.Session);
-                    auditEvent.AuditReasonId = (int)reason.Id;
+                    auditEvent.AuditReasonId = reason.Id;
                     auditEvent.Format = "pdf";
                     if (reason.Comment != null)
                     {
