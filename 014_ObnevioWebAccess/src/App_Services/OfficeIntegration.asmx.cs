@@ -38,7 +38,7 @@ namespace Obnevio.WebAccess.App_Services
           return;
         // With no repository there is nowhere to store the manager, so nothing is written.
         // Otherwise the whole cache is persisted under one fixed storage key.
-        this.m_repo.WebStorage.GetStorage<OfficeIntegrationService.OfficeIntegrationDocumentManager>("OfficeIntegrationDocumentManager", (WebStorageTech) 0, (WebStorageType) 1).Write(this);
+        this.m_repo.WebStorage.GetStorage<OfficeIntegrationService.OfficeIntegrationDocumentManager>("OfficeIntegrationDocumentManager", WebStorageTech.Default, WebStorageType.Session).Write(this);
       }
 
       /// <summary>
@@ -52,7 +52,7 @@ namespace Obnevio.WebAccess.App_Services
         WARepository repositoryByName = ConnectionManager.GetConnectionManager(HttpContext.Current.Session).GetRepositoryByName(repositoryName, false);
         // A manager saved earlier is read back from the repository's web storage. When none
         // exists, a new empty manager is bound to that repository.
-        OfficeIntegrationService.OfficeIntegrationDocumentManager integrationDocumentManager = repositoryByName.WebStorage.GetStorage<OfficeIntegrationService.OfficeIntegrationDocumentManager>("OfficeIntegrationDocumentManager", (WebStorageTech) 0, (WebStorageType) 1).Read();
+        OfficeIntegrationService.OfficeIntegrationDocumentManager integrationDocumentManager = repositoryByName.WebStorage.GetStorage<OfficeIntegrationService.OfficeIntegrationDocumentManager>("OfficeIntegrationDocumentManager", WebStorageTech.Default, WebStorageType.Session).Read();
         if (integrationDocumentManager == null)
           integrationDocumentManager = new OfficeIntegrationService.OfficeIntegrationDocumentManager(repositoryByName);
         return integrationDocumentManager;
@@ -654,7 +654,7 @@ namespace Obnevio.WebAccess.App_Services
       public static List<OfficeIntegrationService.OPVolume> CreateVolumeCollection(
         WARepository repo)
       {
-        return Volume.EnumAll((VolumeReaderOptions) 8, repo.Session).Select<VolumeInfo, OfficeIntegrationService.OPVolume>(volume => OfficeIntegrationService.OPVolume.CreateVolume(volume, repo)).ToList<OfficeIntegrationService.OPVolume>();
+        return Volume.EnumAll(VolumeReaderOptions.Logical, repo.Session).Select<VolumeInfo, OfficeIntegrationService.OPVolume>(volume => OfficeIntegrationService.OPVolume.CreateVolume(volume, repo)).ToList<OfficeIntegrationService.OPVolume>();
       }
 
       public static OfficeIntegrationService.OPVolume CreateVolume(
