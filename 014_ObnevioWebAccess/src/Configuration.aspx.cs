@@ -40,7 +40,7 @@ namespace Obnevio.WebAccess
                 if (!this.IsPostBack)
                 {
                     this.BrowserType = "";
-                    string str = this.Request.Browser.Browser;
+                    string browserName = this.Request.Browser.Browser;
                     // IE 11 reports itself as Trident/7.0 and may not be recognised as "IE" by the
                     // browser caps, so it is matched by user agent first and never gets the " ie9"
                     // marker.
@@ -48,7 +48,7 @@ namespace Obnevio.WebAccess
                     {
                         this.BrowserType = "ie";
                     }
-                    else if (String.Equals(str, "IE"))
+                    else if (String.Equals(browserName, "IE"))
                     {
                         this.BrowserType = "ie";
                         // Only IE versions below 10 get " ie9" appended; that marker is what the

@@ -381,7 +381,7 @@ namespace Obnevio.WebAccess
                 etag = metadata["etag"].ToString();
 
             DocumentInfo docInfo = null;
-            IDocumentContents docInfo2 = null;
+            IDocumentContents viewedContents = null;
             bool requeryDoc = false;
             try
             {
@@ -435,7 +435,7 @@ namespace Obnevio.WebAccess
             if (!int.TryParse(metadata["volumeId"].ToString(), out volumeId))
                 volumeId = 0;
 
-            docInfo2 = docInfo;
+            viewedContents = docInfo;
             Obnevio.RepositoryAccess.DocumentVersion docVersion = null;
             // Viewing an old version is always read-only. In that case, annotations, properties
             // and page data use the version object instead of the current entry.
@@ -453,7 +453,7 @@ namespace Obnevio.WebAccess
                     return;
                 }
 
-                docInfo2 = docVersion;
+                viewedContents = docVersion;
                 OpenInEditMode = false;
             }
             else
@@ -542,7 +542,7 @@ namespace Obnevio.WebAccess
                         AnnotationInfo[] annotations;
                         using (new CallTimer("LoadAnnotationsWrapper", logger))
                         {
-                            annotations = AnnotationsService.LoadAnnotationsWrapper(repo, docInfo2, null, allPages);
+                            annotations = AnnotationsService.LoadAnnotationsWrapper(repo, viewedContents, null, allPages);
                         }
                         // Annotations are grouped by page number first. Then every page from 1 to
                         // the page count gets an entry keyed by page ID, using an empty array when

@@ -106,8 +106,8 @@ namespace Obnevio.WebAccess
 
                 try
                 {
-                    string s;
-                    using (Stream instream = dInfo.ReadEdoc(out s))
+                    string mimeType;
+                    using (Stream instream = dInfo.ReadEdoc(out mimeType))
                     {
                         byte[] buffer = new byte[CHUNK_SIZE];
                         while (bytesSent < fileSizeToTransmit)

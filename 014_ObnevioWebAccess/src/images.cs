@@ -720,11 +720,11 @@ namespace Obnevio.WebAccess
             int image_height = memImage.Height;
 
             Bitmap maskedImage = new Bitmap(image_width, image_height, PixelFormat.Format8bppIndexed);
-            ColorPalette palette2 = maskedImage.Palette;
+            ColorPalette palette = maskedImage.Palette;
             Dictionary<int, int> colorList = new Dictionary<int, int>();
             
             // The transparent color should be whatever is the first palette index
-            palette2.Entries[0] = TRANSPARENT;
+            palette.Entries[0] = TRANSPARENT;
             colorList.Add(WHITE, 0);
             int paletteIndex = 1;
 
@@ -768,7 +768,7 @@ namespace Obnevio.WebAccess
                         index = paletteIndex;
                         // An 8-bit palette holds 256 entries, so the base image may yield at most
                         // 255 distinct blended colours; more overflows the palette.
-                        palette2.Entries[paletteIndex] = newColor;
+                        palette.Entries[paletteIndex] = newColor;
                         colorList.Add(color_int, index);
                         paletteIndex++;
                     }
@@ -777,7 +777,7 @@ namespace Obnevio.WebAccess
                 }
             }
             maskedImage.UnlockBits(maskedImageData);
-            maskedImage.Palette = palette2;
+            maskedImage.Palette = palette;
 
 			memStream.Close();
 			return maskedImage;

@@ -109,22 +109,22 @@ namespace Obnevio.WebAccess.App_Services
       public void ClearAll()
       {
         // This unlocks every cached entry but leaves the entries in the dictionary.
-        foreach (KeyValuePair<string, DocumentInfo> cach in this.m_caches)
-          this.Unlock(cach.Value);
+        foreach (KeyValuePair<string, DocumentInfo> cached in this.m_caches)
+          this.Unlock(cached.Value);
       }
 
       public List<int> GetDocumentIds(string repository)
       {
         List<int> documentIds = new List<int>();
-        foreach (KeyValuePair<string, DocumentInfo> cach in this.m_caches)
+        foreach (KeyValuePair<string, DocumentInfo> cached in this.m_caches)
         {
-          if (cach.Key.StartsWith(repository, StringComparison.InvariantCultureIgnoreCase))
+          if (cached.Key.StartsWith(repository, StringComparison.InvariantCultureIgnoreCase))
           {
             int result;
             // Keys are the upper-cased repository name followed by the entry id, so the id is
             // whatever follows the name. For repository "Main" and id 42 the key is "MAIN42", and
             // Substring(4) gives "42".
-            int.TryParse(cach.Key.Substring(repository.Length), out result);
+            int.TryParse(cached.Key.Substring(repository.Length), out result);
             // TryParse leaves 0 when the remainder is not a number, so such keys are skipped.
             if (result > 0)
               documentIds.Add(result);
@@ -459,10 +459,10 @@ namespace Obnevio.WebAccess.App_Services
         // A null or empty term returns an empty list without running a search.
         if (string.IsNullOrEmpty(term))
           return new List<OfficeIntegrationService.OPEntryListing>();
-        List<OfficeIntegrationService.OPEntryListing> search = new List<OfficeIntegrationService.OPEntryListing>();
-        Obnevio.RepositoryAccess.Search search1 = new Obnevio.RepositoryAccess.Search(repo.Session);
-        search1.Command = term;
-        search1.BeginRun(true);
+        List<OfficeIntegrationService.OPEntryListing> listings = new List<OfficeIntegrationService.OPEntryListing>();
+        Obnevio.RepositoryAccess.Search search = new Obnevio.RepositoryAccess.Search(repo.Session);
+        search.Command = term;
+        search.BeginRun(true);
         SearchListingSettings listingSettings = new SearchListingSettings();
         // These columns are always requested because the row reads below depend on them.
         // Caller-requested columns are added after them.
@@ -485,31 +485,31 @@ namespace Obnevio.WebAccess.App_Services
           if (OfficeIntegrationService.OPEntryListing.ColumnCodes.ContainsKey(column))
             listingSettings.AddColumn(OfficeIntegrationService.OPEntryListing.ColumnCodes[column]);
         }
-        SearchResultListing resultListing2 = search1.GetResultListing(listingSettings, 200);
+        SearchResultListing resultListing = search.GetResultListing(listingSettings, 200);
         // Result rows are numbered from 1, so the loop runs up to and including RowCount.
-        for (int index = 1; index <= resultListing2.RowCount; ++index)
+        for (int index = 1; index <= resultListing.RowCount; ++index)
         {
           OfficeIntegrationService.OPEntryListing opEntryListing = new OfficeIntegrationService.OPEntryListing();
-          opEntryListing.Id = (int) resultListing2.GetDatum(index, (SystemColumn) 1);
-          opEntryListing.DisplayName = resultListing2.GetDatumAsString(index, (SystemColumn) 38);
-          string datumAsString = resultListing2.GetDatumAsString(index, (SystemColumn) 36);
+          opEntryListing.Id = (int) resultListing.GetDatum(index, (SystemColumn) 1);
+          opEntryListing.DisplayName = resultListing.GetDatumAsString(index, (SystemColumn) 38);
+          string parentPath = resultListing.GetDatumAsString(index, (SystemColumn) 36);
           // This avoids a doubled separator at the root. Parent "\" with name "Doc" gives "\Doc",
           // and parent "\A" gives "\A\Doc".
-          opEntryListing.Path = datumAsString == "\\" ? datumAsString + opEntryListing.DisplayName : datumAsString + "\\" + opEntryListing.DisplayName;
-          EntryType datum1 = (EntryType) resultListing2.GetDatum(index, (SystemColumn) 39);
-          EntryType entryType = datum1;
-          Entry_Flag datum2 = (Entry_Flag) resultListing2.GetDatum(index, (SystemColumn) 7);
+          opEntryListing.Path = parentPath == "\\" ? parentPath + opEntryListing.DisplayName : parentPath + "\\" + opEntryListing.DisplayName;
+          EntryType rowType = (EntryType) resultListing.GetDatum(index, (SystemColumn) 39);
+          EntryType entryType = rowType;
+          Entry_Flag entryFlags = (Entry_Flag) resultListing.GetDatum(index, (SystemColumn) 7);
           OfficeIntegrationService.OPEntryFlags opEntryFlags = OfficeIntegrationService.OPEntryFlags.None;
-          if ((datum2 & Entry_Flag.ENTRY_FLAG_EDOC) != 0)
+          if ((entryFlags & Entry_Flag.ENTRY_FLAG_EDOC) != 0)
             opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsElectDocument;
-          if ((datum2 & Entry_Flag.ENTRY_FLAG_RECFOLDER) != 0)
+          if ((entryFlags & Entry_Flag.ENTRY_FLAG_RECFOLDER) != 0)
             opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsRecordFolder;
           // For a shortcut, the folder, record series and document flags describe the target's
           // type, read from a separate column. The shortcut itself gets only IsShortcut.
-          if (datum1 == EntryType.Shortcut)
+          if (rowType == EntryType.Shortcut)
           {
             opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsShortcut;
-            entryType = (EntryType) resultListing2.GetDatum(index, (SystemColumn) 15);
+            entryType = (EntryType) resultListing.GetDatum(index, (SystemColumn) 15);
             // A record series is flagged both as a folder and as a record series.
             if (entryType == EntryType.Folder || entryType == EntryType.RecordSeries)
               opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsFolder;
@@ -520,59 +520,59 @@ namespace Obnevio.WebAccess.App_Services
           }
           else
           {
-            if (datum1 == EntryType.Folder || datum1 == EntryType.RecordSeries)
+            if (rowType == EntryType.Folder || rowType == EntryType.RecordSeries)
               opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsFolder;
-            if (datum1 == EntryType.RecordSeries)
+            if (rowType == EntryType.RecordSeries)
               opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsRecordSeries;
-            if (datum1 == EntryType.Document)
+            if (rowType == EntryType.Document)
               opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsDocument;
           }
-          string datumAsString1 = resultListing2.GetDatumAsString(index, (SystemColumn) 55);
-          if (!string.IsNullOrEmpty(datumAsString1))
+          string checkedOutBy = resultListing.GetDatumAsString(index, (SystemColumn) 55);
+          if (!string.IsNullOrEmpty(checkedOutBy))
           {
             // Any non-empty value marks the entry as checked out. IsCheckedOutByMe is added only
             // when that value equals the session's user identity.
             opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsCheckedOut;
-            if (repo.SessionAdapter.UserIdentity.Equals((object) datumAsString1))
+            if (repo.SessionAdapter.UserIdentity.Equals((object) checkedOutBy))
               opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsCheckedOutByMe;
           }
-          object datum3 = resultListing2.GetDatum(index, (SystemColumn) 94);
+          object isVersioned = resultListing.GetDatum(index, (SystemColumn) 94);
           // Only a boxed boolean true sets IsVersioned; null or any other type leaves it clear.
-          if (datum3 != null && datum3 is bool && (bool) datum3)
+          if (isVersioned != null && isVersioned is bool && (bool) isVersioned)
             opEntryFlags |= OfficeIntegrationService.OPEntryFlags.IsVersioned;
-          opEntryListing.Extension = resultListing2.GetDatumAsString(index, (SystemColumn) 13);
-          opEntryListing.Template = resultListing2.GetDatumAsString(index, (SystemColumn) 4);
-          object datum4 = resultListing2.GetDatum(index, (SystemColumn) 27);
+          opEntryListing.Extension = resultListing.GetDatumAsString(index, (SystemColumn) 13);
+          opEntryListing.Template = resultListing.GetDatumAsString(index, (SystemColumn) 4);
+          object rawTemplateId = resultListing.GetDatum(index, (SystemColumn) 27);
           // TemplateId is set only when the value is an int; otherwise it keeps its default.
-          if (datum4 != null && datum4 is int)
-            opEntryListing.TemplateId = (int) datum4;
-          object datum5 = resultListing2.GetDatum(index, (SystemColumn) 111);
+          if (rawTemplateId != null && rawTemplateId is int)
+            opEntryListing.TemplateId = (int) rawTemplateId;
+          object rawTemplateColor = resultListing.GetDatum(index, (SystemColumn) 111);
           // The color is stored as an ABGR int.
-          if (datum5 != null && datum5 is LfColor)
-            opEntryListing.TemplateColor = ((LfColor) datum5).ToAbgr();
+          if (rawTemplateColor != null && rawTemplateColor is LfColor)
+            opEntryListing.TemplateColor = ((LfColor) rawTemplateColor).ToAbgr();
           // Columns is parallel to the caller's columns array, index for index. Unknown codes get
           // OPColumnValue.Default, so the length always equals columns.Length.
           OfficeIntegrationService.OPColumnValue[] opColumnValueArray = new OfficeIntegrationService.OPColumnValue[columns.Length];
-          for (int index1 = 0; index1 < columns.Length; ++index1)
+          for (int columnIndex = 0; columnIndex < columns.Length; ++columnIndex)
           {
-            string column = columns[index1];
+            string column = columns[columnIndex];
             if (OfficeIntegrationService.OPEntryListing.ColumnCodes.ContainsKey(column))
-              opColumnValueArray[index1] = new OfficeIntegrationService.OPColumnValue()
+              opColumnValueArray[columnIndex] = new OfficeIntegrationService.OPColumnValue()
               {
                 Code = column,
-                RawValue = resultListing2.GetDatum(index, OfficeIntegrationService.OPEntryListing.ColumnCodes[column]),
-                StringValue = resultListing2.GetDatumAsString(index, OfficeIntegrationService.OPEntryListing.ColumnCodes[column])
+                RawValue = resultListing.GetDatum(index, OfficeIntegrationService.OPEntryListing.ColumnCodes[column]),
+                StringValue = resultListing.GetDatumAsString(index, OfficeIntegrationService.OPEntryListing.ColumnCodes[column])
               };
             else
-              opColumnValueArray[index1] = OfficeIntegrationService.OPColumnValue.Default;
+              opColumnValueArray[columnIndex] = OfficeIntegrationService.OPColumnValue.Default;
           }
           opEntryListing.Columns = opColumnValueArray;
           // Flags are assigned after the whole row is read, so every flag above ends up in one
           // value.
           opEntryListing.Flags = opEntryFlags;
-          search.Add(opEntryListing);
+          listings.Add(opEntryListing);
         }
-        return search;
+        return listings;
       }
 
       public int Id

@@ -91,23 +91,23 @@ namespace Obnevio.WebAccess.App_Services
 
                     // Nothing is set when the default value is null, so TypedDefaultValue and
                     // DefaultValue both stay at their initial values.
-                    object d = templateField.DefaultValue;
+                    object defaultValue = templateField.DefaultValue;
 
-                    if (d != null)
+                    if (defaultValue != null)
                     {
                         // A TimeOfDay default is sent as its string form, while other defaults
                         // keep their own type in TypedDefaultValue. DefaultValue is always the
                         // ToString text.
-                        if (d is TimeOfDay)
+                        if (defaultValue is TimeOfDay)
                         {
-                            field.TypedDefaultValue = ((TimeOfDay)d).ToString();
+                            field.TypedDefaultValue = ((TimeOfDay)defaultValue).ToString();
                         }
                         else
                         {
-                            field.TypedDefaultValue = d;
+                            field.TypedDefaultValue = defaultValue;
                         }
 
-                        field.DefaultValue = d.ToString();
+                        field.DefaultValue = defaultValue.ToString();
                     }
 
                     // Check if list 

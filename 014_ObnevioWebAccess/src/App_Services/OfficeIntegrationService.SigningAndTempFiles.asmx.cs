@@ -465,10 +465,10 @@ namespace Obnevio.WebAccess.App_Services
                 //We want the actual document.
                 if (document.IsElectronicDocument)
                 {
-                    string extn = null;
-                    using (var ntvSStrm = document.ReadEdoc(out extn))
+                    string mimeType = null;
+                    using (var edocStream = document.ReadEdoc(out mimeType))
                     {
-                        token = UploadManager.Put(ntvSStrm, "", Session.SessionID, "");
+                        token = UploadManager.Put(edocStream, "", Session.SessionID, "");
                         // The reported size is the stored electronic size, not a count of the
                         // bytes copied into the token.
                         tmpSize = document.ElecDocumentSize;
@@ -678,13 +678,13 @@ namespace Obnevio.WebAccess.App_Services
             if (!string.IsNullOrEmpty(extension))
             {
                 string tmpFilePath = TempFileManager.GetLocalTempFilePath();
-                string extn = null;
+                string mimeType = null;
                 // The temp file is opened before the version stream. Both are disposed before the
                 // file length is read, so the size reflects the flushed content.
                 using (FileStream fs = File.OpenWrite(tmpFilePath))
-                using (Stream ntvSStrm = docVer.ReadEdoc(out extn))
+                using (Stream edocStream = docVer.ReadEdoc(out mimeType))
                 {
-                    ntvSStrm.CopyTo(fs);
+                    edocStream.CopyTo(fs);
                 }
 
                 tmpSize = new FileInfo(tmpFilePath).Length;
@@ -693,7 +693,7 @@ namespace Obnevio.WebAccess.App_Services
                 IStoredContent content = new TempContent()
                 {
                     Token = token,
-                    MimeType = extn,
+                    MimeType = mimeType,
                     SessionId = Session.SessionID
                 };
                 ExportServiceManager.Instance.DataStore.SetFileContents(content, tmpFilePath);

@@ -42,17 +42,17 @@ namespace Obnevio.WebAccess.App_Services
                 {
                     WARepository repo = ConnectionManager.GetConnectionManager(Session).GetRepositoryByName(repositoryName, false);
 
-                    DocumentVersion version1;
-                    version1 = (DocumentVersion)docMgr.GetDocument(repo, entryId, true).GetVersionHistory().Where(v => v.Version == version).FirstOrDefault();
+                    DocumentVersion docVersion;
+                    docVersion = (DocumentVersion)docMgr.GetDocument(repo, entryId, true).GetVersionHistory().Where(v => v.Version == version).FirstOrDefault();
 
                     if (details.SaveComment && !String.IsNullOrEmpty(details.Comment))
-                        version1.Comment = details.Comment;
+                        docVersion.Comment = details.Comment;
                     foreach (string label in details.AddedLabels)
-                        version1.AddLabel(label, LabelConflictStrategy.SkipLabel);
+                        docVersion.AddLabel(label, LabelConflictStrategy.SkipLabel);
                     foreach (string label in details.DeletedLabels)
-                        version1.RemoveLabel(label);
+                        docVersion.RemoveLabel(label);
 
-                    version1.Save();
+                    docVersion.Save();
                     debug.Result = new OPResult(true);
                 }
                 catch (Exception ex) {
@@ -166,12 +166,12 @@ namespace Obnevio.WebAccess.App_Services
                 try
                 {
                     WARepository repo = ConnectionManager.GetConnectionManager(Session).GetRepositoryByName(repositoryName, false);
-                    IDocumentVersion version1;
-                    version1 = docMgr.GetDocument(repo, entryId, true).GetVersionHistory().Where(v => v.Version == version).FirstOrDefault();
-                    if (version1 != null)
+                    IDocumentVersion docVersion;
+                    docVersion = docMgr.GetDocument(repo, entryId, true).GetVersionHistory().Where(v => v.Version == version).FirstOrDefault();
+                    if (docVersion != null)
                     {
-                        version1.Delete(String.Empty);
-                        version1.Save();
+                        docVersion.Delete(String.Empty);
+                        docVersion.Save();
                         debug.Result = new OPResult(true);
                     }
                 }

@@ -49,17 +49,17 @@ namespace Obnevio.WebAccess.App_Services
             /// Passing true to the base constructor marks the result as successful alongside the
             /// value. The other constructors leave Value empty.
             /// </summary>
-            public OPStringResult(string v) : base(true)
+            public OPStringResult(string value) : base(true)
             {
-                this.v = v;
+                this.stringValue = value;
             }
 
-            private string v = String.Empty;
+            private string stringValue = String.Empty;
 
             public string Value
             {
-                get { return v; }
-                set { v = value; }
+                get { return stringValue; }
+                set { stringValue = value; }
             }
         }
 

@@ -175,11 +175,11 @@ namespace Obnevio.WebAccess.Dialogs
                             }    
                         }
                     }
-                    catch (Exception exception1)
+                    catch (Exception ex)
                     {
                         // A failure here is logged but keeps the version built so far, so the
                         // instance suffix below is still attempted.
-                        Logger.LogImportantException(exception1);
+                        Logger.LogImportantException(ex);
                     }
 
                     {

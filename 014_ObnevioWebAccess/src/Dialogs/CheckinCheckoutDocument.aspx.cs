@@ -111,12 +111,12 @@ namespace Obnevio.WebAccess.Dialogs
                 }
 
                 // A versioncomment in the query wins over the comment of the persistent lock.
-                string list = Request.QueryString["versioncomment"];
+                string versionComment = Request.QueryString["versioncomment"];
                 PersistentLock pLock = docInfo.PersistentLock;
                 DialogParams dialog = new DialogParams();
 
                 // comment
-                if (string.IsNullOrEmpty(list))
+                if (string.IsNullOrEmpty(versionComment))
                 {
                     if (docInfo.IsPersistentlyLocked && pLock != null)
                     {
@@ -125,7 +125,7 @@ namespace Obnevio.WebAccess.Dialogs
                 }
                 else
                 {
-                    dialog.originalComment = list;
+                    dialog.originalComment = versionComment;
                 }
 
                 // A check-in of a document that is not under version control needs a new file
@@ -163,20 +163,20 @@ namespace Obnevio.WebAccess.Dialogs
                     string option = Request.QueryString["edoccheckinoption"];
                     if (!string.IsNullOrEmpty(option)) option = option.ToLower();
 
-                    List<CheckinType> list2 = new List<CheckinType>();
+                    List<CheckinType> checkinTypes = new List<CheckinType>();
                     // When version tracking is off and the document is not versioned, the
                     // new-version option is dropped and can never become the default.
                     if (!repo.RepositoryOptions.VersionTrackingDisabled || canAddVersion)
                     {
-                        list2.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_VERSION"), (int)EDocCheckinOption.AddVersion, canNewVersion));
+                        checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_VERSION"), (int)EDocCheckinOption.AddVersion, canNewVersion));
                     }
                     else
                     {
                         canNewVersion = false;
                     }
 
-                    list2.Add(new CheckinType(StringTable.GetString("OVERWRITE_EXISTING_DOCUMENT"), (int)EDocCheckinOption.OverwriteDocument, canAddDoc));
-                    list2.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_DOCUMENT"), (int)EDocCheckinOption.Document, canNewDoc));
+                    checkinTypes.Add(new CheckinType(StringTable.GetString("OVERWRITE_EXISTING_DOCUMENT"), (int)EDocCheckinOption.OverwriteDocument, canAddDoc));
+                    checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_DOCUMENT"), (int)EDocCheckinOption.Document, canNewDoc));
 
                     // add linked document if it currently is in a linked group, or the edoc option is set to newlink 
                     if (!canAddVersion)
@@ -187,7 +187,7 @@ namespace Obnevio.WebAccess.Dialogs
                         if ((newVerInfo != null && newVerInfo.VersionCount > 0) || string.Equals(option, "newlink", StringComparison.InvariantCultureIgnoreCase))
                         {
                             canNewLinkedDoc = true;
-                            list2.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_DOCUMENT_IN_LINK_GROUP"), (int)EDocCheckinOption.NewLinkedDocument, canNewLinkedDoc));
+                            checkinTypes.Add(new CheckinType(StringTable.GetString("SAVE_AS_NEW_DOCUMENT_IN_LINK_GROUP"), (int)EDocCheckinOption.NewLinkedDocument, canNewLinkedDoc));
                         }
                     }
 
@@ -255,7 +255,7 @@ namespace Obnevio.WebAccess.Dialogs
                     }
 
                     dialog.defaultCheckinType = defaultCheckinType;
-                    dialog.checkinTypes = list2.ToArray();
+                    dialog.checkinTypes = checkinTypes.ToArray();
                     dialog.errorText = errorMessage;
                     dialog.selectEnabled = selectEnabled;
                 }

@@ -192,9 +192,9 @@ namespace Obnevio.WebAccess.Dialogs
                 // the first space of the formatted text is kept, which is expected to be the date.
                 if (lastReviewDateExists && !isReviewedConflicted && !multipleReviewLastDate)
                 {
-                    var tmp = Obnevio.WebAccess.Common.Util.DateTimeUtil.DateTimeToNiceString(lastReviewDate, sessionLocale).Split(' ');
+                    var dateParts = Obnevio.WebAccess.Common.Util.DateTimeUtil.DateTimeToNiceString(lastReviewDate, sessionLocale).Split(' ');
 
-                    dialogData.lastReviewDate = tmp[0];
+                    dialogData.lastReviewDate = dateParts[0];
                 }
                 // Both the has-date/no-date mismatch and differing dates are sent as a conflict.
                 dialogData.isReviewedConflicted = multipleReviewLastDate || (lastReviewDateExists && isReviewedConflicted);
