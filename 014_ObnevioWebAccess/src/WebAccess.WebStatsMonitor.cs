@@ -97,8 +97,7 @@ namespace Obnevio.WebAccess
 
         public static string GetProductVersion()
         {
-            var productVersion = FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
-            return productVersion;
+            return FileVersionInfo.GetVersionInfo(Assembly.GetExecutingAssembly().Location).FileVersion;
         }
 
         /// <summary>

@@ -728,13 +728,11 @@ namespace Obnevio.WebAccess.App_Services
 
                     // Set the results object with the new cached contents representation
                     // tokens
-                    OfficeIntegrationService.OPElectImportResult result1;
-                    result1 = new OPElectImportResult()
+                    debug.Result = new OPElectImportResult()
                     {
                         ElectFileToken = (eToken == null ? "" : eToken.ToString()),
                         TextToken = (tToken == null ? "" : tToken.ToString()),
                     };
-                    debug.Result = result1;
                 }
                 catch (Exception ex) {
                     debug.Result = new OPElectImportResult(ex);
