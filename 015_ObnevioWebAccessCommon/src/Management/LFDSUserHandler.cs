@@ -35,28 +35,28 @@ namespace Obnevio.WebAccess.Common.Management
       var trustees = new List<WebLfdsUser>();
 
       // Getting all the trustees for LFDS accounts, union the lists and then remove duplicates
-      TrusteeInfo[] trustees1;
-      TrusteeInfo[] trustees2;
-      TrusteeInfo[] trustees3;
+      TrusteeInfo[] grantedTrustees;
+      TrusteeInfo[] deniedTrustees;
+      TrusteeInfo[] securedTrustees;
       // Offset 0 with count -1 is passed for every list. The readers are drained to arrays inside
       // their using blocks because the lists are scanned again for each account after the readers
       // are disposed.
       using (var grantedReader = Obnevio.RepositoryAccess.Trustee.EnumGrantedLfdsAccounts(m_repo.Session, 0, -1))
       {
-        trustees1 = grantedReader.ToArray();
+        grantedTrustees = grantedReader.ToArray();
       }
       using (var deniedReader = Obnevio.RepositoryAccess.Trustee.EnumDeniedLfdsAccounts(m_repo.Session, 0, -1))
       {
-        trustees2 = deniedReader.ToArray();
+        deniedTrustees = deniedReader.ToArray();
       }
       using (var securedReader = Obnevio.RepositoryAccess.Trustee.EnumSecuredLfdsAccounts(m_repo.Session, 0, -1))
       {
-        trustees3 = securedReader.ToArray();
+        securedTrustees = securedReader.ToArray();
       }
       // Union drops only the entries that TrusteeInfo's own equality treats as equal, so the same
       // SID can still come through more than once; processedList below keeps the first entry for
       // each SID.
-      IEnumerable<TrusteeInfo> tmpTrustees = Enumerable.Union(Enumerable.Union(trustees1, trustees2), trustees3);
+      IEnumerable<TrusteeInfo> tmpTrustees = Enumerable.Union(Enumerable.Union(grantedTrustees, deniedTrustees), securedTrustees);
 
       var processedList = new List<SecurityIdentifier>();
       string directoryEntryName = string.Empty;
@@ -75,11 +75,11 @@ namespace Obnevio.WebAccess.Common.Management
             // Precedence rule: a SID found in the granted list is Trust even if it also appears in
             // the denied list; denied comes next, and a SID found only in the secured list is
             // Inherit.
-            if (trustees1.Any(item => item.Sid.Equals(lfdsAcc.Sid)))
+            if (grantedTrustees.Any(item => item.Sid.Equals(lfdsAcc.Sid)))
             {
               authenticaion = WebAuthenticationType.Trust;
             }
-            else if (trustees2.Any(item => item.Sid.Equals(lfdsAcc.Sid)))
+            else if (deniedTrustees.Any(item => item.Sid.Equals(lfdsAcc.Sid)))
             {
               authenticaion = WebAuthenticationType.Deny;
             }

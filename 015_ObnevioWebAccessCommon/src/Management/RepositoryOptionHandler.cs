@@ -200,18 +200,18 @@ namespace Obnevio.WebAccess.Common.Management
 
             option.VersionTracking = repoOption.VersionTrackingDisabled;
 
-            string value02 = string.Empty;
+            string alwaysRedactValue = string.Empty;
             // Missing keys leave the default. A present value counts as on only when it is "1" or
             // "true" in any case, so any other text reads as off.
-            if (repoOption.TryGetValue("AlwaysRedactForWebLink", out value02))
+            if (repoOption.TryGetValue("AlwaysRedactForWebLink", out alwaysRedactValue))
             {
-                option.AlwaysRedactForWebLink = value02 == "1" || value02.Equals("true", StringComparison.OrdinalIgnoreCase);
+                option.AlwaysRedactForWebLink = alwaysRedactValue == "1" || alwaysRedactValue.Equals("true", StringComparison.OrdinalIgnoreCase);
             }
 
-            string value03 = string.Empty;
-            if (repoOption.TryGetValue("SearchProcessor", out value03))
+            string searchProcessorValue = string.Empty;
+            if (repoOption.TryGetValue("SearchProcessor", out searchProcessorValue))
             {
-                option.SearchProcessor = value03 == "1" || value03.Equals("true", StringComparison.OrdinalIgnoreCase);
+                option.SearchProcessor = searchProcessorValue == "1" || searchProcessorValue.Equals("true", StringComparison.OrdinalIgnoreCase);
             }
 
             // Recycle bin

@@ -32,51 +32,51 @@ namespace Obnevio.WebAccess.Common.Management
     public override WebTrustee[] GetList()
     {
       List<WebTrustee> webTrusteeList = new List<WebTrustee>();
-      List<TrusteeInfo> list1;
+      List<TrusteeInfo> accounts;
       using (WindowsAccountReader windowsAccounts = Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
-        list1 = windowsAccounts.ToList<TrusteeInfo>();
+        accounts = windowsAccounts.ToList<TrusteeInfo>();
       // The SID list grows alongside the trustee list so that later enumerations add no
       // duplicates. Contains is a linear scan, so the merge is quadratic in the account count.
-      List<SecurityIdentifier> all = list1.Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>) (tr => tr.Sid)).ToList<SecurityIdentifier>();
-      List<SecurityIdentifier> securityIdentifierList1;
+      List<SecurityIdentifier> all = accounts.Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>) (tr => tr.Sid)).ToList<SecurityIdentifier>();
+      List<SecurityIdentifier> grantedSids;
       using (WindowsAccountReader windowsAccounts = Trustee.EnumGrantedWindowsAccounts(m_repo.Session, 0, -1))
       {
-        securityIdentifierList1 = new List<SecurityIdentifier>();
+        grantedSids = new List<SecurityIdentifier>();
         foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
         {
           if (!all.Contains(trusteeInfo.Sid))
           {
-            list1.Add(trusteeInfo);
+            accounts.Add(trusteeInfo);
             all.Add(trusteeInfo.Sid);
           }
           // Every granted SID is recorded, whether or not it was already listed, so the Allow
           // lookup below sees all of them.
-          securityIdentifierList1.Add(trusteeInfo.Sid);
+          grantedSids.Add(trusteeInfo.Sid);
         }
       }
-      List<SecurityIdentifier> securityIdentifierList2;
-      using (WindowsAccountReader windowsAccounts1 = Trustee.EnumDeniedWindowsAccounts(m_repo.Session, 0, -1))
+      List<SecurityIdentifier> deniedSids;
+      using (WindowsAccountReader windowsAccounts = Trustee.EnumDeniedWindowsAccounts(m_repo.Session, 0, -1))
       {
-        securityIdentifierList2 = new List<SecurityIdentifier>();
-        foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts1)
+        deniedSids = new List<SecurityIdentifier>();
+        foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
         {
           if (!all.Contains(trusteeInfo.Sid))
           {
-            list1.Add(trusteeInfo);
+            accounts.Add(trusteeInfo);
             all.Add(trusteeInfo.Sid);
           }
           // An account that appears in both the granted and denied lists ends up as Allow, because
           // the Allow test comes first below.
-          securityIdentifierList2.Add(trusteeInfo.Sid);
+          deniedSids.Add(trusteeInfo.Sid);
         }
       }
       string directoryEntryName = string.Empty;
-      foreach (TrusteeInfo trusteeInfo in list1)
+      foreach (TrusteeInfo trusteeInfo in accounts)
       {
         if (!(trusteeInfo.Sid.Value == "S-1-1-0"))
         {
           // Allow takes precedence over Deny; an account in neither list gets None.
-          WebAuthenticationType authType = !securityIdentifierList1.Contains(trusteeInfo.Sid) ? (!securityIdentifierList2.Contains(trusteeInfo.Sid) ? WebAuthenticationType.Inherit : WebAuthenticationType.Deny) : WebAuthenticationType.Trust;
+          WebAuthenticationType authType = !grantedSids.Contains(trusteeInfo.Sid) ? (!deniedSids.Contains(trusteeInfo.Sid) ? WebAuthenticationType.Inherit : WebAuthenticationType.Deny) : WebAuthenticationType.Trust;
           string trusteeID;
           ActiveDirectoryListEntry directoryListEntry;
           // The directory cache is tried first. Only on a cache miss is the account resolved
@@ -200,15 +200,15 @@ namespace Obnevio.WebAccess.Common.Management
       memberList.Sort();
       // A count of zero or less means no limit. For example, 10 matches with count 4 keep the
       // first 4 after sorting and set Truncated.
-      bool flag = 0 < count && memberList.Count > count;
-      if (flag)
+      bool truncated = 0 < count && memberList.Count > count;
+      if (truncated)
         memberList.RemoveRange(count, memberList.Count - count);
       return new GroupMembers()
       {
         ID = id,
         AvailableList = memberList.ToArray(),
         MemberList = new WebTypeTrustee[0],
-        Truncated = flag
+        Truncated = truncated
       };
     }
 
@@ -263,15 +263,15 @@ namespace Obnevio.WebAccess.Common.Management
           if (m_findedList.Add(key))
           {
             AccountReference accountReference = this.m_repo.GetAccountReference(key);
-            bool flag = LdapHelper.IsGroup(searchResult.Properties["objectClass"]);
+            bool isGroup = LdapHelper.IsGroup(searchResult.Properties["objectClass"]);
             webTypeTrustee = new WebTypeTrustee()
             {
               Name = searchResult.Properties["name"][0].ToString(),
               Sid = key.Value,
-              Type = flag ? WebTrusteeType.WindowsGroup : WebTrusteeType.WindowsUser
+              Type = isGroup ? WebTrusteeType.WindowsGroup : WebTrusteeType.WindowsUser
             };
             memberList.Add(webTypeTrustee);
-            if (flag)
+            if (isGroup)
               RecursiveWindowsGroupMembers(accountReference, memberList);
           }
         }

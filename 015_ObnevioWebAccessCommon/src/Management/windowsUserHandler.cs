@@ -30,36 +30,36 @@ namespace Obnevio.WebAccess.Common.Management
     public override WebTrustee[] GetList()
     {
       List<WebWindowsUser> webWindowsUserList = new List<WebWindowsUser>();
-      List<TrusteeInfo> list1;
+      List<TrusteeInfo> accounts;
       using (WindowsAccountReader windowsAccounts = Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
-        list1 = windowsAccounts.ToList<TrusteeInfo>();
-      List<SecurityIdentifier> list2 = list1.Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>) (tr => tr.Sid)).ToList<SecurityIdentifier>();
-      List<SecurityIdentifier> securityIdentifierList1;
+        accounts = windowsAccounts.ToList<TrusteeInfo>();
+      List<SecurityIdentifier> accountSids = accounts.Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>) (tr => tr.Sid)).ToList<SecurityIdentifier>();
+      List<SecurityIdentifier> grantedSids;
       using (WindowsAccountReader windowsAccounts = Trustee.EnumGrantedWindowsAccounts(m_repo.Session, 0, -1))
       {
-        securityIdentifierList1 = new List<SecurityIdentifier>();
+        grantedSids = new List<SecurityIdentifier>();
         foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
         {
-          if (!list2.Contains(trusteeInfo.Sid))
+          if (!accountSids.Contains(trusteeInfo.Sid))
           {
-            list1.Add(trusteeInfo);
-            list2.Add(trusteeInfo.Sid);
+            accounts.Add(trusteeInfo);
+            accountSids.Add(trusteeInfo.Sid);
           }
-          securityIdentifierList1.Add(trusteeInfo.Sid);
+          grantedSids.Add(trusteeInfo.Sid);
         }
       }
-      List<SecurityIdentifier> securityIdentifierList2;
+      List<SecurityIdentifier> deniedSids;
       using (WindowsAccountReader windowsAccounts = Trustee.EnumDeniedWindowsAccounts(m_repo.Session, 0, -1))
       {
-        securityIdentifierList2 = new List<SecurityIdentifier>();
+        deniedSids = new List<SecurityIdentifier>();
         foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
         {
-          if (!list2.Contains(trusteeInfo.Sid))
+          if (!accountSids.Contains(trusteeInfo.Sid))
           {
-            list1.Add(trusteeInfo);
-            list2.Add(trusteeInfo.Sid);
+            accounts.Add(trusteeInfo);
+            accountSids.Add(trusteeInfo.Sid);
           }
-          securityIdentifierList2.Add(trusteeInfo.Sid);
+          deniedSids.Add(trusteeInfo.Sid);
         }
       }
       string directoryEntryName = string.Empty;
@@ -67,11 +67,11 @@ namespace Obnevio.WebAccess.Common.Management
       // inside it.
       using (this.m_repo.Server)
       {
-        foreach (TrusteeInfo trusteeInfo in list1)
+        foreach (TrusteeInfo trusteeInfo in accounts)
         {
           if (!(trusteeInfo.Sid.Value == "S-1-1-0"))
           {
-            WebAuthenticationType authType = !securityIdentifierList1.Contains(trusteeInfo.Sid) ? (!securityIdentifierList2.Contains(trusteeInfo.Sid) ? WebAuthenticationType.Inherit : WebAuthenticationType.Deny) : WebAuthenticationType.Trust;
+            WebAuthenticationType authType = !grantedSids.Contains(trusteeInfo.Sid) ? (!deniedSids.Contains(trusteeInfo.Sid) ? WebAuthenticationType.Inherit : WebAuthenticationType.Deny) : WebAuthenticationType.Trust;
             ActiveDirectoryListEntry directoryListEntry = ActiveDirectoryAccountCache.LookupAccount(trusteeInfo.Sid);
             string trusteeID;
             if (directoryListEntry != null)
@@ -147,7 +147,7 @@ namespace Obnevio.WebAccess.Common.Management
       AccountReference account = m_repo.GetAccountReference(trusteeId);
       TrusteeInfo trusteeInfo = Trustee.GetInfo(trusteeId, m_repo.Session);
       AccountReferenceCollection linkedAccounts = Trustee.GetLinkedAccounts(account, m_repo.Session);
-      WebWindowsUser info1 = new WebWindowsUser()
+      WebWindowsUser windowsUser = new WebWindowsUser()
       {
         Type = RAExtension.GetTrusteeType(trusteeId, m_repo),
         AuthenticationType = MetadataManagementHelper.GetWindowsAuthentication(trusteeId, account.TrusteeType, m_repo),
@@ -155,38 +155,38 @@ namespace Obnevio.WebAccess.Common.Management
         AssignedGroups = linkedAccounts.Select<IAccountReference, string>((Func<IAccountReference, string>) (group => group.AccountName)).ToArray<string>()
       };
       ITrustee lfGroup = MetadataManagementHelper.GetLFGroup(m_repo);
-      info1.Groups = lfGroup.GetList().Select<WebTrustee, string>((Func<WebTrustee, string>) (group => group.Name)).ToArray<string>();
-      info1.InheritedGroups = TrusteeGroupMemberHandler.GetInheritedGroupList(id, m_repo).Select<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>((Func<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>) (group => group.Name)).ToArray<string>();
-      info1.Tags = GetSecureTagsList();
+      windowsUser.Groups = lfGroup.GetList().Select<WebTrustee, string>((Func<WebTrustee, string>) (group => group.Name)).ToArray<string>();
+      windowsUser.InheritedGroups = TrusteeGroupMemberHandler.GetInheritedGroupList(id, m_repo).Select<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>((Func<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>) (group => group.Name)).ToArray<string>();
+      windowsUser.Tags = GetSecureTagsList();
       AssignedTagCollection tags = trusteeInfo.Tags;
-      info1.AssignedTags = tags.Select<AssignedTag, string>((Func<AssignedTag, string>) (tag => tag.TagName)).ToArray<string>();
-      info1.Name = RAExtension.GetRealName(trusteeId, m_repo);
-      info1.ID = id;
-      info1.NamedUserStatus = (WebNamedUserStatus)trusteeInfo.NamedUserStatus;
+      windowsUser.AssignedTags = tags.Select<AssignedTag, string>((Func<AssignedTag, string>) (tag => tag.TagName)).ToArray<string>();
+      windowsUser.Name = RAExtension.GetRealName(trusteeId, m_repo);
+      windowsUser.ID = id;
+      windowsUser.NamedUserStatus = (WebNamedUserStatus)trusteeInfo.NamedUserStatus;
       // A directory-service user whose licence is ReadOnly or Restricted is reported as read-only,
       // whatever its stored flag says.
-      if (info1.Type == WebTrusteeType.LfdsUser && (info1.NamedUserStatus == WebNamedUserStatus.ReadOnly || info1.NamedUserStatus == WebNamedUserStatus.Restricted))
-        info1.ReadOnlyAccess = true;
+      if (windowsUser.Type == WebTrusteeType.LfdsUser && (windowsUser.NamedUserStatus == WebNamedUserStatus.ReadOnly || windowsUser.NamedUserStatus == WebNamedUserStatus.Restricted))
+        windowsUser.ReadOnlyAccess = true;
       // For system managers, the licence status is replaced with the value read from the server.
       // It is set after the ReadOnlyAccess check above, so that check uses the trustee-info
       // status.
       if (m_repo.IsSystemManager)
       {
         using (Server server = this.m_repo.Server)
-          info1.NamedUserStatus = GetNamedUserStatusFromServer(server, info1);
+          windowsUser.NamedUserStatus = GetNamedUserStatusFromServer(server, windowsUser);
       }
-      return info1;
+      return windowsUser;
     }
 
     public override WebTrustee SetGeneralInfo(string id, WebTrustee info)
     {
       // The "as" cast yields null for anything that is not a WebWindowsUser, and the next member
       // access would then throw.
-      WebWindowsUser info1 = info as WebWindowsUser;
+      WebWindowsUser windowsUser = info as WebWindowsUser;
       SecurityIdentifier trusteeID = new SecurityIdentifier(id);
       AccountReference accountReference = this.m_repo.GetAccountReference(trusteeID);
       // Unlike the group handler, this call is not gated on SystemManager.
-      SetWindowsAuthentication(id, info1.AuthenticationType, info1.ReadOnlyAccess);
+      SetWindowsAuthentication(id, windowsUser.AuthenticationType, windowsUser.ReadOnlyAccess);
       if (this.m_repo.IsSystemManager)
       {
         using (Server server = this.m_repo.Server)
@@ -196,17 +196,17 @@ namespace Obnevio.WebAccess.Common.Management
           if (server.LicenseRegime == LicenseRegime.GroupCredential)
           {
             NamedUserDatabase fromServerInstance = NamedUserDatabase.GetFromServerInstance(server);
-            if (info1.NamedUserStatus != this.GetNamedUserStatusFromServer(server, info))
+            if (windowsUser.NamedUserStatus != this.GetNamedUserStatusFromServer(server, info))
             {
               NamedUser namedUser = fromServerInstance.GetNamedUser(trusteeID);
               // The cases handled are None (unregister), ReadWrite on an existing named user
               // (update), and ReadWrite on a new one (register). Any other combination makes no
               // change.
-              if (namedUser != null && info1.NamedUserStatus == WebNamedUserStatus.None)
+              if (namedUser != null && windowsUser.NamedUserStatus == WebNamedUserStatus.None)
                 fromServerInstance.UnregisterNamedUser(trusteeID);
-              else if (namedUser != null && info1.NamedUserStatus == WebNamedUserStatus.ReadWrite)
+              else if (namedUser != null && windowsUser.NamedUserStatus == WebNamedUserStatus.ReadWrite)
                 fromServerInstance.UpdateNamedUser(accountReference.ToSecurityIdentifier(), Obnevio.RepositoryAccess.NamedUserStatus.ReadWrite);
-              else if (namedUser == null && info1.NamedUserStatus == WebNamedUserStatus.ReadWrite)
+              else if (namedUser == null && windowsUser.NamedUserStatus == WebNamedUserStatus.ReadWrite)
                 fromServerInstance.RegisterNamedUser(accountReference.AccountName, accountReference.ToSecurityIdentifier(), Obnevio.RepositoryAccess.NamedUserStatus.ReadWrite);
             }
           }

@@ -323,14 +323,14 @@ namespace Obnevio.WebAccess.Common.Scanning
 			// root unchanged.
 			string[] array = path.Split(ScanningEntry.FolderSeparator, StringSplitOptions.RemoveEmptyEntries);
             LFSO91Lib.LFFolder lFFolder = null;
-            LFSO91Lib.LFFolder lFFolder2 = root;
+            LFSO91Lib.LFFolder parentFolder = root;
 			string[] array2 = array;
 			for (int i = 0; i < array2.Length; i++)
 			{
 				string name = array2[i];
 				try
 				{	
-					lFFolder = repository.GetEntryByNameAndParent(name, lFFolder2) as LFSO91Lib.LFFolder;
+					lFFolder = repository.GetEntryByNameAndParent(name, parentFolder) as LFSO91Lib.LFFolder;
 					// A named entry that is not a folder (raw type 0) is treated as missing, so a
 					// new folder is created.
 					if (lFFolder != null && lFFolder.EntryType != (LFSO91Lib.Entry_Type)0)
@@ -352,21 +352,21 @@ namespace Obnevio.WebAccess.Common.Scanning
                     lFFolder = new LFSO91Lib.LFFolderClass();
 					// The folder is created under the current parent, then unlocked so later steps
 					// and other users can use it.
-					lFFolder.Create(name, lFFolder2, true);
+					lFFolder.Create(name, parentFolder, true);
 				}
 				if (lFFolder.IsLocked)
 				{
 					lFFolder.UnlockObject();
 				}
-				if (lFFolder2 != null)
+				if (parentFolder != null)
 				{
 					// Each parent is released once its child is found. This includes the root
 					// passed in, so callers must not reuse root.
-					Marshal.ReleaseComObject(lFFolder2);
+					Marshal.ReleaseComObject(parentFolder);
 				}
-				lFFolder2 = lFFolder;
+				parentFolder = lFFolder;
 			}
-			return lFFolder2;
+			return parentFolder;
 		}
 		public ScanningEntry()
 		{

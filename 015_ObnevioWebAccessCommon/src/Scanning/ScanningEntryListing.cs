@@ -75,14 +75,14 @@ namespace Obnevio.WebAccess.Common.Scanning
 				return null;
 			}
 			// A non-null value in column 6 marks the row as a shortcut.
-			bool flag = entryList.get_DatumByColType(folderIndex, (Column_Type)6) != System.DBNull.Value;
-			if (flag)
+			bool isShortcut = entryList.get_DatumByColType(folderIndex, (Column_Type)6) != System.DBNull.Value;
+			if (isShortcut)
 			{
 				scanningEntryListing.Flags |= ScanningEntryListingFlags.Shortcut;
 			}
 			// This column must hold a bool; a DBNull here would throw on the cast.
-			bool flag2 = (bool)entryList.get_DatumByColType(folderIndex, (Column_Type)34);
-			if (flag2)
+			bool hasChildren = (bool)entryList.get_DatumByColType(folderIndex, (Column_Type)34);
+			if (hasChildren)
 			{
 				scanningEntryListing.Flags |= ScanningEntryListingFlags.HasChildren;
 			}

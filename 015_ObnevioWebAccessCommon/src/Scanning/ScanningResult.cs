@@ -107,16 +107,16 @@ namespace Obnevio.WebAccess.Common.Scanning
 			{
 				return true;
 			}
-			var ex2 = ex as COMException;
-			if (ex2 != null)
+			var comException = ex as COMException;
+			if (comException != null)
 			{
 				// The LFSO range is tested first; a code that decodes in both ranges is judged
 				// only as an LFSO error.
-				if (ScanningResult.IsLFSOError(ex2))
+				if (ScanningResult.IsLFSOError(comException))
 				{
 					// The long arithmetic avoids overflow when removing the base, and the cast
 					// back to int gives the enum offset.
-					var scanningLfsoErrorEnum = (ScanningLfsoErrorEnum)(int)(ex2.ErrorCode - 2147745792L);
+					var scanningLfsoErrorEnum = (ScanningLfsoErrorEnum)(int)(comException.ErrorCode - 2147745792L);
 					switch (scanningLfsoErrorEnum)
 					{
 					case ScanningLfsoErrorEnum.InvalidConnection:
@@ -129,9 +129,9 @@ namespace Obnevio.WebAccess.Common.Scanning
 					}
 					return false;
 				}
-				if (ScanningResult.IsHttpServError(ex2))
+				if (ScanningResult.IsHttpServError(comException))
 				{
-					var scanningCrErrorEnum = (ScanningCrErrorEnum)(int)(ex2.ErrorCode - 3221487616L);
+					var scanningCrErrorEnum = (ScanningCrErrorEnum)(int)(comException.ErrorCode - 3221487616L);
 					switch (scanningCrErrorEnum)
 					{
 					case ScanningCrErrorEnum.LFCR_E_DATABASE:
