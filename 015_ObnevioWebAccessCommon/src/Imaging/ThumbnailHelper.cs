@@ -22,7 +22,7 @@ namespace Obnevio.WebAccess.Common.Imaging
             using (MemoryStream png = new MemoryStream())
             {
                 LfiBitmapEncoder encoder = new LfiBitmapEncoder(LfiContainerFormat.Png) { Quality = converter.Quality };
-                encoder.Frames = new List<LfiBitmapFrame> { new LfiBitmapFrame((LfiBitmapSource)turned ?? image) };
+                encoder.Frames = new List<LfiBitmapFrame> { new LfiBitmapFrame(turned ?? image) };
                 encoder.Save(png);
                 return png.ToArray();
             }

@@ -242,7 +242,7 @@ namespace Obnevio.WebAccess.Common.Management
 
             foreach (LocationInfo location in Location.EnumAll(m_repo.Session))
             {
-                LocationInfo info = (LocationInfo)location;
+                LocationInfo info = location;
 
                 // Skip the Unassigned location
                 if (info.Id == 1)
@@ -265,7 +265,7 @@ namespace Obnevio.WebAccess.Common.Management
 
             foreach (EventInfo eventInfo in Event.EnumAll(m_repo.Session))
             {
-                EventInfo info = (EventInfo)eventInfo;
+                EventInfo info = eventInfo;
 
                 webEvents.Add(
                 new WebEvent

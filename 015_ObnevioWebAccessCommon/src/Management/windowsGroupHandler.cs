@@ -37,12 +37,12 @@ namespace Obnevio.WebAccess.Common.Management
         accounts = windowsAccounts.ToList<TrusteeInfo>();
       // The SID list grows alongside the trustee list so that later enumerations add no
       // duplicates. Contains is a linear scan, so the merge is quadratic in the account count.
-      List<SecurityIdentifier> all = accounts.Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>) (tr => tr.Sid)).ToList<SecurityIdentifier>();
+      List<SecurityIdentifier> all = accounts.Select<TrusteeInfo, SecurityIdentifier>(tr => tr.Sid).ToList<SecurityIdentifier>();
       List<SecurityIdentifier> grantedSids;
       using (WindowsAccountReader windowsAccounts = Trustee.EnumGrantedWindowsAccounts(m_repo.Session, 0, -1))
       {
         grantedSids = new List<SecurityIdentifier>();
-        foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
+        foreach (TrusteeInfo trusteeInfo in windowsAccounts)
         {
           if (!all.Contains(trusteeInfo.Sid))
           {
@@ -58,7 +58,7 @@ namespace Obnevio.WebAccess.Common.Management
       using (WindowsAccountReader windowsAccounts = Trustee.EnumDeniedWindowsAccounts(m_repo.Session, 0, -1))
       {
         deniedSids = new List<SecurityIdentifier>();
-        foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
+        foreach (TrusteeInfo trusteeInfo in windowsAccounts)
         {
           if (!all.Contains(trusteeInfo.Sid))
           {
@@ -121,7 +121,7 @@ namespace Obnevio.WebAccess.Common.Management
     {
       List<WebTypeTrustee> webTypeTrusteeList = new List<WebTypeTrustee>();
       using (WindowsAccountReader windowsAccounts = Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
-      foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
+      foreach (TrusteeInfo trusteeInfo in windowsAccounts)
       {
         AccountReference accountReference = this.m_repo.GetAccountReference(trusteeInfo.Sid);
         WebTrusteeType trusteeType = accountReference.GetTrusteeType();
@@ -149,13 +149,13 @@ namespace Obnevio.WebAccess.Common.Management
         ID = trusteeId.ToString(),
         AuthenticationType = MetadataManagementHelper.GetWindowsAuthentication(trusteeId, account.TrusteeType, m_repo),
         ReadOnlyAccess = trusteeInfo.ReadOnlyAccess,
-        AssignedGroups = linkedAccounts.Select<IAccountReference, string>((Func<IAccountReference, string>) (group => group.AccountName)).ToArray<string>()
+        AssignedGroups = linkedAccounts.Select<IAccountReference, string>(group => group.AccountName).ToArray<string>()
       };
       ITrustee lfGroup = MetadataManagementHelper.GetLFGroup(m_repo);
-      webTrustee.Groups = lfGroup.GetList().Select<WebTrustee, string>((Func<WebTrustee, string>) (group => group.Name)).ToArray<string>();
+      webTrustee.Groups = lfGroup.GetList().Select<WebTrustee, string>(group => group.Name).ToArray<string>();
       webTrustee.Tags = GetSecureTagsList();
       AssignedTagCollection tags = trusteeInfo.Tags;
-      webTrustee.AssignedTags = tags.Select<AssignedTag, string>((Func<AssignedTag, string>) (tag => tag.TagName)).ToArray<string>();
+      webTrustee.AssignedTags = tags.Select<AssignedTag, string>(tag => tag.TagName).ToArray<string>();
       if (m_repo.HasWatermarks)
         webTrustee.AssignedWatermarks = trusteeInfo.GetWatermarks().ToArray<string>();
       else
@@ -196,7 +196,7 @@ namespace Obnevio.WebAccess.Common.Management
       // added once.
       RecursiveWindowsGroupMembers(accountRef, memberList);
       if (!string.IsNullOrEmpty(searchString))
-        memberList = memberList.Where<WebTypeTrustee>((Func<WebTypeTrustee, bool>) (trustee => trustee.Name.IndexOf(searchString, StringComparison.CurrentCultureIgnoreCase) > -1)).ToList<WebTypeTrustee>();
+        memberList = memberList.Where<WebTypeTrustee>(trustee => trustee.Name.IndexOf(searchString, StringComparison.CurrentCultureIgnoreCase) > -1).ToList<WebTypeTrustee>();
       memberList.Sort();
       // A count of zero or less means no limit. For example, 10 matches with count 4 keep the
       // first 4 after sorting and set Truncated.

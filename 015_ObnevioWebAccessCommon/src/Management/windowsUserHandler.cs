@@ -33,12 +33,12 @@ namespace Obnevio.WebAccess.Common.Management
       List<TrusteeInfo> accounts;
       using (WindowsAccountReader windowsAccounts = Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
         accounts = windowsAccounts.ToList<TrusteeInfo>();
-      List<SecurityIdentifier> accountSids = accounts.Select<TrusteeInfo, SecurityIdentifier>((Func<TrusteeInfo, SecurityIdentifier>) (tr => tr.Sid)).ToList<SecurityIdentifier>();
+      List<SecurityIdentifier> accountSids = accounts.Select<TrusteeInfo, SecurityIdentifier>(tr => tr.Sid).ToList<SecurityIdentifier>();
       List<SecurityIdentifier> grantedSids;
       using (WindowsAccountReader windowsAccounts = Trustee.EnumGrantedWindowsAccounts(m_repo.Session, 0, -1))
       {
         grantedSids = new List<SecurityIdentifier>();
-        foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
+        foreach (TrusteeInfo trusteeInfo in windowsAccounts)
         {
           if (!accountSids.Contains(trusteeInfo.Sid))
           {
@@ -52,7 +52,7 @@ namespace Obnevio.WebAccess.Common.Management
       using (WindowsAccountReader windowsAccounts = Trustee.EnumDeniedWindowsAccounts(m_repo.Session, 0, -1))
       {
         deniedSids = new List<SecurityIdentifier>();
-        foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
+        foreach (TrusteeInfo trusteeInfo in windowsAccounts)
         {
           if (!accountSids.Contains(trusteeInfo.Sid))
           {
@@ -101,7 +101,7 @@ namespace Obnevio.WebAccess.Common.Management
             DateTime dateTime = trusteeInfo.LastLogOn;
             // DateTime.MinValue stands for never logged on and shows the localized "NEVER" text.
             // Ticks is still set to the raw value, which is 0 in that case.
-            webDateTime1.LocaleFormatedTicks = dateTime.Equals(DateTime.MinValue) ? StringTable.GetString("NEVER") : m_repo.SessionAdapter.GetSessionLocale().Format((object) trusteeInfo.LastLogOn, LocaleFormat.LocalTime);
+            webDateTime1.LocaleFormatedTicks = dateTime.Equals(DateTime.MinValue) ? StringTable.GetString("NEVER") : m_repo.SessionAdapter.GetSessionLocale().Format(trusteeInfo.LastLogOn, LocaleFormat.LocalTime);
             dateTime = trusteeInfo.LastLogOn;
             webDateTime1.Ticks = dateTime.Ticks;
             webWindowsUser2.LastLogin = webDateTime1;
@@ -110,7 +110,7 @@ namespace Obnevio.WebAccess.Common.Management
             WebDateTime webDateTime2 = new WebDateTime();
             dateTime = trusteeInfo.LastLogOut;
             // Logout time follows the same MinValue rule as login time.
-            webDateTime2.LocaleFormatedTicks = dateTime.Equals(DateTime.MinValue) ? StringTable.GetString("NEVER") : m_repo.SessionAdapter.GetSessionLocale().Format((object) trusteeInfo.LastLogOut, LocaleFormat.LocalTime);
+            webDateTime2.LocaleFormatedTicks = dateTime.Equals(DateTime.MinValue) ? StringTable.GetString("NEVER") : m_repo.SessionAdapter.GetSessionLocale().Format(trusteeInfo.LastLogOut, LocaleFormat.LocalTime);
             dateTime = trusteeInfo.LastLogOut;
             webDateTime2.Ticks = dateTime.Ticks;
             webWindowsUser3.LastLogout = webDateTime2;
@@ -126,7 +126,7 @@ namespace Obnevio.WebAccess.Common.Management
     {
       List<WebTypeTrustee> webTypeTrusteeList = new List<WebTypeTrustee>();
       using (WindowsAccountReader windowsAccounts = Trustee.EnumAllWindowsAccounts(m_repo.Session, 0, -1))
-      foreach (TrusteeInfo trusteeInfo in (ObnevioObjectReader<TrusteeInfo>) windowsAccounts)
+      foreach (TrusteeInfo trusteeInfo in windowsAccounts)
       {
         AccountReference accountReference = this.m_repo.GetAccountReference(trusteeInfo.Sid);
         WebTrusteeType trusteeType = accountReference.GetTrusteeType();
@@ -152,14 +152,14 @@ namespace Obnevio.WebAccess.Common.Management
         Type = RAExtension.GetTrusteeType(trusteeId, m_repo),
         AuthenticationType = MetadataManagementHelper.GetWindowsAuthentication(trusteeId, account.TrusteeType, m_repo),
         ReadOnlyAccess = trusteeInfo.ReadOnlyAccess,
-        AssignedGroups = linkedAccounts.Select<IAccountReference, string>((Func<IAccountReference, string>) (group => group.AccountName)).ToArray<string>()
+        AssignedGroups = linkedAccounts.Select<IAccountReference, string>(group => group.AccountName).ToArray<string>()
       };
       ITrustee lfGroup = MetadataManagementHelper.GetLFGroup(m_repo);
-      windowsUser.Groups = lfGroup.GetList().Select<WebTrustee, string>((Func<WebTrustee, string>) (group => group.Name)).ToArray<string>();
-      windowsUser.InheritedGroups = TrusteeGroupMemberHandler.GetInheritedGroupList(id, m_repo).Select<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>((Func<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>) (group => group.Name)).ToArray<string>();
+      windowsUser.Groups = lfGroup.GetList().Select<WebTrustee, string>(group => group.Name).ToArray<string>();
+      windowsUser.InheritedGroups = TrusteeGroupMemberHandler.GetInheritedGroupList(id, m_repo).Select<TrusteeGroupMemberHandler.EffectiveGroupInfo, string>(group => group.Name).ToArray<string>();
       windowsUser.Tags = GetSecureTagsList();
       AssignedTagCollection tags = trusteeInfo.Tags;
-      windowsUser.AssignedTags = tags.Select<AssignedTag, string>((Func<AssignedTag, string>) (tag => tag.TagName)).ToArray<string>();
+      windowsUser.AssignedTags = tags.Select<AssignedTag, string>(tag => tag.TagName).ToArray<string>();
       windowsUser.Name = RAExtension.GetRealName(trusteeId, m_repo);
       windowsUser.ID = id;
       windowsUser.NamedUserStatus = (WebNamedUserStatus)trusteeInfo.NamedUserStatus;
@@ -225,7 +225,7 @@ namespace Obnevio.WebAccess.Common.Management
     /// <summary>
     /// The dictionary maps each domain name to itself.
     /// </summary>
-    public override Dictionary<string, string> GetDomains() => LdapHelper.AllDomains.ToDictionary<string, string, string>((Func<string, string>) (domain => domain), (Func<string, string>) (domain => domain));
+    public override Dictionary<string, string> GetDomains() => LdapHelper.AllDomains.ToDictionary<string, string, string>(domain => domain, domain => domain);
 
     public override string BuildXMLString(string[] ids) => _BuildWindowsAccXMLString(ids, TrusteeType.WindowsUser, m_repo);
 
