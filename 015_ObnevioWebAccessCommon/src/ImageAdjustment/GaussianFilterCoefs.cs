@@ -89,8 +89,7 @@ namespace Obnevio.WebAccess.Common.ImageAdjustment
                 // before scaling.
                 int filterRadius = (int)Math.Ceiling(this.Sigma * 3.5);
                 GaussianFilterCoefs gaussianFilterCoefs2 = new GaussianFilterCoefs(this.Sigma, filterRadius);
-                IntegerSymmetricFilterCoefs result = gaussianFilterCoefs2.ToIntegerFilterCoefs(divisor);
-                return result;
+                return gaussianFilterCoefs2.ToIntegerFilterCoefs(divisor);
             }
         }
         /// <summary>

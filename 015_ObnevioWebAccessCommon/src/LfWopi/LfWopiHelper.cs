@@ -151,8 +151,7 @@ namespace Obnevio.WebAccess.Common.LfWopi
 
         public static string GetLfWopiServerBaseUrl()
         {
-            string url = WAConfigHelper.GetConfiguration().LfWopiServerSettings.BaseUrl;
-            return url;
+            return WAConfigHelper.GetConfiguration().LfWopiServerSettings.BaseUrl;
         }
 
         public static string GetWopiInfosJson()
@@ -161,8 +160,7 @@ namespace Obnevio.WebAccess.Common.LfWopi
             if (infos != null)
             {
                 System.Web.Script.Serialization.JavaScriptSerializer ser = new System.Web.Script.Serialization.JavaScriptSerializer();
-                string json = ser.Serialize(infos);
-                return json;
+                return ser.Serialize(infos);
             }
 
             // Returns the JSON literal null so the result can be written directly into client

@@ -174,8 +174,7 @@ namespace Obnevio.WebAccess.Common.Management
             {
                 // Union removes duplicates and keeps users ahead of groups. The list is built
                 // before both readers are disposed.
-                var list = users.Union(groups).ToList();
-                return list;
+                return users.Union(groups).ToList();
             }
         }
         /// <summary>

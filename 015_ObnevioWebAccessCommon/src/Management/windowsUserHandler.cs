@@ -96,7 +96,6 @@ namespace Obnevio.WebAccess.Common.Management
               Type = WebTrusteeType.WindowsUser,
               AuthenticationType = authType
             };
-            WebWindowsUser webWindowsUser2 = webWindowsUser1;
             WebDateTime webDateTime1 = new WebDateTime();
             DateTime dateTime = trusteeInfo.LastLogOn;
             // DateTime.MinValue stands for never logged on and shows the localized "NEVER" text.
@@ -104,16 +103,15 @@ namespace Obnevio.WebAccess.Common.Management
             webDateTime1.LocaleFormatedTicks = dateTime.Equals(DateTime.MinValue) ? StringTable.GetString("NEVER") : m_repo.SessionAdapter.GetSessionLocale().Format(trusteeInfo.LastLogOn, LocaleFormat.LocalTime);
             dateTime = trusteeInfo.LastLogOn;
             webDateTime1.Ticks = dateTime.Ticks;
-            webWindowsUser2.LastLogin = webDateTime1;
+            webWindowsUser1.LastLogin = webDateTime1;
             webWindowsUser1.ReadOnlyAccess = trusteeInfo.ReadOnlyAccess;
-            WebWindowsUser webWindowsUser3 = webWindowsUser1;
             WebDateTime webDateTime2 = new WebDateTime();
             dateTime = trusteeInfo.LastLogOut;
             // Logout time follows the same MinValue rule as login time.
             webDateTime2.LocaleFormatedTicks = dateTime.Equals(DateTime.MinValue) ? StringTable.GetString("NEVER") : m_repo.SessionAdapter.GetSessionLocale().Format(trusteeInfo.LastLogOut, LocaleFormat.LocalTime);
             dateTime = trusteeInfo.LastLogOut;
             webDateTime2.Ticks = dateTime.Ticks;
-            webWindowsUser3.LastLogout = webDateTime2;
+            webWindowsUser1.LastLogout = webDateTime2;
             webWindowsUser1.DirectoryEntryName = directoryEntryName;
             webWindowsUserList.Add(webWindowsUser1);
           }

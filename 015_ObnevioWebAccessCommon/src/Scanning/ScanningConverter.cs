@@ -78,17 +78,16 @@ namespace Obnevio.WebAccess.Common.Scanning
 		/// </summary>
 		public static ScanningFieldSecurity Convert(LFSO91Lib.LFTemplateField field, LFSO91Lib.LFEffectiveRights rights)
 		{
-			LFSO91Lib.LFEffectiveRights lFEffectiveRights = rights;
 			ScanningFieldSecurity scanningFieldSecurity = ScanningFieldSecurity.None;
-			if (lFEffectiveRights.get_HasRight((LFSO91Lib.Access_Right)1))
+			if (rights.get_HasRight((LFSO91Lib.Access_Right)1))
 			{
 				scanningFieldSecurity |= ScanningFieldSecurity.Read;
 			}
-			if (lFEffectiveRights.get_HasRight((LFSO91Lib.Access_Right)4))
+			if (rights.get_HasRight((LFSO91Lib.Access_Right)4))
 			{
 				scanningFieldSecurity |= ScanningFieldSecurity.Create;
 			}
-			if (lFEffectiveRights.get_HasRight((LFSO91Lib.Access_Right)2))
+			if (rights.get_HasRight((LFSO91Lib.Access_Right)2))
 			{
 				scanningFieldSecurity |= ScanningFieldSecurity.Edit;
 			}

@@ -82,8 +82,7 @@ namespace Obnevio.WebAccess.Common.Searches
                     {
                         // On a retry the existing refined search is listed again instead of being
                         // refined a second time.
-                        SearchListingDatum ret2 = Listings.GetSearchListingEx(session, _dbname, searchhandle, _count, _start, _listingid, _sortcolumns, columns, _raw, searchWithin);
-                        return ret2;
+                        return Listings.GetSearchListingEx(session, _dbname, searchhandle, _count, _start, _listingid, _sortcolumns, columns, _raw, searchWithin);
                     }
                 }
                 else
@@ -163,8 +162,7 @@ namespace Obnevio.WebAccess.Common.Searches
                     searchhandle = cache.BeginSearch(search, waitUntilFinished, new SearchInfo());
             }
 
-            SearchListingDatum ret = Listings.GetSearchListingEx(session, _dbname, searchhandle, _count, _start, _listingid, _sortcolumns, columns, _raw, searchWithin);
-            return ret;
+            return Listings.GetSearchListingEx(session, _dbname, searchhandle, _count, _start, _listingid, _sortcolumns, columns, _raw, searchWithin);
         }
 
         private static void SetTextSearchLimit(LFSearch search, UserSettings.UserSettings settings)

@@ -331,8 +331,7 @@ namespace Obnevio.WebAccess.Common.Util
         public static bool HasValidEmailHash(string email, string username, string trusteeSID, string hash)
         {
             string concat = email + username + trusteeSID;
-            bool result = StringUtil.VerifyMD5(concat, hash);
-            return result;
+            return StringUtil.VerifyMD5(concat, hash);
         }
 
         public static bool IsValidForDocuSign(ILFEntry entry, bool shouldThrow = true)

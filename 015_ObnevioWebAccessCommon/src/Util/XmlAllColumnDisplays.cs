@@ -39,8 +39,7 @@ namespace Obnevio.WebAccess.Common.Util
         public XmlUniqueFolderLayout GetFolderById(int id)
         {
             // Returns the first match, or null when the folder has no stored layout.
-            XmlUniqueFolderLayout result = Folders.Find(x => x.FolderID == id);
-            return result;
+            return Folders.Find(x => x.FolderID == id);
         }
 
         public bool SetFolder(XmlUniqueFolderLayout value)
@@ -163,8 +162,7 @@ namespace Obnevio.WebAccess.Common.Util
                 return null;
             }
             InternalColumnLayoutState chosenLayoutState = layoutTable[allFolderState.layoutid];
-            XmlAllFoldersLayout result = new XmlAllFoldersLayout(chosenLayoutState.ColumnDisplay.Select(x => new XmlSingleColumnInfo(x)).ToList());
-            return result;
+            return new XmlAllFoldersLayout(chosenLayoutState.ColumnDisplay.Select(x => new XmlSingleColumnInfo(x)).ToList());
         }
 
         private static XmlRecycleBinLayout GetXmlRecycleBinColumnDisplayState(Dictionary<int, InternalColumnLayoutState> layoutTable, InternalRecycleBinState rbState)
@@ -174,8 +172,7 @@ namespace Obnevio.WebAccess.Common.Util
                 return null;
             }
             InternalColumnLayoutState chosenLayoutState = layoutTable[rbState.layoutid];
-            XmlRecycleBinLayout result = new XmlRecycleBinLayout(chosenLayoutState.ColumnDisplay.Select(x => new XmlSingleColumnInfo(x)).ToList());
-            return result;
+            return new XmlRecycleBinLayout(chosenLayoutState.ColumnDisplay.Select(x => new XmlSingleColumnInfo(x)).ToList());
         }
 
         private static XmlSearchLayout GetXmlSearchColumnDisplayState(Dictionary<int, InternalColumnLayoutState> layoutTable, InternalSearchState searchState)
@@ -185,8 +182,7 @@ namespace Obnevio.WebAccess.Common.Util
                 return null;
             }
             InternalColumnLayoutState chosenLayoutState = layoutTable[searchState.layoutid];
-            XmlSearchLayout result = new XmlSearchLayout(chosenLayoutState.ColumnDisplay.Select(x => new XmlSingleColumnInfo(x)).ToList());
-            return result;
+            return new XmlSearchLayout(chosenLayoutState.ColumnDisplay.Select(x => new XmlSingleColumnInfo(x)).ToList());
         }
 
         /// <summary>
