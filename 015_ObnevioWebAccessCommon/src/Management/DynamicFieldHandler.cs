@@ -98,7 +98,7 @@ namespace Obnevio.WebAccess.Common.Management
                 {
                     // Error code 9367 is treated as having no rules: an empty rule list is
                     // returned and the error is not raised. Any other code is rethrown.
-                    if (ex.ErrorCode != 9367)
+                    if (ex.ErrorCode != (int)LfErrorEnum.LFCR_E_FORM_LOGIC_RULE_NOT_FOUND)
                     {
                         throw;
                     }
@@ -150,7 +150,7 @@ namespace Obnevio.WebAccess.Common.Management
                 {
                     // Error code 9367 leads to an empty result and is not raised, the same as in
                     // GetAllFormLogicRules.
-                    if (ex.ErrorCode != 9367)
+                    if (ex.ErrorCode != (int)LfErrorEnum.LFCR_E_FORM_LOGIC_RULE_NOT_FOUND)
                     {
                         throw;
                     }

@@ -95,7 +95,7 @@ namespace Obnevio.WebAccess.Common.Management
             }
             catch (RepositoryAccess.ObnevioRepositoryException lrex)
             {
-                if (lrex.ErrorCode == 9019 && EmailAccountRegex.IsMatch(info.Name))
+                if (lrex.ErrorCode == (int)LfErrorEnum.LFCR_E_INVALID_NAME && EmailAccountRegex.IsMatch(info.Name))
                 {
                     try
                     {

@@ -304,7 +304,7 @@ namespace Obnevio.WebAccess.Common.Scanning
 				int num = ScanningConverter.ConvertToCrError(ex.ErrorCode);
 				// 9001 is handled as "entry not found" and leads to creating the path. Any other
 				// CR error propagates.
-				if (num != 9001)
+				if (num != (int)ScanningCrErrorEnum.LFCR_E_ENTRY_NOT_FOUND)
 				{
 					throw;
 				}
@@ -341,7 +341,7 @@ namespace Obnevio.WebAccess.Common.Scanning
 				catch (COMException ex)
 				{
 					int num = ScanningConverter.ConvertToCrError(ex.ErrorCode);
-					if (num != 9001)
+					if (num != (int)ScanningCrErrorEnum.LFCR_E_ENTRY_NOT_FOUND)
 					{
 						throw;
 					}
