@@ -6,7 +6,7 @@ namespace LFSO91Lib
         /// <summary>The item at a one-based position.</summary>
         public object this[int index]
         {
-            get { return (object)Items[index - 1]; }
+            get { return Items[index - 1]; }
         }
 
         internal readonly System.Collections.Generic.List<object> Items = new System.Collections.Generic.List<object>();
