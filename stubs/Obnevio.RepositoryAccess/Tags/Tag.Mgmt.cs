@@ -37,8 +37,7 @@ namespace Obnevio.RepositoryAccess
                     throw new ObjectNotFoundException("Tag " + tag.Id + " not found.");
                 if (string.IsNullOrWhiteSpace(tag.Name) || data.Tags.Any(t => t != r && string.Equals(t.Name, tag.Name, StringComparison.OrdinalIgnoreCase)))
                     throw new ObjectExistsException("A tag named " + tag.Name + " already exists.");
-                TagRecord n = tag.ToRecord();
-                data.Tags[data.Tags.IndexOf(r)] = n;
+                data.Tags[data.Tags.IndexOf(r)] = tag.ToRecord();
             });
         }
 
