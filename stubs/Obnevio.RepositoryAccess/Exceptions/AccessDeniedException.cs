@@ -7,7 +7,7 @@ namespace Obnevio.RepositoryAccess
     [Serializable]
     public partial class AccessDeniedException : ObnevioRepositoryException
     {
-        public AccessDeniedException(string message) : base(message, 9013) { }
+        public AccessDeniedException(string message) : base(message, Rpc.RepositoryErrorCode.NoPrivilege) { }
 
         protected AccessDeniedException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

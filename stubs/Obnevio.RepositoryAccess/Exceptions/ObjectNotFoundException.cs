@@ -7,7 +7,7 @@ namespace Obnevio.RepositoryAccess
     [Serializable]
     public partial class ObjectNotFoundException : ObnevioRepositoryException
     {
-        public ObjectNotFoundException(string message) : base(message, 9001) { }
+        public ObjectNotFoundException(string message) : base(message, Rpc.RepositoryErrorCode.NoSuchEntry) { }
 
         protected ObjectNotFoundException(SerializationInfo info, StreamingContext context) : base(info, context) { }
     }

@@ -26,7 +26,7 @@ namespace Obnevio.RepositoryAccess.Store
         public DateTime ClosedDate;
         public bool IsCutoff;
         public DateTime CutoffDate;
-        public int LocationId = 1;
+        public int LocationId = RecordRules.HomeLocationId;
         public Dictionary<int, DateTime> EventDates = new Dictionary<int, DateTime>();
         /// <summary>The date the schedule's alternate trigger event happened (its alternate schedule then applies).</summary>
         public DateTime TriggerDate;
