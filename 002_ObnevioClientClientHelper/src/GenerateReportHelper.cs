@@ -199,7 +199,7 @@ namespace Obnevio.Client.ClientHelper
                         {
                             // Each comma-separated piece must parse as an int, so an empty
                             // "Entries" value or a trailing comma makes int.Parse throw.
-                            string[] entryIdStrings = (string[])m_options["Entries"].Split(',');
+                            string[] entryIdStrings = m_options["Entries"].Split(',');
                             foreach( string entryIdString in entryIdStrings )
                             {
                                 entryIds.Add( int.Parse(entryIdString));

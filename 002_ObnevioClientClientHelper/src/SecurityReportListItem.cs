@@ -175,7 +175,7 @@ namespace Obnevio.Client.ClientHelper
         /// </summary>
         public int CompareTo(TrusteeListItem other)
         {
-            TrusteeListItem otherItem = (TrusteeListItem)other;
+            TrusteeListItem otherItem = other;
 
             int iCompare = this.SearchName.CompareTo(other.SearchName);
             if (iCompare != 0)

@@ -443,7 +443,7 @@ namespace Obnevio.Client.ClientHelper
                     {
                         // Progress and cancel are checked on rows 0, 100, 200 and so on, to limit
                         // how often the callback is made on large folders.
-                        if ((int)(index % 100) == 0)
+                        if ((index % 100) == 0)
                         {
                             if (progressDelegate != null)
                             {
@@ -480,7 +480,7 @@ namespace Obnevio.Client.ClientHelper
 
                     for (int index = 0; index < listing.RowCount; index++)
                     {
-                        if ((int)(index % 100) == 0)
+                        if ((index % 100) == 0)
                         {
                             if (progressDelegate != null)
                             {

@@ -54,7 +54,7 @@ namespace WebAccessServices.HttpHandlers
                     // COMPLETE, FAILED and UNKNOWN map one to one; a PDF that needs a password
                     // fails the import with needPassword set, as FailImport reports it. Any other
                     // PDF state is reported as IN_PROGRESS.
-                    switch ((PdfImportState)pdfImportProgress.State)
+                    switch (pdfImportProgress.State)
                     {
                         case PdfImportState.COMPLETE:
                             status.importState = Import_State.COMPLETE;
