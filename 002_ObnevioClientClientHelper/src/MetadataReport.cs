@@ -988,8 +988,7 @@ namespace Obnevio.Client.ClientHelper
                 }
                 // Blank and whitespace-only values are dropped, so the joined text has no empty ";
                 // ;" parts.
-                List<String> valueStrList = valueStrArr.ToList<String>().Where((s) => !String.IsNullOrWhiteSpace(s)).ToList();
-                return valueStrList;
+                return valueStrArr.ToList<String>().Where((s) => !String.IsNullOrWhiteSpace(s)).ToList();
             }
             catch (Exception e)
             {

@@ -26,8 +26,7 @@ namespace WebAccessServices
             // The machine tag is read from the request and the response is passed as well, so the
             // tag ends up in the returned key.
             string machineTag = Obnevio.WebAccess.Common.ConnectionManager.GetMachineTag(connectionContext.Request, connectionContext.Response);
-            string result = string.Format("{0}|{1}", sharingkey, machineTag);
-            return result;
+            return string.Format("{0}|{1}", sharingkey, machineTag);
         }
 
         /// <summary>

@@ -1065,9 +1065,7 @@ namespace WebAccessServices.HttpHandlers
                 repo.CheckConnected();
                 // Migration is started in the background. Only its token is returned, for use with
                 // GetMigrateProgress and CancelMigrate.
-                string t = MigrateServiceManager.Instance.StartMigrate(repo, entryIds, volID).ToString();
-
-                return t;
+                return MigrateServiceManager.Instance.StartMigrate(repo, entryIds, volID).ToString();
             }
             catch (Exception exc)
             {

@@ -763,9 +763,7 @@ namespace WebAccessServices.HttpHandlers
             }
 
             // Build actual delegate object and bind to functionName
-            Delegate result = Delegate.CreateDelegate(funcType.MakeGenericType(types.ToArray()), target, method);
-
-            return result;
+            return Delegate.CreateDelegate(funcType.MakeGenericType(types.ToArray()), target, method);
         }
 
         private MethodInfo GetMethod(string functionName)

@@ -271,8 +271,7 @@ namespace WebAccessServices.HttpHandlers
 
         private static List<ProfileNameInfo> GetGroupColumnProfileNamesHelper()
         {
-            List<ProfileNameInfo> groupNames = new List<ProfileNameInfo>();
-            return groupNames;
+            return new List<ProfileNameInfo>();
         }
 
         [WAWebMethod]

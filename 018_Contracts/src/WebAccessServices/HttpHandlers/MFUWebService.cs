@@ -53,8 +53,7 @@ namespace WebAccessServices.HttpHandlers
                     AddToken(file.Token, repoName, fileName, folderID);
                 }
 
-                ScanningImportPageResult result = new ScanningImportPageResult(null, file.Token, null);
-                return result;
+                return new ScanningImportPageResult(null, file.Token, null);
             }
             catch (Exception e)
             {

@@ -71,8 +71,7 @@ namespace WebAccessServices.HttpHandlers
 
                 MetadataWrapper wrapper = new MetadataWrapper(repo, enties.ToArray());
                 wrapper.IgnoreLastModifiedTimes = 575;
-                PartialMetadataInfo metadataInfo = wrapper.SummarizeMetadata(metadataFlags, repo, locale);
-                return metadataInfo;
+                return wrapper.SummarizeMetadata(metadataFlags, repo, locale);
             }
             catch (Exception ex)
             {
@@ -100,8 +99,7 @@ namespace WebAccessServices.HttpHandlers
                 // standardized by the catch.
                 SummarizedMetadataWrapper wrapper = new VersionMetadataWrapper(repo, enties[0], versionNum);
 
-                PartialMetadataInfo metadataInfo = wrapper.SummarizeMetadata(metadataFlags, repo, locale);
-                return metadataInfo;
+                return wrapper.SummarizeMetadata(metadataFlags, repo, locale);
 
             }
             catch (Exception ex)
@@ -384,9 +382,7 @@ namespace WebAccessServices.HttpHandlers
                 var WASession = WebAccessSession.GetSessionObject(context.Session);
                 var repo = WASession.ConnectionManager.GetRepositoryByName(repoName, false);
 
-                var templateInfoArr = repo.FieldCache.GetAllTemplates(repo).Select(templateInfo => GetTemplateDefinitionHelper(WASession, repoName, templateInfo.name)).ToArray();
-
-                return templateInfoArr;
+                return repo.FieldCache.GetAllTemplates(repo).Select(templateInfo => GetTemplateDefinitionHelper(WASession, repoName, templateInfo.name)).ToArray();
             }
             catch (Exception ex)
             {
