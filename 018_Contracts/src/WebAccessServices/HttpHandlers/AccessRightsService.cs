@@ -438,7 +438,7 @@ namespace WebAccessServices.HttpHandlers
 				// flag is true only for users whose cached account is marked disabled.
 				foreach (AccessControlEntry ace in AccessControlEntry.GetAssignedAceList(en, showInherited))
 				{
-					//bug 74127 change the display text for uninherited
+					//change the display text for uninherited
 					string tmpString = ace.InheritedFrom;
 					var aceRow = new Contracts.WebAccess.AccessControlEntryInfo();
 					if (tmpString == null)
@@ -476,7 +476,7 @@ namespace WebAccessServices.HttpHandlers
 						aceRow.isDisabled = false;
 					}
 
-					//bug 49243.should not be able to tell that admin user has been disabled
+					//should not be able to tell that admin user has been disabled
 					if (!filteredUsers.Contains(aceRow.trustee.AccountName))
 					{
 						aceRow.scope = AccessRightsHelpers.GetScopeDisplayName(ace.EntryAccessScope);

@@ -36,7 +36,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 ISessionLocale locale = repo.SessionAdapter.GetSessionLocale();
 
-                // LF-38194: Force refresh of entries to ensure metadata changes are fetched
+                // Force refresh of entries to ensure metadata changes are fetched
                 List<EntryInfo> enties = EntryHelper.GetEntries(repo, entryIds, OpenOption.ReadWrite);
 
                 foreach (EntryInfo ei in enties)
@@ -93,7 +93,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 ISessionLocale locale = repo.SessionAdapter.GetSessionLocale();
 
-                // LF-38194: Here we are enforcing that it can only get 1 entry meta at a time
+                // Here we are enforcing that it can only get 1 entry meta at a time
                 List<EntryInfo> enties = EntryHelper.GetEntries(repo, entryIds, OpenOption.ReadWrite);
                 // Only the first entry is used. An empty entryIds array throws here and is
                 // standardized by the catch.
@@ -209,7 +209,7 @@ namespace WebAccessServices.HttpHandlers
                     prop.ParentId = eiCopy.ParentId;
                 }
 
-                // LFSWA-6116 Cannot remove access retractions from shortcuts
+                // Lets access retractions be removed from shortcuts
                 if (original.EntryType == EntryType.Shortcut) {
                     EntryRights originalRights = original.GetEffectiveRights();
                     EntryRights[] rightsToMerge = new[] { EntryRights.ModifyMetadata, EntryRights.Delete };
@@ -282,7 +282,7 @@ namespace WebAccessServices.HttpHandlers
                 if (changes != null) 
                     metadata.UpdateMetadata(changes, ref out_lastModifiedTimes, repo.SessionAdapter.GetSessionLocale());
 
-                // LFSWA-386: Checkin single/all checked out entries from the list only.
+                // Checkin single/all checked out entries from the list only.
                 // If no list is given, assume check in everything in one long list
                 if (checkinIds == null) { checkinIds = new int[] { }; }
                 foreach (EntryInfo ei in entries)
@@ -414,7 +414,7 @@ namespace WebAccessServices.HttpHandlers
 
                     Dictionary<string, PropertyCollection> propColls = repo.FieldProperties;
 
-                    // LF-38114 [WA] Open or Create a Web Session error when attributes' display names is blank in the settings file
+                    // Opening or creating a web session must not fail when an attribute's display name is blank in the settings file
                     foreach (FieldDefinition fld in info.fields)
                     {
                         if (propColls.ContainsKey(fld.name))
@@ -1463,7 +1463,7 @@ namespace WebAccessServices.HttpHandlers
                     // lookup still yields a one-element array.
                     vals.Add("");
 
-                    // LF-57406 Catch any exceptions that attempt to display custom stacktrace in message body
+                    // Catch any exceptions that attempt to display custom stacktrace in message body
                     try
                     { 
                         // Fields without rules still add their one-element array before skipping,
