@@ -68,7 +68,7 @@ namespace Obnevio.Client.ClientHelper
             int entriesCounter = 0;
             // Each entry counts for two progress steps, calculating then writing; Max keeps the
             // divisor at least 1 for an empty list.
-            int nEntriesMultiplexer = Math.Max(m_entryIds.Count * 2, 1);
+            int nProgressSteps = Math.Max(m_entryIds.Count * 2, 1);
             for (int i = 0; i < m_entryIds.Count; i++)
             {
                 if (m_parentWorker.IsCanceled())
@@ -86,7 +86,7 @@ namespace Obnevio.Client.ClientHelper
                 entriesCounter = i * 2;
                 // Progress runs from 20 to 99: with 5 entries the divisor is 10, so the third
                 // entry (i = 2) starts at 20 + 4 * 80 / 10 = 52.
-                int nProgress = (20 + Math.Min((int)(entriesCounter * 80.0 / nEntriesMultiplexer), 79));
+                int nProgress = (20 + Math.Min((int)(entriesCounter * 80.0 / nProgressSteps), 79));
                 m_parentWorker.UpdateProgress(nProgress, String.Format(StringTable.GetString("CALCULATING_REPORT_X_OF_Y_FORMATTER"), i + 1, m_entryIds.Count));
 
                 List<bool> columnIsNumeric = new List<bool>();
@@ -103,7 +103,7 @@ namespace Obnevio.Client.ClientHelper
                 EffectiveRightsHelpers.SetReportTitlesFromEntry(rightsReport, currentEntry, m_groupNames);
 
                 entriesCounter++;
-                nProgress = (20 + Math.Min((int)(entriesCounter * 80.0 / nEntriesMultiplexer), 79));
+                nProgress = (20 + Math.Min((int)(entriesCounter * 80.0 / nProgressSteps), 79));
                 m_parentWorker.UpdateProgress(nProgress, StringTable.GetString("WRITING_FILE"));
                 if (m_parentWorker.IsCanceled())
                 {

@@ -1008,13 +1008,13 @@ namespace Obnevio.Client.ClientHelper
             {
                 case "table":
                     {
-                        string temp2 = Path.Combine(m_parentOperation.GetTempFolder(), Guid.NewGuid().ToString() + ".html");
+                        string tempFilePath = Path.Combine(m_parentOperation.GetTempFolder(), Guid.NewGuid().ToString() + ".html");
                         // For the text formats the output file is registered before it is written.
                         // If the report is cancelled partway, the file is still registered with
                         // the rows written so far.
-                        m_parentOperation.AddOutputFile(outputFileName + ".html", temp2);
+                        m_parentOperation.AddOutputFile(outputFileName + ".html", tempFilePath);
 
-                        using (TextWriter writer = new StreamWriter(temp2, false, Encoding.Unicode))
+                        using (TextWriter writer = new StreamWriter(tempFilePath, false, Encoding.Unicode))
                         {
                             RenderHtmlTableResults(data, writer);
                         }
@@ -1022,10 +1022,10 @@ namespace Obnevio.Client.ClientHelper
                     break;
                 case "list":
                     {
-                        string temp2 = Path.Combine(m_parentOperation.GetTempFolder(), Guid.NewGuid().ToString() + ".html");
-                        m_parentOperation.AddOutputFile(outputFileName + ".html", temp2);
+                        string tempFilePath = Path.Combine(m_parentOperation.GetTempFolder(), Guid.NewGuid().ToString() + ".html");
+                        m_parentOperation.AddOutputFile(outputFileName + ".html", tempFilePath);
 
-                        using (TextWriter writer = new StreamWriter(temp2, false, Encoding.Unicode))
+                        using (TextWriter writer = new StreamWriter(tempFilePath, false, Encoding.Unicode))
                         {
                             RenderHtmlListResults(data, writer);
                         }
@@ -1033,10 +1033,10 @@ namespace Obnevio.Client.ClientHelper
                     break;
                 case "text":
                     {
-                        string temp2 = Path.Combine(m_parentOperation.GetTempFolder(), Guid.NewGuid().ToString() + ".csv");
-                        m_parentOperation.AddOutputFile(outputFileName + ".csv", temp2);
+                        string tempFilePath = Path.Combine(m_parentOperation.GetTempFolder(), Guid.NewGuid().ToString() + ".csv");
+                        m_parentOperation.AddOutputFile(outputFileName + ".csv", tempFilePath);
 
-                        using (TextWriter writer = new StreamWriter(temp2, false, Encoding.Unicode))
+                        using (TextWriter writer = new StreamWriter(tempFilePath, false, Encoding.Unicode))
                         {
                             RenderCsvResults(data, writer);
                         }
@@ -1283,11 +1283,11 @@ namespace Obnevio.Client.ClientHelper
 
             if (!m_parentOperation.IsCanceled())
             {
-                string temp2 = Path.Combine(m_parentOperation.GetTempFolder(), Guid.NewGuid().ToString() + ".xlsx");
+                string tempFilePath = Path.Combine(m_parentOperation.GetTempFolder(), Guid.NewGuid().ToString() + ".xlsx");
                 // The output file is registered only after the save succeeds, so a cancelled or
                 // failed export adds no file.
-                workbook.SaveAs(temp2);
-                m_parentOperation.AddOutputFile(outputFileName + ".xlsx", temp2);
+                workbook.SaveAs(tempFilePath);
+                m_parentOperation.AddOutputFile(outputFileName + ".xlsx", tempFilePath);
             }
         }
 

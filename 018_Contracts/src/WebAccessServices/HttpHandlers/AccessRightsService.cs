@@ -43,7 +43,7 @@ namespace WebAccessServices.HttpHandlers
 				WebAccessSession wsession = WebAccessSession.GetSessionObject(context.Session);
 				EntryInfo ei = repo.OpenEntries.GetEntry(entryId, OpenOption.ReadWrite, ShortcutOption.OpenShortcut);
 
-				EntryRights en, en2;
+				EntryRights entryRights, targetRights;
 				AccountReference acctRef = null;
 				if (!string.IsNullOrEmpty(trusteeName) && !string.IsNullOrEmpty(SID))
 				{
@@ -52,16 +52,16 @@ namespace WebAccessServices.HttpHandlers
 
 				if (acctRef == null)
 				{
-					en = ei.GetEffectiveRights();
+					entryRights = ei.GetEffectiveRights();
 				}
 				else
 				{
-					en = ei.GetEffectiveRights(acctRef);
+					entryRights = ei.GetEffectiveRights(acctRef);
 
 				}
-				// en2 starts as en, so rights that don't apply to a shortcut fall back to the
+				// targetRights starts as entryRights, so rights that don't apply to a shortcut fall back to the
 				// entry's own rights when the target lookup fails.
-				en2 = en;
+				targetRights = entryRights;
 				try
 				{
 					//this doesn't work very well; shortcuts still don't work in many places in Web Access
@@ -70,11 +70,11 @@ namespace WebAccessServices.HttpHandlers
 						//this means that the trustee showing EffectiveRights may be different than the logged in user
 						if (acctRef == null)
 						{
-							en2 = Entry.GetEntryInfo(((ShortcutInfo)ei).TargetId, ei.Session).GetEffectiveRights();
+							targetRights = Entry.GetEntryInfo(((ShortcutInfo)ei).TargetId, ei.Session).GetEffectiveRights();
 						}
 						else
 						{
-							en2 = Entry.GetEntryInfo(((ShortcutInfo)ei).TargetId, ei.Session).GetEffectiveRights(acctRef);
+							targetRights = Entry.GetEntryInfo(((ShortcutInfo)ei).TargetId, ei.Session).GetEffectiveRights(acctRef);
 						}
 					}
 				}
@@ -89,12 +89,12 @@ namespace WebAccessServices.HttpHandlers
 				{
 					EntryRights enRight = enRights[i];
 					string displayName = AccessRightsHelpers.GetEntryAccessRightDisplayName(enRight);
-					bool granted = en.HasAll(enRight);
+					bool granted = entryRights.HasAll(enRight);
 					// Only on a shortcut, a right not valid for the shortcut type is answered from
 					// the target entry's effective rights.
 					if (ei.EntryType == EntryType.Shortcut && !AccessRightsHelpers.ValidRightForEntryType(enRight, ei.EntryType))
 					{
-						granted = en2.HasAll(enRight);
+						granted = targetRights.HasAll(enRight);
 					}
 					var row = new Contracts.WebAccess.RightsGranted();
 					row.AccessRightDisplayName = displayName;
@@ -439,19 +439,19 @@ namespace WebAccessServices.HttpHandlers
 				foreach (AccessControlEntry ace in AccessControlEntry.GetAssignedAceList(en, showInherited))
 				{
 					//change the display text for uninherited
-					string tmpString = ace.InheritedFrom;
+					string inheritedFromLabel = ace.InheritedFrom;
 					var aceRow = new Contracts.WebAccess.AccessControlEntryInfo();
-					if (tmpString == null)
+					if (inheritedFromLabel == null)
 					{
 						aceRow.isInherited = false;
-						tmpString = StringTable.GetString("NOT_INHERITED_SENTENCE_CASE");
+						inheritedFromLabel = StringTable.GetString("NOT_INHERITED_SENTENCE_CASE");
 					}
 					else
 					{
 						aceRow.isInherited = true;
 						// An InheritedFrom of one character or less, such as the root "\\", is
 						// shown as the repository display name.
-						tmpString = tmpString.Length > 1 ? tmpString : currentRepo.DisplayName;
+						inheritedFromLabel = inheritedFromLabel.Length > 1 ? inheritedFromLabel : currentRepo.DisplayName;
 					}
 
 					//assign values to the row
@@ -481,7 +481,7 @@ namespace WebAccessServices.HttpHandlers
 					{
 						aceRow.scope = AccessRightsHelpers.GetScopeDisplayName(ace.EntryAccessScope);
 						aceRow.scopeVal = ace.EntryAccessScope;
-						aceRow.inherited = tmpString;
+						aceRow.inherited = inheritedFromLabel;
 						result.Add(aceRow);
 					}
 				}

@@ -316,12 +316,12 @@ namespace WebAccessServices.HttpHandlers
             }
             xmlDoc = new XmlDocument();
             xmlDoc.LoadXml(defaultXmlDoc);
-            XmlNode columnNode2 = RetrieveColumnOrderNode(repoName, xmlDoc);
-            if (columnNode2 == null)
+            XmlNode repositoryColumnsNode = RetrieveColumnOrderNode(repoName, xmlDoc);
+            if (repositoryColumnsNode == null)
             {
                 XmlNode parentNode = xmlDoc.SelectSingleNode("/ColumnOrder");
-                columnNode2 = AddNode(xmlDoc, parentNode, "RepositoryColumns");
-                AddAttribute(xmlDoc, columnNode2, "Database", repoName);
+                repositoryColumnsNode = AddNode(xmlDoc, parentNode, "RepositoryColumns");
+                AddAttribute(xmlDoc, repositoryColumnsNode, "Database", repoName);
             }
 
             // Create the new node
@@ -334,13 +334,13 @@ namespace WebAccessServices.HttpHandlers
                     return false; // failure, cannot create an entry when it has no name.
                 }
 
-                var node3 = AddNode(xmlDoc, columnNode2, "Column");
-                AddAttribute(xmlDoc, node3, "Name", orderItem.Name);
+                var columnNode = AddNode(xmlDoc, repositoryColumnsNode, "Column");
+                AddAttribute(xmlDoc, columnNode, "Name", orderItem.Name);
                 // Type is stored as its numeric value ("D" format), which RetrieveColumnOrderItems
                 // parses back with GetIntValue.
-                AddAttribute(xmlDoc, node3, "Type", orderItem.Type.ToString("D"));
+                AddAttribute(xmlDoc, columnNode, "Type", orderItem.Type.ToString("D"));
                 if (orderItem.ColumnProfileGuid != null)
-                    AddAttribute(xmlDoc, node3, "ColumnProfileGuid", orderItem.ColumnProfileGuid.ToString());
+                    AddAttribute(xmlDoc, columnNode, "ColumnProfileGuid", orderItem.ColumnProfileGuid.ToString());
             }
 
 

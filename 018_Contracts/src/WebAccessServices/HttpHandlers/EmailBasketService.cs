@@ -62,7 +62,7 @@ namespace WebAccessServices.HttpHandlers
             {
                 Obnevio.WebAccess.Common.WARepository repo = WASession.ConnectionManager.GetRepositoryByName(repoName);
                 Obnevio.WebAccess.Common.UserSettings.WAUserSettings userSettings = repo.SettingsCache.GetUserSettings(repo, true);
-                string str = "";
+                string warning = "";
                 // An empty string means no warning, either because size checking is off or because
                 // the basket is within the user's limit.
                 if (userSettings.CheckEmailAttachmentSize)
@@ -71,12 +71,12 @@ namespace WebAccessServices.HttpHandlers
                     // Converts bytes to whole kilobytes and rounds any remainder up, so 2049 bytes
                     // gives 3 and 2048 gives 2. The cast to int assumes the basket is under about
                     // 2 TB.
-                    int num1 = (int)((attachmentSize >> 10) + ((attachmentSize & 1023L) > 0L ? 1L : 0L));
-                    int num2 = userSettings.WarnIfEmailAttachmentSizeIsAbove;
-                    if (num1 > num2)
-                        str = string.Format(StringTable.GetString("EMAIL_SIZE_ERROR_FORMATTER"), (object)num1).Replace("\"", "\\\"");
+                    int attachmentSizeKb = (int)((attachmentSize >> 10) + ((attachmentSize & 1023L) > 0L ? 1L : 0L));
+                    int warnAboveKb = userSettings.WarnIfEmailAttachmentSizeIsAbove;
+                    if (attachmentSizeKb > warnAboveKb)
+                        warning = string.Format(StringTable.GetString("EMAIL_SIZE_ERROR_FORMATTER"), (object)attachmentSizeKb).Replace("\"", "\\\"");
                 }
-                return str;
+                return warning;
             }
             catch (Exception ex)
             {
@@ -93,7 +93,7 @@ namespace WebAccessServices.HttpHandlers
                 Obnevio.WebAccess.Common.WARepository repositoryHelper = ConnectionManager.GetRepositoryHelper(context.Session, repoName);
                 IDictionary<string, EmailAttachmentInfo> attachments = EmailBasketManager.GetAttachments(repositoryHelper);
                 List<EmailAttachmentInfo> emailAttachmentInfoList = new List<EmailAttachmentInfo>(attachments.Count);
-                List<string> stringList = new List<string>();
+                List<string> staleKeys = new List<string>();
                 // Iterates over a snapshot of the keys so that the dictionary can be changed later
                 // without invalidating this loop.
                 foreach (string key in attachments.Keys.ToList<string>())
@@ -111,14 +111,14 @@ namespace WebAccessServices.HttpHandlers
                             // heals itself when entries are deleted.
                             if (Entry.GetEntryInfo(emailAttachmentInfo.emailEntryID, repositoryHelper.Session) == null)
                             {
-                                stringList.Add(key);
+                                staleKeys.Add(key);
                                 continue;
                             }
                         }
                         catch(Exception ex)
                         {
                             Logger.LogInformationalException(ex);
-                            stringList.Add(key);
+                            staleKeys.Add(key);
                             continue;
                         }
 
@@ -126,7 +126,7 @@ namespace WebAccessServices.HttpHandlers
                         emailAttachmentInfoList.Add(emailAttachmentInfo);
                     }
                 }
-                foreach (string attachmentId in stringList)
+                foreach (string attachmentId in staleKeys)
                     attachments.Remove(attachmentId);
                 // Items are listed oldest first, ordered by the time they were added to the
                 // basket.
@@ -271,21 +271,21 @@ namespace WebAccessServices.HttpHandlers
             try
             {
                 ConnectionManager connectionManager = ConnectionManager.GetConnectionManager(context.Session);
-                Dictionary<string, EmailAttachmentInfo> collection1 = new Dictionary<string, EmailAttachmentInfo>();
+                Dictionary<string, EmailAttachmentInfo> allAttachments = new Dictionary<string, EmailAttachmentInfo>();
                 // All logged-in repositories are merged into one map. An ID that appears in more
                 // than one basket keeps the last repository's entry.
                 foreach (Obnevio.WebAccess.Common.WARepository repo in connectionManager.GetAllLoggedInRepos())
                 {
                     IDictionary<string, EmailAttachmentInfo> attachments = EmailBasketManager.GetAttachments(repo);
                     foreach (string attachmentId in attachments.Keys.ToList<string>())
-                        collection1[attachmentId] = attachments[attachmentId];
+                        allAttachments[attachmentId] = attachments[attachmentId];
                 }
 
-                List<PreviewLinkUrlInfo> collection2 = new List<PreviewLinkUrlInfo>();
-                foreach (string attachmentId in collection1.Keys.ToList<string>())
+                List<PreviewLinkUrlInfo> previewLinks = new List<PreviewLinkUrlInfo>();
+                foreach (string attachmentId in allAttachments.Keys.ToList<string>())
                 {
                     EmailAttachmentInfo emailAttachmentInfo = null;
-                    if (collection1.TryGetValue(attachmentId, out emailAttachmentInfo))
+                    if (allAttachments.TryGetValue(attachmentId, out emailAttachmentInfo))
                     {
                         var repo = emailAttachmentInfo.repo;
                         var emailEntry = Entry.TryGetEntryInfo(emailAttachmentInfo.emailEntryID, repo.Session);
@@ -301,7 +301,7 @@ namespace WebAccessServices.HttpHandlers
                         string documentName = emailAttachmentInfo.entryName;
                         // The preview ID combines entry ID, selected version, an electronic-file
                         // flag (1 or 0) and the entry name, for example "42/0/1/Report".
-                        string entryId = $"{emailAttachmentInfo.emailEntryID}/{emailAttachmentInfo.versionSelected}/{(emailAttachmentInfo.attachEDoc ? "1" : "0")}/{emailAttachmentInfo.entryName}";       
+                        string previewId = $"{emailAttachmentInfo.emailEntryID}/{emailAttachmentInfo.versionSelected}/{(emailAttachmentInfo.attachEDoc ? "1" : "0")}/{emailAttachmentInfo.entryName}";       
 
                         // Only sendAs 0 (link) and 3 (path) produce previews. Any other value
                         // contributes nothing, so the result can be empty.
@@ -310,9 +310,9 @@ namespace WebAccessServices.HttpHandlers
                             var userSetting = repo.SettingsCache.GetUserSettings(repo, useCache: false);
                             var model = EmailBasketManager.GetLinkUrlObject(emailAttachmentInfo, emailEntry, GetBasePath(repo.Name), userSetting);
                             var updatedBaseUrl = model.baseUrl + model.hashValue;
-                            collection2.Add(new PreviewLinkUrlInfo()
+                            previewLinks.Add(new PreviewLinkUrlInfo()
                             {
-                                AttachmentID = entryId,
+                                AttachmentID = previewId,
                                 PreviewLinkURL = string.Format(LINK_PREVIEW_FORMAT, documentName, updatedBaseUrl),
                                 sendAs = sendAs
                             });
@@ -329,16 +329,16 @@ namespace WebAccessServices.HttpHandlers
                             {
                                 preview = repo.Name + emailEntry.Path;
                             }
-                            collection2.Add(new PreviewLinkUrlInfo()
+                            previewLinks.Add(new PreviewLinkUrlInfo()
                             {
-                                AttachmentID = entryId,
+                                AttachmentID = previewId,
                                 PreviewLinkURL = string.Format(URL_PREVIEW_FORMAT, documentName, preview),
                                 sendAs = sendAs
                             });
                         }
                     }
                 }
-                return collection2.ToArray();
+                return previewLinks.ToArray();
             }
             catch (Exception ex)
             {

@@ -11,7 +11,7 @@ namespace WebAccessServices.HttpHandlers
     /// </summary>
     public class UndoService : BaseWAIHttpHandler, IUndoService
     {
-        #region edc2
+        #region Undo and redo
 
 
 
