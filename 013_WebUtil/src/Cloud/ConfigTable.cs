@@ -51,10 +51,10 @@ namespace Web.Util.Cloud
         {
             var table = Table.LoadTable(ddbclient, TableName, DynamoDBEntryConversion.V1);
 
-            var c = new GetItemOperationConfig();
+            var operationConfig = new GetItemOperationConfig();
             // Reads only the config attribute, not the whole item.
-            c.AttributesToGet = new List<string> { ConfigFileColumn };
-            var doc = table.GetItem(repositoryId, c);
+            operationConfig.AttributesToGet = new List<string> { ConfigFileColumn };
+            var doc = table.GetItem(repositoryId, operationConfig);
             if( doc != null )
                 return (string)doc[ConfigFileColumn];
 

@@ -50,14 +50,14 @@ namespace Web.Util.Cloud
 
         private Document LoadFromDynamoDb(IAmazonDynamoDB ddbclient, string tableName, string primaryKeyName, string primaryKey, IEnumerable<string> columns)
         {
-            Table users = (Table)Table.LoadTable(ddbclient, tableName, DynamoDBEntryConversion.V1);
+            Table table = (Table)Table.LoadTable(ddbclient, tableName, DynamoDBEntryConversion.V1);
 
             var config = new GetItemOperationConfig
             {
                 AttributesToGet = columns.ToList()
             };
             // Returns null when no item has this key, which the caller handles.
-            Document document = users.GetItem((Primitive)primaryKey, config);
+            Document document = table.GetItem((Primitive)primaryKey, config);
 
             return document;
         }
@@ -68,7 +68,7 @@ namespace Web.Util.Cloud
         /// </summary>
         public ImportServiceConfigure StoreInDynamo(IAmazonDynamoDB ddbclient, string repositoryName, ImportServiceConfigure config)
         {
-            Table users = (Table)Table.LoadTable(ddbclient, TableName, DynamoDBEntryConversion.V1);
+            Table table = (Table)Table.LoadTable(ddbclient, TableName, DynamoDBEntryConversion.V1);
 
             Document document = new Document();
             document[PrimaryKey] = repositoryName;
@@ -92,11 +92,11 @@ namespace Web.Util.Cloud
 
         private Document SaveToDynamoDb(IAmazonDynamoDB ddbclient, string tableName, string primaryKeyName, string primaryKey, Document data)
         {
-            Table users = (Table)Table.LoadTable(ddbclient, tableName, DynamoDBEntryConversion.V1);
+            Table table = (Table)Table.LoadTable(ddbclient, tableName, DynamoDBEntryConversion.V1);
 
             // An update, not a put, so attributes other than the key and config column survive on
             // an existing item.
-            Document result = users.UpdateItem(data);
+            Document result = table.UpdateItem(data);
             return result;
         }
     }

@@ -57,9 +57,9 @@ namespace Web.Util.Cloud.AWS
             {
 
                 System.Threading.Thread.Sleep(5000);
-                var tableDescription = ddbclient.DescribeTable(describeTableRequest).Table.TableStatus;
+                var tableStatus = ddbclient.DescribeTable(describeTableRequest).Table.TableStatus;
                 // Status is compared ignoring case.
-                if (string.Equals(tableDescription, "Active", StringComparison.InvariantCultureIgnoreCase))
+                if (string.Equals(tableStatus, "Active", StringComparison.InvariantCultureIgnoreCase))
                     isActive = true;
             }
 
