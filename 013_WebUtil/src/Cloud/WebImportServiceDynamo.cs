@@ -57,9 +57,7 @@ namespace Web.Util.Cloud
                 AttributesToGet = columns.ToList()
             };
             // Returns null when no item has this key, which the caller handles.
-            Document document = table.GetItem((Primitive)primaryKey, config);
-
-            return document;
+            return table.GetItem((Primitive)primaryKey, config);
         }
 
         /// <summary>
@@ -96,8 +94,7 @@ namespace Web.Util.Cloud
 
             // An update, not a put, so attributes other than the key and config column survive on
             // an existing item.
-            Document result = table.UpdateItem(data);
-            return result;
+            return table.UpdateItem(data);
         }
     }
 }
