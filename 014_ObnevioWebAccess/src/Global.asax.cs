@@ -150,7 +150,7 @@ namespace Obnevio.WebAccess
                 Logger.LogCriticalException(ex);
             }
 
-            // Clear cached assemblies that control information <FLDWEB-15581>
+            // Clear cached assemblies that control information
             PluginUtil.Reset();
 
             //Initialize the dig sig verion to empty string when the app starts.
@@ -1320,7 +1320,7 @@ namespace Obnevio.WebAccess
                         // In cloud mode a feature flag for the claims account picks between ACS
                         // cookie locale and header/cookie locale. A request without a session
                         // skips both and uses the browser defaults.
-                        if (Web.Util.Cloud.FeatureFlagsManager.GetFeatureFlags(Web.Util.Cloud.ClaimsReader.GetCurrentClaims().AccountId).EnableACSGlobalizationSettings) // RQF-13138
+                        if (Web.Util.Cloud.FeatureFlagsManager.GetFeatureFlags(Web.Util.Cloud.ClaimsReader.GetCurrentClaims().AccountId).EnableACSGlobalizationSettings)
                         {
                             SetLocaleBasedOnACSCookies();
                         }

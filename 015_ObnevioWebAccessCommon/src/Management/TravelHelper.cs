@@ -289,7 +289,6 @@ namespace Obnevio.WebAccess.Common.Management
             }
             else
             {
-                //bug 385661 
                 //the check is for the situation that:
                 //the gene is already traveled and append into the list by a group of the shared user
                 //but the gene itself has other inherit groups tags that have not foundout
@@ -575,7 +574,6 @@ namespace Obnevio.WebAccess.Common.Management
 
                 TrusteeInfo sidInfo = Trustee.GetInfo(sid, m_repo.Session);
                 /*
-                //bug 385661 
                 //the check is for the situation that:
                 //the gene is already traveled and append into the list by a group of the shared user
                 //but the gene itself has other inherit groups tags that have not foundout

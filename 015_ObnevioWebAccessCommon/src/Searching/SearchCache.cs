@@ -408,7 +408,7 @@ namespace Obnevio.WebAccess.Common.Searching
             // A missing stored object means there is nothing to cancel or close.
             if (load != null)
             {
-                // for GWAV-26258, release the cursor when hibernating a search
+                // release the cursor when hibernating a search
                 // we want to call cancel() first because it is possible to not have released a cursor already
                 try
                 {

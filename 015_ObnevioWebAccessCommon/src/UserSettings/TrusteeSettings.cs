@@ -65,7 +65,6 @@ namespace Obnevio.WebAccess.Common.UserSettings
         /// </summary>
         public override void Update()
         {
-            // WOrk-around for bug 5630
             WebAccessSession session = m_waSession ?? WebAccessSession.GetSessionObject();
             // Every attribute set held in the session is saved, not only the one for this trustee.
             foreach (LFTrusteeAttributes attributes in session.CurrentUserAttributeMap.Values)
