@@ -49,7 +49,7 @@ namespace Obnevio.WebAccess.Common
                         JavaScriptSerializer jsonSerializer = new JavaScriptSerializer();
                         string respBody = new StreamReader(webResponse.GetResponseStream()).ReadToEnd().ToString();
                         Dictionary<string, string> jsonResponseObj = 
-                            (Dictionary<string, string>)jsonSerializer.Deserialize<Dictionary<string, string>>(respBody);
+                            jsonSerializer.Deserialize<Dictionary<string, string>>(respBody);
                         string lang, locale, timezone = "";
                         jsonResponseObj.TryGetValue("EffectiveLanguage", out lang);
                         jsonResponseObj.TryGetValue("EffectiveLocale", out locale);

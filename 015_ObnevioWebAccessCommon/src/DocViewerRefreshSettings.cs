@@ -43,7 +43,7 @@ namespace Obnevio.WebAccess.Common
             {
                 try
                 {
-                    int convertedToInt = (int)value;
+                    int convertedToInt = value;
 
                     if (convertedToInt <= 0)
                     {
@@ -51,7 +51,7 @@ namespace Obnevio.WebAccess.Common
                     }
                     else if (convertedToInt < 3000) // at least 3 seconds
                     {
-                        this.SetAttribute("PollingInterval", ((int)3000).ToString());
+                        this.SetAttribute("PollingInterval", 3000.ToString());
                     }
                     else
                     {

@@ -82,7 +82,7 @@ namespace Obnevio.WebAccess.Common
       // appended after escaping, so a '*' the user types is matched literally.
       dirSearcher.SearchFilter = String.Format("(&(CN={0}*){1})", EscapeFilterValue(searchString), objClassProperty);
       // The page size is 1000, and the results are read page by page in the loop below.
-      dirSearcher.FindAll((int)1000, true, true);
+      dirSearcher.FindAll(1000, true, true);
 
       while (dirSearcher.GetNextPage())
       {

@@ -306,7 +306,7 @@ namespace Obnevio.WebAccess.Common
                 {
                     valueArray = new object[] { value };
                 }
-                valueArray = valueArray.Select(v => { try { return (v != null && v.GetType() == typeof(DateTime)) ? (object)Obnevio.RepositoryAccess.Common.TimeOfDay.FromDateTime((DateTime)v) : (object)v; } catch { return v; } }).ToArray();
+                valueArray = valueArray.Select(v => { try { return (v != null && v.GetType() == typeof(DateTime)) ? (object)Obnevio.RepositoryAccess.Common.TimeOfDay.FromDateTime((DateTime)v) : v; } catch { return v; } }).ToArray();
                 value = fieldDef.multiValue ? valueArray : valueArray[0];
             }
             return GetFieldInfo(fieldDef.canModify, fieldDef.canModifyOnNew, fieldDef.currencyFormat, (FieldType)fieldDef.type, fieldDef.format, fieldDef.pattern, id, fieldDef.multiValue, name, value, groupId, rowNumbers == null ? null : rowNumbers.ToArray());

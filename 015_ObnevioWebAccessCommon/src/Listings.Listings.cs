@@ -79,7 +79,7 @@ namespace Obnevio.WebAccess.Common
                         fieldId = fieldId,
                         width = column.m_nWidth,
                         isNumericColumn = repo.FieldCache.IsFieldNumeric(repo, column.m_strColCode),
-                        fieldType = (int)repo.FieldCache.GetFieldDefinition(repo, fieldId).type
+                        fieldType = repo.FieldCache.GetFieldDefinition(repo, fieldId).type
                     });
                 }
             }

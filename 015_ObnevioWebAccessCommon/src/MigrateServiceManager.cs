@@ -140,7 +140,7 @@ namespace Obnevio.WebAccess.Common
 			{
 				if (m_migrateMap.ContainsKey(token))
 				{
-					MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
+					MigrateEntriesManager manager = m_migrateMap[token];
 					if (manager.State == MigrateState.FINISHED)
 					{
 						// A finished migration is removed on the first progress read after it
@@ -159,7 +159,7 @@ namespace Obnevio.WebAccess.Common
 			{
 				if (m_migrateMap.ContainsKey(token))
 				{
-					MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
+					MigrateEntriesManager manager = m_migrateMap[token];
 
 					// The token is removed before the abort flag is set, so the thread stops without
 					// being tracked any longer.
@@ -178,7 +178,7 @@ namespace Obnevio.WebAccess.Common
 			{
 				if (m_migrateMap.ContainsKey(token))
 				{
-					MigrateEntriesManager manager = (MigrateEntriesManager)m_migrateMap[token];
+					MigrateEntriesManager manager = m_migrateMap[token];
 					return manager.MigrateReturnInfo;
 				}
 				return null;

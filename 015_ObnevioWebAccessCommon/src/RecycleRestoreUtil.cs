@@ -125,7 +125,7 @@ namespace Obnevio.WebAccess.Common
                     else if (m_row.Type == StringTable.GetString("ENTRY_TYPE_SHORTCUT"))
                         return EntryType.Shortcut;
                     else
-                        return Entry.GetEntryInfo(m_listingRow.EntryId, ((WARepository)m_repo).Session).EntryType;
+                        return Entry.GetEntryInfo(m_listingRow.EntryId, m_repo.Session).EntryType;
                 }
                 else
                 {

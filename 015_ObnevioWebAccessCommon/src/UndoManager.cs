@@ -72,7 +72,7 @@ namespace Obnevio.WebAccess.Common
             {
                 UndoContents uc = _undoContents[repository][0];
                 _undoContents[repository].RemoveAt(0);
-				return (UndoContents)uc;
+				return uc;
 			}
 			else
 				return null;
@@ -139,7 +139,7 @@ namespace Obnevio.WebAccess.Common
                     UndoContents uc = _undoContents[repository][0];
                     if (uc.m_type == UndoItemType.ENTRIES)
                     {
-                        switch ((UndoCommand)uc.m_command)
+                        switch (uc.m_command)
                         {
                             //This try to insert back the item ,which need to be deleted 
                             case UndoCommand.COPY:
