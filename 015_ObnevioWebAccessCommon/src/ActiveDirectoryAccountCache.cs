@@ -49,14 +49,12 @@ namespace Obnevio.WebAccess.Common
         {
             // The product version is part of the file name, so each version keeps its own cache
             // file. DeleteOldDatabases removes the files left behind by other versions.
-            string filename = $"DomainAccountCache-{Util.LoginInfo.GetWebAccessVersion()}.sqlite";
-            return filename;
+            return $"DomainAccountCache-{Util.LoginInfo.GetWebAccessVersion()}.sqlite";
         }
 
         public static string GetDatabasePath()
         {
-            string path = Path.Combine(WAConfigHelper.GetCacheDirectoryPath(), GetDatabaseFilename());
-            return path;
+            return Path.Combine(WAConfigHelper.GetCacheDirectoryPath(), GetDatabaseFilename());
         }
 
         /// <summary>

@@ -752,8 +752,7 @@ namespace Obnevio.WebAccess.Common
                 errorMsg = System.Web.HttpContext.Current.Server.HtmlEncode(m_errorMsg).Replace("\n", "<br/>");
             }
             // The indexer throws if no target was ever set for this repository.
-            ClipboardStatus cbStatus = new ClipboardStatus(cbContents, m_state, m_percent, errorMsg, _clipboardTarget[repository]);
-            return cbStatus;
+            return new ClipboardStatus(cbContents, m_state, m_percent, errorMsg, _clipboardTarget[repository]);
         }
 
         public ClipboardStatus CancelClipboardOperation(string repository)
@@ -772,8 +771,7 @@ namespace Obnevio.WebAccess.Common
                     errorMsg = context.Server.HtmlEncode(m_errorMsg).Replace("\n", "<br/>");
                 }
             }
-            ClipboardStatus cbStatus = new ClipboardStatus(cbContents, m_state, m_percent, errorMsg, _clipboardTarget[repository]);
-            return cbStatus;
+            return new ClipboardStatus(cbContents, m_state, m_percent, errorMsg, _clipboardTarget[repository]);
         }
 
         private void MoveEntriesEx(string repository, int[] entryIDs, LFFolder parentFol)

@@ -50,8 +50,7 @@ namespace Obnevio.WebAccess.Common
                     Expires = DateTime.Now.AddMinutes(15),
                     Verb = HttpVerb.PUT,
                 };
-                string URL = s3Client.GetPreSignedURL(request);
-                return URL;
+                return s3Client.GetPreSignedURL(request);
             }
         }
 
@@ -116,8 +115,7 @@ namespace Obnevio.WebAccess.Common
                     Verb = HttpVerb.PUT,
                     UploadId = uploadId
                 };
-                string URL = s3Client.GetPreSignedURL(request);
-                return URL;
+                return s3Client.GetPreSignedURL(request);
             }
         }
 
@@ -407,8 +405,7 @@ namespace Obnevio.WebAccess.Common
             LfAmazonS3Config s3Config = new LfAmazonS3Config();
             s3Config.RegionEndpoint = Amazon.RegionEndpoint.GetBySystemName(regionName);
 
-            AmazonS3Client client = new AmazonS3Client(s3Config);
-            return client;
+            return new AmazonS3Client(s3Config);
         }
 
         /// <summary>

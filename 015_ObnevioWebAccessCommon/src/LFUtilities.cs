@@ -131,8 +131,7 @@ namespace Obnevio.WebAccess.Common
         public static string GetRightsString(ILFEntry entry)
         {
             LFEffectiveRights er = entry.EffectiveRights;
-            string rightsString = er.RightsString;
-            return rightsString;
+            return er.RightsString;
         }
     }
 

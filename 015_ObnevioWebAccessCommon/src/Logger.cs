@@ -107,8 +107,7 @@ namespace Obnevio.WebAccess.Common
 
             finalMessage.AppendLine(String.Format("{0} | Session: {1} | URL: {2}", timestamp, sessionId, requestUrl));
             finalMessage.AppendLine(String.Format("  Message: {0}", theMessage));
-            string theFinalMessage = finalMessage.ToString();
-            return theFinalMessage;
+            return finalMessage.ToString();
         }
 
         public static void TraceMessage(LogLevel messageLogLevel, string tracer, string messageFormat, params object[] messageParams)

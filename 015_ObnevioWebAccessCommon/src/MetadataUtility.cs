@@ -120,8 +120,7 @@ namespace Obnevio.WebAccess.Common
 
             // get session object
             WebAccessSession wasession = WebAccessSession.GetSessionObject(session);
-            bool hasDynamicRule = wasession.RetreiveTemplateHasDynamicRule(database, templateId);
-            return hasDynamicRule;
+            return wasession.RetreiveTemplateHasDynamicRule(database, templateId);
         }
 
         /// <summary>

@@ -1352,8 +1352,7 @@ namespace Obnevio.WebAccess.Common
 
         private static string CriticalEventDate(ILFRecordProperties prop)
         {
-            string returnValue = string.Empty;
-            return returnValue;
+            return string.Empty;
         }
 
         private static string GetCurrentLocation(ILFRecordProperties prop)

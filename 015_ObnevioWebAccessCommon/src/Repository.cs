@@ -123,8 +123,7 @@ namespace Obnevio.WebAccess.Common
         public Repository Clone()
         {
             var newDB = UtilClass.CloneDatabase(DB);
-            var repos = new Repository(newDB);
-            return repos;
+            return new Repository(newDB);
         }
 
         public bool HasPrivilege(Privilege p)

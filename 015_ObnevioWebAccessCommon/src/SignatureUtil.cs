@@ -119,8 +119,7 @@ namespace Obnevio.WebAccess.Common
             String format = "<tr><td class=\"PromptColumn\" VALIGN=\"top\">{0} : <input type=hidden value=\"{2}\" id=\"WhoSignedList_{3}_{4}\"></td><td>{1}</td></tr>";
             String title = StringTable.GetString("WHO_SIGNED");
 
-            string html2 = String.Format(format, title, linksStr, displayIDsStr, ((ILFDocumentSignature)sig).DocumentID, sigID);
-            return html2;
+            return String.Format(format, title, linksStr, displayIDsStr, ((ILFDocumentSignature)sig).DocumentID, sigID);
         }
 
         /// <summary>
@@ -166,8 +165,7 @@ namespace Obnevio.WebAccess.Common
             String format = "<tr><td class=\"PromptColumn\" VALIGN=\"top\">{0} : <input type=hidden value=\"{2}\" id=\"CounterSigList_{3}_{4}\"></td><td>{1}</td></tr>";
             String title = StringTable.GetString("COUNTERSIGNS");
 
-            string html2 = String.Format(format, title, linksStr, displayIDsStr, ((ILFDocumentSignature)sig).DocumentID, sigID);
-            return html2;
+            return String.Format(format, title, linksStr, displayIDsStr, ((ILFDocumentSignature)sig).DocumentID, sigID);
         }
 
         /// <summary>

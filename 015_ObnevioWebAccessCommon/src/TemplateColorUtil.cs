@@ -93,8 +93,7 @@ namespace Obnevio.WebAccess.Common
             { ReadPaletteTable(server); }
             System.Web.Script.Serialization.JavaScriptSerializer jsonSerializer = new System.Web.Script.Serialization.JavaScriptSerializer();
             // The JSON object maps packed-color strings to palette indexes, e.g. {"33023":5}.
-            var jsonObjectArray = jsonSerializer.Serialize(this.m_colorToIndexMap);
-            return jsonObjectArray;
+            return jsonSerializer.Serialize(this.m_colorToIndexMap);
         }
 
         /// <summary>

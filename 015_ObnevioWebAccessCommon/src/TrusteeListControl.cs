@@ -264,8 +264,7 @@ namespace Obnevio.WebAccess.Common
         /// </summary>
         private string sanitizeSearchString(string input)
         {
-            string ret = input.Replace("<", "").Replace(">", "").Replace("'", "");
-            return ret;
+            return input.Replace("<", "").Replace(">", "").Replace("'", "");
         }
 
         /// <summary>
