@@ -691,9 +691,9 @@ namespace Obnevio.WebAccess.Common
                 int error = ErrorHandler.ConvertToLfError(e.ErrorCode);
                 switch (error)
                 {
-                    case 772:
-                    case 790:
-                    case 9037:
+                    case (int)LfErrorEnum.EIC_NOT_IDENTIFIED:
+                    case (int)LfErrorEnum.EIC_INVALID_CONNECTION:
+                    case (int)LfErrorEnum.LFCR_E_INVALID_SESSION:
                         throw e;
                 }
             }

@@ -348,9 +348,9 @@ namespace Obnevio.WebAccess.Common
                     int errorCode = ErrorHandler.ConvertToLfError(exception.ErrorCode);
                     switch (errorCode)
                     {
-                        case 772:
-                        case 790:
-                        case 9037:
+                        case (int)LfErrorEnum.EIC_NOT_IDENTIFIED:
+                        case (int)LfErrorEnum.EIC_INVALID_CONNECTION:
+                        case (int)LfErrorEnum.LFCR_E_INVALID_SESSION:
                             // These repository error codes are passed to the caller, while all
                             // other errors are logged and reported as false.
                             throw exception;
