@@ -89,13 +89,13 @@ namespace Obnevio.WebAccess.Common
                     case Field_Type.Double:
                     case Field_Type.Currency:
                         {
-                            Object[] objValues2 = propVal.Value;
-                            string[] formattedValues = new string[(objValues2 == null ? 0 : objValues2.Length)];
+                            Object[] numberValues = propVal.Value;
+                            string[] formattedValues = new string[(numberValues == null ? 0 : numberValues.Length)];
                             // The array built above is replaced by the result of
                             // GetFormattedStringValues, so its length does not bind the returned
                             // array.
-                            formattedValues = MetadataUtility.GetFormattedStringValues(field, objValues2, locale);
-                            value = objValues2;
+                            formattedValues = MetadataUtility.GetFormattedStringValues(field, numberValues, locale);
+                            value = numberValues;
                             strValue = formattedValues;
                             break;
                         }
@@ -170,10 +170,10 @@ namespace Obnevio.WebAccess.Common
                     case Field_Type.Double:
                     case Field_Type.Currency:
                         {
-                            Object[] objValues2 = propVal.Value;
-                            string[] formattedValues = new string[(objValues2 == null ? 0 : objValues2.Length)];
-                            formattedValues = MetadataUtility.GetFormattedStringValues(fieldDef, objValues2, locale);
-                            value = objValues2;
+                            Object[] numberValues = propVal.Value;
+                            string[] formattedValues = new string[(numberValues == null ? 0 : numberValues.Length)];
+                            formattedValues = MetadataUtility.GetFormattedStringValues(fieldDef, numberValues, locale);
+                            value = numberValues;
                             strValue = formattedValues;
                             break;
                         }
@@ -320,34 +320,34 @@ namespace Obnevio.WebAccess.Common
                     case Field_Type.Double:
                     case Field_Type.Currency:
                         {
-                            Object[] objValues2 = (Object[])data.get_FieldByIndex(index);
+                            Object[] numberValues = (Object[])data.get_FieldByIndex(index);
                             // Slots stay null for null source elements, so value and strValue keep
                             // the same length and index order.
-                            string[] dettyValues = new string[(objValues2 == null ? 0 : objValues2.Length)];
-                            if (objValues2 != null)
+                            string[] formattedValues = new string[(numberValues == null ? 0 : numberValues.Length)];
+                            if (numberValues != null)
                             {
                                 if (field.Format != Field_Format.Loc_Custom)
                                 {
                                     // Any non-custom format other than Julian date, 24-hour time,
                                     // ISO date, number or currency falls back to Loc_MMDDYYYY.
                                     Locale_Format flf = (field.Format == Field_Format.Loc_JulianDate) ? Locale_Format.Loc_JulianDate : (field.Format == Field_Format.Loc_Time24) ? Locale_Format.Loc_Time24 : (field.Format == Field_Format.Loc_ISODate) ? Locale_Format.Loc_ISODate : (field.Format == Field_Format.Loc_Number) ? Locale_Format.Loc_Number : (field.Format == Field_Format.Loc_Currency) ? Locale_Format.Loc_Currency : Locale_Format.Loc_MMDDYYYY;
-                                    for (int j = 0; j < objValues2.Length; j++)
+                                    for (int j = 0; j < numberValues.Length; j++)
                                     {
-                                        if (objValues2[j] != null)
-                                            dettyValues[j] = locale.Format(objValues2[j], flf);
+                                        if (numberValues[j] != null)
+                                            formattedValues[j] = locale.Format(numberValues[j], flf);
                                     }
                                 }
                                 else
                                 {
-                                    for (int j = 0; j < objValues2.Length; j++)
+                                    for (int j = 0; j < numberValues.Length; j++)
                                     {
-                                        if (objValues2[j] != null)
-                                            dettyValues[j] = locale.FormatCustom(objValues2[j], field.FormatPattern);
+                                        if (numberValues[j] != null)
+                                            formattedValues[j] = locale.FormatCustom(numberValues[j], field.FormatPattern);
                                     }
                                 }
                             }
-                            value = objValues2;
-                            strValue = dettyValues;
+                            value = numberValues;
+                            strValue = formattedValues;
                             break;
                         }
                     case Field_Type.String:

@@ -284,16 +284,16 @@ namespace Obnevio.WebAccess.Common
 
 		private void ProcessFieldsFromFieldData(ILFFieldData fieldData, int entryId, bool isFirstLoop)
 		{
-			LFTemplate temp2 = fieldData.Template;
+			LFTemplate entryTemplate = fieldData.Template;
 			if (isFirstLoop)
 			{
-				_currentTemplate = temp2;
+				_currentTemplate = entryTemplate;
 			}
-			else if (_currentTemplate != null || temp2 != null)
+			else if (_currentTemplate != null || entryTemplate != null)
 			{
-				if ((_currentTemplate == null && temp2 != null) ||
-					(_currentTemplate != null && temp2 == null) ||
-					_currentTemplate.ID != temp2.ID)
+				if ((_currentTemplate == null && entryTemplate != null) ||
+					(_currentTemplate != null && entryTemplate == null) ||
+					_currentTemplate.ID != entryTemplate.ID)
 				{
 					_isTemplateConflicted = true;
 					_currentTemplate = null;
@@ -319,7 +319,7 @@ namespace Obnevio.WebAccess.Common
 				}
 				catch (Exception) { }
 				//test to see if there are conflicts in the template name
-				_allowTemplateChange &= (temp2 == null || field == null) || fieldRight.CanWrite;
+				_allowTemplateChange &= (entryTemplate == null || field == null) || fieldRight.CanWrite;
 			}
 			FilterFieldConflicts();
 		}

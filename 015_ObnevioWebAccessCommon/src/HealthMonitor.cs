@@ -230,11 +230,11 @@ namespace Obnevio.WebAccess.Common
           // 25%.
           if (newCPUTimeTicks > oldCPUTimeTicks)
           {
-            double j = (newCPUTimeTicks - oldCPUTimeTicks);
-            long k = Environment.ProcessorCount;
-            TimeSpan z = DateTime.UtcNow.Subtract(lastMonitorTime);
+            double usedTicks = (newCPUTimeTicks - oldCPUTimeTicks);
+            long processorCount = Environment.ProcessorCount;
+            TimeSpan interval = DateTime.UtcNow.Subtract(lastMonitorTime);
 
-            totalCPUTimeDiff = j / (k * z.Ticks);
+            totalCPUTimeDiff = usedTicks / (processorCount * interval.Ticks);
           }
           cpu["W3WPCpuUsage"] = (int)(totalCPUTimeDiff * 100);
           cpu["W3WPCpuTicks"] = newCPUTimeTicks;
@@ -312,11 +312,11 @@ namespace Obnevio.WebAccess.Common
                 waHelperTicksDict.TryGetValue(info.PID, out oldwaHelperCPUTimeTicks);
                 if (waHelperCPUTicks > oldwaHelperCPUTimeTicks)
                 {
-                  double j = (waHelperCPUTicks - oldwaHelperCPUTimeTicks);
-                  long k = Environment.ProcessorCount;
-                  TimeSpan z = waHelperInterval;
+                  double usedTicks = (waHelperCPUTicks - oldwaHelperCPUTimeTicks);
+                  long processorCount = Environment.ProcessorCount;
+                  TimeSpan interval = waHelperInterval;
 
-                  double totalProcesorTimeDiff = j / (k * z.Ticks);
+                  double totalProcesorTimeDiff = usedTicks / (processorCount * interval.Ticks);
                   waHelper["WebAccessHelperCpuUsage"] = (int)(totalProcesorTimeDiff * 100);
                 }
                 waHelper["WebAccessHelperCpuTicks"] = waHelperCPUTicks;

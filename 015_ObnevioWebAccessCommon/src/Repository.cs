@@ -146,10 +146,10 @@ namespace Obnevio.WebAccess.Common
 
             using (Lock.GetReaderLock(m_readWriteLock))
             {
-                bool d = false;
+                bool hasPrivilege = false;
                 // A privilege missing from the table reads as false.
-                m_privilege.TryGetValue(p, out d);
-                return d;
+                m_privilege.TryGetValue(p, out hasPrivilege);
+                return hasPrivilege;
             }
         }
 

@@ -39,12 +39,12 @@ namespace Obnevio.WebAccess.Common
             {
                 return false;
             }
-            bool b = WATaskManager.IsTaskCanceled(_repo, Token.Parse(_handle));
-            if (b)
+            bool canceled = WATaskManager.IsTaskCanceled(_repo, Token.Parse(_handle));
+            if (canceled)
             {
                 Logger.LogMessage(Logger.LogLevel.Informational, "MetadataWrapper canceling handle {0}", _handle);
             }
-            return b;
+            return canceled;
         }
     }
 }

@@ -172,18 +172,18 @@ namespace Obnevio.WebAccess.Common
 
         public static void CleanupOrphanedFiles()
         {
-            string text = WAConfigHelper.GetTempDirectoryPath();
+            string tempDirectoryPath = WAConfigHelper.GetTempDirectoryPath();
             // Orphan deletion only runs when the temp path names a WebAccess temp folder, so a
             // misconfigured path never has its contents deleted.
-            if (!text.ToLower().Contains("webaccesstemp") && !text.ToLower().Contains("webaccess\\temp"))
+            if (!tempDirectoryPath.ToLower().Contains("webaccesstemp") && !tempDirectoryPath.ToLower().Contains("webaccess\\temp"))
             {
                 Logger.LogMessage(Logger.LogLevel.Critical, "TempFileManager skipping folder {0} because it does not contain WebAccessTemp or end with WebAccess\\Temp", new object[]
                 {
-                    text
+                    tempDirectoryPath
                 });
                 return;
             }
-            CleanupOrphanedFiles(text);
+            CleanupOrphanedFiles(tempDirectoryPath);
         }
 
         private static void CleanupOrphanedFiles(string rootFolder)
@@ -195,16 +195,16 @@ namespace Obnevio.WebAccess.Common
                 while (queue.Count > 0)
                 {
                     Pair pair = queue.Dequeue();
-                    string text = (string)pair.First;
-                    int num = (int)pair.Second;
-                    DirectoryInfo directoryInfo = new DirectoryInfo(text);
+                    string folderPath = (string)pair.First;
+                    int depth = (int)pair.Second;
+                    DirectoryInfo directoryInfo = new DirectoryInfo(folderPath);
                     if (directoryInfo != null)
                     {
-                        int num2 = 0;
+                        int itemCount = 0;
                         FileSystemInfo[] fileSystemInfos = directoryInfo.GetFileSystemInfos();
                         foreach (FileSystemInfo fileSystemInfo in fileSystemInfos)
                         {
-                            num2++;
+                            itemCount++;
                             // In persistent storage mode each item waits 50 ms, spreading the file
                             // system load of a sweep.
                             if (WebStorageUtil.PersistentStorageMode())
@@ -227,7 +227,7 @@ namespace Obnevio.WebAccess.Common
                                 }
                                 if ((attributes & FileAttributes.Directory) == FileAttributes.Directory)
                                 {
-                                    queue.Enqueue(new Pair(fileSystemInfo.FullName, num + 1));
+                                    queue.Enqueue(new Pair(fileSystemInfo.FullName, depth + 1));
                                     continue;
                                 }
                                 // An untracked file is deleted once its last write is older than
@@ -247,7 +247,7 @@ namespace Obnevio.WebAccess.Common
                         // Only directories at depth 2 or deeper are removed, and only when empty
                         // and older than the expiry window; the root and its direct children are
                         // kept.
-                        if (num > 1 && num2 == 0 && DateTime.UtcNow.Subtract(directoryInfo.LastWriteTimeUtc).TotalMinutes > (double)tempFileExpirationMinutes)
+                        if (depth > 1 && itemCount == 0 && DateTime.UtcNow.Subtract(directoryInfo.LastWriteTimeUtc).TotalMinutes > (double)tempFileExpirationMinutes)
                         {
                             Logger.LogMessage(Logger.LogLevel.Informational, "TempFileManager deleting orphaned directory " + directoryInfo.FullName, Array.Empty<object>());
                             directoryInfo.Delete();
@@ -275,35 +275,35 @@ namespace Obnevio.WebAccess.Common
                         deleteAttempt[kvp.Key] = (int)DateTime.UtcNow.Subtract(kvp.Value.Expires).TotalSeconds;
                     }
                 }
-                foreach (string text in deleteAttempt.Keys)
+                foreach (string path in deleteAttempt.Keys)
                 {
                     try
                     {
                         bool success = false;
-                        if (Directory.Exists(text))
+                        if (Directory.Exists(path))
                         {
-                            Logger.LogMessage(Logger.LogLevel.Informational, "TempFileManager deleting expired directory " + text, Array.Empty<object>());
+                            Logger.LogMessage(Logger.LogLevel.Informational, "TempFileManager deleting expired directory " + path, Array.Empty<object>());
                             success = true;
-                            Directory.Delete(text, true);
+                            Directory.Delete(path, true);
                         }
-                        else if (File.Exists(text))
+                        else if (File.Exists(path))
                         {
-                            Logger.LogMessage(Logger.LogLevel.Informational, "TempFileManager deleting expired file " + text, Array.Empty<object>());
+                            Logger.LogMessage(Logger.LogLevel.Informational, "TempFileManager deleting expired file " + path, Array.Empty<object>());
                             success = true;
-                            File.Delete(text);
+                            File.Delete(path);
                         }
                         bool shouldRemove = false;
                         if (success)
                         {
                             shouldRemove = true;
                         }
-                        else if (deleteAttempt[text] > tempFileExpirationMinutes * 60 * 3)
+                        else if (deleteAttempt[path] > tempFileExpirationMinutes * 60 * 3)
                         {
                             shouldRemove = true;
                         }
                         if (shouldRemove)
                         {
-                            tempPaths.TryRemove(text, out TempFile removed);
+                            tempPaths.TryRemove(path, out TempFile removed);
                         }
                     }
                     catch (Exception e)
