@@ -108,7 +108,7 @@ namespace Obnevio.WebAccess.Common
             if (string.IsNullOrEmpty(color))
             { return 0; }
 
-            int RGBValue = 0; // if color is empty string, treat it as 0 which is black (see bug 22069)
+            int RGBValue = 0; // if color is empty string, treat it as 0 which is black
             if (!int.TryParse(color, out RGBValue))
             {  return 0; }
 
