@@ -251,11 +251,10 @@ namespace Obnevio.WebAccess.Common
             // resource key back, not display text.
             string key = String.Format("{0}_{1}_{2}", "ACCESS_RIGHT",
                 dictValidAccessRights[ar], "DESC");
-            string s = key;
             // The key built above is never empty, so the ar.ToString() fallback below is not
             // reached.
-            if (!string.IsNullOrEmpty(s))
-                return s;
+            if (!string.IsNullOrEmpty(key))
+                return key;
             return ar.ToString();
         }
 
