@@ -432,10 +432,10 @@ namespace Obnevio.WebAccess.Common.Imaging
 
                     // These codes return a bare 500 with no body, and EndProcessRequest then
                     // replaces it with the generic error picture.
-                    if (errorCode == 771 ||
-                        errorCode == 772 ||
-                        errorCode == 790 ||
-                        errorCode == 9037)
+                    if (errorCode == (int)LfErrorEnum.EIC_NO_CONNECTION_INFO ||
+                        errorCode == (int)LfErrorEnum.EIC_NOT_IDENTIFIED ||
+                        errorCode == (int)LfErrorEnum.EIC_INVALID_CONNECTION ||
+                        errorCode == (int)LfErrorEnum.LFCR_E_INVALID_SESSION)
                     {
                         context.Response.Clear();
                         context.Response.StatusCode = 500;

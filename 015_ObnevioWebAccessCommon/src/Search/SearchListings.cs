@@ -242,10 +242,10 @@ namespace Obnevio.WebAccess.Common.Searches
                 {
                     // These error codes are rethrown as standardized errors; any other COM error
                     // becomes a single HTML-encoded error row.
-                    case 771:
-                    case 772:
-                    case 790:
-                    case 9037:
+                    case (int)LfErrorEnum.EIC_NO_CONNECTION_INFO:
+                    case (int)LfErrorEnum.EIC_NOT_IDENTIFIED:
+                    case (int)LfErrorEnum.EIC_INVALID_CONNECTION:
+                    case (int)LfErrorEnum.LFCR_E_INVALID_SESSION:
                         {
                             throw ErrorHandler.Standardize(ex);
                         }
