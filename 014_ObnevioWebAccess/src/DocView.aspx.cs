@@ -741,9 +741,9 @@ namespace Obnevio.WebAccess
             {
                 rawPermissions = (int)metadata["rawPermissions"];
             }
-            using (new CallTimer("CalculateSecurity2", logger))
+            using (new CallTimer("CalculateEntrySecurity", logger))
             {
-                entrySecurities[((EntryInfo)docInfo).Id.ToString()] = SecurityUtil.CalculateSecurity2(new[] { docInfo.Id }, RepositoryName, Session)[0];
+                entrySecurities[((EntryInfo)docInfo).Id.ToString()] = SecurityUtil.CalculateEntrySecurity(new[] { docInfo.Id }, RepositoryName, Session)[0];
             }
             Dictionary<string, Common.Security.VolumeSecurityObject> volumeSecurities = new Dictionary<string, Common.Security.VolumeSecurityObject>();
             using (new CallTimer("CalculateVolumeSecurity", logger))

@@ -116,7 +116,7 @@ namespace Obnevio.WebAccess.Common
                                 {
                                     idsSubarray[j] = ids[i + j];
                                 }
-                                EntryListingDatum ed = SecurityUtil.CalculateSecurity3(idsSubarray, repo);
+                                EntryListingDatum ed = SecurityUtil.CalculateEntrySecurityListing(idsSubarray, repo);
                                 lock (m_entryListingDatumLock)
                                 {
                                     m_entryListingDatum.Add(ed);

@@ -231,21 +231,21 @@ namespace Obnevio.WebAccess.Common.Security
 		
 
 		#region CALCULATE SECURITY
-			public static EntrySecurityObject[] CalculateSecurity2(int[] entries, string repository)
+			public static EntrySecurityObject[] CalculateEntrySecurity(int[] entries, string repository)
 			{
-				return CalculateSecurity2(entries, repository, null);
+				return CalculateEntrySecurity(entries, repository, null);
 			}
-			public static EntrySecurityObject[] CalculateSecurity2(int[] entries, string repository, System.Web.SessionState.HttpSessionState session)
+			public static EntrySecurityObject[] CalculateEntrySecurity(int[] entries, string repository, System.Web.SessionState.HttpSessionState session)
 			{
 				WebAccessSession appSession = WebAccessSession.GetSessionObject(session);
 				// Works on a clone of the session's repository object rather than the shared
 				// instance.
 				LFDatabase db = UtilClass.CloneDatabase(appSession.ConnectionManager.GetRepositoryByName(repository));
-				return CalculateSecurity2(entries, db);
+				return CalculateEntrySecurity(entries, db);
 			}
 
 
-			public static EntrySecurityObject[] CalculateSecurity2(int[] entries, LFDatabase lfdb)
+			public static EntrySecurityObject[] CalculateEntrySecurity(int[] entries, LFDatabase lfdb)
 			{
 				EntrySecurityObject[] secObjArray = new EntrySecurityObject[entries.Length];
 				
@@ -468,21 +468,21 @@ namespace Obnevio.WebAccess.Common.Security
 				return secObjArray;
 			}
 
-			public static EntryListingDatum CalculateSecurity3(int[] entries, string repository)
+			public static EntryListingDatum CalculateEntrySecurityListing(int[] entries, string repository)
 			{
-				return CalculateSecurity3(entries, repository, null);
+				return CalculateEntrySecurityListing(entries, repository, null);
 			}
 
 
-			public static EntryListingDatum CalculateSecurity3(int[] entries, string repository, System.Web.SessionState.HttpSessionState session)
+			public static EntryListingDatum CalculateEntrySecurityListing(int[] entries, string repository, System.Web.SessionState.HttpSessionState session)
 			{
 				WebAccessSession appSession = WebAccessSession.GetSessionObject(session);
 				LFDatabase db = appSession.ConnectionManager.GetRepositoryByName(repository);
-				return CalculateSecurity3(entries, db);
+				return CalculateEntrySecurityListing(entries, db);
 			}
 
 
-			public static EntryListingDatum CalculateSecurity3(int[] entries, LFDatabase lfdb)
+			public static EntryListingDatum CalculateEntrySecurityListing(int[] entries, LFDatabase lfdb)
 			{
 				return Listings.GetSingleEntryListing(lfdb, entries);
 			}
