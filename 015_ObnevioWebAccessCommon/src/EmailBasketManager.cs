@@ -298,7 +298,6 @@ namespace Obnevio.WebAccess.Common
 
             UserSettings.UserSettings settings = webSession.ConnectionManager.GetUserSettings(repo);
 
-            /**WEB-30845**/
             /**PAPI**/
             LFSO91Lib.ILFGroupWatermarks gus = conn.GetEffectiveWatermarks();
             EmailBasketManager manager = GetManager(session);
@@ -331,7 +330,7 @@ namespace Obnevio.WebAccess.Common
             OutlookWriter outlookWriter = new OutlookWriter(tempFolderFullPath, "");
 
 
-            //WEB-27716: Send to lfdds via LFMobile...
+            //Send to lfdds via LFMobile...
             string[] docIDArray = new string[collection.Count];
             int docIDArrayIndex = 0;
             
@@ -567,7 +566,7 @@ namespace Obnevio.WebAccess.Common
                             CreateAuditEvent(doc, session, pages, groupWatermark);
                             break;
                     }
-                    //WEB-27716: Simple-Send to lfdds via lfmobile
+                    //Simple-Send to lfdds via lfmobile
                     docIDArray[docIDArrayIndex] = ea.documentID.ToString();
                     docIDArrayIndex++;
 
@@ -632,7 +631,7 @@ namespace Obnevio.WebAccess.Common
             lastLine = SystemTokenReplacer.RemoveSystemTokens(db, lastLine);
             message += "\n\r------------\n\r"+lastLine;
 
-            //WEB-27716: add subject and message body to pass to lfdds
+            //add subject and message body to pass to lfdds
             if (string.IsNullOrEmpty(firstDocName))
             {
                 outlookWriter.Subject = StringTable.GetString("WEB_ACCESS");
@@ -646,7 +645,7 @@ namespace Obnevio.WebAccess.Common
 
             manager.ClearAttachments();
 
-            //WEB-27716: Send to lfdds via LFMobile
+            //Send to lfdds via LFMobile
             int emailID = ExportServiceManager.Instance.StartMsgExport(repositoryName, docIDArray, outlookWriter, true);
 
             if (numWarnings > 0)
@@ -690,7 +689,6 @@ namespace Obnevio.WebAccess.Common
             LFDatabase db = repo.DB;
             LFConnection conn = repo.Conn;
             UserSettings.UserSettings settings = webSession.ConnectionManager.GetUserSettings(repo);
-            /**WEB-30845**/
             /**PAPI**/
             LFSO91Lib.ILFGroupWatermarks gus = conn.GetEffectiveWatermarks();
             EmailBasketManager manager = GetManager(session);
@@ -763,7 +761,6 @@ namespace Obnevio.WebAccess.Common
                 ILFElectFile elect = doc.ElectFile;
                 LFDocumentPageStats dps = doc.PageStats;
                 List<int> pages = GetAttachmentPageRange(ea, dps.PageCount);
-                /*WEB-30845*/
                 Dictionary<string, object> selectedWatermarksForDoc = selectedWatermarks == null ? null : selectedWatermarks["doc_" + doc.ID];
 
                 string groupWatermark = userGroupWatermark;

@@ -1019,7 +1019,7 @@ namespace Obnevio.WebAccess.Common
         }
 
         /// <summary>
-        /// LPAD-1253: This method iterates over the document links on the given doc and copies them to newDoc.
+        /// This method iterates over the document links on the given doc and copies them to newDoc.
         /// </summary>
         /// <param name="doc"></param>
         /// <param name="newDoc"></param>
