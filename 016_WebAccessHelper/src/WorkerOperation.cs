@@ -113,19 +113,19 @@ namespace WebAccessHelper
             {
                 m_progressObj = new Dictionary<string, String>();
 
-                var ex2 = ex;
+                var innerEx = ex;
                 // Walks toward the innermost exception, but stops at the last one whose inner
                 // exception is a Win32Exception.
-                while (ex2.InnerException != null)
+                while (innerEx.InnerException != null)
                 {
-                    if (ex2.InnerException is System.ComponentModel.Win32Exception)
+                    if (innerEx.InnerException is System.ComponentModel.Win32Exception)
                     {
                         // This error string gives the user the most useful info about what's wrong
                         break;
                     }
-                    ex2 = ex2.InnerException;
+                    innerEx = innerEx.InnerException;
                 }
-                m_progressObj["ErrorMessage"] = ex2.Message;
+                m_progressObj["ErrorMessage"] = innerEx.Message;
 
                 StringBuilder sb = new StringBuilder();
                 try

@@ -175,16 +175,16 @@ namespace Obnevio.WebAccess.Dialogs
         {
             // Throws on a non-numeric part; parts past the fourth are ignored.
             string[] tokens = version.Trim().Split('.');
-            int num = tokens.Length;
+            int partCount = tokens.Length;
             int versionNumber = int.Parse(tokens[0]);
             // Only parts up to 9 for the second part and 99 for the third stay distinct; larger
             // values overlap the next position.
             versionNumber *= 10;
-            if (num >= 2) versionNumber += int.Parse(tokens[1]);
+            if (partCount >= 2) versionNumber += int.Parse(tokens[1]);
             versionNumber *= 100;
-            if (num >= 3) versionNumber += int.Parse(tokens[2]);
+            if (partCount >= 3) versionNumber += int.Parse(tokens[2]);
             versionNumber *= 10000;
-            if (num >= 4) versionNumber += int.Parse(tokens[3]);
+            if (partCount >= 4) versionNumber += int.Parse(tokens[3]);
             return versionNumber;
         }
         public AngularMasterDialog Master { get { return (AngularMasterDialog)base.Master; } }

@@ -47,24 +47,24 @@ namespace Obnevio.WebAccess.Common.Scanning
 		}
 		public static string ConvertFullPathToEntryPath(string fullPath)
 		{
-			string text = fullPath;
-			int num = text.LastIndexOf('\\');
+			string entryPath = fullPath;
+			int separatorIndex = entryPath.LastIndexOf('\\');
 			// This is true unless the only separator is at index 0 and is also the last character.
 			// So "\\A\\doc" gives "\\A\\", and a path with no separator (index -1) is cut to
 			// empty.
-			if (num != 0 || num + 1 < text.Length)
+			if (separatorIndex != 0 || separatorIndex + 1 < entryPath.Length)
 			{
-				text = text.Remove(num + 1);
+				entryPath = entryPath.Remove(separatorIndex + 1);
 			}
 			else
 			{
 				// A lone "\\" yields an empty entry path.
-				if (num == 0 && text.Length == 1)
+				if (separatorIndex == 0 && entryPath.Length == 1)
 				{
-					text = string.Empty;
+					entryPath = string.Empty;
 				}
 			}
-			return text;
+			return entryPath;
 		}
 		public static int ConvertToCrError(int errorCode)
 		{

@@ -301,10 +301,10 @@ namespace Obnevio.WebAccess.Common.Scanning
 			}
 			catch (COMException ex)
 			{
-				int num = ScanningConverter.ConvertToCrError(ex.ErrorCode);
+				int crError = ScanningConverter.ConvertToCrError(ex.ErrorCode);
 				// 9001 is handled as "entry not found" and leads to creating the path. Any other
 				// CR error propagates.
-				if (num != (int)ScanningCrErrorEnum.LFCR_E_ENTRY_NOT_FOUND)
+				if (crError != (int)ScanningCrErrorEnum.LFCR_E_ENTRY_NOT_FOUND)
 				{
 					throw;
 				}
@@ -340,8 +340,8 @@ namespace Obnevio.WebAccess.Common.Scanning
 				}
 				catch (COMException ex)
 				{
-					int num = ScanningConverter.ConvertToCrError(ex.ErrorCode);
-					if (num != (int)ScanningCrErrorEnum.LFCR_E_ENTRY_NOT_FOUND)
+					int crError = ScanningConverter.ConvertToCrError(ex.ErrorCode);
+					if (crError != (int)ScanningCrErrorEnum.LFCR_E_ENTRY_NOT_FOUND)
 					{
 						throw;
 					}

@@ -50,13 +50,13 @@ namespace Obnevio.WebAccess.Common.Scanning
 			{
 				return null;
 			}
-			int num = 0;
+			int errorCode = 0;
 			var externalException = ex as ExternalException;
 			if (externalException != null)
 			{
-				num = externalException.ErrorCode;
+				errorCode = externalException.ErrorCode;
 			}
-            return new ScanningError(ex.Message, num, ScanningError.Create(ex.InnerException));
+            return new ScanningError(ex.Message, errorCode, ScanningError.Create(ex.InnerException));
 		}
 		public ScanningError()
 		{
