@@ -148,6 +148,18 @@ namespace Obnevio.Tests.Reports
         }
 
         [Fact]
+        public void FilePlanExportQuotesASeriesDescriptionOfSeveralLinesWithQuotesInIt()
+        {
+            using (var site = SignedInSite())
+            {
+                string plan = site.Site.FilePlan("Signed contracts\nkept \"as is\"");
+                string[] parts = plan.Split(new[] { '|' }, 3);
+                Assert.True(parts.Length == 3, plan);
+                Assert.Contains(",100,\"Signed contracts\nkept \"\"as is\"\"\",", parts[2]);
+            }
+        }
+
+        [Fact]
         public void SignatureValidationReportTellsAModifiedDocumentsSignatureFromAnIntactOne()
         {
             using (var site = SignedInSite())
@@ -319,10 +331,10 @@ namespace Obnevio.Tests.Reports
         }
 
         /// <summary>
-        /// Makes a record series with a record folder under a retention schedule and exports the
+        /// Makes a record series (with the description, if given) with a record folder under a retention schedule and exports the
         /// file plan of the repository as the export file plan dialog starts it (CSV): "name|mime type|text".
         /// </summary>
-        public string FilePlan()
+        public string FilePlan(string seriesDescription = null)
         {
             return Try(() =>
             {
@@ -331,6 +343,12 @@ namespace Obnevio.Tests.Reports
                 schedule.SetFinalDisposition(Obnevio.RepositoryAccess.Records.DispositionType.Destroy, Obnevio.RepositoryAccess.Records.RetentionInstructions.Destroy);
                 schedule.Save();
                 int seriesId = Folder.CreateRecordSeries(Folder.GetRootFolder(session), "100 Contracts", "100", EntryNameOption.None, session);
+                if (seriesDescription != null)
+                {
+                    EntryInfo series = Entry.GetEntryInfo(seriesId, session);
+                    series.Comment = seriesDescription;
+                    series.Save();
+                }
                 var folder = new FolderInfo(session);
                 folder.Create(Folder.GetRecordSeriesInfo(seriesId, session), "Case A", EntryNameOption.None);
                 folder.SetRecordFolder();

@@ -753,10 +753,9 @@ namespace Obnevio.WebAccess.Common.Export
 
 		private string GetEscapedString(string strSource, string sepChar)
 		{
-			// Quoting applies only for the comma separator, and only when the value contains a
-			// comma. Values with quotes or newlines but no comma, and tab-mode values, are written
-			// unchanged.
-			if (",".Equals(sepChar) && strSource.IndexOf(",") != -1)
+			// A value holding the separator, a quote or a line break is quoted, so that it stays
+			// one field of one row.
+			if (strSource.IndexOf(sepChar) != -1 || strSource.IndexOfAny(new[] { '"', '\r', '\n' }) != -1)
 			{
 				// Inner quotes are doubled before wrapping. For example, a,"b" becomes "a,""b""".
 				strSource = strSource.Replace("\"", "\"\""); //CSV escaping for quotes
