@@ -290,7 +290,7 @@ namespace Obnevio.WebAccess.Common.ImageAdjustment
 			outputStream.SetLength( 0 );
 
 			// Encode and save the bitmap.
-			var encoder = new LfiBitmapEncoder( LfiContainerFormat.Bitmap );
+			var encoder = new LfiBitmapEncoder( LfiContainerFormat.Png );
 			// One frame is written, so only a single image is saved.
 			encoder.Frames.Add( new LfiBitmapFrame( bitmap ) );
 			encoder.Save( outputStream );

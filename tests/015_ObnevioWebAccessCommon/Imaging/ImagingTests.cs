@@ -158,5 +158,19 @@ namespace Obnevio.Tests.Imaging
                 Assert.Equal(new[] { "1 " + image + " 14 True", "2 " + image + " 14 True" }, site.Site.PageInfos(doc));
             }
         }
+
+        [Fact]
+        public void BitmapSavedToBytesIsAPngImage()
+        {
+            byte[] bmp;
+            using (var image = new System.Drawing.Bitmap(4, 3))
+            using (var stream = new System.IO.MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+                bmp = stream.ToArray();
+            }
+            byte[] saved = Obnevio.WebAccess.Common.ImageAdjustment.BitmapUtility.SaveBitmapToByteArray(new Obnevio.Imaging.Core.LfWriteableBitmap(bmp));
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, System.Linq.Enumerable.Take(saved, 4));
+        }
     }
 }
