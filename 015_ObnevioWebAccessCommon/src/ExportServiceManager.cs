@@ -6,6 +6,7 @@ using System.Threading;
 using LFSO91Lib;
 using Obnevio.WebAccess.Common.Util;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Web;
 using System.Diagnostics;
 using Obnevio.WebAccess.Resources;
@@ -33,9 +34,10 @@ namespace Obnevio.WebAccess.Common
 
     /// <summary>
     /// Map that contains the arrays for holding the exports that are still being
-    /// generated.  The index is the token that is returned by the Start<type>Export functions
+    /// generated.  The index is the token that is returned by the Start<type>Export functions.
+    /// Every request and the garbage callback share it, so it is a concurrent map.
     /// </summary>
-    private Dictionary<int, MapEntry> m_exportMap = new Dictionary<int, MapEntry>();
+    private IDictionary<int, MapEntry> m_exportMap = new ConcurrentDictionary<int, MapEntry>();
     private class MapEntry {
       public readonly ExportEntry ExportEntry;
       public readonly Thread Thread;
@@ -100,7 +102,8 @@ namespace Obnevio.WebAccess.Common
     {
         int randomToken = GenerateToken();
         
-        m_exportMap[randomToken] = entry;
+        // Add throws rather than hand out a token that another request took meanwhile.
+        m_exportMap.Add(randomToken, entry);
         return randomToken;
     }
 
