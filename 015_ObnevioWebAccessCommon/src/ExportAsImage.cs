@@ -212,15 +212,15 @@ namespace Obnevio.WebAccess.Common
             // before the export starts.
             if (m_usethreading)
             {
+                // Create a new wait handle before the status shows the wait, so a caller that
+                // sees WAITING_FOR_AUDIT_REASON sets this handle
+                m_evh = new EventWaitHandle(false, EventResetMode.AutoReset);
+
                 // Update the status so the user knows we are waiting
                 m_status.State = ExportState.WAITING_FOR_AUDIT_REASON;
 
-                // Create a new wait handle and wait for one response
-                m_evh = new EventWaitHandle(false, EventResetMode.AutoReset);
                 // This blocks the export thread until another thread sets ExportReasonWaitHandle.
-                // The handle exists only from this point on, so callers should see
-                // WAITING_FOR_AUDIT_REASON before they call Set. AutoReset releases exactly one
-                // waiter.
+                // AutoReset releases exactly one waiter.
                 m_evh.WaitOne();
             }
         }
@@ -232,13 +232,14 @@ namespace Obnevio.WebAccess.Common
         {
             if (m_usethreading)
             {
+                // Create a new wait handle before the status shows the wait, as for the audit
+                // reason
+                m_evhWatermarkSelection = new EventWaitHandle(false, EventResetMode.AutoReset);
+
                 // Update the status so the user knows we are waiting
                 m_status.State = ExportState.WAITING_FOR_WATERMARK_SELECTION;
 
-                // Create a new wait handle and wait for one response
-                m_evhWatermarkSelection = new EventWaitHandle(false, EventResetMode.AutoReset);
-                // This blocks until WatermarkWaitHandle is set. Like the audit handle, it is
-                // created only when the state shows WAITING_FOR_WATERMARK_SELECTION.
+                // This blocks until WatermarkWaitHandle is set.
                 m_evhWatermarkSelection.WaitOne();
             }
         }
