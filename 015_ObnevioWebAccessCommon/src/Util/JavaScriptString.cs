@@ -5,7 +5,7 @@ namespace Obnevio.WebAccess.Common.Util
 {
     public class JavaScriptString
     {
-        static Dictionary<string, string> m_stringCollection;
+        static System.Collections.Concurrent.ConcurrentDictionary<string, string> m_stringCollection;
         static string[] RequiredStrings;
 
         static JavaScriptString()
@@ -1665,7 +1665,7 @@ namespace Obnevio.WebAccess.Common.Util
                 ,"ZOOM_OUT"
             };
 
-            m_stringCollection = new System.Collections.Generic.Dictionary<string, string>();
+            m_stringCollection = new System.Collections.Concurrent.ConcurrentDictionary<string, string>();
 
             System.Resources.ResourceSet translatedStrings = Obnevio.WebAccess.Resources.StringTable.GetEnglishResource();
             System.Resources.ResourceSet untranslatedStrings = Obnevio.WebAccess.Resources.StringTable.GetEnglishResourceNoTranslate();
