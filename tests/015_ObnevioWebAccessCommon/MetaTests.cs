@@ -247,5 +247,15 @@ namespace Obnevio.Tests.Meta
                 Assert.Equal("out:admin locked:admin pages:1 version:0 edoc:False geo:False", site.Site.Properties("b report"));
             }
         }
+
+        [Fact]
+        public void ColumnProfileEqualsItsCopyButNotOneWithOtherWidths()
+        {
+            var profiles = new Obnevio.WebAccess.Common.Util.XmlAllColumnProfiles();
+            profiles.SetProfile(new Obnevio.WebAccess.Common.Util.XmlProfileDefinition("Invoices", "N,120;F\"Customer\",80"));
+
+            Assert.True(profiles.GetProfileByName("Invoices").Equals(profiles.Profiles[0]));
+            Assert.False(profiles.GetProfileByName("Invoices").Equals(new Obnevio.WebAccess.Common.Util.XmlProfileDefinition("Invoices", "N,120;F\"Customer\",90")));
+        }
     }
 }

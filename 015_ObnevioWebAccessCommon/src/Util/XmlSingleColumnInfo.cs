@@ -11,7 +11,7 @@ namespace Obnevio.WebAccess.Common.Util
     /// <summary>
     /// Information about a single column for displaying (index or system), pertaining to a folder layout or profile definition.
     /// </summary>
-    public class XmlSingleColumnInfo
+    public class XmlSingleColumnInfo : IEquatable<XmlSingleColumnInfo>
     {
         /// <summary>
         /// Gets or sets a value indicating whether this column is a field, a system column or a recycle bin column.
