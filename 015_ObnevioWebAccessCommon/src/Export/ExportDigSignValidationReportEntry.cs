@@ -644,14 +644,14 @@ namespace Obnevio.WebAccess.Common.Export
         }
 
         /// <summary>
-        /// Values are quoted only when the separator is a comma and the value contains one. With
-        /// the tab separator used here, values pass through unchanged.
+        /// A value holding the separator, a quote or a line break is quoted, with its quotes
+        /// doubled, so that it stays one field of one row.
         /// </summary>
         private string GetEscapedString(string strSource, string sepChar)
         {
-            if (sepChar == "," && strSource.IndexOf(",") != -1)
+            if (strSource != null && (strSource.IndexOf(sepChar) != -1 || strSource.IndexOfAny(new[] { '"', '\r', '\n' }) != -1))
             {
-                strSource.Replace("\"", "\"\"");
+                strSource = strSource.Replace("\"", "\"\"");
                 strSource = "\"" + strSource + "\"";
             }
             return strSource;
