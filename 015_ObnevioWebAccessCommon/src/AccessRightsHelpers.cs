@@ -137,19 +137,19 @@ namespace Obnevio.WebAccess.Common
         	Access_Right.LAR_CLOSE
         };
 
-        // abbreviations of the access rights shown in the UI
+        // abbreviations of the access rights shown in the UI, one for each right of entryRightsStringOrder at the same index
         public static readonly string[] entryRightsStringOrderAbbr = new string[] {
             "Brs",
             "Rea",
             "WCn",
             "APg",
             "Del",
-            "DCh",
             "RPg",
             "SAn",
             "Ann",
             "Red",
             "WPr",
+            "DCh",
             "CrD",
             "CrF",
             "RAc",
