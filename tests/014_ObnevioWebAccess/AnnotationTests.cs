@@ -80,6 +80,20 @@ namespace Obnevio.Tests.Annotations
                 Assert.Contains("= new waWindow.DialogWrapper(", html);
             }
         }
+
+        [Fact]
+        public void TheDialogWrapperHeaderDragsTheDialogTheWrapperCreates()
+        {
+            using (var site = new WebAccessSite<AnnotationDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<AnnotationDomain>.Password);
+                string html = site.Site.DialogWrapperHtml();
+                // the header starts the drag on the client object the creation script hands the wrapper
+                string dialog = System.Text.RegularExpressions.Regex.Match(html, @"new waWindow\.DialogWrapper\((\w+), 'dlg'\)").Groups[1].Value;
+                Assert.StartsWith("dlg_", dialog);
+                Assert.Contains("onmousedown=\"" + dialog + ".StartDrag(event);\"", html);
+            }
+        }
     }
 
     /// <summary>Runs a page that places the controls in the session; results come back as text.</summary>

@@ -43,8 +43,6 @@ namespace Obnevio.WebAccess.Common.Controls
             HtmlTable headerTable = new HtmlTable();
             headerTable.CellPadding = 0;
             headerTable.CellSpacing = 0;
-            // Dragging starts only from the header table, through the dialog's client object.
-            headerTable.Attributes["onmousedown"] = m_cadialog.ClientObjectId + ".StartDrag(event);";
             HtmlTableRow tr = new HtmlTableRow();
             HtmlTableCell td = new HtmlTableCell();
             // The 8-pixel corner and side cells match the footer height of 8, which keeps the
@@ -158,6 +156,9 @@ namespace Obnevio.WebAccess.Common.Controls
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            // Dragging starts only from the header table, through the dialog's client object. Its
+            // name is read here, once the wrapper sits in its naming container, as the script's is.
+            ((HtmlTable)m_cadialog.Header.Controls[0]).Attributes["onmousedown"] = m_cadialog.ClientObjectId + ".StartDrag(event);";
             // The script is written into the control output, not registered as a startup script,
             // so the waWindow.DialogWrapper constructor must already be loaded where this control
             // renders.
