@@ -117,9 +117,8 @@ namespace Obnevio.WebAccess.Common
             // do an equality check because we are worried something has gone weird if this count is > 0.  We dont want to overwrite the object and mess up the bytes for the guids
             if (m_Count > 0)
             {
-                // A second call on the same wrapper empties the list instead of adding to it
-                // again. Callers then see no signatures rather than duplicates.
-                this.m_signatureData.Clear();
+                // A second call on the same wrapper keeps the list it already holds, so callers see
+                // neither duplicates nor an emptied list.
                 return;
             }
 
