@@ -312,13 +312,14 @@ namespace Obnevio.WebAccess.Common
 
                 var localFilePath = GetLocalPath(entry.Token);
                 // keepOrig keeps the caller's file. Otherwise it is moved into the cache location.
-                // Both calls throw if the target already exists.
+                // Either way a copy cached by an earlier read is replaced, so it matches the new ETag.
                 if (keepOrig)
                 {
-                    File.Copy(path, localFilePath);
+                    File.Copy(path, localFilePath, true);
                 }
                 else
                 {
+                    File.Delete(localFilePath);
                     File.Move(path, localFilePath);
                 }
 
