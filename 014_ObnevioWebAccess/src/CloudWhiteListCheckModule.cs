@@ -8,7 +8,7 @@ namespace Obnevio.WebAccess
 {
     /// <summary>
     /// An HTTP module that checks the referrer host of a request against the list of allowed hosts in the Global.asax file.
-    /// When a referrer is present but matches none of the allowed hosts, an X-Frame-Options header with a value of "SAMEORIGIN"
+    /// When the referrer is missing or matches none of the allowed hosts, an X-Frame-Options header with a value of "SAMEORIGIN"
     /// is added to the response headers.
     /// </summary>
     public class CloudWhiteListCheckModule : WhiteListCheckModule
@@ -36,9 +36,9 @@ namespace Obnevio.WebAccess
                     //Yay! We found our host! Nothing to do here...
                     return;
                 }
-
-                HttpContext.Current.Response.AppendHeader("X-Frame-Options", "SAMEORIGIN");
             }
+
+            HttpContext.Current.Response.AppendHeader("X-Frame-Options", "SAMEORIGIN");
         }
 
         private static bool IsAllowedHost(string referer, string host)

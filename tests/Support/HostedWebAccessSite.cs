@@ -37,7 +37,13 @@ namespace Obnevio.Tests.Support
         public string SiteFolder { get; } = Path.Combine(Path.GetTempPath(), "site014-" + Guid.NewGuid().ToString("N"));
         public string Url { get; } = "http://127.0.0.1:" + ServerProcess.FreePort() + "/";
 
-        public HostedWebAccessSite()
+        public HostedWebAccessSite() : this(null)
+        {
+        }
+
+        /// <param name="webConfig">The site's web.config as its administrator edited it, given the
+        /// part's; null: the part's own.</param>
+        internal HostedWebAccessSite(Func<string, string> webConfig)
         {
             Directory.CreateDirectory(Path.Combine(Store, Repository));
             File.WriteAllText(Path.Combine(Store, Repository, "settings.json"), "{ \"AdminUser\": \"admin\", \"AdminPassword\": \"" + Password + "\" }");
@@ -49,6 +55,8 @@ namespace Obnevio.Tests.Support
                 Directory.CreateDirectory(Path.GetDirectoryName(copy));
                 File.Copy(file, copy);
             }
+            if (webConfig != null)
+                File.WriteAllText(Path.Combine(SiteFolder, "web.config"), webConfig(File.ReadAllText(Path.Combine(SiteFolder, "web.config"))));
             // the administrator lets the add-ins share a user's web session
             string config = Path.Combine(SiteFolder, "Config", "WebAccessConfig.xml");
             File.WriteAllText(config, File.ReadAllText(config).Replace("<Repository ", "<Repository AllowConnectionSharing=\"true\" "));
