@@ -3105,10 +3105,10 @@ namespace Obnevio.WebAccess.App_Services
             /// Formats a potentially sensitive string for output.
             /// </summary>
             /// <param name="data">The string to format.</param>
-            /// <returns>The string as is.</returns>
+            /// <returns>A fixed mask in place of the string.</returns>
             public static string FormatSensitive(string data)
             {
-                return data;
+                return "<*****>";
             }
 
             #region IDisposable Members

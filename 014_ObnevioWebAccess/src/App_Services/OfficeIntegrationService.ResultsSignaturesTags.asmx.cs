@@ -920,8 +920,8 @@ namespace Obnevio.WebAccess.App_Services
 			/// </summary>
 			static public string FormatSensitive(string data)
 			{
-				// Returns its input unchanged, so the value is logged exactly as given.
-				return data;
+				// The value itself never reaches the log; a fixed mask stands in for it.
+				return "<*****>";
 			}
 
 			#endregion
