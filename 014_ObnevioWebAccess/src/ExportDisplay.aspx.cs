@@ -361,7 +361,7 @@ namespace Obnevio.WebAccess
                 List<int>[] allPageLists = new List<int>[idList.Length];
                 for (int counter = 0; counter < allPageLists.Length; counter++)
                 {
-                    allPageLists[0] = pageList;
+                    allPageLists[counter] = pageList;
                 }
 
                 if (exportType == ExportType.Outlook)
