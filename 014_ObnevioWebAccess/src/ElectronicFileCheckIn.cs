@@ -48,7 +48,7 @@ namespace Obnevio.WebAccess
             string repoName = RepositoryName;
             try
             {
-                // After sign-in, the login page sends the user back to this same handler with the
+                // After sign-in, the login page sends the user back to this same page with the
                 // original query string.
                 string dest = string.Format("Login.aspx?destURL={0}", Server.UrlEncode("ElectronicFileCheckIn.aspx" + Request.Url.Query));
                 // CheckConnected returns false when it has already redirected to the login page,
