@@ -242,6 +242,27 @@ namespace Obnevio.Tests.WebAuditReport
         }
 
         [Fact]
+        public void SavedReportKeepsItsDateRangesWhenOneIsRemoved()
+        {
+            string report = DeletionsByAlice();
+            m_site.Ws("ModifyDateRangeConstraints", "{\"reportGuid\":\"" + report + "\",\"cmd\":\"add\",\"column\":\"event_time\",\"predicate\":\"IN_DATE_RANGE\",\"nodeID\":8,\"dateRangeObj\":{\"rangeType\":\"RANGE\"," +
+                "\"startTimeObj\":{\"isDateValid\":true,\"isTimeValid\":true,\"datetime\":\"2026-01-03T00:00:00\",\"date\":\"2026-01-03T00:00:00\",\"time\":\"2026-01-03T00:00:00\"}," +
+                "\"endTimeObj\":{\"isDateValid\":true,\"isTimeValid\":true,\"datetime\":\"2026-01-03T12:00:00\",\"date\":\"2026-01-03T00:00:00\",\"time\":\"2026-01-03T12:00:00\"},\"ageInDays\":0}}");
+            Assert.Equal("{\"d\":true}", m_site.Ws("SaveReport", "{\"reportGuid\":\"" + report + "\",\"reportName\":\"Two ranges\",\"shared\":false}"));
+            string start = m_site.Get("Default.aspx").Body;
+            string path = Regex.Match(start, "\"shared\":false,\"name\":\"Two ranges\",\"reportPath\":\"([^\"]+)\"").Groups[1].Value;
+            AuditReportSite.Reply loaded = m_site.PostBack("Default.aspx", start, "SourceList", "Main", "__CALLBACKID", "__Page",
+                "__CALLBACKPARAM", "{\"shared\":false,\"reportPath\":\"" + path + "\",\"repoName\":\"Main\"}");
+            string saved = loaded.Body.Substring(loaded.Body.IndexOf('|') + 1);
+
+            m_site.Ws("ModifyDateRangeConstraints", "{\"reportGuid\":\"" + saved + "\",\"cmd\":\"remove\",\"column\":\"event_time\",\"predicate\":\"IN_DATE_RANGE\",\"nodeID\":8,\"dateRangeObj\":null}");
+
+            string page = m_site.Get("ReportMain.aspx?searchId=" + saved).Body;
+            int id = Array.IndexOf(Headings(page), "column_property_event_id_name");
+            Assert.Equal(new[] { "12", "18", "24", "6" }, Rows(page).Select(r => r[id]).OrderBy(v => v).ToArray());   // the first range is still in force
+        }
+
+        [Fact]
         public void CriterionWithAnEmptyValueIsRejected()
         {
             string report = m_site.NewReport();

@@ -159,7 +159,7 @@ namespace WebAuditReport
         {
             foreach (Interval interval in intervals)
             {
-                writer.WriteElementString("Interval", interval.ToString());
+                writer.WriteElementString("Interval", interval.Serialize());
             }
         }
 
@@ -447,6 +447,9 @@ namespace WebAuditReport
         {
             reader.ReadStartElement("Interval");
             string intervalName = reader.ReadString();
+            Interval interval = Interval.Deserialize(intervalName);
+            if (interval != null)
+                intervals.Add(interval);
             reader.ReadEndElement();
         }
 
