@@ -229,6 +229,20 @@ namespace Obnevio.Tests.WebAccess
         }
 
         [Fact]
+        public void AgentCheckingForUpdatesIsOfferedTheSitesAgentInstaller()
+        {
+            string webtools = Path.Combine(m_site.SiteFolder, "Webtools");
+            Directory.CreateDirectory(webtools);
+            File.WriteAllText(Path.Combine(webtools, "WebtoolsBuildNum.txt"), "11.0.2301.7\n");
+            File.WriteAllBytes(Path.Combine(webtools, "LfWebtools.exe"), new byte[1234]);
+
+            ServedWebAccessSite.Reply reply = m_site.NewBrowser().PostJson("svc/WebtoolsAgentService.ashx/GetAvailableExtensions", "{\"webtoolsAgentVersion\":\"11.0.2201.1\"}");
+
+            Assert.Equal(200, reply.Status);
+            Assert.Contains("{\"Win64\":{\"ProductVersion\":\"11.0.2301.7\",\"InstallerLocation\":\"Webtools/LfWebtools.exe\",\"InstallerSize\":\"1234\"}}", reply.Body);
+        }
+
+        [Fact]
         public void OpenSearchDescriptionNamesTheRepositoryAndItsQuickSearchAddress()
         {
             ServedWebAccessSite.Reply reply = m_site.NewBrowser().Get("OpenSearch.aspx?db=Repo&path=http://example.org/site/Index.aspx");

@@ -85,6 +85,7 @@ namespace WebAccessServices.HttpHandlers
                 //key: client OS type
                 //value: name of text documents that contains webtools version
                 var filesToSearch = new Dictionary<string, string>();
+                filesToSearch["Win64"] = "WebtoolsBuildNum.txt";
                 // Each key is an OS type and its value is the name of the file holding that OS's
                 // version. An OS is listed only when its version file exists.
                 foreach (var os in filesToSearch.Keys)
