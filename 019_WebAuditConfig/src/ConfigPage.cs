@@ -15,7 +15,7 @@ namespace WebAuditConfig
 {
     /// <summary>
     /// Base page: pages that are not visible in hosted mode are redirected to Import, and hosted
-    /// mode requires an administrator.
+    /// mode requires an administrator; both happen before the page's load handlers run.
     /// </summary>
     public abstract class ConfigPage : System.Web.UI.Page
     {
@@ -26,7 +26,6 @@ namespace WebAuditConfig
 
         protected override void OnLoad(EventArgs e)
         {
-            base.OnLoad(e);
             if (!VisibleHosted && AuditCommon.Settings.Configuration.Mode == Mode.Hosted)
                 Response.Redirect("Import.aspx?repo=" + Request.QueryString["repo"]);
 
@@ -44,6 +43,7 @@ namespace WebAuditConfig
                 // message.
                 throw new Exception(Strings.ACCESS_DENIED);
             }
+            base.OnLoad(e);
         }
 
         protected Site1 ConfigMaster
