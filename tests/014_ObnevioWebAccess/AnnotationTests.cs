@@ -78,16 +78,6 @@ namespace Obnevio.Tests.Annotations
                 int bottom = html.IndexOf("DialogBottomLeft", StringComparison.Ordinal);
                 Assert.True(top >= 0 && top < frame && frame < bottom, html);
                 Assert.Contains("= new waWindow.DialogWrapper(", html);
-            }
-        }
-
-        [Fact]
-        public void TheDialogWrapperHeaderDragsTheDialogTheWrapperCreates()
-        {
-            using (var site = new WebAccessSite<AnnotationDomain>())
-            {
-                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<AnnotationDomain>.Password);
-                string html = site.Site.DialogWrapperHtml();
                 // the header starts the drag on the client object the creation script hands the wrapper
                 string dialog = System.Text.RegularExpressions.Regex.Match(html, @"new waWindow\.DialogWrapper\((\w+), 'dlg'\)").Groups[1].Value;
                 Assert.StartsWith("dlg_", dialog);
