@@ -40,8 +40,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
         /// <param name="cols">List of SortColumns that are to be saved</param>
         public virtual void SetColumnListing(UserSettings settings, WebAccessSession WASession, IEnumerable<SortColumn> cols)
 		{
-            // This needs an existing all-folders layout: if none is saved, columnInfo is null and
-            // the call throws. The sort is applied to the stored columns in place.
+            // GetAllFolders never returns null: with no saved layout it gives the default columns.
+            // The sort is set on that copy, which is then saved as the user's layout.
             IXmlColumnDisplayCollection columnDisplay = WASession.ColumnDisplay;
             XmlAllFoldersLayout columnInfo = columnDisplay.GetAllFolders();
             ColumnHelpers.ApplyColumnSort(columnInfo.Columns, cols);
@@ -63,7 +63,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
             try{
             IXmlColumnDisplayCollection columnDisplay = WASession.ColumnDisplay;
             XmlAllFoldersLayout columnInfo = columnDisplay.GetAllFolders();
-            // A missing layout throws on the dereference and falls back to the default sort.
+            // GetAllFolders never returns null; with no saved layout its default columns carry no
+            // sort, so the list is empty. Only an exception while reading gives the default sort.
             return FromXmlColumnDisplay(columnInfo.Columns);
             }
             catch (System.Exception) {
