@@ -20,8 +20,8 @@ namespace Obnevio.WebAccess.Common
         /// </summary>
         public static ILogDataStore GetLogDataStore()
         {
-            // Any non-empty value for UseCloudFileStorage, even "false", selects cloud storage.
-            if (String.IsNullOrEmpty(ConfigurationManager.AppSettings["UseCloudFileStorage"]))
+            // On-prem storage unless UseCloudFileStorage reads as true, as for the other file stores.
+            if (!StringUtil.GetBooleanValue(ConfigurationManager.AppSettings["UseCloudFileStorage"], false))
             {
                 return new OnPremLogDataStore();
             }

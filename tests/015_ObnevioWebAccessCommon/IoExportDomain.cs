@@ -201,4 +201,32 @@ namespace Obnevio.Tests.Io
             return DownloadExport(token, WebAccessSite<ExportDomain>.Repository);
         }
     }
+
+    /// <summary>
+    /// The web app's store of export logs in an application domain of its own, hosted as a web
+    /// server hosts the site: System.Web reads the settings of the site folder's web.config.
+    /// </summary>
+    public sealed class ExportLogDomain : MarshalByRefObject
+    {
+        /// <summary>
+        /// Opens an export's warning log by its token as the export dialog's log page (LogDialog)
+        /// does, in the site of the folder: "log: text", or the exception.
+        /// </summary>
+        public string ReadExportLog(string siteFolder, string logToken)
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", siteFolder + Path.DirectorySeparatorChar);
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/Dialogs/LogDialog.aspx", "token=" + logToken), new HttpResponse(TextWriter.Null));
+            try
+            {
+                string path = LogDataStore.GetLogDataStore().DownloadLog(Token.Parse(logToken));
+                return File.Exists(path) ? "log: " + File.ReadAllText(path) : "no log";
+            }
+            catch (Exception ex)
+            {
+                return ex.GetType().Name + ": " + ex.Message;
+            }
+        }
+    }
 }

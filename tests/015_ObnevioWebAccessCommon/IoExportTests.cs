@@ -167,5 +167,32 @@ namespace Obnevio.Tests.Io
 
             }
         }
+
+        [Fact]
+        public void AnExportsLogIsReadOnTheSiteWhenItsSettingsTurnTheCloudFileStoreOff()
+        {
+            string site = Path.Combine(Path.GetTempPath(), "site015-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(site, "Config"));
+            File.WriteAllText(Path.Combine(site, "Config", "WebAccessConfig.xml"), "<WebAccessConfiguration TempPath=\"" + Path.Combine(site, "Temp") + "\" />");
+            // the administrator's choice in the site's web.config: no cloud file store
+            File.WriteAllText(Path.Combine(site, "web.config"),
+                "<configuration><appSettings><add key=\"UseCloudFileStorage\" value=\"false\" /></appSettings></configuration>");
+            AppDomain domain = AppDomain.CreateDomain("export logs", null, new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
+                ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile,
+            });
+            try
+            {
+                var logs = (ExportLogDomain)domain.CreateInstanceAndUnwrap(typeof(ExportLogDomain).Assembly.FullName, typeof(ExportLogDomain).FullName);
+                // a log with no line yet reads as empty, from the site's temp folder
+                Assert.Equal("log: ", logs.ReadExportLog(site, Obnevio.WebAccess.Common.Util.Token.NewToken().ToString()));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(site, true);
+            }
+        }
     }
 }
