@@ -139,18 +139,21 @@ namespace Obnevio.WebAccess.WebStorage
                     request.AttributesToGet = new List<string> { "ObjKey" };
                     request.ConsistentRead = this.EnforceConsistentRead;
 
-                    // Only the single page the Query call returns is read; when the partition is
-                    // larger than one response can carry, the remaining keys are not in the
-                    // result.
-                    var response = connection.GetConnection().Query(request);
-
-                    List<string> values = new List<string>(response.Items.Count);
-                    foreach (var item in response.Items)
+                    // A partition larger than one response can carry is read page by page, each
+                    // Query starting after the last key of the one before.
+                    List<string> values = new List<string>();
+                    QueryResponse response;
+                    do
                     {
-                        string key = item["ObjKey"].S;
+                        response = connection.GetConnection().Query(request);
+                        foreach (var item in response.Items)
+                        {
+                            string key = item["ObjKey"].S;
 
-                        values.Add(key);
-                    }
+                            values.Add(key);
+                        }
+                        request.ExclusiveStartKey = response.LastEvaluatedKey;
+                    } while (response.LastEvaluatedKey != null && response.LastEvaluatedKey.Count > 0);
 
                     performanceLogger.AddMessage(GetStorageMessage("Contains {0} keys, Name: {1}", values.Count, Name));
 
@@ -241,17 +244,21 @@ namespace Obnevio.WebAccess.WebStorage
                     request.AttributesToGet = new List<string> { "ObjValue" };
                     request.ConsistentRead = this.EnforceConsistentRead;
 
-                    var response = connection.GetConnection().Query(request);
-
                     // Values come back in the table's range-key order, which is the same order
-                    // Keys produces for the same partition.
-                    List<DataType> values = new List<DataType>(response.Items.Count);
-                    foreach (var item in response.Items)
+                    // Keys produces for the same partition; pages are read as in Keys.
+                    List<DataType> values = new List<DataType>();
+                    QueryResponse response;
+                    do
                     {
-                        DataType value = Deserialize<DataType>(item["ObjValue"].B);
+                        response = connection.GetConnection().Query(request);
+                        foreach (var item in response.Items)
+                        {
+                            DataType value = Deserialize<DataType>(item["ObjValue"].B);
 
-                        values.Add(value);
-                    }
+                            values.Add(value);
+                        }
+                        request.ExclusiveStartKey = response.LastEvaluatedKey;
+                    } while (response.LastEvaluatedKey != null && response.LastEvaluatedKey.Count > 0);
 
                     performanceLogger.AddMessage(GetStorageMessage("Contains {0} values, Name: {1}", values.Count, Name));
 
@@ -336,7 +343,7 @@ namespace Obnevio.WebAccess.WebStorage
 
         /// <summary>
         /// Keys is fully materialized before any removal starts, so deleting does not disturb the
-        /// loop; each key is one more table call, so n keys cost 1 + n requests.
+        /// loop; each key is one more table call, so n keys cost a query per page + n requests.
         /// </summary>
         public void Clear()
         {
@@ -378,12 +385,18 @@ namespace Obnevio.WebAccess.WebStorage
                         request.AttributesToGet = new List<string>();
                         request.ConsistentRead = this.EnforceConsistentRead;
 
-                        var response = connection.GetConnection().Query(request);
-                        performanceLogger.AddMessage(GetStorageMessage("Name: {0}, {1} values", Name, response.Count));
+                        // The counts of all pages are added up, the pages read as in Keys.
+                        int count = 0;
+                        QueryResponse response;
+                        do
+                        {
+                            response = connection.GetConnection().Query(request);
+                            count += response.Count ?? 0;
+                            request.ExclusiveStartKey = response.LastEvaluatedKey;
+                        } while (response.LastEvaluatedKey != null && response.LastEvaluatedKey.Count > 0);
+                        performanceLogger.AddMessage(GetStorageMessage("Name: {0}, {1} values", Name, count));
 
-                        // Count is taken from the single Query page, with the same page limit as
-                        // Keys.
-                        return response.Count ?? 0;
+                        return count;
                     }
                 }
                 catch (Exception e)
@@ -421,16 +434,21 @@ namespace Obnevio.WebAccess.WebStorage
                     request.KeyConditions = new Dictionary<string, Condition> { { "DictionaryName", new Condition() { ComparisonOperator = Amazon.DynamoDBv2.ComparisonOperator.EQ, AttributeValueList = new List<AttributeValue> { new AttributeValue() { S = SessionId + "-" + this.Name } } } } };
                     request.ConsistentRead = this.EnforceConsistentRead;
 
-                    var response = connection.GetConnection().Query(request);
-
                     List<KeyValuePair<string, DataType>> kvp = new List<KeyValuePair<string, DataType>>();
 
-                    foreach (var item in response.Items)
+                    // Pages are read as in Keys.
+                    QueryResponse response;
+                    do
                     {
-                        string key = item["ObjKey"].S;
-                        DataType val = Deserialize<DataType>(item["ObjValue"].B);
-                        kvp.Add(new KeyValuePair<string, DataType>(key, val));
-                    }
+                        response = connection.GetConnection().Query(request);
+                        foreach (var item in response.Items)
+                        {
+                            string key = item["ObjKey"].S;
+                            DataType val = Deserialize<DataType>(item["ObjValue"].B);
+                            kvp.Add(new KeyValuePair<string, DataType>(key, val));
+                        }
+                        request.ExclusiveStartKey = response.LastEvaluatedKey;
+                    } while (response.LastEvaluatedKey != null && response.LastEvaluatedKey.Count > 0);
 
                     performanceLogger.AddMessage(GetStorageMessage("Name: {0}, {1} values", Name, kvp.Count));
 
