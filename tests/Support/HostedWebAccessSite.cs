@@ -107,6 +107,9 @@ namespace Obnevio.Tests.Support
                 byte[] answer = m_host.Serve(request.HttpMethod, request.Url.AbsolutePath, request.Url.Query.TrimStart('?'),
                     request.Headers.AllKeys.SelectMany(k => new[] { k, request.Headers[k] }).ToArray(), body.ToArray(), out status, out headers);
                 response.StatusCode = status;
+                // each answer closes its connection: no idle one is left for a later request (or a
+                // later site on the same port) to find closed
+                response.KeepAlive = false;
                 for (int i = 0; i < headers.Length; i += 2)
                 {
                     if (headers[i] != "Content-Length" && headers[i] != "Transfer-Encoding" && headers[i] != "Connection")
