@@ -257,5 +257,26 @@ namespace Obnevio.Tests.Meta
             Assert.True(profiles.GetProfileByName("Invoices").Equals(profiles.Profiles[0]));
             Assert.False(profiles.GetProfileByName("Invoices").Equals(new Obnevio.WebAccess.Common.Util.XmlProfileDefinition("Invoices", "N,120;F\"Customer\",90")));
         }
+
+        [Fact]
+        public void SavedSystemColumnsAndSortColumnsComeBackAsTheSameColumns()
+        {
+            foreach (LFSO91Lib.Column_Type type in System.Enum.GetValues(typeof(LFSO91Lib.Column_Type)))
+            {
+                var column = new Obnevio.WebAccess.Common.UserSettings.Column(type, 80);
+                Obnevio.WebAccess.Common.UserSettings.SortColumn sort;
+                try
+                {
+                    // as the column settings are saved (XmlAllFoldersLayout) and read back (ColumnListing)
+                    Assert.Equal(type, new Obnevio.WebAccess.Common.UserSettings.Column(new Obnevio.WebAccess.Common.Util.XmlSingleColumnInfo(column)).SystemType);
+                    Assert.True(Obnevio.WebAccess.Common.UserSettings.SortColumn.TryParseNameString(new Obnevio.WebAccess.Common.UserSettings.SortColumn(type, true).GetColEncoding(), true, false, out sort));
+                    Assert.Equal(type, sort.SystemType);
+                }
+                catch (System.ArgumentException)
+                {
+                    // a column without a code is not saved
+                }
+            }
+        }
     }
 }

@@ -179,15 +179,14 @@ namespace Obnevio.WebAccess.Common.UserSettings
 
         /// <summary>
         /// Maps system column types to their stored codes. Encode returns the first entry for a
-        /// type and Decode returns the first entry for a code. Where a type or code appears twice,
-        /// only the earlier entry is used in that direction: Column_QualRand encodes as "N", but
-        /// "N" decodes as Column_SortDate. Column_Comment encodes as "XW", yet both "XW" and "PN"
+        /// type and Decode returns the first entry for a code. Where a type appears twice, only the
+        /// earlier entry is used to encode: Column_Comment encodes as "XW", yet both "XW" and "PN"
         /// decode to it. Changing an existing code changes how saved settings are read back.
         /// </summary>
         private static readonly ColumnCode[] s_Codes = new ColumnCode[]
         {
             new ColumnCode(Column_Type.Column_SortDate, "N"),
-            new ColumnCode(Column_Type.Column_QualRand, "N"),
+            new ColumnCode(Column_Type.Column_QualRand, "ES"),
 
             new ColumnCode(Column_Type.Column_Icon, "U"),
             new ColumnCode(Column_Type.Column_Name, "I"),

@@ -95,7 +95,7 @@ namespace Obnevio.WebAccess.Common.UserSettings
         private static readonly ColumnCode[] s_Codes = new ColumnCode[]
         {
             new ColumnCode(Column_Type.Column_SortDate, "N"),
-            new ColumnCode(Column_Type.Column_QualRand, "N"),
+            new ColumnCode(Column_Type.Column_QualRand, "ES"),
 
             new ColumnCode(Column_Type.Column_Icon, "U"),
             new ColumnCode(Column_Type.Column_Name, "I"),
