@@ -82,6 +82,8 @@ namespace Obnevio.Tests.Annotations
                 string dialog = System.Text.RegularExpressions.Regex.Match(html, @"new waWindow\.DialogWrapper\((\w+), 'dlg'\)").Groups[1].Value;
                 Assert.StartsWith("dlg_", dialog);
                 Assert.Contains("onmousedown=\"" + dialog + ".StartDrag(event);\"", html);
+                // the page's next request builds the dialog under the same id, so its posted state still matches
+                Assert.Contains("new waWindow.DialogWrapper(" + dialog + ", 'dlg')", site.Site.DialogWrapperHtml());
             }
         }
     }

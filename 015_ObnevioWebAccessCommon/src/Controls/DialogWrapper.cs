@@ -28,10 +28,9 @@ namespace Obnevio.WebAccess.Common.Controls
         {
             this.CssClass = "FFCursorFix";
             m_cadialog = new Dialog();
-            // m_count is a static shared by all requests and increments without locking, so IDs
-            // stay distinct only within one application domain and concurrent requests may repeat
-            // them.
-            m_cadialog.ID = "Dialog_" + (m_count++);
+            // The wrapper is the dialog's naming container, so a fixed ID is unique on the page and
+            // stays the same on every request.
+            m_cadialog.ID = "Dialog";
             m_cadialog.Alignment = DialogAlignType.MiddleCenter;
             m_cadialog.AllowDrag = true; //Allow people to move the dialog
             m_cadialog.AllowResize = false; //Prevent the dialog from being resized
@@ -150,8 +149,6 @@ namespace Obnevio.WebAccess.Common.Controls
             m_creationScript = new LiteralControl();
             Controls.Add(m_creationScript);
         }
-
-        private static int m_count = 1;
 
         protected override void OnLoad(EventArgs e)
         {
