@@ -48,12 +48,6 @@ namespace Obnevio.WebAccess.Common
     }
 
     /// <summary>
-    /// Cache of options that are used to pass to ExportEntries
-    /// </summary>
-    private Dictionary<string, object> m_optionsMap = new Dictionary<string, object>();
-    private List<Dictionary<string, object>> m_optionsMapList = new List<Dictionary<string, object>>();
-
-    /// <summary>
     /// Callback function for GarbageCollector. Passes back the token as an object.
     /// If the token is still in the exportMap, the exported file is registered
     /// for deletion.
@@ -129,10 +123,11 @@ namespace Obnevio.WebAccess.Common
     /// <param name="repository">The name of the repository</param>
     /// <param name="exportType">The type of export you want to be generated</param>
     /// <param name="ids">The array of document ids you want to export</param>
+    /// <param name="options">The additional options of this export or null</param>
     /// <returns>Returns the token associated with the generated type</returns>
     private int doExport(string repository, ExportType exportType, string[] ids, 
       List<int>[] pages, LFSearch searchObj, string watermark, 
-      List<int> tagWatermarks, string format, int rmTransIdx, bool usethreading, int[] versionNumbers)
+      List<int> tagWatermarks, string format, int rmTransIdx, Dictionary<string, object> options, bool usethreading, int[] versionNumbers)
     {
       // This needs HttpContext.Current, so it must run on a request thread and not on the worker
       // thread.
@@ -193,13 +188,13 @@ namespace Obnevio.WebAccess.Common
         arrList.Add(searchObj);
         exportEntry.VersionNumbers = versionNumbers;
 
-        if (m_optionsMap.Count > 0)
+        if (options != null && options.Count > 0)
         {
-          // The options are copied so that a later StartExport call that clears m_optionsMap does
-          // not change this job's arguments.
+          // The options are copied so that a later change of the caller's dictionary does not
+          // change this job's arguments.
           Dictionary<string, object> newDictionary = new Dictionary<string, object>();
 
-          foreach (KeyValuePair<string, object> kp in m_optionsMap)
+          foreach (KeyValuePair<string, object> kp in options)
           {
             newDictionary.Add(kp.Key, kp.Value);
           }
@@ -314,19 +309,6 @@ namespace Obnevio.WebAccess.Common
         arrList.Add(watermarks);
         arrList.Add(tagWatermarks);
         arrList.Add(searchObj);
-
-        if (m_optionsMap.Count > 0)
-        {
-          Dictionary<string, object> newDictionary = new Dictionary<string, object>();
-
-          foreach (KeyValuePair<string, object> kp in m_optionsMap)
-          {
-            newDictionary.Add(kp.Key, kp.Value);
-          }
-
-          arrList.Add(newDictionary);
-        }
-
         arrList.Add(formats);
         arrList.Add(optionsList);
           
@@ -392,10 +374,6 @@ namespace Obnevio.WebAccess.Common
     /// <returns>The token that is associated to the export entry</returns>
     public int StartExportEx(string repository, ExportType exportType, string[] ids, List<int>[] pages, LFSearch search, string[] watermarks, List<int>[] tagWatermarks, string[] formats, int rmTransIdx, List<Dictionary<string, object>> optionsList, bool newthread, int[] versionNumbers)
     {
-      // m_optionsMap is an instance field on a singleton that every request shares. Clearing it
-      // here stops options from an earlier StartExportWithOptions call from leaking into this
-      // export.
-      m_optionsMap.Clear();
       return doExport(repository, exportType, ids, pages, search, watermarks, tagWatermarks, formats, rmTransIdx, optionsList, newthread, versionNumbers);
     }
 
@@ -428,8 +406,7 @@ namespace Obnevio.WebAccess.Common
     /// <returns>The token that is associated to the export entry</returns>
     public int StartExport(string repository, ExportType exportType, string[] ids, List<int>[] pages, LFSearch search, String watermark, List<int> tagWatermarks, string format, int rmTransIdx, bool newthread, int[] versionNumbers)
     {
-      m_optionsMap.Clear();
-      return doExport(repository, exportType, ids, pages, search, watermark, tagWatermarks, format, rmTransIdx, newthread, versionNumbers);
+      return doExport(repository, exportType, ids, pages, search, watermark, tagWatermarks, format, rmTransIdx, null, newthread, versionNumbers);
     }
 
     /// <summary>
@@ -458,14 +435,8 @@ namespace Obnevio.WebAccess.Common
     /// <returns>The token associated to the constructed export</returns>
     public int StartExportWithOptions(string repository, ExportType exportType, string[] ids, Dictionary<string, object> options, bool newthread, int[] versionNumbers)
     {
-      // The options are staged in the shared map and then copied per job inside doExport. A
-      // concurrent request that clears or fills the map in between can change what this job gets.
-      m_optionsMap.Clear();
-      foreach (KeyValuePair<string, object> kp in options)
-      {
-        m_optionsMap.Add(kp.Key, kp.Value);
-      }
-      return doExport(repository, exportType, ids, null, null, "", null, null, -1, newthread, versionNumbers);
+      // The options are handed to this job's doExport call, which copies them for the job.
+      return doExport(repository, exportType, ids, null, null, "", null, null, -1, options, newthread, versionNumbers);
     }
 
     /// <summary>
@@ -494,8 +465,8 @@ namespace Obnevio.WebAccess.Common
     /// <returns>The token associated to the constructed export</returns>
     public int StartExportWithOptions(string repository, ExportType exportType, string[] ids, Dictionary<string, object>[] optionsList, bool newthread, int[] versionNumbers)
     {
-      // m_optionsMapList is filled here but never passed to doExport.
-      m_optionsMapList.Clear();
+      // One copy of the options per document, handed to the per-document doExport.
+      List<Dictionary<string, object>> optionsMapList = new List<Dictionary<string, object>>();
       foreach (Dictionary<string, object> dict in optionsList)
       {
         Dictionary<string, object> newDict = new Dictionary<string, object>();
@@ -503,10 +474,10 @@ namespace Obnevio.WebAccess.Common
         {
           newDict.Add(kp.Key, kp.Value);
         }
-        m_optionsMapList.Add(newDict);
+        optionsMapList.Add(newDict);
       }
 
-      return doExport(repository, exportType, ids, null, null, null, null, null, -1, newthread, versionNumbers);
+      return doExport(repository, exportType, ids, null, null, null, null, null, -1, optionsMapList, newthread, versionNumbers);
     }
 
     /// <summary>
