@@ -49,8 +49,8 @@ namespace Obnevio.WebAccess.Common
 
     /// <summary>
     /// Callback function for GarbageCollector. Passes back the token as an object.
-    /// If the token is still in the exportMap, the exported file is registered
-    /// for deletion.
+    /// If the token is still in the exportMap, its entry is removed from the map and the
+    /// exported file is registered for deletion.
     /// </summary>
     /// <returns>Always TRUE, so the token itself is evicted</returns>
     private bool GarbageCallBack(Object o)
@@ -59,6 +59,7 @@ namespace Obnevio.WebAccess.Common
       MapEntry docEntry;
       if (m_exportMap.TryGetValue(token, out docEntry))
       {
+        m_exportMap.Remove(token);
         // the file is removed on the next pass of the garbage collector
         m_garbage.RegisterResource("downloaded file: " + docEntry.ExportEntry.FilePath, DateTime.Now, (garbageKey) =>
         {
@@ -250,7 +251,7 @@ namespace Obnevio.WebAccess.Common
     private void MarkTokenInUse(int token)
     {
         // Each touch pushes the expiry five minutes ahead. If a token is never touched again,
-        // GarbageCallBack schedules deletion of its file.
+        // GarbageCallBack drops it from the map and schedules deletion of its file.
         m_garbage.RegisterResource(token, DateTime.Now.AddMinutes(5), GarbageCallBack);
     }
 
