@@ -448,9 +448,10 @@ namespace Obnevio.WebAccess.Common
 
                 return resultPathList;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 Status.State = ExportState.FAILED;
+                Status.FailMsg = Util.ErrorHandler.Standardize(ex).Message;
                 return resultPathList;
             }
         }
