@@ -523,6 +523,10 @@ namespace Obnevio.WebAccess.Common
                         if (lenDiff > 0) { pageNum.PadLeft(lenDiff, ' '); }
                         string fileName = docName + pagePrefix + pageNum + ".txt";
                         string pageFilePath = Path.Combine(exportImgLoc, fileName);
+                        // A document of the same sanitised name in this folder wrote this page
+                        // already: this one takes the next free " (2)", " (3)", ... name.
+                        for (int n = 2; File.Exists(pageFilePath); n++)
+                            pageFilePath = Path.Combine(exportImgLoc, docName + pagePrefix + pageNum + " (" + n + ").txt");
                         // Creating the file first, then opening it for append, means each page
                         // file starts empty before its text is written.
                         FileStream newfs = File.Create(pageFilePath);
@@ -543,9 +547,10 @@ namespace Obnevio.WebAccess.Common
                 Byte[] outputBytes = encoding.GetBytes(combinedText.ToString());
                 string docTxtName = docName + ".txt";
                 string docTxtPath = Path.Combine(exportImgLoc, docTxtName);
-                // OpenWrite does not truncate an existing file, so a second document with the same
-                // sanitised name in this folder overwrites the earlier text only up to its own
-                // length.
+                // A document of the same sanitised name in this folder wrote its text already:
+                // this one takes the next free "Name (2).txt", "Name (3).txt", ... name.
+                for (int n = 2; File.Exists(docTxtPath); n++)
+                    docTxtPath = Path.Combine(exportImgLoc, docName + " (" + n + ").txt");
                 FileStream fs = File.OpenWrite(docTxtPath);
                 fs.Write(outputBytes, 0, outputBytes.Length);
                 fs.Close();
