@@ -50,6 +50,16 @@ namespace Obnevio.Tests.Options
                 Assert.Equal("500 PROFILE_NAME_ALREADY_EXISTS | Invoices, Letters", site.Site.RenameImportProfile("Letters", "Invoices"));
             }
         }
+
+        [Fact]
+        public void ResettingTheSettingsClearsThemAndKeepsTheUsersQuickBars()
+        {
+            using (var site = new WebAccessSite<OptionsDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<OptionsDomain>.Password);
+                Assert.Equal("200 AutoRefresh false WaitToUpdate false | stored: AutoRefresh  WaitToUpdate No QuickBars <QuickBars><QuickBarItem /></QuickBars>", site.Site.ResetSettings());
+            }
+        }
     }
 
     public sealed class OptionsDomain : WebAccessDomain
@@ -75,6 +85,20 @@ namespace Obnevio.Tests.Options
             string list = PostJson("UserSettingsService", "GetImportProfiles", "{\"repoName\":\"" + Repo + "\"}");
             return edit.Split(' ')[0] + " " + System.Text.RegularExpressions.Regex.Match(edit, "\"Message\":\"([^\"]*)\"").Groups[1].Value
                 + " | " + string.Join(", ", System.Text.RegularExpressions.Regex.Matches(list, "\"name\":\"([^\"]*)\"").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value));
+        }
+
+        /// <summary>
+        /// AutoRefresh and the user's own quick bars are saved (SaveUserSettings), then the settings
+        /// are reset (ResetUserSettings): "status and the settings it answers | what the repository keeps".
+        /// </summary>
+        public string ResetSettings()
+        {
+            PostJson("UserSettingsService", "SaveUserSettings", "{\"repoName\":\"" + Repo + "\",\"obj\":{\"AutoRefresh\":true,\"[WebAccess]QuickBars\":\"<QuickBars><QuickBarItem /></QuickBars>\"}}");
+            string reset = PostJson("UserSettingsService", "ResetUserSettings", "{\"repoName\":\"" + Repo + "\"}");
+            var stored = new Obnevio.WebAccess.Common.UserSettings.WAUserSettings(Repository(Repo));
+            Func<string, string> answered = name => System.Text.RegularExpressions.Regex.Match(reset, "\\\\?\"" + name + "\\\\?\":(\\w+)").Groups[1].Value;
+            return reset.Split(' ')[0] + " AutoRefresh " + answered("AutoRefresh") + " WaitToUpdate " + answered("WaitToUpdate")
+                + " | stored: AutoRefresh " + stored["[SETTINGS]AutoRefresh"] + " WaitToUpdate " + stored["[SETTINGS]WaitToUpdate"] + " QuickBars " + stored["[WEBACCESS]QuickBars"];
         }
 
         /// <summary>Options.aspx?repo=Repo (then the rest of the query given): "display name | context | templates | volumes | user settings", or "status location" when it redirects.</summary>

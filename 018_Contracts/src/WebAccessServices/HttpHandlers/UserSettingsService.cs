@@ -729,9 +729,15 @@ namespace WebAccessServices.HttpHandlers
                     quickBarsDoc = new XmlDocument();
                     quickBarsDoc.Load(context.Server.MapPath("~/Config/QuickBars.xml"));
                 }
-                // WaitToUpdate is set before Update, so the update path has the flag in effect
-                // when this call runs.
+                // The settings a reset clears are removed, and the quick bars read above are
+                // written back, so they outlast the reset; WaitToUpdate is off again for Update.
                 userSettingsObj.WaitToUpdate = true;
+                foreach (string s in userSettingsObj.BlackListGenerator(repoName))
+                {
+                    userSettingsObj.RemoveAttribute(s);
+                }
+                userSettingsObj.SetXmlAttribute("WebAccess", "QuickBars", quickBarsDoc.OuterXml);
+                userSettingsObj.WaitToUpdate = false;
                 userSettingsObj.Update();
                 return userSettingsObj.GetJsonRepresentation();
             }
