@@ -172,8 +172,9 @@ namespace Obnevio.Tests.Config
 
         /// <summary>
         /// A new folder (twice the same name), then a new document in it cut from pages 2 and 3 of
-        /// a three-page document, and one asked for in a missing folder without creating it:
-        /// "folder; second folder; new document: pages; source's pages; the missing folder's reply".
+        /// a three-page document, one asked for in a missing folder without creating it, and one
+        /// copied from the new document with an empty page list: "folder; second folder; new
+        /// document: pages; source's pages; the missing folder's reply; the copy's pages".
         /// </summary>
         public string CreateFolderAndCutPages()
         {
@@ -191,8 +192,11 @@ namespace Obnevio.Tests.Config
                 Dictionary<string, object> made = Call(s => s.CreateNewDocumentByPages("Repo", "\\Invoices", "Invoice", -1, new MetadataChanges { fieldChanges = new FieldChangeInfo[0], tagChanges = new TagChangeInfo[0] }, false, scan.Id, "2;3", "CUT", 0, null, null));
                 DocumentInfo invoice = Document.GetDocumentInfo((int)made["Id"], repo.Session);
                 Dictionary<string, object> missing = Call(s => s.CreateNewDocumentByPages("Repo", "\\Receipts", "Receipt", -1, new MetadataChanges(), false, scan.Id, "1", "COPY", 0, null, null));
+                // an empty page list stands for all the pages
+                Dictionary<string, object> copied = Call(s => s.CreateNewDocumentByPages("Repo", "\\Invoices", "Copy", -1, new MetadataChanges { fieldChanges = new FieldChangeInfo[0], tagChanges = new TagChangeInfo[0] }, false, invoice.Id, "", "COPY", 0, null, null));
                 return folder.Created + " " + Entry.GetEntryInfo(folder.Id, repo.Session).Path + "; " + again.Created + " " + Entry.GetEntryInfo(again.Id, repo.Session).Path
-                    + "; " + invoice.Path + ": " + Pages(invoice) + " (source emptied " + made["SourceIsEmpty"] + "); " + Pages(Document.GetDocumentInfo(scan.Id, repo.Session)) + "; missing folder " + missing["Id"];
+                    + "; " + invoice.Path + ": " + Pages(invoice) + " (source emptied " + made["SourceIsEmpty"] + "); " + Pages(Document.GetDocumentInfo(scan.Id, repo.Session)) + "; missing folder " + missing["Id"]
+                    + "; all pages copied: " + Pages(Document.GetDocumentInfo((int)copied["Id"], repo.Session));
             }
             catch (Exception ex)
             {
@@ -211,7 +215,7 @@ namespace Obnevio.Tests.Config
             {
                 site.Site.SignInBehindLicence(WebAccessSite<ActionsDomain>.Repository, "admin", WebAccessSite<ActionsDomain>.Password);
 
-                Assert.Equal("True \\Invoices; True \\Invoices (2); \\Invoices\\Invoice: two,three (source emptied False); one; missing folder -101",
+                Assert.Equal("True \\Invoices; True \\Invoices (2); \\Invoices\\Invoice: two,three (source emptied False); one; missing folder -101; all pages copied: two,three",
                     site.Site.CreateFolderAndCutPages());
             }
         }

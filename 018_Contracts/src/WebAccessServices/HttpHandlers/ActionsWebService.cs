@@ -453,6 +453,11 @@ namespace WebAccessServices.HttpHandlers
 
                
 
+                // An empty page list stands for all the pages of the source document.
+                if (String.IsNullOrEmpty(pageNums))
+                {
+                    pageNums = string.Join(";", Enumerable.Range(1, srcDocument.PageCount));
+                }
                 if (!String.IsNullOrEmpty(pageNums))
                 {
                     // Each semicolon-separated part must parse as an integer, e.g. "1;3;5" gives
