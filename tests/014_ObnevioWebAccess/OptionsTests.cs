@@ -58,6 +58,8 @@ namespace Obnevio.Tests.Options
             {
                 site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<OptionsDomain>.Password);
                 Assert.Equal("200 AutoRefresh false WaitToUpdate false | stored: AutoRefresh  WaitToUpdate No QuickBars <QuickBars><QuickBarItem /></QuickBars>", site.Site.ResetSettings());
+                // "don't ask again" (MarkAsDoNotAsk) hides the dialog in the settings the browser reads
+                Assert.Equal("true false", site.Site.DoNotAskAgain("ConfirmAnnotDelete", "ConfirmAnnDelete"));
             }
         }
     }
@@ -99,6 +101,15 @@ namespace Obnevio.Tests.Options
             Func<string, string> answered = name => System.Text.RegularExpressions.Regex.Match(reset, "\\\\?\"" + name + "\\\\?\":(\\w+)").Groups[1].Value;
             return reset.Split(' ')[0] + " AutoRefresh " + answered("AutoRefresh") + " WaitToUpdate " + answered("WaitToUpdate")
                 + " | stored: AutoRefresh " + stored["[SETTINGS]AutoRefresh"] + " WaitToUpdate " + stored["[SETTINGS]WaitToUpdate"] + " QuickBars " + stored["[WEBACCESS]QuickBars"];
+        }
+
+        /// <summary>MarkAsDoNotAsk for the dialog's key, then GetClientUserSettings: "mark's answer, the dialog's setting".</summary>
+        public string DoNotAskAgain(string key, string setting)
+        {
+            string marked = PostJson("UserSettingsService", "MarkAsDoNotAsk", "{\"repoName\":\"" + Repo + "\",\"confirmType\":\"\",\"userAttributeKey\":\"" + key + "\"}");
+            string settings = PostJson("UserSettingsService", "GetClientUserSettings", "{\"repoName\":\"" + Repo + "\"}");
+            return System.Text.RegularExpressions.Regex.Match(marked, "\"d\":(\\w+)").Groups[1].Value + " "
+                + System.Text.RegularExpressions.Regex.Match(settings, "\\\\?\"" + setting + "\\\\?\":(\\w+)").Groups[1].Value;
         }
 
         /// <summary>Options.aspx?repo=Repo (then the rest of the query given): "display name | context | templates | volumes | user settings", or "status location" when it redirects.</summary>

@@ -15,8 +15,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
     /// The web app settings of the session's user in one repository. They are trustee
     /// attributes named "[SECTION]Name": the user's own value wins, else the value given to
     /// Everyone. A setting property Name is the attribute "[SETTINGS]Name"; a confirmation
-    /// property reads its "[HIDDENDIALOGS]" attribute, set to "Yes" once the user chose not to be
-    /// asked again. Changes are written to the repository by Update.
+    /// property reads its "[HIDDENDIALOGS]" attribute, set to "6" (or "Yes") once the user chose not
+    /// to be asked again. Changes are written to the repository by Update.
     /// </summary>
     public class WAUserSettings : IWAUserSettings
     {
@@ -618,7 +618,8 @@ namespace Obnevio.WebAccess.Common.UserSettings
         /// <summary>False once the user chose not to see that dialog again.</summary>
         public bool GetShowDialog(string attrName)
         {
-            return !StringUtil.IsYesTrueOrOne(this["[HIDDENDIALOGS]" + attrName]);
+            string hidden = this["[HIDDENDIALOGS]" + attrName];
+            return !(hidden == "6" || StringUtil.IsYesTrueOrOne(hidden));
         }
 
         /// <summary>The repository field that an e-mail message's property is imported into.</summary>
