@@ -690,19 +690,19 @@ namespace Obnevio.WebAccess
             exportedPages = new List<List<int>>();
             // One page range string per entry. An empty string means all pages and is stored as
             // null.
-            foreach (string pagesPerEntry in (string[])exportData["pages"])
+            foreach (string pagesPerEntry in (object[])exportData["pages"])
             {
                 exportedPages.Add(string.IsNullOrEmpty(pagesPerEntry) ? null : RangeTokenizer.GetPages(pagesPerEntry));
             }
-            idList = (string[])exportData["ids"];
+            idList = ((object[])exportData["ids"]).Cast<string>().ToArray();
             format = (string)exportData["format"];
             watermark = (string)exportData["watermark"];
-            pdfPasswordsList = new List<string>((string[])exportData["password"]);
+            pdfPasswordsList = new List<string>(((object[])exportData["password"]).Cast<string>());
 
             allTagWatermarks = new List<List<int>>();
             // Each string holds one document's tag ids separated by ';'. An empty string gives an
             // empty list, so the lists stay in step with the documents.
-            foreach(string tagWSpecificDocument in new List<string>((string[])exportData["tagWatermark"]))
+            foreach(string tagWSpecificDocument in (object[])exportData["tagWatermark"])
             {
                 string tw = tagWSpecificDocument.Trim();
                 List<int> thisOne = new List<int>();
@@ -717,18 +717,18 @@ namespace Obnevio.WebAccess
                 }
                 allTagWatermarks.Add(thisOne);
             }
-            // "versions" is optional. When it is absent or not a string array, versionNumbers
+            // "versions" is optional. When it is absent or not an array, versionNumbers
             // keeps its previous value.
             object versions = null;
             if (exportData.TryGetValue("versions", out versions))
             {
-                string[] vers = versions as string[];
+                object[] vers = versions as object[];
                 if (vers != null)
                 {
                     versionNumbers = new int[vers.Length];
                     for (int i = 0; i < versionNumbers.Length; i++)
                     {
-                        versionNumbers[i] = int.Parse(vers[i]);
+                        versionNumbers[i] = int.Parse((string)vers[i]);
                     }
                 }
             }
