@@ -532,8 +532,8 @@ namespace Obnevio.WebAccess
         }
 
         /// <summary>
-        /// Exports page images, or PDFs when "f" asks for PDF. Settings come from the session when
-        /// "tok" is set, and from the query string otherwise.
+        /// Exports page images, or PDFs when the format asks for PDF. Settings come from the session
+        /// when "tok" is set, and from the query string otherwise.
         /// </summary>
         private bool ExportImageZip(WARepository repo)
         {
@@ -600,8 +600,11 @@ namespace Obnevio.WebAccess
 
 
                 // Non-document entries are skipped. A document is kept only if it has pages in the
-                // chosen form: any pages for PDF, image pages otherwise.
+                // chosen form: any pages for PDF, image pages otherwise. Its page list and tag
+                // watermarks are kept with it, in the same order as expIds.
                 List<string> expIds = new List<string>();
+                List<List<int>> expPages = new List<List<int>>();
+                List<List<int>> expTagWatermarks = new List<List<int>>();
                 for (int counter = 0; counter < idList.Length; counter++)
                 {
                     RepositoryAccess.EntryInfo entryInfo = repo.OpenEntries.GetEntry(Int32.Parse(idList[counter]), Common.Util.OpenOption.Info, Common.Util.ShortcutOption.FollowShortcut);
@@ -609,7 +612,7 @@ namespace Obnevio.WebAccess
                     if (entryInfo is RepositoryAccess.DocumentInfo)
                     {
                         RepositoryAccess.DocumentInfo document = (RepositoryAccess.DocumentInfo)entryInfo;
-                        if (string.Equals(Request["f"], ((int)WA_Document_Format.DOCUMENT_FORMAT_PDF).ToString()))
+                        if (string.Equals(format, ((int)WA_Document_Format.DOCUMENT_FORMAT_PDF).ToString()))
                         {
                             if (document.GetStatistics().PageCount > 0)
                             {
@@ -626,13 +629,17 @@ namespace Obnevio.WebAccess
                             }
                         }
                     }
+                    if (expIds.Count > expPages.Count)
+                    {
+                        expPages.Add(counter < exportedPages.Count ? exportedPages[counter] : null);
+                        expTagWatermarks.Add(counter < allTagWatermarks.Count ? allTagWatermarks[counter] : null);
+                    }
                 }
 
                 // Replaces the earlier label so the count shows only the documents that will
                 // really be exported.
                 lblMsg.Text = string.Format(StringTable.GetString("DOWNLOAD_FILE_FORMATTER"), expIds.Count, extStr);
 
-                watermark = Request["w"];
                 // Unlike OnLoad, an empty "optwm" here also clears the export watermark.
                 if (!string.IsNullOrEmpty(Request["optwm"]))
                 {
@@ -648,14 +655,14 @@ namespace Obnevio.WebAccess
                 string[] watermarks = new string[expIds.Count];
                 string[] formats = new string[expIds.Count];
 
-                string formatPerDocument = Request["f"];
+                string formatPerDocument = format;
                 for (int i = 0; i < expIds.Count; i++)
                 {
                     watermarks[i] = watermark;
                     formats[i] = formatPerDocument;
                 }
                 exportToken = ExportServiceManager.Instance.StartExportEx(repoName,
-                    exportType, expIds.ToArray(), null, null, watermarks, allTagWatermarks.ToArray(), formats,
+                    exportType, expIds.ToArray(), expPages.ToArray(), null, watermarks, expTagWatermarks.ToArray(), formats,
                     loc, null, 
                     true, // intentionally download
                     versionNumbers);

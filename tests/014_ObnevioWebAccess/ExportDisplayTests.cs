@@ -49,6 +49,22 @@ namespace Obnevio.Tests.ExportDisplay
                 }
             }
         }
+
+        [Fact]
+        public void TheImageZipExportTakesTheSettingsStoredInTheSession()
+        {
+            using (var site = new WebAccessSite<ExportDisplayDomain>())
+            {
+                site.Site.SignInBehindLicence(Repo, "admin", WebAccessSite<ExportDisplayDomain>.Password);
+                int letter = site.Site.CreatePagedDocument(1, "Letter", "page one");
+
+                // The stored format is PDF (3), so the document with a text page counts, though the request names no format;
+                // the export then ends in the refusal of image zips (no job for them).
+                string result = site.Site.ExportImageZipFromSession("{\"repository\":\"" + Repo + "\",\"ids\":[\"" + letter + "\"],\"pages\":[\"1\"],"
+                    + "\"format\":\"3\",\"watermark\":\"Draft\",\"password\":[\"\"],\"tagWatermark\":[\"\"],\"versions\":[\"1\"]}");
+                Assert.Equal("DOWNLOAD_FILE_FORMATTER 1 EXPORTTYPE_ImageZip|500 {\"Message\":\"Export type ImageZip is not supported\",\"ExceptionType\":\"System.NotSupportedException\",\"ErrorCode\":-1}", result);
+            }
+        }
     }
 
     /// <summary>Runs ExportDisplay.aspx and GetExportFile.aspx in the session as the web server would; results come back as text.</summary>
@@ -74,6 +90,29 @@ namespace Obnevio.Tests.ExportDisplay
             }
             doc.SetExtension("txt");
             return doc.Id;
+        }
+
+        public int CreatePagedDocument(int folderId, string name, string text)
+        {
+            var doc = new DocumentInfo(Repo.Session);
+            doc.Create(Folder.GetFolderInfo(folderId, Repo.Session), name, "DEFAULT", EntryNameOption.None);
+            doc.AppendPage().WriteTextData(text);
+            return doc.Id;
+        }
+
+        /// <summary>
+        /// The settings (JSON) are stored in the session's information under a key, and ExportDisplay.aspx?t=7&amp;tok=key (the
+        /// image zip export) starts the export with them: "the page's message|status and body of the answer".
+        /// </summary>
+        public string ExportImageZipFromSession(string settings)
+        {
+            WebAccessSessionInfo info = WebAccessSessionInfo.GetCachedSessionInfo(Session.SessionID);
+            info.ExportSettings["k1"] = settings;
+            info.Save();
+            var page = new ExportDisplayMarkup();
+            var worker = new CapturingWorkerRequest("/ExportDisplay.aspx", "r=" + WebAccessSite<ExportDisplayDomain>.Repository + "&t=" + (int)ExportType.ImageZip + "&tok=k1");
+            string failed = Run(page, worker);
+            return page.Message + "|" + (failed ?? worker.Status + " " + Encoding.UTF8.GetString(worker.Body.ToArray()));
         }
 
         /// <summary>
@@ -155,6 +194,8 @@ namespace Obnevio.Tests.ExportDisplay
             }
 
             public DialogDomain.DialogMasterMarkup DialogMaster { get; }
+
+            public string Message { get { return lblMsg.Text; } }
         }
     }
 }
