@@ -640,6 +640,9 @@ namespace Obnevio.WebAccess
                 // really be exported.
                 lblMsg.Text = string.Format(StringTable.GetString("DOWNLOAD_FILE_FORMATTER"), expIds.Count, extStr);
 
+                // Settings stored in the session keep their own watermark.
+                if (string.IsNullOrEmpty(Request["tok"]))
+                    watermark = Request["w"];
                 // Unlike OnLoad, an empty "optwm" here also clears the export watermark.
                 if (!string.IsNullOrEmpty(Request["optwm"]))
                 {
