@@ -255,6 +255,12 @@ namespace Obnevio.WebAccess.Common
             }
             catch (System.Exception e)
             {
+                // A cancel or fail sets the state (and message) and then aborts this thread; the
+                // abort keeps what they set.
+                if (e is System.Threading.ThreadAbortException && (m_currentImportState == ExtractState.CANCELED || m_currentImportState == ExtractState.FAILED))
+                {
+                    return;
+                }
                 Logger.LogException(e);
                 failTextExtract(e.Message);
             }

@@ -171,6 +171,36 @@ namespace Obnevio.Tests.IoImport
             }
         }
 
+        /// <summary>
+        /// Starts text generation of a text document (GenerateText) and, while it runs, cancels it as
+        /// the service's CancelTextExtract does, or fails it with the message (FailExtract); once the
+        /// job's thread has ended, returns what the next poll reads: "state message".
+        /// </summary>
+        public string StopTextGeneration(int documentId, string failMessage)
+        {
+            HttpContext.Current = Context;
+            try
+            {
+                var service = new WebAccessServices.HttpHandlers.TextExtractService();
+                string token = (string)service.GenerateText(WebAccessSite<ImportDomain>.Repository, documentId)["token"];
+                while (TextExtractManager.Instance.GetCompletionStatus(token).importState == ExtractState.UNKNOWN)
+                    Thread.Sleep(1);
+                if (failMessage == null)
+                    service.CancelTextExtract(WebAccessSite<ImportDomain>.Repository, token);
+                else
+                    TextExtractManager.Instance.FailExtract(token, failMessage);
+                var threads = (System.Collections.Generic.Dictionary<string, Thread>)typeof(TextExtractManager)
+                    .GetField("m_threadMap", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+                threads[token].Join();
+                ExtractProgress progress = service.CheckCompletionStatus(WebAccessSite<ImportDomain>.Repository, token);
+                return progress.importState + " " + progress.errMessage;
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
         /// <summary>Starts OCR of the document as the OCR dialog does (TextExtractService.StartOcrJob): "started", or the error the service answers.</summary>
         public string StartOcr(int documentId)
         {

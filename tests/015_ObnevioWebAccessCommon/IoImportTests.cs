@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text;
 using Obnevio.Tests.Support;
 using Xunit;
@@ -74,6 +75,19 @@ namespace Obnevio.Tests.IoImport
 
                 int pdf = site.Site.AddDocument("Scan", "application/pdf", Pdf("Page one text", "Page two text"));
                 Assert.Equal("pdfimporter COMPLETE: Page one text | Page two text", site.Site.GenerateText(pdf));
+            }
+        }
+
+        [Fact]
+        public void CancelingOrFailingARunningTextGenerationKeepsItsStateAndMessage()
+        {
+            using (var site = new WebAccessSite<ImportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ImportDomain>.Repository, "admin", WebAccessSite<ImportDomain>.Password);
+                // a long text (many pages), so the job still runs when it is stopped
+                byte[] text = Encoding.UTF8.GetBytes(string.Join("\n", Enumerable.Range(1, 20000).Select(i => "line " + i)));
+                Assert.Equal("CANCELED ", site.Site.StopTextGeneration(site.Site.AddDocument("Long", "text/plain", text), null));
+                Assert.Equal("FAILED The disk is full", site.Site.StopTextGeneration(site.Site.AddDocument("Longer", "text/plain", text), "The disk is full"));
             }
         }
 
