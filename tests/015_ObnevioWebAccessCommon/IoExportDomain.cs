@@ -193,6 +193,28 @@ namespace Obnevio.Tests.Io
         }
 
         /// <summary>
+        /// Has the session's streaming file manager (internal) make the local copy of a document's
+        /// electronic file, as the streaming handler does to serve it (temp folder's Streaming made
+        /// as the web app's start makes it): "copy: text", "copy missing", or the exception.
+        /// </summary>
+        public string CopyForStreaming(int documentId)
+        {
+            WARepository repo = Repository(WebAccessSite<ExportDomain>.Repository);
+            Directory.CreateDirectory(WAConfigHelper.GetTempDirectoryPath() + "\\Streaming");
+            object manager = typeof(WARepository).GetProperty("StreamingFileManager", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(repo);
+            try
+            {
+                object file = manager.GetType().GetMethod("GetStreamingFile").Invoke(manager, new object[] { repo, documentId, 0, 0L, 0 });
+                string path = (string)file.GetType().GetProperty("FilePath").GetValue(file);
+                return File.Exists(path) ? "copy: " + File.ReadAllText(path) : "copy missing";
+            }
+            catch (System.Reflection.TargetInvocationException ex)
+            {
+                return ex.InnerException.GetType().Name + ": " + ex.InnerException.Message;
+            }
+        }
+
+        /// <summary>
         /// Requests Dialogs/Export/GetExportFile.aspx?token=…&amp;repo=… in this session (the page's
         /// own code): "content type|content disposition|body as base64".
         /// </summary>

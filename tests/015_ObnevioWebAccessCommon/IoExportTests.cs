@@ -149,6 +149,18 @@ namespace Obnevio.Tests.Io
         }
 
         [Fact]
+        public void AStreamingCopyIsMadeOfAnElectronicFileAndAFailedCopyFailsItsCaller()
+        {
+            using (var site = new WebAccessSite<ExportDomain>())
+            {
+                site.Site.SignInBehindLicence(WebAccessSite<ExportDomain>.Repository, "admin", WebAccessSite<ExportDomain>.Password);
+                Assert.Equal("copy: terms", site.Site.CopyForStreaming(site.Site.AddDocument("Contract", "text/plain", Encoding.UTF8.GetBytes("terms"))));
+                // a document of pages only: reading its electronic file fails
+                Assert.Equal("ObjectNotFoundException: The document has no electronic file.", site.Site.CopyForStreaming(site.Site.AddPagedDocument("Scan", "page one")));
+            }
+        }
+
+        [Fact]
         public void ElectronicFileExportIsDownloadedByItsTokenUnderTheDocumentsName()
         {
             using (var site = new WebAccessSite<ExportDomain>())

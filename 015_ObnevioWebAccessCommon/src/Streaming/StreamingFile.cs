@@ -148,8 +148,9 @@ namespace Obnevio.WebAccess.Common.Streaming
             catch
             {
                 // On failure the file is marked disposed, so the finally block deletes the partial
-                // copy.
+                // copy, and the error goes on to the caller.
                 this.Dispose();
+                throw;
             }
             finally
             {

@@ -123,7 +123,8 @@ namespace Obnevio.WebAccess.Common.Streaming
                 }
 
                 // When two requests race, only the copy that was added is initialized. The other
-                // copy is disposed, and both callers return whichever copy is in the cache.
+                // copy is disposed, and both callers return whichever copy is in the cache (a copy
+                // that fails to initialize throws to the caller that initialized it).
                 if (m_streamingFiles.TryAdd(key, newStreamingFile))
                 {
                     newStreamingFile.Init();
